@@ -1,0 +1,20 @@
+namespace AxMapWinGIS.Fakes
+{
+    using Microsoft.QualityTools.Testing.Fakes.Shims;
+    
+    
+    public partial class Shim_DMapEvents_FileDroppedEventHandler
+    {
+        /// <summary>Sets the Action&lt;System.IAsyncResult&gt; value to be used by <see cref="AxMapWinGIS._DMapEvents_FileDroppedEventHandler.EndInvoke(System.IAsyncResult)" /></summary>
+        public Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<System.IAsyncResult> EndInvokeIAsyncResult
+        {
+            [Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("EndInvoke", 20)]
+            set
+            {
+                // This shims EndInvoke on the bound handler only. The types void and IAsyncResult
+                // must match the method's signature.
+                Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(Microsoft.QualityTools.Testing.Fakes.FakesExtensions.Uncurrify<AxMapWinGIS._DMapEvents_FileDroppedEventHandler, System.IAsyncResult>(value), typeof(AxMapWinGIS._DMapEvents_FileDroppedEventHandler), this.Instance, "EndInvoke", typeof(void), typeof(System.IAsyncResult));
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Zentafen.DatabaseAdmin.PropertyViews
+{
+    public partial class AttributeConnections : System.Windows.Controls.UserControl
+    {
+        /// <summary>
+        /// All columns and bindings live in the XAML; this just loads it.
+        /// </summary>
+        public AttributeConnections()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Windows.Controls;
+using Zentafen.DbModel;
+using Zentafen.DatabaseAdmin.ViewModels;
+using Zentafen.DbModel.Connection;
+using Zentafen.Db.Common;
+using Zentafen.Common.WPF;
+using Zentafen.UIComponents.Controls.Dialogs;
+using System.Windows;
+using Zentafen.Common;
+
+namespace Zentafen.DatabaseAdmin.PropertyViews;
+
+public partial class Legend : UserControl
+{
+    public Legend()
+    {
+        // Loads the XAML markup; named elements cannot be used before this call.
+        InitializeComponent();
+    }
+}

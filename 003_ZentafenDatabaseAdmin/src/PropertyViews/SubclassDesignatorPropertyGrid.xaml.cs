@@ -1,0 +1,23 @@
+using System.Windows.Controls;
+using System.Windows;
+using Zentafen.DbModel;
+using Zentafen.UIBase;
+using Zentafen.DatabaseAdmin.Controls;
+using Zentafen.DatabaseAdmin.ViewModels;
+using Zentafen.Imaging.Models;
+using Zentafen.UIComponents.Controls.Documents;
+using Zentafen.DbModel.Connection;
+using Zentafen.Common;
+
+namespace Zentafen.DatabaseAdmin.PropertyViews;
+
+public partial class SubclassDesignatorPropertyGrid : UserControl
+{
+    public SubclassDesignatorPropertyGrid()
+    {
+		// InitializeComponent builds the element tree from XAML; do not touch named elements
+		// before it returns.
+		InitializeComponent();
+    }
+
+}

@@ -1,0 +1,35 @@
+using Zentafen.UIBase;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Zentafen.IntrasisApp.Dialogs
+{
+    /// <summary>
+    /// Interaction logic for FindDialog.xaml
+    /// </summary>
+    public partial class FindDialog : Window
+    {
+        public delegate void FocusOnSearchComboBoxDelegate();
+
+        public FindDialog()
+        {
+            InitializeComponent();
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Focus on search field
+            ThreadPool.QueueUserWorkItem(prm =>
+            {
+                Dispatcher.Invoke(new FocusOnSearchComboBoxDelegate(FocusOnSearchComboBox));
+            });
+        }
+
+        private void FocusOnSearchComboBox()
+        {
+            // Throws if the ComboBox template has no TextBox, for example when it is not editable.
+            VisualSearch.FindFirstChildOfType<TextBox>(SearchComboBox).Focus();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Microsoft.Win32;
+using System.Windows.Controls;
+using Zentafen.Map.Core.MapInteractionModes;
+using Zentafen.Map.Map;
+using MapWinGIS;
+using Intrasis.SystemUtils;
+
+
+namespace Zentafen.IntrasisApp.EditView.Components;
+
+/// <summary>
+/// Interaction logic for EditViewMapToolbar.xaml
+/// </summary>
+public partial class EditViewMapToolbar : ToolBarTray
+{
+    public EditViewMapToolbar()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+
+using DM = Zentafen.Db.Common;
+using DME = Zentafen.Db.Common.Entities;
+using Zentafen.Db.Common;
+using Zentafen.Db.Common.Entities;
+using Zentafen.Map;
+using Zentafen.Map.Entities;
+using Zentafen.Map.Interfaces;
+using Zentafen.Map.Map;
+using Zentafen.Map.Utils;
+using Zentafen.Project.Tables;
+using Zentafen.Project.Scene;
+using Intrasis.SystemUtils;
+
+namespace Zentafen.IntrasisApp.Map
+{
+    /// <summary>
+    /// Layer source backed by a spatial project database; each instance takes the next shared Id at
+    /// construction.
+    /// </summary>
+    public class IntrasisLayerSource : LayerSource, IIntrasisLayerSource, IPluginLayerSource
+    {
+        private IDbSession _dbSession;
+
+        public static IIntrasisLayerSource CreateIntrasisLayerSource(IDbSession dbSession, LayerDef layerDef, string ipfFileName, int srid, DME.GeometryType geomType)
+        {
+            string connectionString = dbSession.IdfFile.BuildConnectionString();
+            string dataSourceInfo = DbUtils.BuildDataSourceString(dbSession);
+
+            return new IntrasisLayerSource(dbSession, dataSourceInfo, connectionString, layerDef, ipfFileName, srid, geomType);
+        }
+
+        internal IntrasisLayerSource(IDbSession dbSession, string dataSourceInfo, string connectionString, LayerDef layerDef, string ipfFileName, int srid, DME.GeometryType geomType)
+        {
+            Id = LayerSource.NextId++;
+            _dbSession = dbSession;
+            LayerDef = layerDef; 
+            GeometryType = geomType;
+            ConnectionString = connectionString;
+            Srid = srid;
+
+            // Keeps a Surface layer definition when the geometry is Polygon; any other pairing
+            // overwrites GeoObjectType from geomType. This mutates the passed LayerDef, which the
+            // caller may share.
+            if (LayerDef.GeoObjectType != GeoObjectType.Surface || geomType != DME.GeometryType.Polygon)
+            {
+                LayerDef.GeoObjectType = geomType.ToGeoObjectType();
+            }
+        }
+
+        internal IntrasisLayerSource(IDbSession dbSession, string dataSourceInfo, string connectionString, GISLayer gisLayer, GISTable gisTable, string ipfFileName, int srid, DME.GeometryType geomType)
+        {
+            Id = LayerSource.NextId++;
+            _dbSession = dbSession;
+            // gisLayer, dataSourceInfo and ipfFileName are accepted but not stored.
+            LayerDef = gisTable.Source.LayerDef;
+            GeometryType = geomType;
+            ConnectionString = connectionString;
+            Srid = srid;
+
+            // Same rule as the other constructor, applied to the LayerDef taken from
+            // gisTable.Source, so that table's definition is changed in place.
+            if (LayerDef.GeoObjectType != GeoObjectType.Surface || geomType != DME.GeometryType.Polygon)
+            {
+                LayerDef.GeoObjectType = geomType.ToGeoObjectType();
+            }
+        }
+
+        public bool AlterOid { get; set; }
+
+        public LayerDef LayerDef { get; } 
+
+        public string ConnectionString { get; }
+
+        public int Srid { get; }
+
+        public bool IsCached { get; }
+
+        protected static int NextFeatureId = 1;
+
+        /// <summary>
+        /// Builds a feature layer from the LayerDef SQL. Returns null, with name left null, when
+        /// loading fails; name is set only on success.
+        /// </summary>
+        public IFeatureLayer AsMapLayer(WpfMapControl mapControl, LibSymbol.Symbol.ISymbol symbol, 
+            out string name, 
+             IList<DME.AttributeDef> attributes = null,
+             IList<DME.AttributeDef> subClassAttributes = null)
+        {
+            name = null;
+
+            GisDb gisDb = GisDb.GetGisDbForConnectionString(ConnectionString);
+            Zentafen.Map.Entities.DbLayer dbLayer = new Zentafen.Map.Entities.DbLayer(gisDb, LayerDef, GeometryType, false);
+            FeatureLayer layer = MapUtils.LoadPostGISLayer(
+                    mapControl,
+                    gisDb,
+                    dbLayer.LayerDef.Sql,
+                    dbLayer.Name,
+                    symbol,
+                    attributes,
+                    subClassAttributes) as FeatureLayer;
+            if (layer == null) { return null; }
+
+            name = dbLayer.Name;
+            // A non-positive Srid means no projection is set, leaving the layer's own spatial
+            // reference in place.
+            ISpatialReference spatialReference = Srid > 0 ? MapUtils.GetSpatialReference(Srid) : null;
+            if (spatialReference != null)
+            {
+                layer.SpatialReference = spatialReference;
+            }
+
+            // Tag carries the LayerDef Guid so the map layer can be matched back to its
+            // definition.
+            layer.Tag = LayerDef.Guid;
+            layer.LayerDef = LayerDef;
+
+            // Validation runs after the spatial reference and LayerDef are assigned, so it sees
+            // the final state.
+            layer.Validate();
+
+            MapUtils.AdjustFieldNames(layer.Shapefile);
+
+            return layer;
+        }
+
+        public void Initialize(object gisLayer)
+        {
+        }
+
+        int IPluginLayerSource.Id => this.Id;
+
+        DM.Entities.GeometryType IPluginLayerSource.GeometryType => this.GeometryType;
+
+        string IPluginLayerSource.LocalDatasetName => this.LocalDatasetName;
+    }
+
+    [Serializable()]
+    [XmlRoot("MapBackground", Namespace = "http://www.zalmerex.se/Intrasis", IsNullable = false)]
+    public class MapBackground
+    {
+        /// <summary>
+        /// FileName and IsValid are runtime state and are not written to the XML.
+        /// </summary>
+        [XmlIgnore]
+        public string FileName { get; set; }
+
+        [XmlIgnore]
+        public bool IsValid { get; set; }
+
+        public bool Visible { get; set; }
+
+        public List<BackgroundLayer> Layers { get; set; }
+
+        public List<SceneModel> SceneModels { get; set; }
+
+        /// <summary>
+        /// Lists start empty so a file lacking those elements still gives non-null collections.
+        /// </summary>
+        public MapBackground()
+        {
+            Layers = new List<BackgroundLayer>();
+            SceneModels = new List<SceneModel>();
+        }
+
+        /// <summary>
+        /// Returns null for a missing file or any read or parse failure; the exception is only
+        /// logged.
+        /// </summary>
+        public static MapBackground Load(string fileName)
+        {
+            try
+            {
+                if (!File.Exists(fileName))
+                {
+                    return null;
+                }
+
+                MapBackground mapBackground;
+                using (StreamReader textReader = new StreamReader(fileName, Encoding.UTF8))
+                {
+                    // XmlResolver is null so external entities and DTD references in the file are
+                    // not resolved.
+                    XmlReader reader = new XmlTextReader(textReader) { XmlResolver = null };
+                    XmlSerializer serializer = new XmlSerializer(typeof(MapBackground));
+                    mapBackground = (MapBackground)serializer.Deserialize(reader);
+                    mapBackground.FileName = fileName;
+                }
+
+                // A background with no layers loads but is marked invalid.
+                mapBackground.IsValid = mapBackground.Layers.Count > 0;
+
+                // Each layer gets OnLoaded only after the whole file has been deserialized.
+                foreach (BackgroundLayer layer in mapBackground.Layers)
+                {
+                    layer.OnLoaded();
+                }
+
+                return mapBackground;
+            }
+            catch (Exception ex)
+            {
+                Kernel32.DebugLog("Exception in MapBackground.Load(): {0}", ex.ToString());
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Overwrites FileName in UTF-8; returns false when FileName is unset or writing throws.
+        /// </summary>
+        public bool Save()
+        {
+            if (string.IsNullOrEmpty(FileName))
+            {
+                Kernel32.DebugLog("FileName is null");
+                return false;
+            }
+
+            try
+            {
+                using (var textWriter = new StreamWriter(FileName, false, Encoding.UTF8))
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(MapBackground));
+                    serializer.Serialize(textWriter, this);
+                }
+
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Kernel32.DebugLog("Exception in MapBackground.Save(): {0}", ex.ToString());
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg.SvgBase;
+using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
+using SvgNet.Elements;
+
+namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
+{
+  /// <summary>
+  /// Exports every PolylineElementViewModel through PolygonBase as open lines.
+  /// </summary>
+  public class PolylineElement
+  {
+    #region Fields
+
+    /// <summary>
+    /// Static and shared by all instances. Call Reset before each export so the numbering starts at
+    /// 1.
+    /// </summary>
+    private static int _nextId;
+
+    private readonly SvgSvgElement _root;
+    private readonly LayoutViewModel _vm;
+    private readonly double _pixelToMillimeterFactor;
+
+    #endregion
+
+    #region Methods
+
+    public static void Reset()
+    {
+      _nextId = 1;
+    }
+
+    #endregion
+
+    public PolylineElement(SvgSvgElement root, LayoutViewModel vm,
+      double pixelToMillimeterFactor)
+    {
+      _root = root ?? throw new ArgumentNullException(nameof(root));
+      _vm = vm ?? throw new ArgumentNullException(nameof(vm));
+      // Zero or negative factors are rejected up front, before they can flip or collapse the
+      // converted sizes.
+      if (pixelToMillimeterFactor <= 0)
+        throw new ArgumentOutOfRangeException(nameof(pixelToMillimeterFactor));
+      _pixelToMillimeterFactor = pixelToMillimeterFactor;
+    }
+
+    public void AddToRoot()
+    {
+      var pb = new PolygonBase<PolylineElementViewModel>(_root, _vm,
+        _pixelToMillimeterFactor);
+      // Passing false leaves the shape open, which is the only difference from the polygon export.
+      pb.AddToRoot("PolylineElement", $"polylineElement{_nextId++}", false);
+    }
+  }
+}

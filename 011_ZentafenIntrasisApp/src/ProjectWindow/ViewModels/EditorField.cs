@@ -1,0 +1,38 @@
+using System;
+using Zentafen.Project;
+using Zentafen.Project.Tables;
+
+namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels;
+
+public class EditorField
+{
+    public EditorField(ITableField tableField)
+    {
+        Name = tableField.Name;
+        Alias = tableField.Alias;
+        FieldType = GetFieldType(tableField);
+    }
+    
+    public string Name { get; }
+    public string Alias { get; }
+    public GISAttributeEditorViewModel.AttributeEditFieldType FieldType { get; }
+    
+    /// <summary>
+    /// Float columns map to the Double editor type; any unlisted data type throws
+    /// NotSupportedException, so constructing an EditorField fails for that column.
+    /// </summary>
+    private static GISAttributeEditorViewModel.AttributeEditFieldType GetFieldType(ITableField tableField)
+    {
+        return tableField.DataType switch
+        {
+            TableFieldDataType.Geometry => GISAttributeEditorViewModel.AttributeEditFieldType.Geometry,
+            TableFieldDataType.Short => GISAttributeEditorViewModel.AttributeEditFieldType.Short,
+            TableFieldDataType.Integer => GISAttributeEditorViewModel.AttributeEditFieldType.Integer,
+            TableFieldDataType.Float => GISAttributeEditorViewModel.AttributeEditFieldType.Double,
+            TableFieldDataType.Double => GISAttributeEditorViewModel.AttributeEditFieldType.Double,
+            TableFieldDataType.Text => GISAttributeEditorViewModel.AttributeEditFieldType.String,
+            TableFieldDataType.Date => GISAttributeEditorViewModel.AttributeEditFieldType.Date,
+            _ => throw new NotSupportedException($"GetFieldType() does not support DataType: {tableField.DataType}")
+        };
+    }
+}

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+
+namespace Zentafen.IntrasisApp.Wizards.Export
+{
+    /// <summary>
+    /// Export settings; setters are internal, so only this assembly fills them in.
+    /// </summary>
+    public class ExportData
+    {
+        public ExportData() {
+            // Defaults: results go to the active view, and every element is exported, not only the
+            // selection.
+            AddToActiveView = true;
+            OnlySelected = false;
+        }
+
+        public ExportType ExportType { get; internal set; }
+
+        public GraphicsType GraphicsType { get; internal set; }
+
+        public FileType FileType { get; internal set; }
+
+        public string TargetName { get; internal set; }
+
+        public string TargetFileName { get; internal set; }
+
+        public string Directory { get; internal set; }
+
+        public bool AddToActiveView { get; internal set; }
+
+        public bool GraphicsEnabled { get; internal set; }
+
+        public Zentafen.Map.Interfaces.ILayer ExportLayer { get; internal set; }
+
+        public Zentafen.Project.Tables.GISTable ExportTable { get; internal set; }
+
+        public Dictionary<GraphicsType, List<NetTopologySuite.Geometries.Geometry>> ExportGraphics { get; internal set; }
+
+        public bool OnlySelected { get; internal set; }
+
+        public Map.Map.WpfMapControl MapControl { get; internal set; }
+
+        public bool DeleteTargetBeforeExport { get; internal set; }
+
+        /// <summary>
+        /// Returns -1 when no map control is set; callers must treat -1 as "no count".
+        /// </summary>
+        public int CountGraphicElements(bool onlySelected) {
+            if (MapControl != null) {
+                return CountGraphicElements(MapControl, onlySelected);
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// Always returns -1 here, whatever map control or flag is passed.
+        /// </summary>
+        public static int CountGraphicElements(Map.Map.WpfMapControl mapControl, bool onlySelected) {
+            return -1;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace Zentafen.Core.DAO
+{
+    public enum DataSessionType
+    {
+        /// <summary>
+        /// Explicit values may be persisted; append new kinds rather than renumbering.
+        /// </summary>
+        CreateDBSession = 0,
+        DocumentImport = 1,
+        ObjectImport = 2,
+        SurveyImport = 3,
+        RasterImport = 4,
+        UISession = 5
+    }
+
+    public enum RelationDirection
+    {
+        /// <summary>
+        /// Any is 0, the default, meaning either direction matches.
+        /// </summary>
+        Any = 0,
+        ParentChild = 1,
+        ChildParent = 2,
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+
+namespace Zentafen.Core
+{
+    /// <summary>
+    /// Holds when and by which user something was done.
+    /// </summary>
+    public class DateTimeInfo
+    {
+        public DateTime Timestamp { get; set; }
+
+        public int UserId { get; set; }
+
+        public DateTimeInfo()
+        {
+        }
+
+        public DateTimeInfo(DateTime timestamp, int userId)
+        {
+            Timestamp = timestamp;
+            UserId = userId;
+        }
+    }
+}

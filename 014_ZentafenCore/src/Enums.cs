@@ -1,0 +1,73 @@
+namespace Zentafen.Core
+{
+    public enum SymbolType
+    {
+        /// <summary>
+        /// Values are explicit and may be stored or compared as integers, so changing or reusing a
+        /// number changes what existing data means.
+        /// </summary>
+        SimpleMarkerSymbol = 0,
+        SimpleLineSymbol = 1,
+        SimpleFillSymbol = 2,
+        CharacterMarkerSymbol = 3,
+        GraduateSymbol = 4,
+        GraduateFillColorSymbol = 5,
+        UniqueValueSymbol = 6,
+        PictureFillSymbol = 7
+    }
+
+    public enum SubClassLocation
+    {
+        /// <summary>
+        /// NotSet is 0, so a default or unassigned value reads as having no placement.
+        /// </summary>
+        NotSet = 0,
+        BeforeName = 1,
+        AfterName = 2,
+        AfterClass = 3,
+        AfterClassAttributes = 4,
+    }
+
+    public enum SessionState
+    {
+        Closed = 0,
+        OpenGuest = 1,
+        LoggedIn = 2,
+        DbSetup = 3
+    }
+
+    public enum PointSymbolStyle
+    {
+        /// <summary>
+        /// NotSet is -1 so that Circle keeps 0 and each defined style keeps its value; do not
+        /// renumber.
+        /// </summary>
+        NotSet = -1,
+        Circle = 0,
+        Square = 1,
+        Cross = 2,
+        X = 3,
+        Diamond = 4,
+        Triangle = 5,
+        Plus = 6,
+        Arrow = 7,
+        Line = 8
+    }
+
+    public enum OpenType
+    {
+        CreateGeoDatabase = 0,
+        ExportOther = 1,
+        ExportOtherGDB = 2,
+        AddFileLayer = 3,
+        AddAccessLayer = 4,
+        AddGdbLayer = 5,
+        Add3DModel = 6,
+        AddGeoPackage = 7,
+        AddFileTable = 8,
+        AddAccessTable = 9,
+        AddGdbTable = 10,
+    }
+
+
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Zentafen.Core
+{
+    /// <summary>
+    /// Long text stored against a single attribute.
+    /// </summary>
+    public interface IFreeText
+    {
+        int AttributeId { get; }
+        string Text { get; set; }
+
+        IAttribute Attribute { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Zentafen.Core
+{
+    /// <summary>
+    /// Join row between an event and an object.
+    /// </summary>
+    public interface IObjectEventRel
+    {
+        int EventId { get; set; }
+        int ObjectId { get; set; }
+        
+        IEvent Event { get; }
+        IObject Object { get; }
+    }
+}

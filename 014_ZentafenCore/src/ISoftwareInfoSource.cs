@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Zentafen.Core
+{
+    /// <summary>
+    /// Supplies the software details listed for the current installation.
+    /// </summary>
+    public interface ISoftwareInfoSource
+    {
+        List<SoftwareInfo> BuildSoftwareInfo();
+    }
+}

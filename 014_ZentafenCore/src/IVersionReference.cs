@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+namespace Zentafen.Core
+{
+    /// <summary>
+    /// Labels a set of definitions; definitions hold a reference to one of these.
+    /// </summary>
+    public interface IVersionReference
+    {
+        int VersionReferenceId { get; }
+        string Name { get; }
+        string Description { get; }
+        string Type { get; }
+        IList<IDefinition> Definitions { get; }
+
+        bool IsEqual(IVersionReference versionReference);
+    }
+}

@@ -1,0 +1,3 @@
+namespace Zentafen.Core.Db
+{
+}

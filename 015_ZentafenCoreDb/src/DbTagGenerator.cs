@@ -1,0 +1,13 @@
+using Zentafen.Core.Db;
+
+
+
+namespace Zentafen.Core.Db
+{
+    public class DbTagGenerator
+    {
+
+
+
+    }
+}

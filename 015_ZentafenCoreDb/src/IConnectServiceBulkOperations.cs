@@ -1,0 +1,6 @@
+namespace Zentafen.Core.Db
+{
+    public interface IConnectServiceBulkOperations
+    {
+    }
+}

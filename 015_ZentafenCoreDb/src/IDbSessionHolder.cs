@@ -1,0 +1,10 @@
+namespace Zentafen.Core.Db
+{
+	/// <summary>
+	/// Gives access to a shared session without passing it through every call.
+	/// </summary>
+	public interface IDbSessionHolder
+	{
+		SessionBase DbSession { get; }
+	}
+}

@@ -1,0 +1,6 @@
+using NHibernate;
+using NHibernate.Linq;
+
+namespace Zentafen.Core.Db
+{
+}

@@ -1,0 +1,11 @@
+using Zentafen.Core.Db;
+using NHibernate;
+using Intrasis.HistoricalCore.Lib;
+
+namespace Zentafen.Core.Db
+{
+	public static class PgGeometryColumnExtensions
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using Zentafen.Core.Db;
+
+namespace Zentafen.Core.Db
+{
+	public static class PgResourceExtensions
+	{
+	}
+}

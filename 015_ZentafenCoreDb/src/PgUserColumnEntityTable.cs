@@ -1,0 +1,12 @@
+using Zentafen.Core.Db;
+using NHibernate;
+
+namespace Zentafen.Core.Db
+{
+    public partial class PgUserColumnEntityTable
+    {
+
+    }
+    
+
+}

@@ -1,0 +1,9 @@
+using System.Security.Cryptography;
+
+namespace Zentafen.Core.Db
+{
+    public partial class PgsqlABodStore
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using Zentafen.Core.Db;
+using NHibernate;
+
+namespace Zentafen.Core.Db
+{
+    public partial class SQLiteAppEntityTable
+    {
+
+
+    }
+}

@@ -1,0 +1,6 @@
+using Zentafen.Core.Db;
+using NHibernate;
+
+namespace Zentafen.Core.Db
+{
+}

@@ -1,0 +1,8 @@
+using Zentafen.Core.Db;
+using Npgsql.Internal;
+using NHibernate;
+using NHibernate.Linq;
+
+namespace Zentafen.Core.Db
+{
+}

@@ -1,0 +1,10 @@
+using Zentafen.Core.Db;
+using NHibernate;
+
+namespace Zentafen.Core.Db
+{
+    public partial class SQLiteUserColumnResExtensions
+    {
+
+    }
+}

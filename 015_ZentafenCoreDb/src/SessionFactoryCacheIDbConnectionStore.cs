@@ -1,0 +1,7 @@
+namespace Zentafen.Core.Db
+{
+    public partial class SessionFactoryCache
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using System.Security.Cryptography;
+
+namespace Zentafen.Core.Db
+{
+    public partial class StandardABodStore
+    {
+
+
+    }
+}

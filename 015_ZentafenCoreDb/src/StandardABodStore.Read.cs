@@ -1,0 +1,8 @@
+using System.Security.Cryptography;
+
+namespace Zentafen.Core.Db
+{
+    public partial class StandardABodStore
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zentafen.Core.Db
+{
+    public static partial class StandardABodStoreExtensions
+    {
+
+
+    }
+}

@@ -1,0 +1,18 @@
+namespace Zentafen.Db.Common.Entities
+{
+    public enum GeometryType
+    {
+        NotSet,
+        Point,
+        LineString,
+        Polygon,
+        MultiPoint,
+        MultiLineString,
+        MultiPolygon,
+        MultiPatch,
+        /// <summary>
+        /// GeometryAny is set to 64 explicitly, away from the numbered shape types.
+        /// </summary>
+        GeometryAny = 64
+    }
+}

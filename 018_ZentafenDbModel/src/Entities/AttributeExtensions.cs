@@ -1,0 +1,377 @@
+using System.Globalization;
+
+namespace Zentafen.DbModel.Entities;
+
+public static class AttributeExtensions
+{
+  public static int? GetIntValue(this Attribute attribute, bool allowNull)
+  {
+    return GetValue<int?>(attribute, allowNull);
+  }
+
+  public static double? GetDecimalValue(this Attribute attribute, bool allowNull)
+  {
+    return GetValue<double?>(attribute, allowNull);
+  }
+
+  public static string GetStringValue(this Attribute attribute, bool allowNull)
+  {
+    return GetValue<string>(attribute, allowNull);
+  }
+
+  public static DateTime? GetDateTimeValue(this Attribute attribute, bool allowNull)
+  {
+    return GetValue<DateTime?>(attribute, allowNull);
+  }
+
+  public static bool? GetBoolValue(this Attribute attribute, bool allowNull)
+  {
+    return GetValue<bool?>(attribute, allowNull);
+  }
+
+  public static IEnumerable<int> GetIntValues(this Attribute attribute)
+  {
+    return attribute.GetValues<int>();
+  }
+
+  public static IEnumerable<double> GetDecimalValues(this Attribute attribute)
+  {
+    return attribute.GetValues<double>();
+  }
+
+  public static IEnumerable<string> GetStringValues(this Attribute attribute)
+  {
+    return attribute.GetValues<string>();
+  }
+
+  internal static IEnumerable<T> GetValues<T>(this Attribute attribute)
+  {
+    // Only Decimal, Int and Selection may hold several values; every other data type throws before
+    // any value is read.
+    Db.Common.IntrasisDataType dataType = attribute.AttributeDef.IntrasisDataType;
+    switch (dataType)
+    {
+      case Db.Common.IntrasisDataType.IntrasisDecimal:
+      case Db.Common.IntrasisDataType.IntrasisInt:
+      case Db.Common.IntrasisDataType.IntrasisSelection:
+        break;
+      default:
+        throw new ArgumentException("DataType does not allow multiple values.");
+    }
+
+    List<T> values = new List<T>();
+    foreach (AttributeValue attributeValue in attribute.AttributeValues)
+    {
+      string value = attributeValue.Value;
+      switch (dataType)
+      {
+        case Db.Common.IntrasisDataType.IntrasisDecimal:
+          // Numeric values can also be read as raw strings; any other T throws on the first value,
+          // so an empty list returns without a check.
+          if (typeof(T) == typeof(string))
+          {
+            values.Add((T)(object)value);
+          }
+          else if (typeof(T) == typeof(double?) || typeof(T) == typeof(double))
+          {
+            values.Add((T)(object)StringToDecimal(value));
+          }
+          else
+          {
+            throw new ArgumentException("DataType mismatch.");
+          }
+
+          break;
+
+        case Db.Common.IntrasisDataType.IntrasisInt:
+          if (typeof(T) == typeof(string))
+          {
+            values.Add((T)(object)value);
+          }
+          else if (typeof(T) == typeof(int?) || typeof(T) == typeof(int))
+          {
+            values.Add((T)(object)StringToInt(value));
+          }
+          else
+          {
+            throw new ArgumentException("DataType mismatch.");
+          }
+
+          break;
+
+        case Db.Common.IntrasisDataType.IntrasisSelection:
+          if (typeof(T) != typeof(string))
+            throw new ArgumentException("DataType mismatch.");
+          values.Add((T)(object)value);
+          break;
+      }
+    }
+    return values;
+  }
+  /// <summary>
+  /// Returns a value of the requested type.
+  /// </summary>
+  /// <param name="allowNull">set allowNull = false, if we want to throw an exception in case of null value</param>
+  internal static T GetValue<T>(this Attribute attribute, bool allowNull)
+  {
+    // allowNull only governs missing or empty values; a type mismatch or an unparsable stored
+    // value throws either way.
+    bool throwIfNull = !allowNull;
+    Db.Common.IntrasisDataType dataType = attribute.AttributeDef.IntrasisDataType;
+
+    if (dataType == Db.Common.IntrasisDataType.IntrasisBLOB)
+      throw new NotSupportedException("Reading BLOB value with GetValue<T>(..) is not supported!");
+
+    // Text values are read from FreeTexts, not AttributeValues; only the first FreeText counts and
+    // any others are ignored.
+    if (dataType == Db.Common.IntrasisDataType.IntrasisText)
+    {
+      if (typeof(T) != typeof(string))
+        throw new ArgumentException("DataType mismatch.");
+      FreeText? ft = attribute.FreeTexts.FirstOrDefault();
+      if (ft == null)
+      {
+        if (throwIfNull)
+        {
+          throw new NullReferenceException();
+        }
+
+        return default(T);
+      }
+
+      return (T)(object)ft.Text;
+    }
+    else if (attribute.AttributeValues.Count == 0)
+    {
+      if (throwIfNull)
+      {
+        throw new NullReferenceException();
+      }
+      return default(T);
+    }
+
+    // Only the first stored value is read, even when the attribute holds several; use GetValues
+    // for the full list.
+    string? value = attribute.AttributeValues.First().Value;
+    if (string.IsNullOrEmpty(value))
+    {
+      if (throwIfNull)
+      {
+        throw new NullReferenceException();
+      }
+      return default(T);
+    }
+    // Any data type except BLOB and Text can be read as the raw stored string, bypassing
+    // conversion.
+    if (typeof(T) == typeof(string))
+      return (T)(object)value;
+
+    switch (dataType)
+    {
+      case Db.Common.IntrasisDataType.IntrasisBool:
+        if (typeof(T) != typeof(bool?))
+          throw new ArgumentException("DataType mismatch.");
+        return (T)(object)StringToBool(value);
+
+      case Db.Common.IntrasisDataType.IntrasisDate:
+        if (typeof(T) != typeof(DateTime?))
+          throw new ArgumentException("DataType mismatch.");
+        return (T)(object)StringToDate(value);
+
+      case Db.Common.IntrasisDataType.IntrasisDecimal:
+        if (typeof(T) == typeof(string))
+          return (T)(object)value;
+        else if (typeof(T) != typeof(double?))
+          throw new ArgumentException("DataType mismatch.");
+        return (T)(object)StringToDecimal(value);
+
+      case Db.Common.IntrasisDataType.IntrasisFile:
+      // File values are read like Int values and convert with the same int parsing.
+      case Db.Common.IntrasisDataType.IntrasisInt:
+        if (typeof(T) == typeof(string))
+          return (T)(object)value;
+        else if (typeof(T) != typeof(int?))
+          throw new ArgumentException("DataType mismatch.");
+        return (T)(object)StringToInt(value);
+
+      case Db.Common.IntrasisDataType.IntrasisObjectLink:
+      case Db.Common.IntrasisDataType.IntrasisSelection:
+      case Db.Common.IntrasisDataType.IntrasisText255:
+        if (typeof(T) != typeof(string))
+          throw new ArgumentException("DataType mismatch.");
+        return (T)(object)value;
+    }
+    // Reached only for a data type with no case above, since every listed case returns or throws.
+    throw new InvalidOperationException("Unknown dataType.");
+  }
+  /// <summary>
+  /// Empty or whitespace input passes for Int, Decimal and Date, because the converters turn it
+  /// into null.
+  /// </summary>
+  public static bool IsValidValueType(string value, Db.Common.IntrasisDataType type)
+  {
+    switch (type)
+    {
+      case Db.Common.IntrasisDataType.IntrasisSelection:
+      case Db.Common.IntrasisDataType.IntrasisObjectLink:
+      case Db.Common.IntrasisDataType.IntrasisText:
+        // everything is allowed
+        return true;
+
+      case Db.Common.IntrasisDataType.IntrasisBool:
+        return TryStringToBool(value);
+
+      case Db.Common.IntrasisDataType.IntrasisInt:
+        return TryStringToInt(value);
+
+      case Db.Common.IntrasisDataType.IntrasisDecimal:
+        return TryStringToDecimal(value);
+
+      case Db.Common.IntrasisDataType.IntrasisDate:
+        return TryStringToDate(value);
+
+      case Db.Common.IntrasisDataType.IntrasisBLOB:
+      case Db.Common.IntrasisDataType.IntrasisFile:
+        return false;
+
+      case Db.Common.IntrasisDataType.IntrasisText255:
+        return Db.Common.UtilFunctions.IsPathValid(value);
+      default:
+        return false;
+    }
+  }
+
+  public static bool TryStringToInt(string value)
+  {
+    if (string.IsNullOrWhiteSpace(value))
+    {
+      return true;
+    }
+
+    return int.TryParse(value, out int intValue);
+  }
+  public static bool TryStringToDecimal(string value)
+  {
+    if (string.IsNullOrWhiteSpace(value))
+    {
+      return true;
+    }
+
+    // A comma is turned into a dot before parsing, so "3,5" and "3.5" both give 3.5;
+    // NumberStyles.Number also accepts group separators and surrounding whitespace.
+    return double.TryParse(value.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out double decimalValue);
+  }
+  public static bool TryStringToDate(string value)
+  {
+    // Values shorter than ten characters count as valid here, and StringToDate turns them into
+    // null.
+    if (string.IsNullOrWhiteSpace(value) || value.Length < 10)
+    {
+      return true;
+    }
+
+
+    // Only the first ten characters are checked, so "2020-01-31T10:00" passes as 2020-01-31 and
+    // any time part is dropped.
+    return DateTime.TryParseExact(value.Substring(0, 10), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dateValue);
+  }
+
+  /// <summary>
+  /// Every input counts as a valid bool; StringToBool turns anything unrecognised into false.
+  /// </summary>
+  public static bool TryStringToBool(string value)
+  {
+    // Trues can be: "-1"  (Access reference), "true", "True", "yes", "Yes"
+    return true;
+  }
+
+  public static int? StringToInt(string value)
+  {
+    if (string.IsNullOrWhiteSpace(value))
+    {
+      return null;
+    }
+
+    // Throws FormatException or OverflowException on text that TryStringToInt rejects, so callers
+    // should validate first.
+    return int.Parse(value);
+  }
+
+  public static double? StringToDecimal(string value)
+  {
+    if (string.IsNullOrWhiteSpace(value))
+    {
+      return null;
+    }
+
+    // Uses the default number style, unlike TryStringToDecimal, so a value with group separators
+    // can pass validation and still throw here.
+    return double.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture);
+  }
+
+  public static DateTime? StringToDate(string value)
+  {
+    if (string.IsNullOrWhiteSpace(value) || value.Length < 10)
+    {
+      return null;
+    }
+
+    return DateTime.ParseExact(value.Substring(0, 10), "yyyy-MM-dd", CultureInfo.InvariantCulture);
+  }
+
+  public static bool? StringToBool(string value)
+  {
+    if (string.IsNullOrWhiteSpace(value))
+    {
+      return null;
+    }
+
+    // "-1", "true" and "yes" (case-insensitive for the words) give true; any other non-empty text
+    // gives false.
+    return
+      string.CompareOrdinal(value, "-1") == 0
+      || string.Compare(value, "true", StringComparison.OrdinalIgnoreCase) == 0
+      || string.Compare(value, "yes", StringComparison.OrdinalIgnoreCase) == 0
+      ;
+  }
+
+  public static string IntToString(int? value)
+  {
+    if (value == null)
+    {
+      return string.Empty;
+    }
+    // Formats with the current culture, while decimals always use the invariant culture.
+    return value.ToString()!;
+  }
+
+  public static string DecimalToString(double? value)
+  {
+    // Invariant culture always writes a dot, so the text round-trips through StringToDecimal.
+    return value?.ToString(CultureInfo.InvariantCulture) ?? string.Empty;
+  }
+
+  public static string DateToString(DateTime? value)
+  {
+    if (value == null)
+    {
+      return string.Empty;
+    }
+    // No culture is given, so the current culture's calendar applies; StringToDate reads the
+    // result back with the invariant culture.
+    return value.Value.ToString("yyyy-MM-dd");
+  }
+
+  public static string BoolToString(bool? value)
+  {
+    if (value == null)
+    {
+      return string.Empty;
+    }
+
+    // Always writes lower-case "true" or "false", both of which StringToBool reads back.
+    if (!value.Value) return "false";
+    return "true";
+
+  }
+}

@@ -1,0 +1,11 @@
+namespace Zentafen.LibSymbol.Utils;
+
+/// <summary>
+/// Where a symbol preview is shown.
+/// </summary>
+public enum SymbolContext
+{ 
+    ContentTreeItemPreview, 
+    UniqueValueList,
+    SymbolPreview,
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using System.Windows;
+
+namespace Zentafen.Project.Layout
+{
+    /// <summary>
+    /// An ellipse drawn on the page layout, kept as outline points together with the size it had
+    /// when drawn.
+    /// </summary>
+    [Serializable]
+    [DataContract( Name = "EllipseElement", Namespace = "http://www.zalmerex.se/Intrasis" )]
+    public class EllipseElement : LayoutControlSettings
+    {
+        #region Properties
+
+        [DataMember]
+        public string Stroke { get; set; }
+
+        [DataMember]
+        public string Fill { get; set; }
+
+        [DataMember]
+        public double StrokeWidth { get; set; }
+
+        [DataMember]
+        public bool ShowFill { get; set; }
+
+        [DataMember]
+        public bool IsTransparent { get; set; }
+
+        [DataMember]
+        public double OriginalHeight { get; set; }
+
+        [DataMember]
+        public double OriginalWidth { get; set; }
+
+        #endregion Properties
+
+        [DataMember]
+        public List<Point> ShapePoints { get; set; }
+    }
+}

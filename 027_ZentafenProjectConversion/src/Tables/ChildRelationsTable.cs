@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+
+namespace Zentafen.ProjectConversion.Tables;
+
+[Serializable]
+[XmlRoot(Namespace = "http://www.heritage.example/Intrasis")]
+public class ChildRelationsTable : IntrasisGISTable
+{
+  public string Description { get; set; }
+
+  [XmlIgnore]
+  public ChildRelationsData ChildRelationsData
+  { get { return Source?.ChildRelationsData; } }
+}

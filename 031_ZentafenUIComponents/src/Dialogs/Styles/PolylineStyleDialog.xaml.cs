@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace Zentafen.UIComponents.Dialogs.Styles;
+
+public partial class PolylineStyleDialog : Window
+{
+    /// <summary>
+    /// Code-behind only loads the XAML, so the dialog's content and bindings come from the markup
+    /// and whatever DataContext is assigned.
+    /// </summary>
+    public PolylineStyleDialog()
+    {
+        InitializeComponent();
+    }
+}
