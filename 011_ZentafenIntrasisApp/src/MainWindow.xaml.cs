@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using Zentafen.IntrasisApp.ViewModels;
 using AvalonDock;
 using AvalonDock.Themes;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using System.Threading.Tasks;
 using System.Linq;
 using System.Windows.Interop;

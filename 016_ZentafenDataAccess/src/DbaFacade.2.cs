@@ -14,7 +14,7 @@ using Zentafen.Db.Common.Geometry.Clipper;
 using Zentafen.Db.Common.Linq;
 using Zentafen.Db.Common.Role;
 using Zentafen.Db.Common.Translations;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Npgsql;
 using Attribute = Zentafen.DataAccess.Entities.Attribute;
 using ClassDef = Zentafen.DataAccess.Entities.ClassDef;
@@ -25,7 +25,7 @@ using SubClassDef = Zentafen.DataAccess.Entities.SubClassDef;
 using Timer = System.Timers.Timer;
 using Transaction = Zentafen.DataAccess.Entities.Transaction;
 using VersionReference = Zentafen.DataAccess.Entities.VersionReference;
-using F = Intrasis.SystemUtils.F;
+using F = Zentafen.SystemUtils.F;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries.Implementation;
 

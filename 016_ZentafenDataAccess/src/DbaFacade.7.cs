@@ -6,7 +6,7 @@ using System.Data;
 using Zentafen.DataAccess.Entities;
 using Object = Zentafen.DataAccess.Entities.Object;
 using Attribute=Zentafen.DataAccess.Entities.Attribute;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using System.Data.Common;

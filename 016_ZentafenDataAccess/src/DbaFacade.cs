@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.DataAccess.Entities;
 using Zentafen.DataAccess.Properties;
 using Zentafen.Db.Common;

@@ -3,7 +3,7 @@ using Npgsql;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
 using Zentafen.Translations;

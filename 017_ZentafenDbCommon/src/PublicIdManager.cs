@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using NHibernate;
 using Npgsql;

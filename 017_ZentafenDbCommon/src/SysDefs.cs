@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Npgsql;
 using System.Data.Common;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Db.Common.Data;
 
 namespace Zentafen.Db.Common

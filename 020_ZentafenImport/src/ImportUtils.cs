@@ -5,7 +5,7 @@ using Zentafen.Map;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using MapWinGIS;
 using NetTopologySuite.Features;

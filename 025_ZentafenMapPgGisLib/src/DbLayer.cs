@@ -8,7 +8,7 @@ using NetTopologySuite.Geometries;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using Zentafen.Db.Common.Entities;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.Map.PgGis.Lib
 {

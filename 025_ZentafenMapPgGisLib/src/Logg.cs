@@ -1,6 +1,6 @@
 using System.Diagnostics;
 
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.Map.PgGis.Lib
 {

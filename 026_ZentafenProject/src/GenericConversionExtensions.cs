@@ -8,7 +8,7 @@ using Intrasis.MapWinGIS.Project;
 using Zentafen.Project.Tables;
 using Zentafen.ProjectConversion;
 using Zentafen.ProjectConversion.Project;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using MapWinGIS;
 using GeoObjectType = Zentafen.Db.Common.GeoObjectType;

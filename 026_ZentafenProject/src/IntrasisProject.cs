@@ -16,7 +16,7 @@ using Zentafen.Map.Interfaces;
 using Zentafen.Map.QGis;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.Project
 {

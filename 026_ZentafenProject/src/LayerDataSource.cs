@@ -8,7 +8,7 @@ using Zentafen.Map;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Project.Scene;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using Shapefile = MapWinGIS.Shapefile;
 

@@ -94,7 +94,7 @@ namespace Zentafen.Project
             }
             catch (Exception ex)
             {
-                Intrasis.SystemUtils.Kernel32.DebugLog(ex.ToString());
+                Zentafen.SystemUtils.Kernel32.DebugLog(ex.ToString());
                 return null;
             }
         }

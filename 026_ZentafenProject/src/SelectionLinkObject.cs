@@ -10,7 +10,7 @@ using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Scene;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase.Dialogs.Service;
 using MapWinGIS;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using Zentafen.Db.Common;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Dialogs;

@@ -2,7 +2,7 @@ using System.Data.Common;
 using Npgsql;
 using Zentafen.Common;
 using Zentafen.Db.Common;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.UIComponents
 {

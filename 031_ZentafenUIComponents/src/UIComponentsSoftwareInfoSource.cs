@@ -4,7 +4,7 @@ using System.ServiceModel.Security.Tokens;
 using System.Management;
 using PdfSharp;
 using PdfSharp.Xps;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.UIComponents
 {

@@ -1,4 +1,4 @@
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using System;
 using System.Windows;
 using System.Windows.Interop;

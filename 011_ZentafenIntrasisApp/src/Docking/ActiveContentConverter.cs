@@ -2,7 +2,7 @@ using Zentafen.IntrasisApp.EditView.ViewModels;
 using Zentafen.IntrasisApp.ObjectBrowser.ViewModels;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.IntrasisApp.TableWindow.ViewModels;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using System;
 using System.Globalization;
 using System.Windows.Data;

@@ -10,7 +10,7 @@ using System.Windows;
 using CefSharp;
 using Zentafen.Db.Common.Data;
 using Zentafen.Project.Scene;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIComponents.Dialogs;

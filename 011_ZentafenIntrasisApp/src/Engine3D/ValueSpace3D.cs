@@ -3,7 +3,7 @@ using Zentafen.Map.Entities;
 using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.Project.Scene;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Mathematics;

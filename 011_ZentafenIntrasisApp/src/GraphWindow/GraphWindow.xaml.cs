@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Zentafen.IntrasisApp.GraphWindow.ViewModels;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Components;
 using Point = System.Windows.Point;

@@ -191,7 +191,7 @@ public class BackgroundLayer : IBackgroundLayer
         }
         catch (Exception ex)
         {
-            Intrasis.SystemUtils.Kernel32.DebugLog(ex.ToString());
+            Zentafen.SystemUtils.Kernel32.DebugLog(ex.ToString());
         }
     }
 }

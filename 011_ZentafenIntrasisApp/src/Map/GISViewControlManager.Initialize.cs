@@ -8,7 +8,7 @@ using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIComponents.Components.DynamicDataGrid;
 using MapWinGIS;

@@ -4,7 +4,7 @@ using Zentafen.Map.QGis;
 using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using System.Collections;
 using System.Windows.Documents;
 using Zentafen.Common;

@@ -17,7 +17,7 @@ using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.Project.Interfaces;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIComponents.Components.DynamicDataGrid;

@@ -16,7 +16,7 @@ using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Tables;
 using Zentafen.Project.Scene;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.IntrasisApp.Map
 {

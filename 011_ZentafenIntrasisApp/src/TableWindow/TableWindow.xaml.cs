@@ -10,7 +10,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.IntrasisApp.TableWindow.ViewModels;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIComponents.Components.DynamicDataGrid;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;

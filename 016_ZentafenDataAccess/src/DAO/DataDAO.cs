@@ -10,8 +10,8 @@ using System.Reflection;
 using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DAO;
-using Intrasis.SystemUtils;
-using Intrasis.SystemUtils.Utils;
+using Zentafen.SystemUtils;
+using Zentafen.SystemUtils.Utils;
 using Zentafen.Translations;
 using IObject = Zentafen.Db.Common.IObject;
 

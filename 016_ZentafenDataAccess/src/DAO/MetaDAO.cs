@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 
 namespace Zentafen.DataAccess.DAO

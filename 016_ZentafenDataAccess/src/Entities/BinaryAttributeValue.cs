@@ -1,7 +1,7 @@
 using System;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.DataAccess.Properties;
 
 namespace Zentafen.DataAccess.Entities

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Zentafen.Db.Common;
 using Zentafen.DbModel.Entities;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using NHibernate;
 

@@ -7,7 +7,7 @@ using System.Xml.Serialization;
 
 using Zentafen.Import.Utils;
 using Zentafen.Db.Common;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 
 namespace Zentafen.Import.FileImport

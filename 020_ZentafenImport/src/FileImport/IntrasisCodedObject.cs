@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DAO;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 
 namespace Zentafen.Import.FileImport

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Data.Odbc;
 using System.Data.OleDb;
 using MaxRev.Gdal.Core;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using System.Data.SQLite;
 using NetTopologySuite;
 using GeoAPI;

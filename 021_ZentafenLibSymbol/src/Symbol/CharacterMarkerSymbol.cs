@@ -1,5 +1,5 @@
 using Zentafen.Db.Common;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 using System;
 using System.Collections.Generic;

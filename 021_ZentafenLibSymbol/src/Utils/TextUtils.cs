@@ -1,4 +1,4 @@
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 
 using MapWinGIS;
 using System;

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using AxMapWinGIS;
 using Zentafen.Map.Map;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 
 namespace Zentafen.Map.Commands;

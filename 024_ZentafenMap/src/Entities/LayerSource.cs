@@ -2,7 +2,7 @@ using System;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using IEnvelope = Zentafen.Map.Interfaces.IEnvelope;
 using ISpatialReference = Zentafen.Map.Interfaces.ISpatialReference;

@@ -7,7 +7,7 @@ using System.Linq;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Db.Common.Interfaces;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using Npgsql;
 using NetTopologySuite.IO;

@@ -7,8 +7,8 @@ using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Db.Common.Interfaces;
-using Intrasis.Imaging;
-using Intrasis.SystemUtils;
+using Zentafen.Imaging;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.Map.Entities
 {

@@ -20,8 +20,8 @@ using Zentafen.Map.Entities;
 using Zentafen.Map.Forms;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
-using Intrasis.SystemUtils.BaseClasses;
+using Zentafen.SystemUtils;
+using Zentafen.SystemUtils.BaseClasses;
 using MapWinGIS;
 
 namespace Zentafen.Map.QGis

@@ -6,7 +6,7 @@ using System.Text;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Map.PgGis.Lib.Properties;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 using Npgsql;
 using NpgsqlTypes;

@@ -6,7 +6,7 @@ using Zentafen.Map.Entities;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Scene.Style;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 using System;

@@ -12,7 +12,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using NetTopologySuite.Geometries;
 using Zentafen.Db.Common.Entities;
 using Table = Zentafen.Project.Tables.Table;

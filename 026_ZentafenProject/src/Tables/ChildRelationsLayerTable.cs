@@ -14,7 +14,7 @@ using Zentafen.Map.Entities;
 using Zentafen.Map.Map;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 

@@ -13,7 +13,7 @@ using Zentafen.Map;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Intrasis.Den.v3;
 using Zentafen.Import.Utils;

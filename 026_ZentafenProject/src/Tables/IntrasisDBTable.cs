@@ -18,7 +18,7 @@ using Zentafen.Map;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Base;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.Project.Tables
 {

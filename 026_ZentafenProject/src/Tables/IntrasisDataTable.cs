@@ -6,7 +6,7 @@ using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;

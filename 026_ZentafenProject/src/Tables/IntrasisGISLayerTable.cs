@@ -8,7 +8,7 @@ using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Serialization;
 using Zentafen.ProjectConversion;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using System;
 using System.Collections.Generic;

@@ -12,7 +12,7 @@ using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Serialization;
 using MapWinGIS;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 
 namespace Zentafen.Project.Tables

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using Zentafen.Db.Common;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
-using Intrasis.SystemUtils.Extensions;
+using Zentafen.SystemUtils;
+using Zentafen.SystemUtils.Extensions;
 using System.Linq;
 using System.Runtime.Serialization;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.Project.Tables;
 

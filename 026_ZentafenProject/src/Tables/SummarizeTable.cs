@@ -8,7 +8,7 @@ using Zentafen.Common.Utils;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 
 namespace Zentafen.Project.Tables;

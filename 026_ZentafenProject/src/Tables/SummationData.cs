@@ -1,7 +1,7 @@
 using Zentafen.Db.Common;
 using Zentafen.Geometry;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using NetTopologySuite.Geometries;
 using System;

@@ -7,7 +7,7 @@ using Zentafen.Common;
 using Zentafen.Geometry;
 using Zentafen.Map.Entities;
 using Zentafen.Project.TableViews;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Project.UI.TableView;

@@ -9,11 +9,11 @@ using System.Xml.Serialization;
 using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.Map;
 using Zentafen.Map.Entities;
 using Zentafen.Project.Scene;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 
 namespace Zentafen.Project.Tables

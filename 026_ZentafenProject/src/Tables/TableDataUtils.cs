@@ -4,7 +4,7 @@ using System.IO;
 using System.Text;
 using System.Linq;
 using Zentafen.Db.Common;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Db.Common.Entities;
 using System.Collections.Generic;
 using MapWinGIS;

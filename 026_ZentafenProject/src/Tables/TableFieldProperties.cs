@@ -2,7 +2,7 @@ using Zentafen.Common.Utils;
 using Zentafen.Db.Common;
 using Zentafen.Map;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Zentafen.Common;
 using Zentafen.Common.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.ProjectConversion.Project;
 

@@ -1,5 +1,5 @@
 using System.Globalization;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.ProjectConversion.Project;
 

@@ -1,5 +1,5 @@
 using Zentafen.Common.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.ProjectConversion.Tables;
 

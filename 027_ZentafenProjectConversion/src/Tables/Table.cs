@@ -1,7 +1,7 @@
 using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.Map;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using System;
 using System.Data.Common;

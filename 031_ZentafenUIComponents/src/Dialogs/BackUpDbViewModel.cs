@@ -9,7 +9,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

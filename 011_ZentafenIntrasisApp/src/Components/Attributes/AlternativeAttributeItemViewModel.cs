@@ -6,7 +6,7 @@ using Zentafen.Db.Common;
 using Zentafen.UIBase;
 using Zentafen.UIComponents;
 using Zentafen.Translations;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.IntrasisApp.Components.Attributes
 {

@@ -3,7 +3,7 @@ using System.Linq;
 
 using Zentafen.Db.Common;
 using Zentafen.Translations;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 
 namespace Zentafen.IntrasisApp.Components.Attributes

@@ -5,7 +5,7 @@ using Zentafen.Db.Common;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Components.CheckComboBox;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 
 namespace Zentafen.IntrasisApp.Components.Attributes

@@ -12,7 +12,7 @@ using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.OpenFile;
 using Zentafen.UIComponents;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 
 namespace Zentafen.IntrasisApp.Components.Attributes

@@ -5,7 +5,7 @@ using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
 using Zentafen.UIBase;
 using Zentafen.UIComponents;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 
 namespace Zentafen.IntrasisApp.Components.Attributes

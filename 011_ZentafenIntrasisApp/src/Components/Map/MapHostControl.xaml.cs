@@ -1,5 +1,5 @@
 using AxMapWinGIS;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using System;
 using System.Windows.Controls;
 using System.Windows.Input;

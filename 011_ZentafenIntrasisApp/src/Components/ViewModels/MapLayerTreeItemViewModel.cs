@@ -8,7 +8,7 @@ using System.Windows.Media.Imaging;
 using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Windows.Media.Imaging;
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.Map.Interfaces;
 using Zentafen.Translations;
 using Zentafen.UIBase;

@@ -1,5 +1,5 @@
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.IntrasisApp.Map;
 using Zentafen.Project;
 using Zentafen.UIBase;

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows.Media.Imaging;
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.IntrasisApp.Map;
 using Zentafen.IntrasisApp.ResourceAccessor;
 using Zentafen.Map.Interfaces;

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels;
 using Zentafen.IntrasisApp.GraphWindow.ViewModels;
 using Zentafen.Project.Tables;

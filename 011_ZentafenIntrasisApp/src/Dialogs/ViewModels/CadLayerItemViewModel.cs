@@ -2,7 +2,7 @@ using System.Diagnostics;
 using System.Windows.Media.Imaging;
 using Zentafen.Db.Common;
 using Zentafen.Geometry;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.UIBase;
 using NetTopologySuite.Geometries;
 

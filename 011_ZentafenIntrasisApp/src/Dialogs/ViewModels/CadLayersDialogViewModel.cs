@@ -5,7 +5,7 @@ using System.Windows.Input;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Geometry;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;

@@ -3,7 +3,7 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.DAO;
 using Zentafen.IntrasisApp.Components.Attributes;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Common.Utils;
 using Intrasis.Log;
 using Zentafen.UIBase;

@@ -10,7 +10,7 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.DAO;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.IntrasisApp.Components.Attributes;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

@@ -4,7 +4,7 @@ using System.Windows;
 using Zentafen.Common;
 using Zentafen.Common.Utils;
 using Zentafen.Db.Common;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

@@ -4,7 +4,7 @@ using Zentafen.Common.Utils;
 using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.TableWindow.ViewModels;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

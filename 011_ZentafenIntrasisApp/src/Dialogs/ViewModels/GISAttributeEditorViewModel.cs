@@ -14,7 +14,7 @@ using Zentafen.Map.Layers;
 using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

@@ -12,7 +12,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using Intrasis.SystemUtils;
+	using Zentafen.SystemUtils;
 
 	public class GISViewPropertiesDialogViewModel : BaseDialogViewModel
 	{

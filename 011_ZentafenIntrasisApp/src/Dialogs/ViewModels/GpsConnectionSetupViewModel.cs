@@ -14,7 +14,7 @@ using Zentafen.Common.Entities;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using Zentafen.Map.Entities;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

@@ -11,7 +11,7 @@ using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Scene;
 using Zentafen.Project.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

@@ -11,7 +11,7 @@ using Zentafen.IntrasisApp.Components.Map;
 using Zentafen.IntrasisApp.EditView.ViewModels;
 using Zentafen.Map.Interfaces;
 using Zentafen.Project;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

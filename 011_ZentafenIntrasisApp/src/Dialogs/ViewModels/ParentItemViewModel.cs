@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Windows.Media.Imaging;
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Menus;
 

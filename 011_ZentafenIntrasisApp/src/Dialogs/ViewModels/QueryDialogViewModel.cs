@@ -19,7 +19,7 @@ using Zentafen.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Scene;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

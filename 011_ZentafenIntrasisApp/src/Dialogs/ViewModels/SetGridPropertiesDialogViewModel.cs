@@ -5,7 +5,7 @@ using MapWinGIS;
 using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

@@ -6,7 +6,7 @@ using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.Components.ViewModels;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;

@@ -11,7 +11,7 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Map.Entities;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;

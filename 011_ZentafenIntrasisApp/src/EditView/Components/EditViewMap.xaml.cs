@@ -5,7 +5,7 @@ using Microsoft.Win32;
 using Zentafen.IntrasisApp.EditView.ViewModels;
 using Zentafen.Map.Map;
 using Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 
 namespace Zentafen.IntrasisApp.EditView.Components;

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Zentafen.IntrasisApp.EditView.ViewModels;
 using Zentafen.Map.Project.Wpf.Commands;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 
 namespace Zentafen.IntrasisApp.EditView.Components;

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Zentafen.Map.Map;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.IntrasisApp.EditView.Components
 {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using Zentafen.Map.Core.MapInteractionModes;
 using Zentafen.Map.Map;
 using MapWinGIS;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 
 namespace Zentafen.IntrasisApp.EditView.Components;

@@ -11,7 +11,7 @@ using Zentafen.LibSymbol;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Components.CheckComboBox;
 using Control = System.Windows.Controls.Control;

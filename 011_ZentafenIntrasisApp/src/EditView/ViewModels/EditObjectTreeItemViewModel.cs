@@ -5,7 +5,7 @@ using System.Windows.Media.Imaging;
 using Zentafen.Db.Common;
 using Zentafen.Geometry;
 using Zentafen.Import.FileImport;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.Map.Interfaces;
 using Zentafen.Translations;
 using Zentafen.UIBase;

@@ -7,11 +7,11 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
     using System.Windows.Media.Imaging;
     using Intrasis.Admin;
     using Zentafen.Db.Common;
-    using Intrasis.Imaging;
+    using Zentafen.Imaging;
     using Zentafen.Map.Interfaces;
     using Intrasis.MapProject.Project;
     using Zentafen.Project.Scene;
-    using Intrasis.SystemUtils;
+    using Zentafen.SystemUtils;
     using Zentafen.Translations;
     using Zentafen.Project.Context;
     using Zentafen.UIBase;

@@ -20,7 +20,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
     using Zentafen.Map.Enums;
     using Zentafen.Map.Interfaces;
     using Zentafen.Map.Utils;
-    using Intrasis.SystemUtils;
+    using Zentafen.SystemUtils;
     using Zentafen.UIBase;
     using Zentafen.UIBase.Dialogs.Service;
     using MapWinGIS;

@@ -19,7 +19,7 @@ using Zentafen.IntrasisApp.EditView.ViewModels;
 using Zentafen.Common;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Dialogs.Service;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Microsoft.Win32;
 using Zentafen.IntrasisApp.Components.Map;
 using Zentafen.IntrasisApp.Components.Map.GISViewCommands;

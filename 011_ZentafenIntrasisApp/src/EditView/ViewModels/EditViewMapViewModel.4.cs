@@ -9,7 +9,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels {
    using Zentafen.Map.Interfaces;
    using Zentafen.Map.Map;
    using Zentafen.Map.Utils;
-   using Intrasis.SystemUtils;
+   using Zentafen.SystemUtils;
    using Zentafen.UIBase.Dialogs.Service;
    using Zentafen.IntrasisApp.Components.Map;
    using Point = NetTopologySuite.Geometries.Point;

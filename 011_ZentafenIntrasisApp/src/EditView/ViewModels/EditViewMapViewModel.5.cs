@@ -17,7 +17,7 @@ using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Models;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using MapWinGIS;
 using Microsoft.Win32;

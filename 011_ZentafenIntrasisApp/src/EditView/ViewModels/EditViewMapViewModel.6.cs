@@ -9,7 +9,7 @@ using Zentafen.Map.GTransLibrary;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.RDNAPTRANS2018;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Dialogs.Service;

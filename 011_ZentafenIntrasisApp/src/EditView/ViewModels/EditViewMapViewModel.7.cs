@@ -25,7 +25,7 @@ using Zentafen.Map.Enums;
 using Zentafen.Map.Exceptions;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Dialogs;

@@ -42,7 +42,7 @@ using Zentafen.Project.ViewModels.DbEntity.AttributeType;
 using Zentafen.IntrasisApp.Components.Map.AttributeEntry;
 using Zentafen.Project.Utils;
 using Zentafen.Project.ViewModels.ProtoEntities;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using NetTopologySuite.IO;
 using CheckBox = System.Windows.Controls.CheckBox;
 using Cursors = System.Windows.Input.Cursors;

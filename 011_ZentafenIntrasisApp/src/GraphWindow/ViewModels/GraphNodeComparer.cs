@@ -1,6 +1,6 @@
 using Zentafen.Common;
 using Zentafen.IntrasisApp.GraphWindow.ViewModels;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using System.Collections.Generic;
 
 namespace Zentafen.IntrasisApp.GraphWindow.ViewModels

@@ -7,8 +7,8 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using Intrasis.Imaging;
-using Intrasis.Imaging.Drawing;
+using Zentafen.Imaging;
+using Zentafen.Imaging.Drawing;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Menus;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 
 namespace Zentafen.IntrasisApp.GraphWindow.ViewModels
 {

@@ -1,7 +1,7 @@
 using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.Components.Attributes;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using System;
 using System.Collections.Generic;

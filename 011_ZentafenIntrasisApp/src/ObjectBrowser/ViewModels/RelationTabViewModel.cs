@@ -15,7 +15,7 @@ using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.Components.ViewModels;
 using Zentafen.IntrasisApp.Dialogs;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Intrasis.Tables;
 using Zentafen.Translations;
 using Zentafen.UIBase;

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 using Zentafen.UIComponents.Dialogs;
 

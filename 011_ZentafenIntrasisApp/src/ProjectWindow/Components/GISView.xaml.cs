@@ -15,7 +15,7 @@ using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 
 using Zentafen.Project.ApplicationInfo;
 
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase.DataModel;
 using Zentafen.UIBase.Utilities;
 using Zentafen.UIComponents.Dialogs;

@@ -4,7 +4,7 @@ using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.LibSymbol;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using System;
 using System.Windows;
 using System.Windows.Controls;

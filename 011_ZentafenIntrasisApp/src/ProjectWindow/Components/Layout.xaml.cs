@@ -2,7 +2,7 @@ using Zentafen.IntrasisApp.ProjectWindow.Components.LayoutViewCommands;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Model;
 using Zentafen.Map.Commands;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using System;
 using System.Linq;
 using System.Windows;

@@ -2,7 +2,7 @@ using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.IntrasisApp.ProjectWindow.Components.Utilities;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.Components

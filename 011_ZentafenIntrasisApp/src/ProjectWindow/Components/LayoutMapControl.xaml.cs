@@ -5,7 +5,7 @@ using Zentafen.IntrasisApp.ProjectWindow.Components.LayoutViewCommands;
 using Zentafen.IntrasisApp.ProjectWindow.Components.Utilities;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.Map.Commands;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using CursorForms = System.Windows.Forms.Cursor;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.Components;

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Zentafen.IntrasisApp.ProjectWindow.Components.Utilities;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.Components;
 

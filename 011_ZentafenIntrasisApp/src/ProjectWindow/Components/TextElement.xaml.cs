@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using Zentafen.IntrasisApp.ProjectWindow.Components.Utilities;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.Project;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase.UserControls;
 using Zentafen.UIBase.UserControls.Base;
 using Zentafen.UIComponents.UserControls;

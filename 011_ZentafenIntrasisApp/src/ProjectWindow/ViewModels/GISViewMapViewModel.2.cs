@@ -20,7 +20,7 @@ using Zentafen.Map.QGis;
 using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIComponents;
 using Zentafen.UIComponents.Components.DynamicDataGrid;
 using Zentafen.UIComponents.Dialogs;

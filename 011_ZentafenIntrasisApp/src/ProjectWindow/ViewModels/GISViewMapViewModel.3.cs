@@ -26,7 +26,7 @@ using Zentafen.Map.Map;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
 using Zentafen.Project.Theme;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIComponents.Components.DynamicDataGrid;

@@ -25,7 +25,7 @@ using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.Project.Interface;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase.Properties;
 using Zentafen.UIComponents.Components.DynamicDataGrid;
 using Zentafen.UIComponents.Utils;

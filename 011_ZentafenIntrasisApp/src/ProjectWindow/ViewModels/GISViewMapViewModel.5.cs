@@ -16,7 +16,7 @@ using Zentafen.Map.QGis;
 using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIComponents.Components.DynamicDataGrid;
 using MapWinGIS;

@@ -32,7 +32,7 @@ using Zentafen.Project;
 using Zentafen.Project.Interfaces;
 using Zentafen.Project.Tables;
 using Zentafen.Project.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Intrasis.Compat;
 using Zentafen.Translations;
 using Zentafen.UIBase.Utils;

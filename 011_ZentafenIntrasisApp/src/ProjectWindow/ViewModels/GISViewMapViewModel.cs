@@ -56,7 +56,7 @@ using Zentafen.IntrasisApp.ProjectWindow.Views;
 using Zentafen.IntrasisApp.QueryInfo.ViewModels;
 using Zentafen.IntrasisApp.Services;
 using Zentafen.IntrasisApp.UtilityWindows;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase.Menus;
 using Zentafen.UIBase.Controls;
 using Zentafen.UIBase.Dialogs.Service;

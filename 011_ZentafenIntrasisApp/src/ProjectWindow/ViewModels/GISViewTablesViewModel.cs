@@ -9,7 +9,7 @@ using Zentafen.IntrasisApp.Wizards.Summation.ViewModels;
 using Intrasis.Langauge.Translation.Base;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIComponents.Components.DynamicDataGrid;

@@ -1,7 +1,7 @@
 using GongSolutions.Wpf.DragDrop;
 using Zentafen.Db.Common;
 using Zentafen.Geometry;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.Import.AgisoftTiledIndex.Model;
 using Zentafen.IntrasisApp.ApplicationUI.ViewModels;
 using Zentafen.IntrasisApp.Components.ViewModels;
@@ -22,7 +22,7 @@ using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

@@ -1,5 +1,5 @@
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Entities;

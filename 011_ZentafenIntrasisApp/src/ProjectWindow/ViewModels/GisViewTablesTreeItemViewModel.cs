@@ -5,7 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Zentafen.Db.Common;
 using Zentafen.DataAccess;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.IntrasisApp.Dialogs;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.Project;

@@ -12,7 +12,7 @@ using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Interfaces;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map.Interfaces;
 using Zentafen.Project.Layout;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs.Service;

@@ -5,7 +5,7 @@ using Zentafen.Map.Commands;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase.Commands;
 using MapWinGIS;
 using NetTopologySuite.Geometries;

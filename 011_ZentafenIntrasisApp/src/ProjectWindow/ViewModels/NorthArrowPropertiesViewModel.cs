@@ -1,6 +1,6 @@
 using Zentafen.Common;
-using Intrasis.Imaging;
-using Intrasis.SystemUtils;
+using Zentafen.Imaging;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;

@@ -1,9 +1,9 @@
 using Zentafen.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.IntrasisApp.ProjectWindow.Components;
 using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg.Extensions;
 using Zentafen.Map.Entities;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs.Service;

@@ -1,4 +1,4 @@
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.Project;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Menus;

@@ -8,7 +8,7 @@ using System.Windows.Media;
 using Zentafen.IntrasisApp.ProjectWindow.Enums;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Model;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Utilities;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels;

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.Map;
 using Zentafen.Project.Scene;
 using Zentafen.Project.Scene.Style;

@@ -6,7 +6,7 @@ using GongSolutions.Wpf.DragDrop;
 using GongSolutions.Wpf.DragDrop.Utilities;
 using Zentafen.IntrasisApp.ProjectWindow.Components;
 using Zentafen.Map.Interfaces;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels

@@ -4,7 +4,7 @@ using Zentafen.Db.Common;
 using Intrasis.Dbase;
 using Zentafen.UIComponents.Interfaces;
 using Zentafen.UIComponents.UserControls;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIComponents.Input;
 using Zentafen.UIComponents.Dialogs;
 using Zentafen.UIBase.Components;

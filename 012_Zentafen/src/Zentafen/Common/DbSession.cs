@@ -15,7 +15,7 @@ using Zentafen.Db.Common.Criterion;
 using Zentafen.Db.Common.Data;
 using Zentafen.Db.Common.Entities;
 using Zentafen.DbModel.Entities;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 
 using Object = Zentafen.DbModel.Entities.Object;
@@ -300,7 +300,7 @@ namespace Zentafen.Common
             return this._connection.PostgreSqlVersion;
         }
 
-        public static DbSession CreateNewDatabase(Zentafen.Db.Common.IDbSessionFactory sessionFactory, Intrasis.SystemUtils.IMessageService messageBoxService, string targetDirectory, string id, string name, string dbName,
+        public static DbSession CreateNewDatabase(Zentafen.Db.Common.IDbSessionFactory sessionFactory, Zentafen.SystemUtils.IMessageService messageBoxService, string targetDirectory, string id, string name, string dbName,
                                                   NpgsqlConnectionStringBuilder csBuilder, string primaryUser, string signature, string password, int coordinateSystemSrid, int heightSystemSrid,
                                                   object template)
         {

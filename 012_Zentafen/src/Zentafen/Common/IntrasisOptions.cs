@@ -10,7 +10,7 @@ using System.Windows.Media;
 using System.Xml;
 using System.Xml.Serialization;
 using Zentafen.Db.Common;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Microsoft.Win32;
 

@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using Zentafen.Common.Utils;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Serialization;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 
 namespace Zentafen.Project.Scene.Style

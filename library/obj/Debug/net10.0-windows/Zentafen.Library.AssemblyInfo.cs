@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("Zentafen.Library")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+b99a6f3979781c4a38f013ebc545f8fa3301b250")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+2fff312a397173f7524a0a06505b19779aeb4da3")]
 [assembly: System.Reflection.AssemblyProductAttribute("Zentafen.Library")]
 [assembly: System.Reflection.AssemblyTitleAttribute("Zentafen.Library")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]

@@ -13,7 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 {

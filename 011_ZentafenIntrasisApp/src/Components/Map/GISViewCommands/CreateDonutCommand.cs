@@ -9,7 +9,7 @@ using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Geometry;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase.Dialogs.Service;
 using MapWinGIS;

@@ -14,7 +14,7 @@ using Zentafen.UIBase;
 using Zentafen.UIBase.Dialogs.Service;
 using System.Drawing;
 using AxMapWinGIS;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using NetTopologySuite.Geometries;
 using Zentafen.Geometry;
 using MapWinGIS;

@@ -9,7 +9,7 @@ using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 {

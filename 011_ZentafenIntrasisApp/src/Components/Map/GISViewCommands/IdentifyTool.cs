@@ -6,7 +6,7 @@ using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.Map.Commands;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase.Dialogs.Service;
 
 namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands

@@ -4,7 +4,7 @@ using Zentafen.Map.Entities;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Buffer;

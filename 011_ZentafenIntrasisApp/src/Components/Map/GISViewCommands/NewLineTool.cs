@@ -3,7 +3,7 @@ using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using Zentafen.Map.Commands;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Map;
 using Zentafen.Map.Query;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase.Dialogs.Service;
 using MapWinGIS;
 using NetTopologySuite.Geometries;

@@ -5,7 +5,7 @@ using Zentafen.Map.Commands;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using NetTopologySuite.Algorithm;
 using NetTopologySuite.Geometries;
@@ -189,7 +189,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             // Rotation is about the centroid. The angle is converted from degrees to radians
             // before use.
             AffineTransformation? affineTransformation = new AffineTransformation();
-            double ar = Intrasis.SystemUtils.Functions.DegreesToRadians(deltaAngle);
+            double ar = Zentafen.SystemUtils.Functions.DegreesToRadians(deltaAngle);
 
             NetTopologySuite.Geometries.Point point = _activeGeometry.Centroid;
             affineTransformation.Rotate(ar, point.X, point.Y);
@@ -276,7 +276,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             double r = Angle(_startX.Value, _startY.Value, x, y) - _initialAngle;
 
             AffineTransformation? affineTransformation = new AffineTransformation();
-            double ar = Intrasis.SystemUtils.Functions.DegreesToRadians(r);
+            double ar = Zentafen.SystemUtils.Functions.DegreesToRadians(r);
 
             NetTopologySuite.Geometries.Point point = _activeGeometry.Centroid;
             affineTransformation.Rotate(ar, point.X, point.Y);

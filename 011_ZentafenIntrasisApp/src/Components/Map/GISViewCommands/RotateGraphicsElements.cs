@@ -2,7 +2,7 @@ using Zentafen.Geometry;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries.Utilities;
@@ -42,7 +42,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         private static void RotateElements(float angle, IFeatureLayer? featureLayer)
         {
             AffineTransformation? affineTransformation = new AffineTransformation();
-            double ar = Intrasis.SystemUtils.Functions.DegreesToRadians(angle);
+            double ar = Zentafen.SystemUtils.Functions.DegreesToRadians(angle);
 
             IShapefile? shpFile = featureLayer?.Shapefile;
             if (shpFile == null || shpFile.NumSelected <= 0)

@@ -10,7 +10,7 @@ using Zentafen.IntrasisApp.Dialogs;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.IntrasisApp.EditView.Views;
 using Zentafen.UIBase.Dialogs.Service;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using NetTopologySuite.Geometries;
 using System;
 using System.Collections.Generic;

@@ -63,7 +63,7 @@ namespace Zentafen.IntrasisApp.Dialogs.LayerPropertiesTabs.ViewModels {
                 _maximumScale = ((IDynamicVisibility)_featureLayer).MaxVisibleScale;
             }
             catch (System.Exception e) {
-                Intrasis.SystemUtils.Kernel32.DebugLog(e.ToString());
+                Zentafen.SystemUtils.Kernel32.DebugLog(e.ToString());
             }
         }
     }

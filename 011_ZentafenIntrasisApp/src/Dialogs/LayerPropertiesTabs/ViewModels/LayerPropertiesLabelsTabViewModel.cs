@@ -4,7 +4,7 @@ using Zentafen.Map.Interfaces;
 using Zentafen.Project;
 using Zentafen.Project.Scene;
 using Zentafen.Project.Scene.Style;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

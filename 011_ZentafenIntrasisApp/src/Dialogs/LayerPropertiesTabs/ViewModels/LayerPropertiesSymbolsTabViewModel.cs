@@ -18,7 +18,7 @@ using Zentafen.Project;
 using Zentafen.Project.Scene;
 using Zentafen.Project.Scene.Style;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

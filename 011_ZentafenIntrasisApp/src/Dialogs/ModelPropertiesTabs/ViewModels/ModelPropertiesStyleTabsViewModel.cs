@@ -248,7 +248,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ModelPropertiesTabs.ViewModels {
                 LayerFaceCullingOnly = null;
             }
             catch (Exception e) {
-                Intrasis.SystemUtils.Kernel32.DebugLog(e.ToString());
+                Zentafen.SystemUtils.Kernel32.DebugLog(e.ToString());
                 SelectedDisplayMode = Strings.PointCloud;
             }
         }

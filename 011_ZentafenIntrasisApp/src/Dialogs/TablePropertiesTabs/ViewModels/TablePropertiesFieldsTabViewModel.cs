@@ -1,4 +1,4 @@
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.Project.Tables.RasterImages;
 using Zentafen.Project.Tables;
 using Zentafen.Project.Tables.ExternalTableFields;

@@ -7,7 +7,7 @@ using Zentafen.Db.Common.Data;
 using Zentafen.Project.Tables;
 using Zentafen.Translations;
 using Zentafen.UIBase;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Npgsql;
 using Zentafen.DataAccess.Properties;
 using Zentafen.Db.Common;

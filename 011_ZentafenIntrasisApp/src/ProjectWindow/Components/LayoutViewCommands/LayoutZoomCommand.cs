@@ -1,6 +1,6 @@
 using System.Windows;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.Components.LayoutViewCommands;
 

@@ -1,7 +1,7 @@
 using System.Windows;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Interfaces;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.Components.LayoutViewCommands;
 

@@ -71,7 +71,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Pdf
             {
                 // Any failure reading the media size is logged and treated as A4 so the export
                 // still goes on.
-                Intrasis.SystemUtils.Kernel32.DebugLog(e.ToString());
+                Zentafen.SystemUtils.Kernel32.DebugLog(e.ToString());
                 return PdfSharp.PageSize.A4;
             }
         }

@@ -18,7 +18,7 @@ using Zentafen.Map;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;

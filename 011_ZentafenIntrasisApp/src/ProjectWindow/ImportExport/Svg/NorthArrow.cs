@@ -9,7 +9,7 @@ using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using SvgNet.Elements;
 using SvgNet.Types;
 using SVGImage.SVG;
-using static Intrasis.SystemUtils.Kernel32;
+using static Zentafen.SystemUtils.Kernel32;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
 {

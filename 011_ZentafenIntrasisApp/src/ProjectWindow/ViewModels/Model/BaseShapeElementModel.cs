@@ -1,6 +1,6 @@
 using System.Windows.Input;
 using System.Windows.Media;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.IntrasisApp.ProjectWindow.Components;
 using Zentafen.IntrasisApp.ProjectWindow.Components.DrawOptions;

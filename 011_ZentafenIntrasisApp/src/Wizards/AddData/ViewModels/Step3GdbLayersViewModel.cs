@@ -10,7 +10,7 @@ using Zentafen.IntrasisApp.Components.ViewModels;
 using Zentafen.UIBase.Components;
 using Zentafen.UIBase.Data;
 using Zentafen.Db.Common;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Map.Interfaces;
 using Zentafen.Translations;
 using Zentafen.UIBase.Dialogs.Service;

@@ -9,7 +9,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using Zentafen.UIComponents.Controls.Wizard;
 using System.Windows.Controls.Primitives;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.Translations;

@@ -35,7 +35,7 @@ public class ChildRelationsWizardViewModel : WizardBaseViewModel
     public ChildRelationsWizardViewModel(IDbSession dbSession, InputDataType inputDataType, bool hasOpenTableOrLayer,
                                          IList<IObject> objects, DatabaseViewViewModel databaseViewViewModel,
                                          string inputTableName, GISViewViewModel activeGisView)
-        : base(Strings.ChildRelationsWizard, Intrasis.Imaging.ImageCacheMgr.GetImage("ChildRelation"))
+        : base(Strings.ChildRelationsWizard, Zentafen.Imaging.ImageCacheMgr.GetImage("ChildRelation"))
     {
         // A plain Common.DbSession is swapped for a DbaSession opened on the same connection
         // string and IDF file; any other session type is used as given.
@@ -317,7 +317,7 @@ public class ChildRelationsWizardViewModel : WizardBaseViewModel
         }
         catch (Exception ex)
         {
-            Intrasis.SystemUtils.Kernel32.DebugLog(ex.ToString());
+            Zentafen.SystemUtils.Kernel32.DebugLog(ex.ToString());
         }
     }
 }

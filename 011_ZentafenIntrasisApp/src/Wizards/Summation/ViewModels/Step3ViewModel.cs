@@ -8,7 +8,7 @@ using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Components;

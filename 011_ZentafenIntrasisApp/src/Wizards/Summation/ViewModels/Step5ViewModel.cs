@@ -1,5 +1,5 @@
 using System.Windows.Media.Imaging;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.Project.Tables;
 using Zentafen.UIBase.Components;
 using Zentafen.Translations;

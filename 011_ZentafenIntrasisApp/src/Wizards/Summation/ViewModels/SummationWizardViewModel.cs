@@ -4,7 +4,7 @@ using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.Map;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase.Components;
 using System;
 using System.Collections.Generic;
@@ -37,7 +37,7 @@ public class SummationWizardViewModel : WizardBaseViewModel
                                     DatabaseViewViewModel databaseViewViewModel,
                                     GISViewViewModel gvViewModel)
         : base(Zentafen.Translations.Strings.SummationWizard,
-               Intrasis.Imaging.ImageCacheMgr.GetImage("SummationWelcome"))
+               Zentafen.Imaging.ImageCacheMgr.GetImage("SummationWelcome"))
     {
         // A Common.DbSession is swapped for a DbaSession opened on the same connection string and
         // IDF file. Any other session is used as it is.

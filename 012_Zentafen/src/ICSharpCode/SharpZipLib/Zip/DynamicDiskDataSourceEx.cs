@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 
 namespace ICSharpCode.SharpZipLib.Zip
 {

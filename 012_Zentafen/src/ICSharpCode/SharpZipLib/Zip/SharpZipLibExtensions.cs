@@ -1,5 +1,5 @@
 using ICSharpCode.SharpZipLib.Zip;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +21,7 @@ namespace ICSharpCode.SharpZipLib.Zip
                 var extractName = ze.Name;
                 // Entry names use '/' as separator, so it is passed through so the folder
                 // structure survives cleaning.
-                extractName = Intrasis.SystemUtils.Functions.CleanFileName(extractName, '/');
+                extractName = Zentafen.SystemUtils.Functions.CleanFileName(extractName, '/');
 
                 var nameWithPath = Path.Combine(baseDirectory, extractName);
                 // Entries whose resolved path leaves baseDirectory (for example through ".."

@@ -1,10 +1,10 @@
 using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.LibSymbol.Utils;
 using Zentafen.Project;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

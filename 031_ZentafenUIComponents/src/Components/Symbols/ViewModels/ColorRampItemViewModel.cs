@@ -8,7 +8,7 @@ using System.Windows.Shapes;
 using ColorMine.ColorSpaces;
 using Zentafen.Common.Entities;
 using Zentafen.Common.Interfaces;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.LibSymbol.Entities;
 using Zentafen.Map.Utils;
 using Zentafen.UIBase;

@@ -1,5 +1,5 @@
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.LibSymbol.Utils;
 using Zentafen.UIBase;
@@ -91,7 +91,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 
             // Both previews are drawn on a white background, converted once to the database color
             // value the renderer expects.
-            _backColor = Intrasis.Imaging.ImgUtils.ColorToDbColorValue(Colors.White);
+            _backColor = Zentafen.Imaging.ImgUtils.ColorToDbColorValue(Colors.White);
             // The marker preview is square at 48x48, while the line preview below is wider at
             // 100x48 so several repeated markers fit along it.
             _markSymbolImgSize = new System.Drawing.Size(48, 48);
@@ -113,7 +113,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
         {
             _dbFacade = dbFacade;
 
-            _backColor = Intrasis.Imaging.ImgUtils.ColorToDbColorValue(Colors.White);
+            _backColor = Zentafen.Imaging.ImgUtils.ColorToDbColorValue(Colors.White);
             _markSymbolImgSize = new System.Drawing.Size(48, 48);
             _symbolImgSize = new System.Drawing.Size(100, 48);
 

@@ -1,8 +1,8 @@
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.LibSymbol.Utils;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Microsoft.Win32;
@@ -47,7 +47,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
         /// </summary>
         public MultiLayerFillSymbolViewModel()
         {
-            _backColor = Intrasis.Imaging.ImgUtils.ColorToDbColorValue(Colors.White);
+            _backColor = Zentafen.Imaging.ImgUtils.ColorToDbColorValue(Colors.White);
 
             this._layers = new ObservableCollection<LayerItemViewModel>();
 

@@ -1,4 +1,4 @@
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using System.Windows.Controls;
 
 namespace Zentafen.UIComponents.Dialogs.Raster.ViewModels;

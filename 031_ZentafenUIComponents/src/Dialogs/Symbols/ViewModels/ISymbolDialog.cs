@@ -1,5 +1,5 @@
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.LibSymbol.Data;
 using Zentafen.LibSymbol.Renderer;
 using Zentafen.LibSymbol.Symbol;

@@ -9,7 +9,7 @@ using Zentafen.IntrasisApp.ProjectWindow.Views.LayoutViews;
 using Zentafen.Map;
 using Zentafen.Project;
 using Zentafen.Project.Layout;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Annotations;
 using System;

@@ -4,7 +4,7 @@ using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Layout.LayoutTemplate.Cont
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Model;
 using Zentafen.Project.Layout;
-using Intrasis.SystemUtils;
+using Zentafen.SystemUtils;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.OpenFile;
 using Newtonsoft.Json;

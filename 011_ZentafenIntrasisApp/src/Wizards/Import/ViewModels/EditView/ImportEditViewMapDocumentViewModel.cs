@@ -1,6 +1,6 @@
 using System.Windows.Input;
 using Zentafen.Db.Common;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.IntrasisApp.Docking;
 using Zentafen.IntrasisApp.EditView.ViewModels;
 using Zentafen.UIBase.Commands;

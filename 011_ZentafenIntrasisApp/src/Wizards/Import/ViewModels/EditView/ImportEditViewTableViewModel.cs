@@ -1,6 +1,6 @@
 using System.Data;
 using System.Windows.Input;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using Zentafen.Import.FileImport;
 using Zentafen.IntrasisApp.Docking;
 using Zentafen.Translations;

@@ -29,7 +29,7 @@ using Zentafen.IntrasisApp.EditView.ShortCutMenu;
 using Zentafen.UIBase.Commands;
 using Zentafen.Db.Models;
 using Zentafen.IntrasisApp.Wizards.Import;
-using Intrasis.Imaging;
+using Zentafen.Imaging;
 using NetTopologySuite.Geometries;
 using MenuItem = Zentafen.UIBase.Menus.MenuItem;
 
