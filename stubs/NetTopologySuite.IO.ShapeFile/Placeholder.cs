@@ -1,0 +1,1 @@
+namespace NetTopologySuite.IO.Handlers { }
