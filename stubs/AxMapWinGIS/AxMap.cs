@@ -16,7 +16,206 @@ namespace AxMapWinGIS
         public AxMap() : base("54f4c2f7-ed40-43b7-9d6f-e45965df7f95")
         {
             eventMulticaster = new AxMapEventMulticaster(this);
+            ShapeEditor.Shapefiles = get_Shapefile;
         }
+
+        private sealed class LayerEntry
+        {
+            public object Object;
+            public bool Visible, DynamicVisibility;
+            public string Name = "", Key = "", Description = "", Filename = "";
+            public double MinScale, MaxScale = 100000000;
+            public int MinZoom, MaxZoom = 100;
+            public float FillTransparency = 1;
+            public Dictionary<string, string> Options = new Dictionary<string, string>();
+        }
+
+        private readonly Dictionary<int, LayerEntry> layers = new Dictionary<int, LayerEntry>();
+        private readonly List<int> positions = new List<int>();
+        private readonly Dictionary<int, List<object[]>> drawings = new Dictionary<int, List<object[]>>();
+        private readonly Dictionary<int, Labels> drawingLabels = new Dictionary<int, Labels>();
+        private int nextHandle;
+        private Extents extents = new ExtentsClass();
+
+        public virtual tkCursorMode CursorMode { get; set; }
+        public virtual tkCursor MapCursor { get; set; }
+        public virtual int UDCursorHandle { get; set; }
+        public virtual bool SendMouseDown { get; set; }
+        public virtual bool SendMouseUp { get; set; }
+        public virtual bool SendMouseMove { get; set; }
+        public virtual SelectionList IdentifiedShapes { get; } = new SelectionList();
+        public virtual ShapeEditor ShapeEditor { get; } = new ShapeEditor();
+        public virtual UndoList UndoList { get; } = new UndoList();
+        public virtual Identifier Identifier { get; } = new Identifier();
+        public virtual Measuring Measuring { get; } = new Measuring();
+        public virtual int NumLayers => positions.Count;
+
+        /// <summary>The visible area; setting it raises ExtentsChanged.</summary>
+        public virtual Extents Extents
+        {
+            get => extents;
+            set
+            {
+                extents = value;
+                eventMulticaster.ExtentsChanged();
+            }
+        }
+
+        /// <summary>Scale as width in map units per (an assumed 0.25 m wide) screen.</summary>
+        public virtual double CurrentScale
+        {
+            get => extents.Width / 0.25;
+            set { var c = extents.Center; double w = value * 0.25 / 2, h = extents.Width > 0 ? w * extents.Height / extents.Width : w; var e = new ExtentsClass(); e.SetBounds(c.x - w, c.y - h, 0, c.x + w, c.y + h, 0); Extents = e; }
+        }
+
+        /// <summary>Adds a shapefile, image, OGR or WMS layer at the top; raises LayerAdded.</summary>
+        public virtual int AddLayer(object @object, bool visible)
+        {
+            if (@object == null) return -1;
+            int handle = nextHandle++;
+            var entry = new LayerEntry { Object = @object, Visible = visible };
+            entry.Filename = (@object as Shapefile)?.Filename ?? (@object as MapWinGIS.Image)?.Filename ?? "";
+            entry.Key = (@object as Shapefile)?.Key ?? "";
+            layers[handle] = entry;
+            positions.Add(handle);
+            eventMulticaster.LayerAdded(handle);
+            return handle;
+        }
+
+        public virtual void RemoveLayer(int layerHandle)
+        {
+            if (!layers.Remove(layerHandle)) return;
+            positions.Remove(layerHandle);
+            eventMulticaster.LayerRemoved(layerHandle, false);
+        }
+
+        public virtual void RemoveLayerWithoutClosing(int layerHandle) => RemoveLayer(layerHandle);
+
+        public virtual void RemoveAllLayers()
+        {
+            foreach (var handle in positions.ToList()) { layers.Remove(handle); positions.Remove(handle); eventMulticaster.LayerRemoved(handle, true); }
+        }
+
+        public virtual bool MoveLayer(int initialPosition, int targetPosition)
+        {
+            if (initialPosition < 0 || initialPosition >= positions.Count || targetPosition < 0 || targetPosition >= positions.Count) return false;
+            int handle = positions[initialPosition];
+            positions.RemoveAt(initialPosition);
+            positions.Insert(targetPosition, handle);
+            return true;
+        }
+
+        private LayerEntry Layer(int layerHandle) => layers.TryGetValue(layerHandle, out var entry) ? entry : null;
+
+        public virtual object get_GetObject(int layerHandle) => Layer(layerHandle)?.Object;
+        public virtual Shapefile get_Shapefile(int layerHandle) => Layer(layerHandle)?.Object as Shapefile;
+        public virtual MapWinGIS.Image get_Image(int layerHandle) => Layer(layerHandle)?.Object as MapWinGIS.Image;
+        public virtual OgrLayer get_OgrLayer(int layerHandle) => Layer(layerHandle)?.Object as OgrLayer;
+        public virtual WmsLayer get_WmsLayer(int layerHandle) => Layer(layerHandle)?.Object as WmsLayer;
+        public virtual int get_LayerHandle(int layerPosition) => layerPosition >= 0 && layerPosition < positions.Count ? positions[layerPosition] : -1;
+        public virtual int get_LayerPosition(int layerHandle) => positions.IndexOf(layerHandle);
+        public virtual string get_LayerFilename(int layerHandle) => Layer(layerHandle)?.Filename ?? "";
+        public virtual bool get_LayerVisible(int layerHandle) => Layer(layerHandle)?.Visible ?? false;
+        public virtual void set_LayerVisible(int layerHandle, bool value) { if (Layer(layerHandle) is { } l) l.Visible = value; }
+        public virtual string get_LayerName(int layerHandle) => Layer(layerHandle)?.Name ?? "";
+        public virtual void set_LayerName(int layerHandle, string value) { if (Layer(layerHandle) is { } l) l.Name = value; }
+        public virtual string get_LayerKey(int layerHandle) => Layer(layerHandle)?.Key ?? "";
+        public virtual void set_LayerKey(int layerHandle, string value) { if (Layer(layerHandle) is { } l) l.Key = value; }
+        public virtual string get_LayerDescription(int layerHandle) => Layer(layerHandle)?.Description ?? "";
+        public virtual void set_LayerDescription(int layerHandle, string value) { if (Layer(layerHandle) is { } l) l.Description = value; }
+        public virtual bool get_LayerDynamicVisibility(int layerHandle) => Layer(layerHandle)?.DynamicVisibility ?? false;
+        public virtual void set_LayerDynamicVisibility(int layerHandle, bool value) { if (Layer(layerHandle) is { } l) l.DynamicVisibility = value; }
+        public virtual double get_LayerMinVisibleScale(int layerHandle) => Layer(layerHandle)?.MinScale ?? 0;
+        public virtual void set_LayerMinVisibleScale(int layerHandle, double value) { if (Layer(layerHandle) is { } l) l.MinScale = value; }
+        public virtual double get_LayerMaxVisibleScale(int layerHandle) => Layer(layerHandle)?.MaxScale ?? 0;
+        public virtual void set_LayerMaxVisibleScale(int layerHandle, double value) { if (Layer(layerHandle) is { } l) l.MaxScale = value; }
+        public virtual int get_LayerMinVisibleZoom(int layerHandle) => Layer(layerHandle)?.MinZoom ?? 0;
+        public virtual void set_LayerMinVisibleZoom(int layerHandle, int value) { if (Layer(layerHandle) is { } l) l.MinZoom = value; }
+        public virtual int get_LayerMaxVisibleZoom(int layerHandle) => Layer(layerHandle)?.MaxZoom ?? 0;
+        public virtual void set_LayerMaxVisibleZoom(int layerHandle, int value) { if (Layer(layerHandle) is { } l) l.MaxZoom = value; }
+        public virtual void set_ShapeLayerFillTransparency(int layerHandle, float value) { if (Layer(layerHandle) is { } l) l.FillTransparency = value; }
+
+        public virtual bool get_LayerVisibleAtCurrentScale(int layerHandle)
+        {
+            var l = Layer(layerHandle);
+            if (l == null || !l.Visible) return false;
+            return !l.DynamicVisibility || (CurrentScale >= l.MinScale && CurrentScale <= l.MaxScale);
+        }
+
+        public virtual Extents get_layerExtents(int layerHandle) => Layer(layerHandle)?.Object switch
+        {
+            Shapefile sf => sf.Extents,
+            MapWinGIS.Image img => img.Extents,
+            WmsLayer wms => wms.BoundingBox,
+            OgrLayer ogr => ogr.GetBuffer().Extents,
+            _ => null
+        };
+
+        public virtual string SerializeLayer(int layerHandle) => Layer(layerHandle) is { } l ? $"<Layer Name=\"{System.Security.SecurityElement.Escape(l.Name)}\" />" : "";
+        public virtual bool DeserializeLayer(int layerHandle, string newVal) => Layer(layerHandle) != null;
+
+        public virtual bool SaveLayerOptions(int layerHandle, string optionsName, bool overwrite, string description)
+        {
+            var l = Layer(layerHandle);
+            if (l == null || (!overwrite && l.Options.ContainsKey(optionsName ?? ""))) return false;
+            l.Options[optionsName ?? ""] = description;
+            return true;
+        }
+
+        public virtual bool LoadLayerOptions(int layerHandle, string optionsName, ref string description)
+        {
+            var l = Layer(layerHandle);
+            if (l == null || !l.Options.TryGetValue(optionsName ?? "", out var d)) return false;
+            description = d;
+            return true;
+        }
+
+        public virtual bool RemoveLayerOptions(int layerHandle, string optionsName) => Layer(layerHandle)?.Options.Remove(optionsName ?? "") ?? false;
+        public virtual bool ReloadOgrLayerFromSource(int ogrLayerHandle) => get_OgrLayer(ogrLayerHandle)?.ReloadFromSource() ?? false;
+        public virtual void RestartBackgroundLoading(int ogrLayerHandle) { }
+
+        /// <summary>Nothing is drawn, so no label is placed.</summary>
+        public virtual PlacedLabels PlaceAllMapLabels(int layerHandle) => new PlacedLabels(Array.Empty<int>());
+
+        public virtual void Redraw() { }
+        public virtual void LockWindow(tkLockMode lockMode) { }
+
+        /// <summary>Screen pixels map onto the extents as if the control were Width x Height pixels.</summary>
+        public virtual void PixelToProj(double pixelX, double pixelY, ref double projX, ref double projY)
+        {
+            projX = extents.xMin + pixelX * extents.Width / Math.Max(Width, 1);
+            projY = extents.yMax - pixelY * extents.Height / Math.Max(Height, 1);
+        }
+
+        public virtual void ProjToPixel(double projX, double projY, ref double pixelX, ref double pixelY)
+        {
+            pixelX = extents.Width > 0 ? (projX - extents.xMin) * Math.Max(Width, 1) / extents.Width : 0;
+            pixelY = extents.Height > 0 ? (extents.yMax - projY) * Math.Max(Height, 1) / extents.Height : 0;
+        }
+
+        public virtual int NewDrawing(tkDrawReferenceList projection)
+        {
+            int handle = drawings.Count == 0 ? 0 : drawings.Keys.Max() + 1;
+            drawings[handle] = new List<object[]>();
+            drawingLabels[handle] = new Labels();
+            return handle;
+        }
+
+        private void Draw(int drawHandle, params object[] item)
+        {
+            if (!drawings.ContainsKey(drawHandle)) drawHandle = drawings.Count == 0 ? NewDrawing(tkDrawReferenceList.dlSpatiallyReferencedList) : drawings.Keys.Max();
+            drawings[drawHandle].Add(item);
+        }
+
+        public virtual void ClearDrawing(int drawHandle) { drawings.Remove(drawHandle); drawingLabels.Remove(drawHandle); }
+        public virtual void ClearDrawings() { drawings.Clear(); drawingLabels.Clear(); }
+        public virtual Labels get_DrawingLabels(int drawingLayerIndex) => drawingLabels.TryGetValue(drawingLayerIndex, out var l) ? l : null;
+        public virtual void DrawPoint(double x, double y, int pixelSize, uint color) => Draw(-1, "point", x, y, pixelSize, color);
+        public virtual void DrawPointEx(int layerHandle, double x, double y, int pixelSize, uint color) => Draw(layerHandle, "point", x, y, pixelSize, color);
+        public virtual void DrawLine(double x1, double y1, double x2, double y2, int pixelWidth, uint color) => Draw(-1, "line", x1, y1, x2, y2, pixelWidth, color);
+        public virtual void DrawLineEx(int layerHandle, double x1, double y1, double x2, double y2, int pixelWidth, uint color) => Draw(layerHandle, "line", x1, y1, x2, y2, pixelWidth, color);
+        public virtual void DrawCircleEx(int layerHandle, double x, double y, double pixelRadius, uint color, bool fill) => Draw(layerHandle, "circle", x, y, pixelRadius, color, fill);
+        public virtual void DrawPolygonEx(int layerHandle, ref object xPoints, ref object yPoints, int numPoints, uint color, bool fill) => Draw(layerHandle, "polygon", xPoints, yPoints, numPoints, color, fill);
 
         public event _DMapEvents_AfterDrawingEventHandler AfterDrawing;
         internal void RaiseOnAfterDrawing(object sender, _DMapEvents_AfterDrawingEvent e) => AfterDrawing?.Invoke(sender, e);
