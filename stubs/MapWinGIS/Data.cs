@@ -53,6 +53,7 @@ namespace MapWinGIS
         public string DriverName => "";
         public bool DynamicLoading { get; set; }
         public ShpfileType ActiveShapeType { get; set; }
+        public ShpfileType ShapeType => ActiveShapeType;
         public object AvailableShapeTypes => new int[] { (int)ActiveShapeType };
         public GeoProjection GeoProjection { get; set; } = new GeoProjectionClass();
         public Shapefile GetBuffer() => buffer;
@@ -147,7 +148,7 @@ namespace MapWinGIS
         public bool UseActiveBandAsAlpha { get; set; }
         public bool ForceSingleBandRendering { get; set; }
         public bool IgnoreColorTable { get; set; }
-        public bool AllowGridRendering { get; set; }
+        public tkGridRendering AllowGridRendering { get; set; }
         public bool AllowHillshade { get; set; }
         public bool UseHistogram { get; set; }
         public bool ReverseGreyscale { get; set; }
@@ -212,7 +213,7 @@ namespace MapWinGIS
         public bool CacheDbfRecords { get; set; }
         public bool CacheShapeRenderingData { get; set; }
         public tkCallbackVerbosity CallbackVerbosity { get; set; }
-        public bool CompressOverviews { get; set; }
+        public tkTiffCompression CompressOverviews { get; set; }
         public PredefinedColorScheme DefaultColorSchemeForGrids { get; set; }
         public bool ForceHideLabels { get; set; }
         public string GdalDataPath { get; set; } = "";
@@ -241,7 +242,7 @@ namespace MapWinGIS
         public bool OverrideLocalCallback { get; set; }
         public tkPixelOffsetMode PixelOffsetMode { get; set; }
         public string ProjPath { get; set; } = "";
-        public PredefinedColorScheme RandomColorSchemeForGrids { get; set; }
+        public bool RandomColorSchemeForGrids { get; set; }
         public tkRasterOverviewCreation RasterOverviewCreation { get; set; }
         public tkGDALResamplingMethod RasterOverviewResampling { get; set; }
         public bool ReprojectLayersOnAdding { get; set; }

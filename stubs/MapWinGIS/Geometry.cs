@@ -77,6 +77,7 @@ namespace MapWinGIS
         public ShpfileType ShapeType { get; set; }
         public string Key { get; set; } = "";
         public int NumPoints => Points.Count;
+        public bool IsEmpty => Points.Count == 0;
         public int NumParts => Parts.Count;
         public bool IsValid => ToNts().IsValid;
         public string IsValidReason => IsValid ? "" : "Invalid geometry";

@@ -70,6 +70,11 @@ namespace MapWinGIS
         string Key { get; set; }
         bool IsJoined { get; }
         int JoinCount { get; }
+
+        // The COM indexed properties, in the form C# callers use on an ITable.
+        ComIndexer<int, int, object> CellValue => new ComIndexer<int, int, object>(get_CellValue, (f, r, v) => EditCellValue(f, r, v));
+        ComIndexer<int, Field> Field => new ComIndexer<int, Field>(get_Field);
+        ComIndexer<string, int> FieldIndexByName => new ComIndexer<string, int>(get_FieldIndexByName);
     }
 
     /// <summary>The control's event sink; the AxMapWinGIS multicaster implements it.</summary>

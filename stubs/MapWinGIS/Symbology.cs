@@ -35,6 +35,8 @@ namespace MapWinGIS
         public tkPointSymbolType PointType { get; set; }
         public string Tag { get; set; } = "";
         public bool UseLinePattern { get; set; }
+        public float LineTransparency { get; set; } = 255;
+        public bool DynamicVisibility { get; set; }
         public bool Visible { get; set; } = true;
         public ShapeDrawingOptions Clone() => (ShapeDrawingOptions)MemberwiseClone();
     }
@@ -76,6 +78,7 @@ namespace MapWinGIS
         private readonly List<ShapefileCategory> items = new List<ShapefileCategory>();
         public int Count => items.Count;
         public string Key { get; set; } = "";
+        public int ClassificationField { get; set; } = -1;
         public ShapefileCategory get_Item(int Index) => Index >= 0 && Index < items.Count ? items[Index] : null;
         public ShapefileCategory Add(string Name) { var c = new ShapefileCategoryClass { Name = Name }; items.Add(c); return c; }
         public bool Add2(ShapefileCategory Category) { items.Add(Category); return true; }
@@ -158,9 +161,22 @@ namespace MapWinGIS
         private readonly List<List<Label>> labels = new List<List<Label>>();
         private readonly List<LabelCategory> categories = new List<LabelCategory>();
 
-        public ILabels() => LabelDrawnInMap = new ComIndexer<int, bool>(_ => false);
+        public ILabels()
+        {
+            LabelDrawnInMap = new ComIndexer<int, bool>(_ => false);
+            Label = new ComIndexer<int, int, Label>(get_Label);
+        }
 
         public ComIndexer<int, bool> LabelDrawnInMap { get; }
+        public ComIndexer<int, int, Label> Label { get; }
+        public bool DynamicVisibility { get; set; }
+        public double MinVisibleScale { get; set; }
+        public double MaxVisibleScale { get; set; } = 100000000;
+        public int MinVisibleZoom { get; set; }
+        public int MaxVisibleZoom { get; set; } = 100;
+        public int FontTransparency { get; set; } = 255;
+        public tkTextRenderingHint TextRenderingHint { get; set; }
+        public string VisibilityExpression { get; set; } = "";
         public string Key { get; set; } = "";
         public bool Visible { get; set; } = true;
         public int Count => labels.Count;

@@ -1,1 +1,0 @@
-namespace NetTopologySuite.IO.Handlers { }
