@@ -2,7 +2,7 @@ namespace RasterImportConverter
 {
   using System;
   using System.IO;
-  using RAA.Intrasis.RasterLib;
+  using Zentafen.RasterLib;
 
   class Program
   {
