@@ -196,15 +196,14 @@ namespace Zentafen.Geometry
                     switch (geoObjectType)
                     {
                         case GeoObjectType.Point:
-                        case GeoObjectType.MultiPoint:
+                        case GeoObjectType.Multipoint:
                             // Distinct drops repeated coordinates, so duplicate points collapse
                             // into one.
                             return MakeGeoMultipoint(geometries.SelectMany(g => g.Coordinates).Distinct().ToArray());
-                        case GeoObjectType.LineString:
+                        case GeoObjectType.Polyline:
                             var lineStrings = geoObjects.Select(go => go.Geometry as LineString).ToArray();
                             return GeomFact.CreateMultiLineString(lineStrings);
                         case GeoObjectType.Polygon:
-                        case GeoObjectType.MultiPolygon:
                             var polygons = geoObjects.Select(go => go.Geometry as Polygon).ToList();
                             var unitedPolygon = GeomFact.CreateMultiPolygon();
                             foreach (var poly in polygons)

@@ -270,11 +270,11 @@ namespace Zentafen.Geometry
         {
             return shpfileType switch
             {
-                ShpfileType.SHP_POINT or ShpfileType.SHP_POINTZ or ShpfileType.SHP_POINTM => GeoObjectType.GEOM_POINT,
-                ShpfileType.SHP_MULTIPOINT or ShpfileType.SHP_MULTIPOINTZ or ShpfileType.SHP_MULTIPOINTM => GeoObjectType.GEOM_MULTIPOINT,
-                ShpfileType.SHP_POLYLINE or ShpfileType.SHP_POLYLINEZ or ShpfileType.SHP_POLYLINEM => GeoObjectType.GEOM_MULTILINE,
-                ShpfileType.SHP_POLYGON or ShpfileType.SHP_POLYGONZ or ShpfileType.SHP_POLYGONM => GeoObjectType.GEOM_MULTIPOLY,
-                _ => GeoObjectType.GEOM_NONE
+                ShpfileType.SHP_POINT or ShpfileType.SHP_POINTZ or ShpfileType.SHP_POINTM => GeoObjectType.Point,
+                ShpfileType.SHP_MULTIPOINT or ShpfileType.SHP_MULTIPOINTZ or ShpfileType.SHP_MULTIPOINTM => GeoObjectType.Multipoint,
+                ShpfileType.SHP_POLYLINE or ShpfileType.SHP_POLYLINEZ or ShpfileType.SHP_POLYLINEM => GeoObjectType.Polyline,
+                ShpfileType.SHP_POLYGON or ShpfileType.SHP_POLYGONZ or ShpfileType.SHP_POLYGONM => GeoObjectType.Polygon,
+                _ => GeoObjectType.NotSet
             };
         }
 
