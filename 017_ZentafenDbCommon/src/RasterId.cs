@@ -2,6 +2,7 @@ using System;
 using NetTopologySuite.Geometries;
 
 namespace Zentafen.Db.Common;
+using Geometry = NetTopologySuite.Geometries.Geometry;
 
 public class RasterId : IEquatable<RasterId>
 {

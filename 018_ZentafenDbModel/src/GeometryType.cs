@@ -12,6 +12,7 @@ using NpgsqlTypes;
 
 namespace Zentafen.DbModel
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     /// <summary>
     /// Maps geometry columns; values are read as binary PostGIS geometry and exposed as immutable
     /// NetTopologySuite geometries.

@@ -9,6 +9,7 @@ using NetTopologySuite.IO.Handlers;
 
 namespace Zentafen.IntrasisApp.Engine3D
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     /// <summary>
     /// Reads a shapefile row by row as a forward cursor: call Read before any accessor, then each
     /// getter works on the current record.

@@ -3,6 +3,7 @@ using NetTopologySuite.Geometries;
 
 namespace Zentafen.DbModel.DAO
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     /// <summary>
     /// Snapshot of a geo object's identifiers, symbol and geometry taken at construction, so later
     /// changes to the entity can be detected by comparing against it.

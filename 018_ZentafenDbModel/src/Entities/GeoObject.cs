@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Linq;
 
 namespace Zentafen.DbModel.Entities;
+using Geometry = NetTopologySuite.Geometries.Geometry;
 
 [GeneratedCode("NHibernateModelGenerator", "1.0.0.0")]
 public class GeoObject : IGeoObject

@@ -20,6 +20,7 @@ using System.Windows.Input;
 
 namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     public partial class EditObjectPropertiesDialogViewModel : BaseDialogViewModel
     {
         internal static bool _openInObjectBrowser;

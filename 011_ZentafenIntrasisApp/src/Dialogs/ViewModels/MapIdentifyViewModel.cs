@@ -35,6 +35,7 @@ using System.Windows.Input;
 
 namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     /// <summary>
     /// View model for the identify dialog: lists picked map or scene features grouped by layer and
     /// shows attributes, category diagnostics and source details for the one selected.

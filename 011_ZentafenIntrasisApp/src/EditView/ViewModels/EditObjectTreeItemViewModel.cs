@@ -14,6 +14,7 @@ using NetTopologySuite.Geometries;
 
 namespace Zentafen.IntrasisApp.EditView.ViewModels
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     /// <summary>
     /// A tree node whose NodeData is one of several payload kinds. The typed accessors below return
     /// null unless NodeData is of that kind.

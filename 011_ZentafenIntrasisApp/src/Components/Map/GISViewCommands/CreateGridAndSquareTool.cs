@@ -25,6 +25,7 @@ using Point = NetTopologySuite.Geometries.Point;
 
 namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     /// <summary>
     /// Map tool for a grid of squares. States run PreClick, RubberBand (sketching), PreRotate (grid
     /// shown), Rotate (dragging) and Done. Double-click in PreRotate stores one Square object per

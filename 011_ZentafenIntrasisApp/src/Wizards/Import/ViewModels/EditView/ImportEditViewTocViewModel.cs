@@ -9,6 +9,7 @@ using System.Collections.Generic;
 
 namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     /// <summary>
     /// Connects the import object tree, the map layer list and the wizard step, forwarding each
     /// call to one of them.
