@@ -1,4 +1,4 @@
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using log4net;
 using Zentafen.SystemUtils;
 using NetTopologySuite.IO;
@@ -20,7 +20,7 @@ namespace Zentafen.Geometry
             List<SoftwareInfo> softwareInfoList = [];
             // The type only locates the assembly whose version is read; any public type from the
             // same assembly would give the same result.
-            string? ver = SoftwareInfo.GetAssemblyVersion(typeof(GeoAPI.GeometryServiceProvider), 3);
+            string? ver = SoftwareInfo.GetAssemblyVersion(typeof(NetTopologySuite.NtsGeometryServices), 3);
             softwareInfoList.Add(new SoftwareInfo("GeoAPI", ver, "https://github.com/NetTopologySuite/GeoAPI"));
 
             ver = SoftwareInfo.GetAssemblyVersion(typeof(LogManager), 3);
