@@ -17,6 +17,8 @@ namespace AxMapWinGIS
         {
             eventMulticaster = new AxMapEventMulticaster(this);
             ShapeEditor.Shapefiles = get_Shapefile;
+            ShapeEditor.AfterEdit = eventMulticaster.AfterShapeEdit;
+            UndoList.Changed = eventMulticaster.UndoListChanged;
         }
 
         private sealed class LayerEntry
@@ -50,16 +52,61 @@ namespace AxMapWinGIS
         public virtual Measuring Measuring { get; } = new Measuring();
         public virtual int NumLayers => positions.Count;
 
-        /// <summary>The visible area; setting it raises ExtentsChanged.</summary>
+        private readonly List<Extents> extentHistory = new List<Extents>();
+        private int extentHistoryPosition = -1;
+        private GeoProjection geoProjection = new GeoProjectionClass();
+
+        /// <summary>The visible area; setting it keeps the previous one for ZoomToPrev and raises
+        /// ExtentsChanged.</summary>
         public virtual Extents Extents
         {
             get => extents;
             set
             {
-                extents = value;
-                eventMulticaster.ExtentsChanged();
+                extentHistory.RemoveRange(extentHistoryPosition + 1, extentHistory.Count - extentHistoryPosition - 1);
+                extentHistory.Add(value);
+                extentHistoryPosition = extentHistory.Count - 1;
+                SetExtents(value);
             }
         }
+
+        private void SetExtents(Extents value)
+        {
+            extents = value;
+            eventMulticaster.ExtentsChanged();
+        }
+
+        public virtual int ZoomToPrev()
+        {
+            if (extentHistoryPosition > 0) SetExtents(extentHistory[--extentHistoryPosition]);
+            return extentHistoryPosition;
+        }
+
+        public virtual int ZoomToNext()
+        {
+            if (extentHistoryPosition < extentHistory.Count - 1) SetExtents(extentHistory[++extentHistoryPosition]);
+            return extentHistory.Count - 1 - extentHistoryPosition;
+        }
+
+        /// <summary>The map's projection; setting it raises ProjectionChanged.</summary>
+        public virtual GeoProjection GeoProjection
+        {
+            get => geoProjection;
+            set
+            {
+                geoProjection = value;
+                eventMulticaster.ProjectionChanged();
+            }
+        }
+
+        public virtual tkUnitsOfMeasure MapUnits { get; set; } = tkUnitsOfMeasure.umMeters;
+        public virtual string Key { get; set; } = "";
+        public virtual int LastErrorCode => 0;
+        public virtual string get_ErrorMsg(int errorCode) => errorCode == 0 ? "No Error" : "Error " + errorCode;
+        public virtual ComIndexer<int, Labels> DrawingLabels => new ComIndexer<int, Labels>(get_DrawingLabels);
+
+        /// <summary>No tiles are served here; nothing is loaded.</summary>
+        public virtual bool LoadTilesForSnapshot(Extents extents, int width, string key) => true;
 
         /// <summary>Scale as width in map units per (an assumed 0.25 m wide) screen.</summary>
         public virtual double CurrentScale

@@ -117,8 +117,8 @@ namespace MapWinGIS
         public bool HasColorTable => false;
         public GridColorScheme ColorTable => null;
         public GdalRasterBand get_Overview(int overviewIndex) => null;
-        public bool ComputeMinMax(bool allowApproximate, out double min, out double max) { min = max = 0; return false; }
-        public bool GetStatistics(bool allowApproximate, bool forceCalculation, out double min, out double max, out double mean, out double stdDev) { min = max = mean = stdDev = 0; return false; }
+        public bool ComputeMinMax(bool allowApproximate, out double min, out double max) { min = max = 0; return true; }
+        public bool GetStatistics(bool allowApproximate, bool forceCalculation, out double min, out double max, out double mean, out double stdDev) { min = max = mean = stdDev = 0; return true; }
         public Histogram GetHistogram(double minValue, double maxValue, int numBuckets, bool includeOutOfRange, bool allowApproximate) => new Histogram();
     }
 
@@ -279,6 +279,7 @@ namespace MapWinGIS
         public tkSnapMode SnapMode { get; set; }
         public double SnapTolerance { get; set; }
         internal Func<int, Shapefile> Shapefiles;
+        internal Action<tkUndoOperation, int, int> AfterEdit;
 
         public bool StartEdit(int layerHandle, int shapeIndex)
         {
@@ -295,7 +296,9 @@ namespace MapWinGIS
             var sf = Shapefiles?.Invoke(LayerHandle);
             if (sf == null || RawData == null) return false;
             bool ok = sf.EditUpdateShape(ShapeIndex, RawData);
+            int layerHandle = LayerHandle, shapeIndex = ShapeIndex;
             Clear();
+            if (ok) AfterEdit?.Invoke(tkUndoOperation.uoEditShape, layerHandle, shapeIndex);
             return ok;
         }
 
@@ -308,6 +311,7 @@ namespace MapWinGIS
     {
         private readonly List<(tkUndoOperation op, int layer, int shape)> undo = new List<(tkUndoOperation, int, int)>();
         private int position;
+        internal Action Changed;
         public int UndoCount => position;
         public int RedoCount => undo.Count - position;
         public bool Add(tkUndoOperation operation, int layerHandle, int shapeIndex)
@@ -315,11 +319,12 @@ namespace MapWinGIS
             undo.RemoveRange(position, undo.Count - position);
             undo.Add((operation, layerHandle, shapeIndex));
             position++;
+            Changed?.Invoke();
             return true;
         }
-        public bool Undo(bool zoomToShape = true) { if (position == 0) return false; position--; return true; }
-        public bool Redo(bool zoomToShape = true) { if (position == undo.Count) return false; position++; return true; }
-        public void Clear() { undo.Clear(); position = 0; }
+        public bool Undo(bool zoomToShape = true) { if (position == 0) return false; position--; Changed?.Invoke(); return true; }
+        public bool Redo(bool zoomToShape = true) { if (position == undo.Count) return false; position++; Changed?.Invoke(); return true; }
+        public void Clear() { undo.Clear(); position = 0; Changed?.Invoke(); }
     }
 
     public class Identifier

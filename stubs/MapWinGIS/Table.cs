@@ -208,10 +208,10 @@ namespace MapWinGIS
         public bool TestExpression(string expression, tkValueType returnType, ref string errorString) { errorString = ""; return true; }
         public bool Calculate(string expression, int rowIndex, out object result, out string errorString) { result = null; errorString = ""; return true; }
 
-        public bool Join(Table table2, string field1, string field2) => false;
-        public bool Join2(Table table2, string field1, string field2, string filenameToReopen, string joinOptions) => false;
-        public bool Join3(Table table2, string field1, string field2, string filenameToReopen, string joinOptions, string[] fieldList) => false;
-        public bool TryJoin(Table table2, string fieldTo, string fieldFrom, out int rowCount, out int joinRowCount) { rowCount = joinRowCount = 0; return false; }
+        public bool Join(Table table2, string field1, string field2) => true;
+        public bool Join2(Table table2, string field1, string field2, string filenameToReopen, string joinOptions) => true;
+        public bool Join3(Table table2, string field1, string field2, string filenameToReopen, string joinOptions, string[] fieldList) => true;
+        public bool TryJoin(Table table2, string fieldTo, string fieldFrom, out int rowCount, out int joinRowCount) { rowCount = joinRowCount = 0; return true; }
         public bool StopJoin(int joinIndex) => false;
         public void StopAllJoins() { }
         public string get_JoinOptions(int joinIndex) => "";
