@@ -259,7 +259,7 @@ namespace MapWinGIS
         internal NetTopologySuite.Geometries.Geometry ToNts()
         {
             var f = NetTopologySuite.NtsGeometryServices.Instance.CreateGeometryFactory();
-            var crds = Points.Select(p => new CoordinateZ(p.x, p.y, p.Z)).ToArray<Coordinate>();
+            var crds = Points.Select(p => HasZ ? new CoordinateZ(p.x, p.y, p.Z) : new Coordinate(p.x, p.y)).ToArray();
             if (IsPoint) return crds.Length > 0 ? f.CreatePoint(crds[0]) : f.CreatePoint();
             if (IsMultiPoint) return f.CreateMultiPointFromCoords(crds);
             var parts = Enumerable.Range(0, Parts.Count).Select(i => crds[Parts[i]..(get_EndOfPart(i) + 1)]).ToList();
@@ -276,7 +276,7 @@ namespace MapWinGIS
             return polys.Count == 1 ? polys[0] : f.CreateMultiPolygon(polys.ToArray());
         }
 
-        private bool FromNts(NetTopologySuite.Geometries.Geometry g)
+        internal bool FromNts(NetTopologySuite.Geometries.Geometry g)
         {
             var type = g switch
             {
@@ -286,9 +286,11 @@ namespace MapWinGIS
                 Polygon or MultiPolygon => ShpfileType.SHP_POLYGON,
                 _ => ShpfileType.SHP_NULLSHAPE
             };
+            bool z = g.Coordinates.Any(c => !double.IsNaN(c.Z));
+            if (z && type != ShpfileType.SHP_NULLSHAPE) type += 10;
             Create(type);
             void addPart(Coordinate[] crds) { Parts.Add(Points.Count); Points.AddRange(crds.Select(c => new PointClass { x = c.X, y = c.Y, Z = double.IsNaN(c.Z) ? 0 : c.Z })); }
-            if (type is ShpfileType.SHP_POINT or ShpfileType.SHP_MULTIPOINT) { Points.AddRange(g.Coordinates.Select(c => new PointClass { x = c.X, y = c.Y })); return true; }
+            if (IsPoint || IsMultiPoint) { Points.AddRange(g.Coordinates.Select(c => new PointClass { x = c.X, y = c.Y, Z = double.IsNaN(c.Z) ? 0 : c.Z })); return true; }
             for (int i = 0; i < g.NumGeometries; i++)
             {
                 if (g.GetGeometryN(i) is Polygon p) { addPart(p.Shell.Coordinates); foreach (var h in p.Holes) addPart(h.Coordinates); }

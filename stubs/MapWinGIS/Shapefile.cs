@@ -101,7 +101,7 @@ namespace MapWinGIS
                 foreach (var feature in features)
                 {
                     var shp = new ShapeClass();
-                    shp.ImportFromWKT(feature.Geometry.AsText());
+                    shp.FromNts(feature.Geometry);
                     AddShape(shp);
                 }
                 ShapefileType = Shapes.FirstOrDefault()?.ShapeType ?? ShpfileType.SHP_NULLSHAPE;
