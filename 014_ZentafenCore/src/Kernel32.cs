@@ -1,16 +1,17 @@
 using System;
 using System.Threading;
 
-namespace Zentafen.Core;
+namespace Zentafen.SystemUtils;
 
 /// <summary>
-/// Console-only logging helpers mirroring Logging; DebugTrace discards its input.
+/// Logging helpers; the rest of the class (LogException, tick count, ids) is in
+/// 012 Zentafen/SystemUtils/Kernel32.cs. DebugTrace discards its input.
 /// </summary>
-internal static class Kernel32
+public static partial class Kernel32
 {
     public static void DebugLog(string format, params object[] args)
     {
-        Console.WriteLine(format, args);
+        Write(args == null || args.Length == 0 ? format : string.Format(format, args));
     }
 
     public static void DebugTrace(string format, params object[] args)
@@ -19,7 +20,7 @@ internal static class Kernel32
 
     public static void DebugLog(string message)
     {
-        Console.WriteLine(message);
+        Write(message);
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using System.Data;
 using System.Diagnostics;
 using System.Text;

@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using Zentafen.DbModel.Entities;
 using Zentafen.Translations;
 using Npgsql;

@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using Zentafen.Core.Data;
 using NHibernate;
 using System;

@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using NHibernate;
 
 namespace Zentafen.Core.Db

@@ -1,4 +1,4 @@
-namespace Zentafen.Core.Db
+namespace Zentafen.SystemUtils
 {
 	/// <summary>
 	/// Lets data-access code report to the user without depending on a UI framework.

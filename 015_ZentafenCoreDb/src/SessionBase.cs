@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using System;
 using System.ComponentModel;
 using Zentafen.Core.Data;

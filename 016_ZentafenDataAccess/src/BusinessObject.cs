@@ -1,4 +1,3 @@
-using Zentafen.SystemUtils.Extensions;
 
 namespace Zentafen.DataAccess
 {

@@ -25,7 +25,6 @@ using SubClassDef = Zentafen.DataAccess.Entities.SubClassDef;
 using Timer = System.Timers.Timer;
 using Transaction = Zentafen.DataAccess.Entities.Transaction;
 using VersionReference = Zentafen.DataAccess.Entities.VersionReference;
-using F = Zentafen.SystemUtils.F;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries.Implementation;
 

@@ -1,7 +1,5 @@
 using System;
 using Zentafen.Db.Common;
-using Zentafen.SystemUtils.Language;
-using Zentafen.SystemUtils.Tree;
 using NHibernate;
 using NHibernate.Linq;
 using System.Drawing.Imaging;

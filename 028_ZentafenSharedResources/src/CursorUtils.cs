@@ -31,7 +31,7 @@ namespace Zentafen.SharedResources
 		/// <param name="resourceUri">The URI base path.</param>
 		public static System.Windows.Forms.Cursor LoadCursorFromResource(string resourceUri)
 		{
-			StreamResourceInfo sri = Application.GetResourceStream(new Uri(resourceUri));
+			StreamResourceInfo sri = System.Windows.Application.GetResourceStream(new Uri(resourceUri));
 			if (null == sri)
 			{
 				return null;

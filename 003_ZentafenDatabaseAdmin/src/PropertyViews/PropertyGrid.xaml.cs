@@ -5,7 +5,6 @@ using System.Windows;
 using Zentafen.UIBase;
 using Zentafen.DatabaseAdmin.Controls;
 using Zentafen.DatabaseAdmin.ViewModels;
-using Zentafen.Imaging.Models;
 using Zentafen.UIComponents.Controls.Documents;
 using Zentafen.DbModel.Connection;
 using Zentafen.Common;

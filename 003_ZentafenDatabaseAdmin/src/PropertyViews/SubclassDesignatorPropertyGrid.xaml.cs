@@ -4,7 +4,6 @@ using Zentafen.DbModel;
 using Zentafen.UIBase;
 using Zentafen.DatabaseAdmin.Controls;
 using Zentafen.DatabaseAdmin.ViewModels;
-using Zentafen.Imaging.Models;
 using Zentafen.UIComponents.Controls.Documents;
 using Zentafen.DbModel.Connection;
 using Zentafen.Common;

@@ -7,7 +7,6 @@ using Zentafen.DatabaseSearch.Data;
 using Zentafen.DatabaseSearch.Dialogs;
 using Zentafen.DatabaseSearch.Properties;
 using Zentafen.SystemUtils;
-using Zentafen.SystemUtils.Location;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using System.Diagnostics;
 using System.Globalization;
 using System.Data;

@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using System.Data.SQLite;
 using Zentafen.Core.Db.Entities;
 using Zentafen.Core.Db.Properties;

@@ -11,7 +11,6 @@ using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DAO;
 using Zentafen.SystemUtils;
-using Zentafen.SystemUtils.Utils;
 using Zentafen.Translations;
 using IObject = Zentafen.Db.Common.IObject;
 

@@ -13,7 +13,6 @@ namespace Zentafen.DataAccess.Entities
     using Npgsql;
     using NetTopologySuite.Geometries;
 
-    using Zentafen.SystemUtils.Types;
     using Zentafen.Geometry;
 
     public class SymbolDef : Base, ISymbolDef

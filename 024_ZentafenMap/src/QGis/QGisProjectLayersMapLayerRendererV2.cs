@@ -21,7 +21,6 @@ using Zentafen.Map.Forms;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
 using Zentafen.SystemUtils;
-using Zentafen.SystemUtils.BaseClasses;
 using MapWinGIS;
 
 namespace Zentafen.Map.QGis

@@ -25,7 +25,6 @@ using Zentafen.Translations;
 using Intrasis.Interoperability.Data;
 using MapWinGIS.Extensions;
 using Zentafen.Db.Common.Configuration;
-using Zentafen.SystemUtils.XmlExtensions;
 using Zentafen.Project.Map.Spatial;
 using Point = System.Windows.Point;
 using Color = System.Windows.Media.Color;

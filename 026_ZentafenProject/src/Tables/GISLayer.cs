@@ -23,6 +23,7 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Map.Utils;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.Project.Tables
 {

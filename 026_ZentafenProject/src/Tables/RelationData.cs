@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Zentafen.Db.Common;
 using Zentafen.Map.Utils;
 using Zentafen.SystemUtils;
-using Zentafen.SystemUtils.Extensions;
 using System.Linq;
 using System.Runtime.Serialization;
 

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using Zentafen.Imaging;
-using Zentafen.Imaging.Drawing;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Menus;
 

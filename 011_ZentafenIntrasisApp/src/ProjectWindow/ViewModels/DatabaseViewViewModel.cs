@@ -15,7 +15,6 @@ using Zentafen.IntrasisApp.Map;
 using Zentafen.IntrasisApp.Wizards.ChildRelations.ViewModels;
 using Zentafen.IntrasisApp.Wizards.Summation.ViewModels;
 using Zentafen.Imaging;
-using Zentafen.Imaging.LibImage;
 using Zentafen.LibSymbol;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.LibSymbol.Utils;

@@ -7,6 +7,7 @@ using Zentafen.Map.Enums;
 using Zentafen.Map.Map;
 using Zentafen.Map.Query;
 using Zentafen.SystemUtils;
+using Zentafen.Imaging;
 using Zentafen.UIBase.Dialogs.Service;
 using MapWinGIS;
 using NetTopologySuite.Geometries;

@@ -22,7 +22,6 @@ using Zentafen.Project;
 using Zentafen.Project.Scene;
 using Zentafen.Project.Scene.Style;
 using Zentafen.SystemUtils;
-using Zentafen.SystemUtils.Lib;
 using Zentafen.Translations;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;
