@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Zentafen.Core;
+using Zentafen.SystemUtils;
 using Zentafen.Core.Db;
 using Zentafen.Translations;
 using Npgsql;
@@ -171,7 +172,7 @@ namespace Zentafen.DbDelete
             catch (Exception e) {
                 // Any other exception is written only to the debug log. Execution then reaches the
                 // NoError exit below.
-                Utils.DebugLog (e.ToString ());
+                Kernel32.DebugLog (e.ToString ());
             }
             return Exit (DbDeleteError.NoError);
         }

@@ -9,6 +9,7 @@ using System.ComponentModel;
 
 using ICSharpCode.SharpZipLib.Zip;
 using Zentafen.Core;
+using Zentafen.SystemUtils;
 using Zentafen.Core.Db;
 using Zentafen.Core.Db.Data;
 using Zentafen.Translations;
@@ -148,7 +149,7 @@ namespace Zentafen.DbRestore
 			var specificServer = postgresServer != "127.0.0.1";
 			if (specificServer)
 			{
-				if (Utils.IsLocalComputer(postgresServer))
+				if (Functions.IsLocalComputer(postgresServer))
 				{
 					postgresServer = "127.0.0.1";
 					specificServer = false;
@@ -157,7 +158,7 @@ namespace Zentafen.DbRestore
 				{
 					if (!Directory.Exists(tablespaceLocation))
 					{
-						WriteLog((Zentafen.Core.Utils.UseUserTablespaces() ? "Tablespace " : "") + "location ({0}) must exist on server prior to restore when not using local server.", tablespaceLocation);
+						WriteLog((Zentafen.Core.Functions.UseUserTablespaces() ? "Tablespace " : "") + "location ({0}) must exist on server prior to restore when not using local server.", tablespaceLocation);
 						return Exit(DbRestoreError.InvalidArgument);
 					}
 
@@ -218,14 +219,14 @@ namespace Zentafen.DbRestore
 			if (String.IsNullOrWhiteSpace(postgresPwd))
 			{
 				Console.Write("Enter PostgreSQL password: ");
-				postgresPwd = Utils.ReadPassword();
+				postgresPwd = Functions.ReadPassword();
 			}
 
 			Environment.SetEnvironmentVariable("PGPASSWORD", postgresPwd);
 
 			SortedDictionary<string, string> dbErrors = new SortedDictionary<string, string>();
 
-			string postgresConnectServer = Utils.GetServerNameForConnection(postgresServer);
+			string postgresConnectServer = Functions.GetServerNameForConnection(postgresServer);
 
 			DbManager dbMgr = new DbManager(new NpgsqlConnectionStringBuilder() { Host = postgresConnectServer ?? "localhost", Username = postgresUser, Password = postgresPwd, Port = 5432, PersistSecurityInfo = true }.ConnectionString);
 			var existingDatabases = dbMgr.ListDatabases();
@@ -233,7 +234,7 @@ namespace Zentafen.DbRestore
 			string pgBin = DbManager.GetLocalPgBinDir(dbMgr.GetPostgreSQLVersion());
 
 			if (pgBin == null)
-				pgBin = Utils.GetPostgreSQLBinDir(null);
+				pgBin = RegistryUtils.GetPostgreSQLBinDir(null);
 
 			if(!Directory.Exists(pgBin))
 			{
@@ -318,14 +319,14 @@ namespace Zentafen.DbRestore
 				throw new Exception("Input file is not on correct format (tablespace format).");
 
 			string databaseName = comments[0];
-			string tablespaceLocation = Utils.UseUserTablespaces() ? !String.IsNullOrEmpty(outputDestination) ? Path.Combine(outputDestination, databaseName, "System\\Database") : comments[1] : null;
-			string tablespaceName = Utils.UseUserTablespaces() ? comments[2] : null;
+			string tablespaceLocation = Functions.UseUserTablespaces() ? !String.IsNullOrEmpty(outputDestination) ? Path.Combine(outputDestination, databaseName, "System\\Database") : comments[1] : null;
+			string tablespaceName = Functions.UseUserTablespaces() ? comments[2] : null;
 			if (zip.Count != 1)
 				throw new Exception("Input file is not on correct format (wrong number of entries).");
 			DbManager dbMgr = new DbManager(new NpgsqlConnectionStringBuilder() { Host = hostName, Username = postgresUser, Password = postgresPwd, Port = 5432, PersistSecurityInfo = true }.ConnectionString);
 
 			string localDbLocation = null;
-			if (Utils.UseUserTablespaces())
+			if (Functions.UseUserTablespaces())
 			{
 				localDbLocation = tablespaceLocation;
 				if (specificServer && !string.IsNullOrEmpty(outputDestination))
@@ -341,7 +342,7 @@ namespace Zentafen.DbRestore
 			var pgVersion = dbMgr.GetPostgreSQLVersion();
 			string pgBinDir = DbManager.GetLocalPgBinDir(pgVersion);
 
-			if (Utils.UseUserTablespaces())
+			if (Functions.UseUserTablespaces())
 			{
 				if (tablespaceLocation != null)
 					if (!Directory.Exists(tablespaceLocation))
@@ -357,7 +358,7 @@ namespace Zentafen.DbRestore
 
 
 
-			if (Utils.UseUserTablespaces())
+			if (Functions.UseUserTablespaces())
 				dbMgr.CreateTableSpace(tablespaceName, localDbLocation);
 			dbMgr.CreateDatabase(databaseName, tablespaceName, true);
 			deleteDb = true;
@@ -423,12 +424,12 @@ namespace Zentafen.DbRestore
 				string idfPath = Path.Combine(outputDestination, databaseName, databaseName + ".idf");
 				if (!File.Exists(idfPath))
 				{
-					WriteLog($"Please note that the contents of the database-file ({databaseName}.idf) must contain the following information:\n<PostgreSQLVersion>{serverVersion}</PostgreSQLVersion>\n<Server>{Utils.GetServerNameForStorage(postgresServer)}</Server>", backupFileName);
+					WriteLog($"Please note that the contents of the database-file ({databaseName}.idf) must contain the following information:\n<PostgreSQLVersion>{serverVersion}</PostgreSQLVersion>\n<Server>{Functions.GetServerNameForStorage(postgresServer)}</Server>", backupFileName);
 				}
 				else
 				{
 					var idfFile = IdfFile.Load(idfPath);
-					idfFile.Server = Utils.GetServerNameForStorage(postgresServer);
+					idfFile.Server = Functions.GetServerNameForStorage(postgresServer);
 					idfFile.PostgreSQLVersion = serverVersion;
 					idfFile.Save(Path.GetDirectoryName(idfPath));
 				}
@@ -486,7 +487,7 @@ namespace Zentafen.DbRestore
 			targetFolder = targetDir.CreateSubdirectory(idfFile.Database);
 			idfFile.Username = "zentafen";
 			idfFile.Password = "<password>";
-			idfFile.Server = hostName == "localhost" ? Utils.GetLocalComputerName() : hostName;
+			idfFile.Server = hostName == "localhost" ? Functions.GetLocalComputerName() : hostName;
 
 			idfFile.Save(targetFolder.FullName);
 
@@ -495,7 +496,7 @@ namespace Zentafen.DbRestore
 			foreach (ZipEntry ze in zip.Entries().Where(e => e != idfFileEntry))
 			{
 				if (ze.Name.StartsWith("File data/Document/Dokument/Erfarenh"))
-					Utils.DebugLog(ze.Name);
+					Kernel32.DebugLog(ze.Name);
 				ze.Extract(zip, targetFolder.FullName);
 			}
 			var remDbs = new RememberedDatabases();
@@ -519,14 +520,14 @@ namespace Zentafen.DbRestore
 				DbManager dbMgr = new DbManager(cs.ConnectionString);
 
 				string pgBinDir = DbManager.GetLocalPgBinDir(dbMgr.GetPostgreSQLVersion());
-				Utils.DebugLog("RestoreDb using pgBinDir: {0}", pgBinDir);
+				Kernel32.DebugLog("RestoreDb using pgBinDir: {0}", pgBinDir);
 				Environment.SetEnvironmentVariable("PGPASSWORD", password);
 				var backupDir = new DirectoryInfo(System.IO.Path.Combine(targetFolder.FullName, "System", "Backup"));
 				string restoreFile = backupDir.GetFiles("*.backup")[0].FullName;
 
 
 				//Create db folder if needed
-				Utils.CreateSecureDatabaseFolder(new DirectoryInfo(Path.Combine(targetFolder.FullName, "System", "Database\\")), secureDbDir);
+				Functions.CreateSecureDatabaseFolder(new DirectoryInfo(Path.Combine(targetFolder.FullName, "System", "Database\\")), secureDbDir);
 				var translatedFolder = CoreUtils.MountedDrivePathToUnc(targetFolder.FullName);
 
 				DbSession.CreateEmptyDatabase(translatedFolder != null
@@ -541,7 +542,7 @@ namespace Zentafen.DbRestore
 					var pgisVersion = dbMgr.GetPostGisVersion();
 					if (pgisVersion != null && pgisVersion.Major == 3)
 						dbMgr.ExecuteNonQuery("CREATE EXTENSION IF NOT EXISTS postgis_raster;");
-					Utils.DebugLog("CREATE EXTENSION run on db: {0}", dbMgr.Database);
+					Kernel32.DebugLog("CREATE EXTENSION run on db: {0}", dbMgr.Database);
 				}
 				catch (Exception)
 				{
@@ -588,12 +589,12 @@ namespace Zentafen.DbRestore
 			}
 			catch (Win32Exception ex)
 			{
-				Utils.DebugLog(ex.ToString());
+				Kernel32.DebugLog(ex.ToString());
 				Console.WriteLine("Fatal error: {0}", ex);
 			}
 			catch (Exception ex)
 			{
-				Utils.DebugLog(ex.ToString());
+				Kernel32.DebugLog(ex.ToString());
 			}
 		}
 

@@ -66,6 +66,22 @@ namespace Zentafen.Tests.Infrastructure
         }
 
         [Fact]
+        public void SubPathMatchesWholeFolderNamesOnly()
+        {
+            Assert.True(StringExtensions.IsSubPathOf("/data/site/gis", "/data/site"));
+            Assert.True(StringExtensions.IsSubPathOf("/data/site/", "/data/Site"));
+            Assert.False(StringExtensions.IsSubPathOf("/data/site2", "/data/site"));
+            Assert.False(StringExtensions.IsSubPathOf("/data", "/data/site"));
+        }
+
+        [Fact]
+        public void StringLimiterCutsToTheFormatWidth()
+        {
+            Assert.Equal("Hello", string.Format(new StringLimiter(), "{0:5}", "Hello world"));
+            Assert.Equal("Hi", string.Format(new StringLimiter(), "{0:5}", "Hi"));
+        }
+
+        [Fact]
         public void ByteArrayCompareTreatsNullOnlyEqualToNull()
         {
             Assert.True(Functions.ByteArrayCompare(null, null));

@@ -56,6 +56,15 @@ namespace Zentafen.SystemUtils
         }
 
         /// <summary>
+        /// The name kept in a database file: a name of this computer becomes its machine name, so
+        /// the file also works from other computers; other hosts are kept.
+        /// </summary>
+        public static string GetServerNameForStorage(string host)
+        {
+            return IsLocalComputer(host) ? GetLocalComputerName() : host;
+        }
+
+        /// <summary>
         /// Both names are on this computer, or both name the same host (the part before the first
         /// dot of a name compared without case; addresses compared whole).
         /// </summary>

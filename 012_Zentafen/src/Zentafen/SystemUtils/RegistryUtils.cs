@@ -12,19 +12,17 @@ namespace Zentafen.SystemUtils
     /// </summary>
     public static class RegistryUtils
     {
-        /// <summary>The bin folder of the newest installed PostgreSQL.</summary>
-        public static string GetPostgreSQLBinDir()
-        {
-            var install = Installations().OrderByDescending(i => i.Version).FirstOrDefault();
-            return install.BaseDir == null ? null : Path.Combine(install.BaseDir, "bin");
-        }
+        /// <summary>The bin folder of the installation with the server's major version; without a version, of the newest.</summary>
+        public static string GetPostgreSQLBinDir(Version serverVersion = null) => Folder(serverVersion, "bin");
 
         /// <summary>The lib folder of the installation with the server's major version.</summary>
-        public static string GetPostgreSQLLibDir(Version serverVersion)
+        public static string GetPostgreSQLLibDir(Version serverVersion) => Folder(serverVersion, "lib");
+
+        private static string Folder(Version serverVersion, string name)
         {
-            var install = Installations().Where(i => i.Version.Major == serverVersion.Major)
+            var install = Installations().Where(i => serverVersion == null || i.Version.Major == serverVersion.Major)
                 .OrderByDescending(i => i.Version).FirstOrDefault();
-            return install.BaseDir == null ? null : Path.Combine(install.BaseDir, "lib");
+            return install.BaseDir == null ? null : Path.Combine(install.BaseDir, name);
         }
 
         private static (Version Version, string BaseDir)[] Installations()
