@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace Zentafen.UIBase.Dialogs;
+
+public partial class ColorPickerDialog : Window
+{
+	public ColorPickerDialog()
+	{
+		InitializeComponent();
+	}
+}

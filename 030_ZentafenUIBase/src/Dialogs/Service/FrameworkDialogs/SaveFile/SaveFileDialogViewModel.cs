@@ -1,0 +1,5 @@
+namespace Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.SaveFile;
+
+public class SaveFileDialogViewModel : FileDialogViewModel
+{
+}

@@ -1,0 +1,19 @@
+namespace Zentafen.UIBase;
+
+/// <summary>
+/// An enum value with the name a list shows for it.
+/// </summary>
+public class EnumViewModel : BaseViewModel
+{
+	public EnumViewModel(string name, object value)
+	{
+		Name = name;
+		Value = value;
+	}
+
+	public string Name { get; }
+
+	public object Value { get; }
+
+	public override string ToString() => Name;
+}
