@@ -24,6 +24,18 @@ namespace Zentafen.UIBase.Components
 		/// </summary>
 		public bool ShowInFullWidth { get; set; }
 
+		/// <summary>
+		/// Whether the wizard window may be resized while the step shows.
+		/// </summary>
+		public bool CanResize { get; set; } = true;
+
+		/// <summary>
+		/// The window size the step wants; 0 keeps the window's size.
+		/// </summary>
+		public double OverridingWindowHeight { get; set; }
+
+		public double OverridingWindowWidth { get; set; }
+
 		public bool IsComplete {
 			get {
 				return _isComplete;

@@ -9,9 +9,6 @@ namespace Zentafen.UIBase.Menus;
 /// </summary>
 public abstract class MenuItem : BaseViewModel
 {
-	private bool _isVisible = true;
-	private bool _isEnabled = true;
-
 	protected MenuItem(string name)
 	{
 		Name = name;
@@ -22,18 +19,6 @@ public abstract class MenuItem : BaseViewModel
 	public object Tag { get; set; }
 
 	public ObservableCollection<MenuItem> Children { get; } = new();
-
-	public bool IsVisible
-	{
-		get => _isVisible;
-		set { _isVisible = value; OnPropertyChanged(nameof(IsVisible)); }
-	}
-
-	public bool IsEnabled
-	{
-		get => _isEnabled;
-		set { _isEnabled = value; OnPropertyChanged(nameof(IsEnabled)); }
-	}
 }
 
 /// <summary>

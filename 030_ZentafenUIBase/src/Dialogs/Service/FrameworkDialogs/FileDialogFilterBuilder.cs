@@ -60,6 +60,6 @@ public class FileDialogFilterBuilder
 	private static string Entry(string description, string[] patterns)
 	{
 		var list = string.Join(";", patterns);
-		return (description.Contains('(') ? description : $"{description} ({list})") + "|" + list;
+		return (description.Contains("*.") ? description : $"{description} ({list})") + "|" + list;
 	}
 }
