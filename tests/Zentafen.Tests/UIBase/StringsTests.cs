@@ -1,3 +1,4 @@
+using System.Reflection;
 using Zentafen.Translations;
 using Xunit;
 
@@ -11,6 +12,15 @@ namespace Zentafen.Tests.UIBase
             Assert.Equal("Data source", Strings.DataSource);
             Assert.Equal("Detected GPS device on COM3.", string.Format(Strings.DetectedGPSdeviceOn_0, "COM3"));
             Assert.Equal("Busy. Please try again later", string.Format(Strings._0_PleaseTryAgainLater, "Busy."));
+        }
+
+        [Fact]
+        public void EveryPropertyHasAText()
+        {
+            var missing = typeof(Strings).GetProperties(BindingFlags.Public | BindingFlags.Static)
+                .Where(p => p.PropertyType == typeof(string) && p.GetValue(null) == null)
+                .Select(p => p.Name);
+            Assert.Empty(missing);
         }
     }
 }
