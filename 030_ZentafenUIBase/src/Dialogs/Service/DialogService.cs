@@ -105,7 +105,7 @@ public class DialogService
 
 	public bool? ShowOpenFileDialog(BaseViewModel owner, OpenFileDialogViewModel viewModel)
 	{
-		var dialog = new Microsoft.Win32.OpenFileDialog { Multiselect = viewModel.Multiselect };
+		var dialog = new Microsoft.Win32.OpenFileDialog { Multiselect = viewModel.Multiselect || viewModel.DialogViewType.HasFlag(DialogViewType.Multiselect) };
 		return ShowFileDialog(owner, viewModel, dialog);
 	}
 
