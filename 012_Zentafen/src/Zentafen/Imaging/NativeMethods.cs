@@ -19,9 +19,9 @@ namespace Zentafen.Imaging
         public static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
 
         [DllImport("user32.dll")]
-        public static extern int GetWindowLong(IntPtr hWnd, int index);
+        public static extern uint GetWindowLong(IntPtr hWnd, int index);
 
         [DllImport("user32.dll")]
-        public static extern int SetWindowLong(IntPtr hWnd, int index, int newLong);
+        public static extern uint SetWindowLong(IntPtr hWnd, int index, uint newLong);
     }
 }
