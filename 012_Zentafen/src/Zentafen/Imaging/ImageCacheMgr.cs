@@ -29,7 +29,7 @@ namespace Zentafen.Imaging
             lock (Cache)
             {
                 if (Cache.TryGetValue(key, out var image)) return image;
-                image = _resources != null && _resources.Contains(key) ? _resources[key] as BitmapImage : null;
+                image = _resources?[key] as BitmapImage; // the indexer also searches the merged dictionaries
                 image ??= Encode(new DrawingVisual(), 16, 16);
                 if (image.CanFreeze) image.Freeze();
                 return Cache[key] = image;
