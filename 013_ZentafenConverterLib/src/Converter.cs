@@ -2461,7 +2461,7 @@ namespace Zentafen.Converter.Lib
 				subClassImportFileSession.ObjectDef.Definition.Description = "Session ImportFile Class";
 
 				var attrSurveyDate = metaDAO.CreateAttributeDef(SystemDefinitions.AttributeSurveyDate, SystemDefinitions.AttributeSurveyDate, versionReference) as AttributeDef;
-				attrSurveyDate.IntrasisDataType = IntrasisDataType.DateTime;
+				attrSurveyDate.ZentafenDataType = ZentafenDataType.DateTime;
 				attrSurveyDate.FreeValueAllowed = true;
 				attrSurveyDate.MultipleAllowed = false;
 				attrSurveyDate.Label = Strings.SurveyDate;
@@ -2473,7 +2473,7 @@ namespace Zentafen.Converter.Lib
 
 
 				var attrSurveyTime = metaDAO.CreateAttributeDef(SystemDefinitions.AttributeSurveyTime, SystemDefinitions.AttributeSurveyTime, versionReference) as AttributeDef;
-				attrSurveyTime.IntrasisDataType = IntrasisDataType.VarChar;
+				attrSurveyTime.ZentafenDataType = ZentafenDataType.VarChar;
 				attrSurveyTime.FreeValueAllowed = true;
 				attrSurveyTime.MultipleAllowed = false;
 				attrSurveyTime.Label = Strings.SurveyTime;
@@ -2484,7 +2484,7 @@ namespace Zentafen.Converter.Lib
 				subClassImportFileSurvey.ObjectDef.ConnectAttributeDef(attrSurveyTime, true);
 
 				var attrRmsError = metaDAO.CreateAttributeDef(SystemDefinitions.AttributeRMSError, SystemDefinitions.AttributeRMSError, versionReference) as AttributeDef;
-				attrRmsError.IntrasisDataType = IntrasisDataType.Integer;
+				attrRmsError.ZentafenDataType = ZentafenDataType.Integer;
 				attrRmsError.FreeValueAllowed = true;
 				attrRmsError.MultipleAllowed = false;
 				attrRmsError.Label = Strings.RMSError;
@@ -2499,7 +2499,7 @@ namespace Zentafen.Converter.Lib
 				subClassImportFileRaster.ObjectDef.ConnectAttributeDef(attrCoordSystem, true);
 
 				var attrFileCreator = metaDAO.CreateAttributeDef(SystemDefinitions.AttributeFileCreator, SystemDefinitions.AttributeFileCreator, versionReference) as AttributeDef;
-				attrFileCreator.IntrasisDataType = IntrasisDataType.VarChar;
+				attrFileCreator.ZentafenDataType = ZentafenDataType.VarChar;
 				attrFileCreator.FreeValueAllowed = true;
 				attrFileCreator.Label = "File creator";
 				attrFileCreator.Length = 100;
@@ -2549,7 +2549,7 @@ namespace Zentafen.Converter.Lib
 
 				transaction = session.DbFacade.BeginTransaction(IsolationLevel.ReadCommitted);
 				AttributeDef attrThumbnail = metaDAO.CreateAttributeDef(SystemDefinitions.AttributeThumbnail, SystemDefinitions.AttributeThumbnail, versionReference) as AttributeDef;
-				attrThumbnail.IntrasisDataType = IntrasisDataType.Binary;
+				attrThumbnail.ZentafenDataType = ZentafenDataType.Binary;
 				attrThumbnail.FreeValueAllowed = true;
 				attrThumbnail.NotNull = false;
 				attrThumbnail.Definition.IsSystemDefinition = true;

@@ -1,4 +1,4 @@
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// Constant values
@@ -44,17 +44,6 @@ public enum BLOBType
 
 }
 
-/// <summary>
-/// Little or big endian
-/// </summary>
-public enum Endian
-{
-    /// <summary>
-    /// LittleEndian is 0 and so is the default value of the enum.
-    /// </summary>
-    LittleEndian,
-    BigEndian
-}
 
 /// <summary>
 /// Esri map units, see https://pro.arcgis.com/en/pro?app=LayoutUnits-FromUnitValue

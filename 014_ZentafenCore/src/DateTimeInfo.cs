@@ -1,6 +1,6 @@
 using System;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Holds when and by which user something was done.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// NotSet is 0, so a default IdSegment means no segment has been chosen.
@@ -24,7 +24,7 @@ namespace Zentafen.Core
 	/// <summary>
 	/// The value kinds an attribute can hold.
 	/// </summary>
-	public enum IntrasisDataType
+	public enum ZentafenDataType
     {
         NotSet,
         BLOB,
@@ -36,7 +36,24 @@ namespace Zentafen.Core
         Password,
         String,
         Text,
-        Path
+        Path,
+        // Names the callers use beyond the stored kinds above (appended, so the stored values keep theirs).
+        AlfaNumSelection, Alternative, AttributeDefId, AttributeValueId, BOOLEAN, BigInt, Binary,
+        BinaryData, Blob, Bool, BooleanType, CLASS, CLASSREF, Character, CharacterVarying, ClassId,
+        ColorOverride, Container, DATETIME, DateTime, DateTimeType, Double, DoublePrecision,
+        DoubleType, Empty, Encrypted, Enum, EnumMultiple, Enumerated, Enumeration, FREETEXT, File,
+        FilePath, Float, FreeText, GEO, Geometry, HTMLString, IDT_MEASUREMENT, IMAGE, INDEX,
+        INTEGER, Id, IdLabeled, IdpBlobInt, Image, Int, Int32, IntegerType, IsLink,
+        KnownCharacters, Link, List, ListType, Long, LongString, LongText, LongType, MEASUREDVALUE,
+        Media, Memo, MultiLine, MultiLineStringType, MultipleList, Nokey, None, Number, Numeric,
+        Numerical, ObjectData, ObjectRel, Picture, PositiveInteger, REAL, REALNUMBER, Real,
+        Relation, RichField, RichText, SelectOne, Selection, SelectionRel, ShortText, SingleType,
+        StringArray, StringList, StringLong, StringType, SystemGenerated, TEXT, TextAbove,
+        TextMemo, TextRoundUp, TextTimeStamp, TextUTMInsp, Timestamp, Undefined, Unknown,
+        Unspecified, Value, VarChar, WritingSystem, YesNo, ZentafenBLOB, ZentafenBool,
+        ZentafenDate, ZentafenDecimal, ZentafenFile, ZentafenIdReference, ZentafenInt,
+        ZentafenObjectLink, ZentafenSelection, ZentafenText, ZentafenText255, date, decimal_number,
+        list_single_select, multi_language, unknown, whole_number
     }
 
     /// <summary>
@@ -48,11 +65,13 @@ namespace Zentafen.Core
         public const string Password = "<database-password>";
     }
 
-    public enum IntrasisUserType
+    public enum ZentafenUserType
     {
         Guest,
         User,
-        Admin
+        Admin,
+        AdminUser, Administrator, Contributor, DatabaseAdministrator, EDITOR, FIELD, GuestUser, InternalUser, Invalid, LIMITED, Meta, NORMAL, NewUser,
+        NoRights, None, NormalUserWrite, Observator, ReadOnly, ReadOnlyUser, ReadWrite, Reader, Readonly, Regular, Unknown
     }
 
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Static events are shared by all dispatchers, so handlers receive events from every instance.

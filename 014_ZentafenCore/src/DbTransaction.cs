@@ -1,6 +1,6 @@
 using System;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Wraps an NHibernate transaction; every call is passed straight through.

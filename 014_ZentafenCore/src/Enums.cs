@@ -1,4 +1,4 @@
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     public enum SymbolType
     {

@@ -1,7 +1,7 @@
 using Zentafen.Translations;
 using NetTopologySuite.Geometries;
 using System;
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// GeoObject types

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Describes a raster file stored on disk under a name built from its public id and geo object

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     [DebuggerDisplay("Srid = {Srid}, Name = {Name}")]
     public class HeightSystem

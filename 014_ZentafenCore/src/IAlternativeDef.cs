@@ -1,4 +1,4 @@
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// An AlternativeDef is a table in an AttributeDef, The relation been Alternativemember and Selection is controlled

@@ -1,4 +1,4 @@
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// This called between on AlternativeDef and an AttributeMember and is controled

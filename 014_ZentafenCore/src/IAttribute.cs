@@ -1,4 +1,4 @@
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// An attribute attaches to an Object (IObject). This attribute is definened by an AttributeDef (<see cref="IAttributeDef"/>)

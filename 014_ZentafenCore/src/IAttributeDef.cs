@@ -1,4 +1,4 @@
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// An Attribute Def describes an attrubute that can attached dynamically to all Objects in the program.
@@ -34,8 +34,8 @@ public interface IAttributeDef
 
     /// <summary>
     /// These datatypes exists AttributeDef.
-    /// There is a one to many mapping between DataTypes and IntrasisDataType,
-    ///  punorn on type/length (<see cref="IntrasisDataType"/>)                    
+    /// There is a one to many mapping between DataTypes and ZentafenDataType,
+    ///  punorn on type/length (<see cref="ZentafenDataType"/>)                    
     /// string, not needed. / StringMax	        
     /// bool, not needed.    /// Bool	                
     /// datetime, / Date                  
@@ -70,9 +70,9 @@ public interface IAttributeDef
     short? Length { get; set; }
 
     /// <summary>
-    /// An enum that defines the IntrasisDataType, a reverse mapping of string, punorn on type/length.
+    /// An enum that defines the ZentafenDataType, a reverse mapping of string, punorn on type/length.
     /// </summary>
-    IntrasisDataType IntrasisDataType { get; set; }
+    ZentafenDataType ZentafenDataType { get; set; }
 
     /// <summary>
     /// The Defintion this AttributeDef belongs tpo.

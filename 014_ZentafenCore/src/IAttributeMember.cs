@@ -1,4 +1,4 @@
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// A member controlls the Attribute - AttributeDef relation. This control how an attribute 

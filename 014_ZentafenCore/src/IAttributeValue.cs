@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// An Attribute can contain one (if multiple is not allowed) or multiple attribute values

@@ -1,4 +1,4 @@
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// The ClassDef defines the ObjectClass in an organisation.

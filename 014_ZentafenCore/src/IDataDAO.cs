@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Zentafen.Core.DAO;
+using Zentafen.Db.Common.DAO;
 using NetTopologySuite.Geometries;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Data access contract for objects, attributes, geo objects, relations and events;
@@ -12,7 +12,7 @@ namespace Zentafen.Core
     public interface IDataDAO
     {
         IPublicIdManager PublicIdManager { get; }
-        IntrasisSession CurrentIntrasisSession { get; }
+        ZentafenSession CurrentZentafenSession { get; }
         int ObjectNameMaxLength { get; }
         /// <summary>
         /// Settable, so callers must assign the acting user before creating events or objects that
@@ -24,7 +24,7 @@ namespace Zentafen.Core
         /// A session groups the changes that follow it; the source string labels where they came
         /// from.
         /// </summary>
-        IntrasisSession StartNewSession(DataSessionType sessionType, string source);
+        ZentafenSession StartNewSession(DataSessionType sessionType, string source);
         /// <summary>
         /// The import file object is passed in so the session can be tied to the file that supplied
         /// the data.

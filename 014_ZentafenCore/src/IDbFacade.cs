@@ -1,6 +1,6 @@
 using System.Collections;
-using Zentafen.Core.Data;
-using Zentafen.Core.Interfaces;
+using Zentafen.Db.Common.Data;
+using Zentafen.Db.Common.Interfaces;
 using Zentafen.Core.Utilities;
 using NetTopologySuite.Geometries;
 using Npgsql;
@@ -10,7 +10,7 @@ using System;
 using System.Data;
 using Zentafen.Core.Entities;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Entry point to database storage, giving access to the metadata and data DAOs plus queries

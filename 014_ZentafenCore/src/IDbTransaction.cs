@@ -1,7 +1,7 @@
 using System;
 using Npgsql;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Disposing the transaction without calling Commit leaves the outcome to the implementation,

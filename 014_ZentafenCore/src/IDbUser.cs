@@ -1,4 +1,4 @@
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Identity and rights of a logged-in database user.
@@ -9,7 +9,7 @@ namespace Zentafen.Core
         string Signature { get; }
         int ObjectId { get; }
         int PublicId { get; }
-        IntrasisUserType UserType { get; }
+        ZentafenUserType UserType { get; }
         string Pwd { get; }
         bool IsAdmin { get; }
     }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Shared base for metadata definitions; only the role-specific property that matches the

@@ -1,8 +1,8 @@
-using Zentafen.Core.DAO;
+using Zentafen.Db.Common.DAO;
 using System;
 using System.Collections.Generic;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// A recorded change; the related lists say which objects, deletions, geometries and

@@ -2,7 +2,7 @@ using NetTopologySuite.Geometries;
 using System.Collections.Generic;
 using System;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// A map geometry or raster that reaches objects through GeoRels.

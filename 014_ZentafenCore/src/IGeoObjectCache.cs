@@ -1,6 +1,6 @@
 using NetTopologySuite.Geometries;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// A copy of a geo object's state, used to detect changes and build historic records.

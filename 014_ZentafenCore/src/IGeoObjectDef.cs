@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// A geometry type definition together with the symbols and object definitions allowed to use

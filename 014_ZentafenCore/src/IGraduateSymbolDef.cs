@@ -1,4 +1,4 @@
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// One band of a graduated symbol, mapping a value range to a label.

@@ -1,6 +1,6 @@
 using NetTopologySuite.Geometries;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// A snapshot of a geometry as it was before an event; ObjectId is nullable so the snapshot can

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// A named group of classes; InfoGroupOrder sets the display order.

@@ -2,7 +2,7 @@ using NetTopologySuite.Geometries;
 using System.Collections.Generic;
 using System.Diagnostics;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// A documented object, holding attributes, relations, geometries and event history.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
 	/// <summary>
 	/// Common definition for a class or a subclass; only one of ClassDef and SubClassDef is

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Hands out and reserves public ids by segment, so concurrent users do not collide.

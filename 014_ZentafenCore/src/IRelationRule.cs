@@ -1,4 +1,4 @@
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Key identifies the combination of parent class, child class and relation.

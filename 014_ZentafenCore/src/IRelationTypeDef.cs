@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Groups relation definitions under one label.

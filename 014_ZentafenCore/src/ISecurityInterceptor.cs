@@ -4,7 +4,7 @@ using NHibernate.SqlCommand;
 using NHibernate;
 using NHibernate.Type;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// NHibernate interceptor hooks used to apply user rights and auditing as entities are saved,

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Supplies the software details listed for the current installation.

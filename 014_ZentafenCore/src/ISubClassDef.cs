@@ -1,4 +1,4 @@
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// A subclass always belongs to one parent class.

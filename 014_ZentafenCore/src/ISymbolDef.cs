@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// How a symbol is drawn for a class and geometry type pair.

@@ -1,7 +1,7 @@
 using System;
-using Zentafen.Core;
+using Zentafen.Db.Common;
 
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// Indexer view over one object's integer attributes; null means no value.

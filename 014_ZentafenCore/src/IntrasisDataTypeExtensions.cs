@@ -1,6 +1,6 @@
 using Zentafen.Translations;
 using System;
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// Helpers for attribute data types: length support, visibility, translated names and the matching
@@ -11,16 +11,16 @@ public static class IntrasisDataTypeExtensions
     /// <summary>
     /// Only these types accept a length setting; BLOB, Boolean, Date, Text and NotSet do not.
     /// </summary>
-    public static bool CanHaveLength(this IntrasisDataType val)
+    public static bool CanHaveLength(this ZentafenDataType val)
     {
         return val switch
         {
-            IntrasisDataType.Counter or
-            IntrasisDataType.Decimal or
-            IntrasisDataType.Integer or
-            IntrasisDataType.Password or
-            IntrasisDataType.String or
-            IntrasisDataType.Path
+            ZentafenDataType.Counter or
+            ZentafenDataType.Decimal or
+            ZentafenDataType.Integer or
+            ZentafenDataType.Password or
+            ZentafenDataType.String or
+            ZentafenDataType.Path
                 => true,
             _ => false,
         };
@@ -29,26 +29,26 @@ public static class IntrasisDataTypeExtensions
     /// Password is the only type treated as not public; every other value, including NotSet, counts
     /// as public.
     /// </summary>
-    public static bool IsPublic(this IntrasisDataType val)
+    public static bool IsPublic(this ZentafenDataType val)
     {
-        return val != IntrasisDataType.Password;
+        return val != ZentafenDataType.Password;
     }
 
-    public static string PublicName(this IntrasisDataType val)
+    public static string PublicName(this ZentafenDataType val)
     {
         // Types without a translation fall back to the enum member name.
         return val switch
         {
-            IntrasisDataType.BLOB => Strings.BLOBPublicName,
-            IntrasisDataType.Boolean => Strings.BooleanPublicName,
-            IntrasisDataType.Counter => Strings.CounterPublicName,
-            IntrasisDataType.Date => Strings.DatePublicName,
-            IntrasisDataType.Decimal => Strings.DecimalPublicName,
-            IntrasisDataType.Integer => Strings.IntegerPublicName,
-            IntrasisDataType.Password => Strings.PasswordPublicName,
-            IntrasisDataType.String => Strings.StringPublicName,
-            IntrasisDataType.Text => Strings.TextPublicName,
-            IntrasisDataType.Path => Strings.PathPublicName,
+            ZentafenDataType.BLOB => Strings.BLOBPublicName,
+            ZentafenDataType.Boolean => Strings.BooleanPublicName,
+            ZentafenDataType.Counter => Strings.CounterPublicName,
+            ZentafenDataType.Date => Strings.DatePublicName,
+            ZentafenDataType.Decimal => Strings.DecimalPublicName,
+            ZentafenDataType.Integer => Strings.IntegerPublicName,
+            ZentafenDataType.Password => Strings.PasswordPublicName,
+            ZentafenDataType.String => Strings.StringPublicName,
+            ZentafenDataType.Text => Strings.TextPublicName,
+            ZentafenDataType.Path => Strings.PathPublicName,
             _ => val.ToString()
         };
     }
@@ -57,40 +57,40 @@ public static class IntrasisDataTypeExtensions
     /// Reverses PublicName against the current translation. Input that is null or does not match
     /// returns NotSet instead of throwing.
     /// </summary>
-    public static IntrasisDataType IntrasisDataTypeFromPublicName(string publicName, bool ignoreCase)
+    public static ZentafenDataType IntrasisDataTypeFromPublicName(string publicName, bool ignoreCase)
     {
 
         if (string.Compare(publicName, Strings.BLOBPublicName, ignoreCase) == 0)
-            return IntrasisDataType.BLOB;
+            return ZentafenDataType.BLOB;
 
         if (string.Compare(publicName, Strings.BooleanPublicName, ignoreCase) == 0)
-            return IntrasisDataType.Boolean;
+            return ZentafenDataType.Boolean;
 
         if (string.Compare(publicName, Strings.CounterPublicName, ignoreCase) == 0)
-            return IntrasisDataType.Counter;
+            return ZentafenDataType.Counter;
 
         if (string.Compare(publicName, Strings.DatePublicName, ignoreCase) == 0)
-            return IntrasisDataType.Date;
+            return ZentafenDataType.Date;
 
         if (string.Compare(publicName, Strings.DecimalPublicName, ignoreCase) == 0)
-            return IntrasisDataType.Decimal;
+            return ZentafenDataType.Decimal;
 
         if (string.Compare(publicName, Strings.IntegerPublicName, ignoreCase) == 0)
-            return IntrasisDataType.Integer;
+            return ZentafenDataType.Integer;
 
         if (string.Compare(publicName, Strings.PasswordPublicName, ignoreCase) == 0)
-            return IntrasisDataType.Password;
+            return ZentafenDataType.Password;
 
         if (string.Compare(publicName, Strings.StringPublicName, ignoreCase) == 0)
-            return IntrasisDataType.String;
+            return ZentafenDataType.String;
 
         if (string.Compare(publicName, Strings.TextPublicName, ignoreCase) == 0)
-            return IntrasisDataType.Text;
+            return ZentafenDataType.Text;
 
         if (string.Compare(publicName, Strings.PathPublicName, ignoreCase) == 0)
-            return IntrasisDataType.Path;
+            return ZentafenDataType.Path;
 
-        return IntrasisDataType.NotSet;
+        return ZentafenDataType.NotSet;
     }
 
 
@@ -98,20 +98,20 @@ public static class IntrasisDataTypeExtensions
     /// Decimal maps to double, not decimal. Counter has no CLR type and throws, as do NotSet and
     /// unknown values.
     /// </summary>
-    public static Type IntrasisDataTypeToType(this IntrasisDataType val)
+    public static Type IntrasisDataTypeToType(this ZentafenDataType val)
     {
         return val switch
         {
-            IntrasisDataType.BLOB => typeof(byte[]),
-            IntrasisDataType.Boolean => typeof(bool),
-            IntrasisDataType.Counter => throw new InvalidCastException("IntrasisDataType.Counter cant be cast to Type"),
-            IntrasisDataType.Date => typeof(DateTime),
-            IntrasisDataType.Decimal => typeof(double),
-            IntrasisDataType.Integer => typeof(int),
-            IntrasisDataType.Password => typeof(string),
-            IntrasisDataType.String => typeof(string),
-            IntrasisDataType.Text => typeof(string),
-            IntrasisDataType.Path => typeof(string),
+            ZentafenDataType.BLOB => typeof(byte[]),
+            ZentafenDataType.Boolean => typeof(bool),
+            ZentafenDataType.Counter => throw new InvalidCastException("ZentafenDataType.Counter cant be cast to Type"),
+            ZentafenDataType.Date => typeof(DateTime),
+            ZentafenDataType.Decimal => typeof(double),
+            ZentafenDataType.Integer => typeof(int),
+            ZentafenDataType.Password => typeof(string),
+            ZentafenDataType.String => typeof(string),
+            ZentafenDataType.Text => typeof(string),
+            ZentafenDataType.Path => typeof(string),
             _ => throw new InvalidCastException($"Cant cast {val}"),
         };
     }

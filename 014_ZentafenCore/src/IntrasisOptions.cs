@@ -7,7 +7,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Microsoft.Win32;
 
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// Options are serialized with XmlSerializer to IntrasisOptions.xml in the settings folder; only

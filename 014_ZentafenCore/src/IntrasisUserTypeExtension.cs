@@ -1,6 +1,6 @@
 using Zentafen.Translations;
 
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// Maps each user role to its translated display label; any role not listed gets an empty string
@@ -8,13 +8,13 @@ namespace Zentafen.Core;
 /// </summary>
 public static class IntrasisUserTypeExtension
 {
-    public static string GetName(this IntrasisUserType userType)
+    public static string GetName(this ZentafenUserType userType)
     {
         return userType switch
         {
-            IntrasisUserType.Admin => Strings.Administrator,
-            IntrasisUserType.Guest => Strings.Guest,
-            IntrasisUserType.User => Strings.User,
+            ZentafenUserType.Admin => Strings.Administrator,
+            ZentafenUserType.Guest => Strings.Guest,
+            ZentafenUserType.User => Strings.User,
             _ => string.Empty,
         };
     }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 public static class LogSession
 {

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using Npgsql;
 
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 ///     Static wrappers for common debug and database exception logging helpers.

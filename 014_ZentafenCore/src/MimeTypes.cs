@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Win32;
 
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 public class MimeTypes
 {

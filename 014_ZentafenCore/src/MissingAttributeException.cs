@@ -1,7 +1,7 @@
 using System;
-using Zentafen.Core;
+using Zentafen.Db.Common;
 
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// Raised when an attribute meta id is not found for an object, either in the class metadata or on

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
-using Zentafen.Core.Interfaces;
+using Zentafen.Db.Common.Interfaces;
 using Zentafen.Translations;
 using Npgsql;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Provides methods to create or lookup PublicIds according to  ConfigDefs Segment parameters.
@@ -64,7 +64,7 @@ namespace Zentafen.Core
         /// Created lazily on first use from the session connection, so it is not built unless a
         /// meta id lookup is needed.
         /// </summary>
-        internal ISysDefs SysDefs => _sysDefs ?? (_sysDefs = Zentafen.Core.SysDefs.CreateSysDefs(Session.Connection as NpgsqlConnection));
+        internal ISysDefs SysDefs => _sysDefs ?? (_sysDefs = Zentafen.Db.Common.SysDefs.CreateSysDefs(Session.Connection as NpgsqlConnection));
 
         /// <summary>
         /// Gets the next free PublicId.

@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     public class Raster
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     public class RasterObjectInfo
     {

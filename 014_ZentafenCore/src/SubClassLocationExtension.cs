@@ -1,6 +1,6 @@
 using Zentafen.Translations;
 using System;
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// Converts file-name placement options to and from their translated labels, so the two methods

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Zentafen.Core.Data;
-using Zentafen.Core.Interfaces;
+using Zentafen.Db.Common.Data;
+using Zentafen.Db.Common.Interfaces;
 using Npgsql;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Maps system definition ids to the meta ids stored in the SysDefs table; an unmapped id

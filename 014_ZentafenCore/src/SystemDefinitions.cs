@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-namespace Zentafen.Core;
+namespace Zentafen.Db.Common;
 
 /// <summary>
 /// Fixed metadata identifiers and names. Each string property pairs with the int property whose

@@ -1,7 +1,7 @@
 using NetTopologySuite.Geometries;
 using System;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Two ids are equal when both numbers match; Geometry is ignored.

@@ -2,7 +2,7 @@ using NHibernate;
 using System;
 using System.Diagnostics;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Equality and hashing use only Srid, so two systems with the same code but different texts

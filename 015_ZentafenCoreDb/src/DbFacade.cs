@@ -651,10 +651,10 @@ public class DbFacade : IDbFacade
     {
       // Blob defs come from both class and subclass, with Union removing defs present in both. The
       // thumbnail def is always excluded.
-      var ret = obj.Class.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.IntrasisDataType == IntrasisDataType.Blob).Select(am => am.AttributeDef).ToList();
+      var ret = obj.Class.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.Blob).Select(am => am.AttributeDef).ToList();
       if (obj.SubClass != null)
       {
-        var subClassBlobDefs = obj.SubClass.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.IntrasisDataType == IntrasisDataType.Blob).Select(am => am.AttributeDef).ToList();
+        var subClassBlobDefs = obj.SubClass.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.Blob).Select(am => am.AttributeDef).ToList();
         ret = ret.Union(subClassBlobDefs).ToList();
       }
       int thumbnailMetaId = SysDefs.GetMetaId(SystemDefinitions.AttributeThumbnailMetaId);
@@ -664,7 +664,7 @@ public class DbFacade : IDbFacade
 
     public IList<IAttribute> GetExistingBlobs(IObject obj, BLOBType blobType)
     {
-      List<IAttribute> blobAttributes = (from a in obj.Attributes where a.AttributeDef.IntrasisDataType == IntrasisDataType.Blob select a).ToList();
+      List<IAttribute> blobAttributes = (from a in obj.Attributes where a.AttributeDef.ZentafenDataType == ZentafenDataType.Blob select a).ToList();
       // None returns every blob attribute, including the thumbnail. Image and Other require a
       // stored non-null value and sort by its MIME type. Any other value returns all non-thumbnail
       // blobs, stored or not.
@@ -711,11 +711,11 @@ public class DbFacade : IDbFacade
           // If the session object is still unsaved (ObjectId 0), it is saved first so that its id
           // exists. The recursive call stops there because, inside it, SessionObject equals obj.
           // It always goes through the stateful session.
-          if (DataDAO.CurrentIntrasisSession != null && DataDAO.CurrentIntrasisSession.SessionObject != obj)
+          if (DataDAO.CurrentZentafenSession != null && DataDAO.CurrentZentafenSession.SessionObject != obj)
           {
-            if (DataDAO.CurrentIntrasisSession.SessionObject.ObjectId == 0)
-              SaveNewEntity(DataDAO.CurrentIntrasisSession.SessionObject);
-            obj.Origin = DataDAO.CurrentIntrasisSession.SessionObject.ObjectId;
+            if (DataDAO.CurrentZentafenSession.SessionObject.ObjectId == 0)
+              SaveNewEntity(DataDAO.CurrentZentafenSession.SessionObject);
+            obj.Origin = DataDAO.CurrentZentafenSession.SessionObject.ObjectId;
           }
           // Counter values are assigned only to objects that are not yet saved.
           if (obj.ObjectId == 0)
@@ -1228,7 +1228,7 @@ public class DbFacade : IDbFacade
     public IEnumerable<IClassDef> ListCreatableClasses(IDbUser user, bool includeSite = false)
     {
       List<Zentafen.DbModel.Entities.ClassDef> list = new List<Zentafen.DbModel.Entities.ClassDef>();
-      if (user.UserType == IntrasisUserType.Reader)
+      if (user.UserType == ZentafenUserType.Reader)
         return list;
 
       int siteClassId = SysDefs.GetMetaId(SystemDefinitions.ClassSiteMetaId);
@@ -1242,7 +1242,7 @@ public class DbFacade : IDbFacade
 
         // Admins get every remaining class, contributors only user-editable ones, and any other
         // user type gets none.
-        if (user.IsAdmin || user.UserType == IntrasisUserType.Contributor && cd.IsUserEditable)
+        if (user.IsAdmin || user.UserType == ZentafenUserType.Contributor && cd.IsUserEditable)
           list.Add(cd);
       }
 

@@ -294,7 +294,7 @@ public class DbSession : SessionBase, IDbSession
         {
             if (DbUser != null)
             {
-                if (DbUser.UserType != IntrasisUserType.NewUser)
+                if (DbUser.UserType != ZentafenUserType.NewUser)
                 {
                     DbFacade.DataDAO.PublicIdManager.CleanupMyReservedIds(DbUser.ObjectId, null);
                 }
@@ -420,7 +420,7 @@ public class DbSession : SessionBase, IDbSession
             // before switching users.
             if (DbUser != null)
             {
-                if (DbUser.UserType != IntrasisUserType.NewUser)
+                if (DbUser.UserType != ZentafenUserType.NewUser)
                 {
                     DbFacade.DataDAO.PublicIdManager.CleanupMyReservedIds(DbUser.ObjectId, null);
                 }
@@ -430,10 +430,10 @@ public class DbSession : SessionBase, IDbSession
             DbUser = dbUser;
             // A guest (NewUser) changes the user but leaves SessionState and the facade
             // initialization untouched; the return value is still true.
-            if (DbUser.UserType != IntrasisUserType.NewUser)
+            if (DbUser.UserType != ZentafenUserType.NewUser)
             {
                 SessionState = SessionState.LoggedIn;
-                ((DbFacade)DbFacade).InitSession(DbUser.UserType == IntrasisUserType.Administrator ? true : false, DbUser.Name, DbUser.ObjectId, DeleteFilterDefaultValue);
+                ((DbFacade)DbFacade).InitSession(DbUser.UserType == ZentafenUserType.Administrator ? true : false, DbUser.Name, DbUser.ObjectId, DeleteFilterDefaultValue);
                 DbFacade.DataDAO.PublicIdManager.CleanupMyReservedIds(DbUser.ObjectId, null);
             }
             return true;

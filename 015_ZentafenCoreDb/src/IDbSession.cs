@@ -1,8 +1,8 @@
-using Zentafen.Core.Data;
+using Zentafen.Db.Common.Data;
 using NHibernate;
 using System;
 
-namespace Zentafen.Core.Db
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Contract for one open database session, exposing its connection, user and facade together.
@@ -32,8 +32,8 @@ namespace Zentafen.Core.Db
         void SetAsMainSession();
 
         Version GetPostgreSQLVersion();
-        bool IntrasisGuestLogin();
-        bool IntrasisLogin(string username, string password);
+        bool ZentafenGuestLogin();
+        bool ZentafenLogin(string username, string password);
         /// <summary>
         /// The overload without a flush mode leaves the flush mode choice to the implementation.
         /// </summary>

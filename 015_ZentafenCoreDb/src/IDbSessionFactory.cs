@@ -1,6 +1,6 @@
 using NHibernate;
 
-namespace Zentafen.Core.Db
+namespace Zentafen.Db.Common
 {
 	/// <summary>
 	/// Creates sessions for a given IdfFile; the return type is the concrete SessionBase rather

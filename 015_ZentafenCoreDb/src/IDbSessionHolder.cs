@@ -1,4 +1,4 @@
-namespace Zentafen.Core.Db
+namespace Zentafen.Db.Common
 {
 	/// <summary>
 	/// Gives access to a shared session without passing it through every call.

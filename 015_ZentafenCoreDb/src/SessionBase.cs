@@ -1,11 +1,8 @@
 using System;
 using System.ComponentModel;
-using Zentafen.Core.Data;
-using Zentafen.Core.Language;
-using Zentafen.Core.UseCases;
-using static Zentafen.Core.Message.MessageSTATIC;
+using Zentafen.Db.Common.Data;
 
-namespace Zentafen.Core.Db
+namespace Zentafen.Db.Common
 {
    /// <summary>
    /// Base for project database sessions. Derived classes supply the state, user, facade and

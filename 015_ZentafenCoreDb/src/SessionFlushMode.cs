@@ -1,8 +1,7 @@
-using Zentafen.Core.Data;
-using Microsoft.Win32;
+using Zentafen.Db.Common.Data;
 using NHibernate;
 
-namespace Zentafen.Core.Db
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Numeric values match NHibernate's FlushMode values; Unspecified (-1) is outside that set and

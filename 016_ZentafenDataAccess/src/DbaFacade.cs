@@ -482,10 +482,10 @@ public partial class DbaFacade : IDbFacade
 
     public IList<IAttributeDef> GetBlobDefsForGenericStorage(IObject obj)
     {
-        var blobAttrDefs = obj.Class.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.IntrasisDataType == IntrasisDataType.BLOB).Select(am => am.AttributeDef).ToList();
+        var blobAttrDefs = obj.Class.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB).Select(am => am.AttributeDef).ToList();
         if (obj.SubClass != null)
         {
-            var subClassBlobAttrDefs = obj.SubClass.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.IntrasisDataType == IntrasisDataType.BLOB).Select(am => am.AttributeDef).ToList();
+            var subClassBlobAttrDefs = obj.SubClass.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB).Select(am => am.AttributeDef).ToList();
             // Union removes definitions that appear on both the class and the subclass.
             blobAttrDefs = blobAttrDefs.Union(subClassBlobAttrDefs).ToList();
         }
@@ -496,7 +496,7 @@ public partial class DbaFacade : IDbFacade
 
     public IList<IAttribute> GetExistingBlobs(IObject obj, BLOBType blobType)
     {
-        var attributes = obj.Attributes.Where(a => a.AttributeDef.IntrasisDataType == IntrasisDataType.BLOB).ToList();
+        var attributes = obj.Attributes.Where(a => a.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB).ToList();
         // All returns every BLOB attribute, thumbnails and empty ones included. The other filters
         // exclude thumbnails.
         if (blobType == BLOBType.All)

@@ -56,9 +56,9 @@ public static class AttributeExtensions
     /// </summary>
     internal static IEnumerable<T> GetValues<T>(this IAttribute attribute)
     {
-        var type = attribute.AttributeDef.IntrasisDataType;
+        var type = attribute.AttributeDef.ZentafenDataType;
 
-        if (type is not IntrasisDataType.Decimal and not IntrasisDataType.Integer and not IntrasisDataType.String)
+        if (type is not ZentafenDataType.Decimal and not ZentafenDataType.Integer and not ZentafenDataType.String)
             throw new ArgumentException("Datatype does not allow multiple values.");
 
         var ret = new List<T>();
@@ -67,7 +67,7 @@ public static class AttributeExtensions
         {
             switch (type)
             {
-                case IntrasisDataType.Decimal:
+                case ZentafenDataType.Decimal:
                     if (typeof(T) == typeof(string))
                     {
                         ret.Add((T)(object)value);
@@ -84,7 +84,7 @@ public static class AttributeExtensions
                             throw new ArgumentException("Datatype mismatch.");
                         }
                     break;
-                case IntrasisDataType.Integer:
+                case ZentafenDataType.Integer:
                     if (typeof(T) == typeof(string))
                     {
                         ret.Add((T)(object)value);
@@ -99,7 +99,7 @@ public static class AttributeExtensions
                             throw new ArgumentException("Datatype mismatch.");
                         }
                     break;
-                case IntrasisDataType.String:
+                case ZentafenDataType.String:
                     if (typeof(T) == typeof(string))
                     {
                         ret.Add((T)(object)value);
@@ -124,13 +124,13 @@ public static class AttributeExtensions
         // The flag is inverted here: nullAllowed is true when the caller passed allowNull false,
         // and that is the case that throws.
         var nullAllowed = !allowNull;
-        var type = attribute.AttributeDef.IntrasisDataType;
+        var type = attribute.AttributeDef.ZentafenDataType;
         switch (type)
         {
-            case IntrasisDataType.BLOB:
+            case ZentafenDataType.BLOB:
                 throw new NotSupportedException($"Reading BLOB value with GetValue<T>(..) is not supported!");
             // Text attributes keep their content in FreeTexts rather than AttributeValues.
-            case IntrasisDataType.Text:
+            case ZentafenDataType.Text:
                 {
                     if (typeof(T) != typeof(string))
                         throw new ArgumentException("Datatype mismatch.");
@@ -173,16 +173,16 @@ public static class AttributeExtensions
 
                 switch (type)
                 {
-                    case IntrasisDataType.Boolean:
+                    case ZentafenDataType.Boolean:
                         // Only the nullable forms are accepted, for example bool? and not bool.
                         if (typeof(T) != typeof(bool?))
                             throw new ArgumentException("Datatype mismatch.");
                         return (T)(object)StringToBool(attrValue);
-                    case IntrasisDataType.Date:
+                    case ZentafenDataType.Date:
                         if (typeof(T) != typeof(DateTime?))
                             throw new ArgumentException("Datatype mismatch.");
                         return (T)(object)StringToDate(attrValue);
-                    case IntrasisDataType.Decimal:
+                    case ZentafenDataType.Decimal:
                         if (typeof(T) == typeof(string))
                         {
                             return (T)(object)attrValue;
@@ -190,8 +190,8 @@ public static class AttributeExtensions
                         if (typeof(T) != typeof(double?))
                             throw new ArgumentException("Datatype mismatch.");
                         return (T)(object)StringToDecimal(attrValue);
-                    case IntrasisDataType.Counter:
-                    case IntrasisDataType.Integer:
+                    case ZentafenDataType.Counter:
+                    case ZentafenDataType.Integer:
                         if (typeof(T) == typeof(string))
                         {
                             return (T)(object)attrValue;
@@ -199,12 +199,12 @@ public static class AttributeExtensions
                         if (typeof(T) != typeof(int?))
                             throw new ArgumentException("Datatype mismatch.");
                         return (T)(object)StringToInt(attrValue);
-                    case IntrasisDataType.Password:
-                    case IntrasisDataType.String:
+                    case ZentafenDataType.Password:
+                    case ZentafenDataType.String:
                         if (typeof(T) != typeof(string))
                             throw new ArgumentException("Datatype mismatch.");
                         return (T)(object)attrValue;
-                    case IntrasisDataType.Path:
+                    case ZentafenDataType.Path:
                         if (typeof(T) != typeof(string))
                             throw new ArgumentException("Datatype mismatch.");
                         return (T)(object)attrValue;
@@ -218,28 +218,28 @@ public static class AttributeExtensions
     /// Checks whether a string can be stored for the given data type. Counter and BLOB values are
     /// never accepted from text.
     /// </summary>
-    public static bool IsValidValueType(string value, IntrasisDataType type)
+    public static bool IsValidValueType(string value, ZentafenDataType type)
     {
         switch (type)
         {
             //All are valid for char values:
-            case IntrasisDataType.Password:
-            case IntrasisDataType.String:
-            case IntrasisDataType.Text:
+            case ZentafenDataType.Password:
+            case ZentafenDataType.String:
+            case ZentafenDataType.Text:
                 return true;
-            case IntrasisDataType.Counter:
-            case IntrasisDataType.BLOB:
+            case ZentafenDataType.Counter:
+            case ZentafenDataType.BLOB:
                 return false;
-            case IntrasisDataType.Boolean:
+            case ZentafenDataType.Boolean:
                 return TryStringToBool(value);
-            case IntrasisDataType.Integer:
+            case ZentafenDataType.Integer:
                 return TryStringToInt(value);
-            case IntrasisDataType.Decimal:
+            case ZentafenDataType.Decimal:
                 return TryStringToDecimal(value);
-            case IntrasisDataType.Date:
+            case ZentafenDataType.Date:
                 return TryStringToDate(value);
             //Not valid as attribute type but used for other places.
-            case IntrasisDataType.Path:
+            case ZentafenDataType.Path:
                 return UtilFunctions.IsPathValid(value);
             default:
                 return false;

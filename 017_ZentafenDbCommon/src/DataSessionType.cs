@@ -40,11 +40,11 @@ public static class DatasessionTypeExtensions
 /// Describes one data session. Source falls back to the session object's name when no source is
 /// given.
 /// </summary>
-public class IntrasisSession(DataSessionType type, string source, IObject sessionObject)
+public class ZentafenSession(DataSessionType type, string source, IObject sessionObject)
 {
     private readonly string _source = source;
 
-    public IntrasisSession(DataSessionType type, IObject sessionObject)
+    public ZentafenSession(DataSessionType type, IObject sessionObject)
         : this(type, null, sessionObject)
     {
     }

@@ -22,7 +22,7 @@ public interface IAttributeDef
   string DataType { get; set; }
   string? Unit { get; set; }
   short? Length { get; set; }
-  IntrasisDataType IntrasisDataType { get; set; }
+  ZentafenDataType ZentafenDataType { get; set; }
 
   IDefinition Definition { get; }
   IList<IAttributeMember> AttributeMembers { get; }

@@ -11,7 +11,7 @@ namespace Zentafen.Db.Common;
 public interface IDataDAO
 {
   IPublicIdManager PublicIdManager { get; }
-  IntrasisSession CurrentIntrasisSession { get; }
+  ZentafenSession CurrentZentafenSession { get; }
   int ObjectNameMaxLength { get; }
   /// <summary>
   /// Identifies the user for new sessions and events. StartNewSession requires it to be set first.
@@ -24,7 +24,7 @@ public interface IDataDAO
   /// Some events are bypassed in the database trigger because of that,
   /// so it should be used with care and rather start records and import them "manually"
   /// </summary>
-  IntrasisSession StartNewSession(DataSessionType sessionType, string source);
+  ZentafenSession StartNewSession(DataSessionType sessionType, string source);
 
   /// <summary>
   /// Used to set session with an imported file

@@ -8,17 +8,17 @@ namespace Zentafen.Db.Common
     /// <summary>
     /// Unknown values give an empty string instead of an exception.
     /// </summary>
-    public static String GetName(this IntrasisUserType userType)
+    public static String GetName(this ZentafenUserType userType)
     {
       switch (userType)
       {
-        case IntrasisUserType.Admin:
+        case ZentafenUserType.Admin:
           return Strings.Administrator;
 
-        case IntrasisUserType.Guest:
+        case ZentafenUserType.Guest:
           return Strings.Guest;
 
-        case IntrasisUserType.User:
+        case ZentafenUserType.User:
           return Strings.User;
       }
       return String.Empty;

@@ -884,7 +884,7 @@ namespace Zentafen.Import
                 // The relation field must parse as an integer; only its format is checked here.
                 if (!AttributeExtensions.TryStringToInt(value.ToString()))
                 {
-                    errorMsg += string.Format(Strings.IncorrectDataType_0_ForValue_1_, IntrasisDataType.Numerical, value) + "\n";
+                    errorMsg += string.Format(Strings.IncorrectDataType_0_ForValue_1_, ZentafenDataType.Numerical, value) + "\n";
                 }
             }
             
@@ -900,7 +900,7 @@ namespace Zentafen.Import
                 }
                 // Values already typed as DateTime for a date attribute are skipped, since their
                 // string form may not match the accepted text formats.
-                if (classMember != null && classMember.AttributeDef?.IntrasisDataType == IntrasisDataType.DateTime && value is DateTime)
+                if (classMember != null && classMember.AttributeDef?.ZentafenDataType == ZentafenDataType.DateTime && value is DateTime)
                 {
                     //no need for validation when value is datetime
                     continue;
@@ -931,7 +931,7 @@ namespace Zentafen.Import
         {
             // validate the value, the type and the length //
             //add error string if errors
-            var attrType = classMember.AttributeDef.IntrasisDataType;
+            var attrType = classMember.AttributeDef.ZentafenDataType;
             if (!value.IsValidValueType(attrType))
             {
                 errorMsg += string.Format(Strings.IncorrectDataType_0_ForValue_1_, attrType, value) + "\n";
@@ -939,11 +939,11 @@ namespace Zentafen.Import
 
             // StringLong values are limited to 32758 characters and IsLink values to 5; other
             // types use the attribute's own Length when set.
-            if ((attrType == IntrasisDataType.StringLong && value.Length > 32758) || (attrType == IntrasisDataType.IsLink && value.Length > 5))
+            if ((attrType == ZentafenDataType.StringLong && value.Length > 32758) || (attrType == ZentafenDataType.IsLink && value.Length > 5))
             {
                 errorMsg += string.Format(Strings.AttributeValue_0_TooLongForAttribute_1_, value, classMember.AttributeDef.Label) + "\n";
             }
-            else if (!(attrType == IntrasisDataType.IsLink || attrType == IntrasisDataType.StringLong) && classMember.AttributeDef.Length != null && classMember.AttributeDef.Length < value.Length)
+            else if (!(attrType == ZentafenDataType.IsLink || attrType == ZentafenDataType.StringLong) && classMember.AttributeDef.Length != null && classMember.AttributeDef.Length < value.Length)
             {
                 errorMsg += string.Format(Strings.AttributeValue_0_TooLongForAttribute_1_, value, classMember.AttributeDef.Label) + "\n";
             }
@@ -951,8 +951,8 @@ namespace Zentafen.Import
 
             // Only selection and numerical attributes are checked against alternatives; all others
             // stop after type and length checks.
-            if (attrType != IntrasisDataType.AlfaNumSelection && attrType != IntrasisDataType.Selection &&
-                attrType != IntrasisDataType.Numerical)
+            if (attrType != ZentafenDataType.AlfaNumSelection && attrType != ZentafenDataType.Selection &&
+                attrType != ZentafenDataType.Numerical)
             {
                 return;
             }

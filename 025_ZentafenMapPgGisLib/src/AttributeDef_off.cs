@@ -13,7 +13,7 @@ namespace Zentafen.Map.PgGis.Lib
         }
 
         public int MetaId { get; set; }
-        public IntrasisDataType DataType { get; set; }
+        public ZentafenDataType DataType { get; set; }
         public bool IsVisible { get; set; } = false;
         public bool NotNull { get; set; } = false;
         public string Label { get; set; }

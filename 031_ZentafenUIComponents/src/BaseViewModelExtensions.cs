@@ -30,7 +30,7 @@ namespace Zentafen.UIComponents
             }
             // Cleanup is skipped when no user is known, because reserved ids are looked up by the
             // user's object id.
-            if (session != null && session.DbUser != null && session.DbUser.UserType != IntrasisUserType.Guest) //possible guest accounts can't be seen by others
+            if (session != null && session.DbUser != null && session.DbUser.UserType != ZentafenUserType.Guest) //possible guest accounts can't be seen by others
             {
                 session.DbFacade.DataDAO.PublicIdManager.CleanupMyReservedIds(session.DbUser.ObjectId);
             }

@@ -174,9 +174,9 @@ namespace Zentafen.IntrasisApp.ViewModels
             // CanExecute rules: user-level actions need a logged-in session, and admin actions
             // need a user who is not Regular.
             LoginCommand = new RelayCommand(LoginAction, p => _dbSession != null);
-            LogoffCommand = new RelayCommand(LogoffAction, p => _dbSession?.DbUser != null && _dbSession.DbUser.UserType != IntrasisUserType.Regular);
+            LogoffCommand = new RelayCommand(LogoffAction, p => _dbSession?.DbUser != null && _dbSession.DbUser.UserType != ZentafenUserType.Regular);
             DBAdminCommand = new RelayCommand(DBAdminAction);
-            BackupDBCommand = new RelayCommand(BackupDBAction, p => _dbSession?.DbUser != null && _dbSession.DbUser.UserType != IntrasisUserType.Regular);
+            BackupDBCommand = new RelayCommand(BackupDBAction, p => _dbSession?.DbUser != null && _dbSession.DbUser.UserType != ZentafenUserType.Regular);
             RestoreDBCommand = new RelayCommand(RestoreDBAction);
             AboutCommand = new RelayCommand(ShowAboutAction);
 
@@ -209,9 +209,9 @@ namespace Zentafen.IntrasisApp.ViewModels
             DisplayNEDataCommand = new RelayCommand(DisplayNEDataAction, p => _dbSession?.DbUser != null && ActiveTableWindowViewModel != null);
             GetSurveyCodesCommand = new RelayCommand(GetSurveyCodesAction, p => _dbSession != null);
             OptionsCommand = new RelayCommand(OptionsAction);
-            NewObjectCommand = new RelayCommand(NewObjectAction, p => _dbSession?.DbUser != null && _dbSession.DbUser.UserType != IntrasisUserType.Regular);
-            ImportCommand = new RelayCommand(ImportAction, p => _dbSession?.DbUser != null && _dbSession.DbUser.UserType != IntrasisUserType.Regular && MapEngine.UseMap);
-            EditViewCommand = new RelayCommand(OpenEditView, p => EditViewViewModel == null && _dbSession?.DbUser != null && _dbSession.DbUser.UserType != IntrasisUserType.Regular && MapEngine.UseMap);
+            NewObjectCommand = new RelayCommand(NewObjectAction, p => _dbSession?.DbUser != null && _dbSession.DbUser.UserType != ZentafenUserType.Regular);
+            ImportCommand = new RelayCommand(ImportAction, p => _dbSession?.DbUser != null && _dbSession.DbUser.UserType != ZentafenUserType.Regular && MapEngine.UseMap);
+            EditViewCommand = new RelayCommand(OpenEditView, p => EditViewViewModel == null && _dbSession?.DbUser != null && _dbSession.DbUser.UserType != ZentafenUserType.Regular && MapEngine.UseMap);
 
             QueryCommand = new RelayCommand(QueryAction, p => _dbSession != null);
             SetActiveContentCommand = new RelayCommand(p => OnSetActiveContent((DocumentViewModel)p));
@@ -1551,7 +1551,7 @@ namespace Zentafen.IntrasisApp.ViewModels
 
         private void LogoffAction(object param)
         {
-            if (_dbSession?.DbUser == null || _dbSession.DbUser.UserType == IntrasisUserType.Regular)
+            if (_dbSession?.DbUser == null || _dbSession.DbUser.UserType == ZentafenUserType.Regular)
             {
                 throw new NotSupportedException();
             }
@@ -1572,7 +1572,7 @@ namespace Zentafen.IntrasisApp.ViewModels
 
                 if (_dbSession?.DbUser != null)
                 {
-                    if (_dbSession.DbUser.UserType != IntrasisUserType.Regular)
+                    if (_dbSession.DbUser.UserType != ZentafenUserType.Regular)
                     {
                         psi = new ProcessStartInfo("DatabaseAdmin.exe");
                         psi.ArgumentList.Add("-l");

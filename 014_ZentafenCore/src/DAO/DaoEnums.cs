@@ -1,4 +1,4 @@
-namespace Zentafen.Core.DAO
+namespace Zentafen.Db.Common.DAO
 {
     public enum DataSessionType
     {

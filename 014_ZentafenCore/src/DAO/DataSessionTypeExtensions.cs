@@ -1,6 +1,6 @@
-using Zentafen.Core.Interfaces;
+using Zentafen.Db.Common.Interfaces;
 
-namespace Zentafen.Core.DAO;
+namespace Zentafen.Db.Common.DAO;
 
 /// <summary>
 /// Clases for handling DataSessionTypes
@@ -71,21 +71,21 @@ public static class DataSessionTypeExtensions
 }
 
 /// <summary>
-/// Class for holding information about an IntrasisSession,
+/// Class for holding information about an ZentafenSession,
 /// A lot  of classes requiers a Session-object, this can be used
 /// To get information about the current session.
 /// </summary>
-public class IntrasisSession
+public class ZentafenSession
 {
     /// <summary>
     /// No explicit source is given, so Source always reports SessionObject.Name.
     /// </summary>
-    public IntrasisSession(DataSessionType type, IObject sessionObject)
+    public ZentafenSession(DataSessionType type, IObject sessionObject)
         : this(type, null, sessionObject)
     {
     }
 
-    public IntrasisSession(DataSessionType type, string? source, IObject sessionObject)
+    public ZentafenSession(DataSessionType type, string? source, IObject sessionObject)
     {
         Type = type;
         SessionObject = sessionObject;

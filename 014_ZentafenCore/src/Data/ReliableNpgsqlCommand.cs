@@ -4,7 +4,7 @@ using System.Data.Common;
 using System.Linq;
 using Npgsql;
 
-namespace Zentafen.Core.Data;
+namespace Zentafen.Db.Common.Data;
 
 /// <summary>
 /// Wraps an NpgsqlCommand so that every execute and Prepare runs through the retry policy. Each

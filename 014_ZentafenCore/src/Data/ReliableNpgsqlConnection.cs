@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.Common;
 using Npgsql;
 
-namespace Zentafen.Core.Data;
+namespace Zentafen.Db.Common.Data;
 
 /// <summary>
 /// DbConnection wrapper whose Open is retried by the policy. Every command it creates is a

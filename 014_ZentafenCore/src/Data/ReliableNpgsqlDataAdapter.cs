@@ -4,7 +4,7 @@ using System.Data.Common;
 using Npgsql;
 using NpgsqlTypes;
 
-namespace Zentafen.Core.Data;
+namespace Zentafen.Db.Common.Data;
 
 /// <summary>
 /// DbDataAdapter whose commands must be ReliableNpgsqlCommand instances, so fills and updates go

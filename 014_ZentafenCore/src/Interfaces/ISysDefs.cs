@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zentafen.Core.Interfaces
+namespace Zentafen.Db.Common.Interfaces
 {
     public interface ISysDefs
     {

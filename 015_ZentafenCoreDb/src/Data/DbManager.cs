@@ -7,15 +7,14 @@ using System.IO;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Text;
-using Zentafen.Core.Data;
-using Zentafen.Core.Db.Entities;
-using Zentafen.Core.Db.Properties;
-using Zentafen.Core.Shared;
+using Zentafen.Db.Common.Data;
+using Zentafen.Db.Common.Entities;
+using Zentafen.Db.Common.Properties;
 using NHibernate;
 using Npgsql;
 using NpgsqlTypes;
 
-namespace Zentafen.Core.Db.Data;
+namespace Zentafen.Db.Common.Data;
 
 public class DbManager : DbManagerBase
 {

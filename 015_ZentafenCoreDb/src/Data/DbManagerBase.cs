@@ -6,11 +6,11 @@ using System.Data.SQLite;
 using System.Reflection;
 using System.Security.Principal;
 using System.Text;
-using Zentafen.Core.Data;
+using Zentafen.Db.Common.Data;
 using Npgsql;
 
 
-namespace Zentafen.Core.Db.Data;
+namespace Zentafen.Db.Common.Data;
 
 /// <summary>
 /// Class representing a PostgreSQL database connection

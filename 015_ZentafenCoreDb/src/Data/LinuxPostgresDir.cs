@@ -1,7 +1,6 @@
-using Renci.SshNet;
 using System.Xml.Serialization;
 
-namespace Zentafen.Core.Db.Data
+namespace Zentafen.Db.Common.Data
 {
 	/// <summary>
 	/// Selects which PostgreSQL directory on a Linux host is meant; values are explicit so stored

@@ -1,8 +1,8 @@
 using System.Data.SQLite;
-using Zentafen.Core.Db.Entities;
-using Zentafen.Core.Db.Properties;
+using Zentafen.Db.Common.Entities;
+using Zentafen.Db.Common.Properties;
 
-namespace Zentafen.Core.Db.Data;
+namespace Zentafen.Db.Common.Data;
 
 // Hanterar databasanslutningen för meta-data i Intrasis.
 public class MetaDbFacade

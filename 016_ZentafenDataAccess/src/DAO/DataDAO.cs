@@ -43,7 +43,7 @@ namespace Zentafen.DataAccess.DAO
 
         public IPublicIdManager PublicIdManager { get; }
 
-        public IntrasisSession CurrentIntrasisSession { get; private set; }
+        public ZentafenSession CurrentZentafenSession { get; private set; }
 
         public int ObjectNameMaxLength
         {
@@ -61,11 +61,11 @@ namespace Zentafen.DataAccess.DAO
             }
         }
 
-        public IntrasisSession StartNewSession( DataSessionType sessionType, string source )
+        public ZentafenSession StartNewSession( DataSessionType sessionType, string source )
         {
             // Only one session may run at a time. EndCurrentSession must clear it before another
             // can start, whichever kind it is.
-            if ( CurrentIntrasisSession != null )
+            if ( CurrentZentafenSession != null )
                 throw new InvalidOperationException( "Only one session may be running!" );
             // Import sessions take their type and source from an import file object, so they have
             // to go through StartImportSession.
@@ -74,19 +74,19 @@ namespace Zentafen.DataAccess.DAO
 
             try
             {
-                // The session object is created before CurrentIntrasisSession is set, so
+                // The session object is created before CurrentZentafenSession is set, so
                 // CreateTemplateObject gives it no Origin from a session.
                 var time = DateTime.Now;
                 var metaId = _dbSession.DbFacade.SysDefs.GetMetaId( SystemDefinitions.SubClassSessionMetaId );
                 var sessionObject = CreateObject( metaId, true );
                 sessionObject.Name = string.Format( Strings.Session_0, time );
                 sessionObject.SiteId = _site.ObjectId;
-                CurrentIntrasisSession = new IntrasisSession( sessionType, source, sessionObject );
-                return CurrentIntrasisSession;
+                CurrentZentafenSession = new ZentafenSession( sessionType, source, sessionObject );
+                return CurrentZentafenSession;
             }
             catch ( Exception ex )
             {
-                // A failure is logged and null is returned, and CurrentIntrasisSession stays
+                // A failure is logged and null is returned, and CurrentZentafenSession stays
                 // unset. Callers must check for null.
                 Kernel32.DebugLog( ex.ToString() );
                 return null;
@@ -95,7 +95,7 @@ namespace Zentafen.DataAccess.DAO
 
         public void StartImportSession( IObject importFileObject )
         {
-            if ( CurrentIntrasisSession != null ) throw new InvalidOperationException( "StartImportSession() Session already exist?, only one session may be running!" );
+            if ( CurrentZentafenSession != null ) throw new InvalidOperationException( "StartImportSession() Session already exist?, only one session may be running!" );
 
             try
             {
@@ -103,7 +103,7 @@ namespace Zentafen.DataAccess.DAO
                 // only logged and no session is running afterwards.
                 var sessionType = DatasessionTypeExtensions.FromImportFileObject( _dbSession.DbFacade.SysDefs,
                     importFileObject );
-                CurrentIntrasisSession = new IntrasisSession( sessionType, importFileObject );
+                CurrentZentafenSession = new ZentafenSession( sessionType, importFileObject );
             }
             catch ( Exception ex )
             {
@@ -113,7 +113,7 @@ namespace Zentafen.DataAccess.DAO
 
         public void EndCurrentSession()
         {
-            CurrentIntrasisSession = null;
+            CurrentZentafenSession = null;
         }
 
         public int GetNextPublicIdForGeoObject()
@@ -330,13 +330,13 @@ namespace Zentafen.DataAccess.DAO
                 // Objects created during a session get the session object as their Origin. If that
                 // object is not saved yet (ObjectId 0), it is linked by reference so the id can be
                 // filled in on save.
-                if ( CurrentIntrasisSession?.SessionObject != null )
+                if ( CurrentZentafenSession?.SessionObject != null )
                 {
-                    if ( CurrentIntrasisSession.SessionObject.ObjectId == 0 )
-                        obj.SetOriginObject( CurrentIntrasisSession.SessionObject );
+                    if ( CurrentZentafenSession.SessionObject.ObjectId == 0 )
+                        obj.SetOriginObject( CurrentZentafenSession.SessionObject );
                     else
-                        obj.Origin = CurrentIntrasisSession.SessionObject.ObjectId;
-                    obj.SiteId = CurrentIntrasisSession.SessionObject.SiteId;
+                        obj.Origin = CurrentZentafenSession.SessionObject.ObjectId;
+                    obj.SiteId = CurrentZentafenSession.SessionObject.SiteId;
                 }
 
                 // When a site is known, its ObjectId wins over the SiteId taken from the session
@@ -844,8 +844,8 @@ namespace Zentafen.DataAccess.DAO
             // The text is worded from objectA's side. For example, if objectA is the child, the
             // child text is used between A's and B's public ids.
             var relationText = ReferenceEquals(objectA, newParent) ? relationRule.RelationDef.ParentText : relationRule.RelationDef.ChildText;
-            var description = CurrentIntrasisSession != null && CurrentIntrasisSession.Type.IsImport()
-                ? string.Format(Strings.NewRelation_0_1_2_ByImportOf_3, objectA.PublicId, relationText, objectB.PublicId,CurrentIntrasisSession.Source)
+            var description = CurrentZentafenSession != null && CurrentZentafenSession.Type.IsImport()
+                ? string.Format(Strings.NewRelation_0_1_2_ByImportOf_3, objectA.PublicId, relationText, objectB.PublicId,CurrentZentafenSession.Source)
                 : string.Format(Strings.NewRelation_0_1_2_At_3, objectA.PublicId, relationText, objectB.PublicId, uiPart);
 
             var newEvent = CreateCreateRelationEvent(description, newParent, newChild, saveEvent);
@@ -893,7 +893,7 @@ namespace Zentafen.DataAccess.DAO
         {
             // While events are disabled, the objects are pushed through DbEventDispatcher instead
             // and null is returned. Every caller must accept a null event.
-            if ( CurrentIntrasisSession is { DisableEvents: true } )
+            if ( CurrentZentafenSession is { DisableEvents: true } )
             {
                 foreach ( var eventObject in eventObjects )
                     DbEventDispatcher.Force(eventObject as Entities.Object);
@@ -958,30 +958,30 @@ namespace Zentafen.DataAccess.DAO
         /// </summary>
         public IEvent CreateCreateObjectEvent( IEnumerable<IObject> eventObjects )
         {
-            if ( CurrentIntrasisSession == null ) return null;
+            if ( CurrentZentafenSession == null ) return null;
 
             // An import uses one shared create event. The first call builds it, and later calls
             // only add links to it.
-            if ( CurrentIntrasisSession.Type.IsImport() )
+            if ( CurrentZentafenSession.Type.IsImport() )
             {
-                if ( CurrentIntrasisSession.ImportSessionEvent == null )
+                if ( CurrentZentafenSession.ImportSessionEvent == null )
                 {
-                    var newDescription = string.Format( Strings.ObjectCreatedByImportOf_0, CurrentIntrasisSession.Source );
-                    CurrentIntrasisSession.ImportSessionEvent = BuildNewEvent( newDescription, eventObjects, EventType.Create );
+                    var newDescription = string.Format( Strings.ObjectCreatedByImportOf_0, CurrentZentafenSession.Source );
+                    CurrentZentafenSession.ImportSessionEvent = BuildNewEvent( newDescription, eventObjects, EventType.Create );
                 }
                 else
                 {
                     foreach ( var eventObject in eventObjects )
-                        ConnectEventToObject(CurrentIntrasisSession.ImportSessionEvent, eventObject);
+                        ConnectEventToObject(CurrentZentafenSession.ImportSessionEvent, eventObject);
                 }
-                return CurrentIntrasisSession.ImportSessionEvent;
+                return CurrentZentafenSession.ImportSessionEvent;
             }
 
             // In a normal session, each call creates its own event, named after the session object
             // and source.
-            if ( CurrentIntrasisSession.Type == DataSessionType.Session )
+            if ( CurrentZentafenSession.Type == DataSessionType.Session )
             {
-                var description = string.Format( Strings.ObjectCreatedDuringSession_0_In_1, CurrentIntrasisSession.SessionObject.Name, CurrentIntrasisSession.Source );
+                var description = string.Format( Strings.ObjectCreatedDuringSession_0_In_1, CurrentZentafenSession.SessionObject.Name, CurrentZentafenSession.Source );
                 return BuildNewEvent( description, eventObjects, EventType.Create);
             }
             
@@ -1018,8 +1018,8 @@ namespace Zentafen.DataAccess.DAO
                 : string.Format(Strings.OldValue_0, oldValue);
 
             string newEventString;
-            if ( CurrentIntrasisSession != null && CurrentIntrasisSession.Type.IsImport() )
-                newEventString = string.Format(Strings._0_EditedByImportOf_1, attribute.Label, CurrentIntrasisSession.Source ) + " " + noOldValueOrOldValueText;
+            if ( CurrentZentafenSession != null && CurrentZentafenSession.Type.IsImport() )
+                newEventString = string.Format(Strings._0_EditedByImportOf_1, attribute.Label, CurrentZentafenSession.Source ) + " " + noOldValueOrOldValueText;
             else
                 newEventString = string.Format(Strings._0_Edited, attribute.Label) + " " + noOldValueOrOldValueText;
 
@@ -1094,14 +1094,14 @@ namespace Zentafen.DataAccess.DAO
         {
             string newEventString = null;
             // Binary removals are always logged, without their content.
-            if ( attribute.AttributeDef.IntrasisDataType == IntrasisDataType.Binary )
+            if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Binary )
             {
                 if ( fromSubClassChange )
                     newEventString = string.Format(Strings._0_RemovedNewSubClass_BinaryValue, attribute.Label);
                 else
                     newEventString = string.Format(Strings._0_Removed_BinaryValue, attribute.Label);
             }
-            else if ( attribute.AttributeDef.IntrasisDataType == IntrasisDataType.LongText )
+            else if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.LongText )
             {
                 var freeText = attribute.FreeTexts.FirstOrDefault();
                 // A LongText attribute that is empty or whitespace produces no event, and the
@@ -1222,7 +1222,7 @@ namespace Zentafen.DataAccess.DAO
         {
             var attrImpl = (Entities.Attribute)attribute;
 
-            if (attribute.AttributeDef.IntrasisDataType == IntrasisDataType.Binary)
+            if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Binary)
             {
                 // A binary attribute must already have a value slot, because First() throws on an
                 // empty list.
@@ -1255,7 +1255,7 @@ namespace Zentafen.DataAccess.DAO
         {
             // Typed setters convert to the stored string form and require the attribute's datatype
             // to match the expected one.
-            SetAttributeValueFromString( attribute, value.BoolToString(), IntrasisDataType.YesNo, handling );
+            SetAttributeValueFromString( attribute, value.BoolToString(), ZentafenDataType.YesNo, handling );
         }
 
         public void SetAttributeValue( IObject obj, int attributeMetaId, DateTime? value,
@@ -1267,7 +1267,7 @@ namespace Zentafen.DataAccess.DAO
 
         public void SetAttributeValue( IAttribute attribute, DateTime? value, AttributeHandling handling )
         {
-            SetAttributeValueFromString( attribute, value.DateToString(), IntrasisDataType.Date, handling );
+            SetAttributeValueFromString( attribute, value.DateToString(), ZentafenDataType.Date, handling );
         }
 
         public void SetAttributeValue( IObject obj, int attributeMetaId, int? value,
@@ -1279,7 +1279,7 @@ namespace Zentafen.DataAccess.DAO
 
         public void SetAttributeValue( IAttribute attribute, int? value, AttributeHandling handling )
         {
-            SetAttributeValueFromString( attribute, value.IntToString(), IntrasisDataType.Integer, handling );
+            SetAttributeValueFromString( attribute, value.IntToString(), ZentafenDataType.Integer, handling );
         }
 
         public void SetAttributeValue( IObject obj, int attributeMetaId, double? value,
@@ -1291,7 +1291,7 @@ namespace Zentafen.DataAccess.DAO
 
         public void SetAttributeValue( IAttribute attribute, double? value, AttributeHandling handling )
         {
-            SetAttributeValueFromString( attribute, value.DecimalToString(), IntrasisDataType.Decimal, handling );
+            SetAttributeValueFromString( attribute, value.DecimalToString(), ZentafenDataType.Decimal, handling );
         }
 
         public void SetAttributeValue( IObject obj, int attributeMetaId, string value,
@@ -1310,8 +1310,8 @@ namespace Zentafen.DataAccess.DAO
         public void SetAttributeValue( IAttribute attr, string value, AttributeHandling handling )
         {
             var attribute = (Entities.Attribute)attr;
-            var dataType = attribute.AttributeDef.IntrasisDataType;
-            if ( dataType == IntrasisDataType.String || dataType == IntrasisDataType.Text || dataType == IntrasisDataType.Memo )
+            var dataType = attribute.AttributeDef.ZentafenDataType;
+            if ( dataType == ZentafenDataType.String || dataType == ZentafenDataType.Text || dataType == ZentafenDataType.Memo )
             {
                 // An event is written even when the new text equals the old one, which differs
                 // from the typed setters.
@@ -1324,7 +1324,7 @@ namespace Zentafen.DataAccess.DAO
                 return;
             }
 
-            if ( dataType == IntrasisDataType.LongText )
+            if ( dataType == ZentafenDataType.LongText )
             {
                 // LongText writes to the first FreeText, which must exist, and the event omits
                 // both texts.
@@ -1355,54 +1355,54 @@ namespace Zentafen.DataAccess.DAO
             // and a mismatch is ignored because handling is Read.
             if ( skipValidation )
             {
-                SetAttributeValueFromString(attribute, stringValue, attribute.AttributeDef.IntrasisDataType, AttributeHandling.Read);
+                SetAttributeValueFromString(attribute, stringValue, attribute.AttributeDef.ZentafenDataType, AttributeHandling.Read);
                 return;
             }
 
-            var dataType = attribute.AttributeDef.IntrasisDataType;
+            var dataType = attribute.AttributeDef.ZentafenDataType;
             switch ( dataType )
             {
                 // These types cannot be set from plain text. Any type not listed in this switch is
                 // skipped without error.
-                case IntrasisDataType.Binary:
-                case IntrasisDataType.Counter:
-                case IntrasisDataType.Empty:
-                case IntrasisDataType.LongText:
+                case ZentafenDataType.Binary:
+                case ZentafenDataType.Counter:
+                case ZentafenDataType.Empty:
+                case ZentafenDataType.LongText:
                     {
                         throw new NotSupportedException( "Trying to import Attribute of wrong datatype." );
                     }
 
-                case IntrasisDataType.YesNo:
+                case ZentafenDataType.YesNo:
                     {
                         var stringToSet = stringValue.StringToBool();
                         SetAttributeValue(attribute, stringToSet, AttributeHandling.OverwriteFirst);
                         break;
                     }
 
-                case IntrasisDataType.Date:
+                case ZentafenDataType.Date:
                     {
                         var stringToSet = stringValue.StringToDate();
                         SetAttributeValue(attribute, stringToSet, AttributeHandling.OverwriteFirst);
                         break;
                     }
 
-                case IntrasisDataType.Decimal:
+                case ZentafenDataType.Decimal:
                     {
                         var stringToSet = stringValue.StringToDecimal();
                         SetAttributeValue( attribute, stringToSet, AttributeHandling.OverwriteFirst );
                         break;
                     }
 
-                case IntrasisDataType.Integer:
+                case ZentafenDataType.Integer:
                     {
                         var stringToSet = stringValue.StringToInt();
                         SetAttributeValue( attribute, stringToSet, AttributeHandling.OverwriteFirst );
                         break;
                     }
 
-                case IntrasisDataType.Memo:
-                case IntrasisDataType.Text:
-                case IntrasisDataType.String:
+                case ZentafenDataType.Memo:
+                case ZentafenDataType.Text:
+                case ZentafenDataType.String:
                     {
                         SetAttributeValue( attribute, stringValue, AttributeHandling.OverwriteFirst );
                         break;
@@ -1410,10 +1410,10 @@ namespace Zentafen.DataAccess.DAO
             }
         }
 
-        private void SetAttributeValueFromString( IAttribute attribute, string value, IntrasisDataType expectedDataType,
+        private void SetAttributeValueFromString( IAttribute attribute, string value, ZentafenDataType expectedDataType,
             AttributeHandling handling )
         {
-            if ( attribute.AttributeDef.IntrasisDataType == expectedDataType )
+            if ( attribute.AttributeDef.ZentafenDataType == expectedDataType )
             {
                 var av = attribute.AttributeValues.First();
                 var oldValue = av.Value;
@@ -1440,7 +1440,7 @@ namespace Zentafen.DataAccess.DAO
         public void SetAttributeValues( IAttribute attribute, IEnumerable<int> values, AttributeHandling handling )
         {
             var attr = (Entities.Attribute)attribute;
-            if ( attr.AttributeDef.IntrasisDataType == IntrasisDataType.Integer )
+            if ( attr.AttributeDef.ZentafenDataType == ZentafenDataType.Integer )
             {
                 if ( !attr.AttributeDef.MultipleAllowed )
                     throw new InvalidOperationException( "Trying to set multiple values on Attribute not capable of this." );
@@ -1518,7 +1518,7 @@ namespace Zentafen.DataAccess.DAO
         public void SetAttributeValues( IAttribute attribute, IEnumerable<double> values, AttributeHandling handling )
         {
             var attr = (Entities.Attribute)attribute;
-            if ( attr.AttributeDef.IntrasisDataType == IntrasisDataType.Decimal )
+            if ( attr.AttributeDef.ZentafenDataType == ZentafenDataType.Decimal )
             {
                 if ( !attr.AttributeDef.MultipleAllowed )
                     throw new InvalidOperationException( "Trying to set multiple values on Attribute not capable of this." );
@@ -1591,10 +1591,10 @@ namespace Zentafen.DataAccess.DAO
         public void SetAttributeValues( IAttribute attr, IEnumerable<string> values, AttributeHandling handling )
         {
             var attribute = (Entities.Attribute)attr;
-            var dataType = attribute.AttributeDef.IntrasisDataType;
-            if ( dataType == IntrasisDataType.String ||
-                 dataType == IntrasisDataType.Text ||
-                 dataType == IntrasisDataType.Memo )
+            var dataType = attribute.AttributeDef.ZentafenDataType;
+            if ( dataType == ZentafenDataType.String ||
+                 dataType == ZentafenDataType.Text ||
+                 dataType == ZentafenDataType.Memo )
             {
                 if ( !attribute.AttributeDef.MultipleAllowed )
                     throw new InvalidOperationException( "Trying to set multiple values on Attribute not capable of this." );
@@ -1694,12 +1694,12 @@ namespace Zentafen.DataAccess.DAO
             var attribute = (Entities.Attribute)attr;
             // For LongText and Binary only the first value row is deleted. Other types delete
             // every AttributeValue.
-            if ( attribute.AttributeDef.IntrasisDataType == IntrasisDataType.LongText )
+            if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.LongText )
             {
                 if ( attribute.FreeTexts != null )
                     ( (DbaFacade)DbaSession.DbFacade ).Delete( attr.FreeTexts[ 0 ] as Base );
             }
-            else if ( attribute.AttributeDef.IntrasisDataType == IntrasisDataType.Binary )
+            else if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Binary )
             {
                 if ( attribute.BinaryAttributeValues != null )
                     ( (DbaFacade)DbaSession.DbFacade ).Delete( attribute.BinaryAttributeValues[ 0 ] );
@@ -1718,7 +1718,7 @@ namespace Zentafen.DataAccess.DAO
         }
 
         /// <summary>
-        /// Special method that sets the values of any attribute with AttributeDef.IntrasisDataType = IntrasisDataType.Counter
+        /// Special method that sets the values of any attribute with AttributeDef.ZentafenDataType = ZentafenDataType.Counter
         /// Sets it to the next available value as defined in the Counter table
         /// </summary>
         public void SetCounterValuesForObject( IObject inObj )
@@ -1728,7 +1728,7 @@ namespace Zentafen.DataAccess.DAO
 
             try
             {
-                foreach ( var attr in obj.Attributes.Where(a => a.AttributeDef.IntrasisDataType == IntrasisDataType.Counter) )
+                foreach ( var attr in obj.Attributes.Where(a => a.AttributeDef.ZentafenDataType == ZentafenDataType.Counter) )
                 {
                     // A counter that already holds exactly one non-blank value keeps it, so a
                     // number is never reassigned.
@@ -1887,9 +1887,9 @@ namespace Zentafen.DataAccess.DAO
                 // set. Otherwise the attribute has no value rows yet.
                 if ( attributeMember.DefaultValue != null || createAllAttributes)
                 {
-                    switch (attributeMember.AttributeDef.IntrasisDataType)
+                    switch (attributeMember.AttributeDef.ZentafenDataType)
                     {
-                        case IntrasisDataType.Binary:
+                        case ZentafenDataType.Binary:
                             {
                                 var bav = new Entities.BinaryAttributeValue( DbaSession.DbFacade as DbaFacade );
                                 if ( obj.DirtyState == DirtyState.TemplateObject )
@@ -1898,7 +1898,7 @@ namespace Zentafen.DataAccess.DAO
                                 attr.BinaryAttributeValues.Add(bav);
                                 break;
                             }
-                        case IntrasisDataType.LongText:
+                        case ZentafenDataType.LongText:
                             {
                                 var av = new Entities.FreeText ( DbaSession.DbFacade as DbaFacade );
                                 if ( obj.DirtyState == DirtyState.TemplateObject )

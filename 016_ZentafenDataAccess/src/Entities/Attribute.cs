@@ -84,7 +84,7 @@ namespace Zentafen.DataAccess.Entities
             get
             {
                 // Resolved only when MetaId is set. Without a MetaId this stays null, and HasValue
-                // and the typed getters then throw on AttributeDef.IntrasisDataType.
+                // and the typed getters then throw on AttributeDef.ZentafenDataType.
                 if (_attributeDef == null)
                     if (MetaId.HasValue)
                         _attributeDef = DbCache.GetAttributeDef(MetaId.Value);
@@ -126,24 +126,24 @@ namespace Zentafen.DataAccess.Entities
             // having no value.
             get
             {
-                switch (AttributeDef.IntrasisDataType)
+                switch (AttributeDef.ZentafenDataType)
                 {
-                    case IntrasisDataType.Binary:
+                    case ZentafenDataType.Binary:
                         if (BinaryAttributeValues.Count == 0 || BinaryAttributeValues.All(b => b.Value == null))
                             return false;
                         break;
-                    case IntrasisDataType.Text:
+                    case ZentafenDataType.Text:
                         if (FreeTexts.Count == 0 || FreeTexts.All(f => string.IsNullOrEmpty(f.Text)))
                             return false;
                         break;
-                    case IntrasisDataType.File:
-                    case IntrasisDataType.Enum:
-                    case IntrasisDataType.EnumMultiple:
-                    case IntrasisDataType.Bool:
-                    case IntrasisDataType.Date:
-                    case IntrasisDataType.Integer:
-                    case IntrasisDataType.Decimal:
-                    case IntrasisDataType.Link:
+                    case ZentafenDataType.File:
+                    case ZentafenDataType.Enum:
+                    case ZentafenDataType.EnumMultiple:
+                    case ZentafenDataType.Bool:
+                    case ZentafenDataType.Date:
+                    case ZentafenDataType.Integer:
+                    case ZentafenDataType.Decimal:
+                    case ZentafenDataType.Link:
                         // At least one non-empty value string is required. A list that holds only
                         // null or empty strings counts as empty.
                         if (AttributeValues.Count == 0 || !AttributeValues.Any(v => !string.IsNullOrEmpty(v.Value)))

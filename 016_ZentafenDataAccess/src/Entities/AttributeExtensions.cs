@@ -53,9 +53,9 @@ namespace Zentafen.DataAccess.Entities
         /// </summary>
         internal static IEnumerable<T> GetValues<T>(this Attribute attribute)
         {
-            Db.Common.IntrasisDataType type = attribute.AttributeDef.IntrasisDataType;
-            if (type != Db.Common.IntrasisDataType.Decimal && type != Db.Common.IntrasisDataType.Integer &&
-                type != Db.Common.IntrasisDataType.EnumMultiple) throw new ArgumentException("DataType does not allow multiple values.");
+            Db.Common.ZentafenDataType type = attribute.AttributeDef.ZentafenDataType;
+            if (type != Db.Common.ZentafenDataType.Decimal && type != Db.Common.ZentafenDataType.Integer &&
+                type != Db.Common.ZentafenDataType.EnumMultiple) throw new ArgumentException("DataType does not allow multiple values.");
             List<T> values = new();
 
             foreach (AttributeValue value in attribute.AttributeValues)
@@ -63,7 +63,7 @@ namespace Zentafen.DataAccess.Entities
                 string val = value.Value;
                 switch (type)
                 {
-                    case Db.Common.IntrasisDataType.Decimal:
+                    case Db.Common.ZentafenDataType.Decimal:
                         if (typeof(T) == typeof(string))
                             values.Add((T) (object) val);
                         else if (typeof(T) == typeof(double?) || typeof(T) == typeof(double))
@@ -77,7 +77,7 @@ namespace Zentafen.DataAccess.Entities
                         else
                             throw new ArgumentException("DataType mismatch.");
                         break;
-                    case Db.Common.IntrasisDataType.Integer:
+                    case Db.Common.ZentafenDataType.Integer:
                         if (typeof(T) == typeof(string))
                             values.Add((T) (object) val);
                         else if (typeof(T) == typeof(int?) || typeof(T) == typeof(int))
@@ -88,7 +88,7 @@ namespace Zentafen.DataAccess.Entities
                         else
                             throw new ArgumentException("DataType mismatch.");
                         break;
-                    case Db.Common.IntrasisDataType.EnumMultiple:
+                    case Db.Common.ZentafenDataType.EnumMultiple:
                         if (typeof(T) != typeof(string)) throw new ArgumentException("DataType mismatch.");
                         values.Add((T) (object) val);
                         break;
@@ -105,12 +105,12 @@ namespace Zentafen.DataAccess.Entities
         internal static T GetValue<T>(this Attribute attribute, bool allowNull)
         {
             bool nullNotAllowed = !allowNull;
-            Db.Common.IntrasisDataType type = attribute.AttributeDef.IntrasisDataType;
+            Db.Common.ZentafenDataType type = attribute.AttributeDef.ZentafenDataType;
             switch (type)
             {
                 // Binary and Text read their own lists, and the empty-string check below does not
                 // apply to them. An existing but empty free text is returned as it is.
-                case Db.Common.IntrasisDataType.Binary:
+                case Db.Common.ZentafenDataType.Binary:
                 {
                     if (typeof(T) != typeof(byte[])) throw new ArgumentException("DataType mismatch.");
                     BinaryAttributeValue binaryValue = attribute.BinaryAttributeValues.FirstOrDefault();
@@ -122,7 +122,7 @@ namespace Zentafen.DataAccess.Entities
 
                     return (T) (object) binaryValue.Value;
                 }
-                case Db.Common.IntrasisDataType.Text:
+                case Db.Common.ZentafenDataType.Text:
                 {
                     if (typeof(T) != typeof(string)) throw new ArgumentException("DataType mismatch.");
                     FreeText textValue = attribute.FreeTexts.FirstOrDefault();
@@ -156,22 +156,22 @@ namespace Zentafen.DataAccess.Entities
 
             switch (type)
             {
-                case Db.Common.IntrasisDataType.Bool:
+                case Db.Common.ZentafenDataType.Bool:
                     if (typeof(T) != typeof(bool?)) throw new ArgumentException("DataType mismatch.");
                     // Bool, Date, Decimal and Integer accept only the nullable form of T. For
                     // example, T of int throws "DataType mismatch."
                     return (T) (object) StringToBool(value);
-                case Db.Common.IntrasisDataType.Date:
+                case Db.Common.ZentafenDataType.Date:
                     if (typeof(T) != typeof(DateTime?)) throw new ArgumentException("DataType mismatch.");
                     return (T) (object) StringToDate(value);
-                case Db.Common.IntrasisDataType.Decimal:
+                case Db.Common.ZentafenDataType.Decimal:
                     if (typeof(T) == typeof(string))
                         return (T) (object) value;
                     if (typeof(T) != typeof(double?))
                         throw new ArgumentException("DataType mismatch.");
                     return (T) (object) StringToDecimal(value);
-                case Db.Common.IntrasisDataType.Integer:
-                case Db.Common.IntrasisDataType.Enum:
+                case Db.Common.ZentafenDataType.Integer:
+                case Db.Common.ZentafenDataType.Enum:
                     if (typeof(T) == typeof(string))
                         return (T) (object) value;
                     if (typeof(T) != typeof(int?))
@@ -179,9 +179,9 @@ namespace Zentafen.DataAccess.Entities
                     // An Enum is stored as its numeric alternative value, so it is read like an
                     // Integer.
                     return (T) (object) StringToInt(value);
-                case Db.Common.IntrasisDataType.Link:
-                case Db.Common.IntrasisDataType.EnumMultiple:
-                case Db.Common.IntrasisDataType.File:
+                case Db.Common.ZentafenDataType.Link:
+                case Db.Common.ZentafenDataType.EnumMultiple:
+                case Db.Common.ZentafenDataType.File:
                     if (typeof(T) != typeof(string)) throw new ArgumentException("DataType mismatch.");
                     return (T) (object) value;
                 default:
@@ -193,26 +193,26 @@ namespace Zentafen.DataAccess.Entities
         /// Checks whether text can be stored for the type. Binary and Enum never accept free input,
         /// and Bool always passes because TryStringToBool accepts anything.
         /// </summary>
-        public static bool IsValidValueType(string value, Db.Common.IntrasisDataType type)
+        public static bool IsValidValueType(string value, Db.Common.ZentafenDataType type)
         {
             switch (type)
             {
-                case Db.Common.IntrasisDataType.Link:
-                case Db.Common.IntrasisDataType.EnumMultiple:
-                case Db.Common.IntrasisDataType.Text:
+                case Db.Common.ZentafenDataType.Link:
+                case Db.Common.ZentafenDataType.EnumMultiple:
+                case Db.Common.ZentafenDataType.Text:
                     return true;
-                case Db.Common.IntrasisDataType.Binary:
-                case Db.Common.IntrasisDataType.Enum:
+                case Db.Common.ZentafenDataType.Binary:
+                case Db.Common.ZentafenDataType.Enum:
                     return false;
-                case Db.Common.IntrasisDataType.Bool:
+                case Db.Common.ZentafenDataType.Bool:
                     return TryStringToBool(value);
-                case Db.Common.IntrasisDataType.Integer:
+                case Db.Common.ZentafenDataType.Integer:
                     return TryStringToInt(value);
-                case Db.Common.IntrasisDataType.Decimal:
+                case Db.Common.ZentafenDataType.Decimal:
                     return TryStringToDecimal(value);
-                case Db.Common.IntrasisDataType.Date:
+                case Db.Common.ZentafenDataType.Date:
                     return TryStringToDate(value);
-                case Db.Common.IntrasisDataType.File:
+                case Db.Common.ZentafenDataType.File:
                     return Db.Common.UtilFunctions.IsPathValid(value);
                 default:
                     return false;

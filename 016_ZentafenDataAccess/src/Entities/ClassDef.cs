@@ -447,7 +447,7 @@ namespace Zentafen.DataAccess.Entities
 
         #endregion
 
-        public bool CanSaveBlobs => ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDef.IntrasisDataType == IntrasisDataType.IdpBlobInt) != null;
+        public bool CanSaveBlobs => ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.IdpBlobInt) != null;
 
         IInfoGroupDef IClassDef.InfoGroupDef => InfoGroupDef;
 

@@ -16,18 +16,18 @@ namespace Zentafen.DataAccess.Entities
 
         public int PublicId { get; }
 
-        public IntrasisUserType UserType { get; }
+        public ZentafenUserType UserType { get; }
 
         public string Pwd { get; }
 
-        public bool IsAdmin => this.UserType == IntrasisUserType.Admin;
+        public bool IsAdmin => this.UserType == ZentafenUserType.Admin;
 
         public DbaUser()
         {
             this.ObjectId = -1;
             this.PublicId = -1;
-            this.Name = IntrasisUserType.Unknown.ToString();
-            this.UserType = IntrasisUserType.Unknown;
+            this.Name = ZentafenUserType.Unknown.ToString();
+            this.UserType = ZentafenUserType.Unknown;
         }
 
         #region Factory method
@@ -58,7 +58,7 @@ namespace Zentafen.DataAccess.Entities
             this.PublicId = user.PublicId;
 
             string userGroup = user.GetStringAttributeValue(sysDefs.GetMetaId(SystemDefinitions.AttributeGroupMetaId), false);
-            this.UserType = string.CompareOrdinal(userGroup, adminValue) == 0 ? IntrasisUserType.Admin : IntrasisUserType.User;
+            this.UserType = string.CompareOrdinal(userGroup, adminValue) == 0 ? ZentafenUserType.Admin : ZentafenUserType.User;
             this.Pwd = user.GetStringAttributeValue(sysDefs.GetMetaId(SystemDefinitions.AttributePasswordMetaId), false);
             this.Signature = user.GetStringAttributeValue(sysDefs.GetMetaId(SystemDefinitions.AttributeUsernameMetaId), false);
         }

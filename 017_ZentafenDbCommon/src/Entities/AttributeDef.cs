@@ -61,27 +61,27 @@ namespace Zentafen.Db.Common.Entities
 
         #endregion Navigation properties
 
-        public virtual IntrasisDataType IntrasisDataType
+        public virtual ZentafenDataType ZentafenDataType
         {
 
             // The getter uses a case-sensitive parse while PublicNameDataType parses ignoring
             // case, so a stored value like "text" in lower case can fail here yet still work
             // there; Enum.Parse throws when DataType is null or names no member.
-            get => (IntrasisDataType)Enum.Parse(typeof(IntrasisDataType), DataType);
+            get => (ZentafenDataType)Enum.Parse(typeof(ZentafenDataType), DataType);
             set => DataType = value.ToString();
         }
 
         public virtual string PublicNameDataType
         {
 
-            get => ((IntrasisDataType)Enum.Parse(typeof(IntrasisDataType), DataType, ignoreCase: true)).PublicName();
+            get => ((ZentafenDataType)Enum.Parse(typeof(ZentafenDataType), DataType, ignoreCase: true)).PublicName();
             set
             {
                 // Lookup by public name ignores case, and the result is stored through
-                // IntrasisDataType, so DataType ends up holding the enum member name, not the
+                // ZentafenDataType, so DataType ends up holding the enum member name, not the
                 // public name.
                 var intrasisDataType = IntrasisDataTypeExtensions.IntrasisDataTypeFromPublicName(value, ignoreCase: true);
-                IntrasisDataType = intrasisDataType;
+                ZentafenDataType = intrasisDataType;
             }
         }
 

@@ -228,7 +228,7 @@ namespace Zentafen.Db.Common.Entities
         /// Loads the object definition, its members and each member's attribute definition through
         /// the cache; true when any attribute has BLOB type.
         /// </summary>
-        public bool CanSaveBlobs => ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDef.IntrasisDataType == IntrasisDataType.BLOB) != null;
+        public bool CanSaveBlobs => ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB) != null;
 
 
 

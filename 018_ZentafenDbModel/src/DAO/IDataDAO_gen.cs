@@ -24,7 +24,7 @@ namespace Zentafen.DbModel.DAO
 		/// <summary>
 		/// Gets the current intrasis session.
 		/// </summary>
-		IntrasisSession CurrentIntrasisSession { get; }
+		ZentafenSession CurrentZentafenSession { get; }
 
 		/// <summary>
 		/// Gets or sets the current user id. Only use to set the parent user id for a session.
@@ -39,7 +39,7 @@ namespace Zentafen.DbModel.DAO
 		/// <param name="sessionType">Type of the session.</param>
 		/// <param name="source">The source.</param>
 		/// <returns></returns>
-		IntrasisSession StartNewSession(DataSessionType sessionType, string source);
+		ZentafenSession StartNewSession(DataSessionType sessionType, string source);
 
 		/// <summary>
 		/// Starts an import session.

@@ -17,20 +17,20 @@ namespace Zentafen.DbModel.Entities
 		{
 			get
 			{
-				switch( AttributeDef.IntrasisDataType )
+				switch( AttributeDef.ZentafenDataType )
 				{
-					case IntrasisDataType.Binary:
+					case ZentafenDataType.Binary:
 						return !BinaryAttributeValues.Any() || BinaryAttributeValues[0].HasValue;
-					case IntrasisDataType.FreeText:
+					case ZentafenDataType.FreeText:
 						return !FreeTexts.Any() || string.IsNullOrEmpty( FreeTexts[0].Text );
-					case IntrasisDataType.Alternative:
-					case IntrasisDataType.Boolean:
-					case IntrasisDataType.Date:
-					case IntrasisDataType.List:
-					case IntrasisDataType.Numeric:
-					case IntrasisDataType.Picture:
-					case IntrasisDataType.Text:
-					case IntrasisDataType.WritingSystem:
+					case ZentafenDataType.Alternative:
+					case ZentafenDataType.Boolean:
+					case ZentafenDataType.Date:
+					case ZentafenDataType.List:
+					case ZentafenDataType.Numeric:
+					case ZentafenDataType.Picture:
+					case ZentafenDataType.Text:
+					case ZentafenDataType.WritingSystem:
 						return !AttributeValues.Any() || string.IsNullOrEmpty( AttributeValues[0].Value );
 					default:
 						return false;

@@ -9,7 +9,7 @@ public class AttributeDef : DefinitionSubclassBase, IAttributeDef
   public AttributeDef()
   {
     NotNull = true;
-    DataType = IntrasisDataType.IntrasisSelection.ToString();
+    DataType = ZentafenDataType.ZentafenSelection.ToString();
     this.AlternativeDefs = new List<AlternativeDef>();
     this.ClassDefs = new List<ClassDef>();
     this.AttributeMembers = new List<AttributeMember>();
@@ -24,11 +24,11 @@ public class AttributeDef : DefinitionSubclassBase, IAttributeDef
   [NHibernate.Validator.Constraints.Length(Max = 35)]
   [NHibernate.Validator.Constraints.NotNull]
   string _dataType;
-  public virtual IntrasisDataType IntrasisDataType
+  public virtual ZentafenDataType ZentafenDataType
   {
     get
     {
-      return (IntrasisDataType)Enum.Parse(typeof(IntrasisDataType), DataType);
+      return (ZentafenDataType)Enum.Parse(typeof(ZentafenDataType), DataType);
     }
     set { DataType = value.ToString(); }
   }
@@ -46,12 +46,12 @@ public class AttributeDef : DefinitionSubclassBase, IAttributeDef
   {
     get
     {
-      return IntrasisDataTypeExtensions.PublicName(Enum.Parse<IntrasisDataType>(_dataType, true));
+      return IntrasisDataTypeExtensions.PublicName(Enum.Parse<ZentafenDataType>(_dataType, true));
     }
     set
     {
-      IntrasisDataType enumValue = IntrasisDataTypeExtensions.IntrasisDataTypeFromPublicName(value, true);
-      IntrasisDataType = enumValue;
+      ZentafenDataType enumValue = IntrasisDataTypeExtensions.IntrasisDataTypeFromPublicName(value, true);
+      ZentafenDataType = enumValue;
     }
   }
 

@@ -48,12 +48,12 @@ public static class AttributeExtensions
   {
     // Only Decimal, Int and Selection may hold several values; every other data type throws before
     // any value is read.
-    Db.Common.IntrasisDataType dataType = attribute.AttributeDef.IntrasisDataType;
+    Db.Common.ZentafenDataType dataType = attribute.AttributeDef.ZentafenDataType;
     switch (dataType)
     {
-      case Db.Common.IntrasisDataType.IntrasisDecimal:
-      case Db.Common.IntrasisDataType.IntrasisInt:
-      case Db.Common.IntrasisDataType.IntrasisSelection:
+      case Db.Common.ZentafenDataType.ZentafenDecimal:
+      case Db.Common.ZentafenDataType.ZentafenInt:
+      case Db.Common.ZentafenDataType.ZentafenSelection:
         break;
       default:
         throw new ArgumentException("DataType does not allow multiple values.");
@@ -65,7 +65,7 @@ public static class AttributeExtensions
       string value = attributeValue.Value;
       switch (dataType)
       {
-        case Db.Common.IntrasisDataType.IntrasisDecimal:
+        case Db.Common.ZentafenDataType.ZentafenDecimal:
           // Numeric values can also be read as raw strings; any other T throws on the first value,
           // so an empty list returns without a check.
           if (typeof(T) == typeof(string))
@@ -83,7 +83,7 @@ public static class AttributeExtensions
 
           break;
 
-        case Db.Common.IntrasisDataType.IntrasisInt:
+        case Db.Common.ZentafenDataType.ZentafenInt:
           if (typeof(T) == typeof(string))
           {
             values.Add((T)(object)value);
@@ -99,7 +99,7 @@ public static class AttributeExtensions
 
           break;
 
-        case Db.Common.IntrasisDataType.IntrasisSelection:
+        case Db.Common.ZentafenDataType.ZentafenSelection:
           if (typeof(T) != typeof(string))
             throw new ArgumentException("DataType mismatch.");
           values.Add((T)(object)value);
@@ -117,14 +117,14 @@ public static class AttributeExtensions
     // allowNull only governs missing or empty values; a type mismatch or an unparsable stored
     // value throws either way.
     bool throwIfNull = !allowNull;
-    Db.Common.IntrasisDataType dataType = attribute.AttributeDef.IntrasisDataType;
+    Db.Common.ZentafenDataType dataType = attribute.AttributeDef.ZentafenDataType;
 
-    if (dataType == Db.Common.IntrasisDataType.IntrasisBLOB)
+    if (dataType == Db.Common.ZentafenDataType.ZentafenBLOB)
       throw new NotSupportedException("Reading BLOB value with GetValue<T>(..) is not supported!");
 
     // Text values are read from FreeTexts, not AttributeValues; only the first FreeText counts and
     // any others are ignored.
-    if (dataType == Db.Common.IntrasisDataType.IntrasisText)
+    if (dataType == Db.Common.ZentafenDataType.ZentafenText)
     {
       if (typeof(T) != typeof(string))
         throw new ArgumentException("DataType mismatch.");
@@ -168,35 +168,35 @@ public static class AttributeExtensions
 
     switch (dataType)
     {
-      case Db.Common.IntrasisDataType.IntrasisBool:
+      case Db.Common.ZentafenDataType.ZentafenBool:
         if (typeof(T) != typeof(bool?))
           throw new ArgumentException("DataType mismatch.");
         return (T)(object)StringToBool(value);
 
-      case Db.Common.IntrasisDataType.IntrasisDate:
+      case Db.Common.ZentafenDataType.ZentafenDate:
         if (typeof(T) != typeof(DateTime?))
           throw new ArgumentException("DataType mismatch.");
         return (T)(object)StringToDate(value);
 
-      case Db.Common.IntrasisDataType.IntrasisDecimal:
+      case Db.Common.ZentafenDataType.ZentafenDecimal:
         if (typeof(T) == typeof(string))
           return (T)(object)value;
         else if (typeof(T) != typeof(double?))
           throw new ArgumentException("DataType mismatch.");
         return (T)(object)StringToDecimal(value);
 
-      case Db.Common.IntrasisDataType.IntrasisFile:
+      case Db.Common.ZentafenDataType.ZentafenFile:
       // File values are read like Int values and convert with the same int parsing.
-      case Db.Common.IntrasisDataType.IntrasisInt:
+      case Db.Common.ZentafenDataType.ZentafenInt:
         if (typeof(T) == typeof(string))
           return (T)(object)value;
         else if (typeof(T) != typeof(int?))
           throw new ArgumentException("DataType mismatch.");
         return (T)(object)StringToInt(value);
 
-      case Db.Common.IntrasisDataType.IntrasisObjectLink:
-      case Db.Common.IntrasisDataType.IntrasisSelection:
-      case Db.Common.IntrasisDataType.IntrasisText255:
+      case Db.Common.ZentafenDataType.ZentafenObjectLink:
+      case Db.Common.ZentafenDataType.ZentafenSelection:
+      case Db.Common.ZentafenDataType.ZentafenText255:
         if (typeof(T) != typeof(string))
           throw new ArgumentException("DataType mismatch.");
         return (T)(object)value;
@@ -208,33 +208,33 @@ public static class AttributeExtensions
   /// Empty or whitespace input passes for Int, Decimal and Date, because the converters turn it
   /// into null.
   /// </summary>
-  public static bool IsValidValueType(string value, Db.Common.IntrasisDataType type)
+  public static bool IsValidValueType(string value, Db.Common.ZentafenDataType type)
   {
     switch (type)
     {
-      case Db.Common.IntrasisDataType.IntrasisSelection:
-      case Db.Common.IntrasisDataType.IntrasisObjectLink:
-      case Db.Common.IntrasisDataType.IntrasisText:
+      case Db.Common.ZentafenDataType.ZentafenSelection:
+      case Db.Common.ZentafenDataType.ZentafenObjectLink:
+      case Db.Common.ZentafenDataType.ZentafenText:
         // everything is allowed
         return true;
 
-      case Db.Common.IntrasisDataType.IntrasisBool:
+      case Db.Common.ZentafenDataType.ZentafenBool:
         return TryStringToBool(value);
 
-      case Db.Common.IntrasisDataType.IntrasisInt:
+      case Db.Common.ZentafenDataType.ZentafenInt:
         return TryStringToInt(value);
 
-      case Db.Common.IntrasisDataType.IntrasisDecimal:
+      case Db.Common.ZentafenDataType.ZentafenDecimal:
         return TryStringToDecimal(value);
 
-      case Db.Common.IntrasisDataType.IntrasisDate:
+      case Db.Common.ZentafenDataType.ZentafenDate:
         return TryStringToDate(value);
 
-      case Db.Common.IntrasisDataType.IntrasisBLOB:
-      case Db.Common.IntrasisDataType.IntrasisFile:
+      case Db.Common.ZentafenDataType.ZentafenBLOB:
+      case Db.Common.ZentafenDataType.ZentafenFile:
         return false;
 
-      case Db.Common.IntrasisDataType.IntrasisText255:
+      case Db.Common.ZentafenDataType.ZentafenText255:
         return Db.Common.UtilFunctions.IsPathValid(value);
       default:
         return false;

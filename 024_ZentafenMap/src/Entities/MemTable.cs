@@ -150,7 +150,7 @@ namespace Zentafen.Map.Entities
                     var name = attributeDef.Label; 
                     // Measured values are shown through the plain typed descriptor, not the
                     // editable attribute view.
-                    if (attributeDef.IntrasisDataType == IntrasisDataType.MEASUREDVALUE)
+                    if (attributeDef.ZentafenDataType == ZentafenDataType.MEASUREDVALUE)
                     {
                         dynamicPropertyDescriptors.Add(GetDynamicPropertyDescriptor(col));
                         continue;
@@ -159,11 +159,11 @@ namespace Zentafen.Map.Entities
                     Type pdType;
                     // Real, integer and date-time attributes map to nullable types. Every other
                     // attribute type is edited as a string.
-                    if (attributeDef.IntrasisDataType == IntrasisDataType.REALNUMBER)
+                    if (attributeDef.ZentafenDataType == ZentafenDataType.REALNUMBER)
                         pdType = typeof(double?);
-                    else if (attributeDef.IntrasisDataType == IntrasisDataType.INTEGER)
+                    else if (attributeDef.ZentafenDataType == ZentafenDataType.INTEGER)
                         pdType = typeof(int?);
-                    else if (attributeDef.IntrasisDataType == IntrasisDataType.DATETIME)
+                    else if (attributeDef.ZentafenDataType == ZentafenDataType.DATETIME)
                         pdType = typeof(DateTime?);
                     else
                         pdType = typeof(string);

@@ -11,7 +11,7 @@ namespace Zentafen.Map.Entities
     {
         public int MetaId { get; set; }
 
-        public IntrasisDataType DataType { get; set; }
+        public ZentafenDataType DataType { get; set; }
 
         public bool IsVisible { get; set; }
 

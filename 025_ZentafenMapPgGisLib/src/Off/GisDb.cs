@@ -661,7 +661,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                 // this list.
                 outAttributes = classAttributes;
 
-                foreach (var aDef in classAttributes.Where(aDef => aDef.IntrasisDataType != IntrasisDataType.IMAGE))
+                foreach (var aDef in classAttributes.Where(aDef => aDef.ZentafenDataType != ZentafenDataType.IMAGE))
                 {
                     // Labels are written as quoted identifiers, so any embedded double quote is
                     // doubled.
@@ -677,12 +677,12 @@ namespace Zentafen.Map.PgGis.Lib.Off
                     {
                         // GEO and CLASSREF values, and every value when castValues is false, stay
                         // raw text.
-                        if (castValues && aDef.IntrasisDataType != IntrasisDataType.GEO && aDef.IntrasisDataType != IntrasisDataType.CLASSREF)
+                        if (castValues && aDef.ZentafenDataType != ZentafenDataType.GEO && aDef.ZentafenDataType != ZentafenDataType.CLASSREF)
                         {
-                            switch (aDef.IntrasisDataType)
+                            switch (aDef.ZentafenDataType)
                             {
-                                case IntrasisDataType.CLASS:
-                                case IntrasisDataType.INDEX:
+                                case ZentafenDataType.CLASS:
+                                case ZentafenDataType.INDEX:
                                     // If the default parses as an integer, it replaces an empty
                                     // value. For example, with a default of "3", '' becomes 3. The
                                     // non-empty branch casts without replacing commas, unlike the
@@ -702,20 +702,20 @@ namespace Zentafen.Map.PgGis.Lib.Off
 
                                     break;
 
-                                case IntrasisDataType.REAL:
+                                case ZentafenDataType.REAL:
                                     // Empty strings become NULL before the cast, and decimal
                                     // commas become dots. For example, '3,5' becomes 3.5.
                                     sb.AppendFormat(",\r\nReplace(nullif(av{0}.\"Value\", ''), ',', '.')::float8 as \"{1}\"", i, label);
                                     break;
 
-                                case IntrasisDataType.BOOLEAN:
+                                case ZentafenDataType.BOOLEAN:
                                     // An empty value becomes NULL through nullif, and NULL IN
                                     // (...) gives NULL, not false. Comparison is case-insensitive:
                                     // 'TRUE', 'Yes' and '-1' are all true.
                                     sb.Append($",\r\nLower(nullif(av{i}.\"Value\", '')) IN ('true', 'yes', '-1') as \"{label}\"");
                                     break;
 
-                                case IntrasisDataType.FREETEXT:
+                                case ZentafenDataType.FREETEXT:
                                     // RTF free text is converted by convert_rtf with the argument
                                     // 250, and the alias ft{i} comes from the FreeText join below.
                                     // convert_rtf is a database function this SQL relies on.
@@ -740,7 +740,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                         // become 'A | B'.
                         sbJoin.AppendFormat("\r\nLEFT OUTER JOIN (SELECT a.\"ObjectId\", string_agg(av.\"Value\", ' | ') as value FROM \"AttributeValue\" av join \"Attribute\" a on a.\"MetaId\" = {0} and a.\"AttributeId\" = av.\"AttributeId\" and av.\"Value\" <> '' GROUP BY a.\"ObjectId\") av{1} ON av{1}.\"ObjectId\" = o.\"ObjectId\"", aDef.MetaId, i);
                     }
-                    else if (aDef.IntrasisDataType != IntrasisDataType.FREETEXT)
+                    else if (aDef.ZentafenDataType != ZentafenDataType.FREETEXT)
                     {
                         // Both joins are LEFT so that objects without the attribute are kept with
                         // NULL. With more than one value per attribute, the object would appear on
@@ -862,7 +862,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                 // visible here. A class and subclass attribute with the same label give two
                 // columns with the same name. ReadResultColumns then binds the first to the class
                 // and the second to the subclass.
-                foreach (var aDef in classAttributes.Union(subClassAttributes).Where(aDef => aDef.IntrasisDataType != IntrasisDataType.IMAGE).ToList())
+                foreach (var aDef in classAttributes.Union(subClassAttributes).Where(aDef => aDef.ZentafenDataType != ZentafenDataType.IMAGE).ToList())
                 {
                     string label = EscapeIdentifier(aDef.Label);
 
@@ -872,27 +872,27 @@ namespace Zentafen.Map.PgGis.Lib.Off
                     }
                     else
                     {
-                        if (castValues && aDef.IntrasisDataType != IntrasisDataType.GEO && aDef.IntrasisDataType != IntrasisDataType.CLASSREF)
+                        if (castValues && aDef.ZentafenDataType != ZentafenDataType.GEO && aDef.ZentafenDataType != ZentafenDataType.CLASSREF)
                         {
-                            switch (aDef.IntrasisDataType)
+                            switch (aDef.ZentafenDataType)
                             {
-                                case IntrasisDataType.CLASS:
-                                case IntrasisDataType.INDEX:
+                                case ZentafenDataType.CLASS:
+                                case ZentafenDataType.INDEX:
                                     // Unlike the class query, there is no default value and no
                                     // comma replacement here: empty becomes NULL, and anything
                                     // else is cast directly.
                                     sb.AppendFormat(",\r\nnullif(av{0}.\"Value\", '')::integer as \"{1}\"", i, label);
                                     break;
 
-                                case IntrasisDataType.REAL:
+                                case ZentafenDataType.REAL:
                                     sb.AppendFormat(",\r\nReplace(nullif(av{0}.\"Value\", ''), ',', '.')::float8 as \"{1}\"", i, label);
                                     break;
 
-                                case IntrasisDataType.BOOLEAN:
+                                case ZentafenDataType.BOOLEAN:
                                     sb.Append($",\r\nLower(nullif(av{i}.\"Value\", '')) IN ('true', 'yes', '-1') as \"{label}\"");
                                     break;
 
-                                case IntrasisDataType.FREETEXT:
+                                case ZentafenDataType.FREETEXT:
                                     sb.Append($",\r\nCast(convert_rtf(ft{i}.\"Text\", 250) as varchar) as \"{label}\"");
                                     break;
 
@@ -911,7 +911,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                     {
                         sbJoin.AppendFormat("\r\nLEFT OUTER JOIN (SELECT a.\"ObjectId\", string_agg(av.\"Value\", ' | ') as value FROM \"AttributeValue\" av join \"Attribute\" a on a.\"MetaId\" = {0} and a.\"AttributeId\" = av.\"AttributeId\" and av.\"Value\" <> '' GROUP BY a.\"ObjectId\") av{1} ON av{1}.\"ObjectId\" = o.\"ObjectId\"", aDef.MetaId, i);
                     }
-                    else if (aDef.IntrasisDataType != IntrasisDataType.FREETEXT)
+                    else if (aDef.ZentafenDataType != ZentafenDataType.FREETEXT)
                     {
                         sbJoin.AppendFormat("\r\nLEFT OUTER JOIN \"Attribute\" a{0} ON o.\"ObjectId\" = a{0}.\"ObjectId\" AND a{0}.\"MetaId\" = {1} LEFT JOIN \"AttributeValue\" av{0} ON a{0}.\"AttributeId\" = av{0}.\"AttributeId\"", i, aDef.MetaId);
                     }
@@ -1325,10 +1325,10 @@ namespace Zentafen.Map.PgGis.Lib.Off
                             // missing length.
                             if (col.ColumnType == ColumnDataType.STRING)
                             {
-                                var dataType = aDef.IntrasisDataType;
-                                if (dataType == IntrasisDataType.GEO || dataType == IntrasisDataType.CLASSREF)
+                                var dataType = aDef.ZentafenDataType;
+                                if (dataType == ZentafenDataType.GEO || dataType == ZentafenDataType.CLASSREF)
                                     col.Length = aDef.Length.GetValueOrDefault();
-                                else if (aDef.IntrasisDataType == IntrasisDataType.FREETEXT)
+                                else if (aDef.ZentafenDataType == ZentafenDataType.FREETEXT)
                                     col.Length = aDef.Length > 50 ? aDef.Length : 5000;
                             }
 
@@ -1350,10 +1350,10 @@ namespace Zentafen.Map.PgGis.Lib.Off
                                 col.AttributeType = AttributeType.SubClass;
                                 if (col.ColumnType == ColumnDataType.STRING)
                                 {
-                                    var dataType = aDef.IntrasisDataType;
-                                    if (dataType == IntrasisDataType.GEO || dataType == IntrasisDataType.CLASSREF)
+                                    var dataType = aDef.ZentafenDataType;
+                                    if (dataType == ZentafenDataType.GEO || dataType == ZentafenDataType.CLASSREF)
                                         col.Length = aDef.Length.GetValueOrDefault();
-                                    else if (aDef.IntrasisDataType == IntrasisDataType.FREETEXT)
+                                    else if (aDef.ZentafenDataType == ZentafenDataType.FREETEXT)
                                         col.Length = aDef.Length > 50 ? aDef.Length : 5000;
                                 }
 
@@ -1473,7 +1473,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
         }
 
         /// <summary>
-        /// Reads attribute definitions. The DataType text must match an IntrasisDataType name,
+        /// Reads attribute definitions. The DataType text must match an ZentafenDataType name,
         /// ignoring case, or Enum.Parse throws. Length is read as a 16-bit integer, so the column
         /// must be smallint.
         /// </summary>
@@ -1502,7 +1502,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                 AttributeDef aDef = new AttributeDef();
                 aDef.MetaId = reader.GetInt32(iMetaId);
                 string dataType = reader.GetString(iDataType);
-                aDef.IntrasisDataType = (IntrasisDataType)Enum.Parse(typeof(IntrasisDataType), dataType, true);
+                aDef.ZentafenDataType = (ZentafenDataType)Enum.Parse(typeof(ZentafenDataType), dataType, true);
                 aDef.IsVisible = reader.GetBoolean(iIsVisible);
                 aDef.NotNull = reader.GetBoolean(iNotNull);
                 if (!reader.IsDBNull(iDefaultValue))

@@ -258,7 +258,7 @@ public class ExternalSceneTable : BaseSceneTable
         }
     }
 
-    internal override DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string @alias, string name, int index, bool isPwd = false, IntrasisDataType intrasisDataType = IntrasisDataType.Unknown) 
+    internal override DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string @alias, string name, int index, bool isPwd = false, ZentafenDataType intrasisDataType = ZentafenDataType.Unknown) 
     {
         if (_dynamicFactory is not null)
         {

@@ -17,15 +17,15 @@ namespace Zentafen.Project.Tables
 		{
 			ClassIds = new HashSet<int>();
 			AttributeDefIds = new HashSet<int>();
-			DataTypes = new HashSet<IntrasisDataType>();
+			DataTypes = new HashSet<ZentafenDataType>();
 		}
 
-		public AttributeName(string name, int classId, int attributeDefId, IntrasisDataType dataType)
+		public AttributeName(string name, int classId, int attributeDefId, ZentafenDataType dataType)
 		{
 			Name = name;
 			ClassIds = new HashSet<int>() { classId };
 			AttributeDefIds = new HashSet<int>() { attributeDefId };
-			DataTypes = new HashSet<IntrasisDataType>() { dataType };
+			DataTypes = new HashSet<ZentafenDataType>() { dataType };
 		}
 		#endregion Constructors
 
@@ -36,7 +36,7 @@ namespace Zentafen.Project.Tables
 
 		public HashSet<int> AttributeDefIds { get; set; }
 
-		public HashSet<IntrasisDataType> DataTypes { get; set; }
+		public HashSet<ZentafenDataType> DataTypes { get; set; }
 		#endregion Public methods
 	}
 }

@@ -135,10 +135,10 @@ namespace Zentafen.Project.Tables
             if (ClassDef != null)
             {
                 // varje classDef har sin egen uppsättning attributvärden
-                foreach (var attributeMember in ClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.IntrasisDataType != IntrasisDataType.Nokey && am.AttributeDef.IntrasisDataType != IntrasisDataType.Memo))
+                foreach (var attributeMember in ClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Nokey && am.AttributeDef.ZentafenDataType != ZentafenDataType.Memo))
                 {
                     var metaid = attributeMember.AttributeDef.MetaId;
-                    var fieldType = attributeMember.AttributeDef.IntrasisDataType.FromIntrasisDataType();
+                    var fieldType = attributeMember.AttributeDef.ZentafenDataType.FromIntrasisDataType();
                     var tableField = new TableField(attributeMember.AttributeDef.Label.ToString(), TableFieldKeys.GetClassAttributeKey(metaid), fieldType) { IsVisible = true };
 
                     // Columns are keyed by MetaId, and a field already present is kept. This lets
@@ -151,10 +151,10 @@ namespace Zentafen.Project.Tables
 
                 if (SubClassDef != null)
                 {
-                    foreach (var attributeMember in SubClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.IntrasisDataType != IntrasisDataType.Nokey && am.AttributeDef.IntrasisDataType != IntrasisDataType.Memo))
+                    foreach (var attributeMember in SubClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Nokey && am.AttributeDef.ZentafenDataType != ZentafenDataType.Memo))
                     {
                         var metaid = attributeMember.AttributeDef.MetaId;
-                        var fieldType = attributeMember.AttributeDef.IntrasisDataType.FromIntrasisDataType();
+                        var fieldType = attributeMember.AttributeDef.ZentafenDataType.FromIntrasisDataType();
                         var tableField = new TableField(attributeMember.AttributeDef.Label.ToString(), TableFieldKeys.GetSubclassAttributeKey(metaid), fieldType) { IsVisible = true };
 
                         if (!TableFieldProperties.SubClassAttributes.ContainsKey(metaid))

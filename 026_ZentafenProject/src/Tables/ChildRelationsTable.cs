@@ -418,7 +418,7 @@ namespace Zentafen.Project.Tables
 						var attributeDef = attributeDefs?.FirstOrDefault(ad => ad.MetaId == clsAttr.Key);
 						string attrValue = rowObject.GetStringAttributeValue(clsAttr.Key, preferValueText: attributeDef?.MultipleAllowed ?? false);
 
-						if (attributeDef == null || attributeDef.IntrasisDataType != IntrasisDataType.RichField)
+						if (attributeDef == null || attributeDef.ZentafenDataType != ZentafenDataType.RichField)
 						{
 							table.EditCellValue(fieldIdx, rowIdx, attrValue ?? (object)DBNull.Value);
 						}

@@ -188,21 +188,21 @@ namespace Zentafen.Project.Tables
                     var attributeDef = DbSession.DbFacade.Get<IAttributeDef>(metaId);
                     var label = attributeDef.Label;
                     // ReSharper disable once ConvertIfStatementToConditionalTernaryExpression
-                    if (attributeDef.IntrasisDataType != IntrasisDataType.IntrasisIdReference)
+                    if (attributeDef.ZentafenDataType != ZentafenDataType.ZentafenIdReference)
                     {
                         // The index is looked up by name on the loaded table; GetFieldIndex yields
                         // -1 when no table is loaded or the name is not found.
                         var idx = GetFieldIndex(field.Name);
                         Type theType;
-                        if (attributeDef.IntrasisDataType == IntrasisDataType.Double)
+                        if (attributeDef.ZentafenDataType == ZentafenDataType.Double)
                         {
                             theType = typeof(double?);
                         }
-                        else if (attributeDef.IntrasisDataType == IntrasisDataType.Int)
+                        else if (attributeDef.ZentafenDataType == ZentafenDataType.Int)
                         {
                             theType = typeof(int?);
                         }
-                        else if (attributeDef.IntrasisDataType == IntrasisDataType.Date)
+                        else if (attributeDef.ZentafenDataType == ZentafenDataType.Date)
                         {
                             theType = typeof(DateTime?);
                         }

@@ -583,7 +583,7 @@ namespace Zentafen.Project.Tables
 			return resource;
         }
 
-        internal override Zentafen.Db.Common.DynamicCollection.DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string alias, string name, int index, bool isPwd = false, IntrasisDataType intrasisDataType = default)
+        internal override Zentafen.Db.Common.DynamicCollection.DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string alias, string name, int index, bool isPwd = false, ZentafenDataType intrasisDataType = default)
         {
 			if (_dynamicFactory != null)
             {

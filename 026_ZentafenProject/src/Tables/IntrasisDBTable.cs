@@ -526,7 +526,7 @@ namespace Zentafen.Project.Tables
             // The first column shows the row colour, which is taken from TableRow rather than from
             // a table field.
             propertyDescriptors.Add(new DynamicPropertyDescriptor("#", typeof(TableRow), typeof(Color),
-                new DynamicValueGetter(delegate(object x, IntrasisDataType _) { return ((TableRow)x).Color;}),
+                new DynamicValueGetter(delegate(object x, ZentafenDataType _) { return ((TableRow)x).Color;}),
                 true));
 
             // Checks the _table field, not the table argument. The fields come from the MemTable

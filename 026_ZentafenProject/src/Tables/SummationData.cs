@@ -538,7 +538,7 @@ namespace Zentafen.Project.Tables
                         {
                             // Boolean attributes are compared against the localized Yes text,
                             // because that is how boolean filter values are shown and stored.
-                            if (FilterAttribute.AttributeDef?.IntrasisDataType == IntrasisDataType.Boolean)
+                            if (FilterAttribute.AttributeDef?.ZentafenDataType == ZentafenDataType.Boolean)
                             {
                                 accept = lObjSumData.Any(sumObj =>
                                     sumObj.Child.BooleanAttributeValues[filterAttrDefId] ==
@@ -728,11 +728,11 @@ namespace Zentafen.Project.Tables
                             bool addAttr;
                             if (fltAttr.AttributeDef != null)
                             {
-                                switch (fltAttr.AttributeDef.IntrasisDataType)
+                                switch (fltAttr.AttributeDef.ZentafenDataType)
                                 {
-                                    case IntrasisDataType.String:
-                                    case IntrasisDataType.Text:
-                                    case IntrasisDataType.DateTime:
+                                    case ZentafenDataType.String:
+                                    case ZentafenDataType.Text:
+                                    case ZentafenDataType.DateTime:
                                         // Only string, text and date values are quoted. Numbers
                                         // and booleans are inserted as written.
                                         addAttr = true;
@@ -761,7 +761,7 @@ namespace Zentafen.Project.Tables
                             foreach (string fltAttrValue in fltAttr.Values)
                             {
                                 string fltSubAttrVal = addAttr ? "\"" + fltAttrValue + "\"" : fltAttrValue;
-                                if (fltAttr.AttributeDef?.IntrasisDataType == IntrasisDataType.Boolean)
+                                if (fltAttr.AttributeDef?.ZentafenDataType == ZentafenDataType.Boolean)
                                 {
                                     // Boolean values shown as the localized Yes or No become the
                                     // literals true and false.
@@ -836,34 +836,34 @@ namespace Zentafen.Project.Tables
                             if (filter.Contains(fltAttrColumnName))
                             {
                                 string selectAsName = fltAttrColumnName.Replace("[", "").Replace("]", "");
-                                switch (objAttrDefM.AttributeDef.IntrasisDataType)
+                                switch (objAttrDefM.AttributeDef.ZentafenDataType)
                                 {
-                                    case IntrasisDataType.Text:
-                                    case IntrasisDataType.String:
+                                    case ZentafenDataType.Text:
+                                    case ZentafenDataType.String:
                                         sbSelect.Append($", StringAttributeValues[{objAttrDefM.AttributeDef.MetaId}] as {selectAsName}");
                                         break;
 
-                                    case IntrasisDataType.Integer:
-                                    case IntrasisDataType.Long:
+                                    case ZentafenDataType.Integer:
+                                    case ZentafenDataType.Long:
                                         sbSelect.Append($", IntAttributeValues[{objAttrDefM.AttributeDef.MetaId}] as {selectAsName}");
                                         break;
 
-                                    case IntrasisDataType.Boolean:
+                                    case ZentafenDataType.Boolean:
                                         sbSelect.Append($", BooleanAttributeValues[{objAttrDefM.AttributeDef.MetaId}] as {selectAsName}");
                                         break;
 
-                                    case IntrasisDataType.DateTime:
+                                    case ZentafenDataType.DateTime:
                                         sbSelect.Append($", DateTimeAttributeValues[{objAttrDefM.AttributeDef.MetaId}] as {selectAsName}");
                                         break;
 
-                                    case IntrasisDataType.Decimal:
+                                    case ZentafenDataType.Decimal:
                                         sbSelect.Append($", DecimalAttributeValues[{objAttrDefM.AttributeDef.MetaId}] as {selectAsName}");
                                         break;
 
                                     // Any other data type aborts the whole filter run. The catch
                                     // below then leaves FilteredObjects empty.
                                     default:
-                                        throw new ApplicationException("Unsupported DataType: " + objAttrDefM.AttributeDef.IntrasisDataType);
+                                        throw new ApplicationException("Unsupported DataType: " + objAttrDefM.AttributeDef.ZentafenDataType);
                                 }
                             }
                         }
@@ -1449,7 +1449,7 @@ namespace Zentafen.Project.Tables
                                     // Boolean values are normalized to the localized Yes or No,
                                     // the same texts used as filter values. A value that cannot be
                                     // parsed counts as No.
-                                    if (FilterAttribute.AttributeDef.IntrasisDataType == IntrasisDataType.Boolean)
+                                    if (FilterAttribute.AttributeDef.ZentafenDataType == ZentafenDataType.Boolean)
                                     {
                                         bool? val32 = filterAttributeValue.StringToBool();
                                         filterAttributeValue = val32 != null && val32.Value
@@ -1521,7 +1521,7 @@ namespace Zentafen.Project.Tables
                                 if (attr != null)
                                 {
                                     filterAttributeValue = attr.AttributeValues.First().Value;
-                                    if (FilterAttribute.AttributeDef.IntrasisDataType == IntrasisDataType.Boolean)
+                                    if (FilterAttribute.AttributeDef.ZentafenDataType == ZentafenDataType.Boolean)
                                     {
                                         bool? val32 = filterAttributeValue.StringToBool();
                                         filterAttributeValue = val32 != null && val32.Value
@@ -2036,7 +2036,7 @@ namespace Zentafen.Project.Tables
                         }
                         else
                         {
-                            if (FilterAttribute.AttributeDef?.IntrasisDataType == IntrasisDataType.Boolean)
+                            if (FilterAttribute.AttributeDef?.ZentafenDataType == ZentafenDataType.Boolean)
                             {
                                 accept = objSumDatas.Any(sumObj =>
                                     sumObj.Child.BooleanAttributeValues[filterAttrDefId] ==
@@ -2309,7 +2309,7 @@ namespace Zentafen.Project.Tables
                         }
                         else
                         {
-                            if (FilterAttribute.AttributeDef?.IntrasisDataType == IntrasisDataType.Boolean)
+                            if (FilterAttribute.AttributeDef?.ZentafenDataType == ZentafenDataType.Boolean)
                             {
                                 accept = objSumDatas.Any(sumObj =>
                                     sumObj.Child.BooleanAttributeValues[filterAttrDefId] ==
@@ -2599,7 +2599,7 @@ namespace Zentafen.Project.Tables
                         }
                         else
                         {
-                            if (FilterAttribute.AttributeDef?.IntrasisDataType == IntrasisDataType.Boolean)
+                            if (FilterAttribute.AttributeDef?.ZentafenDataType == ZentafenDataType.Boolean)
                             {
                                 accept = objSumDatas.Any(sumObj =>
                                     sumObj.Child.BooleanAttributeValues[filterAttrDefId] ==
@@ -2864,7 +2864,7 @@ namespace Zentafen.Project.Tables
                         }
                         else
                         {
-                            if (FilterAttribute.AttributeDef?.IntrasisDataType == IntrasisDataType.Boolean)
+                            if (FilterAttribute.AttributeDef?.ZentafenDataType == ZentafenDataType.Boolean)
                             {
                                 accept = objSumDatas.Any(sumObj =>
                                     sumObj.Child.BooleanAttributeValues[filterAttrDefId] ==

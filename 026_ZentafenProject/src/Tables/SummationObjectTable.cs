@@ -443,11 +443,11 @@ namespace Zentafen.Project.Tables
                 foreach (var attrField in TableFieldProperties.ClassAttributes.Union(TableFieldProperties.SubClassAttributes))
                 {
                     var objAttr = obj.Attributes.FirstOrDefault(attr => attr.MetaId == attrField.Key);
-                    if (objAttr == null || objAttr.AttributeDef.IntrasisDataType == IntrasisDataType.Container)
+                    if (objAttr == null || objAttr.AttributeDef.ZentafenDataType == ZentafenDataType.Container)
                     {
                         table.EditCellValue(slFieldIndex[attrField.Value.Name], rowIdx, DBNull.Value);
                     }
-                    else if (objAttr.AttributeDef.IntrasisDataType == IntrasisDataType.Date)
+                    else if (objAttr.AttributeDef.ZentafenDataType == ZentafenDataType.Date)
                     {
                         var dateTimeValue = objAttr.GetDateTimeValue();
                         table.EditCellValue(slFieldIndex[attrField.Value.Name], rowIdx, dateTimeValue == null ? DBNull.Value : dateTimeValue.Value);
@@ -473,7 +473,7 @@ namespace Zentafen.Project.Tables
                                 break;
                             case TableFieldDataType.String:
                                 var strValue = objAttr.GetStringValue();
-                                if (objAttr.AttributeDef.IntrasisDataType == IntrasisDataType.RichText)
+                                if (objAttr.AttributeDef.ZentafenDataType == ZentafenDataType.RichText)
                                 {
                                     // Rich text is reduced to plain text before it is stored in
                                     // the string column.

@@ -193,7 +193,7 @@ namespace Zentafen.Project.Tables
                                             var filterAttr = summationDataObject.Child.GetAttribute(filterAttrDefId);
                                             if (filterAttr != null)
                                             {
-                                                if (filterAttr.AttributeDef.IntrasisDataType == IntrasisDataType.Boolean)
+                                                if (filterAttr.AttributeDef.ZentafenDataType == ZentafenDataType.Boolean)
                                                 {
                                                     var value = summationDataObject.Child.BooleanAttributeValues[
                                                         filterAttrDefId];
@@ -262,8 +262,8 @@ namespace Zentafen.Project.Tables
                                     bool rowValid;
                                     if (SummationData.ValueHandling == ValueHandlingType.SingleLayersTables)
                                     {
-                                        if (SummationData.FilterAttribute.AttributeDef?.IntrasisDataType ==
-                                            IntrasisDataType.Boolean)
+                                        if (SummationData.FilterAttribute.AttributeDef?.ZentafenDataType ==
+                                            ZentafenDataType.Boolean)
                                         {
                                             rowValid = summations.Any(sumObj =>
                                             {

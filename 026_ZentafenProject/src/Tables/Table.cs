@@ -180,7 +180,7 @@ namespace Zentafen.Project.Tables
             foreach (var pd in _rows.DynamicCollection.GetPropertyDescriptors())
             {
                 var dyntype = pd as DynamicPropertyDescriptor;
-                colInfos.Add(new FieldInfo(pd.DisplayName, pd.Name, dyntype?.DynamicAttributeType ?? pd.PropertyType, dyntype?.IntrasisDataType ?? IntrasisDataType.None));
+                colInfos.Add(new FieldInfo(pd.DisplayName, pd.Name, dyntype?.DynamicAttributeType ?? pd.PropertyType, dyntype?.ZentafenDataType ?? ZentafenDataType.None));
             }
             return colInfos;
         }
@@ -388,15 +388,15 @@ namespace Zentafen.Project.Tables
         }
 
         /// <summary>
-        /// Password fields read through GetPwdValue and always carry IntrasisDataType.None,
+        /// Password fields read through GetPwdValue and always carry ZentafenDataType.None,
         /// whatever type was passed.
         /// </summary>
-        internal virtual DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string alias, string name, int index, bool isPwd = false, IntrasisDataType intrasisDataType = IntrasisDataType.None)
+        internal virtual DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string alias, string name, int index, bool isPwd = false, ZentafenDataType intrasisDataType = ZentafenDataType.None)
         {
             if (isPwd)
             {
                 return new DynamicPropertyDescriptor(name, alias, typeof(TableRow), typeof(T),
-                    (x, _) => ((TableRow)x).GetPwdValue(index), true, IntrasisDataType.None);
+                    (x, _) => ((TableRow)x).GetPwdValue(index), true, ZentafenDataType.None);
             }
             return new DynamicPropertyDescriptor(name, alias, typeof(TableRow), typeof(T),
                     (x, _) => ((TableRow)x).GetValue<T>(index, intrasisDataType), true, intrasisDataType);
@@ -432,7 +432,7 @@ namespace Zentafen.Project.Tables
         /// Gets the dynamic property field.
         /// </summary>
         /// <returns></returns>
-        internal DynamicPropertyDescriptor GetDynamicPropertyDescriptor<T>(string alias, string name, int length = -1, bool isPwd = false, IntrasisDataType intrasisDataType = IntrasisDataType.None)
+        internal DynamicPropertyDescriptor GetDynamicPropertyDescriptor<T>(string alias, string name, int length = -1, bool isPwd = false, ZentafenDataType intrasisDataType = ZentafenDataType.None)
         {
             // A blank alias falls back to the field name, so the grid header is never empty.
             if (string.IsNullOrWhiteSpace(alias)) alias = name;
@@ -531,14 +531,14 @@ namespace Zentafen.Project.Tables
         public string InternalName { get; set; }
         public Type Type { get; set; }
         public bool Numerical => IsNumerical(Type);
-        public IntrasisDataType IntrasisDataType { get; }
+        public ZentafenDataType ZentafenDataType { get; }
 
-        public FieldInfo(string name, string internalName, Type type, IntrasisDataType intrasisDataType = IntrasisDataType.None)
+        public FieldInfo(string name, string internalName, Type type, ZentafenDataType intrasisDataType = ZentafenDataType.None)
         {
             this.Name = name;
             this.InternalName = internalName;
             this.Type = type;
-            this.IntrasisDataType = intrasisDataType;
+            this.ZentafenDataType = intrasisDataType;
         }
 
         /// <summary>
@@ -656,30 +656,30 @@ namespace Zentafen.Project.Tables
                     return TableFieldDataType.String;
             }
         }
-        public static TableFieldDataType FromIntrasisDataType(IntrasisDataType dataType)
+        public static TableFieldDataType FromIntrasisDataType(ZentafenDataType dataType)
         {
             switch (dataType)
             {
-                case IntrasisDataType.Geometry:
+                case ZentafenDataType.Geometry:
                     return TableFieldDataType.Geometry;
-                case IntrasisDataType.String:
+                case ZentafenDataType.String:
                     return TableFieldDataType.String;
-                case IntrasisDataType.Int:
+                case ZentafenDataType.Int:
                     return TableFieldDataType.Int;
-                case IntrasisDataType.DateTime:
+                case ZentafenDataType.DateTime:
                     return TableFieldDataType.DateTime;
-                case IntrasisDataType.Double:
+                case ZentafenDataType.Double:
                     return TableFieldDataType.Double;
                 // These text kinds are stored as integers or strings, not as text blocks.
-                case IntrasisDataType.TextAbove:
+                case ZentafenDataType.TextAbove:
                     return TableFieldDataType.Int;
-                case IntrasisDataType.TextRoundUp:
+                case ZentafenDataType.TextRoundUp:
                     return TableFieldDataType.Int;
-                case IntrasisDataType.TextTimeStamp:
+                case ZentafenDataType.TextTimeStamp:
                     return TableFieldDataType.String;
-                case IntrasisDataType.TextUTMInsp:
+                case ZentafenDataType.TextUTMInsp:
                     return TableFieldDataType.String;
-                case IntrasisDataType.ColorOverride:
+                case ZentafenDataType.ColorOverride:
                     return TableFieldDataType.String;
                 default:
                     return TableFieldDataType.String;

@@ -169,16 +169,16 @@ namespace Zentafen.Project.Tables
          if (multiRelation)
          {
             IAttributeDef attrDef = session.DbFacade.Get<IAttributeDef>(metaId);
-            switch (attrDef.IntrasisDataType)
+            switch (attrDef.ZentafenDataType)
             {
-               case IntrasisDataType.Int:
-               case IntrasisDataType.Double:
-               case IntrasisDataType.ListType:
+               case ZentafenDataType.Int:
+               case ZentafenDataType.Double:
+               case ZentafenDataType.ListType:
                   // From the SqlQueryToTable method:
                   // This should imply that we don't add the int to ids where the value == -1, as those could be foreignkeys.
                   // I don't know if all ints are to be added or only listtype? Unsure how int list should be handled
                   return -1;
-               case IntrasisDataType.DateTime:
+               case ZentafenDataType.DateTime:
                   return null;
                default:
                   return "-1";
@@ -197,19 +197,19 @@ namespace Zentafen.Project.Tables
             }
             else
             {
-               switch (attribute.AttributeDef.IntrasisDataType)
+               switch (attribute.AttributeDef.ZentafenDataType)
                {
-                  case IntrasisDataType.Bool:
+                  case ZentafenDataType.Bool:
                      var flagValue = attribute.GetBoolValue();
                      return flagValue == null ? string.Empty : (flagValue.Value ? translations.Strings.Yes : translations.Strings.No);
-                  case IntrasisDataType.Int:
-                  case IntrasisDataType.ListType:
+                  case ZentafenDataType.Int:
+                  case ZentafenDataType.ListType:
                      return attribute.GetIntValue();
-                  case IntrasisDataType.Double:
+                  case ZentafenDataType.Double:
                      return attribute.GetDecimalValue();
-                  case IntrasisDataType.DateTime:
+                  case ZentafenDataType.DateTime:
                      return attribute.GetDateTimeValue();
-                  case IntrasisDataType.FreeText:
+                  case ZentafenDataType.FreeText:
                      // Only the first free text is used, decoded from RTF and capped at 250.
                      return DbUtils.DecodeRTF(attribute.FreeTexts.FirstOrDefault(), false, true, 250);
                   default:
@@ -2052,24 +2052,24 @@ namespace Zentafen.Project.Tables
       }
       #endregion
 
-      public static TableFieldDataType ToTableFieldDataType(IntrasisDataType dataType)
+      public static TableFieldDataType ToTableFieldDataType(ZentafenDataType dataType)
       {
          switch (dataType)
          {
-            case IntrasisDataType.Bool:
+            case ZentafenDataType.Bool:
                return TableFieldDataType.String;
-            case IntrasisDataType.Int:
-            case IntrasisDataType.ListType:
+            case ZentafenDataType.Int:
+            case ZentafenDataType.ListType:
                return TableFieldDataType.Int;
-            case IntrasisDataType.DateTime:
+            case ZentafenDataType.DateTime:
                return TableFieldDataType.DateTime;
-            case IntrasisDataType.Double:
+            case ZentafenDataType.Double:
                return TableFieldDataType.Double;
-            case IntrasisDataType.ObjectRel:
+            case ZentafenDataType.ObjectRel:
                return TableFieldDataType.String;
-            case IntrasisDataType.FreeText:
+            case ZentafenDataType.FreeText:
                return TableFieldDataType.String;
-            case IntrasisDataType.SelectionRel:
+            case ZentafenDataType.SelectionRel:
                return TableFieldDataType.String;
             default:
                return TableFieldDataType.String;

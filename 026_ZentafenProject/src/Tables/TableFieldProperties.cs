@@ -110,10 +110,10 @@ namespace Zentafen.Project.Tables
                         // with such an attribute's key still matches the class-attribute key
                         // pattern below, finds nothing in the map and is ignored rather than
                         // treated as external.
-                        if (attDef.IsVisible && attDef.AttributeDef.IntrasisDataType != IntrasisDataType.Binary)
+                        if (attDef.IsVisible && attDef.AttributeDef.ZentafenDataType != ZentafenDataType.Binary)
                         {
                             var id = attDef.AttributeDef.MetaId;
-                            var tableDataType = attDef.AttributeDef.IntrasisDataType.FromIntrasisDataType();
+                            var tableDataType = attDef.AttributeDef.ZentafenDataType.FromIntrasisDataType();
                             ClassAttributes.Add(id, new TableField(attDef.AttributeDef.Label, TableFieldKeys.GetClassAttributeKey(id), tableDataType));
                         }
                     }
@@ -121,10 +121,10 @@ namespace Zentafen.Project.Tables
                     {
                         foreach (var attDef in subClassDef.ObjectDef.AttributeMembers)
                         {
-                            if (attDef.IsVisible && attDef.AttributeDef.IntrasisDataType != IntrasisDataType.Binary)
+                            if (attDef.IsVisible && attDef.AttributeDef.ZentafenDataType != ZentafenDataType.Binary)
                             {
                                 var id = attDef.AttributeDef.MetaId;
-                                var tableDataType = attDef.AttributeDef.IntrasisDataType.FromIntrasisDataType();
+                                var tableDataType = attDef.AttributeDef.ZentafenDataType.FromIntrasisDataType();
                                 SubClassAttributes.Add(id, new TableField(attDef.AttributeDef.Label, TableFieldKeys.GetSubclassAttributeKey(id), tableDataType));
                             }
                         }

@@ -50,12 +50,12 @@ namespace Zentafen.Project.Tables
             foreach(IAttributeMember att in classDef.ObjectDef.AttributeMembers)
             {
                 if (att.IsVisible && 
-                    att.AttributeDef.IntrasisDataType != IntrasisDataType.ObjectData && 
-                    att.AttributeDef.IntrasisDataType != IntrasisDataType.Relation)
+                    att.AttributeDef.ZentafenDataType != ZentafenDataType.ObjectData && 
+                    att.AttributeDef.ZentafenDataType != ZentafenDataType.Relation)
                 {
                     int attId = att.AttributeDef.MetaId;
                     string attKey = TableFieldKeys.GetRelClassAttributeKey(RelationDefId, ClassDefId, attId);
-                    TableFieldDataType attDataType = TableDataUtils.ToTableFieldDataType(att.AttributeDef.IntrasisDataType);
+                    TableFieldDataType attDataType = TableDataUtils.ToTableFieldDataType(att.AttributeDef.ZentafenDataType);
 
                     // Add throws if a class lists the same attribute definition twice.
                     this.ClassAttributes.Add(attId, new TableField(att.AttributeDef.Label, attKey, attDataType));
@@ -74,12 +74,12 @@ namespace Zentafen.Project.Tables
 
                     foreach (IAttributeMember att in subclass.ObjectDef.AttributeMembers)
                     {
-                        if (att.IsVisible && att.AttributeDef.IntrasisDataType != IntrasisDataType.ObjectData &&
-                            att.AttributeDef.IntrasisDataType != IntrasisDataType.Relation)
+                        if (att.IsVisible && att.AttributeDef.ZentafenDataType != ZentafenDataType.ObjectData &&
+                            att.AttributeDef.ZentafenDataType != ZentafenDataType.Relation)
                         {
                             int attId = att.AttributeDef.MetaId;
                             string attKey = TableFieldKeys.GetRelSubclassAttributeKey(RelationDefId, ClassDefId, id_subclass, attId);
-                            TableFieldDataType attDataType = TableDataUtils.ToTableFieldDataType(att.AttributeDef.IntrasisDataType);
+                            TableFieldDataType attDataType = TableDataUtils.ToTableFieldDataType(att.AttributeDef.ZentafenDataType);
 
                             dict.Add(attId, new TableField(att.AttributeDef.Label, attKey, attDataType));
                         }

@@ -45,10 +45,10 @@ namespace Zentafen.UIComponents.Dialogs
                 // Any user type other than User or Administrator is shown as a guest.
                 switch (session.DbUser.UserType)
                 {
-                    case IntrasisUserType.User:
+                    case ZentafenUserType.User:
                         priviledges = Strings.User;
                         break;
-                    case IntrasisUserType.Administrator:
+                    case ZentafenUserType.Administrator:
                         priviledges = Strings.Administrator;
                         break;
                     default:
@@ -58,7 +58,7 @@ namespace Zentafen.UIComponents.Dialogs
 
                 // Guests and users with no name are shown only by their privilege level, never by
                 // name.
-                if (string.IsNullOrEmpty(session.DbUser.Name) || (session.DbUser.UserType == IntrasisUserType.Guest))
+                if (string.IsNullOrEmpty(session.DbUser.Name) || (session.DbUser.UserType == ZentafenUserType.Guest))
                 {
                     User = string.Format(Strings.LoggedInWith_0_privileges, priviledges);
                 }

@@ -97,7 +97,7 @@
             CancelCommand = new RelayCommand(Cancel);
             // The add command is enabled only for administrators; other users see the list but
             // cannot attach anything.
-            AddCommand = new RelayCommand(AddAttribute, (_) => _dbSession.DbUser.UserType == IntrasisUserType.Administrator);
+            AddCommand = new RelayCommand(AddAttribute, (_) => _dbSession.DbUser.UserType == ZentafenUserType.Administrator);
         }
 
         public bool IsForSubClass => _objectDef.SubClassDefs.Count > 0;

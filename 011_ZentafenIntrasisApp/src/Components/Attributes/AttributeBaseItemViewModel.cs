@@ -189,7 +189,7 @@ public abstract class AttributeBaseItemViewModel : BaseViewModel, IEditableObjec
 		// Besides the local flag, editing needs an object, a logged-in user with some rights, and
 		// either a user-editable class or an administrator. Only a change of DbUser raises the
 		// notification again.
-		get => _isEnabled && _object != null && _session.DbUser != null && _session.DbUser.UserType != IntrasisUserType.NoRights && (_object.Class.IsUserEditable || _session.DbUser.UserType == IntrasisUserType.Administrator);
+		get => _isEnabled && _object != null && _session.DbUser != null && _session.DbUser.UserType != ZentafenUserType.NoRights && (_object.Class.IsUserEditable || _session.DbUser.UserType == ZentafenUserType.Administrator);
 		set
 		{
 			if (_isEnabled == value)

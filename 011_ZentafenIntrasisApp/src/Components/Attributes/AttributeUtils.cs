@@ -32,16 +32,16 @@ namespace Zentafen.IntrasisApp.Components.Attributes
 
             foreach (var attributeMember in orderedAttrMembers)
             {
-                var dataType = attributeMember.AttributeDef.IntrasisDataType;
+                var dataType = attributeMember.AttributeDef.ZentafenDataType;
 
                 // Id attributes never get an editor item.
-                if (dataType == IntrasisDataType.Id)
+                if (dataType == ZentafenDataType.Id)
                 {
                     continue;
                 }
                 // Text attributes are dropped here unless includeTextAttribute is set, so the Text
                 // case below only runs when it is true.
-                if (dataType == IntrasisDataType.Text && !includeTextAttribute)
+                if (dataType == ZentafenDataType.Text && !includeTextAttribute)
                 {
                     continue;
                 }
@@ -58,25 +58,25 @@ namespace Zentafen.IntrasisApp.Components.Attributes
                 // Data types without a case leave itemVm null, and no item is added for them.
                 switch (dataType)
                 {
-                    case IntrasisDataType.Boolean:
+                    case ZentafenDataType.Boolean:
 
                         itemVm = new BooleanAttributeItemViewModel(dbSession, obj, attributeMember, attribute);
                         break;
               
-                    case IntrasisDataType.Counter:
+                    case ZentafenDataType.Counter:
                         itemVm = new CounterItemViewModel(dbSession, obj, attributeMember, attribute);
                         break;
-                    case IntrasisDataType.Date:
+                    case ZentafenDataType.Date:
                         itemVm = new DateAttributeItemViewModel(dbSession, obj, attributeMember, attribute);
                         break;
 
-                    case IntrasisDataType.String:
+                    case ZentafenDataType.String:
                         itemVm = new StringAttributeItemViewModel(dbSession, obj, attributeMember, attribute);
                         break;
 
-                    case IntrasisDataType.Enumeration:
-                    case IntrasisDataType.Real:
-                    case IntrasisDataType.Integer:
+                    case ZentafenDataType.Enumeration:
+                    case ZentafenDataType.Real:
+                    case ZentafenDataType.Integer:
 
                         //If coordinate system attribute, special case handling. i.e. we do not want to show all coordinate system alternatives (default setting),
                         // only those that are relevant for current coordinate system in attribute FixedPointCoordinateSystem.
@@ -121,14 +121,14 @@ namespace Zentafen.IntrasisApp.Components.Attributes
 
                         break;
 
-                    case IntrasisDataType.Text:
+                    case ZentafenDataType.Text:
                         if (includeTextAttribute)
                         {
                             itemVm = new TextItemViewModel(dbSession, obj, attributeMember, attribute);
                         }
                         break;
 
-                    case IntrasisDataType.FilePath:
+                    case ZentafenDataType.FilePath:
 
                         
                         itemVm = new PathAttributeItemViewModel(dbSession, obj, attributeMember, attribute);

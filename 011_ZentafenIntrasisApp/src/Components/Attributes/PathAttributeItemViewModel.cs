@@ -30,9 +30,9 @@ namespace Zentafen.IntrasisApp.Components.Attributes
 
       // Only Path attributes are accepted; any other data type throws here before any property is
       // set.
-      if (_attributeDef.IntrasisDataType != IntrasisDataType.Path)
+      if (_attributeDef.ZentafenDataType != ZentafenDataType.Path)
       {
-        throw new ArgumentException("Only Attribute with IntrasisDataType.Path is supported!");
+        throw new ArgumentException("Only Attribute with ZentafenDataType.Path is supported!");
       }
 
       this.SetTextBoxMaskType(_attributeDef);
@@ -97,7 +97,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
 
     private void SetTextBoxMaskType(IAttributeDef attributeDef)
     {
-      if (attributeDef.IntrasisDataType == IntrasisDataType.Path)
+      if (attributeDef.ZentafenDataType == ZentafenDataType.Path)
       {
         TextBoxMaskType = TextBoxMaskType.Text;
       }

@@ -74,7 +74,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
 
     public bool IsPassword
     {
-      get { return (_attributeDef != null) && (_attributeDef.IntrasisDataType == Db.Common.IntrasisDataType.Password); }
+      get { return (_attributeDef != null) && (_attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Password); }
     }
     #endregion
 
@@ -86,18 +86,18 @@ namespace Zentafen.IntrasisApp.Components.Attributes
     /// </summary>
     private void SetTextBoxMaskType(IAttributeDef attributeDef)
     {
-      if ((attributeDef.IntrasisDataType == IntrasisDataType.Text) ||
-              (attributeDef.IntrasisDataType == IntrasisDataType.MultiLine) ||
-              (attributeDef.IntrasisDataType == IntrasisDataType.StringList) ||
-              (attributeDef.IntrasisDataType == IntrasisDataType.Path))
+      if ((attributeDef.ZentafenDataType == ZentafenDataType.Text) ||
+              (attributeDef.ZentafenDataType == ZentafenDataType.MultiLine) ||
+              (attributeDef.ZentafenDataType == ZentafenDataType.StringList) ||
+              (attributeDef.ZentafenDataType == ZentafenDataType.Path))
       {
         TextBoxMaskType = TextBoxMaskType.Text;
       }
-      else if (attributeDef.IntrasisDataType == IntrasisDataType.Int)
+      else if (attributeDef.ZentafenDataType == ZentafenDataType.Int)
       {
         TextBoxMaskType = TextBoxMaskType.Number;
       }
-      else if (attributeDef.IntrasisDataType == IntrasisDataType.Double)
+      else if (attributeDef.ZentafenDataType == ZentafenDataType.Double)
       {
         TextBoxMaskType = TextBoxMaskType.Decimal;
       }
@@ -144,7 +144,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
     {
       if (_attribute != null)
       {
-        if (_attributeDef.IntrasisDataType == IntrasisDataType.Double)
+        if (_attributeDef.ZentafenDataType == ZentafenDataType.Double)
         {
           var value = _attribute.GetDecimalValue(true);
           // Uses the current culture format, so the text shown matches what StringToDecimal must
@@ -189,15 +189,15 @@ namespace Zentafen.IntrasisApp.Components.Attributes
         {
 					// The data type decides how the text is converted before saving; types not
 					// listed here save nothing but still commit.
-					if (_attributeDef.IntrasisDataType == Db.Common.IntrasisDataType.Text ||
-            _attributeDef.IntrasisDataType == Db.Common.IntrasisDataType.MultiLine ||
-            _attributeDef.IntrasisDataType == Db.Common.IntrasisDataType.StringList ||
-            _attributeDef.IntrasisDataType == Db.Common.IntrasisDataType.Path)
+					if (_attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Text ||
+            _attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.MultiLine ||
+            _attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.StringList ||
+            _attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Path)
 					{
               _session.DbFacade.DataDAO.SetAttributeValue(
                   _object, _attributeDef.MetaId, newValue, AttributeHandling.Attribute);
             }
-            else if (_attributeDef.IntrasisDataType == Db.Common.IntrasisDataType.Int)
+            else if (_attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Int)
             {
               // Text that does not parse becomes null, which clears the value unless the attribute
               // is mandatory.
@@ -212,7 +212,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
               _session.DbFacade.DataDAO.SetAttributeValue(
                     _object, _attributeDef.MetaId, intValue, AttributeHandling.Attribute);
             }
-            else if (_attributeDef.IntrasisDataType == Db.Common.IntrasisDataType.Double)
+            else if (_attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Double)
             {
               var doubleValue = newValue.StringToDecimal();
 

@@ -506,11 +506,11 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 rootNode.Items.Add(new TreeItemViewModel(relSubClassField, false));
 
                 // Geometry and IdLabeled attributes are not offered as columns.
-                List<IAttributeMember> visibleAttributeMembers = parentItem.ClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.IntrasisDataType != IntrasisDataType.Geometry && am.AttributeDef.IntrasisDataType != IntrasisDataType.IdLabeled).ToList();
+                List<IAttributeMember> visibleAttributeMembers = parentItem.ClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Geometry && am.AttributeDef.ZentafenDataType != ZentafenDataType.IdLabeled).ToList();
                 foreach (IAttributeMember attributeMember in visibleAttributeMembers)
                 {
                     int attributeMemberMetaId = attributeMember.AttributeDef.MetaId;
-                    TableFieldDataType tableFieldDataType = attributeMember.AttributeDef.IntrasisDataType.FromIntrasisDataType();
+                    TableFieldDataType tableFieldDataType = attributeMember.AttributeDef.ZentafenDataType.FromIntrasisDataType();
                     // Attribute keys use the first relation rule, so this step needs RelationRules
                     // to be non-empty.
                     key = TableFieldKeys.GetRelClassAttributeKey(parentItem.RelationRules.First().MetaId,
@@ -518,7 +518,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                     var attrField = new TableField(attributeMember.AttributeDef.Label, key,
                         tableFieldDataType)
                     {
-                        IsLongText = attributeMember.AttributeDef.IntrasisDataType == IntrasisDataType.LongText
+                        IsLongText = attributeMember.AttributeDef.ZentafenDataType == ZentafenDataType.LongText
                     };
                     f = parentRelation?.Fields.FirstOrDefault(f => f.Name.StartsWith(key));
                     if (f != null)

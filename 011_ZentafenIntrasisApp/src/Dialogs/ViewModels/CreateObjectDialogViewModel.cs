@@ -357,9 +357,9 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             CurrentAttribute?.EndEdit();
             CurrentSubAttribute?.EndEdit();
 
-            if (_dbSession.DbFacade.DataDAO.CurrentIntrasisSession != null)
+            if (_dbSession.DbFacade.DataDAO.CurrentZentafenSession != null)
             {
-                _dbSession.DbFacade.DataDAO.CurrentIntrasisSession.DisableEvents = false;
+                _dbSession.DbFacade.DataDAO.CurrentZentafenSession.DisableEvents = false;
             }
 
             // Turning events back on always happens first. The list is updated only when asked and
@@ -956,7 +956,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 }
                 // Events stay disabled while this object is being edited.
                 // EndEditsAndSaveCurrentState and DeleteAction turn them back on.
-                this._dbSession.DbFacade.DataDAO.CurrentIntrasisSession.DisableEvents = true;
+                this._dbSession.DbFacade.DataDAO.CurrentZentafenSession.DisableEvents = true;
             }
         }
 
@@ -1111,7 +1111,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         {
             if (_currentObject != null)
             {
-                _dbSession.DbFacade.DataDAO.CurrentIntrasisSession.DisableEvents = false;
+                _dbSession.DbFacade.DataDAO.CurrentZentafenSession.DisableEvents = false;
 
                 IDbTransaction transaction = _dbSession.DbFacade.BeginTransaction(IsolationLevel.ReadCommitted);
                 try

@@ -272,8 +272,8 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             }
             foreach (IAttributeMember item3 in enumerable)
             {
-                IntrasisDataType intrasisDataType = item3.AttributeDef.IntrasisDataType;
-                if (IntrasisDataType.Image != intrasisDataType && IntrasisDataType.Geometry != intrasisDataType && item3.IsVisible)
+                ZentafenDataType intrasisDataType = item3.AttributeDef.ZentafenDataType;
+                if (ZentafenDataType.Image != intrasisDataType && ZentafenDataType.Geometry != intrasisDataType && item3.IsVisible)
                 {
                     IAttribute attribute = rowObject.GetAttribute(item3.AttributeDef.MetaId, AttributeHandling.Active);
                     try
@@ -428,8 +428,8 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             foreach (IAttributeMember subAttributeMember in newObject.SubClass.ObjectDef.AttributeMembers.OrderBy((IAttributeMember y) => y.AttributeOrder))
             {
                 IAttributeDef attributeDef = subAttributeMember.AttributeDef;
-                IntrasisDataType intrasisDataType = attributeDef.IntrasisDataType;
-                if (IntrasisDataType.Image != intrasisDataType && IntrasisDataType.Geometry != intrasisDataType && subAttributeMember.IsVisible)
+                ZentafenDataType intrasisDataType = attributeDef.ZentafenDataType;
+                if (ZentafenDataType.Image != intrasisDataType && ZentafenDataType.Geometry != intrasisDataType && subAttributeMember.IsVisible)
                 {
                     bool flag = true;
                     foreach (IObject includedObject in includedObjects)
@@ -458,7 +458,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                         string label = attributeDef.Label;
                         // The column reads the row value by label when displayed, so every row
                         // must have been filled for that label first.
-                        _attributesFromSubClass.Add(new DynamicPropertyDescriptor(label, typeof(Row), typeof(string), (object x, IntrasisDataType _) => ((Row)x).Values[label]));
+                        _attributesFromSubClass.Add(new DynamicPropertyDescriptor(label, typeof(Row), typeof(string), (object x, ZentafenDataType _) => ((Row)x).Values[label]));
                     }
                 }
             }
@@ -472,10 +472,10 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             _attributesFromSubClass = new List<PropertyDescriptor>();
             // Id, name, class and subclass columns are always present, even when no objects are
             // included.
-            _attributesFromClass.Add(new DynamicPropertyDescriptor(Strings.Id, typeof(Row), typeof(int), (object x, IntrasisDataType _) => ((Row)x).Id));
-            _attributesFromClass.Add(new DynamicPropertyDescriptor(Strings.Name, typeof(Row), typeof(string), (object x, IntrasisDataType _) => ((Row)x).Name));
-            _attributesFromClass.Add(new DynamicPropertyDescriptor(Strings.Class, typeof(Row), typeof(string), (object x, IntrasisDataType _) => ((Row)x).Class));
-            _attributesFromClass.Add(new DynamicPropertyDescriptor(Strings.Subclass, typeof(Row), typeof(string), (object x, IntrasisDataType _) => ((Row)x).SubClass));
+            _attributesFromClass.Add(new DynamicPropertyDescriptor(Strings.Id, typeof(Row), typeof(int), (object x, ZentafenDataType _) => ((Row)x).Id));
+            _attributesFromClass.Add(new DynamicPropertyDescriptor(Strings.Name, typeof(Row), typeof(string), (object x, ZentafenDataType _) => ((Row)x).Name));
+            _attributesFromClass.Add(new DynamicPropertyDescriptor(Strings.Class, typeof(Row), typeof(string), (object x, ZentafenDataType _) => ((Row)x).Class));
+            _attributesFromClass.Add(new DynamicPropertyDescriptor(Strings.Subclass, typeof(Row), typeof(string), (object x, ZentafenDataType _) => ((Row)x).SubClass));
             if (!includedObjects.Any()) return;
             // Class columns come from the first included object only, which relies on all included
             // objects sharing its class.
@@ -484,14 +484,14 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                                                select y).ToList())
             {
                 IAttributeDef attributeDef = item.AttributeDef;
-                IntrasisDataType intrasisDataType = attributeDef.IntrasisDataType;
-                if (IntrasisDataType.Image != intrasisDataType && IntrasisDataType.Geometry != intrasisDataType)
+                ZentafenDataType intrasisDataType = attributeDef.ZentafenDataType;
+                if (ZentafenDataType.Image != intrasisDataType && ZentafenDataType.Geometry != intrasisDataType)
                 {
                     IAttributeMember attributeMember = includedObjects.First().Class.ObjectDef.AttributeMembers.FirstOrDefault((IAttributeMember a) => a.AttributeDef.MetaId == attributeDef.MetaId);
                     if (attributeMember != null && attributeMember.IsVisible)
                     {
                         string label = attributeDef.Label;
-                        _attributesFromClass.Add(new DynamicPropertyDescriptor(label, typeof(Row), typeof(string), (object x, IntrasisDataType _) => ((Row)x).Values[label]));
+                        _attributesFromClass.Add(new DynamicPropertyDescriptor(label, typeof(Row), typeof(string), (object x, ZentafenDataType _) => ((Row)x).Values[label]));
                     }
                 }
             }

@@ -280,15 +280,15 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         public FieldItemViewModel(string name)
         {
             _name = name;
-            IntrasisDataType = IntrasisDataType.Undefined;
+            ZentafenDataType = ZentafenDataType.Undefined;
         }
 
-        public FieldItemViewModel(string name, string internalName, Type type, IntrasisDataType intrasisDataType)
+        public FieldItemViewModel(string name, string internalName, Type type, ZentafenDataType intrasisDataType)
         {
             _name = name;
             _internalName = internalName;
             Type = type;
-            IntrasisDataType = intrasisDataType;
+            ZentafenDataType = intrasisDataType;
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             // but Name below reads the alias from Field.
             _name = field.Name == TableFieldKeys.PublicId ? field.Alias : field.Name;
 
-            IntrasisDataType = IntrasisDataType.Undefined;
+            ZentafenDataType = ZentafenDataType.Undefined;
         }
 
         public IField Field { get; }
@@ -345,7 +345,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 
         public Type Type { get; }
 
-        public IntrasisDataType IntrasisDataType { get; }
+        public ZentafenDataType ZentafenDataType { get; }
 
         public string Name => Field != null && Field.Name != TableFieldKeys.PublicId ? Field.Alias : _name;
 
@@ -642,12 +642,12 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                         // Null handling depends on the attribute's data type. Text-like types also
                         // match blank text after trimming, while other types use a plain
                         // comparison with Null.
-                        switch (AttributeItemViewModel.AttributeDef.IntrasisDataType)
+                        switch (AttributeItemViewModel.AttributeDef.ZentafenDataType)
                         {
-                        case IntrasisDataType.String:
-                        case IntrasisDataType.StringArray:
-                        case IntrasisDataType.HTMLString:
-                        case IntrasisDataType.Value:
+                        case ZentafenDataType.String:
+                        case ZentafenDataType.StringArray:
+                        case ZentafenDataType.HTMLString:
+                        case ZentafenDataType.Value:
                             if (QueryExpression == QueryExpression.Equal)
                             {
                                 var s = $"({sqlClause} = Null OR {sqlClause}.Trim() = string.Empty)";
@@ -680,7 +680,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 
                         // When the value is a false boolean, records where the boolean field is NULL
                         // don't show up, so add this here.
-                        if (AttributeItemViewModel.AttributeDef.IntrasisDataType == IntrasisDataType.Boolean && QueryExpression == QueryExpression.Equal && valueAsText == "false")
+                        if (AttributeItemViewModel.AttributeDef.ZentafenDataType == ZentafenDataType.Boolean && QueryExpression == QueryExpression.Equal && valueAsText == "false")
                         {
                             result.AppendFormat(result.Length > 0 ? " OR {0} OR {1} = Null" : "{0} OR {1} = Null", s, sqlClause);
                         }
@@ -816,19 +816,19 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             {
                 if (AttributeItemViewModel.AttributeDef != null)
                 {
-                    switch (AttributeItemViewModel.AttributeDef.IntrasisDataType)
+                    switch (AttributeItemViewModel.AttributeDef.ZentafenDataType)
                     {
-                    case IntrasisDataType.Date:
-                    case IntrasisDataType.StringArray:
-                    case IntrasisDataType.String:
-                    case IntrasisDataType.HTMLString:
+                    case ZentafenDataType.Date:
+                    case ZentafenDataType.StringArray:
+                    case ZentafenDataType.String:
+                    case ZentafenDataType.HTMLString:
                         // Double quotes are removed from the value because the value itself is
                         // wrapped in double quotes.
                         string input = value.Value.Replace("\"", string.Empty);
                         resultString = string.Format(nameContains ? "\"%{0}%\"" : "\"{0}\"", stringToLower ? input.ToLower() : input);
                         break;
 
-                    case IntrasisDataType.Boolean:
+                    case ZentafenDataType.Boolean:
                         if (forQuery)
                         {
                             // Only the localized Yes maps to true; any other text, including

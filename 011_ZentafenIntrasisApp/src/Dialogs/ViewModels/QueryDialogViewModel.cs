@@ -696,7 +696,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 		{
 			if (SelectedAttributeItem.AttributeDef != null)
 			{
-				if (SelectedAttributeItem.AttributeDef.IntrasisDataType == IntrasisDataType.String || SelectedAttributeItem.AttributeDef.IntrasisDataType == IntrasisDataType.LongString)
+				if (SelectedAttributeItem.AttributeDef.ZentafenDataType == ZentafenDataType.String || SelectedAttributeItem.AttributeDef.ZentafenDataType == ZentafenDataType.LongString)
 				{
 					// Database string attributes are compared against lower-cased projections in
 					// BuildQueryableFromExpressRow, so the literal is lower-cased too.
@@ -1518,38 +1518,38 @@ public class QueryDialogViewModel : BaseDialogViewModel
 				if (whereQueryText.Contains(attribLabel))
 				{
 					string attrName = attribLabel.Replace("[", string.Empty).Replace("]", string.Empty);
-					switch (attribMember.AttributeDef.IntrasisDataType)
+					switch (attribMember.AttributeDef.ZentafenDataType)
 					{
-						case IntrasisDataType.String:
-						case IntrasisDataType.LongString:
+						case ZentafenDataType.String:
+						case ZentafenDataType.LongString:
 							// Each data type reads from its own per-type value dictionary, keyed
 							// by the attribute's MetaId.
 							sbSelectQuery.AppendFormat(", StringAttributeValues[{0}].ToLower() as {1}", attribMember.AttributeDef.MetaId, attrName);
 							break;
 
-						case IntrasisDataType.ClassId:
-						case IntrasisDataType.Int:
+						case ZentafenDataType.ClassId:
+						case ZentafenDataType.Int:
 							sbSelectQuery.AppendFormat(", IntAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 							break;
 
-						case IntrasisDataType.Bool:
+						case ZentafenDataType.Bool:
 							sbSelectQuery.AppendFormat(", BooleanAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 							break;
 
-						case IntrasisDataType.DateTime:
+						case ZentafenDataType.DateTime:
 							sbSelectQuery.AppendFormat(", DateTimeAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 							break;
 
-						case IntrasisDataType.Double:
+						case ZentafenDataType.Double:
 							sbSelectQuery.AppendFormat(", DecimalAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 							break;
 
-						case IntrasisDataType.Text:
+						case ZentafenDataType.Text:
 							sbSelectQuery.AppendFormat(", TextAttributeValues[{0}].ToLower() as {1}", attribMember.AttributeDef.MetaId, attrName);
 							break;
 
 						default:
-							throw new ApplicationException("Unsupported DataType: " + attribMember.AttributeDef.IntrasisDataType.ToString());
+							throw new ApplicationException("Unsupported DataType: " + attribMember.AttributeDef.ZentafenDataType.ToString());
 					}
 				}
 			}
@@ -1633,36 +1633,36 @@ public class QueryDialogViewModel : BaseDialogViewModel
 					if (whereQueryText.Contains(attribLabel))
 					{
 						string attrName = AttributeItemViewModel.MakeQueryLabel(QuoteMode.None, FieldFormat.InternalAttrFormat, attribMember.AttributeDef, false);
-						switch (attribMember.AttributeDef.IntrasisDataType)
+						switch (attribMember.AttributeDef.ZentafenDataType)
 						{
-							case IntrasisDataType.String:
-							case IntrasisDataType.LongString:
+							case ZentafenDataType.String:
+							case ZentafenDataType.LongString:
 								sbSelectQuery.AppendFormat(", StringAttributeValues[{0}].ToLower() as {1}", attribMember.AttributeDef.MetaId, attrName);
 								break;
 
-							case IntrasisDataType.ClassId:
-							case IntrasisDataType.Int:
+							case ZentafenDataType.ClassId:
+							case ZentafenDataType.Int:
 								sbSelectQuery.AppendFormat(", IntAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 								break;
 
-							case IntrasisDataType.Bool:
+							case ZentafenDataType.Bool:
 								sbSelectQuery.AppendFormat(", BooleanAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 								break;
 
-							case IntrasisDataType.DateTime:
+							case ZentafenDataType.DateTime:
 								sbSelectQuery.AppendFormat(", DateTimeAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 								break;
 
-							case IntrasisDataType.Double:
+							case ZentafenDataType.Double:
 								sbSelectQuery.AppendFormat(", DecimalAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 								break;
 
-							case IntrasisDataType.Text:
+							case ZentafenDataType.Text:
 								sbSelectQuery.AppendFormat(", TextAttributeValues[{0}].ToLower() as {1}", attribMember.AttributeDef.MetaId, attrName);
 								break;
 
 							default:
-								throw new ApplicationException("Unsupported DataType: " + attribMember.AttributeDef.IntrasisDataType.ToString());
+								throw new ApplicationException("Unsupported DataType: " + attribMember.AttributeDef.ZentafenDataType.ToString());
 						}
 					}
 				}
@@ -1729,7 +1729,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						{
 							string queryValue = AttributeItemViewModel.MakeQueryLabel(QuoteMode.None, fieldFormat, classAttribMember.AttributeDef, false);
 							qryText = qryText.Replace(queryLabel, queryValue);
-							if (classAttribMember.AttributeDef.IntrasisDataType == IntrasisDataType.String || classAttribMember.AttributeDef.IntrasisDataType == IntrasisDataType.LongString)
+							if (classAttribMember.AttributeDef.ZentafenDataType == ZentafenDataType.String || classAttribMember.AttributeDef.ZentafenDataType == ZentafenDataType.LongString)
 							{
 								qryText = MakeStringValueLowerCase(queryValue, qryText, '\"');
 							}
@@ -1747,7 +1747,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						if (qryText.Contains(queryLabel))
 						{
 							qryText = qryText.Replace(queryLabel, queryValue);
-							if (classAttribMember.AttributeDef.IntrasisDataType == IntrasisDataType.String || classAttribMember.AttributeDef.IntrasisDataType == IntrasisDataType.LongString)
+							if (classAttribMember.AttributeDef.ZentafenDataType == ZentafenDataType.String || classAttribMember.AttributeDef.ZentafenDataType == ZentafenDataType.LongString)
 							{
 								qryText = MakeStringValueLowerCase(queryValue, qryText, '\'');
 							}
@@ -1761,7 +1761,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						if (qryText.Contains(queryLabel))
 						{
 							qryText = qryText.Replace(queryLabel, queryValue);
-							if (subClassAttribMember.AttributeDef.IntrasisDataType == IntrasisDataType.String || subClassAttribMember.AttributeDef.IntrasisDataType == IntrasisDataType.LongString)
+							if (subClassAttribMember.AttributeDef.ZentafenDataType == ZentafenDataType.String || subClassAttribMember.AttributeDef.ZentafenDataType == ZentafenDataType.LongString)
 							{
 								qryText = MakeStringValueLowerCase(queryValue, qryText, '\'');
 							}
@@ -2055,7 +2055,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 		if (SelectedClass?.ClassDef != null)
 		{
 			foreach (IAttributeMember attrMember in SelectedClass.ClassDef.ObjectDef.AttributeMembers
-				         .Where(am => am.IsVisible && am.AttributeDef.IntrasisDataType != IntrasisDataType.Media && am.AttributeDef.IntrasisDataType != IntrasisDataType.AttributeValueId)
+				         .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Media && am.AttributeDef.ZentafenDataType != ZentafenDataType.AttributeValueId)
 				         .OrderBy(am => am.AttributeDef.Label))
 			{
 				Attributes.Add(new AttributeItemViewModel(attrMember.AttributeDef));
@@ -2065,7 +2065,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 		if (SelectedSubClass?.SubClassDef != null)
 		{
 			foreach (IAttributeMember attrMember in SelectedSubClass.SubClassDef.ObjectDef.AttributeMembers
-				         .Where(am => am.IsVisible && am.AttributeDef.IntrasisDataType != IntrasisDataType.Media && am.AttributeDef.IntrasisDataType != IntrasisDataType.AttributeValueId)
+				         .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Media && am.AttributeDef.ZentafenDataType != ZentafenDataType.AttributeValueId)
 				         .OrderBy(am => am.AttributeDef.Label))
 			{
 				Attributes.Add(new AttributeItemViewModel(attrMember.AttributeDef));
@@ -2125,7 +2125,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 					if (TableFieldKeys.IsClassAttributeKey(field.Name, out int attributeDefId) || TableFieldKeys.IsSubClassAttributeKey(field.Name, out attributeDefId))
 					{
 						IAttributeDef attributeDef = _dbSession.DbFacade.Get<IAttributeDef>(attributeDefId);
-						if (attributeDef != null && attributeDef.IntrasisDataType == IntrasisDataType.Media)
+						if (attributeDef != null && attributeDef.ZentafenDataType == ZentafenDataType.Media)
 						{
 							continue;
 						}
@@ -2161,13 +2161,13 @@ public class QueryDialogViewModel : BaseDialogViewModel
 				if (TableFieldKeys.IsClassAttributeKey(fieldInfo.InternalName, out int attributeDefId) || TableFieldKeys.IsSubClassAttributeKey(fieldInfo.InternalName, out attributeDefId))
 				{
 					IAttributeDef attributeDef = _dbSession.DbFacade.Get<IAttributeDef>(attributeDefId);
-					if (attributeDef != null && attributeDef.IntrasisDataType == IntrasisDataType.Media)
+					if (attributeDef != null && attributeDef.ZentafenDataType == ZentafenDataType.Media)
 					{
 						continue;
 					}
 				}
 
-				Fields.Add(new FieldItemViewModel(fieldInfo.Name, fieldInfo.InternalName, fieldInfo.Type, fieldInfo.IntrasisDataType));
+				Fields.Add(new FieldItemViewModel(fieldInfo.Name, fieldInfo.InternalName, fieldInfo.Type, fieldInfo.ZentafenDataType));
 			}
 
 			SelectedField = Fields[0];
@@ -2203,7 +2203,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 
 				if (SelectedAttributeItem.AttributeDef != null)
 				{
-					if (SelectedAttributeItem.AttributeDef.IntrasisDataType != IntrasisDataType.AttributeValueId && SelectedAttributeItem.AttributeDef.IntrasisDataType != IntrasisDataType.ClassId)
+					if (SelectedAttributeItem.AttributeDef.ZentafenDataType != ZentafenDataType.AttributeValueId && SelectedAttributeItem.AttributeDef.ZentafenDataType != ZentafenDataType.ClassId)
 					{
 						// Values are limited to objects of the selected class, and of the subclass
 						// when one is chosen.
@@ -2215,7 +2215,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 							{
 								if (attrib.AttributeValues is { Count: > 0 })
 								{
-									if (SelectedAttributeItem.AttributeDef.IntrasisDataType == IntrasisDataType.Bool)
+									if (SelectedAttributeItem.AttributeDef.ZentafenDataType == ZentafenDataType.Bool)
 									{
 										bool? value = attrib.AttributeValues[0].Value.StringToBool();
 										ssValues.Add(value.BoolToString());
@@ -2230,7 +2230,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						else
 						{
 							IEnumerable<IAttribute> attrList = _dbSession.DbFacade.ListAttributesByAttributeDef(SelectedAttributeItem.AttributeDef.MetaId).Where(a => a.Object.ClassId == classId);
-							if (SelectedAttributeItem.AttributeDef.IntrasisDataType == IntrasisDataType.Text)
+							if (SelectedAttributeItem.AttributeDef.ZentafenDataType == ZentafenDataType.Text)
 							{
 								foreach (IAttribute attrib in attrList)
 								{
@@ -2243,7 +2243,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 									}
 								}
 							}
-							else if (SelectedAttributeItem.AttributeDef.IntrasisDataType == IntrasisDataType.Bool)
+							else if (SelectedAttributeItem.AttributeDef.ZentafenDataType == ZentafenDataType.Bool)
 							{
 								foreach (IAttribute attrib in attrList)
 								{
@@ -2266,14 +2266,14 @@ public class QueryDialogViewModel : BaseDialogViewModel
 							}
 						}
 
-						switch (SelectedAttributeItem.AttributeDef.IntrasisDataType)
+						switch (SelectedAttributeItem.AttributeDef.ZentafenDataType)
 						{
-							case IntrasisDataType.ClassId:
-							case IntrasisDataType.Int:
+							case ZentafenDataType.ClassId:
+							case ZentafenDataType.Int:
 								valuesCol = IntToOrderedCollection(ssValues);
 								break;
 
-							case IntrasisDataType.Double:
+							case ZentafenDataType.Double:
 								valuesCol = DoubleToOrderedCollection(ssValues);
 								break;
 
@@ -2485,11 +2485,11 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						if (SelectedField.InternalName == TableFieldKeys.ObjectId || SelectedField.InternalName == TableFieldKeys.PublicId || SelectedField.InternalName == TableFieldKeys.ClassId || SelectedField.InternalName == TableFieldKeys.SymbolId ||
 						    SelectedField.InternalName == TableFieldKeys.GeoObjectId ||
 						    nullableInt ||
-						    (attributeDef != null && (attributeDef.IntrasisDataType == IntrasisDataType.ClassId || attributeDef.IntrasisDataType == IntrasisDataType.Int)))
+						    (attributeDef != null && (attributeDef.ZentafenDataType == ZentafenDataType.ClassId || attributeDef.ZentafenDataType == ZentafenDataType.Int)))
 						{
 							valuesCol = IntToOrderedCollection(ssValues);
 						}
-						else if (pd.PropertyType == typeof(double?) || (attributeDef != null && attributeDef.IntrasisDataType == IntrasisDataType.Double))
+						else if (pd.PropertyType == typeof(double?) || (attributeDef != null && attributeDef.ZentafenDataType == ZentafenDataType.Double))
 						{
 							valuesCol = DoubleToOrderedCollection(ssValues);
 						}
@@ -2683,22 +2683,22 @@ public class QueryDialogViewModel : BaseDialogViewModel
 		string temp = value.ToString();
 		if (attributeItem.AttributeDef != null)
 		{
-			switch (attributeItem.AttributeDef.IntrasisDataType)
+			switch (attributeItem.AttributeDef.ZentafenDataType)
 			{
-				case IntrasisDataType.Bool:
+				case ZentafenDataType.Bool:
 					valueIsValid = string.Compare(temp, Strings.Yes, StringComparison.OrdinalIgnoreCase) == 0 || string.Compare(temp, Strings.No, StringComparison.OrdinalIgnoreCase) == 0;
 					break;
 
-				case IntrasisDataType.Int:
-				case IntrasisDataType.ClassId:
+				case ZentafenDataType.Int:
+				case ZentafenDataType.ClassId:
 					valueIsValid = double.TryParse(temp, NumberStyles.Integer, CultureInfo.CurrentCulture.NumberFormat, out _);
 					break;
 
-				case IntrasisDataType.Double:
+				case ZentafenDataType.Double:
 					valueIsValid = double.TryParse(temp, NumberStyles.Number, CultureInfo.CurrentCulture.NumberFormat, out _);
 					break;
 
-				case IntrasisDataType.DateTime:
+				case ZentafenDataType.DateTime:
 					try
 					{
 						DateTime.Parse(temp, CultureInfo.CurrentCulture);
@@ -2711,9 +2711,9 @@ public class QueryDialogViewModel : BaseDialogViewModel
 					break;
 
 				// Id-like and media attributes take no typed value.
-				case IntrasisDataType.AttributeDefId:
-				case IntrasisDataType.AttributeValueId:
-				case IntrasisDataType.Media:
+				case ZentafenDataType.AttributeDefId:
+				case ZentafenDataType.AttributeValueId:
+				case ZentafenDataType.Media:
 					valueIsValid = false;
 					break;
 			}

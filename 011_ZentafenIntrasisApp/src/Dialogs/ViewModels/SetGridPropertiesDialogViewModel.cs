@@ -93,7 +93,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                     // Sizes are listed smallest first.
                     gridSizeSymbols.AddRange(geoObjectDef.SymbolDefs.OrderBy(sd => sd.SymbolSize).Select(symbolDef => new GridSizeSymbol(symbolDef)));
                     // Only subclasses with a measurement attribute are offered.
-                    foreach (var subClassDef in SelectedClass.SubClassDefs.Where(scd => scd.ObjectDef.AttributeMembers.Any(am => am.AttributeDef.IntrasisDataType == IntrasisDataType.IDT_MEASUREMENT)))
+                    foreach (var subClassDef in SelectedClass.SubClassDefs.Where(scd => scd.ObjectDef.AttributeMembers.Any(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.IDT_MEASUREMENT)))
                     {
                         var subClassViewModel = new SubClassViewModel(subClassDef);
 

@@ -562,7 +562,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             geoObjectNode.Parent = this;
         }
 
-        internal void UpdateIntrasisSession(IntrasisSession iSession)
+        internal void UpdateIntrasisSession(ZentafenSession iSession)
         {
             // Only session nodes may take a session object, because GetName reads it through
             // Object.

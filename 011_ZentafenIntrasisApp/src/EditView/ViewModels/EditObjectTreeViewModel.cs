@@ -148,7 +148,7 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
 
                 _slGeoObjectNodes = new SortedList<int, EditObjectTreeItemViewModel>();
 
-                _sessionNode = new EditObjectTreeItemViewModel(_dbSession.DbFacade.SysDefs, _dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject, null, ContextMenuBuilder);
+                _sessionNode = new EditObjectTreeItemViewModel(_dbSession.DbFacade.SysDefs, _dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject, null, ContextMenuBuilder);
                 _sessionNode.IsExpanded = true;
                 _sessionNode.PropertyChanged += Node_PropertyChanged;
                 ObjectTreeNodes.Add(_sessionNode);
@@ -592,7 +592,7 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
         return newFeatureLayerNode;
     }
 
-    internal void UpdateIntrasisSession(IntrasisSession iSession)
+    internal void UpdateIntrasisSession(ZentafenSession iSession)
     {
         _sessionNode.UpdateIntrasisSession(iSession);
     }
@@ -730,46 +730,46 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
             //
             // Set Session
             //
-            if (_dbSession.DbFacade.DataDAO.CurrentIntrasisSession != null)
+            if (_dbSession.DbFacade.DataDAO.CurrentZentafenSession != null)
             {
                 // A session object with ObjectId 0 is stored first so the origins set below can
                 // refer to it. After SaveNewEntity it may still report 0, so origin is set through
                 // SetOriginObject in that case and by id otherwise.
-                if (_dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject.ObjectId == 0)
+                if (_dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject.ObjectId == 0)
                 {
                     this._dbSession.DbFacade.SaveNewEntity(
-                        this._dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject);
+                        this._dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject);
                 }
 
                 foreach (Object obj in newSavedObjects.OfType<Object>().Where(
                              obj => !obj.Origin.HasValue || obj.Origin == 0))
                 {
-                    if (this._dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject.ObjectId == 0)
+                    if (this._dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject.ObjectId == 0)
                     {
-                        obj.SetOriginObject(this._dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject);
+                        obj.SetOriginObject(this._dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject);
                     }
                     else
                     {
-                        obj.Origin = this._dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject.ObjectId;
+                        obj.Origin = this._dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject.ObjectId;
                     }
                 }
 
                 foreach (var obj in slObjectsToSave.Values.Where(obj => obj.Origin == 0))
                 {
-                    obj.Origin = this._dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject.ObjectId;
+                    obj.Origin = this._dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject.ObjectId;
                     foreach (var georel in obj.GeoRels)
                     {
                         if (georel.GeoObject?.Object != null)
                         {
-                            if (this._dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject.ObjectId == 0)
+                            if (this._dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject.ObjectId == 0)
                             {
                                 ((Object)georel.GeoObject.Object).SetOriginObject(this._dbSession.DbFacade.DataDAO
-                                    .CurrentIntrasisSession.SessionObject);
+                                    .CurrentZentafenSession.SessionObject);
                             }
                             else
                             {
                                 georel.GeoObject.Object.Origin = this._dbSession.DbFacade.DataDAO
-                                    .CurrentIntrasisSession.SessionObject.ObjectId;
+                                    .CurrentZentafenSession.SessionObject.ObjectId;
                             }
                         }
                     }

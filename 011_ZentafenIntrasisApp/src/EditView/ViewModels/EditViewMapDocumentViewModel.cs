@@ -71,14 +71,14 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
     // on Closing; the value assigned above is replaced here. A null session stays null and leaves
     // the view without a GIS database.
     _dbSession = session?.CloneSession(Service.DialogService.Instance) as SessionBase;
-    if (_dbSession != null && _dbSession.DbUser.UserType != IntrasisUserType.Guest)
+    if (_dbSession != null && _dbSession.DbUser.UserType != ZentafenUserType.Guest)
     {
-      // Guests get no update session, so CurrentIntrasisSession stays null for them and the
+      // Guests get no update session, so CurrentZentafenSession stays null for them and the
       // session name below falls back to the guest text.
       _dbSession.DbFacade.DataDAO.StartNewSession(DataSessionType.Update, Strings.EditView);
     }
 
-    var sessionName = _dbSession == null ? "No login session" : _dbSession.DbFacade.DataDAO.CurrentIntrasisSession != null ? _dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject.DisplayName() : "Guest session";
+    var sessionName = _dbSession == null ? "No login session" : _dbSession.DbFacade.DataDAO.CurrentZentafenSession != null ? _dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject.DisplayName() : "Guest session";
     EditViewMapViewModel = new EditViewMapViewModel(_dbSession, sessionName, this, browseObjectCommand, addToSelectionCommand);
     EditViewMapViewModel.PropertyChanged += EditViewMapViewModel_PropertyChanged;
     _editViewTocViewModel = new EditViewTocViewModel(_dbSession, this, closeCommand, EditViewMapViewModel.ShowPropertiesCommand);
@@ -588,7 +588,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
     // Guests may never edit; internal users may edit only data whose class is user editable. Other
     // user types are not blocked. && binds tighter than ||, so the editable check applies to
     // internal users only.
-    if (_dbSession.DbUser.UserType == IntrasisUserType.Guest || _dbSession.DbUser.UserType == IntrasisUserType.InternalUser && !editable)
+    if (_dbSession.DbUser.UserType == ZentafenUserType.Guest || _dbSession.DbUser.UserType == ZentafenUserType.InternalUser && !editable)
     {
       var msg = string.Format(Strings.User_0_DontHaveRightsToEditThisObject, _dbSession.DbUser.Name);
       Service.DialogService.Instance.ShowMessageBox(this, msg, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Error);
@@ -1222,7 +1222,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
         _slGeomTypeLayers = null;
         if (_dbSession != null)
         {
-          if (_dbSession.DbFacade.DataDAO.CurrentIntrasisSession != null)
+          if (_dbSession.DbFacade.DataDAO.CurrentZentafenSession != null)
           {
             _dbSession.DbFacade.DataDAO.EndCurrentSession();
           }

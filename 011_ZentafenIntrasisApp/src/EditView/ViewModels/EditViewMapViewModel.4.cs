@@ -341,7 +341,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels {
          if (selectedObjId != -1 && selectedObj is not null) {
             hasSelectedObject = true;
             geoObject = GenerateGeoObject(shapefileType.ToOgcGeometryType(), ref selectedObj, ref geoObjDef, ref geoObjectDef, newFeature, symbolId);
-            ((Zentafen.DataAccess.Entities.Object)geoObject.Object).SetOriginObject(_dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject);
+            ((Zentafen.DataAccess.Entities.Object)geoObject.Object).SetOriginObject(_dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject);
          }
          // Runs when no object was resolved, or when the first GenerateGeoObject call left
          // geoObjDef at int.MaxValue. In that second case it retries with the same refs, and

@@ -641,7 +641,7 @@ public partial class EditViewMapViewModel : BaseViewModel, IMapViewModel
     /// </summary>
     internal bool ValidWithCreateDonut( int intrasisId0, int geoObjectId0, int intrasisId1, int geoObjectId1 )
     {
-        IObject? activeWorkingObject = _dbSession.DbFacade.DataDAO.CurrentIntrasisSession.SessionObject;
+        IObject? activeWorkingObject = _dbSession.DbFacade.DataDAO.CurrentZentafenSession.SessionObject;
         if ( activeWorkingObject.ObjectId == 0 )
         {
             return true;

@@ -83,7 +83,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
             {
                 // Delete needs a logged-in user who is not an Observator and a class marked
                 // user-editable. A null Class disables it through the pattern match.
-                return !_isReadOnly && _session.DbUser != null && _session.DbUser.UserType != IntrasisUserType.Observator &&  currentObject.Class is { IsUserEditable: true };
+                return !_isReadOnly && _session.DbUser != null && _session.DbUser.UserType != ZentafenUserType.Observator &&  currentObject.Class is { IsUserEditable: true };
             });
             // This static subscription keeps the tab alive until DisposeAndCleanUp removes it.
             IntrasisOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
@@ -149,7 +149,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
             // up the new instance if they re-read the property.
             DeleteCommand = new RelayCommand(DeleteAction, _ =>
             {
-                return !_isReadOnly && _session.DbUser != null && _session.DbUser.UserType != IntrasisUserType.Observator && currentObject.Class is { IsUserEditable: true };
+                return !_isReadOnly && _session.DbUser != null && _session.DbUser.UserType != ZentafenUserType.Observator && currentObject.Class is { IsUserEditable: true };
             });
         }
 

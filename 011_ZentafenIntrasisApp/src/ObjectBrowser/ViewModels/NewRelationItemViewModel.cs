@@ -102,9 +102,9 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
             // be user-editable, unless the user is Administrator. A null class counts as not
             // editable.
             AddCommand = new RelayCommand(AddAction, _ => _session.DbUser != null
-                                                           && _session.DbUser.UserType != IntrasisUserType.None
+                                                           && _session.DbUser.UserType != ZentafenUserType.None
                                                            && ((_currentObject.Class?.IsUserEditable == true)
-                                                               || _session.DbUser.UserType == IntrasisUserType.Administrator));
+                                                               || _session.DbUser.UserType == ZentafenUserType.Administrator));
             DragRelateObjects = new ObservableCollection<ObjectTreeItemViewModel>();
             CanAcceptDragRelateObjects = true;
 

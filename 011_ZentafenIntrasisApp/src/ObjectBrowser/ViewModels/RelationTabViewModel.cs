@@ -398,9 +398,9 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 
             // Read-only users and sessions without a user cannot relate. Admins may relate objects
             // of any class; other users only objects of user-editable classes.
-            if (_session.DbUser != null && _session.DbUser.UserType != IntrasisUserType.ReadOnlyUser)
+            if (_session.DbUser != null && _session.DbUser.UserType != ZentafenUserType.ReadOnlyUser)
             {
-                if (_currentObject.Class.IsUserEditable || _session.DbUser.UserType == IntrasisUserType.AdminUser)
+                if (_currentObject.Class.IsUserEditable || _session.DbUser.UserType == ZentafenUserType.AdminUser)
                 {
                     var obj = _session.DbFacade.GetObjectByPublicId(publicId);
                     // A public id with no matching object ends the drop without any message.

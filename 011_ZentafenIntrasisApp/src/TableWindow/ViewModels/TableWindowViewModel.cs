@@ -230,7 +230,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
                 if (IsIntrasisDbTable &&
                     _dbSession.DbUser != null &&
-                    _dbSession.DbUser.UserType != IntrasisUserType.ReadOnly)
+                    _dbSession.DbUser.UserType != ZentafenUserType.ReadOnly)
                     return false;
 
                 return !(Table is ExternalTable {IsEditable: true});

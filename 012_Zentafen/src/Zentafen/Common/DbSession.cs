@@ -277,7 +277,7 @@ namespace Zentafen.Common
         {
             if (this.DbFacade != null)
             {
-                if (this.DbUser != null && this.DbUser.UserType != IntrasisUserType.Invalid)
+                if (this.DbUser != null && this.DbUser.UserType != ZentafenUserType.Invalid)
                     this.DbFacade.DataDAO.PublicIdManager.CleanupMyReservedIds(this.DbUser.ObjectId);
 
                 this.DbFacade.Close(false);
@@ -374,18 +374,18 @@ namespace Zentafen.Common
 
             if (user != null)
             {
-                if (this.DbUser != null && this.DbUser.UserType != IntrasisUserType.Invalid)
+                if (this.DbUser != null && this.DbUser.UserType != ZentafenUserType.Invalid)
                     this.DbFacade.DataDAO.PublicIdManager.CleanupMyReservedIds(this.DbUser.ObjectId);
 
                 this.DbFacade.DataDAO.PublicIdManager.CleanupOldReservedIds();
 
                 this.DbUser = user; // this.DbUser not set until here so connection.CurrentUserId can use it
 
-                if (this.DbUser.UserType != IntrasisUserType.Invalid)
+                if (this.DbUser.UserType != ZentafenUserType.Invalid)
                 {
                     this.SessionState = SessionState.LoggedIn;
 
-                    ((DbFacade)(this.DbFacade)).InitSession((this.DbUser.UserType == IntrasisUserType.Administrator), this.DbUser.Name, this.DbUser.ObjectId, DeleteFilterDefaultValue);
+                    ((DbFacade)(this.DbFacade)).InitSession((this.DbUser.UserType == ZentafenUserType.Administrator), this.DbUser.Name, this.DbUser.ObjectId, DeleteFilterDefaultValue);
 
                     // now that connection.CurrentUserId has been set we can cleanup old but undisposed ReservedIds for the expired sessions
                     this.DbFacade.DataDAO.PublicIdManager.CleanupMyReservedIds(this.DbUser.ObjectId);

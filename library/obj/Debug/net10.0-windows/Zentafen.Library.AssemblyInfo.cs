@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("Zentafen.Library")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+2fff312a397173f7524a0a06505b19779aeb4da3")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+3fe7ff5eadf0c1b5fdafd353dce500595dc8da6f")]
 [assembly: System.Reflection.AssemblyProductAttribute("Zentafen.Library")]
 [assembly: System.Reflection.AssemblyTitleAttribute("Zentafen.Library")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]

@@ -178,7 +178,7 @@ namespace Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels
                     var strDataType = dbReader.GetString(colDataType);
                     // Enum.Parse throws on an unknown data type name, which sends the whole read
                     // to the catch and returns an empty list.
-                    var dataType = (IntrasisDataType)Enum.Parse(typeof(IntrasisDataType), strDataType);
+                    var dataType = (ZentafenDataType)Enum.Parse(typeof(ZentafenDataType), strDataType);
 
                     if (!allAttributes.TryGetValue(label, out var attributeName))
                     {

@@ -60,14 +60,14 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels {
             if (subClassDef != null && subClassDef.Class.SpecialRegIsActive) {
                 // Only show editable attributes
                 subClassAttributes = subClassDef.ObjectDef.AttributeMembers
-                    .Where(am => am.IsVisible && am.AttributeDef.IntrasisDataType != IntrasisDataType.TextMemo && am.AttributeDef.IntrasisDataType != IntrasisDataType.Image)
+                    .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.TextMemo && am.AttributeDef.ZentafenDataType != ZentafenDataType.Image)
                     .OrderBy(am => am.AttributeOrder)
                     .ToList();
             }
             if (classDef != null) {
                 // Only show editable attributes
                 classAttributes = classDef.ObjectDef.AttributeMembers
-                    .Where(am => am.IsVisible && am.AttributeDef.IntrasisDataType != IntrasisDataType.TextMemo && am.AttributeDef.IntrasisDataType != IntrasisDataType.Image)
+                    .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.TextMemo && am.AttributeDef.ZentafenDataType != ZentafenDataType.Image)
                     .OrderBy(am => am.AttributeOrder)
                     .ToList();
             }

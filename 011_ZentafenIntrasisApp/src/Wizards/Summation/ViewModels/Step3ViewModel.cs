@@ -56,7 +56,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
 
 			_hsPreloadedAttributeDefs = new HashSet<int>();
 			// Image and system-generated attributes cannot be filtered on and are never offered.
-			IntrasisDataType[] prohibitedIntrasisDataTypes = { IntrasisDataType.Image, IntrasisDataType.SystemGenerated };
+			ZentafenDataType[] prohibitedIntrasisDataTypes = { ZentafenDataType.Image, ZentafenDataType.SystemGenerated };
 			if (_class != null)
 			{
 				if (_subClass == null)
@@ -67,7 +67,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
 
 				Attributes.Add(new DefViewModel(null, Strings.None_Bracketed)); //ItemId is null in this case so it will be ignored in the WHERE clause
 				foreach (IAttributeMember am in _attributeMembers
-						.Where(am => am.IsVisible && Array.IndexOf(prohibitedIntrasisDataTypes, am.AttributeDef.IntrasisDataType) == -1)
+						.Where(am => am.IsVisible && Array.IndexOf(prohibitedIntrasisDataTypes, am.AttributeDef.ZentafenDataType) == -1)
 						.OrderBy(am => am.AttributeDef.Label))
 				{
 					Attributes.Add(new DefViewModel(am.AttributeDef.Definition, am.AttributeDef.Label));
@@ -170,7 +170,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
 					hsFilterIds = new HashSet<int>();
 					if (_class != null)
 					{
-						bool primaryIsBoolean = PrimaryAttribute[0].Definition.AttributeDef.IntrasisDataType == IntrasisDataType.Boolean;
+						bool primaryIsBoolean = PrimaryAttribute[0].Definition.AttributeDef.ZentafenDataType == ZentafenDataType.Boolean;
 						foreach (IAttribute primaryAttr in _dbSession.DbFacade.ListAttributesByAttributeDef(PrimaryAttribute[0].Definition.AttributeDef.MetaId)
 							.Where(a => a.Object.ClassId == _class.MetaId && (_subClass == null || _subClass.MetaId == a.Object.SubClassId)))
 						{
@@ -251,7 +251,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
 				if (_selectedAttribute.Definition != null)
 				{
 					PreloadAttributeDef(_selectedAttribute.Definition.MetaId);
-					bool isBoolean = _selectedAttribute.Definition.AttributeDef.IntrasisDataType == IntrasisDataType.Boolean;
+					bool isBoolean = _selectedAttribute.Definition.AttributeDef.ZentafenDataType == ZentafenDataType.Boolean;
 					foreach (IAttribute attr in _dbSession.DbFacade.ListAttributesByAttributeDef(_selectedAttribute.Definition.AttributeDef.MetaId)
 						.Where(a => a.Object.ClassId == _class.MetaId && (_subClass == null || _subClass.MetaId == a.Object.SubClassId)))
 					{

@@ -122,12 +122,12 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
         /// Only Int32 and Decimal attributes count as numeric for class data; file columns use
         /// their own wider list in PopulateTree.
         /// </summary>
-        public static bool IsNumerical(IntrasisDataType dataType)
+        public static bool IsNumerical(ZentafenDataType dataType)
         {
             switch (dataType)
             {
-                case IntrasisDataType.Int32:
-                case IntrasisDataType.Decimal:
+                case ZentafenDataType.Int32:
+                case ZentafenDataType.Decimal:
                     return true;
 
                 default:
@@ -179,7 +179,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
 
                 // Hidden and non-numeric attributes are left out, and the list follows the defined
                 // attribute order.
-                foreach (var am in from am in list where am.IsVisible && IsNumerical(am.AttributeDef.IntrasisDataType) orderby am.AttributeOrder select am)
+                foreach (var am in from am in list where am.IsVisible && IsNumerical(am.AttributeDef.ZentafenDataType) orderby am.AttributeOrder select am)
                 {
                     NumericAttributeViewModel naVm = new NumericAttributeViewModel(am, am.AttributeDef.Label);
                     naVm.PropertyChanged += numVm_PropertyChanged;

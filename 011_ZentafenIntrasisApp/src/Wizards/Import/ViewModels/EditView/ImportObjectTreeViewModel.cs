@@ -830,7 +830,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
 
             // Read-only users are always refused. Read-write users are refused only for classes
             // that are not user editable. Other user types are not restricted here.
-            if (_dbSession.DbUser.UserType == IntrasisUserType.ReadOnly || (_dbSession.DbUser.UserType == IntrasisUserType.ReadWrite && !classDef.IsUserEditable))
+            if (_dbSession.DbUser.UserType == ZentafenUserType.ReadOnly || (_dbSession.DbUser.UserType == ZentafenUserType.ReadWrite && !classDef.IsUserEditable))
             {
                 var err = new ImportError(ImportErrorLevel.CriticalError, string.Format(Strings.User_0_DontHaveRightsToEditThisObject, _dbSession.DbUser.Name), -1);
                 ((IDocumentImportFile)node.DocumentImportFile).ErrorList.AddSingleObject(0, err);
@@ -899,7 +899,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                 }
             }
 
-            if (_dbSession.DbUser.UserType == IntrasisUserType.ReadOnly || (_dbSession.DbUser.UserType == IntrasisUserType.ReadWrite && !classDef.IsUserEditable))
+            if (_dbSession.DbUser.UserType == ZentafenUserType.ReadOnly || (_dbSession.DbUser.UserType == ZentafenUserType.ReadWrite && !classDef.IsUserEditable))
             {
                 var err = new ImportError(ImportErrorLevel.CriticalError, string.Format(Strings.User_0_DontHaveRightsToEditThisObject, _dbSession.DbUser.Name), -1);
                 ((IImportFile)node.RasterImportFile).ErrorList.AddSingleObject(0, err);
@@ -999,7 +999,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             }
 
             // Same rights rule as for documents. A missing class is not treated as non-editable.
-            if (_dbSession.DbUser.UserType == IntrasisUserType.ReadOnly || (_dbSession.DbUser.UserType == IntrasisUserType.ReadWrite && objNode.ImportObject.Class?.IsUserEditable == false))
+            if (_dbSession.DbUser.UserType == ZentafenUserType.ReadOnly || (_dbSession.DbUser.UserType == ZentafenUserType.ReadWrite && objNode.ImportObject.Class?.IsUserEditable == false))
             {
                 var err = new ImportError(ImportErrorLevel.CriticalError, string.Format(Strings.User_0_DontHaveRightsToEditThisObject, _dbSession.DbUser.Name), -1);
                 _surveyImportFile.ErrorList.AddSingleObject(objNode.ImportObject.UniqueId, err);
