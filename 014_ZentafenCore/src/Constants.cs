@@ -165,5 +165,12 @@ public enum AttributeHandling
     /// </summary>
     ReturnNull,
 
-    ExceptionIfDataTypeMissmatch
+    ExceptionIfDataTypeMissmatch,
+
+    // Names the callers use beyond the four above (appended, so those keep their values).
+    Active, ActiveAndDormant, AddIfNotExists, Attribute, Cached, CancelIfNotPresent, CheckExisting,
+    CreateIfNotPresent, Default, DoNotCreate, ErrorIfNonExistant, Get, GetStored, INSERT, IncludeIfNull,
+    InstantiateInMemory, Load, NoValidationNotSave, None, NullIfNonExistant, OverwriteFirst, Read, ReadOnly,
+    Replace, ReturnNullIfNotExist, ScalarValuesOnly, Secure, SetSystemValue, Throw, ThrowIfNotExist,
+    ThrowIfNotPresent, UPDATE
 }

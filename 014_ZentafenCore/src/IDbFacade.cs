@@ -1,14 +1,12 @@
 using System.Collections;
 using Zentafen.Db.Common.Data;
 using Zentafen.Db.Common.Interfaces;
-using Zentafen.Core.Utilities;
 using NetTopologySuite.Geometries;
 using Npgsql;
 using NHibernate.SqlCommand;
 using System.Collections.Generic;
 using System;
 using System.Data;
-using Zentafen.Core.Entities;
 
 namespace Zentafen.Db.Common
 {

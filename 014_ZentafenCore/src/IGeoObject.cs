@@ -1,9 +1,9 @@
-using NetTopologySuite.Geometries;
 using System.Collections.Generic;
 using System;
 
 namespace Zentafen.Db.Common
 {
+    using NetTopologySuite.Geometries;
     /// <summary>
     /// A map geometry or raster that reaches objects through GeoRels.
     /// </summary>

@@ -1,7 +1,7 @@
-using NetTopologySuite.Geometries;
 
 namespace Zentafen.Db.Common
 {
+    using NetTopologySuite.Geometries;
     /// <summary>
     /// A copy of a geo object's state, used to detect changes and build historic records.
     /// </summary>

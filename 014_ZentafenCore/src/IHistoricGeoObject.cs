@@ -1,7 +1,7 @@
-using NetTopologySuite.Geometries;
 
 namespace Zentafen.Db.Common
 {
+    using NetTopologySuite.Geometries;
     /// <summary>
     /// A snapshot of a geometry as it was before an event; ObjectId is nullable so the snapshot can
     /// remain after its object is deleted.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zentafen.Db.Common
+namespace Zentafen.Core
 {
     /// <summary>
     /// Supplies the software details listed for the current installation.

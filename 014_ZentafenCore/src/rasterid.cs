@@ -1,8 +1,8 @@
-using NetTopologySuite.Geometries;
 using System;
 
 namespace Zentafen.Db.Common
 {
+    using NetTopologySuite.Geometries;
     /// <summary>
     /// Two ids are equal when both numbers match; Geometry is ignored.
     /// </summary>

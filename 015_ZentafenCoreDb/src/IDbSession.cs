@@ -1,5 +1,6 @@
 using Zentafen.Db.Common.Data;
 using NHibernate;
+using Zentafen.SystemUtils;
 using System;
 
 namespace Zentafen.Db.Common

@@ -1,4 +1,5 @@
 using NHibernate;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.Db.Common
 {

@@ -1,4 +1,5 @@
 using System;
+using Zentafen.SystemUtils;
 using System.ComponentModel;
 using Zentafen.Db.Common.Data;
 

@@ -1,9 +1,6 @@
 #nullable disable
 
 using System.Xml.Serialization;
-using Intrasis.Data.Entities;
-using MapWinGIS;
-using Intrasis.DataDomain;
 
 namespace Zentafen.Db.Common
 {

@@ -89,7 +89,7 @@ public class ReliableNpgsqlCommand : DbCommand
 
     public new NpgsqlParameterCollection Parameters => _underlyingSqlCommand.Parameters;
 
-    protected override DbTransaction? DbTransaction
+    protected override System.Data.Common.DbTransaction? DbTransaction
     {
         get => _underlyingSqlCommand.Transaction;
         // Only an NpgsqlTransaction is accepted; any other transaction type throws

@@ -1,4 +1,5 @@
 using System;
+using Zentafen.SystemUtils;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
@@ -15,6 +16,8 @@ using Npgsql;
 using NpgsqlTypes;
 
 namespace Zentafen.Db.Common.Data;
+
+using DbTransaction = System.Data.Common.DbTransaction;
 
 public class DbManager : DbManagerBase
 {
@@ -116,7 +119,7 @@ public class DbManager : DbManagerBase
     }
     // The database name is also used as a directory name, so it is made valid for the file system
     // first; the cleaned name is what later becomes the database and tablespace name.
-    dbName = Utils.MakeValidDirectoryName(dbName);
+    dbName = UtilFunctions.MakeValidDirectoryName(dbName);
     DirectoryInfo d = new(Path.Combine(targetDirectory, dbName));
     if (!d.Exists)
     {
@@ -132,7 +135,7 @@ public class DbManager : DbManagerBase
       // as the database.
       string tablespaceDir = d.FullName;
       string tablespace = dbName;
-      if (Utils.UseUserTablespaces())
+      if (Functions.UseUserTablespaces())
       {
         // A path starting with two backslashes is a UNC share, and a tablespace location has to be
         // a path on the server's own disk. Without this translation CREATE TABLESPACE would
@@ -325,7 +328,7 @@ public class DbManager : DbManagerBase
       d.Create();
     }
     string tablespace = null;
-    if (Utils.UseUserTablespaces())
+    if (Functions.UseUserTablespaces())
     {
       // Check for user profile directories being used
       string tablespaceDir;

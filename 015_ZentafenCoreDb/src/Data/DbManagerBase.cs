@@ -1,4 +1,6 @@
 using System.Diagnostics;
+using System.IO;
+using Zentafen.SystemUtils;
 using System.Globalization;
 using System.Data;
 using System.Data.Common;
@@ -1047,7 +1049,7 @@ public abstract class DbManagerBase
             dirInfo.CreateSubdirectory("Backup");
 
             dbDirInfo = new DirectoryInfo(Path.Combine(dirInfo.FullName, "Database"));
-            Utils.CreateSecureDatabaseFolder(dbDirInfo, true);
+            Functions.CreateSecureDatabaseFolder(dbDirInfo, true);
 
             siteDir.CreateSubdirectory("Temp");
             siteDir.CreateSubdirectory("Text");
@@ -1594,7 +1596,7 @@ public abstract class DbManagerBase
             'a', 'a', 'o', 'A', 'A', 'O', 'o', 'O', 'A', 'a', 'A', 'a',
             'e', 'e', 'e', 'o', 'o', 'o'
         };
-        return Utils.ReplaceCharWithChar(siteDirName, findChars, replaceChars);
+        return Functions.ReplaceCharWithChar(siteDirName, findChars, replaceChars);
     }
 
     /// <summary>
@@ -2136,7 +2138,7 @@ public abstract class DbManagerBase
                     }
                     else
                     {
-                        if (Utils.UseUserTablespaces())
+                        if (Functions.UseUserTablespaces())
                         {
                             Kernel32.DebugLog(
                                 $"Failed to find tablespace for database: {dbName} in result from call ListTablespaces()");
@@ -2154,7 +2156,7 @@ public abstract class DbManagerBase
                     Kernel32.DebugLog(errorMessage);
                 }
 
-                if (Utils.UseUserTablespaces() && !slTables.ContainsKey(dbName))
+                if (Functions.UseUserTablespaces() && !slTables.ContainsKey(dbName))
                 {
                     errorMessage = $"Failed to find tablespace for database: {dbName} in result from call ListTablespaces()";
                     Kernel32.DebugLog(errorMessage);
@@ -2245,7 +2247,7 @@ public abstract class DbManagerBase
     public static HashSet<int> DumpEnumCounts()
     {
         var enumList = GetEnumList();
-        return Utils.DumpEnumCounts(enumList);
+        return UtilFunctions.DumpEnumCounts(enumList);
     }
 
     public static Type GetEnumWithValue(int srid)

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 
 namespace Zentafen.Db.Common.Data
 {

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using NHibernate.Connection;
 using NHibernate;
-using Zentafen.Db.Common.NHibernate;
 using NHibernate.Exceptions;
 using Npgsql;
 using Polly;

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Db.Common.Interfaces;
 

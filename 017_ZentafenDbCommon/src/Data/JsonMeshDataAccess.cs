@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 
 using Zentafen.Db.Common.Entities;
 using Zentafen.Db.Common.Properties;

@@ -1,0 +1,19 @@
+-- Indexes for the lookups the programs make.
+CREATE INDEX "Object_ClassId_idx" ON "Object" USING btree ("ClassId");
+CREATE INDEX "Object_SubClassId_idx" ON "Object" USING btree ("SubClassId");
+CREATE UNIQUE INDEX "Object_PublicId_idx" ON "Object" USING btree ("PublicId", "ClassId");
+CREATE INDEX "Attribute_ObjectId_idx" ON "Attribute" USING btree ("ObjectId");
+CREATE INDEX "Attribute_MetaId_idx" ON "Attribute" USING btree ("MetaId");
+CREATE INDEX "AttributeValue_AttributeId_idx" ON "AttributeValue" USING btree ("AttributeId");
+CREATE INDEX "AttributeMember_ObjectDefId_idx" ON "AttributeMember" USING btree ("ObjectDefId");
+CREATE INDEX "AlternativeMember_AttributeMemberId_idx" ON "AlternativeMember" USING btree ("AttributeMemberId");
+CREATE INDEX "SubClassDef_ClassId_idx" ON "SubClassDef" USING btree ("ClassId");
+CREATE INDEX "SymbolDef_ClassId_idx" ON "SymbolDef" USING btree ("ClassId");
+CREATE INDEX "Event_ObjectId_idx" ON "Event" USING btree ("ObjectId");
+CREATE INDEX "ObjectEventRel_ObjectId_idx" ON "ObjectEventRel" USING btree ("ObjectId");
+CREATE INDEX "GeoRel_GeoObjectId_idx" ON "GeoRel" USING btree ("GeoObjectId");
+CREATE INDEX "ObjectRel_ChildId_idx" ON "ObjectRel" USING btree ("ChildId");
+CREATE INDEX "GeoObject_MetaId_idx" ON "GeoObject" USING btree ("MetaId");
+CREATE INDEX "GeoObject_the_geom_idx" ON "GeoObject" USING gist (the_geom);
+CREATE INDEX "HistoricGeoObject_ObjectId_idx" ON "HistoricGeoObject" USING btree ("ObjectId");
+CREATE INDEX "ReservedIds_UserId_idx" ON "ReservedIds" USING btree ("UserId");

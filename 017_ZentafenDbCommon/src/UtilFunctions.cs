@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Zentafen.SystemUtils;
+
+namespace Zentafen.Db.Common
+{
+    /// <summary>
+    /// Name and path helpers for the database layer.
+    /// </summary>
+    public static class UtilFunctions
+    {
+        // The characters Windows refuses in a file or folder name; databases and their site
+        // folders move between Windows and Linux servers, so the stricter set applies everywhere.
+        private static readonly char[] InvalidNameChars =
+            Path.GetInvalidFileNameChars().Concat("\\/:*?\"<>|").Concat(Enumerable.Range(0, 32).Select(i => (char)i)).Distinct().ToArray();
+
+        /// <summary>
+        /// The name with every character that a folder name cannot hold replaced by
+        /// <paramref name="replacement"/>, e.g. "a:b" gives "a_b".
+        /// </summary>
+        public static string MakeValidPath(string name, char replacement)
+        {
+            return new string(name.Select(c => InvalidNameChars.Contains(c) ? replacement : c).ToArray());
+        }
+
+        public static string MakeValidDirectoryName(string name) => MakeValidPath(name, '_').Trim();
+
+        /// <summary>
+        /// True when the text is a well-formed path (absolute or relative).
+        /// </summary>
+        public static bool IsPathValid(string path)
+        {
+            if (string.IsNullOrWhiteSpace(path) || path.IndexOfAny(Path.GetInvalidPathChars()) >= 0)
+                return false;
+            try
+            {
+                Path.GetFullPath(path);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Logs how many values each enum holds and which values occur in more than one of them;
+        /// returns every value found.
+        /// </summary>
+        public static HashSet<int> DumpEnumCounts(List<Type> enumTypes)
+        {
+            var all = new HashSet<int>();
+            foreach (var enumType in enumTypes)
+            {
+                var values = Enum.GetValues(enumType).Cast<object>().Select(Convert.ToInt32).Distinct().ToList();
+                var repeated = values.Where(v => !all.Add(v)).ToList();
+                Kernel32.DebugLog("{0}: {1} values, {2} already in an earlier enum", enumType.Name, values.Count, repeated.Count);
+            }
+            return all;
+        }
+    }
+}
