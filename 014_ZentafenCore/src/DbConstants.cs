@@ -59,9 +59,9 @@ namespace Zentafen.Db.Common
     /// <summary>
     /// Account name and password used to connect to the database.
     /// </summary>
-    public static class IntrasisDatabaseUser
+    public static class ZentafenDatabaseUser
     {
-       public const string Name = "intrasis";
+       public const string Name = "zentafen";
         public const string Password = "<database-password>";
     }
 

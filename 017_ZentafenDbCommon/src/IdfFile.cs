@@ -138,9 +138,9 @@ namespace Zentafen.Db.Common
                 Database = dbName,
                 Server = connectionStringBuilder.Host,
                 Port = connectionStringBuilder.Port,
-                Username = IntrasisDatabaseUser.Name,
-                Password = IntrasisDatabaseUser.Password,
-                PostgreSQLVersion = postgreSqlVersion?.ToString(3)
+                Username = ZentafenDatabaseUser.Name,
+                Password = ZentafenDatabaseUser.Password,
+                PostgreSQLVersion = postgreSqlVersion?.ToString()
             };
             idf.UpdateVersion();
             string siteDirectory = Path.Combine(targetDirectory, dbName);

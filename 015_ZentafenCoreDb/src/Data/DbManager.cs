@@ -160,7 +160,7 @@ public class DbManager : DbManagerBase
                                 "' into a local pathwith error: " + e.Message);
           }
         }
-        CreateTableSpace(dbName, Path.Combine(tablespaceDir, "System\\Database"));
+        CreateTableSpace(dbName, Path.Combine(tablespaceDir, "System", "Database"));
       }
       else
       {

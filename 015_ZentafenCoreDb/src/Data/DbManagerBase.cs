@@ -2519,8 +2519,8 @@ public abstract class DbManagerBase
     #endregion
 
     /// <summary>
-    /// A database counts as an Intrasis database when its public schema has more than 31 tables and
+    /// A database counts as a Zentafen database when its public schema has more than 31 tables and
     /// includes "GeoObject".
     /// </summary>
-    public static string SELECT_VALID_INTRASIS = @"SELECT CASE WHEN (SELECT count(*) FROM pg_tables where schemaname = 'public') > 31 AND EXISTS(select  * from pg_tables where schemaname = 'public' AND tablename = 'GeoObject') THEN 'Intrasis DB' ELSE 'Not Intrasis' END AS ""Db Type""";
+    public static string SELECT_VALID_ZENTAFEN = @"SELECT CASE WHEN (SELECT count(*) FROM pg_tables where schemaname = 'public') > 31 AND EXISTS(select  * from pg_tables where schemaname = 'public' AND tablename = 'GeoObject') THEN 'Zentafen DB' ELSE 'Not Zentafen' END AS ""Db Type""";
 }
