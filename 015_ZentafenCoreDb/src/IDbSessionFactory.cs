@@ -1,5 +1,5 @@
-using NHibernate;
 using Zentafen.SystemUtils;
+using NHibernate;
 
 namespace Zentafen.Db.Common
 {

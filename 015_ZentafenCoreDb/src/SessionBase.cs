@@ -1,5 +1,5 @@
-using System;
 using Zentafen.SystemUtils;
+using System;
 using System.ComponentModel;
 using Zentafen.Db.Common.Data;
 

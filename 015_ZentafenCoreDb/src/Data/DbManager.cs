@@ -1,5 +1,5 @@
-using System;
 using Zentafen.SystemUtils;
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;

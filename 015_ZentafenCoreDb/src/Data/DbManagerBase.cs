@@ -1,6 +1,6 @@
+using Zentafen.SystemUtils;
 using System.Diagnostics;
 using System.IO;
-using Zentafen.SystemUtils;
 using System.Globalization;
 using System.Data;
 using System.Data.Common;

@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using System.Data.SQLite;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Db.Common.Properties;
