@@ -866,8 +866,8 @@ namespace Zentafen.Db.Common.Data
 
 				// ReadConfig returns null on error. The resulting exception is caught below,
 				// leaving Mode and StreamCount as they were.
-				if (keys.ContainsKey("mode"))
-					Mode = keys["mode"].ToJsonDataAccessMode();
+				if (keys.ContainsKey("Mode"))
+					Mode = keys["Mode"].ToJsonDataAccessMode();
 				else
 					Mode = JsonDataAccessMode.NotSet;
 

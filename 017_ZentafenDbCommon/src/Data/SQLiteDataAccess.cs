@@ -50,11 +50,12 @@ namespace Zentafen.Db.Common.Data
         }
 
         /// <summary>
-        /// The caller closes the reader.
+        /// The SQL with args put in by string.Format (when any are given); the caller closes the
+        /// reader.
         /// </summary>
-        public SQLiteDataReader ExecuteReader(string sql)
+        public SQLiteDataReader ExecuteReader(string sql, params object[] args)
         {
-            return CreateCommand(sql).ExecuteReader();
+            return CreateCommand(args.Length > 0 ? string.Format(sql, args) : sql).ExecuteReader();
         }
 
         public object ExecuteScalar(string sql)

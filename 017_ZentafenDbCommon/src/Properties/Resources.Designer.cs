@@ -79,5 +79,9 @@ namespace Zentafen.Db.Common.Properties {
         internal static string UpdateLegacyDatabase {
             get { return ResourceManager.GetString("UpdateLegacyDatabase", resourceCulture); }
         }
+
+        internal static string CreateJsonTables {
+            get { return ResourceManager.GetString("CreateJsonTables", resourceCulture); }
+        }
     }
 }
