@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using Zentafen.Core;
+using Zentafen.Db.Common;
 using Zentafen.SystemUtils;
-using Zentafen.Core.Db;
+using Zentafen.Common;
 using Zentafen.Translations;
 using Npgsql;
 

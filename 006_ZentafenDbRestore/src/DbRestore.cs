@@ -8,10 +8,10 @@ using Npgsql;
 using System.ComponentModel;
 
 using ICSharpCode.SharpZipLib.Zip;
-using Zentafen.Core;
+using Zentafen.Db.Common;
 using Zentafen.SystemUtils;
-using Zentafen.Core.Db;
-using Zentafen.Core.Db.Data;
+using Zentafen.Common;
+using Zentafen.Db.Common.Data;
 using Zentafen.Translations;
 
 namespace Zentafen.DbRestore
