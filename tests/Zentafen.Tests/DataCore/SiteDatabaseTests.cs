@@ -221,6 +221,38 @@ namespace Zentafen.Tests.DataCore
         }
 
         [Fact]
+        public void DeleteDatabaseAndFiles_AlsoDropsTheTablespaceInTheSiteFolder()
+        {
+            string root = Directory.CreateTempSubdirectory("zentafen-ts-").FullName;
+            string name = "zt_ts_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                File.SetUnixFileMode(root, (UnixFileMode)0b111_101_101);
+                var dbm = new DbManager(_server.ConnectionString);
+                dbm.CreateFolderTree(Path.Combine(root, name), out var dbDir);
+                // The server's OS user owns the tablespace folder (System/Database), as PostgreSQL requires.
+                System.Diagnostics.Process.Start("chown", new[] { "postgres", dbDir.FullName }).WaitForExit();
+                dbm.CreateTableSpace(name, dbDir.FullName);
+                dbm.CreateDatabase(name, name, true);
+                dbm.Close();
+
+                var deleter = new DbManager(_server.ConnectionString);
+                Assert.True(deleter.DeleteDatabaseAndFiles(name, Path.Combine(root, name), true, out bool dbDeleted, out bool tablespaceDeleted, out _));
+
+                Assert.True(dbDeleted);
+                Assert.True(tablespaceDeleted);
+                Assert.False(Directory.Exists(Path.Combine(root, name)));
+            }
+            finally
+            {
+                SiteDatabase.Drop(_server, name);
+                using var c = _server.Open();
+                new NpgsqlCommand($"DROP TABLESPACE IF EXISTS \"{name}\"", c).ExecuteNonQuery();
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
         public void DeleteDatabaseAndFiles_UnknownDatabase_ReportsIt()
         {
             var dbm = new DbManager(_server.ConnectionString);
