@@ -12,9 +12,7 @@ namespace AxMapWinGIS.Fakes
 
 
     /// <summary>Stub type of AxMapWinGIS.AxMap</summary>
-    [DebuggerNonUserCode]
     [DebuggerDisplay("Stub of AxMap")]
-    [StubClass(typeof(AxMap))]
     public partial class StubAxMap : AxMap, IStub<AxMap>, IStub, IStubObservable, IPartialStub
     {
         /// <summary>

@@ -9,18 +9,15 @@ namespace AxMapWinGIS.Fakes
     using MapWinGIS;
     using Microsoft.QualityTools.Testing.Fakes;
     using Microsoft.QualityTools.Testing.Fakes.Shims;
-    using Microsoft.QualityTools.Testing.Fakes.Instances;
     
     
     /// <summary>Shim type for <see cref="AxMapWinGIS.AxMap" /></summary>
-    [ShimClassAttribute(typeof(global::AxMapWinGIS.AxMap))]
-    [DebuggerNonUserCode()]
     [DebuggerDisplay("Shim of AxMap")]
-    public class ShimAxMap : ShimBase<global::AxMapWinGIS.AxMap>
+    public partial class ShimAxMap : ShimBase<global::AxMapWinGIS.AxMap>
     {
         
         /// <summary>Shim helper type for <see cref="AxMapWinGIS.AxMap" /></summary>
-        public static class AllInstances
+        public static partial class AllInstances
         {
             /// <summary>Sets a shimmed implementation for <see cref="remove_OnDrawBackBuffer"/> method</summary>
             public static FakesDelegates.Action<AxMapWinGIS.AxMap, AxMapWinGIS._DMapEvents_OnDrawBackBufferEventHandler> OnDrawBackBufferRemove_DMapEvents_OnDrawBackBufferEventHandler { [ShimMethodAttribute("remove_OnDrawBackBuffer", BindingFlags.Instance | BindingFlags.Public)] set { ShimRuntime.SetShimPublicInstance(value, typeof(AxMapWinGIS.AxMap), null, "remove_OnDrawBackBuffer", typeof(void), new System.Type[] {typeof(AxMapWinGIS._DMapEvents_OnDrawBackBufferEventHandler)}); } }

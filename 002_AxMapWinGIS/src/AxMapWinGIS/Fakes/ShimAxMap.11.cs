@@ -2,9 +2,7 @@ using System;
 
 namespace AxMapWinGIS.Fakes
 {
-    [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimClass(typeof(AxMap))]
     [global::System.Diagnostics.DebuggerDisplay("Shim of AxMap")]
-    [global::System.Diagnostics.DebuggerNonUserCode]
     public partial class ShimAxMap : global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimBase<AxMap>
     {
         public static partial class AllInstances

@@ -4,8 +4,6 @@ namespace AxMapWinGIS.Fakes {
     
     
     /// <summary>Shim type for <see cref="T:AxMapWinGIS.AxMap" /></summary>
-    [Microsoft.QualityTools.Testing.Fakes.Shims.ShimClassAttribute(typeof(global::AxMapWinGIS.AxMap))]
-    [global::System.Diagnostics.DebuggerNonUserCode()]
     [global::System.Diagnostics.DebuggerDisplay("Shim of AxMap")]
     public partial class ShimAxMap : Microsoft.QualityTools.Testing.Fakes.Shims.ShimBase<AxMap> {
         

@@ -5,10 +5,8 @@ namespace AxMapWinGIS.Fakes {
     /// behaviour. The detours only take effect inside an active ShimsContext; outside one,
     /// assigning these properties has no effect on calls.
     /// </summary>
-    [Microsoft.QualityTools.Testing.Fakes.Shims.ShimClassAttribute(typeof(AxMapWinGIS.AxMap))]
-    [System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [System.Diagnostics.DebuggerDisplayAttribute("Shim of AxMap")]
-    public class ShimAxMap : Microsoft.QualityTools.Testing.Fakes.Shims.ShimBase<AxMapWinGIS.AxMap> {
+    public partial class ShimAxMap : Microsoft.QualityTools.Testing.Fakes.Shims.ShimBase<AxMapWinGIS.AxMap> {
         /// <summary>
         /// Assigning the property again replaces the earlier detour for this instance rather than
         /// adding a second one.

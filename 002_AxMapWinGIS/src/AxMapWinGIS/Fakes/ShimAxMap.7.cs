@@ -385,7 +385,7 @@ namespace AxMapWinGIS.Fakes
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_AfterDrawingEventHandler> AfterDrawingAdd_DMapEvents_AfterDrawingEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_AfterDrawingEventHandler> AfterDrawingAdd_DMapEvents_AfterDrawingEventHandler
             {
                 // Event subscription compiles to separate add_ and remove_ accessors, and each is
                 // shimmed on its own. Replacing only the add accessor leaves remove_AfterDrawing
@@ -394,12 +394,12 @@ namespace AxMapWinGIS.Fakes
                 set
                 {
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "add_AfterDrawing", typeof(void), new [] {
-                            typeof(global::_DMapEvents_AfterDrawingEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_AfterDrawingEventHandler)});
                 }
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_AfterDrawingEventHandler> AfterDrawingRemove_DMapEvents_AfterDrawingEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_AfterDrawingEventHandler> AfterDrawingRemove_DMapEvents_AfterDrawingEventHandler
             {
                 // To keep add and remove consistent, for example when recording handlers in a
                 // list, set this together with AfterDrawingAdd.
@@ -407,51 +407,51 @@ namespace AxMapWinGIS.Fakes
                 set
                 {
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "remove_AfterDrawing", typeof(void), new [] {
-                            typeof(global::_DMapEvents_AfterDrawingEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_AfterDrawingEventHandler)});
                 }
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_AfterLayersEventHandler> AfterLayersAdd_DMapEvents_AfterLayersEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_AfterLayersEventHandler> AfterLayersAdd_DMapEvents_AfterLayersEventHandler
             {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("add_AfterLayers", 20)]
                 set
                 {
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "add_AfterLayers", typeof(void), new [] {
-                            typeof(global::_DMapEvents_AfterLayersEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_AfterLayersEventHandler)});
                 }
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_AfterLayersEventHandler> AfterLayersRemove_DMapEvents_AfterLayersEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_AfterLayersEventHandler> AfterLayersRemove_DMapEvents_AfterLayersEventHandler
             {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("remove_AfterLayers", 20)]
                 set
                 {
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "remove_AfterLayers", typeof(void), new [] {
-                            typeof(global::_DMapEvents_AfterLayersEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_AfterLayersEventHandler)});
                 }
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_AfterShapeEditEventHandler> AfterShapeEditAdd_DMapEvents_AfterShapeEditEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_AfterShapeEditEventHandler> AfterShapeEditAdd_DMapEvents_AfterShapeEditEventHandler
             {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("add_AfterShapeEdit", 20)]
                 set
                 {
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "add_AfterShapeEdit", typeof(void), new [] {
-                            typeof(global::_DMapEvents_AfterShapeEditEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_AfterShapeEditEventHandler)});
                 }
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_AfterShapeEditEventHandler> AfterShapeEditRemove_DMapEvents_AfterShapeEditEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_AfterShapeEditEventHandler> AfterShapeEditRemove_DMapEvents_AfterShapeEditEventHandler
             {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("remove_AfterShapeEdit", 20)]
                 set
                 {
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "remove_AfterShapeEdit", typeof(void), new [] {
-                            typeof(global::_DMapEvents_AfterShapeEditEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_AfterShapeEditEventHandler)});
                 }
             }
             
@@ -499,7 +499,7 @@ namespace AxMapWinGIS.Fakes
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_BackgroundLoadingFinishedEventHandler> BackgroundLoadingFinishedAdd_DMapEvents_BackgroundLoadingFinishedEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_BackgroundLoadingFinishedEventHandler> BackgroundLoadingFinishedAdd_DMapEvents_BackgroundLoadingFinishedEventHandler
             {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("add_BackgroundLoadingFinished", 20)]
                 set
@@ -507,45 +507,45 @@ namespace AxMapWinGIS.Fakes
                     // BackgroundLoadingFinished and BackgroundLoadingStarted each have their own
                     // add and remove pair. A test that tracks both events needs all four shims.
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "add_BackgroundLoadingFinished", typeof(void), new [] {
-                            typeof(global::_DMapEvents_BackgroundLoadingFinishedEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_BackgroundLoadingFinishedEventHandler)});
                 }
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_BackgroundLoadingFinishedEventHandler> BackgroundLoadingFinishedRemove_DMapEvents_BackgroundLoadingFinishedEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_BackgroundLoadingFinishedEventHandler> BackgroundLoadingFinishedRemove_DMapEvents_BackgroundLoadingFinishedEventHandler
             {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("remove_BackgroundLoadingFinished", 20)]
                 set
                 {
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "remove_BackgroundLoadingFinished", typeof(void), new [] {
-                            typeof(global::_DMapEvents_BackgroundLoadingFinishedEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_BackgroundLoadingFinishedEventHandler)});
                 }
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_BackgroundLoadingStartedEventHandler> BackgroundLoadingStartedAdd_DMapEvents_BackgroundLoadingStartedEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_BackgroundLoadingStartedEventHandler> BackgroundLoadingStartedAdd_DMapEvents_BackgroundLoadingStartedEventHandler
             {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("add_BackgroundLoadingStarted", 20)]
                 set
                 {
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "add_BackgroundLoadingStarted", typeof(void), new [] {
-                            typeof(global::_DMapEvents_BackgroundLoadingStartedEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_BackgroundLoadingStartedEventHandler)});
                 }
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_BackgroundLoadingStartedEventHandler> BackgroundLoadingStartedRemove_DMapEvents_BackgroundLoadingStartedEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_BackgroundLoadingStartedEventHandler> BackgroundLoadingStartedRemove_DMapEvents_BackgroundLoadingStartedEventHandler
             {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("remove_BackgroundLoadingStarted", 20)]
                 set
                 {
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "remove_BackgroundLoadingStarted", typeof(void), new [] {
-                            typeof(global::_DMapEvents_BackgroundLoadingStartedEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_BackgroundLoadingStartedEventHandler)});
                 }
             }
             
             /// <summary>Sets the shim behavior definition.</summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::_DMapEvents_BeforeDeleteShapeEventHandler> BeforeDeleteShapeAdd_DMapEvents_BeforeDeleteShapeEventHandler
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS.AxMap, global::AxMapWinGIS._DMapEvents_BeforeDeleteShapeEventHandler> BeforeDeleteShapeAdd_DMapEvents_BeforeDeleteShapeEventHandler
             {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("add_BeforeDeleteShape", 20)]
                 set
@@ -553,7 +553,7 @@ namespace AxMapWinGIS.Fakes
                     // Only the add accessor of BeforeDeleteShape is shimmed in this class, so
                     // removing a handler from this event still runs the real code.
                     global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(value, typeof(global::AxMapWinGIS.AxMap), null, "add_BeforeDeleteShape", typeof(void), new [] {
-                            typeof(global::_DMapEvents_BeforeDeleteShapeEventHandler)});
+                            typeof(global::AxMapWinGIS._DMapEvents_BeforeDeleteShapeEventHandler)});
                 }
             }
         }

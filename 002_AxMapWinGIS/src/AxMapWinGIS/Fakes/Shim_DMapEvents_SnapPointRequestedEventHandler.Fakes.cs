@@ -1,15 +1,15 @@
 namespace AxMapWinGIS.Fakes {
-    /// <summary>Shim type for <see cref="global::_DMapEvents_SnapPointRequestedEventHandler" />.</summary>
+    /// <summary>Shim type for <see cref="global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler" />.</summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Diagnostics.DebuggerDisplayAttribute("Shim of _DMapEvents_SnapPointRequestedEventHandler")]
-    [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimClassAttribute(typeof(global::_DMapEvents_SnapPointRequestedEventHandler))]
-    public class Shim_DMapEvents_SnapPointRequestedEventHandler : global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimBase<global::_DMapEvents_SnapPointRequestedEventHandler> {
+    [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimClassAttribute(typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler))]
+    public class Shim_DMapEvents_SnapPointRequestedEventHandler : global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimBase<global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler> {
         /// <summary>Constructs an instance with no target object.</summary>
         public Shim_DMapEvents_SnapPointRequestedEventHandler() {}
         
         /// <summary>Constructs an instance with an underlying object.</summary>
         /// <param name="instance">The underlying object.</param>
-        public Shim_DMapEvents_SnapPointRequestedEventHandler(global::_DMapEvents_SnapPointRequestedEventHandler instance) : 
+        public Shim_DMapEvents_SnapPointRequestedEventHandler(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler instance) : 
                 base(instance) {}
         /// <summary>Sets the behavior of the shim.</summary>
         public static global::Microsoft.QualityTools.Testing.Fakes.Shims.IShimBehavior Behavior {
@@ -18,7 +18,7 @@ namespace AxMapWinGIS.Fakes {
                 // attached. It is attached to the handler type as a whole, so it covers every
                 // member of every instance that has no shim delegate of its own, not only the
                 // instance this shim wraps.
-                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimBehaviors.AttachToType(typeof(global::_DMapEvents_SnapPointRequestedEventHandler), value);
+                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimBehaviors.AttachToType(typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler), value);
             }
         }
 
@@ -53,41 +53,41 @@ namespace AxMapWinGIS.Fakes {
             // The exception names the parameter.
             if (target == null)
                 throw new global::System.ArgumentNullException("target");
-            global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.Bind<global::_DMapEvents_SnapPointRequestedEventHandler, Shim_DMapEvents_SnapPointRequestedEventHandler, global::System.ICloneable>(this, target);
+            global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.Bind<global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler, Shim_DMapEvents_SnapPointRequestedEventHandler, global::System.ICloneable>(this, target);
             return this;
         }
 
         public Shim_DMapEvents_SnapPointRequestedEventHandler Bind(global::System.Runtime.Serialization.ISerializable target) {
             if (target == null)
                 throw new global::System.ArgumentNullException("target");
-            global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.Bind<global::_DMapEvents_SnapPointRequestedEventHandler, Shim_DMapEvents_SnapPointRequestedEventHandler, global::System.Runtime.Serialization.ISerializable>(this, target);
+            global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.Bind<global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler, Shim_DMapEvents_SnapPointRequestedEventHandler, global::System.Runtime.Serialization.ISerializable>(this, target);
             return this;
         }
         
         /// <summary>Sets the stub of _DMapEvents_SnapPointRequestedEventHandler.Invoke(Object sender, _DMapEvents_SnapPointRequestedEvent e)</summary>
-        public global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::System.Object, global::_DMapEvents_SnapPointRequestedEvent> InvokeObject_DMapEvents_SnapPointRequestedEvent {
+        public global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::System.Object, global::AxMapWinGIS._DMapEvents_SnapPointRequestedEvent> InvokeObject_DMapEvents_SnapPointRequestedEvent {
             // The method name and the parameter type array below must match Invoke exactly (the
             // sender object, then the event class), or the runtime finds no method to detour.
             [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("Invoke", 20)]
             set {
                 // Uncurrify turns the delegate, which has no receiver, into one that takes the
                 // handler first. Passing this.Instance limits the detour to that single handler.
-                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(global::Microsoft.QualityTools.Testing.Fakes.FakesExtensions.Uncurrify<global::_DMapEvents_SnapPointRequestedEventHandler, global::System.Object, global::_DMapEvents_SnapPointRequestedEvent>(value))), typeof(global::_DMapEvents_SnapPointRequestedEventHandler), this.Instance, "Invoke", typeof(void), new global::System.Type[] {
+                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(global::Microsoft.QualityTools.Testing.Fakes.FakesExtensions.Uncurrify<global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler, global::System.Object, global::AxMapWinGIS._DMapEvents_SnapPointRequestedEvent>(value))), typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler), this.Instance, "Invoke", typeof(void), new global::System.Type[] {
                             typeof(global::System.Object),
-                            typeof(global::_DMapEvents_SnapPointRequestedEvent)});
+                            typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEvent)});
             }
         }
         
         /// <summary>Sets the stub of _DMapEvents_SnapPointRequestedEventHandler.BeginInvoke(Object sender, _DMapEvents_SnapPointRequestedEvent e, AsyncCallback callback, object object)</summary>
-        public global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Func<global::System.Object, global::_DMapEvents_SnapPointRequestedEvent, global::System.AsyncCallback, global::System.Object, global::System.IAsyncResult> BeginInvokeObject_DMapEvents_SnapPointRequestedEventAsyncCallbackObject {
+        public global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Func<global::System.Object, global::AxMapWinGIS._DMapEvents_SnapPointRequestedEvent, global::System.AsyncCallback, global::System.Object, global::System.IAsyncResult> BeginInvokeObject_DMapEvents_SnapPointRequestedEventAsyncCallbackObject {
             [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("BeginInvoke", 20)]
             set {
                 // Four parameter types and an IAsyncResult return type. Their order has to follow
                 // the BeginInvoke signature, so the callback and the state object come after the
                 // sender and the event.
-                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(global::Microsoft.QualityTools.Testing.Fakes.FakesExtensions.Uncurrify<global::_DMapEvents_SnapPointRequestedEventHandler, global::System.Object, global::_DMapEvents_SnapPointRequestedEvent, global::System.AsyncCallback, global::System.Object, global::System.IAsyncResult>(value))), typeof(global::_DMapEvents_SnapPointRequestedEventHandler), this.Instance, "BeginInvoke", typeof(global::System.IAsyncResult), new global::System.Type[] {
+                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(global::Microsoft.QualityTools.Testing.Fakes.FakesExtensions.Uncurrify<global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler, global::System.Object, global::AxMapWinGIS._DMapEvents_SnapPointRequestedEvent, global::System.AsyncCallback, global::System.Object, global::System.IAsyncResult>(value))), typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler), this.Instance, "BeginInvoke", typeof(global::System.IAsyncResult), new global::System.Type[] {
                             typeof(global::System.Object),
-                            typeof(global::_DMapEvents_SnapPointRequestedEvent),
+                            typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEvent),
                             typeof(global::System.AsyncCallback),
                             typeof(global::System.Object)});
             }
@@ -99,26 +99,26 @@ namespace AxMapWinGIS.Fakes {
             set {
                 // Only the handler bound to this shim is affected. Other handlers keep their own
                 // EndInvoke unless AllInstances is used.
-                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(global::Microsoft.QualityTools.Testing.Fakes.FakesExtensions.Uncurrify<global::_DMapEvents_SnapPointRequestedEventHandler, global::System.IAsyncResult>(value))), typeof(global::_DMapEvents_SnapPointRequestedEventHandler), this.Instance, "EndInvoke", typeof(void), new global::System.Type[] {
+                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(global::Microsoft.QualityTools.Testing.Fakes.FakesExtensions.Uncurrify<global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler, global::System.IAsyncResult>(value))), typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler), this.Instance, "EndInvoke", typeof(void), new global::System.Type[] {
                             typeof(global::System.IAsyncResult)});
             }
         }
         
         /// <summary>Sets the stub of _DMapEvents_SnapPointRequestedEventHandler.'.ctor'(Object object, IntPtr method)</summary>
-        public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::_DMapEvents_SnapPointRequestedEventHandler, global::System.Object, global::System.IntPtr> ConstructorObjectIntPtr {
+        public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler, global::System.Object, global::System.IntPtr> ConstructorObjectIntPtr {
             [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute(".ctor", 20)]
             set {
                 // This is static and passes a null instance, so every construction of the handler
                 // type runs the delegate. The delegate's first argument is the object being built,
                 // which is why it is not uncurried.
-                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(value)), typeof(global::_DMapEvents_SnapPointRequestedEventHandler), null, ".ctor", typeof(void), new global::System.Type[] {
+                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(value)), typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler), null, ".ctor", typeof(void), new global::System.Type[] {
                             typeof(global::System.Object),
                             typeof(global::System.IntPtr)});
             }
         }
         
         /// <summary>
-        /// Shims for the members of all instances of <see cref="global::_DMapEvents_SnapPointRequestedEventHandler" />
+        /// Shims for the members of all instances of <see cref="global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler" />
         /// </summary>
         public static class AllInstances {
             /// <summary>
@@ -126,14 +126,14 @@ namespace AxMapWinGIS.Fakes {
             /// _DMapEvents_SnapPointRequestedEventHandler.Invoke(Object sender, _DMapEvents_SnapPointRequestedEvent
             /// e)
             /// </summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::_DMapEvents_SnapPointRequestedEventHandler, global::System.Object, global::_DMapEvents_SnapPointRequestedEvent> InvokeObject_DMapEvents_SnapPointRequestedEvent {
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler, global::System.Object, global::AxMapWinGIS._DMapEvents_SnapPointRequestedEvent> InvokeObject_DMapEvents_SnapPointRequestedEvent {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("Invoke", 20)]
                 set {
                     // A null instance makes this apply to all handlers. The delegate already takes
                     // the handler as its first argument, so it is passed through unchanged.
-                    global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(value)), typeof(global::_DMapEvents_SnapPointRequestedEventHandler), null, "Invoke", typeof(void), new global::System.Type[] {
+                    global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(value)), typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler), null, "Invoke", typeof(void), new global::System.Type[] {
                                 typeof(global::System.Object),
-                                typeof(global::_DMapEvents_SnapPointRequestedEvent)});
+                                typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEvent)});
                 }
             }
             
@@ -142,14 +142,14 @@ namespace AxMapWinGIS.Fakes {
             /// _DMapEvents_SnapPointRequestedEventHandler.BeginInvoke(Object sender, _DMapEvents_SnapPointRequestedEvent
             /// e, AsyncCallback callback, object object)
             /// </summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Func<global::_DMapEvents_SnapPointRequestedEventHandler, global::System.Object, global::_DMapEvents_SnapPointRequestedEvent, global::System.AsyncCallback, global::System.Object, global::System.IAsyncResult> BeginInvokeObject_DMapEvents_SnapPointRequestedEventAsyncCallbackObject {
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Func<global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler, global::System.Object, global::AxMapWinGIS._DMapEvents_SnapPointRequestedEvent, global::System.AsyncCallback, global::System.Object, global::System.IAsyncResult> BeginInvokeObject_DMapEvents_SnapPointRequestedEventAsyncCallbackObject {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("BeginInvoke", 20)]
                 set {
                     // Same signature rule as the per-instance BeginInvoke: the types and their
                     // order must match, and the return type is IAsyncResult.
-                    global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(value)), typeof(global::_DMapEvents_SnapPointRequestedEventHandler), null, "BeginInvoke", typeof(global::System.IAsyncResult), new global::System.Type[] {
+                    global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(value)), typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler), null, "BeginInvoke", typeof(global::System.IAsyncResult), new global::System.Type[] {
                                 typeof(global::System.Object),
-                                typeof(global::_DMapEvents_SnapPointRequestedEvent),
+                                typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEvent),
                                 typeof(global::System.AsyncCallback),
                                 typeof(global::System.Object)});
                 }
@@ -159,12 +159,12 @@ namespace AxMapWinGIS.Fakes {
             /// Sets the stub of
             /// _DMapEvents_SnapPointRequestedEventHandler.EndInvoke(IAsyncResult result)
             /// </summary>
-            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::_DMapEvents_SnapPointRequestedEventHandler, global::System.IAsyncResult> EndInvokeIAsyncResult {
+            public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler, global::System.IAsyncResult> EndInvokeIAsyncResult {
                 [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute("EndInvoke", 20)]
                 set {
                     // One parameter type, IAsyncResult, and a void return. The receiver is the
                     // delegate's first argument.
-                    global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(value)), typeof(global::_DMapEvents_SnapPointRequestedEventHandler), null, "EndInvoke", typeof(void), new global::System.Type[] {
+                    global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(value)), typeof(global::AxMapWinGIS._DMapEvents_SnapPointRequestedEventHandler), null, "EndInvoke", typeof(void), new global::System.Type[] {
                                 typeof(global::System.IAsyncResult)});
                 }
             }

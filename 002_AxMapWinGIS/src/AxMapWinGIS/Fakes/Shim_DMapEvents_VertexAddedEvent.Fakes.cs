@@ -1,22 +1,22 @@
 namespace AxMapWinGIS.Fakes {
-    /// <summary>Shim type for <see cref="global::_DMapEvents_VertexAddedEvent" />.</summary>
+    /// <summary>Shim type for <see cref="global::AxMapWinGIS._DMapEvents_VertexAddedEvent" />.</summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Diagnostics.DebuggerDisplayAttribute("Shim of _DMapEvents_VertexAddedEvent")]
-    [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimClassAttribute(typeof(global::_DMapEvents_VertexAddedEvent))]
-    public class Shim_DMapEvents_VertexAddedEvent : global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimBase<global::_DMapEvents_VertexAddedEvent> {
+    [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimClassAttribute(typeof(global::AxMapWinGIS._DMapEvents_VertexAddedEvent))]
+    public class Shim_DMapEvents_VertexAddedEvent : global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimBase<global::AxMapWinGIS._DMapEvents_VertexAddedEvent> {
         /// <summary>Constructs an instance with no target object.</summary>
         public Shim_DMapEvents_VertexAddedEvent() {}
         
         /// <summary>Constructs an instance with an underlying object.</summary>
         /// <param name="instance">The underlying object.</param>
-        public Shim_DMapEvents_VertexAddedEvent(global::_DMapEvents_VertexAddedEvent instance) : 
+        public Shim_DMapEvents_VertexAddedEvent(global::AxMapWinGIS._DMapEvents_VertexAddedEvent instance) : 
                 base(instance) {}
         /// <summary>Sets the behavior of the shim.</summary>
         public static global::Microsoft.QualityTools.Testing.Fakes.Shims.IShimBehavior Behavior {
             set {
                 // Write-only, and attached to the event type. Every instance without a member
                 // delegate follows this behaviour.
-                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimBehaviors.AttachToType(typeof(global::_DMapEvents_VertexAddedEvent), value);
+                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimBehaviors.AttachToType(typeof(global::AxMapWinGIS._DMapEvents_VertexAddedEvent), value);
             }
         }
 
@@ -40,14 +40,14 @@ namespace AxMapWinGIS.Fakes {
         }
 
         /// <summary>Sets the stub of _DMapEvents_VertexAddedEvent.'.ctor'(Double x, Double y)</summary>
-        public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::_DMapEvents_VertexAddedEvent, System.Double, System.Double> ConstructorDoubleDouble {
+        public static global::Microsoft.QualityTools.Testing.Fakes.FakesDelegates.Action<global::AxMapWinGIS._DMapEvents_VertexAddedEvent, System.Double, System.Double> ConstructorDoubleDouble {
             // Only the constructor can be shimmed. The delegate receives the new object, then x
             // and y.
             [global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimMethodAttribute(".ctor", 20)]
             set {
                 // Two Double types in this order must match the constructor. A null instance
                 // applies this to every construction.
-                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(value)), typeof(global::_DMapEvents_VertexAddedEvent), null, ".ctor", typeof(void), new global::System.Type[] {
+                global::Microsoft.QualityTools.Testing.Fakes.Shims.ShimRuntime.SetShimPublicInstance(((global::System.Delegate)(value)), typeof(global::AxMapWinGIS._DMapEvents_VertexAddedEvent), null, ".ctor", typeof(void), new global::System.Type[] {
                             typeof(System.Double),
                             typeof(System.Double)});
             }
