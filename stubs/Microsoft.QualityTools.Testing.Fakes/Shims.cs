@@ -1,9 +1,8 @@
 // Stand-in for the Microsoft Fakes runtime (Microsoft.QualityTools.Testing.Fakes), shim half.
-// Shims cannot detour here: the real runtime rewrites method bodies through the Visual Studio
-// profiler, which does not exist on this platform. A shim can be made and bound to an instance,
-// but setting a detour or a shim behaviour throws NotSupportedException.
+// Shims cannot detour here: the real runtime detours calls through the CLR profiler that ships
+// with Visual Studio on Windows, and there is none. A shim can be made over an instance, but
+// setting a detour, a shim behaviour or a binding throws NotSupportedException.
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace Microsoft.QualityTools.Testing.Fakes.Shims
 {
@@ -45,8 +44,8 @@ namespace Microsoft.QualityTools.Testing.Fakes.Shims
 
     public abstract class ShimBase<T>
     {
-        /// <summary>A shim of a new, uninitialized instance (no constructor runs).</summary>
-        protected ShimBase() : this((T)RuntimeHelpers.GetUninitializedObject(typeof(T))) { }
+        /// <summary>A shim with no target object.</summary>
+        protected ShimBase() { }
 
         protected ShimBase(T instance) { Instance = instance; }
 
