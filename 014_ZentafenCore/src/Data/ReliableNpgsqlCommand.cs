@@ -4,7 +4,7 @@ using System.Data.Common;
 using System.Linq;
 using Npgsql;
 
-namespace Zentafen.Core.Data;
+namespace Zentafen.Db.Common.Data;
 
 /// <summary>
 /// Wraps an NpgsqlCommand so that every execute and Prepare runs through the retry policy. Each
@@ -89,7 +89,7 @@ public class ReliableNpgsqlCommand : DbCommand
 
     public new NpgsqlParameterCollection Parameters => _underlyingSqlCommand.Parameters;
 
-    protected override DbTransaction? DbTransaction
+    protected override System.Data.Common.DbTransaction? DbTransaction
     {
         get => _underlyingSqlCommand.Transaction;
         // Only an NpgsqlTransaction is accepted; any other transaction type throws

@@ -8,15 +8,16 @@ using System.IO;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Text;
-using Zentafen.Core.Data;
-using Zentafen.Core.Db.Entities;
-using Zentafen.Core.Db.Properties;
-using Zentafen.Core.Shared;
+using Zentafen.Db.Common.Data;
+using Zentafen.Db.Common.Entities;
+using Zentafen.Db.Common.Properties;
 using NHibernate;
 using Npgsql;
 using NpgsqlTypes;
 
-namespace Zentafen.Core.Db.Data;
+namespace Zentafen.Db.Common.Data;
+
+using DbTransaction = System.Data.Common.DbTransaction;
 
 public class DbManager : DbManagerBase
 {
@@ -118,7 +119,7 @@ public class DbManager : DbManagerBase
     }
     // The database name is also used as a directory name, so it is made valid for the file system
     // first; the cleaned name is what later becomes the database and tablespace name.
-    dbName = Utils.MakeValidDirectoryName(dbName);
+    dbName = UtilFunctions.MakeValidDirectoryName(dbName);
     DirectoryInfo d = new(Path.Combine(targetDirectory, dbName));
     if (!d.Exists)
     {
@@ -134,7 +135,7 @@ public class DbManager : DbManagerBase
       // as the database.
       string tablespaceDir = d.FullName;
       string tablespace = dbName;
-      if (Utils.UseUserTablespaces())
+      if (Functions.UseUserTablespaces())
       {
         // A path starting with two backslashes is a UNC share, and a tablespace location has to be
         // a path on the server's own disk. Without this translation CREATE TABLESPACE would
@@ -159,7 +160,7 @@ public class DbManager : DbManagerBase
                                 "' into a local pathwith error: " + e.Message);
           }
         }
-        CreateTableSpace(dbName, Path.Combine(tablespaceDir, "System\\Database"));
+        CreateTableSpace(dbName, Path.Combine(tablespaceDir, "System", "Database"));
       }
       else
       {
@@ -327,7 +328,7 @@ public class DbManager : DbManagerBase
       d.Create();
     }
     string tablespace = null;
-    if (Utils.UseUserTablespaces())
+    if (Functions.UseUserTablespaces())
     {
       // Check for user profile directories being used
       string tablespaceDir;
