@@ -13,9 +13,9 @@ internal static class ShpfileTypeExtensions
     public static GeoObjectType ToGeoObjectType(this ShpfileType shpfileType) => shpfileType switch
     {
         ShpfileType.SHP_POINT or ShpfileType.SHP_POINTM or ShpfileType.SHP_POINTZ => GeoObjectType.Point,
-        ShpfileType.SHP_POLYLINE or ShpfileType.SHP_POLYLINEM or ShpfileType.SHP_POLYLINEZ => GeoObjectType.PolyLine,
+        ShpfileType.SHP_POLYLINE or ShpfileType.SHP_POLYLINEM or ShpfileType.SHP_POLYLINEZ => GeoObjectType.Polyline,
         ShpfileType.SHP_POLYGON or ShpfileType.SHP_POLYGONM or ShpfileType.SHP_POLYGONZ => GeoObjectType.Polygon,
-        ShpfileType.SHP_MULTIPOINT or ShpfileType.SHP_MULTIPOINTM or ShpfileType.SHP_MULTIPOINTZ => GeoObjectType.MultiPoint,
+        ShpfileType.SHP_MULTIPOINT or ShpfileType.SHP_MULTIPOINTM or ShpfileType.SHP_MULTIPOINTZ => GeoObjectType.Multipoint,
         _ => (GeoObjectType)(-1)
     };
 

@@ -17,7 +17,7 @@ namespace Zentafen.LibSymbol.Symbol;
 /// A point marker drawn from one glyph of a font, chosen either by glyph index or by Unicode code
 /// point.
 /// </summary>
-public class CharacterMarkerSymbol : Symbol, ICharacterMarkerSymbol
+public class CharacterMarkerSymbol : Symbol, ICharacterMarkerSymbol, IMarkerSymbol
 {
 	private const double Tolerance = 0.0001;
 	/// <summary>

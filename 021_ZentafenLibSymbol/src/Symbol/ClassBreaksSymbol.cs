@@ -37,7 +37,7 @@ public class ClassBreaksSymbol : Symbol, IClassBreaksSymbol
     /// The lists stay null until BreakCount is set, so before that the index accessors, BreakCount,
     /// Clone and MakeSymbolInfos all throw.
     /// </summary>
-    public ClassBreaksSymbol(string field, string aliasField, LibSymbolType symbolType, GeoObjectType geoObjectType = GeoObjectType.Unknown)
+    public ClassBreaksSymbol(string field, string aliasField, LibSymbolType symbolType, GeoObjectType geoObjectType = GeoObjectType.NotSet)
     {
         Field = field;
         AliasField = aliasField;

@@ -10,7 +10,7 @@ namespace Zentafen.LibSymbol.Symbol
     /// A polygon fill drawn as repeated copies of LineSymbol spaced Distance apart; its colour is
     /// taken from and written to that line symbol.
     /// </summary>
-    public class LinePatternFillSymbol : Symbol, ILinePatternFillSymbol
+    public class LinePatternFillSymbol : Symbol, ILinePatternFillSymbol, ISingleSymbol
     {
         public LinePatternFillSymbol() { }
 

@@ -29,7 +29,7 @@ namespace Zentafen.LibSymbol.Symbol
         [XmlIgnore]
         public override GeoObjectType GeoObjectType
         {
-            get { return GeoObjectType.MultiPolyline; }
+            get { return GeoObjectType.Polyline; }
             set { }
         }
 

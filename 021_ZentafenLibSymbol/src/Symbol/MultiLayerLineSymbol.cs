@@ -10,7 +10,7 @@ namespace Zentafen.LibSymbol.Symbol
 {
     public class MultiLayerLineSymbol : Symbol, IMultiLayerLineSymbol
     {
-        public MultiLayerLineSymbol(GeoObjectType geoObjectType = GeoObjectType.MultiPolyline)
+        public MultiLayerLineSymbol(GeoObjectType geoObjectType = GeoObjectType.Polyline)
         {
             GeoObjectType = geoObjectType;
             Layers = new System.Collections.Generic.List<ILineSymbol>();

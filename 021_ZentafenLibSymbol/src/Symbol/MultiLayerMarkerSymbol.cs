@@ -22,7 +22,7 @@ namespace Zentafen.LibSymbol.Symbol
 
         public override GeoObjectType GeoObjectType
         {
-            get { return GeoObjectType.MultiPoint; }
+            get { return GeoObjectType.Multipoint; }
             set { }
         }
 

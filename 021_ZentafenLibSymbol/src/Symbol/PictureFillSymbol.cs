@@ -1,5 +1,4 @@
 using Zentafen.Db.Common;
-using Zentafen.Drawing;
 using Zentafen.Imaging;
 using MapWinGIS;
 using System;

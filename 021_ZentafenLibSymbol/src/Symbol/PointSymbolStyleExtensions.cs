@@ -16,15 +16,15 @@ public static class PointSymbolStyleExtensions
 	{
 		switch (ptSymbolStyle)
 		{
-			case PointSymbolStyle.Default:
+			case PointSymbolStyle.NotSet:
 			case PointSymbolStyle.Circle:
 				return tkPointShapeType.ptShapeArrow;
 			case PointSymbolStyle.Square:
 				return tkPointShapeType.ptShapeRegular;
 			case PointSymbolStyle.Cross:
 				return tkPointShapeType.ptShapeStar;
-			// MapWinGIS has no Length shape, so Length uses the same shape as X.
-			case PointSymbolStyle.Length:     // There is no Length shape in MapWinGis!
+			// MapWinGIS has no Line shape, so Line uses the same shape as X.
+			case PointSymbolStyle.Line:     // There is no Line shape in MapWinGis!
 			case PointSymbolStyle.X:
 				return tkPointShapeType.ptShapeRegular;
 			case PointSymbolStyle.Diamond:
@@ -40,7 +40,7 @@ public static class PointSymbolStyleExtensions
 	}
 
 	/// <summary>
-	/// Default and Length have no name and throw, as does any style not listed here.
+	/// NotSet and Line have no name and throw, as does any style not listed here.
 	/// </summary>
 	public static string ToName(this PointSymbolStyle ptSymbolStyle)
 	{

@@ -14,7 +14,7 @@ namespace Zentafen.LibSymbol.Symbol
     public class RulesSymbol : Symbol, IRulesSymbol
     {
         public RulesSymbol(
-            GeoObjectType geoObjectType = GeoObjectType.Unknown)
+            GeoObjectType geoObjectType = GeoObjectType.NotSet)
         {
             GeoObjectType = geoObjectType;
             SymbolType = LibSymbolType.RulesSymbol;
@@ -74,7 +74,7 @@ namespace Zentafen.LibSymbol.Symbol
     public class RuleSymbol : IRuleSymbol
     {
         public RuleSymbol(
-            GeoObjectType geoObjectType = GeoObjectType.Unknown)
+            GeoObjectType geoObjectType = GeoObjectType.NotSet)
         {
             GeoObjectType = geoObjectType;
         }

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Runtime.Serialization;
 using Zentafen.Db.Common;
-using Zentafen.LibSymbol.Symbol.Helpers;
 using Brushes = System.Windows.Media.Brushes;
 using Colors = System.Windows.Media.Colors;
 
@@ -45,7 +44,7 @@ namespace Zentafen.LibSymbol.Symbol
                 BorderColor    = lineSymbol.Color;
                 BorderLineSymbol = lineSymbol;
             }
-            FillStyle = FillSymbolStyle.None;
+            FillStyle = FillSymbolStyle.Hollow;
         }
 
         public SimpleFillSymbol(float borderWidth, SymbolColor borderColor, SymbolColor fillColor, FillSymbolStyle fillSymbolStyle = FillSymbolStyle.Solid)
@@ -146,7 +145,7 @@ namespace Zentafen.LibSymbol.Symbol
                 System.Windows.Media.Pen pen     = null;
                 // A null fill colour or the None style leaves the brush null, so only the outline
                 // is drawn.
-                if (Color != null && FillStyle != FillSymbolStyle.None)
+                if (Color != null && FillStyle != FillSymbolStyle.Hollow)
                 {
                     var brush1   = new System.Windows.Media.SolidColorBrush(Color.Color);
                     // Each hatch pattern is tiled in a 5x5 pixel cell at absolute pixel scale, so

@@ -5,7 +5,6 @@ using Brushes = System.Windows.Media.Brushes;
 using Color = System.Windows.Media.Color;
 using Pen = System.Windows.Media.Pen;
 using Point = System.Windows.Point;
-using Zentafen.LibSymbol.Symbol.Helpers;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 
@@ -22,17 +21,17 @@ namespace Zentafen.LibSymbol.Symbol
             Width     = 1;
             Color     = new SymbolColor(System.Drawing.Color.Black);
             // The None style is drawn as a solid line in the preview, through the default branch.
-            LineStyle = LineSymbolStyle.None;
+            LineStyle = LineSymbolStyle.NotSet;
         }
 
-        public SimpleLineSymbol(double width, SymbolColor color, LineSymbolStyle lineSymbolStyle = LineSymbolStyle.None)
+        public SimpleLineSymbol(double width, SymbolColor color, LineSymbolStyle lineSymbolStyle = LineSymbolStyle.NotSet)
         {
             Width     = width;
             Color     = color;
             LineStyle = lineSymbolStyle;
         }
 
-        public SimpleLineSymbol(double width, System.Windows.Media.Color color, LineSymbolStyle lineSymbolStyle = LineSymbolStyle.None)
+        public SimpleLineSymbol(double width, System.Windows.Media.Color color, LineSymbolStyle lineSymbolStyle = LineSymbolStyle.NotSet)
         {
             Width     = width;
             Color     = new SymbolColor(color);
@@ -129,7 +128,7 @@ namespace Zentafen.LibSymbol.Symbol
                 case LineSymbolStyle.Solid:
                     DrawingGuidedLine(dc, pen, new System.Windows.Point(2, h2), new System.Windows.Point(bitmap.Width - 2, h2));
                     break;
-                case LineSymbolStyle.Dash:
+                case LineSymbolStyle.Dashed:
                     {
                         // The dash is a quarter of the width (4 pixels) followed by a 4-pixel gap.
                         // At 16 pixels this draws 2 to 6, then 10 to 14.
@@ -138,7 +137,7 @@ namespace Zentafen.LibSymbol.Symbol
                         DrawingGuidedLine(dc, pen, new System.Windows.Point(2 + dw + 4, h2), new System.Windows.Point(bitmap.Width - 2, h2));
                     }
                     break;
-                case LineSymbolStyle.Point:
+                case LineSymbolStyle.Dotted:
                     // The line is stopped 3 pixels short of the other styles so that this style
                     // looks different in the legend.
                     DrawingGuidedLine(dc, pen, new System.Windows.Point(2, h2), new System.Windows.Point(bitmap.Width - 5, h2));
