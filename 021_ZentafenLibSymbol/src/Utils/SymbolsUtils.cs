@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Zentafen.Db.Common;
 using Zentafen.LibSymbol.Symbol;
 using MediaColor = System.Windows.Media.Color;
@@ -41,6 +42,40 @@ public static partial class SymbolsUtils
     {
         var format = "F" + Decimals(maxValue);
         return $"{lowValue.ToString(format, CultureInfo.InvariantCulture)} - {highValue.ToString(format, CultureInfo.InvariantCulture)}";
+    }
+
+    // A double-quoted or single-quoted text, or a bracketed field name.
+    private static readonly Regex ExpressionPart = new Regex("\"([^\"]*)\"|'([^']*)'|\\[([^\\]]*)\\]");
+
+    /// <summary>
+    /// A map-engine filter as a QGIS filter: [field] becomes "field" and "text" becomes 'text',
+    /// e.g. [Class] = "Pit" gives "Class" = 'Pit'.
+    /// </summary>
+    public static string ExpressionToQgisFilter(string expression)
+    {
+        if (expression == null) return null;
+        return ExpressionPart.Replace(expression, m => m.Groups[3].Success ? $"\"{m.Groups[3].Value}\"" : m.Groups[1].Success ? $"'{m.Groups[1].Value}'" : m.Value);
+    }
+
+    /// <summary>
+    /// A QGIS label expression as a map-engine one: "field" becomes [field], 'text' becomes "text"
+    /// and the concatenation || becomes +, e.g. "Name" || ' ' || "Id" gives [Name] + " " + [Id].
+    /// </summary>
+    public static string ProcessFilter(string expression)
+    {
+        if (expression == null) return null;
+        var parts = ExpressionPart.Replace(expression, m => m.Groups[1].Success ? $"[{m.Groups[1].Value}]" : m.Groups[2].Success ? $"\"{m.Groups[2].Value}\"" : m.Value);
+        return parts.Replace("||", "+");
+    }
+
+    /// <summary>
+    /// The first field named in a QGIS expression ("field" or [field]); false when there is none.
+    /// </summary>
+    public static bool ExtractFieldName(string expression, out string fieldName)
+    {
+        var match = expression == null ? null : ExpressionPart.Matches(expression).FirstOrDefault(m => !m.Groups[2].Success);
+        fieldName = match == null ? null : match.Groups[1].Success ? match.Groups[1].Value : match.Groups[3].Value;
+        return fieldName != null;
     }
 
     private static SymbolColor FromDbColor(int dbColor)
