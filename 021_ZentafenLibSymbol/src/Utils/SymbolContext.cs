@@ -7,5 +7,6 @@ public enum SymbolContext
 { 
     ContentTreeItemPreview, 
     UniqueValueList,
+    ItemList = UniqueValueList,
     SymbolPreview,
 }

@@ -1,4 +1,3 @@
-using Zentafen.LibSymbol.SymbolDeviceContext;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Media;
 using Zentafen.LibSymbol.Data;
-using Zentafen.LibSymbol.ViewModels;
 using MapWinGIS;
 using Colors = System.Windows.Media.Colors;
 

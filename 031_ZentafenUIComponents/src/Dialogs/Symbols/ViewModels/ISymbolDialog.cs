@@ -1,9 +1,7 @@
 using Zentafen.Db.Common;
 using Zentafen.Imaging;
 using Zentafen.LibSymbol.Data;
-using Zentafen.LibSymbol.Renderer;
 using Zentafen.LibSymbol.Symbol;
-using Zentafen.LibSymbol.Theme;
 using Zentafen.UIComponents.Components.Symbols.ViewModels;
 using System.Windows.Controls;
 
