@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 
 using Zentafen.Db.Common.Entities;
 using Zentafen.Db.Common.Properties;
@@ -865,8 +866,8 @@ namespace Zentafen.Db.Common.Data
 
 				// ReadConfig returns null on error. The resulting exception is caught below,
 				// leaving Mode and StreamCount as they were.
-				if (keys.ContainsKey("mode"))
-					Mode = keys["mode"].ToJsonDataAccessMode();
+				if (keys.ContainsKey("Mode"))
+					Mode = keys["Mode"].ToJsonDataAccessMode();
 				else
 					Mode = JsonDataAccessMode.NotSet;
 
