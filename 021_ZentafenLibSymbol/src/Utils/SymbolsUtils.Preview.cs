@@ -66,4 +66,26 @@ public static partial class SymbolsUtils
         bitmap.Render(visual);
         return ImgUtils.ToBitmapImage(bitmap);
     }
+
+    /// <summary>
+    /// The glyph of a font-character marker over the background colour (transparent without one);
+    /// null when the glyph cannot be drawn.
+    /// </summary>
+    public static RenderTargetBitmap RenderCharacterMarkerSymbol(ICharacterMarkerSymbol symbol, Color? backColor)
+    {
+        var icon = symbol.MakeSymbolInfos().FirstOrDefault()?.SymbolIcon;
+        if (icon == null)
+            return null;
+        var visual = new DrawingVisual();
+        using (var dc = visual.RenderOpen())
+        {
+            var rect = new Rect(0, 0, icon.Width, icon.Height);
+            if (backColor.HasValue)
+                dc.DrawRectangle(new SolidColorBrush(backColor.Value), null, rect);
+            dc.DrawImage(icon, rect);
+        }
+        var bitmap = new RenderTargetBitmap(icon.PixelWidth, icon.PixelHeight, 96, 96, PixelFormats.Pbgra32);
+        bitmap.Render(visual);
+        return bitmap;
+    }
 }
