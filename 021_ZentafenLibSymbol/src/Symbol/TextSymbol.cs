@@ -17,6 +17,25 @@ public class TextSymbol : Symbol, ITextSymbol
         Font = "Arial";
     }
 
+    /// <summary>
+    /// The text of a map label, styled by its label category.
+    /// </summary>
+    public TextSymbol(MapWinGIS.Label label, MapWinGIS.LabelCategory category)
+    {
+        X = label.x;
+        Y = label.y;
+        Text = label.Text;
+        Angle = label.Rotation;
+        CategoryIndex = label.Category;
+        Font = category.FontName;
+        Size = category.FontSize;
+        var color = (int)category.FontColor;
+        Color = new SymbolColor { Red = (byte)(color & 0xFF), Green = (byte)((color >> 8) & 0xFF), Blue = (byte)((color >> 16) & 0xFF) };
+        Bold = category.FontBold;
+        Italic = category.FontItalic;
+        Underlined = category.FontUnderline;
+    }
+
     public override LibSymbolType SymbolType => LibSymbolType.SimpleMarkerSymbol;
 
     public override GeoObjectType GeoObjectType
