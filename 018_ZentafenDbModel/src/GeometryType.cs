@@ -85,12 +85,14 @@ namespace Zentafen.DbModel
         }
 
         /// <summary>
-        /// Only null is written here; a non-null geometry adds no parameter value in this method.
+        /// A geometry is written as hex EWKB text, which PostGIS casts to geometry.
         /// </summary>
         public void NullSafeSet(DbCommand cmd, object value, int index, ISessionImplementor session)
         {
             if (value == null)
                 NHibernateUtil.String.NullSafeSet(cmd, null, index, session);
+            else
+                NHibernateUtil.String.NullSafeSet(cmd, DAO.DataDAO.ByteArrayToString(new PostGisWriter().Write((Geometry)value)), index, session);
         }
 
         public object Replace(object original, object target, object owner)

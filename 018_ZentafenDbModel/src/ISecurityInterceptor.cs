@@ -75,7 +75,7 @@ namespace Zentafen.DbModel
 		/// <summary>
 		/// Returning null lets NHibernate create the instance itself.
 		/// </summary>
-		object Instantiate(string clazz, EntityMode entityMode, object id);
+		object Instantiate(string clazz, object id);
 		/// <summary>
 		/// Returning null lets NHibernate work out the entity name.
 		/// </summary>

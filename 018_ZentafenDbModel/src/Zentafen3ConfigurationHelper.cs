@@ -17,8 +17,9 @@ namespace Zentafen.DbModel
 		    new Db.Common.CustomPrincipal();
 			var cfg = new Configuration();
 
-            //use web.config or app.config for connection string
-		    cfg.Configure();
+            // PostgreSQL's dialect and driver; the connection string is the session's (NHibernateHelper.BuildConfiguration).
+		    cfg.SetProperty(NHibernate.Cfg.Environment.Dialect, typeof(NHibernate.Dialect.PostgreSQL83Dialect).AssemblyQualifiedName);
+		    cfg.SetProperty(NHibernate.Cfg.Environment.ConnectionDriver, typeof(NHibernate.Driver.NpgsqlDriver).AssemblyQualifiedName);
 
             ApplyConfiguration(cfg);
 
@@ -60,6 +61,7 @@ namespace Zentafen.DbModel
 			configuration.AddXml(AttributeValue.MappingXml.ToString());
 			configuration.AddXml(HistoricGeoObject.MappingXml.ToString());
 			configuration.AddXml(GeoRel.MappingXml.ToString());
+			configuration.AddXml(GeoObjectRule.MappingXml.ToString());
 
 	        var asm = typeof(Zentafen3ConfigurationHelper).Assembly;
             // Also picks up any embedded mapping resources in this assembly, in addition to the

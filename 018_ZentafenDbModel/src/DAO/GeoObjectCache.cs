@@ -19,7 +19,7 @@ namespace Zentafen.DbModel.DAO
 
         public Zentafen.DbModel.Entities.Object? Object { get; set; } = relObject as Zentafen.DbModel.Entities.Object;
 
-        public Geometry Geometry { get; set; } = geoObject.Geometry;
+        public NetTopologySuite.Geometries.Geometry Geometry { get; set; } = geoObject.Geometry;
 
         public bool Equals(Zentafen.DbModel.Entities.GeoObject geoObject)
         {

@@ -103,7 +103,7 @@ namespace Zentafen.DbModel.Entities
 					@"<?xml version='1.0' encoding='utf-8' ?>
 <hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'
                    assembly='" + typeof(AlternativeMember).Assembly.GetName().Name + @"'
-                   namespace='Intrasis.DbModel.Entities'
+                   namespace='Zentafen.DbModel.Entities'
                    >
   <class name='AlternativeMember'
          table='`AlternativeMember`'

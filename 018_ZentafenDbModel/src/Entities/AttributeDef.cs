@@ -123,7 +123,7 @@ public class AttributeDef : DefinitionSubclassBase, IAttributeDef
 @"<?xml version='1.0' encoding='utf-8' ?>
 <hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'
                    assembly='" + typeof(AttributeDef).Assembly.GetName().Name + @"'
-                   namespace='Intrasis.DbModel.Entities'
+                   namespace='Zentafen.DbModel.Entities'
                    >
   <class name='AttributeDef'
          table='`AttributeDef`'

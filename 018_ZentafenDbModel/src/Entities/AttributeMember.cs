@@ -169,7 +169,7 @@ public class AttributeMember : PersistentBase, IAttributeMember
 @"<?xml version='1.0' encoding='utf-8' ?>
 <hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'
                    assembly='" + typeof(AttributeMember).Assembly.GetName().Name + @"'
-                   namespace='Intrasis.DbModel.Entities'
+                   namespace='Zentafen.DbModel.Entities'
                    >
   <class name='AttributeMember'
          table='`AttributeMember`'

@@ -198,7 +198,7 @@ namespace Zentafen.DbModel.Entities
       get
       {
         XDocument mapping = XDocument.Parse("<?xml version=\'1.0\' encoding=\'utf-8\' ?>\r\n<hibernate-mapping xmlns=\'urn:nhibernate-mappi" +
-            "ng-2.2\'\r\n                   assembly=\'" + typeof(Definition).Assembly.GetName().Name + "\'\r\n                   namespace=\'Intrasis.DbModel.Entities\'\r\n       " +
+            "ng-2.2\'\r\n                   assembly=\'" + typeof(Definition).Assembly.GetName().Name + "\'\r\n                   namespace=\'Zentafen.DbModel.Entities\'\r\n       " +
             "            >\r\n  <class name=\'Definition\'\r\n         table=\'`Definition`\'\r\n         >\r\n   " +
             " <id name=\'MetaId\'\r\n        column=\'`MetaId`\'\r\n        >\r\n      <generator class=\'seque" +
             "nce\'>\r\n        <param name=\'sequence\'>definition_metaid_seq</param>\r\n      </generator>" +

@@ -70,7 +70,7 @@ public class DefinitionEventRel : PersistentBase, IDefinitionEventRel
 		get
 		{
 			XDocument mapping = XDocument.Parse("<?xml version='1.0' encoding='utf-8' ?>\r\n<hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'\r\n " +
-			  "                  assembly='" + typeof(DefinitionEventRel).Assembly.GetName().Name + "'\r\n                   namespace='Intrasis.DbModel.Entities'\r\n     " +
+			  "                  assembly='" + typeof(DefinitionEventRel).Assembly.GetName().Name + "'\r\n                   namespace='Zentafen.DbModel.Entities'\r\n     " +
 			  "              >\r\n  <class name='DefinitionEventRel'\r\n         table='`DefinitionEventRel`'\r\n         dynamic-insert='true'\r\n     " +
 			  "    >\r\n    <composite-id>\r\n      <key-property name='EventId'\r\n                    column='`EventId" +
 			  "`'\r\n                    />\r\n      <key-property name='DefinitionId'\r\n                    colum" +

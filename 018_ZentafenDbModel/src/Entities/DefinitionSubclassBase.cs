@@ -19,3 +19,13 @@ public class DefinitionSubclassBase : PersistentBase
 	}
 }
 }
+
+namespace Zentafen.DbModel.Entities
+{
+/// <summary>
+/// The form ObjectDef and RelationDef derive from, naming themselves.
+/// </summary>
+public class DefinitionSubclassBase<T> : DefinitionSubclassBase
+{
+}
+}

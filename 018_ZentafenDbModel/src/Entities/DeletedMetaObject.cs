@@ -53,7 +53,7 @@ namespace Zentafen.DbModel.Entities
       get
       {
         XDocument mapping = XDocument.Parse("<?xml version=\'1.0\' encoding=\'utf-8\' ?>\r\n<hibernate-mapping xmlns=\'urn:nhibernate-mappi" +
-            "ng-2.2\'\r\n                   assembly=\'" + typeof(DeletedMetaObject).Assembly.GetName().Name + "\'\r\n                   namespace=\'Intrasis.DbModel.Entities\'\r\n       " +
+            "ng-2.2\'\r\n                   assembly=\'" + typeof(DeletedMetaObject).Assembly.GetName().Name + "\'\r\n                   namespace=\'Zentafen.DbModel.Entities\'\r\n       " +
             "            >\r\n  <class name=\'DeletedMetaObject\'\r\n         table=\'`DeletedMetaObject`\'\r\n         " +
             ">\r\n    <id name=\'EventId\'\r\n        column=\'`EventId`\'\r\n        >\r\n      <generator class=" +
             "\'foreign\'>\r\n        <param name=\'property\'>Event</param>\r\n      </generator>\r\n    </id>\r" +

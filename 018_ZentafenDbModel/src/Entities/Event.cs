@@ -95,7 +95,7 @@ namespace Zentafen.DbModel.Entities
       get
       {
         XDocument mapping = XDocument.Parse("<?xml version='1.0' encoding='utf-8' ?>\r\n<hibernate-mapping xmlns='urn:nhibernate-mapping-2" +
-            ".2'\r\n                   assembly='" + typeof(Event).Assembly.GetName().Name + "'\r\n                   namespace='Intrasis.DbModel.Entities'\r\n           " +
+            ".2'\r\n                   assembly='" + typeof(Event).Assembly.GetName().Name + "'\r\n                   namespace='Zentafen.DbModel.Entities'\r\n           " +
             "        >\r\n  <class name='Event'\r\n         table='`Event`'\r\n         dynamic-insert='true'\r\n " +
             "        >\r\n    <id name='EventId'\r\n        column='`EventId`'\r\n        >\r\n      <generator cl" +
             "ass='sequence'>\r\n        <param name='sequence'>event_eventid_seq</param>\r\n      </generator>" +

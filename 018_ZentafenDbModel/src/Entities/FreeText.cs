@@ -68,7 +68,7 @@ public class FreeText : IFreeText
 				"<?xml version='1.0' encoding='utf-8' ?>\r\n" +
 				"<hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'\r\n" +
 				"                   assembly='" + typeof(FreeText).Assembly.GetName().Name + "'\r\n" +
-				"                   namespace='Intrasis.DbModel.Entities'\r\n" +
+				"                   namespace='Zentafen.DbModel.Entities'\r\n" +
 				"                   >\r\n" +
 				"  <class name='FreeText'\r\n" +
 				"         table='`FreeText`'\r\n" +

@@ -76,7 +76,7 @@ public class GeoObject : IGeoObject
 	/// <summary>FK.  See database documentation for more information.</summary>
 	public virtual int? SymbolId { get; set; }
 
-	public virtual Geometry Geometry { get; set; }
+	public virtual NetTopologySuite.Geometries.Geometry Geometry { get; set; }
 
 	public virtual Raster Raster { get; set; }
 
@@ -118,7 +118,7 @@ public class GeoObject : IGeoObject
 				"<?xml version='1.0' encoding='utf-8' ?>\r\n" +
 				"<hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'\r\n" +
 				"                   assembly='" + typeof(GeoObject).Assembly.GetName().Name + "'\r\n" +
-				"                   namespace='Intrasis.DbModel.Entities'\r\n" +
+				"                   namespace='Zentafen.DbModel.Entities'\r\n" +
 				"                   >\r\n" +
 				"  <class name='GeoObject'\r\n" +
 				"         table='`GeoObject`'\r\n" +
@@ -139,11 +139,11 @@ public class GeoObject : IGeoObject
 				"              />\r\n" +
 				"    <property name='Geometry'\r\n" +
 				"              column='`the_geom`'\r\n" +
-				"              type='Intrasis.DbModel.GeometryType,Intrasis.DbModel'\r\n" +
+				"              type='Zentafen.DbModel.GeometryType,Zentafen.Library'\r\n" +
 				"              />\r\n" +
 				"    <property name='Raster'\r\n" +
 				"              column='`the_raster`'\r\n" +
-				"              type='Intrasis.DbModel.RasterType,Intrasis.DbModel'\r\n" +
+				"              type='Zentafen.DbModel.RasterType,Zentafen.Library'\r\n" +
 				"              />\r\n" +
 				"\r\n" +
 				"    <bag name='GeoRels'\r\n" +

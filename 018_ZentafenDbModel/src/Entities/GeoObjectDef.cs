@@ -105,7 +105,7 @@ public class GeoObjectDef : DefinitionSubclassBase, IGeoObjectDef
 				"<?xml version='1.0' encoding='utf-8' ?>\r\n" +
 				"<hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'\r\n" +
 				"                   assembly='" + typeof(GeoObjectDef).Assembly.GetName().Name + "'\r\n" +
-				"                   namespace='Intrasis.DbModel.Entities'\r\n" +
+				"                   namespace='Zentafen.DbModel.Entities'\r\n" +
 				"                   >\r\n" +
 				"  <class name='GeoObjectDef'\r\n" +
 				"         table='`GeoObjectDef`'\r\n" +

@@ -106,7 +106,7 @@ public class GeoRel : PersistentBase, IGeoRel
 				"<?xml version='1.0' encoding='utf-8' ?>\r\n" +
 				"<hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'\r\n" +
 				"                   assembly='" + typeof(GeoRel).Assembly.GetName().Name + "'\r\n" +
-				"                   namespace='Intrasis.DbModel.Entities'\r\n" +
+				"                   namespace='Zentafen.DbModel.Entities'\r\n" +
 				"                   >\r\n" +
 				"  <class name='GeoRel'\r\n" +
 				"         table='`GeoRel`'\r\n" +

@@ -47,7 +47,7 @@ public class GraduateSymbolDef : IGraduateSymbolDef
 				"<?xml version='1.0' encoding='utf-8' ?>\r\n" +
 				"<hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'\r\n" +
 				"                   assembly='" + typeof(GraduateSymbolDef).Assembly.GetName().Name + "'\r\n" +
-				"                   namespace='Intrasis.DbModel.Entities'\r\n" +
+				"                   namespace='Zentafen.DbModel.Entities'\r\n" +
 				"                   >\r\n" +
 				"  <class name='GraduateSymbolDef'\r\n" +
 				"         table='`GraduateSymbolDef`'\r\n" +

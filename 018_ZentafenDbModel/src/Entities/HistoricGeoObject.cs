@@ -39,7 +39,7 @@ public class HistoricGeoObject : PersistentBase, IHistoricGeoObject
 	public virtual int? SymbolId { get; set; }
 
 
-	public virtual Geometry Geometry { get; set; }
+	public virtual NetTopologySuite.Geometries.Geometry Geometry { get; set; }
 
 
 	public virtual Raster Raster { get; set; }
@@ -66,7 +66,7 @@ public class HistoricGeoObject : PersistentBase, IHistoricGeoObject
 				"<?xml version='1.0' encoding='utf-8' ?>\r\n" +
 				"<hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'\r\n" +
 				"                   assembly='" + typeof(HistoricGeoObject).Assembly.GetName().Name + "'\r\n" +
-				"                   namespace='Intrasis.DbModel.Entities'\r\n" +
+				"                   namespace='Zentafen.DbModel.Entities'\r\n" +
 				"                   >\r\n" +
 				"  <class name='HistoricGeoObject'\r\n" +
 				"         table='`HistoricGeoObject`'\r\n" +
@@ -92,11 +92,11 @@ public class HistoricGeoObject : PersistentBase, IHistoricGeoObject
 				"              />\r\n" +
 				"    <property name='Geometry'\r\n" +
 				"              column='`the_geom`'\r\n" +
-				"              type='Intrasis.DbModel.GeometryType,Intrasis.DbModel'\r\n" +
+				"              type='Zentafen.DbModel.GeometryType,Zentafen.Library'\r\n" +
 				"              />\r\n" +
 				"    <property name='Raster'\r\n" +
 				"              column='`the_raster`'\r\n" +
-				"              type='Intrasis.DbModel.RasterType,Intrasis.DbModel'\r\n" +
+				"              type='Zentafen.DbModel.RasterType,Zentafen.Library'\r\n" +
 				"              />\r\n" +
 				"    <many-to-one name='Event' class='Event' column='`EventId`' />\r\n" +
 				"  </class>\r\n" +

@@ -71,7 +71,7 @@ public class InfoGroupDef : DefinitionSubclassBase, IInfoGroupDef
 				"<?xml version='1.0' encoding='utf-8' ?>\r\n" +
 				"<hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'\r\n" +
 				"                   assembly='" + typeof(InfoGroupDef).Assembly.GetName().Name + "'\r\n" +
-				"                   namespace='Intrasis.DbModel.Entities'\r\n" +
+				"                   namespace='Zentafen.DbModel.Entities'\r\n" +
 				"                   >\r\n" +
 				"  <class name='InfoGroupDef'\r\n" +
 				"         table='`InfoGroupDef`'\r\n" +

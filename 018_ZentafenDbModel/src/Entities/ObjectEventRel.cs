@@ -105,7 +105,7 @@ namespace Zentafen.DbModel.Entities
 					@"<?xml version='1.0' encoding='utf-8' ?>
 <hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'
                    assembly='" + typeof (ObjectEventRel).Assembly.GetName().Name + @"'
-                   namespace='Intrasis.DbModel.Entities'
+                   namespace='Zentafen.DbModel.Entities'
                    >
   <class name='ObjectEventRel'
          table='`ObjectEventRel`'

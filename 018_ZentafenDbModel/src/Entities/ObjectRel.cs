@@ -113,7 +113,7 @@ namespace Zentafen.DbModel.Entities
 					@"<?xml version='1.0' encoding='utf-8' ?>
 <hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'
                    assembly='" + typeof (ObjectRel).Assembly.GetName().Name + @"'
-                   namespace='Intrasis.DbModel.Entities'
+                   namespace='Zentafen.DbModel.Entities'
                    >
   <class name='ObjectRel'
          table='`ObjectRel`'

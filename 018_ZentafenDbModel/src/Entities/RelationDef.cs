@@ -73,7 +73,7 @@ namespace Zentafen.DbModel.Entities
 					@"<?xml version='1.0' encoding='utf-8' ?>
 <hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'
                    assembly='" + typeof (RelationDef).Assembly.GetName().Name + @"'
-                   namespace='Intrasis.DbModel.Entities'
+                   namespace='Zentafen.DbModel.Entities'
                    >
   <class name='RelationDef'
          table='`RelationDef`'
