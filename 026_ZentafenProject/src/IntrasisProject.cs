@@ -328,7 +328,7 @@ namespace Zentafen.Project
         {
             _name = name;
             CreationDate = System.DateTime.Now;
-            _dataFolder = IntrasisOptions.DefaultDatabasePath;
+            _dataFolder = ZentafenOptions.DefaultDatabasePath;
             InitializeContents();
 
             Version = new XmlVersionInfo();

@@ -119,7 +119,7 @@ public partial class GISViewControlManager
             _startLoadingMap = Kernel32.GetTickCount();
             _mapFileStartedLoading = GisViewContent.MapFileName;
             // Makes LoadMapFile turn off shared OGR connections while loading.
-            IntrasisOptions.QlrDynamicLoading = true;
+            ZentafenOptions.QlrDynamicLoading = true;
             Extents extents = null;
 
             // The load runs on a worker task while UI messages keep being pumped, so the window

@@ -49,7 +49,7 @@ public partial class GISViewControlManager
 				return -1;
 
 			// Shared OGR connections are turned off while QLR layers load dynamically.
-			MapSettings.OgrShareConnection = !IntrasisOptions.QlrDynamicLoading;
+			MapSettings.OgrShareConnection = !ZentafenOptions.QlrDynamicLoading;
 			dataContext.SetIsLoadingProgress(false, true);
 			var qgsProject = QGisImport.LoadQGisProject(mapFileName);
 			if ((qgsProject?.ProjectLayers == null) || (qgsProject.LayerTreeGroup?.Layers == null))

@@ -166,8 +166,8 @@ namespace Zentafen.IntrasisApp.ViewModels
 
             _dbEventListener = new DbEventListener(DbEventUpdateHandler);
 
-            EnableExtraDrawTools = IntrasisOptions.GetEnableAllDrawTools();
-            IsDebugBuild = IntrasisOptions.GetEnableDebugTools();
+            EnableExtraDrawTools = ZentafenOptions.GetEnableAllDrawTools();
+            IsDebugBuild = ZentafenOptions.GetEnableDebugTools();
 
             #region
 
@@ -292,7 +292,7 @@ namespace Zentafen.IntrasisApp.ViewModels
             // Enable reading of external config files for getting world file positions for texture coordinates.
             Environment.SetEnvironmentVariable("GDAL_GEOREF_SOURCES", "WORLDFILE,PAM,INTERNAL,TABFILE,XML");
 
-            string logFile = IntrasisOptions.TileRequestsLogFile;
+            string logFile = ZentafenOptions.TileRequestsLogFile;
             if (logFile != null)
             {
                 MapSettings.LogTileErrorsOnly = false;
@@ -429,10 +429,10 @@ namespace Zentafen.IntrasisApp.ViewModels
 
         public bool Use3DEnvironment
         {
-            get { return IntrasisOptions.Instance.Use3D; }
+            get { return ZentafenOptions.Instance.Use3D; }
             set
             {
-                IntrasisOptions.Instance.Use3D = value;
+                ZentafenOptions.Instance.Use3D = value;
                 OnPropertyChanged(Use3DEnvironmentProperty);
             }
         }
@@ -449,7 +449,7 @@ namespace Zentafen.IntrasisApp.ViewModels
             }
         }
 
-        public bool Use3D => Map3DEngine.Have3DSupport && IntrasisOptions.Instance.Use3D;
+        public bool Use3D => Map3DEngine.Have3DSupport && ZentafenOptions.Instance.Use3D;
 
         /// <summary>
         /// Checking this property also raises change notifications when its value differs from the
@@ -2726,7 +2726,7 @@ namespace Zentafen.IntrasisApp.ViewModels
             }
             using (new BusySection())
             {
-                if (!IntrasisOptions.GetDisableSaveProgressBar())
+                if (!ZentafenOptions.GetDisableSaveProgressBar())
                 {
                     ProgressDialogManager.ShowProgress(this, Strings.SavingProject, Strings.SavingProject, ProgressType.Busy);
                 }
@@ -2743,7 +2743,7 @@ namespace Zentafen.IntrasisApp.ViewModels
         /// </summary>
         private void SaveProjectAction(object param)
         {
-            if (!IntrasisOptions.GetDisableSaveProgressBar())
+            if (!ZentafenOptions.GetDisableSaveProgressBar())
             {
                 ProgressDialogManager.ShowProgress(this, Strings.SavingProject, Strings.SavingProject, ProgressType.Busy);
             }

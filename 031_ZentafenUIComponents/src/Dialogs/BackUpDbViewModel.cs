@@ -82,7 +82,7 @@ public class BackUpDbViewModel : BaseDialogViewModel
             FileName = fileName,
             DefaultExt = ".zip",
             Filter = Strings.ZipFilesFilter,
-            InitialDirectory = IntrasisOptions.DefaultDataPath
+            InitialDirectory = ZentafenOptions.DefaultDataPath
         };
 
         if (DialogService.Instance.ShowSaveFileDialog(this, saveFileDialog) != true)

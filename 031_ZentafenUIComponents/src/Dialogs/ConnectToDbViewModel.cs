@@ -195,7 +195,7 @@ public class ConnectToDbViewModel : BaseDialogViewModel
             DefaultExt = ".idf",
             Filter = Strings.IdfFileFilter,
             Title = Strings.SelectIntrasisSiteDatabaseFile,
-            InitialDirectory = IntrasisOptions.DefaultDatabasePath
+            InitialDirectory = ZentafenOptions.DefaultDatabasePath
         };
 
         if (DialogService.Instance.ShowOpenFileDialog(this, openFileDialog) != true)

@@ -126,7 +126,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             }
             else
             {
-                folderBrowserDialogViewModel.SelectedPath = IntrasisOptions.GetInitialFolder(OpenType.ConfigFile);
+                folderBrowserDialogViewModel.SelectedPath = ZentafenOptions.GetInitialFolder(OpenType.ConfigFile);
             }
 
             if (string.IsNullOrWhiteSpace(folderBrowserDialogViewModel.SelectedPath))
@@ -137,7 +137,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             }
             if (string.IsNullOrWhiteSpace(folderBrowserDialogViewModel.SelectedPath))
             {
-                folderBrowserDialogViewModel.SelectedPath = IntrasisOptions.DefaultDataPath;
+                folderBrowserDialogViewModel.SelectedPath = ZentafenOptions.DefaultDataPath;
             }
 
             var result = DialogService.Instance.ShowFolderBrowserDialog(this, folderBrowserDialogViewModel);
@@ -146,7 +146,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             if (result.HasValue && result.Value)
             {
                 Path = folderBrowserDialogViewModel.SelectedPath;
-                IntrasisOptions.SetInitialFolder(OpenType.ConfigFile, Path);
+                ZentafenOptions.SetInitialFolder(OpenType.ConfigFile, Path);
             }
         }
     }

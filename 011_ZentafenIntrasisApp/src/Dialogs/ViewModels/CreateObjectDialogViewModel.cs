@@ -156,7 +156,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 
         public int FontSize
         {
-            get { return IntrasisOptions.Instance.WindowTextSize; }
+            get { return ZentafenOptions.Instance.WindowTextSize; }
         }
 
         public ObservableCollection<AttributeBaseItemViewModel> AttributeItems { get; }

@@ -150,7 +150,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             return false;
         }
 
-        public int FontSize => IntrasisOptions.Instance.WindowTextSize;
+        public int FontSize => ZentafenOptions.Instance.WindowTextSize;
 
         public List<MenuItem> ContextMenu { get; }
 

@@ -26,7 +26,7 @@ public class CreateShapeFileViewModel : BaseDialogViewModel
         _dbSession = dbSession;
 
         // The default path always has a non-empty file name, so OK is enabled from the start.
-        ShapefilePath = Path.Combine(IntrasisOptions.DefaultDataPath, Strings.Untitled + ".shp");
+        ShapefilePath = Path.Combine(ZentafenOptions.DefaultDataPath, Strings.Untitled + ".shp");
 
         CancelCommand = new RelayCommand(_ => DialogResult = false);
         // OK stays disabled while the path is empty; the setter below forces WPF to re-query this.
@@ -157,7 +157,7 @@ public class CreateShapeFileViewModel : BaseDialogViewModel
             }
 
         if (string.IsNullOrWhiteSpace(fileDialogParameters.InitialDirectory))
-            fileDialogParameters.InitialDirectory = Path.GetDirectoryName(IntrasisOptions.DefaultDataPath);
+            fileDialogParameters.InitialDirectory = Path.GetDirectoryName(ZentafenOptions.DefaultDataPath);
         // Keeps the current extension, normally .shp, as the one appended to a bare file name.
         fileDialogParameters.DefaultExt = Path.GetExtension(ShapefilePath);
         fileDialogParameters.Title = Strings.SaveToFile;

@@ -480,7 +480,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels {
           // The GTrans names use "SWEREF 99" with a space, so the project name is normalized to
           // find the chain.
           string geoNamesSystemMapping = systemCoordinateSystemName.Replace("SWEREF99", "SWEREF 99");
-          string gTransPath = System.IO.Path.Combine(IntrasisOptions.IntrasisInstallPath, "GTransLibData");
+          string gTransPath = System.IO.Path.Combine(ZentafenOptions.ZentafenInstallPath, "GTransLibData");
           var helper = new GTransHelper(gTransPath);
           helper.setDatabase(System.IO.Path.Combine(gTransPath, "Databases", "SWEREF_99+RH_2000.gdb"));
           if (!helper.hasDatabaseConnection()) {
@@ -508,7 +508,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels {
 
           ClsRDnapTrans rDnapTrans = new ClsRDnapTrans();
 
-          string rdnapTransPath = System.IO.Path.Combine(IntrasisOptions.IntrasisInstallPath, "RDNAPTRANS2018");
+          string rdnapTransPath = System.IO.Path.Combine(ZentafenOptions.ZentafenInstallPath, "RDNAPTRANS2018");
           string rdCorrPath = System.IO.Path.Combine(rdnapTransPath, "rdcorr2018.txt"); //Transformation grid UV => N
           // Both grids must load before the transformer is returned. The first file is the RD
           // correction grid and the second is the geoid grid, passed to Load_grid_file with the

@@ -526,7 +526,7 @@ public class NewTableDialogViewModel : BaseDialogViewModel
 			// The check for an existing name uses the cleaned name, since that is what gets
 			// written to the geodatabase.
 			var tableName = Map.Utils.MapUtils.CleanName(TableName, false);
-			var fileName = IntrasisOptions.GeoDatabaseFolder;
+			var fileName = ZentafenOptions.GeoDatabaseFolder;
 			if (Map.Utils.MapUtils.NameExistInGdb(tableName, fileName)) {
 				var msg = string.Format(Strings.TheName_0_AlreadyExistInTheGeodatabase, tableName);
 				DialogService.Instance.ShowMessageBox(this, msg, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Information);

@@ -271,29 +271,29 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 		#endregion
 
 		/// <summary>
-		/// Copies every option from the shared IntrasisOptions instance into local fields so edits
+		/// Copies every option from the shared ZentafenOptions instance into local fields so edits
 		/// stay private to the dialog until OK writes them back.
 		/// </summary>
 		public OptionsViewModel()
 		{
-			SelectionColor = IntrasisOptions.Instance.SelectionColor;
-			GISViewColor = IntrasisOptions.Instance.GisViewColor;
-			DbViewColor = IntrasisOptions.Instance.DbViewColor;
-			IntrasisTableColor = IntrasisOptions.Instance.IntrasisTableColor;
-			TableTabColor = IntrasisOptions.Instance.TableTabColor;
+			SelectionColor = ZentafenOptions.Instance.SelectionColor;
+			GISViewColor = ZentafenOptions.Instance.GisViewColor;
+			DbViewColor = ZentafenOptions.Instance.DbViewColor;
+			IntrasisTableColor = ZentafenOptions.Instance.IntrasisTableColor;
+			TableTabColor = ZentafenOptions.Instance.TableTabColor;
 			// Sizes are turned into strings so the view can bind them to text input; Ok parses
 			// them back to int.
-			TableTextSize = IntrasisOptions.Instance.TableTextSize.ToString();
-			WindowTextSize = IntrasisOptions.Instance.WindowTextSize.ToString();
-			TextTabTextSize = IntrasisOptions.Instance.TextTabTextSize.ToString();
+			TableTextSize = ZentafenOptions.Instance.TableTextSize.ToString();
+			WindowTextSize = ZentafenOptions.Instance.WindowTextSize.ToString();
+			TextTabTextSize = ZentafenOptions.Instance.TextTabTextSize.ToString();
 			// Matches the stored font name against the installed font list by Source; if no
 			// installed font matches, TextTabFont stays null and the stored font name is kept
 			// unchanged on OK.
-			var ft = (new FontList()).FirstOrDefault(ft => ft.Source == IntrasisOptions.Instance.TextTabFont);
+			var ft = (new FontList()).FirstOrDefault(ft => ft.Source == ZentafenOptions.Instance.TextTabFont);
 			if (ft != null) TextTabFont = ft;
-			GpsAutoPan = IntrasisOptions.Instance.GpsAutoPan;
-			Use3DEnvironment = IntrasisOptions.Instance.Use3D;
-			DefaultLayoutTemplate = IntrasisOptions.Instance.DefaultLayoutTemplate;
+			GpsAutoPan = ZentafenOptions.Instance.GpsAutoPan;
+			Use3DEnvironment = ZentafenOptions.Instance.Use3D;
+			DefaultLayoutTemplate = ZentafenOptions.Instance.DefaultLayoutTemplate;
 
 			SelectionColorCommand = new RelayCommand(OnSelectionColor);
 			GISViewColorCommand = new RelayCommand(OnGISViewColor);
@@ -310,34 +310,34 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 			DialogResult = false;
 		}
 		/// <summary>
-		/// Writes all local values back to IntrasisOptions and persists them with Save before
+		/// Writes all local values back to ZentafenOptions and persists them with Save before
 		/// closing with a true result; Cancel touches nothing, so its edits are simply dropped.
 		/// </summary>
 		private void Ok(object obj)
 		{
-			IntrasisOptions.Instance.SelectionColor = _selectionColor;
-			IntrasisOptions.Instance.GisViewColor = _gisViewColor;
-			IntrasisOptions.Instance.DbViewColor = _dbViewColor;
-			IntrasisOptions.Instance.IntrasisTableColor = _intrasisTableColor;
-			IntrasisOptions.Instance.TableTabColor = _tableTabColor;
+			ZentafenOptions.Instance.SelectionColor = _selectionColor;
+			ZentafenOptions.Instance.GisViewColor = _gisViewColor;
+			ZentafenOptions.Instance.DbViewColor = _dbViewColor;
+			ZentafenOptions.Instance.IntrasisTableColor = _intrasisTableColor;
+			ZentafenOptions.Instance.TableTabColor = _tableTabColor;
 			// The text sizes are kept as strings for binding and parsed only here; a blank or
 			// non-numeric entry makes int.Parse throw before Save runs, leaving earlier options
 			// already assigned but unsaved.
-			IntrasisOptions.Instance.TableTextSize = int.Parse(_tableTextSize);
-			IntrasisOptions.Instance.WindowTextSize = int.Parse(_windowTextSize);
-			IntrasisOptions.Instance.TextTabTextSize = int.Parse(_textTabTextSize);
+			ZentafenOptions.Instance.TableTextSize = int.Parse(_tableTextSize);
+			ZentafenOptions.Instance.WindowTextSize = int.Parse(_windowTextSize);
+			ZentafenOptions.Instance.TextTabTextSize = int.Parse(_textTabTextSize);
 			// A null font means the stored name had no match at load time, so the existing
 			// TextTabFont setting is left as it was.
 			if (_textTabFont != null)
-				IntrasisOptions.Instance.TextTabFont = _textTabFont.Source;
-			IntrasisOptions.Instance.GpsAutoPan = _gpsAutoPan;
+				ZentafenOptions.Instance.TextTabFont = _textTabFont.Source;
+			ZentafenOptions.Instance.GpsAutoPan = _gpsAutoPan;
             // Writes the backing field rather than the property, so a stored 3D choice survives a
             // session on a machine without 3D support instead of being overwritten with false.
-            IntrasisOptions.Instance.Use3D = _use3DEnvironment;
-			IntrasisOptions.Instance.DefaultLayoutTemplate = _defaultLayoutTemplate;
+            ZentafenOptions.Instance.Use3D = _use3DEnvironment;
+			ZentafenOptions.Instance.DefaultLayoutTemplate = _defaultLayoutTemplate;
 			// Save runs after every field is assigned so the persisted file holds the full set of
 			// choices in one write.
-			IntrasisOptions.Instance.Save();
+			ZentafenOptions.Instance.Save();
 			DialogResult = true;
 		}
 
@@ -408,7 +408,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             vm.Title = Strings.SelectDefaultLayoutTemplate;
             // Seeds the dialog's starting location from the saved template path rather than from
             // any unsaved choice made earlier in this dialog.
-            vm.InitialDirectory = IntrasisOptions.Instance.DefaultLayoutTemplate;
+            vm.InitialDirectory = ZentafenOptions.Instance.DefaultLayoutTemplate;
 
             if (DialogService.Instance.ShowOpenFileDialog(this, vm) != true)
                 return;

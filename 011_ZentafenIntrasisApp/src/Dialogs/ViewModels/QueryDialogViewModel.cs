@@ -1129,7 +1129,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 
 			if (featureLayer != null)
 			{
-				MapUtils.SetSelectionColor(featureLayer.Shapefile, IntrasisOptions.Instance.SelectionColor);
+				MapUtils.SetSelectionColor(featureLayer.Shapefile, ZentafenOptions.Instance.SelectionColor);
 				switch (SelectedSelectionMethod)
 				{
 					case SelectionMethod.ReplaceCurrentSelection:

@@ -54,7 +54,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 {
 					// Keeps the typed path so unticking the default restores it.
 					_tempFileName = FullFileName;
-					FullFileName = IntrasisOptions.Instance.DefaultLayoutTemplate;
+					FullFileName = ZentafenOptions.Instance.DefaultLayoutTemplate;
                 }
 				else
                 {
@@ -125,7 +125,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 			if (string.IsNullOrWhiteSpace(fileDialogWrapper.InitialDirectory))
 			{
 				fileDialogWrapper.InitialDirectory =
-					Path.GetDirectoryName(IntrasisOptions.Instance.DefaultLayoutTemplate);
+					Path.GetDirectoryName(ZentafenOptions.Instance.DefaultLayoutTemplate);
 			}
 
 			fileDialogWrapper.DefaultExt = ".xml";

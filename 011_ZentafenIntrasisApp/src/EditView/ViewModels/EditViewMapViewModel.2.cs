@@ -130,7 +130,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                     };
                     // The configured selection colour is applied before selecting, and unselected
                     // shapes get their own colour.
-                    MapUtils.SetSelectionColor(_mapControl, IntrasisOptions.Instance.SelectionColor, useNotSelColor: true);
+                    MapUtils.SetSelectionColor(_mapControl, ZentafenOptions.Instance.SelectionColor, useNotSelColor: true);
                     foreach (var geoObjectType in geoObjectTypes)
                     {
                         var layer = FindTargetLayer(geoObjectType);

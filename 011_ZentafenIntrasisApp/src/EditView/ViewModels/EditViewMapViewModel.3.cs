@@ -87,7 +87,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                 _divideObjectCommand = new DivideObjectCommand(_mapControl, this, _dbSession);
                 _convertMultipointCommand = new IntrasisApp.Components.Map.GISViewCommands.ConvertMultipointToPointsCommand(_mapControl, this, _dbSession);
 
-                MapUtils.SetSelectionColor(_mapControl, IntrasisOptions.Instance.SelectionColor, false);
+                MapUtils.SetSelectionColor(_mapControl, ZentafenOptions.Instance.SelectionColor, false);
 
                 _mapControl.SetMapTool(MapTool.Pan);
             }
@@ -407,12 +407,12 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
 
         private void IntrasisOptions_OnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == IntrasisOptions.SelectionColorProperty)
+            if (e.PropertyName == ZentafenOptions.SelectionColorProperty)
             {
-                MapUtils.SetSelectionColor(_mapControl, IntrasisOptions.Instance.SelectionColor, false);
+                MapUtils.SetSelectionColor(_mapControl, ZentafenOptions.Instance.SelectionColor, false);
             }
 
-            _gpsAutoPan = IntrasisOptions.Instance.GpsAutoPan;
+            _gpsAutoPan = ZentafenOptions.Instance.GpsAutoPan;
         }
 
         private void Map_BeforeDrawing(object sender, _DMapEvents_BeforeDrawingEvent e)

@@ -233,8 +233,8 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             GeoObjectPropertiesCommand = new RelayCommand(GeoObjectPropertiesAction, _ => GeoObjectPropertiesEnabled);
             SetSnappingCommand = new RelayCommand(SetSnappingAction);
 
-            IntrasisOptions.Instance.PropertyChanged += IntrasisOptions_OnPropertyChanged;
-            _gpsAutoPan = IntrasisOptions.Instance.GpsAutoPan;
+            ZentafenOptions.Instance.PropertyChanged += IntrasisOptions_OnPropertyChanged;
+            _gpsAutoPan = ZentafenOptions.Instance.GpsAutoPan;
         }
 
         public static string HaveEditUndoProperty => nameof(HaveEditUndo);

@@ -314,7 +314,7 @@ public class GraphWindowViewModel: Zentafen.IntrasisApp.Docking.DocumentViewMode
             Filter = Strings.SvgExportFileFilter,
             CheckFileExists = false,
             CheckPathExists = true,
-            InitialDirectory = IntrasisOptions.DefaultDataPath
+            InitialDirectory = ZentafenOptions.DefaultDataPath
         };
 
         if (DialogService.Instance.ShowSaveFileDialog(this, dialog) != true)

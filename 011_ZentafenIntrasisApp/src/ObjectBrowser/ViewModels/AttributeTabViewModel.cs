@@ -33,7 +33,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 
 			// Static event on a singleton; unsubscribed in DisposeAndCleanUp, otherwise the tab
 			// stays reachable after it closes.
-			IntrasisOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
+			ZentafenOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
 
 			Reload(currentObject);
 		}
@@ -43,7 +43,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 		public static string SubAttributeItemsProperty { get { return nameof(SubAttributeItems); } }
 
 		public bool IsCloneEnabled { get { return false; } }
-		public int FontSize { get { return IntrasisOptions.Instance.WindowTextSize; } }
+		public int FontSize { get { return ZentafenOptions.Instance.WindowTextSize; } }
 		public IList<AttributeBaseItemViewModel> AttributeItems { get; private set; }
 		public IList<AttributeBaseItemViewModel> SubAttributeItems { get; private set; }
 
@@ -202,7 +202,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 
 		private void IntrasisOptions_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == IntrasisOptions.WindowTextSizeProperty)
+			if (e.PropertyName == ZentafenOptions.WindowTextSizeProperty)
 			{
 				OnPropertyChanged(FontSizeProperty);
 			}
@@ -271,7 +271,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 				_subClassItemViewModel = null;
 			}
 
-			IntrasisOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
+			ZentafenOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
 		}
 	}
 }

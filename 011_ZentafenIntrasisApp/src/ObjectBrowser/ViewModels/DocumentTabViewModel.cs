@@ -49,7 +49,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
    _isReadOnly = isReadOnly;
    _parentWindow = parentWindow;
    _addToSelectionCommand = addToSelectionCommand;
-   IntrasisOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
+   ZentafenOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
 
    ListViewItems = new ObservableCollection<ThumbnailItemViewModel>();
    _dbSession = dbSession;
@@ -455,12 +455,12 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 
   public int FontSize
   {
-   get { return IntrasisOptions.Instance.WindowTextSize; }
+   get { return ZentafenOptions.Instance.WindowTextSize; }
   }
 
   private void IntrasisOptions_PropertyChanged(object sender, PropertyChangedEventArgs e)
   {
-   if (e.PropertyName == IntrasisOptions.WindowTextSizeProperty)
+   if (e.PropertyName == ZentafenOptions.WindowTextSizeProperty)
    {
     OnPropertyChanged(FontSizeProperty);
    }
@@ -480,7 +480,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
     _backgroundWorker.RunWorkerCompleted -= BackgroundWorker_RunWorkerCompleted;
     _backgroundWorker.ProgressChanged -= BackgroundWorker_ProgressChanged;
    }
-   IntrasisOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
+   ZentafenOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
   }
  }
 }

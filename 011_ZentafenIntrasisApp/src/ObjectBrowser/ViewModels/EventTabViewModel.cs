@@ -37,7 +37,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
    PopulateEvents();
    
    // Set up to lissen to settings changes.
-   IntrasisOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
+   ZentafenOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
 
    // Set up to lissen to Event changes.
    _dbEventListener =  new DbEventListener(DbEventUpdateHandler);
@@ -45,7 +45,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
   
   public int FontSize
   {
-   get { return IntrasisOptions.Instance.WindowTextSize; }
+   get { return ZentafenOptions.Instance.WindowTextSize; }
   }
 
   /// <summary>
@@ -81,7 +81,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 
   private void IntrasisOptions_PropertyChanged(object sender, PropertyChangedEventArgs e)
   {
-   if (e.PropertyName == IntrasisOptions.WindowTextSizeProperty)
+   if (e.PropertyName == ZentafenOptions.WindowTextSizeProperty)
    {
     OnPropertyChanged(FontSizeProperty);
    }
@@ -125,7 +125,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
    _currentObject = null;
    _objectEventItems.Clear();
    _dbEventListener.Unregister();
-   IntrasisOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
+   ZentafenOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
   }
  }
 

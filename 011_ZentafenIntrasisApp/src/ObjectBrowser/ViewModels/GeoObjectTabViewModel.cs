@@ -86,13 +86,13 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
                 return !_isReadOnly && _session.DbUser != null && _session.DbUser.UserType != IntrasisUserType.Observator &&  currentObject.Class is { IsUserEditable: true };
             });
             // This static subscription keeps the tab alive until DisposeAndCleanUp removes it.
-            IntrasisOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
             _dbEventListener = new DbEventListener(DbEventUpdateHandler);
         }
 
 
 
-        public int FontSize => IntrasisOptions.Instance.WindowTextSize;
+        public int FontSize => ZentafenOptions.Instance.WindowTextSize;
 
         public IList<GeoObjectItemViewModel> GeoObjects
         {
@@ -225,7 +225,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
         }
         private void IntrasisOptions_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == IntrasisOptions.WindowTextSizeProperty)
+            if (e.PropertyName == ZentafenOptions.WindowTextSizeProperty)
             {
                 OnPropertyChanged(FontSizeProperty);
             }
@@ -261,7 +261,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
             base.DisposeAndCleanUp();
             _geoObjects = null;
             _selectedGeoObject = null;
-            IntrasisOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
             _dbEventListener.Unregister();
         }
     }

@@ -106,20 +106,20 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 
             // The subscription to the options singleton is removed in DisposeAndCleanUp. Without
             // that, the singleton would keep this tab alive.
-            IntrasisOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
         }
 
         public bool CanCreateRelations => !_isReadOnly;
 
-        public int FontSize => IntrasisOptions.Instance.WindowTextSize;
+        public int FontSize => ZentafenOptions.Instance.WindowTextSize;
 
         /// <summary>
         /// Icons are 4 larger than the text. For example, a text size of 12 gives 16 for images and
         /// 24 for combo boxes.
         /// </summary>
-        public int ImageSize => IntrasisOptions.Instance.WindowTextSize + 4;
+        public int ImageSize => ZentafenOptions.Instance.WindowTextSize + 4;
 
-        public int ComboBoxSize => IntrasisOptions.Instance.WindowTextSize * 2;
+        public int ComboBoxSize => ZentafenOptions.Instance.WindowTextSize * 2;
 
         public ObservableCollection<ObjectRelationItemViewModel> Relations
         {
@@ -285,7 +285,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 
         private void IntrasisOptions_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == IntrasisOptions.WindowTextSizeProperty)
+            if (e.PropertyName == ZentafenOptions.WindowTextSizeProperty)
             {
                 OnPropertyChanged(FontSizeProperty);
                 OnPropertyChanged(ComboBoxSizeProperty);
@@ -303,7 +303,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
             _selectedItemsPublicId.Clear();
             _newRelationList.Clear();
 
-            IntrasisOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
         }
 
         #region IDropTarget

@@ -164,7 +164,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             _hsLayerWithSelection = new HashSet<string>();
             _hsSelectedPublicIds = new HashSet<int>();
 
-            IntrasisOptions.Instance.PropertyChanged += IntrasisOptions_OnPropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged += IntrasisOptions_OnPropertyChanged;
         }
 
         public ObjectTreeViewModel ObjectTreeViewModel { get; private set; }
@@ -184,7 +184,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         public SolidColorBrush StatusBarColorBrush
         {
-            get { return new SolidColorBrush(IntrasisOptions.Instance.DbViewColor); }
+            get { return new SolidColorBrush(ZentafenOptions.Instance.DbViewColor); }
         }
 
         public SolidColorBrush StatusBarTextColorBrush
@@ -302,7 +302,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         /// </summary>
         public void Unload()
         {
-            IntrasisOptions.Instance.PropertyChanged -= IntrasisOptions_OnPropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged -= IntrasisOptions_OnPropertyChanged;
 
             if (MapLayerTreeViewModel != null)
             {
@@ -648,7 +648,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
                 MapToolsContainer.ZoomInTool();
                 _mapControl.Map.LockWindow(tkLockMode.lmUnlock);
-                MapUtils.SetSelectionColor(_mapControl, IntrasisOptions.Instance.SelectionColor, false);
+                MapUtils.SetSelectionColor(_mapControl, ZentafenOptions.Instance.SelectionColor, false);
                 _mapControl.Refresh();
                 _mapControl.Map.Redraw();
 
@@ -1305,11 +1305,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         private void IntrasisOptions_OnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == IntrasisOptions.SelectionColorProperty)
+            if (e.PropertyName == ZentafenOptions.SelectionColorProperty)
             {
-                MapUtils.SetSelectionColor(_mapControl, IntrasisOptions.Instance.SelectionColor, false);
+                MapUtils.SetSelectionColor(_mapControl, ZentafenOptions.Instance.SelectionColor, false);
             }
-            else if (e.PropertyName == IntrasisOptions.DbViewColorProperty)
+            else if (e.PropertyName == ZentafenOptions.DbViewColorProperty)
             {
                 OnPropertyChanged(StatusBarColorBrushProperty);
                 OnPropertyChanged(StatusBarTextColorBrushProperty);
@@ -1488,7 +1488,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             _gisDb = null;
             _dbEventListener.Unregister();
 
-            IntrasisOptions.Instance.PropertyChanged -= IntrasisOptions_OnPropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged -= IntrasisOptions_OnPropertyChanged;
             if (_mapControl?.Map != null)
             {
                 _mapControl.Map.Dispose();

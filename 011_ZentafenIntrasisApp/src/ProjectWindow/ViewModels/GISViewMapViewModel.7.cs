@@ -242,7 +242,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                                 // Label layers always load fully; other GeoPackage or file
                                 // geodatabase layers follow the dynamic-loading option for qlr
                                 // files.
-                                ogrLayer.DynamicLoading = Zentafen.Common.IntrasisOptions.QlrDynamicLoading;
+                                ogrLayer.DynamicLoading = Zentafen.Common.ZentafenOptions.QlrDynamicLoading;
                             }
                             ogrLayer.Key = symbol != null ? symbol.SymbolType.ToString() : ogrLayer.Key;
                         }

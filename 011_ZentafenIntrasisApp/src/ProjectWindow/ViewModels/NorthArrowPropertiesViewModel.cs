@@ -119,7 +119,7 @@ public class NorthArrowPropertiesViewModel : BaseDialogViewModel
         const int ImageHeight = 96;
 
         var northArrows = new ObservableCollection<SvgImageViewModel>();
-        var di = new DirectoryInfo(Path.Combine(IntrasisOptions.IntrasisInstallPath, "NorthArrows"));
+        var di = new DirectoryInfo(Path.Combine(ZentafenOptions.ZentafenInstallPath, "NorthArrows"));
         var files = di.GetFiles("*.svg", SearchOption.TopDirectoryOnly);
 
         foreach (var file in files)

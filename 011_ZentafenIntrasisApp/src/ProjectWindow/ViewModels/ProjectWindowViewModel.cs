@@ -1313,7 +1313,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             // The initial folder is the map file's folder, then the project file's folder, then
             // the default data path.
             string saveAsFilePath = gisViewContent.MapFileName != null ? Path.GetDirectoryName(gisViewContent.MapFileName) :
-                !string.IsNullOrEmpty( gisViewContent.IntrasisProject.IpfFilePath ) ? Path.GetDirectoryName(gisViewContent.IntrasisProject.IpfFilePath) : IntrasisOptions.DefaultDataPath;
+                !string.IsNullOrEmpty( gisViewContent.IntrasisProject.IpfFilePath ) ? Path.GetDirectoryName(gisViewContent.IntrasisProject.IpfFilePath) : ZentafenOptions.DefaultDataPath;
 
             var saveFileDialog = new SaveFileDialogViewModel()
             {

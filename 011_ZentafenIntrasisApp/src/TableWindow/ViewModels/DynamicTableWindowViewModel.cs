@@ -187,7 +187,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             _table.PropertyChanged += TableOnPropertyChanged;
 
             //6.4.2025 Monitor Intrasis table color from index
-            IntrasisOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
         }
 
         #region public
@@ -218,7 +218,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
         public bool HasContent => _table is not null && _table.RowCount != 0;
         public bool CanJoinAndLink { get; }
         public bool IsReadOnly => true;
-        public int FontSize => IntrasisOptions.Instance.TableTextSize;
+        public int FontSize => ZentafenOptions.Instance.TableTextSize;
         public Table Table => _table;
 
         public void ResetSelection()
@@ -408,9 +408,9 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
         public string ColumnStatisticsCommandName => HoveredColumn is null ? Strings.ColumnStatistics : string.Format(Strings.ColumnStatisticsFor_0, HoveredColumn.DisplayName);
 
-        public Color SelectionColor => IntrasisOptions.Instance.SelectionColor;
+        public Color SelectionColor => ZentafenOptions.Instance.SelectionColor;
 
-        public SolidColorBrush TableColorBrush => new(IntrasisOptions.Instance.TableTabColor);
+        public SolidColorBrush TableColorBrush => new(ZentafenOptions.Instance.TableTabColor);
 
         /// <summary>
         /// White or black text is chosen from the darkness of the tab color, so the status bar
@@ -421,7 +421,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
         /// <summary>
         /// Text on selected rows contrasts with the selection color in the same way.
         /// </summary>
-        public Color TextColor => IntrasisOptions.Instance.SelectionColor.IsDarkColor() ? Colors.White : Colors.Black;
+        public Color TextColor => ZentafenOptions.Instance.SelectionColor.IsDarkColor() ? Colors.White : Colors.Black;
         #endregion
 
         #region private
@@ -747,7 +747,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
                 return;
             }
 
-            var fp = IntrasisOptions.GeoDatabaseFolder;
+            var fp = ZentafenOptions.GeoDatabaseFolder;
             var dbm = new DbManager(_dbSession.Connection);
             // The summary is written as a layer, named after the table, into the geodatabase file.
             // It is then added by the path form "file|layer".
@@ -860,16 +860,16 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
         private void IntrasisOptions_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if(e.PropertyName == IntrasisOptions.TableTextSizeProperty)
+            if(e.PropertyName == ZentafenOptions.TableTextSizeProperty)
             {
                 OnPropertyChanged(FontSizeProperty);
             }
-            else if(e.PropertyName == IntrasisOptions.SelectionColorProperty)
+            else if(e.PropertyName == ZentafenOptions.SelectionColorProperty)
             {
                 OnPropertyChanged(SelectionColorProperty);
                 OnPropertyChanged(TextColorProperty);
             }
-            else if(e.PropertyName == IntrasisOptions.TableTabColorProperty || e.PropertyName == IntrasisOptions.IntrasisTableColorProperty)
+            else if(e.PropertyName == ZentafenOptions.TableTabColorProperty || e.PropertyName == ZentafenOptions.IntrasisTableColorProperty)
             {
                 OnPropertyChanged(TableColorBrushProperty);
                 OnPropertyChanged(StatusBarTextColorBrushProperty);
@@ -906,7 +906,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
             SelectionEventHandler.AfterSelectionChanged -= DynamicDataGrid_AfterSelectionChanged;
             _table.PropertyChanged -= TableOnPropertyChanged;
-            IntrasisOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
         }
     }
 }

@@ -182,7 +182,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             SelectionEventHandler.AfterSelectionChanged += DynamicDataGrid_AfterSelectionChanged;
 
             Table.PropertyChanged += TableOnPropertyChanged;
-            IntrasisOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged += IntrasisOptions_PropertyChanged;
 
             // Only database tables listen for database events. Activate, Deactivate and
             // DisposeAndCleanUp use the same type test, so the listener is never touched when it
@@ -237,7 +237,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             }
         }
 
-        public int FontSize => IntrasisOptions.Instance.TableTextSize;
+        public int FontSize => ZentafenOptions.Instance.TableTextSize;
 
         public Table Table { get; }
 
@@ -426,17 +426,17 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
         #region Color
 
-        public System.Windows.Media.Color SelectionColor => IntrasisOptions.Instance.SelectionColor;
+        public System.Windows.Media.Color SelectionColor => ZentafenOptions.Instance.SelectionColor;
 
         public SolidColorBrush TableColorBrush =>
             new((Table is IntrasisDBTable)
-                ? IntrasisOptions.Instance.IntrasisTableColor
-                : IntrasisOptions.Instance.TableTabColor);
+                ? ZentafenOptions.Instance.IntrasisTableColor
+                : ZentafenOptions.Instance.TableTabColor);
 
         public SolidColorBrush StatusBarTextColorBrush =>
             new(TableColorBrush.Color.IsDarkColor() ? System.Windows.Media.Colors.White : System.Windows.Media.Colors.Black);
 
-        public System.Windows.Media.Color TextColor => IntrasisOptions.Instance.SelectionColor.IsDarkColor()
+        public System.Windows.Media.Color TextColor => ZentafenOptions.Instance.SelectionColor.IsDarkColor()
             ? System.Windows.Media.Colors.White
             : System.Windows.Media.Colors.Black;
 
@@ -748,7 +748,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             // Summaries are written to a shared export.gpkg in the default data folder. The last
             // argument is true only when the file does not exist yet, so the first export creates
             // it.
-            var gpkgPath = Path.Combine(IntrasisOptions.DefaultDataPath, "export.gpkg");
+            var gpkgPath = Path.Combine(ZentafenOptions.DefaultDataPath, "export.gpkg");
             var dbManager = new DbManager(_dbSession.Connection);
             MapUtils.ExportTableToGpkg(table, table.TableName, gpkgPath, dbManager, !File.Exists(gpkgPath));
             var info = new AddDataInfo(new SummarizeTable(_dbSession, Table, groupVm.SelectedGroupByColumn as TableField,
@@ -982,17 +982,17 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
         private void IntrasisOptions_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == IntrasisOptions.TableTextSizeProperty)
+            if (e.PropertyName == ZentafenOptions.TableTextSizeProperty)
             {
                 OnPropertyChanged(FontSizeProperty);
             }
-            else if (e.PropertyName == IntrasisOptions.SelectionColorProperty)
+            else if (e.PropertyName == ZentafenOptions.SelectionColorProperty)
             {
                 OnPropertyChanged(SelectionColorProperty);
                 OnPropertyChanged(TextColorProperty);
             }
-            else if (e.PropertyName == IntrasisOptions.TableTabColorProperty ||
-                     e.PropertyName == IntrasisOptions.IntrasisTableColorProperty)
+            else if (e.PropertyName == ZentafenOptions.TableTabColorProperty ||
+                     e.PropertyName == ZentafenOptions.IntrasisTableColorProperty)
             {
                 OnPropertyChanged(TableColorBrushProperty);
                 OnPropertyChanged(StatusBarTextColorBrushProperty);
@@ -1053,7 +1053,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             base.DisposeAndCleanUp();
 
             Table.PropertyChanged -= TableOnPropertyChanged;
-            IntrasisOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
+            ZentafenOptions.Instance.PropertyChanged -= IntrasisOptions_PropertyChanged;
 
             if (Table is IntrasisDBTable)
             {

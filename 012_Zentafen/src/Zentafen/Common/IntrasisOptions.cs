@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using System.Xml;
 using System.Xml.Serialization;
 using Zentafen.Db.Common;
@@ -22,9 +23,9 @@ namespace Zentafen.Common
     /// </summary>
     [Serializable]
     [XmlRoot(ElementName = "IntrasisOptions", Namespace = "http://www.zalmerex.se/Intrasis", IsNullable = false)]
-    public class IntrasisOptions : NotifyPropertyChangedBase
+    public class ZentafenOptions : NotifyPropertyChangedBase
     {
-        private static IntrasisOptions _instance;
+        private static ZentafenOptions _instance;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Color _selectionColor;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -62,7 +63,7 @@ namespace Zentafen.Common
         /// </summary>
         private const string BaseUserKeyString = @"Software\ZALMEREX\Intrasis\";
 
-        private IntrasisOptions()
+        private ZentafenOptions()
         {
         }
 
@@ -178,7 +179,7 @@ namespace Zentafen.Common
 
 
         [XmlIgnore]
-        public static string IntrasisInstallPath
+        public static string ZentafenInstallPath
         {
             get
             {
@@ -205,6 +206,9 @@ namespace Zentafen.Common
             }
         }
 
+        [XmlIgnore]
+        public static bool QlrDynamicLoading { get; set; }
+
         /// <summary>
         /// Names passed to OnPropertyChanged; they must match the property names for bindings to
         /// update.
@@ -227,7 +231,7 @@ namespace Zentafen.Common
         /// Loaded lazily on first access. There is no lock, so two threads reading it first at the
         /// same time could each run Load.
         /// </summary>
-        public static IntrasisOptions Instance => _instance ?? (_instance = Load());
+        public static ZentafenOptions Instance => _instance ?? (_instance = Load());
 
         public bool GpsAutoPan
         {
@@ -528,7 +532,7 @@ namespace Zentafen.Common
         /// Fills _instance as it goes. If the file is missing or unreadable, defaults are built and
         /// written straight back to disk.
         /// </summary>
-        private static IntrasisOptions Load()
+        private static ZentafenOptions Load()
         {
             var error = false;
 
@@ -544,8 +548,8 @@ namespace Zentafen.Common
                         // from being fetched.
                         xmlReader.XmlResolver = null;
 
-                        var deSerializer = new XmlSerializer(typeof(IntrasisOptions));
-                        _instance = deSerializer.Deserialize(xmlReader) as IntrasisOptions;
+                        var deSerializer = new XmlSerializer(typeof(ZentafenOptions));
+                        _instance = deSerializer.Deserialize(xmlReader) as ZentafenOptions;
                     }
                 }
                 else
@@ -564,7 +568,7 @@ namespace Zentafen.Common
             // error.
             if (error || _instance == null)
             {// Generate new options file.
-                _instance = new IntrasisOptions
+                _instance = new ZentafenOptions
                 {
                     SelectionColor = Color.FromRgb(255, 230, 0),
                     GisViewColor = Color.FromRgb(68, 172, 210),
@@ -625,7 +629,7 @@ namespace Zentafen.Common
             {
                 using (var writer = new StreamWriter(OptionsFile, false, Encoding.UTF8))
                 {
-                    var serializer = new XmlSerializer(typeof(IntrasisOptions));
+                    var serializer = new XmlSerializer(typeof(ZentafenOptions));
                     // Writes the shared _instance, not this object, so calling Save on any other
                     // instance still stores the singleton.
                     serializer.Serialize(writer, _instance);
@@ -705,7 +709,7 @@ namespace Zentafen.Common
         {
             try
             {
-                var fileName = IntrasisOptions.DatabasesFile;
+                var fileName = ZentafenOptions.DatabasesFile;
                 // A missing file just leaves the list empty. A corrupt file is logged and also
                 // gives an empty list.
                 if (!File.Exists(fileName))
@@ -741,7 +745,7 @@ namespace Zentafen.Common
         {
             try
             {
-                var fileName = IntrasisOptions.DatabasesFile;
+                var fileName = ZentafenOptions.DatabasesFile;
                 // Copied into a List because XmlSerializer is set up for List<RememberedDb>, not
                 // for the observable collection.
                 var databases = new List<RememberedDb>(Databases);

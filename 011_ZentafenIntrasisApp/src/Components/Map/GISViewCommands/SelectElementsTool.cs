@@ -41,7 +41,7 @@ public class SelectElementsTool : DrawToolBase
         _layerHandle = base.Map.NewDrawing(tkDrawReferenceList.dlSpatiallyReferencedList);
         Kernel32.DebugTrace($"SelectElementsTool() NewDrawing() layerHandle: {_layerHandle}");
         _lineWidth = 1;
-        _selectionColor = ColorUtils.ColorToUInt(IntrasisOptions.Instance.SelectionColor);
+        _selectionColor = ColorUtils.ColorToUInt(ZentafenOptions.Instance.SelectionColor);
         _verticesColor = ColorUtils.ColorToUInt(System.Windows.Media.Colors.Blue);
         _slSelectedItems = new SortedList<DrawLayerType, List<DrawSelectionObject>>();
         if (_mapViewModel is GISViewMapViewModel gisMapViewModel)

@@ -520,7 +520,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
               // A repair replaces exactly one source, so only one file may be picked.
               dlg.Multiselect = !RepairMode;
               dlg.Title = RepairMode ? Strings.RepairDataSource : Strings.AddLayer;
-              dlg.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.AddDataToView);
+              dlg.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.AddDataToView);
               if (string.IsNullOrWhiteSpace(dlg.InitialDirectory) && _dbSession != null)
               {
                 dlg.InitialDirectory = Path.Combine(_dbSession.IdfFile.SitePath, "Gisdata");
@@ -705,10 +705,10 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
               dlg.Filter = string.Format("{0} (*.mdb)|*.mdb", Strings.Layers);
               dlg.Multiselect = false;
               dlg.Title = RepairMode ? Strings.RepairDataSource : Strings.AddLayer;
-              dlg.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.AddDataToView_PGeodatabase);
+              dlg.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.AddDataToView_PGeodatabase);
               if (string.IsNullOrWhiteSpace(dlg.InitialDirectory))
               {
-                dlg.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.AccesTablesAdd);
+                dlg.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.AccesTablesAdd);
               }
               var exitOk = DialogService.Instance.ShowOpenFileDialog(this, dlg);
               if (!(exitOk.HasValue && exitOk.Value))
@@ -754,7 +754,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
 
               if (string.IsNullOrWhiteSpace(dlg.SelectedPath))
               {
-                dlg.SelectedPath = IntrasisOptions.GetInitialFolder(OpenType.AddDataToView_GeodatabaseFolder);
+                dlg.SelectedPath = ZentafenOptions.GetInitialFolder(OpenType.AddDataToView_GeodatabaseFolder);
               }
 
               if (string.IsNullOrWhiteSpace(dlg.SelectedPath))
@@ -777,7 +777,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                 // starting folder.
                 if (_step3aGdbLayersViewModel.TreeItems.FirstOrDefault()?.Children.Any() == true)
                 {
-                  IntrasisOptions.SetInitialFolder(OpenType.AddDataToView_GeodatabaseFolder,
+                  ZentafenOptions.SetInitialFolder(OpenType.AddDataToView_GeodatabaseFolder,
                     dlg.SelectedPath);
                 }
 
@@ -819,7 +819,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
               dlg.DefaultExt = builder.GetDefaultExt();
               dlg.Multiselect = false;
               dlg.Title = Strings.AddLayer;
-              dlg.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.AddData3DModel);
+              dlg.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.AddData3DModel);
 
               var exitOk = DialogService.Instance.ShowOpenFileDialog(this, dlg);
               
@@ -843,7 +843,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                 _gisView3DSceneViewModel != null, RepairMode, true);
               if (_step4ViewModel.Layers.Any())
               {
-                IntrasisOptions.SetInitialFolder(OpenType.AddData3DModel, Path.GetDirectoryName(dlg.FileName));
+                ZentafenOptions.SetInitialFolder(OpenType.AddData3DModel, Path.GetDirectoryName(dlg.FileName));
               }
 
               return _step4ViewModel;
@@ -858,7 +858,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
               dlg.DefaultExt = builder.GetDefaultExt();
               dlg.Multiselect = false;
               dlg.Title = Strings.AddLayer;
-              dlg.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.AddLayersFromGPackage);
+              dlg.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.AddLayersFromGPackage);
 
               var exitOk = DialogService.Instance.ShowOpenFileDialog(this, dlg);
               if (!(exitOk.HasValue && exitOk.Value))
@@ -890,7 +890,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                 _targetLayer, _bgLayerNode);
               if (_step3GeoPackageLayersViewModel.TreeItems.FirstOrDefault()?.Children.Any() == true)
               {
-                IntrasisOptions.SetInitialFolder(OpenType.AddLayersFromGPackage, Path.GetDirectoryName(dlg.FileName));
+                ZentafenOptions.SetInitialFolder(OpenType.AddLayersFromGPackage, Path.GetDirectoryName(dlg.FileName));
               }
 
               return _step3GeoPackageLayersViewModel;
@@ -914,14 +914,14 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
               dlg.DefaultExt = builder.GetDefaultExt();
               dlg.Multiselect = true;
               dlg.Title = Strings.AddTable;
-              dlg.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.AddTableFiles);
+              dlg.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.AddTableFiles);
               var exitOk = DialogService.Instance.ShowOpenFileDialog(this, dlg);
               if (exitOk.HasValue && exitOk.Value)
               {
                 _selectedItems = new List<string>(dlg.FileNames);
                 string filenames = string.Join("\n", dlg.FileNames);
                 _step4ViewModel = new Step4ViewModel(filenames, _step1ViewModel.InputDataType, false, RepairMode);
-                IntrasisOptions.SetInitialFolder(OpenType.AddTableFiles, Path.GetDirectoryName(dlg.FileName));
+                ZentafenOptions.SetInitialFolder(OpenType.AddTableFiles, Path.GetDirectoryName(dlg.FileName));
                 return _step4ViewModel;
               }
 
@@ -937,16 +937,16 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
               gdbPg.DefaultExt = builder.GetDefaultExt();
               gdbPg.Multiselect = false;
               gdbPg.Title = Strings.AddTable;
-              gdbPg.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.AccesTablesAdd);
+              gdbPg.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.AccesTablesAdd);
               if (string.IsNullOrWhiteSpace(gdbPg.InitialDirectory))
               {
-                gdbPg.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.AddDataToView_PGeodatabase);
+                gdbPg.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.AddDataToView_PGeodatabase);
               }
 
               var exitOk = DialogService.Instance.ShowOpenFileDialog(this, gdbPg);
               if (exitOk.HasValue && exitOk.Value)
               {
-                IntrasisOptions.SetInitialFolder(OpenType.AccesTablesAdd, Path.GetDirectoryName(gdbPg.FileName));
+                ZentafenOptions.SetInitialFolder(OpenType.AccesTablesAdd, Path.GetDirectoryName(gdbPg.FileName));
                 // Both .mdb and .accdb can come from this dialog. An .mdb goes to the geodatabase
                 // tree and an .accdb to the Access table list. Any other name keeps the user on
                 // Step 2.
@@ -991,7 +991,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
 
               if (string.IsNullOrWhiteSpace(dlg.SelectedPath))
               {
-                dlg.SelectedPath = IntrasisOptions.GetInitialFolder(OpenType.AddData_Gdb);
+                dlg.SelectedPath = ZentafenOptions.GetInitialFolder(OpenType.AddData_Gdb);
               }
 
               if (string.IsNullOrWhiteSpace(dlg.SelectedPath))
@@ -1017,7 +1017,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                   _targetLayer, _bgLayerNode, false);
                 if (_step3aGdbLayersViewModel.TreeItems.FirstOrDefault()?.Children.Any() == true)
                 {
-                  IntrasisOptions.SetInitialFolder(OpenType.AddData_Gdb, Path.GetDirectoryName(dlg.SelectedPath));
+                  ZentafenOptions.SetInitialFolder(OpenType.AddData_Gdb, Path.GetDirectoryName(dlg.SelectedPath));
                 }
                 return _step3aGdbLayersViewModel;
               }
@@ -1034,7 +1034,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
               dlg.DefaultExt = builder.GetDefaultExt();
               dlg.Multiselect = false;
               dlg.Title = Strings.AddLayer;
-              dlg.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.AddLayersFromGPackage);
+              dlg.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.AddLayersFromGPackage);
 
               var exitOk = DialogService.Instance.ShowOpenFileDialog(this, dlg);
               if (!(exitOk.HasValue && exitOk.Value))
@@ -1047,7 +1047,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                 _targetLayer, _bgLayerNode, false);
               if (_step3GeoPackageLayersViewModel.TreeItems.FirstOrDefault()?.Children.Any() == true)
               {
-                IntrasisOptions.SetInitialFolder(OpenType.AddLayersFromGPackage, Path.GetDirectoryName(dlg.FileName));
+                ZentafenOptions.SetInitialFolder(OpenType.AddLayersFromGPackage, Path.GetDirectoryName(dlg.FileName));
               }
 
               return _step3GeoPackageLayersViewModel;

@@ -36,7 +36,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
             _dbSession = dbSession;
             _exportData = exportData;
             _exportData.FileType = FileType.GDB;
-            _exportData.Directory = IntrasisOptions.GeoDatabaseFolder;
+            _exportData.Directory = ZentafenOptions.GeoDatabaseFolder;
             // Set default export target type
             _exportTargetType = ExportTargetType.DefaultGdb;
             CheckIfComplete();
@@ -107,13 +107,13 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                 {
                     case ExportTargetType.DefaultGdb:
                         _exportData.FileType = FileType.GDB;
-                        _exportData.Directory = IntrasisOptions.GeoDatabaseFolder;
+                        _exportData.Directory = ZentafenOptions.GeoDatabaseFolder;
                         completed = true;
                         break;
                     case ExportTargetType.OtherGdb:
                         var dialog = new FolderBrowserDialogViewModel();
                         dialog.Description = Strings.ChooseAFilebasedGeodatabase;
-                        var path = IntrasisOptions.GetInitialFolder(OpenType.GeoDatabase);
+                        var path = ZentafenOptions.GetInitialFolder(OpenType.GeoDatabase);
                         if (!string.IsNullOrWhiteSpace(path))
                         {
                             dialog.SelectedPath = path;
@@ -130,7 +130,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                             _exportData.FileType = FileType.GDB;
                             // The remembered folder is the parent of the .gdb, so the next browse
                             // starts beside it.
-                            IntrasisOptions.SetInitialFolder(OpenType.GeoDatabase, Path.GetDirectoryName(dialog.SelectedPath));
+                            ZentafenOptions.SetInitialFolder(OpenType.GeoDatabase, Path.GetDirectoryName(dialog.SelectedPath));
                             completed = true;
                         }
                         break;
@@ -170,7 +170,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                         // The file must already exist because layers are added to an existing
                         // GeoPackage.
                         geoPackageDialog.CheckFileExists = true;
-                        geoPackageDialog.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.ExportFile);
+                        geoPackageDialog.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.ExportFile);
                         if (string.IsNullOrWhiteSpace(geoPackageDialog.InitialDirectory))
                         {
                             geoPackageDialog.InitialDirectory = _dbSession?.IdfFile.ExportPath;
@@ -185,7 +185,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                                 TargetName = Path.GetFileNameWithoutExtension(geoPackageDialog.FileName);
                             }
                             _exportData.TargetFileName = Path.GetFileName(geoPackageDialog.FileName);
-                            IntrasisOptions.SetInitialFolder(OpenType.ExportFile, _exportData.Directory);
+                            ZentafenOptions.SetInitialFolder(OpenType.ExportFile, _exportData.Directory);
                             _exportData.FileType = FileType.GeoPackage;
                             completed = true;
                         }
@@ -223,7 +223,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                         fileDialog.CheckPathExists = true;
                         fileDialog.CheckFileExists = false;
                         fileDialog.AddExtension = true;
-                        fileDialog.InitialDirectory = IntrasisOptions.GetInitialFolder(OpenType.ExportFile);
+                        fileDialog.InitialDirectory = ZentafenOptions.GetInitialFolder(OpenType.ExportFile);
                         if (string.IsNullOrWhiteSpace(fileDialog.InitialDirectory))
                         {
                             fileDialog.InitialDirectory = _dbSession?.IdfFile.ExportPath;
@@ -233,7 +233,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                             completed = true;
                             _exportData.Directory = Path.GetDirectoryName(fileDialog.FileName);
                             _exportData.TargetFileName = Path.GetFileName(fileDialog.FileName);
-                            IntrasisOptions.SetInitialFolder(OpenType.ExportFile, _exportData.Directory);
+                            ZentafenOptions.SetInitialFolder(OpenType.ExportFile, _exportData.Directory);
 
                             // The extension picks the file type; an extension not listed leaves
                             // FileType at its previous value.

@@ -55,7 +55,7 @@ namespace Zentafen.UIComponents.Components.Printing.ViewModels
                 Filter = Strings.PngFileFilter,
                 CheckFileExists = false,
                 CheckPathExists = true,
-                InitialDirectory = IntrasisOptions.DefaultDataPath
+                InitialDirectory = ZentafenOptions.DefaultDataPath
             };
             var result = DialogService.Instance.ShowSaveFileDialog(this, saveFileDialogViewModel);
             if (result != true) return;
