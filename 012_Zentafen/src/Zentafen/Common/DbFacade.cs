@@ -1771,11 +1771,8 @@ namespace Zentafen.Common
 					return retVal;
 				}
 				int ordinalPublicId = reader.GetOrdinal("PublicId");
-				int ordinalDateTime = reader.GetOrdinal("min");
-				// GetOrdinal throws for a missing column rather than returning -1, so the fallback
-				// to "max" only applies if it returns -1. The exception is logged and null is
-				// returned.
-				ordinalDateTime = ordinalDateTime != -1 ? ordinalDateTime : reader.GetOrdinal("max");
+				// The time column is "min" (created) or "max" (last edit); GetOrdinal throws for a missing name.
+				int ordinalDateTime = Enumerable.Range(0, reader.FieldCount).First(i => reader.GetName(i) is "min" or "max");
 				int ordinalObjectId = reader.GetOrdinal("ObjectId");
 				while (reader.Read())
 				{
