@@ -13,7 +13,9 @@ namespace Zentafen.Db.Common
         GraduateSymbol = 4,
         GraduateFillColorSymbol = 5,
         UniqueValueSymbol = 6,
-        PictureFillSymbol = 7
+        PictureFillSymbol = 7,
+        CombinationMarkerFill = 8,
+        CombinationMarkerLine = 9
     }
 
     public enum SubClassLocation

@@ -64,7 +64,7 @@ namespace Zentafen.Db.Common
     /// <summary>
     /// Opposite of DecodeRTF and uses the same shared control, but exceptions are not caught here.
     /// </summary>
-    public static string CodeRTF(string text, bool disposeConverter)
+    public static string CodeRTF(this string text, bool disposeConverter)
     {
       if (String.IsNullOrWhiteSpace(text))
         return String.Empty;

@@ -380,7 +380,7 @@ namespace Zentafen.IntrasisApp.ViewModels
                             SessionBase session = 
                                 DbSessionFactory.GetInstance(hasCommonLogin)
                                 .CreateNewSession(DialogService.Instance, idfFile);
-                            if (session != null && session.IntrasisLogin(_user, _password))
+                            if (session != null && session.ZentafenLogin(_user, _password))
                             {
                                 SetDBSession(session);
                                 return;
@@ -528,7 +528,7 @@ namespace Zentafen.IntrasisApp.ViewModels
                             initialDbSession = 
                                 DbSessionFactory.GetInstance(hasCommonLogin)
                                 .CreateNewSession(DialogService.Instance, _currentProject.DatabaseViewContent.IdfFile);
-                            if (initialDbSession == null || !initialDbSession.IntrasisLogin(_user, _password))
+                            if (initialDbSession == null || !initialDbSession.ZentafenLogin(_user, _password))
                             {
                                 initialDbSession = null;
                             }
@@ -1555,7 +1555,7 @@ namespace Zentafen.IntrasisApp.ViewModels
             {
                 throw new NotSupportedException();
             }
-            _dbSession.IntrasisGuestLogin();
+            _dbSession.ZentafenGuestLogin();
             CommandManager.InvalidateRequerySuggested();
         }
 

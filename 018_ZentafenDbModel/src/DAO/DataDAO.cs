@@ -1,4 +1,5 @@
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.DAO;
 using Zentafen.DbModel.Entities;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
@@ -19,12 +20,10 @@ using IGeoObject = Zentafen.Db.Common.IGeoObject;
 using IGeoObjectDef = Zentafen.Db.Common.IGeoObjectDef;
 using IGeoRel = Zentafen.Db.Common.IGeoRel;
 using IHistoricGeoObject = Zentafen.Db.Common.IHistoricGeoObject;
-using IIdPool = Zentafen.Db.Common.IIdPool;
 using IObject = Zentafen.Db.Common.IObject;
 using IObjectRel = Zentafen.Db.Common.IObjectRel;
 using IRelationRule = Zentafen.Db.Common.IRelationRule;
 using ISubClassDef = Zentafen.Db.Common.ISubClassDef;
-using IUnit = Zentafen.Db.Common.IUnit;
 
 namespace Zentafen.DbModel.DAO;
 
@@ -115,7 +114,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
                 InvalidOperationException("Only one session may be running!");
         try
         {
-            var type = DatasessionTypeExtensions.FromImportFileObject(
+            var type = DataSessionTypeExtensions.FromImportFileObject(
             _dbFacade.SysDefs, importFileObject);
             CurrentZentafenSession = new ZentafenSession(type, importFileObject);
         }
@@ -139,7 +138,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
 
     public bool ValidateObjectPublicIdFromUserInput(int id, out string errorMessage)
     {
-        var segment = IdSegment.UserInput;
+        var segment = IdSegment.Segment2_UserDefined;
         return ValidateObjectPublicId(id, ref segment, out errorMessage);
     }
 
@@ -149,7 +148,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
     /// </summary>
     public bool ValidateAndReserveObjectPublicIdFromUserInput(int id, out string errorMessage)
     {
-        var segment = IdSegment.UserInput;
+        var segment = IdSegment.Segment2_UserDefined;
         if (!ValidateObjectPublicId(id, ref segment, out errorMessage))
         {
             return false;
@@ -164,7 +163,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
 
     public bool ValidateObjectPublicIdFromImport(int id, out string errorMessage)
     {
-        var segment = IdSegment.Import;
+        var segment = IdSegment.Segment3_SetFromImport;
         return ValidateObjectPublicId(id, ref segment, out errorMessage);
     }
 
@@ -212,7 +211,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
         system.SiteId = site.SiteId;
         _NHSession.Save(system);
         BuildNewEvent(Strings.CreateDatabase_EventText, new List<IObject> { site, staff, system },
-            EventType.CreateObject);
+            EventType.ObjectCreated);
         _currentUser = tmpUser;
     }
 
@@ -888,7 +887,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
                     var description = string.Format(Strings.ObjectCreatedByImportOf_0, CurrentZentafenSession.Source);
 
                     CurrentZentafenSession.ImportSessionEvent =
-                        BuildNewEvent(description, eventObjects, EventType.CreateObject);
+                        BuildNewEvent(description, eventObjects, EventType.ObjectCreated);
                 }
                 else
                 {
@@ -899,10 +898,10 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
                 }
                 return CurrentZentafenSession.ImportSessionEvent;
             }
-            if (type == DataSessionType.Session)
+            if (type == DataSessionType.UISession)
             {
                 var description = string.Format(Strings.ObjectCreatedDuringSession_0_In_1, CurrentZentafenSession.SessionObject.Name, CurrentZentafenSession.Source);
-                return BuildNewEvent(description, eventObjects, EventType.CreateObject);
+                return BuildNewEvent(description, eventObjects, EventType.ObjectCreated);
 
             }
             throw new InvalidOperationException(
@@ -915,13 +914,13 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
         IObject object1)
     {
         var eventObjects = new List<IObject>() { object0, object1 };
-        return BuildNewEvent(description, eventObjects, EventType.CreateRelation);
+        return BuildNewEvent(description, eventObjects, EventType.RelationCreated);
     }
 
     public IEvent CreateEditObjectEvent(string description, IObject obj)
     {
         return BuildNewEvent(description, new List<IObject> { obj },
-            EventType.EditObject);
+            EventType.ObjectAttributeEdited);
     }
 
     public IEvent CreateEditObjectsEvent(string description, IEnumerable<IObject> eventObjects, EventType eventType)
@@ -972,7 +971,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
         {
             message = string.Format(Strings.Subclass_0_wasChangedTo_1, oldSubClass.Name, newSubClass.Name);
         }
-        BuildNewEvent(message, new List<IObject> { obj }, EventType.EditSubClass);
+        BuildNewEvent(message, new List<IObject> { obj }, EventType.ObjectChangeSubClass);
     }
 
     private IEvent CreateDeleteObjectEvent(string userInterfacePart, IObject obj)
@@ -991,12 +990,12 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
             description = string.Format(Strings.GeoObject_Deleted_At_0, userInterfacePart);
             // Objects with PublicId -1 are not linked to the event.
             var relObjs = obj.GeoObject[0].GeoRels.Select(gr => gr.Object).Where(o => o.PublicId != -1);
-            evt = BuildNewEvent(description, relObjs, EventType.DeleteObjectAndRelatedObjects) as Event;
+            evt = BuildNewEvent(description, relObjs, EventType.ObjectDeleted) as Event;
         }
         else
         {
             description = string.Format(Strings.Object_Deleted_At_0, userInterfacePart);
-            evt = BuildNewEvent(description, null, EventType.DeleteObjectAndRelatedObjects) as Event;
+            evt = BuildNewEvent(description, null, EventType.ObjectDeleted) as Event;
         }
         evt.DeletedObjects.Add(deleteMetaInstance);
         deleteMetaInstance.Event = evt;
@@ -1011,7 +1010,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
         var publicId = deleteFromParent ? objectRel.Child.PublicId : objectRel.Parent.PublicId;
         var description = string.Format(Strings.Relation_0_1_DeletedAt_2, relationText, publicId, userInterfacePart);
         var eventObject = deleteFromParent ? objectRel.Parent : objectRel.Child;
-        BuildNewEvent(description, [eventObject], EventType.DeleteRelation);
+        BuildNewEvent(description, [eventObject], EventType.RelationDeleted);
 
     }
 
@@ -1071,7 +1070,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
         if (string.IsNullOrEmpty(description)) return false;
         BuildNewEvent(
         description,
-        [attribute.Object], EventType.EditObjectConcerningAttribute);
+        [attribute.Object], EventType.ObjectAttributeEdited);
         return true;
     }
 

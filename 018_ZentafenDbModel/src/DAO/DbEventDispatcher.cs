@@ -127,7 +127,7 @@ namespace Zentafen.DbModel.DAO
                 _currentSession = null;
                 _events = null;
 
-                PublicIdManager.CleanupReservedIds(_mainSession.Connection as Npgsql.NpgsqlConnection);
+                PublicIdManager.CleanupReservedIds(_mainSession.Connection as Npgsql.NpgsqlConnection, null);
 
                 if (!needDataBaseUpdate)
                 {
@@ -149,7 +149,7 @@ namespace Zentafen.DbModel.DAO
                 return;
             }
 
-            Zentafen.DbModel.Entities.Event forcedEvent = new(force: true)
+            Zentafen.DbModel.Entities.Event forcedEvent = new(true, EventType.Forced)
             {
                 Description = "FORCED EVENT. DON'T PERSIST.",
                 ObjectEventRels = { new Entities.ObjectEventRel() },

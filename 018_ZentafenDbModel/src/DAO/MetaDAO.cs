@@ -54,13 +54,13 @@ namespace Zentafen.DbModel.DAO
 		public void CreateNewMetadataEvent(IDefinition eventDef)
 		{
 			string description = String.Format(Strings._0_1_wasCreated, eventDef.GetTypeName(), eventDef.Name);
-			CreateMetadataEvent(description, eventDef, EventType.Metadata_Create);
+			CreateMetadataEvent(description, eventDef, EventType.MetadataCreated);
 		}
 
 		public void CreateEditedMetadataEvent(IDefinition eventDef)
 		{
 			string description = String.Format(Strings._0_1_wasEdited, eventDef.GetTypeName(), eventDef.Name);
-			CreateMetadataEvent(description, eventDef, EventType.Metadata_Update);
+			CreateMetadataEvent(description, eventDef, EventType.MetadataEdited);
 		}
 
 		/// <summary>
@@ -87,7 +87,7 @@ namespace Zentafen.DbModel.DAO
 				type,
 				name);
 
-			Event newEvent = CreateMetadataEvent(description, EventType.Metadata_Delete);
+			Event newEvent = CreateMetadataEvent(description, EventType.MetadataDeleted);
 
 			DeletedMetaObject deletedMetaObject = new DeletedMetaObject();
 			deletedMetaObject.Event = newEvent;

@@ -285,7 +285,7 @@ public static class AttributeExtensions
     return true;
   }
 
-  public static int? StringToInt(string value)
+  public static int? StringToInt(this string value)
   {
     if (string.IsNullOrWhiteSpace(value))
     {
@@ -297,7 +297,7 @@ public static class AttributeExtensions
     return int.Parse(value);
   }
 
-  public static double? StringToDecimal(string value)
+  public static double? StringToDecimal(this string value)
   {
     if (string.IsNullOrWhiteSpace(value))
     {
@@ -309,7 +309,7 @@ public static class AttributeExtensions
     return double.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture);
   }
 
-  public static DateTime? StringToDate(string value)
+  public static DateTime? StringToDate(this string value)
   {
     if (string.IsNullOrWhiteSpace(value) || value.Length < 10)
     {
@@ -319,7 +319,7 @@ public static class AttributeExtensions
     return DateTime.ParseExact(value.Substring(0, 10), "yyyy-MM-dd", CultureInfo.InvariantCulture);
   }
 
-  public static bool? StringToBool(string value)
+  public static bool? StringToBool(this string value)
   {
     if (string.IsNullOrWhiteSpace(value))
     {
@@ -335,7 +335,7 @@ public static class AttributeExtensions
       ;
   }
 
-  public static string IntToString(int? value)
+  public static string IntToString(this int? value)
   {
     if (value == null)
     {
@@ -345,13 +345,13 @@ public static class AttributeExtensions
     return value.ToString()!;
   }
 
-  public static string DecimalToString(double? value)
+  public static string DecimalToString(this double? value)
   {
     // Invariant culture always writes a dot, so the text round-trips through StringToDecimal.
     return value?.ToString(CultureInfo.InvariantCulture) ?? string.Empty;
   }
 
-  public static string DateToString(DateTime? value)
+  public static string DateToString(this DateTime? value)
   {
     if (value == null)
     {
@@ -362,7 +362,7 @@ public static class AttributeExtensions
     return value.Value.ToString("yyyy-MM-dd");
   }
 
-  public static string BoolToString(bool? value)
+  public static string BoolToString(this bool? value)
   {
     if (value == null)
     {

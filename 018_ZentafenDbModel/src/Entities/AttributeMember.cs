@@ -161,6 +161,8 @@ public class AttributeMember : PersistentBase, IAttributeMember
 
   public virtual ObjectDef ObjectDef { get; set; }
 
+  public virtual IList<AlternativeMember> AlternativeMembers { get; set; }
+
   internal static XDocument MappingXml
   {
     get

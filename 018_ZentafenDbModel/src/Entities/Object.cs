@@ -7,6 +7,7 @@ using System.Linq;
 using System.Xml.Linq;
 using System;
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.Interfaces;
 using NHibernate.Validator.Constraints;
 
 namespace Zentafen.DbModel.Entities {

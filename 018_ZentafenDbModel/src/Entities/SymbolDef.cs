@@ -145,7 +145,7 @@ namespace Zentafen.DbModel.Entities
                 case GeoObjectType.Point:
                     switch (symbolType)
                     {
-                        case SymbolType.Marker:
+                        case SymbolType.SimpleMarkerSymbol:
                         case SymbolType.CombinationMarkerFill:
                             break;
                         default:
@@ -154,10 +154,10 @@ namespace Zentafen.DbModel.Entities
 
                     break;
                 case GeoObjectType.Polygon:
-                case GeoObjectType.MultiPolygon:
+                case GeoObjectType.Square:
                     switch (symbolType)
                     {
-                        case SymbolType.Fill:
+                        case SymbolType.SimpleFillSymbol:
                         case SymbolType.CombinationMarkerFill:
                             break;
                         default:
@@ -168,7 +168,7 @@ namespace Zentafen.DbModel.Entities
                     switch (symbolType)
                     {
                         case SymbolType.CombinationMarkerLine:
-                        case SymbolType.Line:
+                        case SymbolType.SimpleLineSymbol:
                         case SymbolType.CombinationMarkerFill:
                             break;
                         default:
@@ -218,12 +218,12 @@ namespace Zentafen.DbModel.Entities
             switch (geoType)
             {
                 case GeoObjectType.Point:
-                    return SymbolType.Marker.ToString();
+                    return SymbolType.SimpleMarkerSymbol.ToString();
                 case GeoObjectType.Polygon:
-                case GeoObjectType.MultiPolygon:
-                    return SymbolType.Fill.ToString();
+                case GeoObjectType.Square:
+                    return SymbolType.SimpleFillSymbol.ToString();
                 default:
-                    return SymbolType.Line.ToString();
+                    return SymbolType.SimpleLineSymbol.ToString();
             }
         }
         public static short GetDefaultSymbolIndex(GeoObjectType geoType)
@@ -233,7 +233,7 @@ namespace Zentafen.DbModel.Entities
                 case GeoObjectType.Point:
                     return 0;
                 case GeoObjectType.Polygon:
-                case GeoObjectType.MultiPolygon:
+                case GeoObjectType.Square:
                     return 0;
                 default:
                     return 1;
@@ -246,7 +246,7 @@ namespace Zentafen.DbModel.Entities
                 case GeoObjectType.Point:
                 case GeoObjectType.Polygon:
                     return 1;
-                case GeoObjectType.MultiPolygon:
+                case GeoObjectType.Square:
                     return 0;
                 default:
                     return 4;
@@ -257,7 +257,7 @@ namespace Zentafen.DbModel.Entities
             switch (geoType)
             {
                 case GeoObjectType.Polygon:
-                case GeoObjectType.MultiPolygon:
+                case GeoObjectType.Square:
                     return 1;
                 default:
                     return null;
@@ -268,7 +268,7 @@ namespace Zentafen.DbModel.Entities
             switch (geoType)
             {
                 case GeoObjectType.Polygon:
-                case GeoObjectType.MultiPolygon:
+                case GeoObjectType.Square:
                     return 0;
                 default:
                     return null;

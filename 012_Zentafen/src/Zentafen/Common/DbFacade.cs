@@ -14,6 +14,7 @@ using Zentafen.SystemUtils;
 using Npgsql;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
+using Zentafen.Db.Common.Interfaces;
 using Zentafen.DbModel.Entities;
 using Event = Zentafen.DbModel.Entities.Event;
 using Object = Zentafen.DbModel.Entities.Object;
@@ -58,7 +59,7 @@ namespace Zentafen.Common
 		public DbFacade(DbConnection connection, global::NHibernate.FlushMode flushMode)
 		{
 			_NHibernateSession = NHibernateHelper.OpenSession(connection);
-			_NHibernateSession.FlushMode = flushMode;
+			_NHibernateSession.FlushMode = (global::NHibernate.FlushMode)flushMode;
 			MetaDAO = new MetaDAO(_NHibernateSession, this);
 			DataDAO = new DataDAO(_NHibernateSession, this);
 			_connectionString = connection.ConnectionString;
@@ -79,9 +80,12 @@ namespace Zentafen.Common
 			{
 				connection.Open();
 			}
+			// NHibernate and the raw Npgsql commands get the connection inside the retry wrapper.
+			if (connection is ReliableNpgsqlConnection reliableConnection)
+				connection = reliableConnection.GetInternalConnection();
 			_connection = connection as NpgsqlConnection;
 			_NHibernateSession = NHibernateHelper.OpenSession(connection);
-			_NHibernateSession.FlushMode = flushMode;
+			_NHibernateSession.FlushMode = (global::NHibernate.FlushMode)flushMode;
 			MetaDAO = new MetaDAO(_NHibernateSession, this);
 			DataDAO = new DataDAO(_NHibernateSession, this);
 			if (importSession)
@@ -575,7 +579,7 @@ namespace Zentafen.Common
 		/// </summary>
 		public void SetBinaryValue(int attributeId, byte[] value)
 		{
-			NpgsqlCommand command = null;
+			DbCommand command = null;
 			try
 			{
 				command = MakeSetBinaryValueCommand();
@@ -606,9 +610,9 @@ namespace Zentafen.Common
 		/// Parameters are positional: index 0 is the bytea value and index 1 is the attribute id,
 		/// as SetBinaryValue relies on.
 		/// </summary>
-		public NpgsqlCommand MakeSetBinaryValueCommand()
+		public ReliableNpgsqlCommand MakeSetBinaryValueCommand()
 		{
-			var command = new NpgsqlCommand("UPDATE \"BinaryAttributeValue\" SET \"Value\" = @1  WHERE \"AttributeId\" = @2", _connection);
+			var command = new ReliableNpgsqlConnection(_connection, new DatabaseRetryPolicy(4, 5)).CreateDbCommand("UPDATE \"BinaryAttributeValue\" SET \"Value\" = @1  WHERE \"AttributeId\" = @2");
 			var param1 = new NpgsqlParameter("@1", NpgsqlTypes.NpgsqlDbType.Bytea);
 			command.Parameters.Add(param1);
 			var param2 = new NpgsqlParameter("@2", NpgsqlTypes.NpgsqlDbType.Integer);
@@ -664,19 +668,19 @@ namespace Zentafen.Common
 		public IList<IAttribute> GetExistingBlobs(IObject obj, BLOBType blobType)
 		{
 			List<IAttribute> retVal = obj.Attributes.Where(a => a.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB).ToList();
-			if (blobType == BLOBType.ALL)
+			if (blobType == BLOBType.All)
 			{
 				return retVal;
 			}
-			// This is null if the lookup fails, and then the IMAGE and OTHER filters throw on
+			// This is null if the lookup fails, and then the Image and Document filters throw on
 			// ContainsKey.
 			var slAttrIdMimeTypes = ListAttributesWithBinaryValue(obj.ObjectId);
 			int thumbnailMetaId = SysDefs.GetMetaId(SystemDefinitions.AttributeThumbnailMetaId);
-			if (blobType == BLOBType.IMAGE)
+			if (blobType == BLOBType.Image)
 			{
 				return retVal.Where(a => a.AttributeDef.MetaId != thumbnailMetaId && slAttrIdMimeTypes.ContainsKey(a.AttributeId) && MimeTypes.IsSupportedImageMimeType(slAttrIdMimeTypes[a.AttributeId])).ToList();
 			}
-			if (blobType == BLOBType.OTHER)
+			if (blobType == BLOBType.Document)
 			{
 				return retVal.Where(a => a.AttributeDef.MetaId != thumbnailMetaId && slAttrIdMimeTypes.ContainsKey(a.AttributeId) && !MimeTypes.IsSupportedImageMimeType(slAttrIdMimeTypes[a.AttributeId])).ToList();
 			}
@@ -1095,27 +1099,27 @@ namespace Zentafen.Common
 			{
 				switch (geoObjectDef.GeoObjectType)
 				{
-					case GeoObjectType.POINT:
+					case GeoObjectType.Point:
 						// ST_GeometryType returns names like ST_Point. A plain LIKE '%ST_Point%'
 						// would also match ST_MultiPoint, so the MULTIPOINT case has its own,
 						// narrower pattern.
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%ST_Point%'";
 						break;
-					case GeoObjectType.MULTIPOINT:
+					case GeoObjectType.Multipoint:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%ST_MultiPoint%'";
 						break;
-					case GeoObjectType.LINE:
+					case GeoObjectType.Polyline:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%Line%'";
 						break;
-					case GeoObjectType.POLYGON:
+					case GeoObjectType.Polygon:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%Polygon%'";
 						break;
-					case GeoObjectType.POLYGONSYMBOL:
+					case GeoObjectType.Square:
 						// POLYGONSYMBOL narrows polygons to symbols whose GeoDefId is this geo
 						// object definition.
 						geoTypeWhere = $" AND ST_GeometryType(go.the_geom) like '%Polygon%' AND go.\"SymbolId\" IN (SELECT \"SymbolId\" from \"SymbolDef\" WHERE \"GeoDefId\" = {geoObjectDef.MetaId})";
 						break;
-					case GeoObjectType.RASTER:
+					case GeoObjectType.Raster:
 						geoTypeWhere = " AND go.the_raster is NOT NULL";
 						break;
 				}
@@ -1137,22 +1141,22 @@ namespace Zentafen.Common
 			{
 				switch (geoObjectDef.GeoObjectType)
 				{
-					case GeoObjectType.POINT:
+					case GeoObjectType.Point:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%ST_Point%'";
 						break;
-					case GeoObjectType.MULTIPOINT:
+					case GeoObjectType.Multipoint:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%ST_MultiPoint%'";
 						break;
-					case GeoObjectType.LINE:
+					case GeoObjectType.Polyline:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%Line%'";
 						break;
-					case GeoObjectType.POLYGON:
+					case GeoObjectType.Polygon:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%Polygon%'";
 						break;
-					case GeoObjectType.POLYGONSYMBOL:
+					case GeoObjectType.Square:
 						geoTypeWhere = $" AND ST_GeometryType(go.the_geom) like '%Polygon%' AND go.\"SymbolId\" IN (SELECT \"SymbolId\" from \"SymbolDef\" WHERE \"GeoDefId\" = {geoObjectDef.MetaId})";
 						break;
-					case GeoObjectType.RASTER:
+					case GeoObjectType.Raster:
 						geoTypeWhere = " AND go.the_raster is NOT NULL";
 						break;
 				}

@@ -11,7 +11,6 @@ using Npgsql;
 
 using Zentafen.Common.Entities;
 using Zentafen.Db.Common;
-using Zentafen.Db.Common.Criterion;
 using Zentafen.Db.Common.Data;
 using Zentafen.Db.Common.Entities;
 using Zentafen.DbModel.Entities;
@@ -28,7 +27,7 @@ namespace Zentafen.Common
         private static bool DeleteFilterDefaultValue = false;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Zentafen.Common.Entities.DbUser _dbUser;
-        private readonly Npgsql.NpgsqlConnection _connection;
+        private readonly ReliableNpgsqlConnection _connection;
         private Zentafen.Db.Common.SessionState _sessionState;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int _staffClassId;
@@ -57,15 +56,16 @@ namespace Zentafen.Common
                 this.IdfFile = idfFile;
 
                 string connectString = this.IdfFile.BuildConnectionString(null, null, applicationName);
-                DbConnection connection = new NpgsqlConnection(connectString);
+                // The ReliableNpgsqlConnection wrapper retries opening and reconnects.
+                var connection = new ReliableNpgsqlConnection(connectString, new DatabaseRetryPolicy(10, 5));
                 connection.Open();
 
                 this.DbFacade = new DbFacade(this, connection, SessionFlushMode.Never, importSession);
 
                 this.DbUser = new Zentafen.Common.Entities.DbUser();
-                this.SessionState = SessionState.NotLoggedIn;
+                this.SessionState = SessionState.OpenGuest;
 
-                this._connection = connection as NpgsqlConnection;
+                this._connection = connection;
             }
             catch (Exception e)
             {
@@ -81,17 +81,18 @@ namespace Zentafen.Common
                 this.IdfFile = idfFile;
 
                 string connectString = this.IdfFile.BuildConnectionString(null, null, applicationName);
-                DbConnection connection = new NpgsqlConnection(connectString);
+                // The ReliableNpgsqlConnection wrapper retries opening and reconnects.
+                var connection = new ReliableNpgsqlConnection(connectString, new DatabaseRetryPolicy(10, 5));
                 connection.Open();
 
                 this.DbFacade = new DbFacade(this, connection, flushMode);
 
                 this.DbUser = new Zentafen.Common.Entities.DbUser();
-                this.SessionState = SessionState.NotLoggedIn;
+                this.SessionState = SessionState.OpenGuest;
 
                 new DbManager(connectString);
 
-                this._connection = connection as NpgsqlConnection;
+                this._connection = connection;
             }
             catch (Exception e)
             {
@@ -153,7 +154,7 @@ namespace Zentafen.Common
             }
         }
 
-        public override NpgsqlConnection Connection
+        public override ReliableNpgsqlConnection Connection
         {
             get
             {
@@ -241,11 +242,11 @@ namespace Zentafen.Common
         {
             string missingFunction = null;
 
-            if (!dbMgr.PgFunctionExist("convert_rtf"))
+            if (!dbMgr.PgFunctionExist("convert_rtf", null))
                 missingFunction = "convert_rtf";
-            else if (!dbMgr.PgFunctionExist("make_raster"))
+            else if (!dbMgr.PgFunctionExist("make_raster", null))
                 missingFunction = "make_raster";
-            else if (!dbMgr.PgFunctionExist("reservepublicid"))
+            else if (!dbMgr.PgFunctionExist("reservepublicid", null))
                 missingFunction = "reservepublicid";
 
             if (!string.IsNullOrEmpty(missingFunction))
@@ -262,7 +263,7 @@ namespace Zentafen.Common
         public static DbSession OpenIdfFileForDbInitialization(IdfFile idfFile)
         {
             DbSession sessionManager = new DbSession(idfFile);
-            sessionManager.SessionState = SessionState.ReadOnly; // To be able to load DbFacade and dbProperties
+            sessionManager.SessionState = SessionState.DbSetup; // To be able to load DbFacade and dbProperties
             ((DbFacade)(sessionManager.DbFacade)).InitSession(true, "admin", 2, false);
 
             return sessionManager;
@@ -289,7 +290,7 @@ namespace Zentafen.Common
             this.DbFacade = null;
             this.DbUser = null;
 
-            this.SessionState = SessionState.Undefined;
+            this.SessionState = SessionState.Closed;
         }
 
         public override Version GetPostgreSQLVersion()
@@ -309,7 +310,7 @@ namespace Zentafen.Common
                 IdfFile idfFile = (new DbManager(csBuilder.ConnectionString)).CreateNewDb(sessionFactory, targetDirectory, id, name, dbName, primaryUser, signature, password, coordinateSystemSrid, heightSystemSrid, template);
                 DbSession sess = CreateNewSession(messageBoxService, idfFile);
                 if (sess!=null)
-                    sess.IntrasisLogin(signature, password);
+                    sess.ZentafenLogin(signature, password);
 
                 return sess;
             }
@@ -347,12 +348,12 @@ namespace Zentafen.Common
 #endregion Public
 
 #region HandleIntrasisUser
-        public override bool IntrasisGuestLogin()
+        public override bool ZentafenGuestLogin()
         {
-            return IntrasisLogin(string.Empty, string.Empty);
+            return ZentafenLogin(string.Empty, string.Empty);
         }
 
-        public override bool IntrasisLogin(string username, string password)
+        public override bool ZentafenLogin(string username, string password)
         {
             Zentafen.Common.Entities.DbUser user = null;
 
@@ -400,10 +401,10 @@ namespace Zentafen.Common
         public override IDbSession CloneSession(IMessageService messageBoxService)
         {
             DbSession dbSessionClone = CreateNewSession(messageBoxService, this.IdfFile, "CloneSession");
-            if (this.SessionState == SessionState.NotLoggedIn)
-                dbSessionClone.IntrasisGuestLogin();
+            if (this.SessionState == SessionState.OpenGuest)
+                dbSessionClone.ZentafenGuestLogin();
             else if (this.SessionState == SessionState.LoggedIn)
-                dbSessionClone.IntrasisLogin(this.DbUser.Signature, this.DbUser.Pwd);
+                dbSessionClone.ZentafenLogin(this.DbUser.Signature, this.DbUser.Pwd);
 
             return dbSessionClone;
         }
@@ -411,10 +412,10 @@ namespace Zentafen.Common
         public override IDbSession CloneSession(IMessageService messageBoxService, SessionFlushMode flushMode)
         {
             DbSession dbSessionClone = CreateNewSession(messageBoxService, this.IdfFile, flushMode);
-            if (this.SessionState == SessionState.NotLoggedIn)
-                dbSessionClone.IntrasisGuestLogin();
+            if (this.SessionState == SessionState.OpenGuest)
+                dbSessionClone.ZentafenGuestLogin();
             else if (this.SessionState == SessionState.LoggedIn)
-                dbSessionClone.IntrasisLogin(this.DbUser.Signature, this.DbUser.Pwd);
+                dbSessionClone.ZentafenLogin(this.DbUser.Signature, this.DbUser.Pwd);
 
             return dbSessionClone;
         }
@@ -422,10 +423,10 @@ namespace Zentafen.Common
         public override IDbSession CloneToImportSession(IMessageService messageBoxService)
         {
             DbSession dbSessionClone = CreateNewSession(messageBoxService, this.IdfFile, "ImportCloneSession", true);
-            if (this.SessionState == SessionState.NotLoggedIn)
+            if (this.SessionState == SessionState.OpenGuest)
                 throw new ApplicationException("Cant Import with Guest login!");
             else if (this.SessionState == SessionState.LoggedIn)
-                dbSessionClone.IntrasisLogin(this.DbUser.Signature, this.DbUser.Pwd);
+                dbSessionClone.ZentafenLogin(this.DbUser.Signature, this.DbUser.Pwd);
 
             return dbSessionClone;
         }
@@ -464,7 +465,7 @@ namespace Zentafen.Common
             DbManager dbManager = new DbManager(connectionString);
 
             // Deal with the horrible mistake of using the Database name to define the folder name.
-            string absoluteFullDbFileName = Util.MakeValidDirectoryName(dbName);
+            string absoluteFullDbFileName = UtilFunctions.MakeValidDirectoryName(dbName);
 
             DirectoryInfo dbDir = new DirectoryInfo(Path.Combine(targetDirectory, absoluteFullDbFileName));
             if (!dbDir.Exists)
@@ -481,7 +482,7 @@ namespace Zentafen.Common
                 absoluteFullDbFileName = dbName; // so database name in QUOTES is unchanged after failed drop attempt
             }
 
-            return dbManager.DeleteDatabaseAndFiles(absoluteFullDbFileName, dbDir.FullName, deleteFiles, ref dbDeleted, ref tablespaceDeleted, ref errorMessage);
+            return dbManager.DeleteDatabaseAndFiles(absoluteFullDbFileName, dbDir.FullName, deleteFiles, out dbDeleted, out tablespaceDeleted, out errorMessage);
         }
 
 
@@ -745,7 +746,7 @@ namespace Zentafen.Common
         {
             try
             {
-                if (session?.DbFacade == null || session.SessionState == SessionState.Undefined)
+                if (session?.DbFacade == null || session.SessionState == SessionState.Closed)
                     return false;
 
                 IObject dbSiteObj = session.DbFacade.GetSiteObject();

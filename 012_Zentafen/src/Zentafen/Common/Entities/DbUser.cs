@@ -1,4 +1,5 @@
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.Interfaces;
 using Zentafen.DbModel.Entities;
 using Object = Zentafen.DbModel.Entities.Object;
 

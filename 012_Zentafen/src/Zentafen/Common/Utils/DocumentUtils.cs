@@ -46,7 +46,7 @@ namespace Zentafen.Common.Utils
 
           if (string.IsNullOrWhiteSpace(fileName))
           {
-            fileName = obj.GetStringAttributeValue(dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId));
+            fileName = obj.GetStringAttributeValue(dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId), true);
           }
 
           // Keeps only the file name, so a stored reference that contains folders cannot write
@@ -73,14 +73,14 @@ namespace Zentafen.Common.Utils
         }
         else
         {
-          var excludedBlobsList = dbSession.DbFacade.GetExistingBlobs(obj, BLOBType.Sound).FirstOrDefault();
+          var excludedBlobsList = dbSession.DbFacade.GetExistingBlobs(obj, BLOBType.NonThumbnail).FirstOrDefault();
           if (excludedBlobsList != null && excludedBlobsList.BinaryAttributeValues.Any() && excludedBlobsList.BinaryAttributeValues[0].HasValue)
           {
             fileName = excludedBlobsList.BinaryAttributeValues[0].Reference;
 
             if (string.IsNullOrWhiteSpace(fileName))
             {
-              fileName = obj.GetStringAttributeValue(dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId));
+              fileName = obj.GetStringAttributeValue(dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId), true);
             }
 
             fileName = Path.GetFileName(fileName);
@@ -103,8 +103,8 @@ namespace Zentafen.Common.Utils
           }
           else
           {
-            var path = obj.GetStringAttributeValue(dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributePathMetaId));
-            fileName = obj.GetStringAttributeValue(dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId));
+            var path = obj.GetStringAttributeValue(dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributePathMetaId), true);
+            fileName = obj.GetStringAttributeValue(dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId), true);
             if (!string.IsNullOrWhiteSpace(fileName))
             {
               // An empty path or "." means the file lies in the data folder, under Document and
@@ -216,7 +216,7 @@ namespace Zentafen.Common.Utils
 
           if (string.IsNullOrWhiteSpace(fileName))
           {
-            fileName = obj.GetStringAttributeValue(dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId));
+            fileName = obj.GetStringAttributeValue(dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId), true);
           }
 
           if (fileName != null)
