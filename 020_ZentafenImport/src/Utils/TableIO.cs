@@ -1482,7 +1482,7 @@ namespace Zentafen.Import.Utils
 			try
 			{
 				string connectionString = GpkgUtility.CreateConnectionString(MapUtils.GetGeoPackageDbPath(path));
-				GpkgContent content = new GpkgContent(MapUtils.GetGeoPackageTableName(path), ContentType.Vector, connectionString);
+				GpkgContent content = new GpkgContent(MapUtils.GetGeoPackageTableName(path), ContentType.Features, connectionString);
 				SQLiteDataReader reader = GpkgUtility.ExecuteReader(content, @"SELECT * FROM [{0}]", content.TableName);
 				System.Data.DataTable table = new System.Data.DataTable();
 				foreach (System.Data.DataRow row in reader.GetSchemaTable().Rows)

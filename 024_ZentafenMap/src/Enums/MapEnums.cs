@@ -503,5 +503,40 @@ public enum InternalLayerType
     VectorLayer = 2,
     Grid = 3,
     WmsLayer = 4,
+    Undefined = 5,
+    Intrasis = 6,
+    External = 7,
+    ExternalFile = 8,
+    MapWindowView = 9,
+    RasterLayerExtents = 10,
 }
 #endregion
+
+/// <summary>
+/// The program's own kind of a layer in the table of contents (InternalLayerType is what the map
+/// engine holds).
+/// </summary>
+public enum LayerType
+{
+    InvalidNotSet,
+    Invalid,
+    FeatureLayer,
+    RasterLayer,
+    WmsLayer,
+    GroupLayer,
+    LayersGroupLayer,
+    LabelsLayer,
+    WMSGroupLayer,
+    MapServerGroup,
+    Vector,
+    External,
+}
+
+/// <summary>How a list of shape indices changes the selection of a layer.</summary>
+public enum SelectionOperation
+{
+    New,
+    Add,
+    Exclude,
+    Invert,
+}

@@ -13,7 +13,7 @@ namespace Zentafen.Map.GeoPackage
     /// </summary>
     /// <param name="mustExist">the opened GeoPackage must exist, otherwise create new one, Default true</param>
     /// <param name="readOnly">Open with readOnly or Write Mode, Default false</param>
-    public static string CreateConnectionString(string filename, string password, 
+    public static string CreateConnectionString(string filename, string password = null, 
       bool mustExist = true, bool readOnly = false)
     {
       // Version 3 selects the SQLite 3 file format that GeoPackage files use.
@@ -35,7 +35,7 @@ namespace Zentafen.Map.GeoPackage
     
     #region implementation
     
-    internal static bool HaveGpkgContent(SQLiteConnection cn, GpkgContent gpkgContent)
+    internal static bool HaveGpkgContent(this SQLiteConnection cn, GpkgContent gpkgContent)
     {
       // Single quotes are doubled because the name is placed inside a SQL string literal, e.g.
       // O'Brien becomes O''Brien.
@@ -43,7 +43,7 @@ namespace Zentafen.Map.GeoPackage
       return obj != null && Convert.ToInt32(obj) > 0;
     }
     
-    internal static bool HaveGeometryColumnDef(SQLiteConnection cn, GpkgContent gpkgContent)
+    internal static bool HaveGeometryColumnDef(this SQLiteConnection cn, GpkgContent gpkgContent)
     {
       var obj = ExecuteScalar(cn, "SELECT COUNT(*) FROM gpkg_geometry_columns WHERE table_name = '{0}';", gpkgContent.TableName?.Replace("'", "''"));
       return obj != null && Convert.ToInt32(obj) > 0;

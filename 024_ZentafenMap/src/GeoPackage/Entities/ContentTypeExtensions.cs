@@ -15,7 +15,7 @@ public static class ContentTypeExtensions
     {
         switch (contentType)
         {
-            case ContentType.Feature:
+            case ContentType.Features:
                 return "features";
             case ContentType.Tile:
                 return "tiles";
@@ -26,13 +26,13 @@ public static class ContentTypeExtensions
         }
     }
 
-    public static ContentType FromText(string contentType)
+    public static ContentType FromText(this string contentType)
     {
         // The match is case-sensitive, so "Features" throws.
         switch (contentType)
         {
             case "features":
-                return ContentType.Feature;
+                return ContentType.Features;
             case "tiles":
                 return ContentType.Tile;
             case "attributes":
