@@ -39,7 +39,7 @@ namespace Zentafen.Map.QGis
             return string.Join(",", colors);
         }
 
-        public static uint QGisColorToUint(string qgisColor)
+        public static uint QGisColorToUint(this string qgisColor)
         {
             if (string.IsNullOrEmpty(qgisColor))
                 return 0;
