@@ -26,6 +26,7 @@ public static class QGisEnumUtils
     {
         ClassBreakMethod.EqualInterval => "EqualInterval",
         ClassBreakMethod.NaturalBreaks_Jenks => "Jenks",
+        ClassBreakMethod.Quantile => "Quantile",
         ClassBreakMethod.StandardDeviation => "StdDev",
         _ => "Manual",
     };
@@ -35,6 +36,7 @@ public static class QGisEnumUtils
     {
         "EqualInterval" => ClassBreakMethod.EqualInterval,
         "Jenks" => ClassBreakMethod.NaturalBreaks_Jenks,
+        "Quantile" => ClassBreakMethod.Quantile,
         "StdDev" => ClassBreakMethod.StandardDeviation,
         _ => ClassBreakMethod.Manual,
     };
