@@ -7,7 +7,7 @@ namespace Zentafen.Map.Entities;
 /// A point in double precision (map or paper units); stored in project files.
 /// </summary>
 [Serializable]
-[DataContract(Name = nameof(PointD), Namespace = "http://www.heritage.example/Intrasis")]
+[DataContract(Name = nameof(PointD), Namespace = "http://www.heritage-agency.example/Zentafen")]
 public class PointD
 {
     public PointD()
