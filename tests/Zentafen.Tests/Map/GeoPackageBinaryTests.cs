@@ -5,7 +5,7 @@ using Zentafen.Map.GeoPackage.Geometry;
 
 namespace Zentafen.Tests.Map
 {
-    public class GpkgBinaryHeaderTests
+    public class GeoPackageBinaryTests
     {
         private static GpkgBinaryHeader RoundTrip(GpkgBinaryHeader header, out byte[] bytes)
         {
@@ -35,6 +35,20 @@ namespace Zentafen.Tests.Map
             Assert.Equal(type, read.Flags.EnvelopContentType);
             Assert.Equal(3006, read.SrsId);
             Assert.Equal(type == EnvelopContentType.NoEnvelop ? null : new Envelope(1, 2, 3, 4), read.Extent);
+        }
+
+        [Fact]
+        public void AGeometryWrittenAsGeoPackageBinaryReadsBackWithItsSrid()
+        {
+            var line = new LineString(new[] { new Coordinate(100, 200), new Coordinate(110, 215) });
+            var header = new GpkgBinaryHeader(3006, EnvelopContentType.xy32Bit) { Extent = line.EnvelopeInternal };
+            var bytes = new GpkgStandardBinary(line, header, new WKBWriter()).GetBytes();
+
+            var read = new GpkgStandardBinaryReader(NetTopologySuite.NtsGeometryServices.Instance).Read(bytes);
+
+            Assert.Equal(line, read.GetGeometry());
+            Assert.Equal(3006, read.GetGeometry().SRID);
+            Assert.Equal(line.EnvelopeInternal, read.Header.Extent);
         }
 
         [Fact]
