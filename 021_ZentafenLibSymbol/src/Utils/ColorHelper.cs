@@ -1,0 +1,17 @@
+using System.Windows.Media;
+using Zentafen.Imaging;
+
+namespace Zentafen.LibSymbol.Utils;
+
+/// <summary>
+/// Colour conversions for symbols, as ImgUtils does them. Database colours keep red in the low
+/// byte and blue in bits 16-23, with no alpha.
+/// </summary>
+public static class ColorHelper
+{
+    public static Color GetPseudoRandomColor() => ImgUtils.GetPseudoRandomColor();
+
+    public static Color ToColor(int dbColor) => ImgUtils.DbColorToColor(dbColor);
+
+    public static int ToDbColor(Color color) => ImgUtils.ColorToDbColorValue(color);
+}
