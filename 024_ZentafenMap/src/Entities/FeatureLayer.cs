@@ -2,7 +2,6 @@ using System.Diagnostics;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.LibSymbol.Utils;
 using Zentafen.Map.Enums;
-using Zentafen.Map.Index.Model;
 using Zentafen.SystemUtils;
 using Zentafen.Map.Utils;
 using Zentafen.Map.Interfaces;
@@ -192,7 +191,7 @@ public class FeatureLayer : IFeatureLayer
         }
     }
 
-    public Zentafen.Map.Index.Model.LayerDef LayerDef { get; set; }
+    public LayerDef LayerDef { get; set; }
 
     public GeoObjectType GeoObjectType { get; private set; }
 

@@ -1,10 +1,8 @@
 using Zentafen.Db.Common;
-using Zentafen.Gpkg;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
-using Zentafen.Platform;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Npgsql;
