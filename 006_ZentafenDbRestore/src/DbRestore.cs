@@ -158,7 +158,7 @@ namespace Zentafen.DbRestore
 				{
 					if (!Directory.Exists(tablespaceLocation))
 					{
-						WriteLog((Zentafen.Core.Functions.UseUserTablespaces() ? "Tablespace " : "") + "location ({0}) must exist on server prior to restore when not using local server.", tablespaceLocation);
+						WriteLog((Functions.UseUserTablespaces() ? "Tablespace " : "") + "location ({0}) must exist on server prior to restore when not using local server.", tablespaceLocation);
 						return Exit(DbRestoreError.InvalidArgument);
 					}
 
@@ -528,7 +528,7 @@ namespace Zentafen.DbRestore
 
 				//Create db folder if needed
 				Functions.CreateSecureDatabaseFolder(new DirectoryInfo(Path.Combine(targetFolder.FullName, "System", "Database\\")), secureDbDir);
-				var translatedFolder = CoreUtils.MountedDrivePathToUnc(targetFolder.FullName);
+				var translatedFolder = UtilFunctions.MountedDrivePathToUnc(targetFolder.FullName);
 
 				DbSession.CreateEmptyDatabase(translatedFolder != null
 					? System.IO.Path.Combine(translatedFolder, "System\\Database\\")

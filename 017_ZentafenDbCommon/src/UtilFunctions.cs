@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
 using Zentafen.SystemUtils;
 
 namespace Zentafen.Db.Common
@@ -44,6 +46,24 @@ namespace Zentafen.Db.Common
                 return false;
             }
         }
+
+        /// <summary>
+        /// The UNC form of a path on a mapped network drive (Z:\dir, Z: mapped to \\srv\share, gives
+        /// \\srv\share\dir); null when the path is not on a mapped drive (always, off Windows).
+        /// </summary>
+        public static string MountedDrivePathToUnc(string path)
+        {
+            if (!OperatingSystem.IsWindows() || string.IsNullOrEmpty(path) || path.Length < 2 || path[1] != ':')
+                return null;
+            var remote = new StringBuilder(260);
+            int length = remote.Capacity;
+            if (WNetGetConnection(path.Substring(0, 2), remote, ref length) != 0)
+                return null;
+            return remote.ToString().TrimEnd('\\') + path.Substring(2);
+        }
+
+        [DllImport("mpr.dll", CharSet = CharSet.Unicode)]
+        private static extern int WNetGetConnection(string localName, StringBuilder remoteName, ref int length);
 
         /// <summary>
         /// Logs how many values each enum holds and which values occur in more than one of them;
