@@ -260,6 +260,7 @@ namespace Zentafen.DbUpdate
                         // Check if the functions are already up to date
                         // and if not, just update the functions
                         var keyInfo = new ConsoleKeyInfo('y', ConsoleKey.Y, false, false, false);
+                        var updated = false;
                         if (!pgFunctionInstaller.FunctionMissing(dbMgr, idfFile.Database))
                         {
                             // Ask the user if he wants to continue with a already updated
@@ -275,28 +276,32 @@ namespace Zentafen.DbUpdate
                             // database is created from Unc
                             if (pgFunctionInstaller.CreateFunctions(dbMgr, idfFile.Database))
                             {
-                                NumberOfUpdatedDatabases++;
+                                updated = true;
                             }
 
                         Console.Write("\n");
-                        // Each successful step adds one to NumberOfUpdatedDatabases, so a single
-                        // database can add up to three and the value is a count of operations.
+                        // Each successful step marks the database updated; it counts once, so the exit
+                        // code stays the number of databases not updated.
                         if (keyInfo.KeyChar == 'Y' || keyInfo.KeyChar == 'y')
                         {
                             if (dbMgr.UpdateDatabaseModel(idfFile, out _, true))
                             {
-                                NumberOfUpdatedDatabases++;
+                                updated = true;
                             }
 
                             if (pgFunctionInstaller.CreateFunctions(dbMgr, idfFile.Database))
                             {
-                                NumberOfUpdatedDatabases++;
+                                updated = true;
                             }
                         }
                         else
                         {
                             // The user chose not to update the functions
                             Console.WriteLine("{0} already up to date, (Did not verify functions).", idfFile.FullName);
+                        }
+                        if (updated)
+                        {
+                            NumberOfUpdatedDatabases++;
                         }
                     }
                     else

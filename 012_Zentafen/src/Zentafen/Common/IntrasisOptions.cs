@@ -650,6 +650,10 @@ namespace Zentafen.Common
 
         public int Count => Databases.Count;
 
+        // The options' Databases.xml (in their SettingsFolder), found without loading the options
+        // class, whose WPF colour fields do not load where the console tools run without WPF.
+        private static string DatabasesFile => Path.Combine(Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Intrasis 4")).FullName, "Databases.xml");
+
         public ICollection<RememberedDb> Databases { get; } = new ObservableCollection<RememberedDb>();
 
         public bool ContainsId(string id)
@@ -705,7 +709,7 @@ namespace Zentafen.Common
         {
             try
             {
-                var fileName = IntrasisOptions.DatabasesFile;
+                var fileName = DatabasesFile;
                 // A missing file just leaves the list empty. A corrupt file is logged and also
                 // gives an empty list.
                 if (!File.Exists(fileName))
@@ -741,7 +745,7 @@ namespace Zentafen.Common
         {
             try
             {
-                var fileName = IntrasisOptions.DatabasesFile;
+                var fileName = DatabasesFile;
                 // Copied into a List because XmlSerializer is set up for List<RememberedDb>, not
                 // for the observable collection.
                 var databases = new List<RememberedDb>(Databases);

@@ -1,0 +1,139 @@
+using System.Diagnostics;
+using System.Reflection;
+using ICSharpCode.SharpZipLib.Zip;
+using Npgsql;
+using Xunit;
+using Zentafen.Db.Common;
+using Zentafen.Db.Common.Data;
+using Zentafen.Tests.DataCore;
+
+namespace Zentafen.Tests.ConsoleTools
+{
+    /// <summary>
+    /// db_delete, db_restore and DbUpdate, each started through its Main with the arguments the
+    /// README gives, on sites made by the data-core code.
+    /// </summary>
+    [Collection("postgres")]
+    public class ConsoleToolsTests : IDisposable
+    {
+        private readonly PostgresFixture _server;
+        private readonly string _root = Directory.CreateTempSubdirectory("zentafen-tools-").FullName;
+        private readonly string _name = "zt_tool_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly string _user, _password, _port;
+
+        public ConsoleToolsTests(PostgresFixture server)
+        {
+            _server = server;
+            var b = server.Builder;
+            (_user, _password, _port) = (b.Username, b.Password, b.Port.ToString());
+        }
+
+        public void Dispose()
+        {
+            SiteDatabase.Drop(_server, _name);
+            SiteDatabase.Drop(_server, _name + "_r");
+            Directory.Delete(_root, true);
+        }
+
+        private static int Run(Type program, params string[] args) =>
+            (int)program.Assembly.EntryPoint.Invoke(null, BindingFlags.DoNotWrapExceptions, null, new object[] { args }, null);
+
+        private static readonly Type DbDelete = typeof(Zentafen.DbDelete.DbDeleteError);
+        private static readonly Type DbRestore = typeof(Zentafen.DbRestore.DbRestoreError);
+        private static readonly Type DbUpdate = typeof(Zentafen.DbUpdate.Program);
+
+        private string CreateSite() => SiteDatabase.Create(_server, _root, _name, "CT").FileName;
+
+        private object Scalar(string database, string sql)
+        {
+            using var c = _server.Open(database);
+            return new NpgsqlCommand(sql, c).ExecuteScalar();
+        }
+
+        [Fact]
+        public void DbDelete_DropsTheDatabaseAndItsSiteFolder()
+        {
+            string idf = CreateSite();
+
+            Assert.Equal(0, Run(DbDelete, "-U", _user, "-P", _password, "-L", Path.Combine(_root, "delete.log"), "-I", idf));
+
+            Assert.False(Directory.Exists(Path.GetDirectoryName(idf)));
+            Assert.Equal(0L, Scalar("postgres", $"SELECT count(*) FROM pg_database WHERE datname = '{_name}'"));
+            Assert.Contains("Deleting complete!", File.ReadAllText(Path.Combine(_root, "delete.log")));
+        }
+
+        [Theory]
+        [InlineData(-1, "-X")]
+        [InlineData(-1, "-U")]
+        [InlineData(-2, "-I", "/nonexistent/site.idf")]
+        public void DbDelete_BadArgument_GivesItsErrorCode(int expected, params string[] args)
+        {
+            Assert.Equal(expected, Run(DbDelete, args));
+        }
+
+        [Fact]
+        public void DbRestore_SingleDumpZip_IsRestoredUnderTheNameInItsComment()
+        {
+            CreateSite();
+            string dump = Path.Combine(_root, "site.backup");
+            using (var c = _server.Open(_name))
+                new NpgsqlCommand("INSERT INTO \"Definition\" (\"MetaId\", \"Name\") VALUES (1, 'Find')", c).ExecuteNonQuery();
+            // The dump the backup (BackUpDbViewModel) makes: the public tables but PostGIS's own.
+            var dbm = new DbManager(_server.ConnectionString);
+            string pgBin = DbManager.GetLocalPgBinDir(dbm.GetPostgreSQLVersion());
+            dbm.Close();
+            var pgDump = new ProcessStartInfo(Path.Combine(pgBin, "pg_dump")) { ArgumentList = { "-t", "public.*", "-T", "public.\"geography_columns\"",
+                "-T", "public.\"geometry_columns\"", "-T", "public.\"spatial_ref_sys\"", "-h", "localhost", "-p", _port, "-U", _user, "-F", "c", "-b", "-f", dump, _name } };
+            pgDump.Environment["PGPASSWORD"] = _password;
+            Process.Start(pgDump).WaitForExit();
+            // The form db_restore reads: one entry, the database name in the comment.
+            string zipFile = Path.Combine(_root, _name + "_r.zip");
+            using (var zip = ZipFile.Create(zipFile))
+            {
+                zip.BeginUpdate();
+                zip.Add(dump, "site.backup");
+                zip.SetComment(_name + "_r, using default tablespace");
+                zip.CommitUpdate();
+            }
+
+            Assert.Equal(0, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, zipFile));
+
+            Assert.Equal("Find", Scalar(_name + "_r", "SELECT \"Name\" FROM \"Definition\" WHERE \"MetaId\" = 1"));
+            Assert.Equal(3L, Scalar(_name + "_r", "SELECT count(DISTINCT proname) FROM pg_proc WHERE proname IN ('convert_rtf', 'make_raster', 'reservepublicid')"));
+            // A database of that name exists now, so a second run skips it.
+            Assert.Equal(0, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, zipFile));
+        }
+
+        [Theory]
+        [InlineData("-U")]
+        [InlineData("-S", "nohost.invalid", "-D", "/tmp", "x.zip")]
+        public void DbRestore_BadArgumentOrOtherServer_IsInvalidArgument(params string[] args)
+        {
+            Assert.Equal(-1, Run(DbRestore, args));
+        }
+
+        [Fact]
+        public void DbUpdate_PutsBackTheFunctionsAndGrants()
+        {
+            string idf = CreateSite();
+            using (var c = _server.Open(_name))
+                new NpgsqlCommand("DROP FUNCTION make_raster; DROP FUNCTION reservepublicid;" +
+                    "REVOKE ALL ON ALL TABLES IN SCHEMA public FROM zentafen;" +
+                    $"REVOKE CONNECT, TEMPORARY ON DATABASE \"{_name}\" FROM zentafen", c).ExecuteNonQuery();
+
+            Assert.Equal(0, Run(DbUpdate, "-U", _user, "-P", _password, "-PO", _port, "-Y", idf));
+
+            Assert.Equal(3L, Scalar(_name, "SELECT count(DISTINCT proname) FROM pg_proc WHERE proname IN ('convert_rtf', 'make_raster', 'reservepublicid')"));
+            Assert.Equal(true, Scalar(_name, "SELECT has_table_privilege('zentafen', '\"Object\"', 'INSERT')"));
+            Assert.Equal(true, Scalar(_name, $"SELECT datacl::text LIKE '%zentafen=Tc/%' FROM pg_database WHERE datname = '{_name}'"));
+        }
+
+        [Theory]
+        [InlineData(-1, "-U")]
+        [InlineData(-3, "-P", "x", "-PO", "1")]
+        public void DbUpdate_BadArgumentOrNoServer_GivesItsErrorCode(int expected, params string[] args)
+        {
+            Assert.Equal(expected, Run(DbUpdate, args));
+        }
+    }
+}
