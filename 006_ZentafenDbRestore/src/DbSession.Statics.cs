@@ -8,10 +8,12 @@ using Zentafen.SystemUtils;
 namespace Zentafen.Common
 {
     /// <summary>
-    /// The static members of DbSession (DbSession.cs) that the console tools call, taken from that
-    /// file, until the session class itself compiles (NHibernate stack); drop this file then.
+    /// The static members of 012 DbSession (Common/DbSession.cs) that db_delete and db_restore
+    /// call, copied from that file, while the session class does not build yet (NHibernate
+    /// stack). Compiled into the two programs only, not the library: once the library's DbSession
+    /// builds, this copy is redundant (CS0436, and the programs use this one); delete it then.
     /// </summary>
-    public class DbSession
+    internal class DbSession
     {
         public static void CreateEmptyDatabase(string targetDirectory, string dbName, string host, int? port, string username, string password, bool remoteDb)
         {
