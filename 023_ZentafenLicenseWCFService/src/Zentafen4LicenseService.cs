@@ -140,7 +140,7 @@ namespace Zentafen.LicenseWCFService
             var installationKey = Application.ClientServices.GetInstallationKey();
             InstallationKeyComposite composite;
             if (Application.ClientServices.ValidateInstallationKey(
-                installationKey, false, out composite) != InstallValidation.OK)
+                installationKey, false, out composite) != InstallValidation.Valid)
             {
                 return null;
             }

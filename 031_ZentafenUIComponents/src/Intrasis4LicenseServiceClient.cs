@@ -1,28 +1,28 @@
 [System.Diagnostics.DebuggerStepThrough()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.1.0")]
-public class Intrasis4LicenseServiceClient : System.ServiceModel.ClientBase<IIntrasis4LicenseService>, IIntrasis4LicenseService {
+public class Zentafen4LicenseServiceClient : System.ServiceModel.ClientBase<IZentafen4LicenseService>, IZentafen4LicenseService {
     
-    public Intrasis4LicenseServiceClient() : 
-            base(Intrasis4LicenseServiceClient.GetDefaultBinding(), Intrasis4LicenseServiceClient.GetDefaultEndpointAddress()) {
-        this.Endpoint.Name = EndpointConfiguration.BasicHttpBinding_IIntrasis4LicenseService.ToString();
+    public Zentafen4LicenseServiceClient() : 
+            base(Zentafen4LicenseServiceClient.GetDefaultBinding(), Zentafen4LicenseServiceClient.GetDefaultEndpointAddress()) {
+        this.Endpoint.Name = EndpointConfiguration.BasicHttpBinding_IZentafen4LicenseService.ToString();
     }
     
-    public Intrasis4LicenseServiceClient(EndpointConfiguration endpointConfiguration) : 
-            base(Intrasis4LicenseServiceClient.GetBindingForEndpoint(endpointConfiguration), Intrasis4LicenseServiceClient.GetEndpointAddress(endpointConfiguration)) {
+    public Zentafen4LicenseServiceClient(EndpointConfiguration endpointConfiguration) : 
+            base(Zentafen4LicenseServiceClient.GetBindingForEndpoint(endpointConfiguration), Zentafen4LicenseServiceClient.GetEndpointAddress(endpointConfiguration)) {
         this.Endpoint.Name = endpointConfiguration.ToString();
     }
     
-    public Intrasis4LicenseServiceClient(EndpointConfiguration endpointConfiguration, string remoteAddress) : 
-            base(Intrasis4LicenseServiceClient.GetBindingForEndpoint(endpointConfiguration), new System.ServiceModel.EndpointAddress(remoteAddress)) {
+    public Zentafen4LicenseServiceClient(EndpointConfiguration endpointConfiguration, string remoteAddress) : 
+            base(Zentafen4LicenseServiceClient.GetBindingForEndpoint(endpointConfiguration), new System.ServiceModel.EndpointAddress(remoteAddress)) {
         this.Endpoint.Name = endpointConfiguration.ToString();
     }
     
-    public Intrasis4LicenseServiceClient(EndpointConfiguration endpointConfiguration, System.ServiceModel.EndpointAddress remoteAddress) : 
-            base(Intrasis4LicenseServiceClient.GetBindingForEndpoint(endpointConfiguration), remoteAddress) {
+    public Zentafen4LicenseServiceClient(EndpointConfiguration endpointConfiguration, System.ServiceModel.EndpointAddress remoteAddress) : 
+            base(Zentafen4LicenseServiceClient.GetBindingForEndpoint(endpointConfiguration), remoteAddress) {
         this.Endpoint.Name = endpointConfiguration.ToString();
     }
     
-    public Intrasis4LicenseServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+    public Zentafen4LicenseServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
             base(binding, remoteAddress) {
     }
     
@@ -47,7 +47,7 @@ public class Intrasis4LicenseServiceClient : System.ServiceModel.ClientBase<IInt
     }
     
     private static System.ServiceModel.Channels.Binding GetBindingForEndpoint(EndpointConfiguration endpointConfiguration) {
-        if ((endpointConfiguration == EndpointConfiguration.BasicHttpBinding_IIntrasis4LicenseService)) {
+        if ((endpointConfiguration == EndpointConfiguration.BasicHttpBinding_IZentafen4LicenseService)) {
             System.ServiceModel.BasicHttpBinding result = new System.ServiceModel.BasicHttpBinding();
             result.MaxBufferSize = int.MaxValue;
             result.ReaderQuotas = System.Xml.XmlDictionaryReaderQuotas.Max;
@@ -59,22 +59,23 @@ public class Intrasis4LicenseServiceClient : System.ServiceModel.ClientBase<IInt
     }
     
     private static System.ServiceModel.EndpointAddress GetEndpointAddress(EndpointConfiguration endpointConfiguration) {
-        if ((endpointConfiguration == EndpointConfiguration.BasicHttpBinding_IIntrasis4LicenseService)) {
-            return new System.ServiceModel.EndpointAddress("http://localhost:5000/LicenseWCFService/Intrasis4LicenseService/");
+        if ((endpointConfiguration == EndpointConfiguration.BasicHttpBinding_IZentafen4LicenseService)) {
+            // The service address is a setting (environment variable ZENTAFEN_LICENSE_SERVICE_URL), on this computer by default.
+            return new System.ServiceModel.EndpointAddress(System.Environment.GetEnvironmentVariable("ZENTAFEN_LICENSE_SERVICE_URL") ?? "http://localhost:5000/LicenseWCFService/Zentafen4LicenseService/");
         }
         throw new System.InvalidOperationException(string.Format("Could not find endpoint with name \'{0}\'.", endpointConfiguration));
     }
     
     private static System.ServiceModel.Channels.Binding GetDefaultBinding() {
-        return Intrasis4LicenseServiceClient.GetBindingForEndpoint(EndpointConfiguration.BasicHttpBinding_IIntrasis4LicenseService);
+        return Zentafen4LicenseServiceClient.GetBindingForEndpoint(EndpointConfiguration.BasicHttpBinding_IZentafen4LicenseService);
     }
     
     private static System.ServiceModel.EndpointAddress GetDefaultEndpointAddress() {
-        return Intrasis4LicenseServiceClient.GetEndpointAddress(EndpointConfiguration.BasicHttpBinding_IIntrasis4LicenseService);
+        return Zentafen4LicenseServiceClient.GetEndpointAddress(EndpointConfiguration.BasicHttpBinding_IZentafen4LicenseService);
     }
     
     public enum EndpointConfiguration {
         
-        BasicHttpBinding_IIntrasis4LicenseService,
+        BasicHttpBinding_IZentafen4LicenseService,
     }
 }

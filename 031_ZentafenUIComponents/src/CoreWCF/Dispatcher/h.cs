@@ -13,7 +13,7 @@ namespace CoreWCF.Dispatcher
 			// A null input is passed through as a null user rather than cast, so the service
 			// decides how to treat a missing user.
 			string user = (inputs[0] == null) ? null : (string)inputs[0];
-			bool result = await ((global::IIntrasis4LicenseService)instance).GetLicenseAsync(user);
+			bool result = await ((global::IZentafen4LicenseService)instance).GetLicenseAsync(user);
 			// The operation has no out or ref parameters, so the outputs array is always empty.
 			object[] outputs = AllocateOutputs();
 			return (result, outputs);
@@ -34,7 +34,7 @@ namespace CoreWCF.Dispatcher
 
 		internal static void RegisterOperationInvoker()
 		{
-			DispatchOperationRuntimeHelpers.RegisterOperationInvoker("IIntrasis4LicenseService.GetLicenseAsync(string)", new GetLicenseOperationInvoker());
+			DispatchOperationRuntimeHelpers.RegisterOperationInvoker("IZentafen4LicenseService.GetLicenseAsync(string)", new GetLicenseOperationInvoker());
 		}
 	}
 	/// <summary>
@@ -46,7 +46,7 @@ namespace CoreWCF.Dispatcher
 		public async ValueTask<(object returnVal, object[] outputs)> InvokeAsync(object instance, object[] inputs)
 		{
 			string user = (inputs[0] == null) ? null : (string)inputs[0];
-			bool result = await ((global::IIntrasis4LicenseService)instance).KeepLicenseAliveAsync(user);
+			bool result = await ((global::IZentafen4LicenseService)instance).KeepLicenseAliveAsync(user);
 			object[] outputs = AllocateOutputs();
 			return (result, outputs);
 		}
@@ -63,7 +63,7 @@ namespace CoreWCF.Dispatcher
 
 		internal static void RegisterOperationInvoker()
 		{
-			DispatchOperationRuntimeHelpers.RegisterOperationInvoker("IIntrasis4LicenseService.KeepLicenseAliveAsync(string)", new KeepLicenseAliveOperationInvoker());
+			DispatchOperationRuntimeHelpers.RegisterOperationInvoker("IZentafen4LicenseService.KeepLicenseAliveAsync(string)", new KeepLicenseAliveOperationInvoker());
 		}
 	}
 	/// <summary>
@@ -75,7 +75,7 @@ namespace CoreWCF.Dispatcher
 		public async ValueTask<(object returnVal, object[] outputs)> InvokeAsync(object instance, object[] inputs)
 		{
 			string user = (inputs[0] == null) ? null : (string)inputs[0];
-			await ((global::IIntrasis4LicenseService)instance).ReturnLicenseAsync(user);
+			await ((global::IZentafen4LicenseService)instance).ReturnLicenseAsync(user);
 			object[] outputs = AllocateOutputs();
 			return (null, outputs);
 		}
@@ -92,7 +92,7 @@ namespace CoreWCF.Dispatcher
 
 		internal static void RegisterOperationInvoker()
 		{
-			DispatchOperationRuntimeHelpers.RegisterOperationInvoker("IIntrasis4LicenseService.ReturnLicenseAsync(string)", new ReturnLicenseOperationInvoker());
+			DispatchOperationRuntimeHelpers.RegisterOperationInvoker("IZentafen4LicenseService.ReturnLicenseAsync(string)", new ReturnLicenseOperationInvoker());
 		}
 	}
 	/// <summary>
@@ -103,7 +103,7 @@ namespace CoreWCF.Dispatcher
 	{
 		public async ValueTask<(object returnVal, object[] outputs)> InvokeAsync(object instance, object[] inputs)
 		{
-			var result = await ((global::IIntrasis4LicenseService)instance).GetUsageInfoAsync();
+			var result = await ((global::IZentafen4LicenseService)instance).GetUsageInfoAsync();
 			object[] outputs = AllocateOutputs();
 			return (result, outputs);
 		}
@@ -120,7 +120,7 @@ namespace CoreWCF.Dispatcher
 
 		internal static void RegisterOperationInvoker()
 		{
-			DispatchOperationRuntimeHelpers.RegisterOperationInvoker("IIntrasis4LicenseService.GetUsageInfoAsync()", new GetUsageInfoOperationInvoker());
+			DispatchOperationRuntimeHelpers.RegisterOperationInvoker("IZentafen4LicenseService.GetUsageInfoAsync()", new GetUsageInfoOperationInvoker());
 		}
 	}
 }

@@ -58,14 +58,14 @@ namespace Zentafen.UIComponents.Dialogs.License
 
          // A missing offline licence or no free seat ends the check and does not offer the
          // activation dialog.
-         if (validation == InstallValidation.OfflineLicenceNotFound)
+         if (validation == InstallValidation.LicenseServiceUnavailable)
          {
             statusMessage = string.Format(Strings._0_PleaseTryAgainLater, clientServices.CalcValidationMessage(validation));
             DialogService.Instance.ShowMessageBox(null, statusMessage, Strings.Zentafen, MessageBoxButton.OK, MessageBoxImage.Information);
             return false;
          }
 
-         if (validation == InstallValidation.OfflineLicenceNoSeat)
+         if (validation == InstallValidation.AllInstancesTaken)
          {
             statusMessage = string.Format(Strings._0_PleaseTryAgainLater, clientServices.CalcValidationMessage(validation));
             DialogService.Instance.ShowMessageBox(null, statusMessage, Strings.Zentafen, MessageBoxButton.OK, MessageBoxImage.Information);
@@ -79,7 +79,7 @@ namespace Zentafen.UIComponents.Dialogs.License
             DialogService.Instance.ShowMessageBox(null, Strings.YourZentafenLicenseHasExpiredAndNeedToBeRenewed, Strings.Zentafen, MessageBoxButton.OK, MessageBoxImage.Information);
          }
 
-         if (validation == InstallValidation.BadVersion) 
+         if (validation == InstallValidation.InvalidVersion) 
          {
             DialogService.Instance.ShowMessageBox(null, Strings.YourZentafenLicenseDoesNotMatchTheCurrentVersion, Strings.Zentafen, MessageBoxButton.OK, MessageBoxImage.Information);
          }
@@ -177,7 +177,7 @@ namespace Zentafen.UIComponents.Dialogs.License
          message.Recipients.Add(Strings.MailToLicenseRequest);
          MapiMailError errCode = message.ShowSendDialog();
          // A user abort is not reported as an error; the deactivation goes on either way.
-         if (errCode != MapiMailError.Ok && errCode != MapiMailError.UserAbort)
+         if (errCode != MapiMailError.Success && errCode != MapiMailError.UserAbort)
          {
             string errMsg = string.Format(Strings.AnErrorOccuredWhenSendingMail_0, message.GetMapiErrorString(errCode));
             DialogService.Instance.ShowMessageBox(baseVm, errMsg, Strings.ErrorSendingMail, MessageBoxButton.OK, MessageBoxImage.Error);
