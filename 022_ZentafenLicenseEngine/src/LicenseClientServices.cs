@@ -80,7 +80,8 @@ public class LicenseClientServices
 		// lower bound for the current time. The two-hour allowance tolerates small clock
 		// corrections; e.g. a newest file time of 14:00 puts the check at 12:00, so a clock
 		// reading 11:59 is refused as Expired.
-		DateTime dtCheck = GetLatestFileDateTime() - new TimeSpan(2, 0, 0);
+		DateTime latestFileTime = GetLatestFileDateTime();
+		DateTime dtCheck = latestFileTime == DateTime.MinValue ? latestFileTime : latestFileTime - new TimeSpan(2, 0, 0);
 		DateTime dtNow = DateTime.Now;
 		if (dtNow < dtCheck)
 		{
