@@ -13,6 +13,7 @@ using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.OpenFile;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.SaveFile;
 using Zentafen.UIComponents.Dialogs.License.ViewModels;
 using IO = System.IO;
+using Application = System.Windows.Application;
 
 namespace Zentafen.UIComponents.Dialogs.License
 {
