@@ -271,9 +271,7 @@ namespace Zentafen.UIComponents.Dialogs.License
       {
          ConsumeService(service =>
          {
-            // Only GetAwaiter is called, so the return request is not waited for before the client
-            // is disposed.
-            service.ReturnLicenseAsync(this.User).GetAwaiter();
+            service.ReturnLicenseAsync(this.User).GetAwaiter().GetResult();
             Kernel32.DebugLog("ReturnLicense({0}) - Done", this.User);
          });
          LogUsage();
