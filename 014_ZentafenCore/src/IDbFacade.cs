@@ -1,16 +1,14 @@
 using System.Collections;
-using Zentafen.Core.Data;
-using Zentafen.Core.Interfaces;
-using Zentafen.Core.Utilities;
+using Zentafen.Db.Common.Data;
+using Zentafen.Db.Common.Interfaces;
 using NetTopologySuite.Geometries;
 using Npgsql;
 using NHibernate.SqlCommand;
 using System.Collections.Generic;
 using System;
 using System.Data;
-using Zentafen.Core.Entities;
 
-namespace Zentafen.Core
+namespace Zentafen.Db.Common
 {
     /// <summary>
     /// Entry point to database storage, giving access to the metadata and data DAOs plus queries
