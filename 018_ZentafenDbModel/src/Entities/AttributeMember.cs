@@ -161,6 +161,8 @@ public class AttributeMember : PersistentBase, IAttributeMember
 
   public virtual ObjectDef ObjectDef { get; set; }
 
+  public virtual IList<AlternativeMember> AlternativeMembers { get; set; }
+
   internal static XDocument MappingXml
   {
     get
@@ -169,7 +171,7 @@ public class AttributeMember : PersistentBase, IAttributeMember
 @"<?xml version='1.0' encoding='utf-8' ?>
 <hibernate-mapping xmlns='urn:nhibernate-mapping-2.2'
                    assembly='" + typeof(AttributeMember).Assembly.GetName().Name + @"'
-                   namespace='Intrasis.DbModel.Entities'
+                   namespace='Zentafen.DbModel.Entities'
                    >
   <class name='AttributeMember'
          table='`AttributeMember`'

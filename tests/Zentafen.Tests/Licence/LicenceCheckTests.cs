@@ -8,6 +8,7 @@ using Xunit;
 using Zentafen.LicenseEngine;
 using Zentafen.LicenseWCFService;
 using Zentafen.SystemUtils;
+using Zentafen.UIComponents.Dialogs.License;
 
 namespace Zentafen.Tests.Licence
 {
@@ -59,7 +60,7 @@ namespace Zentafen.Tests.Licence
         {
             // The real registry storage: on this machine the registry is missing, so nothing is stored.
             LicenseClientServices client = LicenseApplication.ClientApplication(typeof(LicenceCheckTests)).ClientServices;
-            Assert.Equal(InstallValidation.MissingInstallationKey, client.UseInstallationKey(null, out var key, out bool borrowed));
+            Assert.Equal(InstallValidation.MissingInstallationKey, client.UseInstallationKey(new LicenseServiceConsumer(), out var key, out bool borrowed));
             Assert.Null(key);
             Assert.False(borrowed);
             Assert.Null(client.GetLicenseInformation());
@@ -69,7 +70,7 @@ namespace Zentafen.Tests.Licence
         public void RefusesAKeyThatDoesNotValidateAgainstThePublicKey()
         {
             LicenseClientServices client = ClientWithStoredKey(ForeignInstallationKey());
-            Assert.Equal(InstallValidation.InvalidLicenseKey, client.UseInstallationKey(null, out var key, out _));
+            Assert.Equal(InstallValidation.InvalidLicenseKey, client.UseInstallationKey(new LicenseServiceConsumer(), out var key, out _));
             Assert.Null(key);
             Assert.Null(client.GetLicenseInformation());
             Assert.Equal(InstallValidation.InvalidLicenseKey, client.ValidateInstallationKey("not base64 at all", LicenseKey, "user@example.org", true, out _));
@@ -86,7 +87,7 @@ namespace Zentafen.Tests.Licence
             {
                 File.SetLastWriteTime(marker, DateTime.Now.AddDays(1));
                 LicenseClientServices client = ClientWithStoredKey(ForeignInstallationKey());
-                Assert.Equal(InstallValidation.Expired, client.UseInstallationKey(null, out var key, out _));
+                Assert.Equal(InstallValidation.Expired, client.UseInstallationKey(new LicenseServiceConsumer(), out var key, out _));
                 Assert.Null(key);
             }
             finally
@@ -139,8 +140,7 @@ namespace Zentafen.Tests.Licence
             Environment.SetEnvironmentVariable("ZENTAFEN_LICENSE_SERVICE_URL", $"http://localhost:{port}/LicenseWCFService/Zentafen4LicenseService/");
             try
             {
-                using var client = new Zentafen4LicenseServiceClient();
-                Assert.ThrowsAny<CommunicationException>(() => client.GetLicenseAsync("someone").GetAwaiter().GetResult());
+                Assert.ThrowsAny<CommunicationException>(() => new LicenseServiceConsumer().GetLicense());
             }
             finally
             {
