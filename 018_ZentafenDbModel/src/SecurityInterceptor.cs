@@ -20,7 +20,7 @@ namespace Zentafen.DbModel
         {
             // Wraps the existing thread identity so the original authentication is kept while
             // adding admin flag and public id.
-            _customPrincipal = new CustomPrincipal(isAdmin, name, publicId, Thread.CurrentPrincipal.Identity);
+            _customPrincipal = new CustomPrincipal(isAdmin, name, publicId, Thread.CurrentPrincipal?.Identity);
             Thread.CurrentPrincipal = _customPrincipal;
         }
 

@@ -24,8 +24,8 @@ namespace Zentafen.DbModel.Entities {
                     column='`ObjectDefId`'
                     />
     </composite-id>
-    <many-to-one name='GeoObjDef' class='GeoObjectDef' column='`GeoObjDefId`' />
-    <many-to-one name='ObjectDef' class='ObjectDef' column='`ObjectDefId`' />
+    <many-to-one name='GeoObjDef' class='GeoObjectDef' column='`GeoObjDefId`' insert='false' update='false' />
+    <many-to-one name='ObjectDef' class='ObjectDef' column='`ObjectDefId`' insert='false' update='false' />
   </class>
 </hibernate-mapping>");
         return mappingDocument;

@@ -125,7 +125,7 @@ namespace Zentafen.DbModel.Entities
 
             return true;
         }
-        public virtual bool Equals(Object inRelRule)
+        public override bool Equals(object inRelRule)
         {
             return this.IsEqual((IRelationRule)inRelRule);
         }

@@ -59,7 +59,7 @@ namespace Zentafen.Common
 		public DbFacade(DbConnection connection, global::NHibernate.FlushMode flushMode)
 		{
 			_NHibernateSession = NHibernateHelper.OpenSession(connection);
-			_NHibernateSession.FlushMode = (global::NHibernate.FlushMode)flushMode;
+			_NHibernateSession.FlushMode = flushMode;
 			MetaDAO = new MetaDAO(_NHibernateSession, this);
 			DataDAO = new DataDAO(_NHibernateSession, this);
 			_connectionString = connection.ConnectionString;
@@ -326,6 +326,10 @@ namespace Zentafen.Common
 				}
 				return (T)(object)_slClassDefs[id];
 			}
+			// Callers ask by interface (IClassDef, IObject, ...): the session gets the entity that implements it.
+			var entityName = typeof(T).IsInterface ? ((global::NHibernate.Engine.ISessionFactoryImplementor)NHibernateHelper.GetSessionFactory()).GetImplementors(typeof(T).AssemblyQualifiedName).FirstOrDefault() : null;
+			if (entityName != null)
+				return (T)(_NHibernateSession != null ? _NHibernateSession.Get(entityName, id) : _statelessSession.Get(entityName, id));
 			return (_NHibernateSession != null ? _NHibernateSession.Get<T>(id) : _statelessSession.Get<T>(id));
 		}
 

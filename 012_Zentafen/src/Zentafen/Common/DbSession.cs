@@ -60,7 +60,7 @@ namespace Zentafen.Common
                 var connection = new ReliableNpgsqlConnection(connectString, new DatabaseRetryPolicy(10, 5));
                 connection.Open();
 
-                this.DbFacade = new DbFacade(this, connection, SessionFlushMode.Never, importSession);
+                this.DbFacade = new DbFacade(this, connection, SessionFlushMode.Commit, importSession);
 
                 this.DbUser = new Zentafen.Common.Entities.DbUser();
                 this.SessionState = SessionState.OpenGuest;

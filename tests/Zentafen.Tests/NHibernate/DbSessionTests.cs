@@ -1,0 +1,154 @@
+using NetTopologySuite.Geometries;
+using Npgsql;
+using Xunit;
+using Zentafen.Common;
+using Zentafen.Db.Common;
+using Zentafen.Db.Common.Data;
+using Zentafen.DbModel;
+using Zentafen.SystemUtils;
+using Zentafen.Tests.DataCore;
+
+namespace Zentafen.Tests.NHibernate
+{
+    /// <summary>
+    /// A site database whose meta model (staff class with username, password and group, a find
+    /// class with a text attribute and a point geo-object type) is made through DbFacade/MetaDAO in
+    /// the initialization session, the system ids mapped in SysDefs, and two staff users.
+    /// </summary>
+    public class ModelDatabase : IDisposable
+    {
+        public ModelDatabase()
+        {
+            Server = new PostgresFixture();
+            Root = Directory.CreateTempSubdirectory("zentafen-nh-").FullName;
+            Name = "zt_nh_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Idf = SiteDatabase.Create(Server, Root, Name, "N1");
+            // The other counters DbManager.CreateNewDb makes.
+            var dbm = new DbManager(Server.ConnectionString) { Database = Name };
+            dbm.AddCounters(new SortedList<string, int> { { "attribute_attributeid_seq", 1 }, { "attributevalue_attributevalueid_seq", 1 },
+                { "event_eventid_seq", 1 }, { "historicgeoobject_id_seq", 1 }, { "symbolid_seq", 1 }, { "versionreference_id_seq", 1 },
+                { "graduatesymboldef_id_seq", 1 } });
+            dbm.CreateUserAndGrantDatabaseAccess(Name);
+            dbm.Close();
+            // The system default symbol definition a metadata template brings.
+            using (var c = Server.Open(Name))
+                new NpgsqlCommand($"INSERT INTO \"Definition\" (\"MetaId\", \"Name\", \"IsSystemDefinition\") VALUES ({SystemDefinitions.DefaultSymbolMetaId}, 'Symbol', true)", c).ExecuteNonQuery();
+
+            var init = DbSession.OpenIdfFileForDbInitialization(Idf);
+            var meta = init.DbFacade.MetaDAO;
+            var sysDefs = new SortedList<int, int>();
+            using (var tx = init.DbFacade.BeginTransaction())
+            {
+                var group = meta.CreateInfoGroupDef("Group", null);
+                init.DbFacade.SaveNewEntity(group.Definition);
+                var staff = meta.CreateClassDef("Staff", "ST", group, null);
+                var site = meta.CreateClassDef("Site", "SI", group, null);
+                var geo = meta.CreateClassDef("GeoObject", "GO", group, null);
+                Find = meta.CreateClassDef("Find", "F", group, null);
+                foreach (var (systemId, name) in new[] { (50, "Username"), (51, "Password"), (52, "UserGroup") })
+                {
+                    var attr = meta.CreateAttributeDef(name, name, null);
+                    attr.ZentafenDataType = ZentafenDataType.ShortText;
+                    if (systemId == 52)
+                    {
+                        sysDefs.Add(158, meta.CreateAlternativeDef(attr, "User", "User", null).MetaId);
+                        sysDefs.Add(159, meta.CreateAlternativeDef(attr, "Admin", "Admin", null).MetaId);
+                    }
+                    staff.ObjectDef.ConnectAttributeDef(attr, true);
+                    sysDefs.Add(systemId, attr.MetaId);
+                }
+                Material = meta.CreateAttributeDef("Material", "Material", null);
+                Material.ZentafenDataType = ZentafenDataType.ShortText;
+                Find.ObjectDef.ConnectAttributeDef(Material, true);
+                Point = meta.CreateGeoObjectDef("Point", "P", GeoObjectType.Point, null);
+                meta.ConnectGeoObjectDef(Find.ObjectDef, Point);
+                tx.Commit();
+                sysDefs.Add(SystemDefinitions.ClassStaffMetaId, staff.MetaId);
+                sysDefs.Add(SystemDefinitions.ClassSiteMetaId, site.MetaId);
+                sysDefs.Add(SystemDefinitions.ClassGeoObjectMetaId, geo.MetaId);
+            }
+            init.Close();
+
+            using (var c = Server.Open(Name))
+                foreach (var m in sysDefs)
+                    new NpgsqlCommand($"INSERT INTO \"SysDefs\" VALUES ({m.Key}, {m.Value})", c).ExecuteNonQuery();
+
+            // The users, made as the initialization session makes the primary user.
+            init = DbSession.OpenIdfFileForDbInitialization(Idf);
+            init.DbFacade.SysDefs.ReLoad();
+            using (var tx = init.DbFacade.BeginTransaction())
+            {
+                AddUser(init, "Anna", "anna", "secret", "Admin");
+                AddUser(init, "Bo", "bo", "bopass", "User");
+                tx.Commit();
+            }
+            init.Close();
+        }
+
+        private static void AddUser(DbSession init, string name, string signature, string password, string group)
+        {
+            var dao = init.DbFacade.DataDAO;
+            var staff = init.DbFacade.Get<IClassDef>(init.DbFacade.SysDefs.GetMetaId(SystemDefinitions.ClassStaffMetaId));
+            var user = dao.CreateObject(staff, null, true);
+            user.Name = name;
+            dao.SetAttributeValue(user, SystemDefinitions.AttributeUsernameMetaId, signature, AttributeHandling.Replace);
+            dao.SetAttributeValue(user, SystemDefinitions.AttributePasswordMetaId, password, AttributeHandling.Replace);
+            dao.SetAttributeValue(user, SystemDefinitions.AttributeGroupMetaId, group, AttributeHandling.Replace);
+            init.DbFacade.SaveNewEntity(user);
+        }
+
+        public PostgresFixture Server { get; }
+        public string Root { get; }
+        public string Name { get; }
+        public IdfFile Idf { get; }
+        public IClassDef Find { get; }
+        public IAttributeDef Material { get; }
+        public IGeoObjectDef Point { get; }
+
+        public DbSession Open() => DbSession.CreateNewSession(new Messages(), Idf);
+
+        public void Dispose()
+        {
+            if (Environment.GetEnvironmentVariable("NH_KEEP") != null) return;
+            SiteDatabase.Drop(Server, Name);
+            Directory.Delete(Root, true);
+        }
+    }
+
+    public class Messages : IMessageService
+    {
+        public List<string> Shown { get; } = new();
+        public void ShowMessage(string message, string title) => Shown.Add(message);
+    }
+
+    [Collection("postgres")]
+    public class DbSessionTests : IClassFixture<ModelDatabase>
+    {
+        private readonly ModelDatabase _db;
+
+        public DbSessionTests(ModelDatabase db)
+        {
+            _db = db;
+        }
+
+        [Fact]
+        public void Login_AsDatabaseUser_AndWrongPasswordRefused()
+        {
+            var session = _db.Open();
+            try
+            {
+                Assert.False(session.ZentafenLogin("anna", "wrong"));
+                Assert.Equal(SessionState.OpenGuest, session.SessionState);
+
+                Assert.True(session.ZentafenLogin("anna", "secret"));
+                Assert.Equal(SessionState.LoggedIn, session.SessionState);
+                Assert.Equal("Anna", session.DbUser.Name);
+                Assert.True(session.DbUser.IsAdmin);
+            }
+            finally
+            {
+                session.Close();
+            }
+        }
+    }
+}
