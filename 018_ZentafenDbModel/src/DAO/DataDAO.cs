@@ -642,8 +642,8 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
                 {
                     return check;
                 }
-                geoObject.GeoRels.Add(newGeoRel);
-                obj.GeoRels.Add(newGeoRel);
+                (geoObject as GeoObject).GeoRels.Add(newGeoRel);
+                (obj as Entities.Object).GeoRels.Add(newGeoRel);
             }
         }
         return newGeoRel;
@@ -661,8 +661,8 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
             var geoRel = obj.GeoRels[i] as GeoRel;
             if (geoRel.GeoObject == geoObject)
             {
-                obj.GeoRels.RemoveAt(i);
-                geoObject.GeoRels.Remove(geoRel);
+                (obj as Entities.Object).GeoRels.RemoveAt(i);
+                (geoObject as GeoObject).GeoRels.Remove(geoRel);
                 geoRel.Object = null;
                 if (geoRel.GeoObjectId != 0)
                     _NHSession.Delete(

@@ -150,5 +150,62 @@ namespace Zentafen.Tests.NHibernate
                 session.Close();
             }
         }
+
+        [Fact]
+        public void Object_WithAttributeValueAndGeometry_IsSavedReadBackAndDeleted()
+        {
+            int publicId;
+            var session = _db.Open();
+            try
+            {
+                Assert.True(session.ZentafenLogin("bo", "bopass"));
+                var facade = session.DbFacade;
+                var find = facade.Get<IClassDef>(_db.Find.MetaId);
+                using (var tx = facade.BeginTransaction())
+                {
+                    var obj = facade.DataDAO.CreateObject(find, null, true, true);
+                    obj.Name = "Flint 1";
+                    facade.DataDAO.SetAttributeValue(obj, _db.Material.MetaId, "Flint", AttributeHandling.Replace);
+                    var geo = facade.DataDAO.CreateGeoObject(facade.Get<IGeoObjectDef>(_db.Point.MetaId), find.SymbolDefs.First(), null);
+                    geo.Geometry = new Point(151000.5, 6581000.25) { SRID = 3006 };
+                    facade.SaveNewEntity(obj);
+                    facade.SaveNewEntity(geo);
+                    facade.DataDAO.AddGeoObject(geo, obj);
+                    tx.Commit();
+                    publicId = obj.PublicId;
+                }
+            }
+            finally
+            {
+                session.Close();
+            }
+
+            using (var c = _db.Server.Open(_db.Name))
+                Assert.Equal("SRID=3006;POINT(151000.5 6581000.25)", new NpgsqlCommand("SELECT ST_AsEWKT(the_geom) FROM \"GeoObject\"", c).ExecuteScalar());
+
+            session = _db.Open();
+            try
+            {
+                Assert.True(session.ZentafenLogin("bo", "bopass"));
+                var facade = session.DbFacade;
+                var obj = facade.GetObjectByPublicId(publicId);
+                Assert.Equal("Flint 1", obj.Name);
+                Assert.Equal("Flint", obj.GetStringAttributeValue(_db.Material.MetaId, false));
+                var point = (Point)obj.GeoRels.Single().GeoObject.Geometry;
+                Assert.Equal((151000.5, 6581000.25, 3006), (point.X, point.Y, point.SRID));
+
+                using (var tx = facade.BeginTransaction())
+                {
+                    facade.DataDAO.DeleteObject(obj);
+                    tx.Commit();
+                }
+            }
+            finally
+            {
+                session.Close();
+            }
+            using (var c = _db.Server.Open(_db.Name))
+                Assert.Equal(0L, new NpgsqlCommand($"SELECT count(*) FROM \"Object\" WHERE \"PublicId\" = {publicId}", c).ExecuteScalar());
+        }
     }
 }
