@@ -109,7 +109,6 @@ namespace Zentafen.Tests.NHibernate
 
         public void Dispose()
         {
-            if (Environment.GetEnvironmentVariable("NH_KEEP") != null) return;
             SiteDatabase.Drop(Server, Name);
             Directory.Delete(Root, true);
         }
@@ -193,6 +192,13 @@ namespace Zentafen.Tests.NHibernate
                 Assert.Equal("Flint", obj.GetStringAttributeValue(_db.Material.MetaId, false));
                 var point = (Point)obj.GeoRels.Single().GeoObject.Geometry;
                 Assert.Equal((151000.5, 6581000.25, 3006), (point.X, point.Y, point.SRID));
+                // An edit makes an event; who made it comes from the SQL the facade reads from its resources.
+                using (var tx = facade.BeginTransaction())
+                {
+                    facade.DataDAO.SetAttributeValue(obj, _db.Material.MetaId, "Chert", AttributeHandling.Replace);
+                    tx.Commit();
+                }
+                Assert.Equal(session.DbUser.ObjectId, facade.ListObjectLastEditInfo(_db.Find.MetaId)[publicId].UserId);
 
                 using (var tx = facade.BeginTransaction())
                 {
@@ -206,6 +212,38 @@ namespace Zentafen.Tests.NHibernate
             }
             using (var c = _db.Server.Open(_db.Name))
                 Assert.Equal(0L, new NpgsqlCommand($"SELECT count(*) FROM \"Object\" WHERE \"PublicId\" = {publicId}", c).ExecuteScalar());
+        }
+
+        [Fact]
+        public void SecurityInterceptor_RefusesMetadataFromUserAndAnySaveFromGuest()
+        {
+            var session = _db.Open();
+            try
+            {
+                Assert.True(session.ZentafenLogin("bo", "bopass"));
+                var facade = session.DbFacade;
+                using var tx = facade.BeginTransaction();
+                var e = Assert.Throws<SecurityException>(() => facade.MetaDAO.CreateAttributeDef("Colour", "Colour", null));
+                Assert.Equal(SecurityErrorType.NotAdmin, e.ErrorType);
+            }
+            finally
+            {
+                session.Close();
+            }
+
+            session = _db.Open();
+            try
+            {
+                Assert.True(session.ZentafenGuestLogin());
+                var facade = session.DbFacade;
+                using var tx = facade.BeginTransaction();
+                var e = Assert.Throws<SecurityException>(() => facade.SaveNewEntity(facade.DataDAO.CreateObject(facade.Get<IClassDef>(_db.Find.MetaId), null, true)));
+                Assert.Equal(SecurityErrorType.GuestAccount, e.ErrorType);
+            }
+            finally
+            {
+                session.Close();
+            }
         }
     }
 }

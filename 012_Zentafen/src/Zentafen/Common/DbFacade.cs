@@ -638,7 +638,7 @@ namespace Zentafen.Common
 					query = "SELECT a.\"AttributeId\", bav.\"MimeType\" FROM \"Object\" o JOIN \"Attribute\" a ON o.\"ObjectId\" = a.\"ObjectId\" JOIN \"BinaryAttributeValue\" bav ON a.\"AttributeId\" = bav.\"AttributeId\" AND bav.\"Value\" IS NOT NULL" + ";";
 				}
 				var valueCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = valueCommand.ExecuteReader();
+				using NpgsqlDataReader reader = valueCommand.ExecuteReader();
 				return ReadIdAndStringMapping(reader);
 			}
 			catch (Exception e)
@@ -1360,7 +1360,7 @@ namespace Zentafen.Common
 			try
 			{
 				NpgsqlCommand originsCommand = new NpgsqlCommand("SELECT \"ObjectId\", \"PublicId\" FROM \"Object\" WHERE \"ObjectId\" IN (SELECT DISTINCT \"Origin\" FROM \"Object\" WHERE \"Origin\" IS NOT NULL);", _connection);
-				NpgsqlDataReader reader = originsCommand.ExecuteReader();
+				using NpgsqlDataReader reader = originsCommand.ExecuteReader();
 				return ReadIdMapping(reader);
 			}
 			catch (Exception e)
@@ -1386,7 +1386,7 @@ namespace Zentafen.Common
 				// condition, or nothing.
 				String query = Resources.Select_CreateObjectInfo.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadDateTimeInfos(reader);
 			}
 			catch (Exception e)
@@ -1403,7 +1403,7 @@ namespace Zentafen.Common
 				var classClause = classId.HasValue ? $"and o.\"ClassId\" = {classId}" : string.Empty;
 				String query = Resources.Select_LastEditObjectInfo.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadDateTimeInfos(reader);
 			}
 			catch (Exception e)
@@ -1423,7 +1423,7 @@ namespace Zentafen.Common
 				string classClause = classId != null ? $"{thumbnailMetaId} and o.\"ClassId\" = {classId}" : $"{thumbnailMetaId}";
 				String query = Resources.Select_ObjectsWithBlobAttributes.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadPublicIds(reader);
 			}
 			catch (Exception e)
@@ -1440,7 +1440,7 @@ namespace Zentafen.Common
 				string classClause = classId != null ? $"AND o.\"ClassId\" = {classId}" : string.Empty;
 				String query = Resources.Select_ObjectsWithFreeTextAttributes.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadPublicIds(reader);
 			}
 			catch (Exception e)
@@ -1471,7 +1471,7 @@ namespace Zentafen.Common
 					sql = $"SELECT o.\"PublicId\", go.\"ObjectId\" from \"GeoObject\" go join \"GeoRel\" gr on go.\"ObjectId\" = gr.\"GeoObjectId\" AND go.the_raster is not null join \"Object\" o on gr.\"ObjectId\" = o.\"ObjectId\" AND o.\"ClassId\" = {classId.Value}{objectIdsWhere}";
 				}
 				NpgsqlCommand objectCommand = new NpgsqlCommand(sql, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadRasterIds(reader);
 			}
 			catch (Exception e)
@@ -1487,7 +1487,7 @@ namespace Zentafen.Common
 			{
 				String sql = "SELECT o.\"PublicId\", go.\"ObjectId\" from \"GeoObject\" go JOIN \"GeoRel\" gr on go.\"ObjectId\" = gr.\"GeoObjectId\" AND go.the_raster is not null join \"Object\" o on gr.\"ObjectId\" = o.\"ObjectId\";";
 				NpgsqlCommand objectCommand = new NpgsqlCommand(sql, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadRasterIds(reader);
 			}
 			catch (Exception e)
@@ -1512,7 +1512,7 @@ namespace Zentafen.Common
 				NpgsqlCommand geoObjectCommand = new NpgsqlCommand(sql, _connection);
 				// SequentialAccess requires the columns to be read in order, which
 				// ReadGeoObjectRasters does.
-				NpgsqlDataReader reader = geoObjectCommand.ExecuteReader(CommandBehavior.SequentialAccess);
+				using NpgsqlDataReader reader = geoObjectCommand.ExecuteReader(CommandBehavior.SequentialAccess);
 				return ReadGeoObjectRasters(reader);
 			}
 			catch (Exception e)
@@ -1582,7 +1582,7 @@ namespace Zentafen.Common
 				var classClause = classId != null ? $"AND o.\"ClassId\" = {classId}" : string.Empty;
 				String query = Resources.Select_ObjectsParentRelationCounts.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadRelationCounts(reader);
 			}
 			catch (Exception e)
@@ -1599,7 +1599,7 @@ namespace Zentafen.Common
 				var classClause = classId != null ? $"AND o.\"ClassId\" = {classId}" : string.Empty;
 				String query = Resources.Select_ObjectsChildRelationCounts.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadRelationCounts(reader);
 			}
 			catch (Exception e)
@@ -1614,7 +1614,7 @@ namespace Zentafen.Common
 			try
 			{
 				NpgsqlCommand geoObjectCommand = new NpgsqlCommand(String.Format(Resources.Select_GeoObjectIdToObjectIdMappings, string.Join(",", objectIds.ToArray())), _connection);
-				NpgsqlDataReader reader = geoObjectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = geoObjectCommand.ExecuteReader();
 				return ReadIdMapping(reader);
 			}
 			catch (Exception e)
@@ -1629,7 +1629,7 @@ namespace Zentafen.Common
 			try
 			{
 				NpgsqlCommand geoObjectCommand = new NpgsqlCommand(String.Format(Resources.Select_RasterObjectInfos, string.Join(",", geoObjectIds.ToArray())), _connection);
-				NpgsqlDataReader reader = geoObjectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = geoObjectCommand.ExecuteReader();
 				return ReadRasterObjectInfos(reader);
 			}
 			catch (Exception e)
@@ -1645,7 +1645,7 @@ namespace Zentafen.Common
 			var retVal = new SortedList<int, string>();
 			using (NpgsqlCommand classCommand = new NpgsqlCommand("SELECT cd.\"MetaId\", d.\"Name\" FROM \"ClassDef\" cd inner join \"Definition\" d on cd.\"MetaId\" = d.\"MetaId\"", _connection))
 			{
-				NpgsqlDataReader reader = classCommand.ExecuteReader();
+				using NpgsqlDataReader reader = classCommand.ExecuteReader();
 				while (reader.Read())
 				{
 					var metaId = reader.GetInt32(0);
