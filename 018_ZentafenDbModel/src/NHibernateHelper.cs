@@ -101,6 +101,8 @@ namespace Zentafen.DbModel
                 // Keyword auto-quoting is turned off.
                 _configuration.SetProperty("hbm2ddl.keywords", "none");
                 _configuration.SetProperty(NHibernate.Cfg.Environment.PrepareSql, "true");
+                // The deleted-row filters DbFacade.SetDeletedFilter enables.
+                AddFilterDefinitions();
             }
 
             return _configuration;
