@@ -129,7 +129,8 @@ public enum GeoObjectType
     Polygon = 2,
     Polyline = 3,
     Square = 4,
-    Raster = 5
+    Raster = 5,
+    MultiLine = 6
 
 }
 

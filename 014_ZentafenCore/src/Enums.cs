@@ -13,7 +13,8 @@ namespace Zentafen.Db.Common
         GraduateSymbol = 4,
         GraduateFillColorSymbol = 5,
         UniqueValueSymbol = 6,
-        PictureFillSymbol = 7
+        PictureFillSymbol = 7,
+        PictureMarkerSymbol = 8, GalleryMarkerSymbol = 9, GalleryLineSymbol = 10, GalleryFillSymbol = 11
     }
 
     public enum SubClassLocation

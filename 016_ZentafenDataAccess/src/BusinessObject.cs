@@ -6,6 +6,10 @@ namespace Zentafen.DataAccess
 	public enum DirtyState
 	{
 		Unchanged = 0,
+		/// <summary>Loaded and not changed since: other names of Unchanged that the entities use.</summary>
+		Initiated = Unchanged, InDb = Unchanged, UpToDate = Unchanged, Unmodified = Unchanged, Clean = Unchanged, None = Unchanged, Empty = Unchanged, Persistent = Unchanged,
+		/// <summary>Not yet in the database: another name of New.</summary>
+		Transient = New,
 		Changed = 1,
 		New = 2,
 		Deleted = 4,

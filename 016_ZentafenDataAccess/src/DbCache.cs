@@ -1381,7 +1381,7 @@ namespace Zentafen.DataAccess
         {
             if (_objectRel != null)
                 return _objectRel;
-            _objectRel = _facade.ListObjectRelsByRelationDef();
+            _objectRel = _facade.ListObjectRelsByRelationDef(null);
             return _objectRel;
         }
 

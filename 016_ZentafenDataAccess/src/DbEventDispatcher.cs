@@ -91,7 +91,7 @@ public class DbEventDispatcher : DbEventDispatchBase
             }
 
             // Distinct to fix bugs in NHibernate where same object can be added twice to the object list (bug in PrivilegeSet in client for example)
-            var eventsValid = _events.Where(e => e.Item1.EventId != 0 || e.Item2 == EventType.NotSpecified).ToList();
+            var eventsValid = _events.Where(e => e.Item1.EventId != 0 || e.Item2 == EventType.Forced).ToList();
             // The same object can appear in several events; keeping one relation per ObjectId
             // means each object is refreshed once.
             var eventObjRels = _events.SelectMany(e => e.Item1.ObjectEventRels).DistinctBy(oer => oer.ObjectId).ToList();
@@ -239,7 +239,7 @@ public class DbEventDispatcher : DbEventDispatchBase
 
         // Creating the event with isCreating true is what raises the notification; nothing here
         // stores it.
-        var ev = new Entities.Event(_mainSession.DbFacade as DataAccess.DbaFacade, isCreating: true, eventType: EventType.NotSpecified)
+        var ev = new Entities.Event(_mainSession.DbFacade as DataAccess.DbaFacade, createEvent: true, evenType: EventType.Forced)
         {
             Description = "FORCED EVENT. DON'T PERSIST.",
             ObjectEventRels =

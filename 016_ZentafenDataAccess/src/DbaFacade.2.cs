@@ -2,28 +2,18 @@ using System.Data;
 using System.Data.Common;
 using Zentafen.Db.Common.Data;
 using Zentafen.DataAccess.Entities;
-using Zentafen.DataAccess.Entities.Emit;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Authentication;
 using Zentafen.Db.Common;
-using Zentafen.Db.Common.Exceptions;
-using Zentafen.Db.Common.Geometry;
-using Zentafen.Db.Common.Geometry.Clipper;
-using Zentafen.Db.Common.Linq;
-using Zentafen.Db.Common.Role;
-using Zentafen.Db.Common.Translations;
 using Zentafen.SystemUtils;
 using Npgsql;
 using Attribute = Zentafen.DataAccess.Entities.Attribute;
 using ClassDef = Zentafen.DataAccess.Entities.ClassDef;
-using Interval = Zentafen.Db.Common.Geometry.Interval;
 using Object = Zentafen.DataAccess.Entities.Object;
-using Projection = Zentafen.DataAccess.Entities.Projection;
 using SubClassDef = Zentafen.DataAccess.Entities.SubClassDef;
 using Timer = System.Timers.Timer;
-using Transaction = Zentafen.DataAccess.Entities.Transaction;
 using VersionReference = Zentafen.DataAccess.Entities.VersionReference;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries.Implementation;
@@ -659,16 +649,16 @@ namespace Zentafen.DataAccess
                 case GeoObjectType.Point:
                     typeCondition = " AND ST_GeometryType(go.the_geom) like '%ST_Point%'";
                     break;
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
                     typeCondition = " AND ST_GeometryType(go.the_geom) like '%ST_MultiPoint%'";
                     break;
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     typeCondition = " AND ST_GeometryType(go.the_geom) like '%Line%'";
                     break;
                 case GeoObjectType.Polygon:
                     typeCondition = " AND ST_GeometryType(go.the_geom) like '%Polygon%'";
                     break;
-                case GeoObjectType.Symbol:
+                case GeoObjectType.Square:
                     // For symbols, only polygons whose SymbolId belongs to this geo definition are
                     // counted.
                     typeCondition = $" AND ST_GeometryType(go.the_geom) like '%Polygon%' AND go.\"SymbolId\" IN (SELECT \"SymbolId\" from \"SymbolDef\" WHERE \"GeoDefId\" = {geoObjectDef.MetaId})";
@@ -679,7 +669,7 @@ namespace Zentafen.DataAccess
                     typeCondition = " AND go.the_raster is NOT NULL";
                     break;
 
-                case GeoObjectType.NoDef:
+                case GeoObjectType.NotSet:
                 default:
                     break;
             }

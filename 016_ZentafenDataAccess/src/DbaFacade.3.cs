@@ -4,7 +4,6 @@ using System.Linq;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using Zentafen.DataAccess.Entities;
-using Zentafen.DataAccess.Enumerables;
 using Zentafen.DataAccess.Properties;
 using Npgsql;
 using Zentafen.SystemUtils;
@@ -28,28 +27,28 @@ public partial class DbaFacade : IDbFacade
             {
                 // ST_GeometryType returns names such as 'ST_Point' or 'ST_MultiPoint'.
                 // '%ST_Point%' does not match 'ST_MultiPoint', so this case excludes multipoints.
-                case GeoObjectType.POINT:
+                case GeoObjectType.Point:
                     filterCore = " AND ST_GeometryType(go.the_geom) like '%ST_Point%'";
                     break;
-                case GeoObjectType.MULTI_POINT:
+                case GeoObjectType.Multipoint:
                     filterCore = " AND ST_GeometryType(go.the_geom) like '%ST_MultiPoint%'";
                     break;
                 // '%Line%' matches both ST_LineString and ST_MultiLineString.
-                case GeoObjectType.LINE:
+                case GeoObjectType.Polyline:
                     filterCore = " AND ST_GeometryType(go.the_geom) like '%Line%'";
                     break;
                 // '%Polygon%' matches both ST_Polygon and ST_MultiPolygon.
-                case GeoObjectType.AREA:
+                case GeoObjectType.Polygon:
                     filterCore = " AND ST_GeometryType(go.the_geom) like '%Polygon%'";
                     break;
                 // A symbol is stored as a polygon. It counts only if its SymbolId belongs to a
                 // symbol definition of this geo object definition.
-                case GeoObjectType.SYMBOL:
+                case GeoObjectType.Square:
                     filterCore = $" AND ST_GeometryType(go.the_geom) like '%Polygon%' AND go.\"SymbolId\" IN (SELECT \"SymbolId\" from \"SymbolDef\" WHERE \"GeoDefId\" = {geoObjectDef.MetaId})";
                     break;
                 // The base WHERE still requires the_geom to be non-null, so a raster row counts
                 // only if it also has a geometry.
-                case GeoObjectType.RASTER:
+                case GeoObjectType.Raster:
                     filterCore = " AND go.the_raster is NOT NULL";
                     // Other geo object types add no filter, so any non-null geometry of the class
                     // counts.
@@ -230,7 +229,7 @@ public partial class DbaFacade : IDbFacade
         }
         catch (Exception exc)
         {
-            exc.LogException();
+            Kernel32.LogException(exc);
             return -1;
         }
     }
@@ -250,7 +249,7 @@ public partial class DbaFacade : IDbFacade
         }
         catch (Exception exc)
         {
-            exc.LogException();
+            Kernel32.LogException(exc);
             return -1;
         }
     }
@@ -270,7 +269,7 @@ public partial class DbaFacade : IDbFacade
         }
         catch (Exception exc)
         {
-            exc.LogException();
+            Kernel32.LogException(exc);
             return -1;
         }
 
@@ -291,7 +290,7 @@ public partial class DbaFacade : IDbFacade
         }
         catch (Exception exc)
         {
-            exc.LogException();
+            Kernel32.LogException(exc);
             return -1;
         }
     }

@@ -12,10 +12,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using Zentafen.Db.Common.Interfaces;
 
-using Btp = Zentafen.Db.Common.ObjectType.BaseTypeEnum;
-using Sendix = Zentafen.Db.Common.BlockToIndexSendStatus.IndexSendStatus;
-using Sst = Zentafen.Db.Common.BlockToSend.SendStatusType;
 
 #endregion
 
@@ -50,7 +48,7 @@ namespace Zentafen.DataAccess
             }
             catch (Exception ex)
             {
-                ex.LogException();
+                Kernel32.LogException(ex);
                 return null;
             }
             finally
@@ -92,7 +90,7 @@ namespace Zentafen.DataAccess
             }
             catch (Exception ex)
             {
-                ex.LogException();
+                Kernel32.LogException(ex);
                 return null;
             }
             finally
@@ -142,7 +140,7 @@ namespace Zentafen.DataAccess
             }
             catch (Exception ex)
             {
-                ex.LogException();
+                Kernel32.LogException(ex);
                 return null;
             }
             finally
@@ -327,7 +325,7 @@ namespace Zentafen.DataAccess
             }
             catch (Exception ex)
             {
-                ex.LogException();
+                Kernel32.LogException(ex);
             }
             finally
             {
@@ -453,7 +451,7 @@ namespace Zentafen.DataAccess
             }
             catch (Exception ex)
             {
-                ex.LogException();
+                Kernel32.LogException(ex);
             }
             finally
             {
@@ -513,7 +511,7 @@ namespace Zentafen.DataAccess
             }
             catch (Exception ex)
             {
-                ex.LogException();
+                Kernel32.LogException(ex);
             }
             finally
             {

@@ -39,7 +39,7 @@ namespace Zentafen.DataAccess
                return _dbCache.ListClassDefs().Values.Select(cd => cd as IClassDef).ToList() as IList<T>;
 
             case "ISubClassDef":
-               return _dbCache.ListSubClassDefs().Values.Select(cd => cd as ISubClassDef).ToList() as IList<T>;
+               return _dbCache.ListSubClassDefs(null).Values.Select(cd => cd as ISubClassDef).ToList() as IList<T>;
 
             case "IRelationDef":
                return _dbCache.ListRelationDefs().Values.Select(rtd => rtd as IRelationDef).ToList() as IList<T>;
@@ -66,7 +66,7 @@ namespace Zentafen.DataAccess
                return _dbCache.ListSymbolDefs().Values.Select(sd => sd as ISymbolDef).ToList() as IList<T>;
 
             case "IGeoRel":
-               return _dbCache.ListGeoRels().Select(sd => sd as IGeoRel).ToList() as IList<T>;
+               return _dbCache.ListGeoRels(null).Select(sd => sd as IGeoRel).ToList() as IList<T>;
 
             case "IRelationRule":
                return _dbCache.ListRelationRules().Values.Select(rr => rr as IRelationRule).ToList() as IList<T>;

@@ -10,6 +10,9 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using Npgsql;
 using NpgsqlTypes;
+using Zentafen.Db.Common.Interfaces;
+using IDbTransaction = Zentafen.Db.Common.IDbTransaction;
+using SecurityInterceptor = Zentafen.DbModel.SecurityInterceptor;
 
 // ReSharper disable once CheckNamespace
 namespace Zentafen.DataAccess;
@@ -32,7 +35,6 @@ public partial class DbaFacade : IDbFacade
     private readonly HashSet<string> _hsPreloadedClassAttributes;
 
     private SysDefs _sysDefs;
-    public ISysDefs SysDefs => _sysDefs;
 
     private DbTransaction _currentTransaction;
 
@@ -210,7 +212,7 @@ public partial class DbaFacade : IDbFacade
         // throws even for an unknown column. Unknown columns give an empty list.
         int id = Convert.ToInt32(value);
         if (string.Compare(columnName, "ClassId", StringComparison.CurrentCultureIgnoreCase) == 0)
-            return _dbCache.ListObjects(id).Values.Select(o => o as IObject).ToList();
+            return _dbCache.ListObjects(id, false).Values.Select(o => o as IObject).ToList();
         if (string.Compare(columnName, "SubClassId", StringComparison.CurrentCultureIgnoreCase) == 0)
             return _dbCache.ListObjects().Values.Where(obj => obj.SubClassId.HasValue && obj.SubClassId.Value == id).Select(obj => obj as IObject).ToList();
         if (string.Compare(columnName, "Origin", StringComparison.CurrentCultureIgnoreCase) == 0)
@@ -230,7 +232,7 @@ public partial class DbaFacade : IDbFacade
         foreach (FindDialogRow row in ExecuteToFindRows(Resources.FindRow_AttributeSearch, searchString))
             slFindRows[row.PublicId] = row;
 
-        FindDialogRow[] arrSearchRows = ExecuteToFindRows(Resources.FindRow_FreeTextSearch, searchString);
+        FindDialogRow[] arrSearchRows = ExecuteToFindRows(Resources.FindRow_FreeTextSearch, searchString).ToArray();
         foreach (FindDialogRow row in arrSearchRows)
         {
             row.ToolTipText = row.AttributeValue;
@@ -505,9 +507,9 @@ public partial class DbaFacade : IDbFacade
         // by whether the stored MIME type is a supported image.
         var slAttrIdMimeTypes = ListAttributesWithBinaryValue(obj.ObjectId);
         var thumbnailMetaId = SysDefs.GetMetaId(SystemDefinitions.AttributeThumbnailMetaId);
-        if (blobType == BLOBType.ImagesOnly)
+        if (blobType == BLOBType.Image)
             return attributes.Where(a => a.AttributeDef.MetaId != thumbnailMetaId && slAttrIdMimeTypes.ContainsKey(a.AttributeId) && MimeTypes.IsSupportedImageMimeType(slAttrIdMimeTypes[a.AttributeId])).ToList();
-        if (blobType == BLOBType.FilesOnly)
+        if (blobType == BLOBType.Document)
             return attributes.Where(a => a.AttributeDef.MetaId != thumbnailMetaId && slAttrIdMimeTypes.ContainsKey(a.AttributeId) && !MimeTypes.IsSupportedImageMimeType(slAttrIdMimeTypes[a.AttributeId])).ToList();
         // Any other BLOBType keeps every non-thumbnail BLOB, with or without a stored value.
         return attributes.Where(a => a.AttributeDef.MetaId != thumbnailMetaId).ToList();

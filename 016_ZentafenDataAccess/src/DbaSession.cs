@@ -57,13 +57,13 @@ namespace Zentafen.DataAccess
                 IdfFile = idfFile;
                 //
                 string connectionString = IdfFile.BuildConnectionString(null, null, applicationName);
-                DatabaseRetryPolicy databaseRetryPolicy = new DatabaseRetryPolicy(maxAttempts:10, delayInSeconds:5);
+                DatabaseRetryPolicy databaseRetryPolicy = new DatabaseRetryPolicy(retryCount:10, waitBetweenRetries:5);
                 ReliableNpgsqlConnection connection = new ReliableNpgsqlConnection(connectionString, databaseRetryPolicy);
                 connection.Open();
                 _connection = connection;
                 _dbFacade = new DbaFacade(this, connection, importSession);
                 _dbUser = new Entities.DbaUser();
-                SessionState = SessionState.LoginNotCompleted;
+                SessionState = SessionState.OpenGuest;
             }
             catch (Exception exception) {
                 Kernel32.DebugLog(exception.ToString());
@@ -78,11 +78,11 @@ namespace Zentafen.DataAccess
         private DbaSession(PgConnectionString pgConnectionString) {
             _connectionString = pgConnectionString.GetConnectionString();
             //
-            DatabaseRetryPolicy databaseRetryPolicy = new DatabaseRetryPolicy(maxAttempts:10, delayInSeconds:5);
+            DatabaseRetryPolicy databaseRetryPolicy = new DatabaseRetryPolicy(retryCount:10, waitBetweenRetries:5);
             _connection = new ReliableNpgsqlConnection(_connectionString, databaseRetryPolicy);
             _dbFacade = new DbaFacade(this, _connection, false);
             _dbUser = new Entities.DbaUser();
-            _sessionState = SessionState.LoginNotCompleted;
+            _sessionState = SessionState.OpenGuest;
         }
 
         /// <summary>
@@ -92,11 +92,11 @@ namespace Zentafen.DataAccess
         private DbaSession(ReliableNpgsqlConnection connection) {
             _connectionString = connection.ConnectionString;
             //
-            DatabaseRetryPolicy databaseRetryPolicy = new DatabaseRetryPolicy(maxAttempts:10, delayInSeconds:5);
+            DatabaseRetryPolicy databaseRetryPolicy = new DatabaseRetryPolicy(retryCount:10, waitBetweenRetries:5);
             _connection = connection;
             _dbFacade = new DbaFacade(this, _connection, false);
             _dbUser = new Entities.DbaUser();
-            _sessionState = SessionState.LoginNotCompleted;
+            _sessionState = SessionState.OpenGuest;
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace Zentafen.DataAccess
         /// ClearAllCaches reach it.
         /// </summary>
         public static DbaSession CreateNewSession(IMessageService messageBoxService, IdfFile idfFile, string applicationName = null, bool importSession = false) {
-            DbaSession dbSession = new DbaSession(idfFile, SessionFlushMode.OnClose, applicationName, importSession);
+            DbaSession dbSession = new DbaSession(idfFile, SessionFlushMode.Commit, applicationName, importSession);
             // If the system definitions fail to load, the session is closed and null is returned.
             // Callers must handle null.
             if (!dbSession.DbFacade.SysDefs.Load()) {
@@ -149,7 +149,7 @@ namespace Zentafen.DataAccess
         }
 
         public static DbaSession CreateGuestSession(IMessageService messageBoxService, string applicationName, PgDatabase pgDatabase) {
-            DbaSession dbSession = new DbaSession(pgDatabase.GetPgConnectionString(applicationName));
+            DbaSession dbSession = new DbaSession(new PgConnectionString(pgDatabase.GetPgConnectionString(applicationName)));
             if (!dbSession.DbFacade.SysDefs.Load()) {
                 dbSession.Close();
                 return null;
@@ -192,11 +192,11 @@ namespace Zentafen.DataAccess
             string functionName = null;
             // The checks run in a fixed order and stop at the first missing function. Only that
             // one is reported, even if several are missing.
-            if (!dbMgr.PgFunctionExist("convert_rtf")) {
+            if (!dbMgr.PgFunctionExist("convert_rtf", null)) {
                 functionName = "convert_rtf";
-            } else if (!dbMgr.PgFunctionExist("make_raster")) {
+            } else if (!dbMgr.PgFunctionExist("make_raster", null)) {
                 functionName = "make_raster";
-            } else if (!dbMgr.PgFunctionExist("reservepublicid")) {
+            } else if (!dbMgr.PgFunctionExist("reservepublicid", null)) {
                 functionName = "reservepublicid";
             }
             if (!string.IsNullOrEmpty(functionName)) {
@@ -225,7 +225,7 @@ namespace Zentafen.DataAccess
                 dbUser = new Entities.DbaUser();
             } else {
                 Entities.AlternativeDef alt = _dbFacade.Get<Entities.AlternativeDef>(SystemDefinitions.AlternativeAdminMetaId);
-                Entities.Object[] staffs = _dbFacade.ListObjectsByClass(_staffClassId);
+                Entities.Object[] staffs = _dbFacade.ListObjectsByClass(_staffClassId).ToArray();
                 // The first staff object that matches wins. Later objects with the same username
                 // are never checked.
                 foreach (Entities.Object staff in staffs) {
@@ -268,7 +268,7 @@ namespace Zentafen.DataAccess
             // The clone mirrors this session's state. LoginNotCompleted becomes a guest login,
             // LoggedIn logs in again with the stored signature and password, and NotLoggedIn
             // leaves the clone without a login.
-            if (SessionState == SessionState.LoginNotCompleted) {
+            if (SessionState == SessionState.OpenGuest) {
                 dbSession.ZentafenGuestLogin();
             } else if (SessionState == SessionState.LoggedIn) {
                 dbSession.ZentafenLogin(DbUser.Signature, DbUser.Pwd);
@@ -278,7 +278,7 @@ namespace Zentafen.DataAccess
 
         public override IDbSession CloneSession(IMessageService messageBoxService, SessionFlushMode flushMode) {
             DbaSession dbSession = CreateNewSession(messageBoxService, IdfFile, flushMode);
-            if (SessionState == SessionState.LoginNotCompleted) {
+            if (SessionState == SessionState.OpenGuest) {
                 dbSession.ZentafenGuestLogin();
             } else if (SessionState == SessionState.LoggedIn) {
                 dbSession.ZentafenLogin(DbUser.Signature, DbUser.Pwd);
@@ -290,7 +290,7 @@ namespace Zentafen.DataAccess
             // Import sessions are created with importSession set, which is passed on to the
             // facade. They are refused for sessions still in the guest state.
             DbaSession dbSession = CreateNewSession(messageBoxService, IdfFile, applicationName: "ImportCloneSession", importSession: true);
-            if (SessionState == SessionState.LoginNotCompleted) {
+            if (SessionState == SessionState.OpenGuest) {
                 throw new ApplicationException("Cant Import with Guest login!");
             } else if (SessionState == SessionState.LoggedIn) {
                 dbSession.ZentafenLogin(DbUser.Signature, DbUser.Pwd);
@@ -337,7 +337,7 @@ namespace Zentafen.DataAccess
         /// </summary>
         public void Logout() {
             _dbFacade?.Close();
-            _sessionState = SessionState.NotLoggedIn;
+            _sessionState = SessionState.Closed;
             _dbUser = null;
         }
 
@@ -363,7 +363,7 @@ namespace Zentafen.DataAccess
             _dbFacade?.Close(clearPool);
             _dbFacade = null;
             _dbUser = null;
-            SessionState = SessionState.NotLoggedIn;
+            SessionState = SessionState.Closed;
         }
 
         public override void SetAsMainSession() {
@@ -558,7 +558,7 @@ namespace Zentafen.DataAccess
             // must run before anything else touches the session.
             DbaSession dbSession = new();
             dbSession.OpenIdfFile_Internal(fileName);
-            dbSession.SessionState = SessionState.ReadinessForDbInitialization;
+            dbSession.SessionState = SessionState.DbSetup;
             (dbSession.DbFacade as DbaFacade).InitSession(true, "admin", 2, false);
             return dbSession;
         }
@@ -595,7 +595,7 @@ namespace Zentafen.DataAccess
             string ConnectionString = _idfFile.BuildConnectionString();
             _dbFacade = new DbaFacade(this, ConnectionString);
             _dbUser = new Entities.DbaUser();
-            _sessionState = SessionState.LoginNotCompleted;
+            _sessionState = SessionState.OpenGuest;
         }
         #endregion
 

@@ -144,14 +144,14 @@ public class PublicIdManager : IPublicIdManager
         try
         {
             // The Site segment always uses public ID 0, so nothing is reserved.
-            if (segment == IdSegment.Site)
+            if (segment == IdSegment.Segment1_Site)
             {
                 return 0;
             }
 
-            if (segment == IdSegment.Manual)
+            if (segment == IdSegment.Segment2_UserDefined)
             {
-                throw new InvalidOperationException($"Segment {(int)IdSegment.Manual} cannot generate public ids.");
+                throw new InvalidOperationException($"Segment {(int)IdSegment.Segment2_UserDefined} cannot generate public ids.");
             }
 
             var lower = _lowerLimit;
@@ -167,14 +167,14 @@ public class PublicIdManager : IPublicIdManager
                         break;
                     }
 
-                case IdSegment.Object:
+                case IdSegment.Segment4_Object:
                     {
                         lower = _upperLimit + 1;
                         upper = ObjectLimitId;
                         break;
                     }
 
-                case IdSegment.NoIdReservation:
+                case IdSegment.Segment5_System:
                     {
                         lower = ObjectLimitId + 1;
                         // Upper 0 is passed for the open-ended top segment; reservePublicId
@@ -306,10 +306,10 @@ public class PublicIdManager : IPublicIdManager
         if (classDef.MetaId == DbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.ClassSiteMetaId))
         {
             // Defined as reserved by system.
-            return IdSegment.Site;
+            return IdSegment.Segment1_Site;
         }
 
-        return classDef.GetHighId ? IdSegment.NoIdReservation : IdSegment.Object;
+        return classDef.GetHighId ? IdSegment.Segment5_System : IdSegment.Segment4_Object;
     }
 
     public bool CheckIdSegment(int id, ref IdSegment segment, out string errorMessage)
@@ -323,7 +323,7 @@ public class PublicIdManager : IPublicIdManager
 
         errorMessage = null;
         var idSegment = GetIdSegmentOfId((uint)id);
-        if (idSegment == IdSegment.Invalid)
+        if (idSegment == IdSegment.NotSet)
         {
             errorMessage = string.Format(Strings.Id_0_IsOutOfBounds, id);
             return false;
@@ -331,7 +331,7 @@ public class PublicIdManager : IPublicIdManager
 
         // Invalid on input means any segment is accepted, and the detected segment is returned
         // through the ref parameter.
-        if (segment != IdSegment.Invalid && idSegment != segment)
+        if (segment != IdSegment.NotSet && idSegment != segment)
         {
             errorMessage = string.Format(Strings.Id_0_DoesNotMatchIdSegment, id);
             return false;
@@ -349,30 +349,30 @@ public class PublicIdManager : IPublicIdManager
     {
         if (id == 0)
         {
-            return IdSegment.Site;
+            return IdSegment.Segment1_Site;
         }
 
         if (id < _lowerLimit)
         {
-            return IdSegment.Manual;
+            return IdSegment.Segment2_UserDefined;
         }
 
         if (id <= _upperLimit)
         {
-            return IdSegment.Custom;
+            return IdSegment.Segment3_SetFromImport;
         }
 
         if (id <= ObjectLimitId)
         {
-            return IdSegment.Object;
+            return IdSegment.Segment4_Object;
         }
 
         if (id < TopLimitId)
         {
-            return IdSegment.NoIdReservation;
+            return IdSegment.Segment5_System;
         }
 
-        return IdSegment.Invalid;
+        return IdSegment.NotSet;
     }
 
     private void LoadConfig()

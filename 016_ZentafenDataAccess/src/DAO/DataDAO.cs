@@ -100,7 +100,7 @@ namespace Zentafen.DataAccess.DAO
             {
                 // The session type comes from the import file object. If that throws, the error is
                 // only logged and no session is running afterwards.
-                var sessionType = DatasessionTypeExtensions.FromImportFileObject( _dbSession.DbFacade.SysDefs,
+                var sessionType = DataSessionTypeExtensions.FromImportFileObject( _dbSession.DbFacade.SysDefs,
                     importFileObject );
                 CurrentZentafenSession = new ZentafenSession( sessionType, importFileObject );
             }
@@ -129,13 +129,13 @@ namespace Zentafen.DataAccess.DAO
         {
             // Ids typed by a user are checked against the user-registered segment. Import ids use
             // the semi-automatic segment instead.
-            var segment = IdSegment.UserRegistered;
+            var segment = IdSegment.Segment2_UserDefined;
             return ValidateObjectPublicId( id, ref segment, out errorMessage );
         }
 
         public bool ValidateAndReserveObjectPublicIdFromUserInput( int id, out string errorMessage )
         {
-            var segment = IdSegment.UserRegistered;
+            var segment = IdSegment.Segment2_UserDefined;
             // Validation happens first, so a reservation is only attempted for an id that is
             // inside the segment and not yet used.
             var valid = ValidateObjectPublicId( id, ref segment, out errorMessage );
@@ -148,7 +148,7 @@ namespace Zentafen.DataAccess.DAO
 
         public bool ValidateObjectPublicIdFromImport( int id, out string errorMessage )
         {
-            var segment = IdSegment.SemiAutomatic;
+            var segment = IdSegment.Segment3_SetFromImport;
             return ValidateObjectPublicId( id, ref segment, out errorMessage );
         }
 
@@ -197,7 +197,7 @@ namespace Zentafen.DataAccess.DAO
             BuildNewEvent( Strings.CreateDatabase_EventText, new List<IObject>
             {
                 site, staff, system
-            }, EventType.Create, true);
+            }, EventType.ObjectCreated, true);
 
             _currentUser = cachedCurrentUser;
         }
@@ -643,7 +643,7 @@ namespace Zentafen.DataAccess.DAO
 
             //Check that the Object is eligible to own the geometry
             var geoRelDef =
-                obj.Class.ObjectDef.GeoObjectDefs.FirstOrDefault( god => god.Definition.MetaId == geoObject.MetaId );
+                ((IObjectDef)obj.Class.ObjectDef).GeoObjectDefs.FirstOrDefault( god => god.Definition.MetaId == geoObject.MetaId );
             if ( geoRelDef == null )
                 throw new InvalidOperationException( "Selected Object is not allowed to own this GeoObject." );
 
@@ -966,7 +966,7 @@ namespace Zentafen.DataAccess.DAO
                 if ( CurrentZentafenSession.ImportSessionEvent == null )
                 {
                     var newDescription = string.Format( Strings.ObjectCreatedByImportOf_0, CurrentZentafenSession.Source );
-                    CurrentZentafenSession.ImportSessionEvent = BuildNewEvent( newDescription, eventObjects, EventType.Create );
+                    CurrentZentafenSession.ImportSessionEvent = BuildNewEvent( newDescription, eventObjects, EventType.ObjectCreated );
                 }
                 else
                 {
@@ -978,10 +978,10 @@ namespace Zentafen.DataAccess.DAO
 
             // In a normal session, each call creates its own event, named after the session object
             // and source.
-            if ( CurrentZentafenSession.Type == DataSessionType.Session )
+            if ( CurrentZentafenSession.Type == DataSessionType.UISession )
             {
                 var description = string.Format( Strings.ObjectCreatedDuringSession_0_In_1, CurrentZentafenSession.SessionObject.Name, CurrentZentafenSession.Source );
-                return BuildNewEvent( description, eventObjects, EventType.Create);
+                return BuildNewEvent( description, eventObjects, EventType.ObjectCreated);
             }
             
             // A running session of any other type cannot produce create events.
@@ -993,7 +993,7 @@ namespace Zentafen.DataAccess.DAO
             return BuildNewEvent( description, new List<IObject>
             {
                 object0, object1
-            }, EventType.CreateRelation, saveEvent);
+            }, EventType.RelationCreated, saveEvent);
         }
 
         public IEvent CreateEditObjectEvent( string description, IObject obj )
@@ -1001,7 +1001,7 @@ namespace Zentafen.DataAccess.DAO
             return BuildNewEvent( description, new List<IObject>
             {
                 obj
-            }, EventType.ChangeAttribute);
+            }, EventType.ObjectAttributeEdited);
         }
 
         public IEvent CreateEditObjectsEvent( string description, IEnumerable<IObject> eventObjects, EventType eventType )
@@ -1039,7 +1039,7 @@ namespace Zentafen.DataAccess.DAO
             return BuildNewEvent( description, new List<IObject>
             {
                 obj
-            }, EventType.ChangeSubclass, true);
+            }, EventType.ObjectChangeSubClass, true);
         }
 
         private IEvent CreateDeleteObjectEvent( string userInterfacePart, IObject obj )
@@ -1059,12 +1059,12 @@ namespace Zentafen.DataAccess.DAO
             if ( obj.Class.MetaId == _dbSession.DbFacade.SysDefs.GetMetaId( SystemDefinitions.ClassGeoObjectMetaId ) )
             {
                 var description = string.Format(Strings.GeoObject_Deleted_At_0, userInterfacePart);
-                newEvent = (Entities.Event)BuildNewEvent( description, obj.GeoObject[ 0 ].GeoRels.Select( gr => gr.Object ).Where( o => o.PublicId != -1 ), EventType.Delete);
+                newEvent = (Entities.Event)BuildNewEvent( description, obj.GeoObject[ 0 ].GeoRels.Select( gr => gr.Object ).Where( o => o.PublicId != -1 ), EventType.ObjectDeleted);
             }
             else
             {
                 var description = string.Format(Strings.Object_Deleted_At_0, userInterfacePart);
-                newEvent = (Entities.Event)BuildNewEvent( description, null, EventType.Delete);
+                newEvent = (Entities.Event)BuildNewEvent( description, null, EventType.ObjectDeleted);
             }
             // The DeletedObject record keeps class, subclass and both ids. It is saved right away
             // so the event keeps a record of the removed object.
@@ -1086,7 +1086,7 @@ namespace Zentafen.DataAccess.DAO
             string newEventString =
                 string.Format( Strings.Relation_0_1_DeletedAt_2, relationText, publicId, userInterfacePart );
             IObject obj = deleteFromParent ? objectRel.Parent : objectRel.Child;
-            BuildNewEvent(newEventString, new List<IObject>{obj}, EventType.DeleteRelation, true);
+            BuildNewEvent(newEventString, new List<IObject>{obj}, EventType.RelationDeleted, true);
         }
 
         private bool CreateDeleteAttributeEvent( IAttribute attribute, bool fromSubClassChange )
@@ -1139,7 +1139,7 @@ namespace Zentafen.DataAccess.DAO
             BuildNewEvent( newEventString, new List<IObject>
             {
                 attribute.Object
-            }, EventType.DeleteAttribute, true);
+            }, EventType.ObjectAttributeDeleted, true);
 
             return true;
         }
@@ -1154,7 +1154,7 @@ namespace Zentafen.DataAccess.DAO
 
         public void DeleteAttributeValue( IObject obj, int attributeMetaId )
         {
-            var attribute = obj.GetAttribute( attributeMetaId, AttributeHandling.NullIfNonExistant );
+            var attribute = obj.GetAttribute( attributeMetaId, AttributeHandling.ReturnNull );
             if ( attribute != null )
                 DeleteAttributeValue( attribute );
         }
@@ -1239,7 +1239,7 @@ namespace Zentafen.DataAccess.DAO
             }
 
             // A wrong datatype is silently ignored unless handling is ErrorIfNonExistant.
-            if (handling == AttributeHandling.ErrorIfNonExistant)
+            if (handling == AttributeHandling.ExceptionIfNotExisting)
                 throw new InvalidOperationException("Trying to set Attribute value of wrong datatype.");
         }
 
@@ -1302,7 +1302,7 @@ namespace Zentafen.DataAccess.DAO
 
         public void SetAttributeValueFromString( IObject obj, int attributeMetaId, string value, bool skipValidation )
         {
-            var attribute = ( (Entities.Object)obj ).GetAttribute( attributeMetaId, AttributeHandling.Read );
+            var attribute = ( (Entities.Object)obj ).GetAttribute( attributeMetaId, AttributeHandling.ReturnNull );
             SetAttributeValueFromString( attribute, value, skipValidation );
         }
 
@@ -1338,7 +1338,7 @@ namespace Zentafen.DataAccess.DAO
                 return;
             }
 
-            if ( handling == AttributeHandling.ErrorIfNonExistant )
+            if ( handling == AttributeHandling.ExceptionIfNotExisting )
                 throw new InvalidOperationException( "Trying to set Attribute value of wrong datatype." );
         }
 
@@ -1354,7 +1354,7 @@ namespace Zentafen.DataAccess.DAO
             // and a mismatch is ignored because handling is Read.
             if ( skipValidation )
             {
-                SetAttributeValueFromString(attribute, stringValue, attribute.AttributeDef.ZentafenDataType, AttributeHandling.Read);
+                SetAttributeValueFromString(attribute, stringValue, attribute.AttributeDef.ZentafenDataType, AttributeHandling.ReturnNull);
                 return;
             }
 
@@ -1425,7 +1425,7 @@ namespace Zentafen.DataAccess.DAO
                 return;
             }
 
-            if ( handling == AttributeHandling.ErrorIfNonExistant )
+            if ( handling == AttributeHandling.ExceptionIfNotExisting )
                 throw new InvalidOperationException( "Trying to set Attribute value of wrong datatype." );
         }
 
@@ -1503,7 +1503,7 @@ namespace Zentafen.DataAccess.DAO
                 }
                 return;
             }
-            if ( handling == AttributeHandling.ErrorIfNonExistant )
+            if ( handling == AttributeHandling.ExceptionIfNotExisting )
                 throw new InvalidOperationException( "Trying to set Attribute value of wrong datatype." );
         }
 
@@ -1576,7 +1576,7 @@ namespace Zentafen.DataAccess.DAO
                 return;
             }
 
-            if ( handling == AttributeHandling.ErrorIfNonExistant )
+            if ( handling == AttributeHandling.ExceptionIfNotExisting )
                 throw new InvalidOperationException( "Trying to set Attribute value of wrong datatype." );
         }
 
@@ -1654,7 +1654,7 @@ namespace Zentafen.DataAccess.DAO
                 }
                 return;
             }
-            if ( handling == AttributeHandling.ErrorIfNonExistant )
+            if ( handling == AttributeHandling.ExceptionIfNotExisting )
                 throw new InvalidOperationException( "Trying to set Attribute value of wrong datatype." );
         }
         #endregion

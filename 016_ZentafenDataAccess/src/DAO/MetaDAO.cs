@@ -39,12 +39,12 @@ namespace Zentafen.DataAccess.DAO
       public void CreateNewMetadataEvent(IDefinition eventDef)
       {
          string description = string.Format(Strings._0_1_wasCreated, eventDef.GetTypeName(), eventDef.Name);
-         CreateMetadataEvent(description, eventDef, EventType.CREATE);
+         CreateMetadataEvent(description, eventDef, EventType.MetadataCreated);
       }
       public void CreateEditedMetadataEvent(IDefinition eventDef)
       {
          string description = string.Format(Strings._0_1_wasEdited, eventDef.GetTypeName(), eventDef.Name);
-         CreateMetadataEvent(description, eventDef, EventType.EDIT);
+         CreateMetadataEvent(description, eventDef, EventType.MetadataEdited);
       }
 
       /// <summary>
@@ -65,7 +65,7 @@ namespace Zentafen.DataAccess.DAO
             subclassName = deletedDefinition.Name;
          }
          Event newEvent = CreateMetadataEvent(string.Format(Strings._0_1_wasDeleted, defType, subclassName),
-                                              EventType.DELETE);
+                                              EventType.MetadataDeleted);
 
          // The deleted object's MetaId, type and name are copied onto the event, so the audit
          // entry still identifies the definition after its rows are gone.

@@ -219,7 +219,7 @@ namespace Zentafen.DataAccess.Entities
             {
                 // Converts the display name back to the enum and stores it through
                 // ZentafenDataType, so DataType always ends up holding the member name.
-                ZentafenDataType datatype = ZentafenDataTypeExtensions.ZentafenDataTypeFromPublicName(value, true);
+                ZentafenDataType datatype = IntrasisDataTypeExtensions.IntrasisDataTypeFromPublicName(value, true);
                 ZentafenDataType = datatype;
             }
         }

@@ -252,7 +252,7 @@ namespace Zentafen.DataAccess.Entities
             return true;
         }
 
-        public static int? StringToInt(string value)
+        public static int? StringToInt(this string value)
         {
             if (string.IsNullOrWhiteSpace(value))
                 return null;
@@ -263,7 +263,7 @@ namespace Zentafen.DataAccess.Entities
             return null;
         }
 
-        public static double? StringToDecimal(string value)
+        public static double? StringToDecimal(this string value)
         {
             if (string.IsNullOrWhiteSpace(value))
                 return null;
@@ -280,7 +280,7 @@ namespace Zentafen.DataAccess.Entities
             return null;
         }
 
-        public static DateTime? StringToDate(string value)
+        public static DateTime? StringToDate(this string value)
         {
             if (string.IsNullOrWhiteSpace(value) || value.Length < 10)
                 return null;
@@ -289,7 +289,7 @@ namespace Zentafen.DataAccess.Entities
             return DateTime.ParseExact(value.Substring(0, 10), "yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
-        public static bool? StringToBool(string value)
+        public static bool? StringToBool(this string value)
         {
             if (string.IsNullOrWhiteSpace(value))
                 return null;
@@ -300,21 +300,21 @@ namespace Zentafen.DataAccess.Entities
                    string.Compare(value, "yes", StringComparison.OrdinalIgnoreCase) == 0;
         }
 
-        public static string IntToString(int? value)
+        public static string IntToString(this int? value)
         {
             if (!value.HasValue)
                 return string.Empty;
             return value.Value.ToString();
         }
 
-        public static string DecimalToString(double? value)
+        public static string DecimalToString(this double? value)
         {
             if (!value.HasValue)
                 return string.Empty;
             return value.Value.ToString(CultureInfo.InvariantCulture);
         }
 
-        public static string DateToString(DateTime? value)
+        public static string DateToString(this DateTime? value)
         {
             if (!value.HasValue)
                 return string.Empty;
@@ -323,7 +323,7 @@ namespace Zentafen.DataAccess.Entities
             return value.Value.ToString("yyyy-MM-dd");
         }
 
-        public static string BoolToString(bool? value)
+        public static string BoolToString(this bool? value)
         {
             if (!value.HasValue)
                 return string.Empty;

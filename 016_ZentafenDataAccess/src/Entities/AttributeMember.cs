@@ -477,7 +477,7 @@ namespace Zentafen.DataAccess.Entities
             if (ControlAttributeDef == null)
                 return false;
 
-            IAttribute attr = obj.GetAttribute(ControlAttributeDef.MetaId);
+            IAttribute attr = obj.GetAttribute(ControlAttributeDef.MetaId, AttributeHandling.ReturnNull);
 
             if (attr == null)
                 return true;

@@ -6,8 +6,6 @@ using Zentafen.Db.Common.Data;
 
 namespace Zentafen.DataAccess.Entities
 {
-    public delegate void ReceivedKeyEventHandler(in EntitySavedEventArgs args);
-
     /// <summary>
     /// Common base for saved entities: it tracks the dirty state and walks the graph of related
     /// entities that need saving.

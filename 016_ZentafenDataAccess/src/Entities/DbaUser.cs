@@ -1,4 +1,5 @@
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.Interfaces;
 using Object = Zentafen.DataAccess.Entities.Object;
 
 namespace Zentafen.DataAccess.Entities

@@ -83,14 +83,14 @@ namespace Zentafen.DataAccess.Entities
 
         IDefinition IGeoObjectDef.Definition => Definition;
 
-        IList<ISymbolDef> IGeoObjectDef.SymbolDefs => SymbolDefs.Select(sd => sd).ToList();
+        IList<ISymbolDef> IGeoObjectDef.SymbolDefs => SymbolDefs.Cast<ISymbolDef>().ToList();
 
-        IList<IObjectDef> IGeoObjectDef.ObjectDefs => GeoObjectRules.Select(gor => gor.ObjectDef).ToList();
+        IList<IObjectDef> IGeoObjectDef.ObjectDefs => GeoObjectRules.Select(gor => (IObjectDef)gor.ObjectDef).ToList();
 
         /// <summary>
         /// Not cached: each access scans all geo objects in the cache again.
         /// </summary>
-        IList<IGeoObject> IGeoObjectDef.GeoObjects => DbCache.ListGeoObjects().Values.Where(go => go.MetaId == MetaId).Select(go => go).ToList();
+        IList<IGeoObject> IGeoObjectDef.GeoObjects => DbCache.ListGeoObjects().Values.Where(go => go.MetaId == MetaId).Select(go => (IGeoObject)go).ToList();
 
         /// <summary>
         /// Compares stored fields only; lazily loaded relations are ignored.

@@ -95,7 +95,7 @@ namespace Zentafen.DataAccess.Entities
             cmd.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Int32, SymbolId));
             if (Geometry != null)
             {
-                var bytea = Geometry.ToPostGIS();
+                var bytea = GeometryConverter.ToPostGIS(Geometry);
                 cmd.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.Binary, bytea));
             }
             else

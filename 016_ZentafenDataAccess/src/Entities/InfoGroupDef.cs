@@ -58,7 +58,7 @@ namespace Zentafen.DataAccess.Entities
         #region IInfoGroupDef
         IDefinition IInfoGroupDef.Definition => Definition;
 
-        IList<IClassDef> IInfoGroupDef.ClassDefs => ClassDefs.Select(cd => cd).ToList();
+        IList<IClassDef> IInfoGroupDef.ClassDefs => ClassDefs.Cast<IClassDef>().ToList();
 
         #endregion
 

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using System.Linq;
 using Zentafen.DataAccess.Properties;
 using Zentafen.SystemUtils;
-using Zentafen.DataAccess.Entities.Geo;
 
 namespace Zentafen.DataAccess.Entities
 {
@@ -217,7 +216,7 @@ namespace Zentafen.DataAccess.Entities
             set => _geoObject = value;
         }
 
-        public List<ObjectEventRel> ObjectEventRels { get => _objectEventRels ?? (_objectEventRels = DbCache.ListObjectEventRels(ObjectId)); set => _objectEventRels = value; }
+        public List<ObjectEventRel> ObjectEventRels { get => _objectEventRels ?? (_objectEventRels = DbCache.ListObjectEventRels(ObjectId, null)); set => _objectEventRels = value; }
 
         public IList<HistoricGeoObject> HistoricGeoObjects
         {
@@ -420,7 +419,7 @@ namespace Zentafen.DataAccess.Entities
             }
         }
 
-        public virtual Attribute GetAttribute(int attributeMetaId, AttributeHandling handling)
+        public virtual Attribute GetAttribute(int attributeMetaId, AttributeHandling handling = AttributeHandling.ReturnNull)
         {
             if (Attributes == null)
             {
@@ -434,19 +433,19 @@ namespace Zentafen.DataAccess.Entities
 
             if (attribute == null)
             {
-                if (handling == AttributeHandling.ThrowIfNotExist)
+                if (handling == AttributeHandling.ExceptionIfNotExisting)
                 {
                     throw new MissingAttributeException(attributeMetaId, ClassId, ObjectId, false);
                 }
 
-                if (handling == AttributeHandling.ReturnNullIfNotExist)
+                if (handling == AttributeHandling.ReturnNull)
                 {
                     return null;
                 }
 
                 // Only AddIfNotExists reaches the code below; any other unknown handling value is
                 // rejected.
-                if (handling != AttributeHandling.AddIfNotExists)
+                if (handling != AttributeHandling.CreateIfNotExisting)
                 {
                     throw new ApplicationException("Unknown AttributeHandling!");
                 }
@@ -561,7 +560,7 @@ namespace Zentafen.DataAccess.Entities
             {
                 // ReturnNullIfNotExist is used so building a label never adds an attribute or
                 // throws for a missing one.
-                Attribute infoAttribute = GetAttribute(Class.ShowAsObjectInfoId.Value, AttributeHandling.ReturnNullIfNotExist);
+                Attribute infoAttribute = GetAttribute(Class.ShowAsObjectInfoId.Value, AttributeHandling.ReturnNull);
 
                 // Only the first value of the info attribute is used; a blank value falls back to
                 // Name, which may itself be null.

@@ -359,13 +359,13 @@ namespace Zentafen.DataAccess.Entities
     /// <summary>
     /// Several rules can point to the same geometry definition, so Distinct removes the duplicates.
     /// </summary>
-    IList<IGeoObjectDef> IObjectDef.GeoObjectDefs => GeoObjectRules.Select(gor => gor.GeoObjectDef).Distinct()
+    IList<IGeoObjectDef> IObjectDef.GeoObjectDefs => GeoObjectRules.Select(gor => (IGeoObjectDef)gor.GeoObjectDef).Distinct()
       .ToList();
 
     /// <summary>
     /// Returns a new list, so adding to the result does not change AttributeMembers.
     /// </summary>
-    IList<IAttributeMember> IObjectDef.AttributeMembers => AttributeMembers.Select(am => am).ToList();
+    IList<IAttributeMember> IObjectDef.AttributeMembers => AttributeMembers.Cast<IAttributeMember>().ToList();
 
     IAttributeMember IObjectDef.ConnectAttributeDef(IAttributeDef attributeDef, bool addAlternatives) =>
       ConnectAttributeDef(attributeDef as AttributeDef, addAlternatives);

@@ -108,9 +108,9 @@ namespace Zentafen.DataAccess.Entities
                 // to default and throws.
                 case GeoObjectType.Point
                     when symbolType == SymbolType.SimpleMarkerSymbol || symbolType == SymbolType.CharacterMarkerSymbol:
-                case (GeoObjectType.Line or GeoObjectType.MultiLine)
+                case (GeoObjectType.Polyline or GeoObjectType.MultiLine)
                     when symbolType == SymbolType.SimpleLineSymbol || symbolType == SymbolType.CharacterMarkerSymbol:
-                case not (GeoObjectType.Point or GeoObjectType.Line or GeoObjectType.MultiLine)
+                case not (GeoObjectType.Point or GeoObjectType.Polyline or GeoObjectType.MultiLine)
                     when symbolType == SymbolType.SimpleFillSymbol || symbolType == SymbolType.PictureMarkerSymbol || symbolType == SymbolType.CharacterMarkerSymbol:
                     break;
                 default:
@@ -512,7 +512,7 @@ namespace Zentafen.DataAccess.Entities
                 case GeoObjectType.Point: {
                     return SymbolType.SimpleMarkerSymbol.ToString();
                 }
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                 case GeoObjectType.MultiLine: {
                     return SymbolType.SimpleLineSymbol.ToString();
                 }
@@ -526,7 +526,7 @@ namespace Zentafen.DataAccess.Entities
                 case GeoObjectType.Point: {
                     return 0;
                 }
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                 case GeoObjectType.MultiLine: {
                     return 0;
                 }
@@ -544,7 +544,7 @@ namespace Zentafen.DataAccess.Entities
                 case GeoObjectType.MultiLine: {
                     return 1;
                 }
-                case GeoObjectType.Line: {
+                case GeoObjectType.Polyline: {
                     return 0;
                 }
                 default: {
@@ -558,7 +558,7 @@ namespace Zentafen.DataAccess.Entities
         /// </summary>
         public static int? GetDefaultBorderWidth(GeoObjectType geoType)
         {	switch (geoType) {
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                 case GeoObjectType.MultiLine: {
                     return 1;
                 }
@@ -569,7 +569,7 @@ namespace Zentafen.DataAccess.Entities
         }
         public static int? GetDefaultBorderColor(GeoObjectType geoType)
         {	switch (geoType) {
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                 case GeoObjectType.MultiLine: {
                     return 0;
                 }

@@ -1,0 +1,1 @@
+INSERT INTO "DefinitionEventRel" ("EventId", "DefinitionId") VALUES (@p1, @p2);

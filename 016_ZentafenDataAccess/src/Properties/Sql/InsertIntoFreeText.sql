@@ -1,0 +1,1 @@
+INSERT INTO "FreeText" ("AttributeId", "Text") VALUES (@p1, @p2);

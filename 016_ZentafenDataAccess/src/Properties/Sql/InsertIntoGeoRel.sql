@@ -1,0 +1,1 @@
+INSERT INTO "GeoRel" ("ObjectId", "GeoObjectId") VALUES (@p1, @p2);

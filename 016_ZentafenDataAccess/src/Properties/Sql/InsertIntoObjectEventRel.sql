@@ -1,0 +1,1 @@
+INSERT INTO "ObjectEventRel" ("EventId", "ObjectId") VALUES (@p1, @p2);

@@ -1,0 +1,1 @@
+UPDATE "FreeText" SET "Text" = @p1 WHERE "AttributeId" = @p2;
