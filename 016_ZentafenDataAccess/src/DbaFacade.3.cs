@@ -148,7 +148,7 @@ public partial class DbaFacade : IDbFacade
             {
                 // Admins get every remaining class. Editors get only classes marked user editable.
                 // Any other user type gets none.
-                if (user.IsAdmin || (user.UserType == ZentafenUserType.EDITOR && classDef.IsUserEditable))
+                if (user.IsAdmin || (user.UserType == ZentafenUserType.User && classDef.IsUserEditable))
                 {
                     result.Add(classDef);
                 }

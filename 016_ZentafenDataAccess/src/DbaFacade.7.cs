@@ -282,6 +282,8 @@ namespace Zentafen.DataAccess
          using (var dbCommand = _connection.CreateDbCommand(string.Format(format, args)))
             {
             dbCommand.CommandType = CommandType.Text;
+            // The arguments also go as parameters @p0, @p1, ... for the texts that take their values so.
+            for (var i = 0; i < args.Length; i++) dbCommand.Parameters.Add(new NpgsqlParameter("p" + i, args[i]));
 
             return ReadFindRows(dbCommand.ExecuteReader());
             }

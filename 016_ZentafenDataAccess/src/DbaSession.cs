@@ -203,11 +203,15 @@ namespace Zentafen.DataAccess
                 string msg = string.Format(Strings.TheDatabaseIsMissingTheFunction_0_andTheCurrentUserDoesNotHaveSufficientPrivilegesToCreateIt, functionName);
                 // ShowMessage must run on the UI thread. Session creation may happen on a worker
                 // thread, so the call is marshalled through the dispatcher.
-                if (Application.Current.Dispatcher.CheckAccess()) {
-                    messageBoxService.ShowMessage(msg, Strings.FunctionIsMissing);
-                } else {
-                    Application.Current.Dispatcher.Invoke(() => messageBoxService.ShowMessage(msg, Strings.FunctionIsMissing));
+                // In a local function, so the WPF assembly is loaded only when a message is shown.
+                void Show() {
+                    if (Application.Current.Dispatcher.CheckAccess()) {
+                        messageBoxService.ShowMessage(msg, Strings.FunctionIsMissing);
+                    } else {
+                        Application.Current.Dispatcher.Invoke(() => messageBoxService.ShowMessage(msg, Strings.FunctionIsMissing));
+                    }
                 }
+                Show();
                 return false;
             }
             return true;
@@ -240,7 +244,7 @@ namespace Zentafen.DataAccess
             // user installed.
             if (dbUser != null) {
                 //Släng alla ev IDn som publicID-hanteraren har reserverade om det är en inloggning efter en inlogning
-                if (DbUser is not null && DbUser.UserType != ZentafenUserType.GuestUser) {
+                if (DbUser is not null && DbUser.UserType != ZentafenUserType.Guest) {
                     DbFacade.DataDAO.PublicIdManager.CleanupMyReservedIds(DbUser.ObjectId);
                 }
                 DbFacade.DataDAO.PublicIdManager.CleanupOldReservedIds();
@@ -248,9 +252,9 @@ namespace Zentafen.DataAccess
                 DbUser = dbUser;
                 // A guest user leaves SessionState at LoginNotCompleted and skips InitSession, yet
                 // the login still counts as successful.
-                if (DbUser.UserType != ZentafenUserType.GuestUser) {
+                if (DbUser.UserType != ZentafenUserType.Guest) {
                     SessionState = SessionState.LoggedIn;
-                    _dbFacade.InitSession((DbUser.UserType == ZentafenUserType.Administrator), DbUser.Name, DbUser.ObjectId, deleteFilterDefaultValue);
+                    _dbFacade.InitSession((DbUser.UserType == ZentafenUserType.Admin), DbUser.Name, DbUser.ObjectId, deleteFilterDefaultValue);
                     // Runs after InitSession so that reservations left by this same user in an
                     // earlier session are released under the new session's user id.
                     DbFacade.DataDAO.PublicIdManager.CleanupMyReservedIds(DbUser.ObjectId);
@@ -349,7 +353,7 @@ namespace Zentafen.DataAccess
             }
             if (DbFacade != null) {
                 //Släng alla ev IDn som publicID-hanteraren har reserverade
-                if (DbUser is not null && DbUser.UserType != ZentafenUserType.GuestUser) {
+                if (DbUser is not null && DbUser.UserType != ZentafenUserType.Guest) {
                     DbFacade.DataDAO.PublicIdManager.CleanupMyReservedIds(DbUser.ObjectId);
                 }
                 DbFacade.Close();

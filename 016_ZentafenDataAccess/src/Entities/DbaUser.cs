@@ -27,8 +27,8 @@ namespace Zentafen.DataAccess.Entities
         {
             this.ObjectId = -1;
             this.PublicId = -1;
-            this.Name = ZentafenUserType.Unknown.ToString();
-            this.UserType = ZentafenUserType.Unknown;
+            this.Name = ZentafenUserType.Guest.ToString();
+            this.UserType = ZentafenUserType.Guest;
         }
 
         #region Factory method

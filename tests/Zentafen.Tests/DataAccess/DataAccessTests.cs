@@ -1,0 +1,112 @@
+using Npgsql;
+using Xunit;
+using Zentafen.DataAccess;
+using Zentafen.Db.Common;
+using Zentafen.Db.Common.Data;
+using Zentafen.Tests.DataCore;
+
+namespace Zentafen.Tests.DataAccess
+{
+    /// <summary>
+    /// A site database with a small meta model (site, staff with two users, a class "Find" with
+    /// attributes of the main data types, a point geo-object type and a relation), opened the way
+    /// 011 opens it: a DbaSession on the .idf.
+    /// </summary>
+    public class DataAccessSite : IDisposable
+    {
+        public DataAccessSite()
+        {
+            Server = new PostgresFixture();
+            Root = Directory.CreateTempSubdirectory("zentafen-dba-").FullName;
+            Name = "zt_dba_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Idf = SiteDatabase.Create(Server, Root, Name, "T1");
+            var dbm = new DbManager(Server.ConnectionString) { Database = Name };
+            dbm.AddCounters(new SortedList<string, int> { { "attribute_attributeid_seq", 100 }, { "attributevalue_attributevalueid_seq", 100 },
+                { "event_eventid_seq", 1 }, { "historicgeoobject_id_seq", 1 }, { "symbolid_seq", 100 }, { "versionreference_id_seq", 2 }, { "graduatesymboldef_id_seq", 1 } });
+            dbm.UpdateCounters(new SortedList<string, int> { { "definition_metaid_seq", 10000 }, { "object_objectid_seq", 100 } });
+            dbm.Close();
+            using var c = Server.Open(Name);
+            new NpgsqlCommand(Model, c).ExecuteNonQuery();
+        }
+
+        // Meta ids are the system ids (SysDefs maps each to itself).
+        private const string Model = @"
+INSERT INTO ""VersionReference"" VALUES (1, 'Template', NULL, NULL);
+INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES
+ (1, 1, 'Site'), (3, 1, 'Staff'), (4, 1, 'System'), (23, 1, 'GeoObject'), (9998, 1, 'Session'), (9990, 1, 'ImportFile'),
+ (10, 1, 'Find'), (11, 1, 'Material'), (12, 1, 'Weight'), (13, 1, 'Count'), (14, 1, 'Found'), (15, 1, 'Checked'), (16, 1, 'Notes'),
+ (50, 1, 'Username'), (51, 1, 'Password'), (52, 1, 'Group'), (158, 1, 'User'), (159, 1, 'Admin'),
+ (39, 1, 'Point'), (20, 1, 'Stratigraphy'), (21, 1, 'Part of');
+INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (1, 'S'), (3, 'P'), (4, 'Y'), (23, 'G'), (9998, 'E'), (9990, 'I'), (10, 'F');
+INSERT INTO ""ClassDef"" (""MetaId"") VALUES (1), (3), (4), (23), (9990), (10);
+INSERT INTO ""SubClassDef"" VALUES (9998, 4);
+INSERT INTO ""AttributeDef"" (""MetaId"", ""Label"", ""DataType"") VALUES (11, 'Material', 'String'), (12, 'Weight', 'Decimal'),
+ (13, 'Count', 'Integer'), (14, 'Found', 'Date'), (15, 'Checked', 'YesNo'), (16, 'Notes', 'LongText'),
+ (50, 'Username', 'String'), (51, 'Password', 'String'), (52, 'Group', 'String');
+INSERT INTO ""AttributeMember"" (""AttributeMemberId"", ""ObjectDefId"", ""AttributeDefId"", ""AttributeOrder"") VALUES
+ (1, 10, 11, 1), (2, 10, 12, 2), (3, 10, 13, 3), (4, 10, 14, 4), (5, 10, 15, 5), (6, 10, 16, 6), (7, 3, 50, 1), (8, 3, 51, 2), (9, 3, 52, 3);
+INSERT INTO ""AlternativeDef"" VALUES (158, 52, 'User'), (159, 52, 'Admin');
+INSERT INTO ""GeoObjectDef"" VALUES (39, 'P', 'Point', true);
+INSERT INTO ""GeoObjectRule"" VALUES (39, 10);
+INSERT INTO ""RelationTypeDef"" VALUES (20, 'Stratigraphy');
+INSERT INTO ""RelationDef"" VALUES (21, 'is part of', 'has part', false, 20);
+INSERT INTO ""RelationRule"" VALUES (21, 10, 10, true, NULL);
+INSERT INTO ""SysDefs"" SELECT ""MetaId"", ""MetaId"" FROM ""Definition"";
+INSERT INTO ""Object"" (""ObjectId"", ""ClassId"", ""PublicId"", ""Name"", ""SiteId"") VALUES (1, 1, 0, 'Test site', 1), (2, 3, 1, 'Anna', 1), (3, 3, 2, 'Bo', 1);
+INSERT INTO ""Attribute"" VALUES (1, 2, 50, NULL), (2, 2, 51, NULL), (3, 2, 52, NULL), (4, 3, 50, NULL), (5, 3, 51, NULL), (6, 3, 52, NULL);
+INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NULL), (3, 3, 'Admin', NULL),
+ (4, 4, 'bo', NULL), (5, 5, 'pw', NULL), (6, 6, 'User', NULL);";
+
+        public PostgresFixture Server { get; }
+        public string Root { get; }
+        public string Name { get; }
+        public IdfFile Idf { get; }
+
+        /// <summary>A new session on the site, logged in as the given user (none: not logged in).</summary>
+        public DbaSession Open(string user = null, string password = null)
+        {
+            DbaSession.CloseAllSessions();
+            var session = DbaSession.CreateNewSession(null, Idf);
+            if (user != null)
+                Assert.True(session.ZentafenLogin(user, password));
+            return session;
+        }
+
+        public void Dispose()
+        {
+            DbaSession.CloseAllSessions();
+            SiteDatabase.Drop(Server, Name);
+            Directory.Delete(Root, true);
+        }
+    }
+
+    [Collection("postgres")]
+    public class DataAccessTests : IClassFixture<DataAccessSite>
+    {
+        private readonly DataAccessSite _site;
+
+        public DataAccessTests(DataAccessSite site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void Login_AsUserAndAsGuest()
+        {
+            var session = _site.Open();
+            Assert.False(session.ZentafenLogin("anna", "wrong"));
+            Assert.True(session.ZentafenLogin("anna", "secret"));
+            Assert.Equal(SessionState.LoggedIn, session.SessionState);
+            Assert.Equal(ZentafenUserType.Admin, session.DbUser.UserType);
+            Assert.Same(session, DbaSession.GetDbaSession(session.ConnectionString, _site.Idf.FileName));
+
+            Assert.True(session.ZentafenLogin("bo", "pw"));
+            Assert.Equal(ZentafenUserType.User, session.DbUser.UserType);
+
+            var guest = _site.Open();
+            Assert.True(guest.ZentafenGuestLogin());
+            Assert.Equal(ZentafenUserType.Guest, guest.DbUser.UserType);
+            Assert.NotEqual(SessionState.LoggedIn, guest.SessionState);
+        }
+    }
+}
