@@ -1093,14 +1093,14 @@ namespace Zentafen.DataAccess.DAO
         {
             string newEventString = null;
             // Binary removals are always logged, without their content.
-            if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Binary )
+            if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB )
             {
                 if ( fromSubClassChange )
                     newEventString = string.Format(Strings._0_RemovedNewSubClass_BinaryValue, attribute.Label);
                 else
                     newEventString = string.Format(Strings._0_Removed_BinaryValue, attribute.Label);
             }
-            else if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.LongText )
+            else if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Text )
             {
                 var freeText = attribute.FreeTexts.FirstOrDefault();
                 // A LongText attribute that is empty or whitespace produces no event, and the
@@ -1221,7 +1221,7 @@ namespace Zentafen.DataAccess.DAO
         {
             var attrImpl = (Entities.Attribute)attribute;
 
-            if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Binary)
+            if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB)
             {
                 // A binary attribute must already have a value slot, because First() throws on an
                 // empty list.
@@ -1254,7 +1254,7 @@ namespace Zentafen.DataAccess.DAO
         {
             // Typed setters convert to the stored string form and require the attribute's datatype
             // to match the expected one.
-            SetAttributeValueFromString( attribute, value.BoolToString(), ZentafenDataType.YesNo, handling );
+            SetAttributeValueFromString( attribute, value.BoolToString(), ZentafenDataType.Boolean, handling );
         }
 
         public void SetAttributeValue( IObject obj, int attributeMetaId, DateTime? value,
@@ -1310,7 +1310,7 @@ namespace Zentafen.DataAccess.DAO
         {
             var attribute = (Entities.Attribute)attr;
             var dataType = attribute.AttributeDef.ZentafenDataType;
-            if ( dataType == ZentafenDataType.String || dataType == ZentafenDataType.Text || dataType == ZentafenDataType.Memo )
+            if ( dataType == ZentafenDataType.String || dataType == ZentafenDataType.Password || dataType == ZentafenDataType.Path )
             {
                 // An event is written even when the new text equals the old one, which differs
                 // from the typed setters.
@@ -1323,7 +1323,7 @@ namespace Zentafen.DataAccess.DAO
                 return;
             }
 
-            if ( dataType == ZentafenDataType.LongText )
+            if ( dataType == ZentafenDataType.Text )
             {
                 // LongText writes to the first FreeText, which must exist, and the event omits
                 // both texts.
@@ -1363,15 +1363,15 @@ namespace Zentafen.DataAccess.DAO
             {
                 // These types cannot be set from plain text. Any type not listed in this switch is
                 // skipped without error.
-                case ZentafenDataType.Binary:
+                case ZentafenDataType.BLOB:
                 case ZentafenDataType.Counter:
                 case ZentafenDataType.Empty:
-                case ZentafenDataType.LongText:
+                case ZentafenDataType.Text:
                     {
                         throw new NotSupportedException( "Trying to import Attribute of wrong datatype." );
                     }
 
-                case ZentafenDataType.YesNo:
+                case ZentafenDataType.Boolean:
                     {
                         var stringToSet = stringValue.StringToBool();
                         SetAttributeValue(attribute, stringToSet, AttributeHandling.OverwriteFirst);
@@ -1399,8 +1399,8 @@ namespace Zentafen.DataAccess.DAO
                         break;
                     }
 
-                case ZentafenDataType.Memo:
-                case ZentafenDataType.Text:
+                case ZentafenDataType.Path:
+                case ZentafenDataType.Password:
                 case ZentafenDataType.String:
                     {
                         SetAttributeValue( attribute, stringValue, AttributeHandling.OverwriteFirst );
@@ -1592,8 +1592,8 @@ namespace Zentafen.DataAccess.DAO
             var attribute = (Entities.Attribute)attr;
             var dataType = attribute.AttributeDef.ZentafenDataType;
             if ( dataType == ZentafenDataType.String ||
-                 dataType == ZentafenDataType.Text ||
-                 dataType == ZentafenDataType.Memo )
+                 dataType == ZentafenDataType.Password ||
+                 dataType == ZentafenDataType.Path )
             {
                 if ( !attribute.AttributeDef.MultipleAllowed )
                     throw new InvalidOperationException( "Trying to set multiple values on Attribute not capable of this." );
@@ -1693,12 +1693,12 @@ namespace Zentafen.DataAccess.DAO
             var attribute = (Entities.Attribute)attr;
             // For LongText and Binary only the first value row is deleted. Other types delete
             // every AttributeValue.
-            if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.LongText )
+            if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Text )
             {
                 if ( attribute.FreeTexts != null )
                     ( (DbaFacade)DbaSession.DbFacade ).Delete( attr.FreeTexts[ 0 ] as Base );
             }
-            else if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Binary )
+            else if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB )
             {
                 if ( attribute.BinaryAttributeValues != null )
                     ( (DbaFacade)DbaSession.DbFacade ).Delete( attribute.BinaryAttributeValues[ 0 ] );
@@ -1888,7 +1888,7 @@ namespace Zentafen.DataAccess.DAO
                 {
                     switch (attributeMember.AttributeDef.ZentafenDataType)
                     {
-                        case ZentafenDataType.Binary:
+                        case ZentafenDataType.BLOB:
                             {
                                 var bav = new Entities.BinaryAttributeValue( DbaSession.DbFacade as DbaFacade );
                                 if ( obj.DirtyState == DirtyState.TemplateObject )
@@ -1897,7 +1897,7 @@ namespace Zentafen.DataAccess.DAO
                                 attr.BinaryAttributeValues.Add(bav);
                                 break;
                             }
-                        case ZentafenDataType.LongText:
+                        case ZentafenDataType.Text:
                             {
                                 var av = new Entities.FreeText ( DbaSession.DbFacade as DbaFacade );
                                 if ( obj.DirtyState == DirtyState.TemplateObject )

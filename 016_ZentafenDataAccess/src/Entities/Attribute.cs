@@ -128,7 +128,7 @@ namespace Zentafen.DataAccess.Entities
             {
                 switch (AttributeDef.ZentafenDataType)
                 {
-                    case ZentafenDataType.Binary:
+                    case ZentafenDataType.BLOB:
                         if (BinaryAttributeValues.Count == 0 || BinaryAttributeValues.All(b => b.Value == null))
                             return false;
                         break;
@@ -139,7 +139,7 @@ namespace Zentafen.DataAccess.Entities
                     case ZentafenDataType.File:
                     case ZentafenDataType.Enum:
                     case ZentafenDataType.EnumMultiple:
-                    case ZentafenDataType.Bool:
+                    case ZentafenDataType.Boolean:
                     case ZentafenDataType.Date:
                     case ZentafenDataType.Integer:
                     case ZentafenDataType.Decimal:

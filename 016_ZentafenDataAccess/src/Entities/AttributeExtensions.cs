@@ -110,7 +110,7 @@ namespace Zentafen.DataAccess.Entities
             {
                 // Binary and Text read their own lists, and the empty-string check below does not
                 // apply to them. An existing but empty free text is returned as it is.
-                case Db.Common.ZentafenDataType.Binary:
+                case Db.Common.ZentafenDataType.BLOB:
                 {
                     if (typeof(T) != typeof(byte[])) throw new ArgumentException("DataType mismatch.");
                     BinaryAttributeValue binaryValue = attribute.BinaryAttributeValues.FirstOrDefault();
@@ -156,7 +156,7 @@ namespace Zentafen.DataAccess.Entities
 
             switch (type)
             {
-                case Db.Common.ZentafenDataType.Bool:
+                case Db.Common.ZentafenDataType.Boolean:
                     if (typeof(T) != typeof(bool?)) throw new ArgumentException("DataType mismatch.");
                     // Bool, Date, Decimal and Integer accept only the nullable form of T. For
                     // example, T of int throws "DataType mismatch."
@@ -201,10 +201,10 @@ namespace Zentafen.DataAccess.Entities
                 case Db.Common.ZentafenDataType.EnumMultiple:
                 case Db.Common.ZentafenDataType.Text:
                     return true;
-                case Db.Common.ZentafenDataType.Binary:
+                case Db.Common.ZentafenDataType.BLOB:
                 case Db.Common.ZentafenDataType.Enum:
                     return false;
-                case Db.Common.ZentafenDataType.Bool:
+                case Db.Common.ZentafenDataType.Boolean:
                     return TryStringToBool(value);
                 case Db.Common.ZentafenDataType.Integer:
                     return TryStringToInt(value);

@@ -49,8 +49,9 @@ namespace Zentafen.DataAccess.Entities
         {
             if (dirtyState == DirtyState.Changed)
             {
-                // Dirty state changed will never set state back from deleted or dontSave to changed
-                if (_dirtyState is DirtyState.New or DirtyState.Unchanged) _dirtyState = dirtyState;
+                // Dirty state changed will never set state back from deleted or dontSave to changed,
+                // and a New entity stays New so it is still inserted
+                if (_dirtyState is DirtyState.Unchanged) _dirtyState = dirtyState;
             }
             else
             {

@@ -475,7 +475,7 @@ namespace Zentafen.DataAccess.Entities
                 // type.
                 switch (attributeMember.AttributeDef.ZentafenDataType)
                 {
-                    case ZentafenDataType.Binary:
+                    case ZentafenDataType.BLOB:
                         BinaryAttributeValue binaryAttributeValue = new(DbFacade)
                         {
                             Attribute = attribute

@@ -3,6 +3,9 @@ using Xunit;
 using Zentafen.DataAccess;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
+using NetTopologySuite.Geometries;
+using Zentafen.DataAccess.Entities;
+using Zentafen.Db.Common.DAO;
 using Zentafen.Tests.DataCore;
 
 namespace Zentafen.Tests.DataAccess
@@ -16,14 +19,27 @@ namespace Zentafen.Tests.DataAccess
     {
         public DataAccessSite()
         {
+            System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(Console.Out));
             Server = new PostgresFixture();
             Root = Directory.CreateTempSubdirectory("zentafen-dba-").FullName;
             Name = "zt_dba_" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Idf = SiteDatabase.Create(Server, Root, Name, "T1");
-            var dbm = new DbManager(Server.ConnectionString) { Database = Name };
-            dbm.AddCounters(new SortedList<string, int> { { "attribute_attributeid_seq", 100 }, { "attributevalue_attributevalueid_seq", 100 },
-                { "event_eventid_seq", 1 }, { "historicgeoobject_id_seq", 1 }, { "symbolid_seq", 100 }, { "versionreference_id_seq", 2 }, { "graduatesymboldef_id_seq", 1 } });
-            dbm.UpdateCounters(new SortedList<string, int> { { "definition_metaid_seq", 10000 }, { "object_objectid_seq", 100 } });
+            // The steps of SiteDatabase.Create, with every counter the data access layer uses.
+            var dbm = new DbManager(Server.ConnectionString);
+            dbm.CreateFolderTree(Path.Combine(Root, Name), out _);
+            dbm.CreateDatabase(Name, null, true);
+            dbm.AddCounters(new SortedList<string, int> { { "definition_metaid_seq", 10000 }, { "object_objectid_seq", 100 }, { "attribute_attributeid_seq", 100 },
+                { "attributevalue_attributevalueid_seq", 100 }, { "event_eventid_seq", 1 }, { "historicgeoobject_id_seq", 1 }, { "symbolid_seq", 100 },
+                { "versionreference_id_seq", 2 }, { "graduatesymboldef_id_seq", 1 } });
+            dbm.CreateTables();
+            dbm.AddPrimaryKeys();
+            dbm.AddIndexes();
+            dbm.AddForeignKeyConstraints();
+            dbm.SurrogateKeyAsPrimary();
+            dbm.CreatePublicIdFunctions();
+            dbm.CreateConvertRtfFunctions();
+            dbm.CreateMakeRasterFunction();
+            Idf = IdfFile.CreateAndSave(Root, "Test site", Name, "T1", Server.Builder, dbm.GetPostgreSQLVersion());
+            dbm.CreateUserAndGrantDatabaseAccess(Name);
             dbm.Close();
             using var c = Server.Open(Name);
             new NpgsqlCommand(Model, c).ExecuteNonQuery();
@@ -36,12 +52,13 @@ INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES
  (1, 1, 'Site'), (3, 1, 'Staff'), (4, 1, 'System'), (23, 1, 'GeoObject'), (9998, 1, 'Session'), (9990, 1, 'ImportFile'),
  (10, 1, 'Find'), (11, 1, 'Material'), (12, 1, 'Weight'), (13, 1, 'Count'), (14, 1, 'Found'), (15, 1, 'Checked'), (16, 1, 'Notes'),
  (50, 1, 'Username'), (51, 1, 'Password'), (52, 1, 'Group'), (158, 1, 'User'), (159, 1, 'Admin'),
- (39, 1, 'Point'), (20, 1, 'Stratigraphy'), (21, 1, 'Part of');
+ (39, 1, 'Point'), (20, 1, 'Stratigraphy'), (21, 1, 'Part of'), (30, 1, 'Finds');
+INSERT INTO ""InfoGroupDef"" VALUES (30, true, 1);
 INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (1, 'S'), (3, 'P'), (4, 'Y'), (23, 'G'), (9998, 'E'), (9990, 'I'), (10, 'F');
-INSERT INTO ""ClassDef"" (""MetaId"") VALUES (1), (3), (4), (23), (9990), (10);
+INSERT INTO ""ClassDef"" (""MetaId"", ""InfoGroupDefId"") VALUES (1, 30), (3, 30), (4, 30), (23, 30), (9990, 30), (10, 30);
 INSERT INTO ""SubClassDef"" VALUES (9998, 4);
 INSERT INTO ""AttributeDef"" (""MetaId"", ""Label"", ""DataType"") VALUES (11, 'Material', 'String'), (12, 'Weight', 'Decimal'),
- (13, 'Count', 'Integer'), (14, 'Found', 'Date'), (15, 'Checked', 'YesNo'), (16, 'Notes', 'LongText'),
+ (13, 'Count', 'Integer'), (14, 'Found', 'Date'), (15, 'Checked', 'Boolean'), (16, 'Notes', 'Text'),
  (50, 'Username', 'String'), (51, 'Password', 'String'), (52, 'Group', 'String');
 INSERT INTO ""AttributeMember"" (""AttributeMemberId"", ""ObjectDefId"", ""AttributeDefId"", ""AttributeOrder"") VALUES
  (1, 10, 11, 1), (2, 10, 12, 2), (3, 10, 13, 3), (4, 10, 14, 4), (5, 10, 15, 5), (6, 10, 16, 6), (7, 3, 50, 1), (8, 3, 51, 2), (9, 3, 52, 3);
@@ -107,6 +124,56 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             Assert.True(guest.ZentafenGuestLogin());
             Assert.Equal(ZentafenUserType.Guest, guest.DbUser.UserType);
             Assert.NotEqual(SessionState.LoggedIn, guest.SessionState);
+        }
+
+        /// <summary>
+        /// Makes a saved Find with values of the main data types, a point and a relation to a
+        /// second Find, as the object browser does; returns the first.
+        /// </summary>
+        internal static IObject MakeFind(DbaSession session, string material)
+        {
+            var facade = (DbaFacade)session.DbFacade;
+            var dao = facade.DataDAO;
+            var find = dao.CreateObject(facade.Get<IClassDef>(10), null, true);
+            find.Name = "Find " + material;
+            dao.SetAttributeValue(find, 11, material, AttributeHandling.CreateIfNotExisting);
+            dao.SetAttributeValue(find, 12, 2.5, AttributeHandling.CreateIfNotExisting);
+            dao.SetAttributeValue(find, 13, (int?)7, AttributeHandling.CreateIfNotExisting);
+            dao.SetAttributeValue(find, 14, (DateTime?)new DateTime(2024, 5, 17), AttributeHandling.CreateIfNotExisting);
+            dao.SetAttributeValue(find, 15, (bool?)true, AttributeHandling.CreateIfNotExisting);
+            dao.SetAttributeValue(find, 16, "found under the floor", AttributeHandling.CreateIfNotExisting);
+            facade.SaveNewEntity(find);
+
+            var point = dao.CreateGeoObject(facade.Get<IGeoObjectDef>(39), null, null);
+            point.Geometry = new Point(100, 200) { SRID = 3006 };
+            dao.AddGeoObject(point, find);
+            facade.SaveNewEntity(point);
+
+            var other = dao.CreateObject(facade.Get<IClassDef>(10), null, true);
+            facade.SaveNewEntity(other);
+            // As the relate dialog does: one transaction per relation.
+            var rule = facade.Get<IClassDef>(10).RelationRulesByParent.Single();
+            var transaction = facade.BeginTransaction(System.Data.IsolationLevel.ReadCommitted);
+            var rel = dao.CreateObjectRelation(find, other, new RelationSelection(rule, rule.RelationDef.ParentText, RelationDirection.ParentChild), "test", false);
+            facade.SaveNewEntity(rel);
+            transaction.Commit();
+            return find;
+        }
+
+        [Fact]
+        public void CreatedObject_IsReadBackWithValuesGeoObjectAndRelation()
+        {
+            int publicId = MakeFind(_site.Open("anna", "secret"), "flint").PublicId;
+
+            var find = (Zentafen.DataAccess.Entities.Object)_site.Open().DbFacade.GetObjectByPublicId(publicId);
+            Assert.Equal("Find flint", find.Name);
+            Assert.Equal("flint", find.GetStringAttributeValue(11, false));
+            Assert.Equal(2.5, find.GetDecimalAttributeValue(12, false));
+            Assert.Equal(7, find.GetIntAttributeValue(13, false));
+            Assert.Equal(new DateTime(2024, 5, 17), find.GetDateTimeAttributeValue(14, false));
+            Assert.True(find.GetBoolAttributeValue(15, false));
+            Assert.Equal(new Point(100, 200), find.GeoRels.Single().GeoObject.Geometry);
+            Assert.Equal("is part of", find.Children.Single().Meta.ParentText);
         }
     }
 }
