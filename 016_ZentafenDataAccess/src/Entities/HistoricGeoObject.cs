@@ -92,7 +92,7 @@ namespace Zentafen.DataAccess.Entities
             cmd.Parameters.Add(DbUtils.CreateParameter("@p1", DbType.Int32, ObjectId ?? (object) System.DBNull.Value));
             cmd.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.Int32, EventId));
             cmd.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.Int32, MetaId));
-            cmd.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Int32, SymbolId));
+            cmd.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Int32, SymbolId ?? (object) System.DBNull.Value));
             if (Geometry != null)
             {
                 var bytea = GeometryConverter.ToPostGIS(Geometry);

@@ -175,5 +175,87 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             Assert.Equal(new Point(100, 200), find.GeoRels.Single().GeoObject.Geometry);
             Assert.Equal("is part of", find.Children.Single().Meta.ParentText);
         }
+
+        [Fact]
+        public void GeometryEdit_KeepsTheOldShapeAsHistory()
+        {
+            var session = _site.Open("anna", "secret");
+            var facade = (DbaFacade)session.DbFacade;
+            var find = (Zentafen.DataAccess.Entities.Object)MakeFind(session, "bronze");
+            var geoObject = find.GeoRels.Single().GeoObject;
+
+            // As the edit view saves a moved point: event, new shape, history of the old one.
+            var before = new GeoObjectCache(geoObject, find);
+            var transaction = facade.BeginTransaction(System.Data.IsolationLevel.ReadCommitted);
+            var ev = facade.DataDAO.CreateEditObjectsEvent("moved", new[] { find }, EventType.GeoObjectEdited);
+            geoObject.Geometry = new Point(110, 210) { SRID = 3006 };
+            facade.SaveNewEntity(geoObject);
+            var history = facade.DataDAO.MakeHistoricGeoObject(before, ev);
+            find.HistoricGeoObjects.Add((HistoricGeoObject)history);
+            facade.SaveNewEntity(history);
+            transaction.Commit();
+
+            var reread = (Zentafen.DataAccess.Entities.Object)_site.Open().DbFacade.GetObjectByPublicId(find.PublicId);
+            Assert.Equal(new Point(110, 210), reread.GeoRels.Single().GeoObject.Geometry);
+            var old = reread.HistoricGeoObjects.Single();
+            Assert.Equal(new Point(100, 200), old.Geometry);
+            Assert.Equal("moved", old.Event.Description);
+        }
+
+        [Fact]
+        public void ObjectUpdatedValueDeletedThenObjectDeleted()
+        {
+            var session = _site.Open("anna", "secret");
+            var facade = (DbaFacade)session.DbFacade;
+            var dao = facade.DataDAO;
+            var find = MakeFind(session, "amber");
+
+            var transaction = facade.BeginTransaction(System.Data.IsolationLevel.ReadCommitted);
+            dao.SetAttributeValue(find, 11, "jet", AttributeHandling.ExceptionIfNotExisting);
+            dao.DeleteAttributeValue(find, 13);
+            transaction.Commit();
+            facade = (DbaFacade)_site.Open("anna", "secret").DbFacade;
+            var reread = (Zentafen.DataAccess.Entities.Object)facade.GetObjectByPublicId(find.PublicId);
+            Assert.Equal("jet", reread.GetStringAttributeValue(11, false));
+            Assert.Null(reread.GetIntAttributeValue(13, true));
+
+            transaction = facade.BeginTransaction(System.Data.IsolationLevel.ReadCommitted);
+            facade.DataDAO.DeleteObject(facade.GetObjectByPublicId(find.PublicId), "test");
+            transaction.Commit();
+            var after = _site.Open().DbFacade;
+            Assert.Null(after.GetObjectByPublicId(find.PublicId));
+            using var c = _site.Server.Open(_site.Name);
+            Assert.Equal(1L, new NpgsqlCommand($"SELECT count(*) FROM \"DeletedObject\" WHERE \"PublicId\" = {find.PublicId}", c).ExecuteScalar());
+        }
+
+        [Fact]
+        public void FindSearch_MatchesNameValueAndFreeText()
+        {
+            int publicId = MakeFind(_site.Open("anna", "secret"), "Quartz").PublicId;
+            var facade = (DbaFacade)_site.Open().DbFacade;
+
+            Assert.Contains(facade.FindDialogSearch("find quartz"), r => r.PublicId == publicId && r.Class == "Find");
+            Assert.Contains(facade.FindDialogSearch("QUARTZ"), r => r.PublicId == publicId && r.AttributeValue == "Quartz");
+            var text = Assert.Single(facade.FindDialogSearch("under the"), r => r.PublicId == publicId);
+            Assert.Equal("found under the floor", text.ToolTipText);
+            Assert.Empty(facade.FindDialogSearch("x' OR '1'='1"));
+        }
+
+        [Fact]
+        public void RefusedChanges_GeoObjectOfAnotherTypeSameObjectRelationWrongDataType()
+        {
+            var session = _site.Open("anna", "secret");
+            var facade = (DbaFacade)session.DbFacade;
+            var find = MakeFind(session, "slag");
+            var staff = facade.GetObjectByPublicId(1);
+
+            // Staff may own no point; a relation to itself is no relation; a text is no integer.
+            var point = facade.DataDAO.CreateGeoObject(facade.Get<IGeoObjectDef>(39), null, null);
+            Assert.Throws<InvalidOperationException>(() => facade.DataDAO.AddGeoObject(point, staff));
+            var rule = facade.Get<IClassDef>(10).RelationRulesByParent.Single();
+            Assert.Null(facade.DataDAO.CreateObjectRelation(find, find, new RelationSelection(rule, rule.RelationDef.ParentText, RelationDirection.ParentChild), "test"));
+            Assert.Throws<InvalidOperationException>(() => facade.DataDAO.SetAttributeValue(find, 13, "many", AttributeHandling.ExceptionIfNotExisting));
+            Assert.Throws<MissingAttributeException>(() => ((Zentafen.DataAccess.Entities.Object)find).GetAttribute(50, AttributeHandling.ExceptionIfNotExisting));
+        }
     }
 }
