@@ -347,6 +347,8 @@ namespace Zentafen.DataAccess.Entities
 
         internal override ReliableNpgsqlCommand CreateInsertCommand(ReliableNpgsqlConnection connection)
         {
+            // The Definition gets its key when it is inserted, after it was linked here.
+            if (MetaId == 0 && _definition != null) MetaId = _definition.MetaId;
             // The parameter numbers must match the placeholders in the InsertIntoAttributeDef
             // resource text. MetaId is sent explicitly as @p1.
             ReliableNpgsqlCommand command = connection.CreateDbCommand(Resources.InsertIntoAttributeDef);

@@ -285,16 +285,18 @@ namespace Zentafen.DataAccess.Entities
 
         internal override ReliableNpgsqlCommand CreateInsertCommand(ReliableNpgsqlConnection connection)
         {
+            // The ObjectDef gets its key when it is inserted, after it was linked here.
+            if (MetaId == 0 && _objectDef != null) MetaId = _objectDef.MetaId;
             ReliableNpgsqlCommand cmd =
                 connection.CreateDbCommand(
                     "INSERT INTO \"ClassDef\" VALUES(@p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8);");
 
             cmd.Parameters.Add(DbUtils.CreateParameter("@p1", DbType.Int32, MetaId));
-            cmd.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.Int16, CanAddSubclass));
-            cmd.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.Int32, this.SpecialRegIsActive));
+            cmd.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.Boolean, CanAddSubclass));
+            cmd.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.Boolean, this.SpecialRegIsActive));
             cmd.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Int32, this.InfoGroupDefId));
-            cmd.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.Int16, this.IsUserEditable));
-            cmd.Parameters.Add(DbUtils.CreateParameter("@p6", DbType.Int16, this.GetHighId));
+            cmd.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.Boolean, this.IsUserEditable));
+            cmd.Parameters.Add(DbUtils.CreateParameter("@p6", DbType.Boolean, this.GetHighId));
             cmd.Parameters.Add(DbUtils.CreateParameter("@p7", DbType.Int32, this.ShowAsObjectInfoId.HasValue ? this.ShowAsObjectInfoId.Value : DBNull.Value));
             cmd.Parameters.Add(DbUtils.CreateParameter("@p8", DbType.Int16, this.ClassOrder));
             return cmd;
@@ -315,11 +317,11 @@ namespace Zentafen.DataAccess.Entities
                     "WHERE \"MetaId\" = @p1;");
 
             cmd.Parameters.Add(DbUtils.CreateParameter("@p1", DbType.Int32, MetaId));
-            cmd.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.Int16, CanAddSubclass));
-            cmd.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.Int32, SpecialRegIsActive));
+            cmd.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.Boolean, CanAddSubclass));
+            cmd.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.Boolean, SpecialRegIsActive));
             cmd.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Int32, InfoGroupDefId));
-            cmd.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.Int16, IsUserEditable));
-            cmd.Parameters.Add(DbUtils.CreateParameter("@p6", DbType.Int16, GetHighId));
+            cmd.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.Boolean, IsUserEditable));
+            cmd.Parameters.Add(DbUtils.CreateParameter("@p6", DbType.Boolean, GetHighId));
             cmd.Parameters.Add(DbUtils.CreateParameter("@p7", DbType.Int32, ShowAsObjectInfoId.HasValue ? ShowAsObjectInfoId.Value : DBNull.Value));
             cmd.Parameters.Add(DbUtils.CreateParameter("@p8", DbType.Int16, ClassOrder));
             return cmd;

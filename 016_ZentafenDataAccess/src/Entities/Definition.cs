@@ -514,8 +514,7 @@ namespace Zentafen.DataAccess.Entities
             command.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.String, (object)ToolTip ?? DBNull.Value));
             command.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.String, (object)Help ?? DBNull.Value));
             command.Parameters.Add(DbUtils.CreateParameter("@p6", DbType.Int32, (object)ExternalId ?? DBNull.Value));
-            // The boolean is sent with an Int16 parameter type.
-            command.Parameters.Add(DbUtils.CreateParameter("@p7", DbType.Int16, IsSystemDefinition));
+            command.Parameters.Add(DbUtils.CreateParameter("@p7", DbType.Boolean, IsSystemDefinition));
             return command;
         }
         internal override ReliableNpgsqlCommand CreateUpdateCommand(ReliableNpgsqlConnection connection)
@@ -527,7 +526,7 @@ namespace Zentafen.DataAccess.Entities
             command.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.String, (object)ToolTip ?? DBNull.Value));
             command.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.String, (object)Help ?? DBNull.Value));
             command.Parameters.Add(DbUtils.CreateParameter("@p6", DbType.Int32, (object)ExternalId ?? DBNull.Value));
-            command.Parameters.Add(DbUtils.CreateParameter("@p7", DbType.Int16, IsSystemDefinition));
+            command.Parameters.Add(DbUtils.CreateParameter("@p7", DbType.Boolean, IsSystemDefinition));
             // MetaId comes last and selects the row to update.
             command.Parameters.Add(DbUtils.CreateParameter("@p8", DbType.Int32, MetaId));
             return command;

@@ -451,6 +451,8 @@ namespace Zentafen.DataAccess.Entities
 
     internal override ReliableNpgsqlCommand CreateInsertCommand(ReliableNpgsqlConnection connection)
     {
+      // The Definition gets its key when it is inserted, after it was linked here.
+      if (MetaId == 0 && _definition != null) MetaId = _definition.MetaId;
       // The values are positional, so the parameter order must match the table's column order.
       ReliableNpgsqlCommand dbCommand = connection.CreateDbCommand("INSERT INTO \"ObjectDef\" " +
                                                                    "VALUES(@p1, @p2, @p3, @p4, @p5, @p6);");
@@ -458,9 +460,8 @@ namespace Zentafen.DataAccess.Entities
       dbCommand.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.String, Code));
       dbCommand.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.Int32, PublicId));
       dbCommand.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Int32, Color));
-      // The boolean flags are stored as Int16 columns.
-      dbCommand.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.Int16, CanAddAttribute));
-      dbCommand.Parameters.Add(DbUtils.CreateParameter("@p6", DbType.Int16, IsVisible));
+      dbCommand.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.Boolean, CanAddAttribute));
+      dbCommand.Parameters.Add(DbUtils.CreateParameter("@p6", DbType.Boolean, IsVisible));
       return dbCommand;
     }
 
@@ -472,8 +473,8 @@ namespace Zentafen.DataAccess.Entities
       dbCommand.Parameters.Add(DbUtils.CreateParameter("@p1", DbType.String, Code));
       dbCommand.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.Int32, PublicId));
       dbCommand.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.Int32, Color));
-      dbCommand.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Int16, CanAddAttribute));
-      dbCommand.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.Int16, IsVisible));
+      dbCommand.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Boolean, CanAddAttribute));
+      dbCommand.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.Boolean, IsVisible));
       dbCommand.Parameters.Add(DbUtils.CreateParameter("@p6", DbType.Int32, MetaId));
       return dbCommand;
     }

@@ -47,7 +47,7 @@ namespace Zentafen.Tests.DataAccess
 
         // Meta ids are the system ids (SysDefs maps each to itself).
         private const string Model = @"
-INSERT INTO ""VersionReference"" VALUES (1, 'Template', NULL, NULL);
+INSERT INTO ""VersionReference"" VALUES (1, 'Template', 'Metadata', NULL);
 INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES
  (1, 1, 'Site'), (3, 1, 'Staff'), (4, 1, 'System'), (23, 1, 'GeoObject'), (9998, 1, 'Session'), (9990, 1, 'ImportFile'),
  (10, 1, 'Find'), (11, 1, 'Material'), (12, 1, 'Weight'), (13, 1, 'Count'), (14, 1, 'Found'), (15, 1, 'Checked'), (16, 1, 'Notes'),
@@ -256,6 +256,24 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             Assert.Null(facade.DataDAO.CreateObjectRelation(find, find, new RelationSelection(rule, rule.RelationDef.ParentText, RelationDirection.ParentChild), "test"));
             Assert.Throws<InvalidOperationException>(() => facade.DataDAO.SetAttributeValue(find, 13, "many", AttributeHandling.ExceptionIfNotExisting));
             Assert.Throws<MissingAttributeException>(() => ((Zentafen.DataAccess.Entities.Object)find).GetAttribute(50, AttributeHandling.ExceptionIfNotExisting));
+        }
+
+        [Fact]
+        public void MetaModel_RelationTypeRelationSubclassAndAlternativeAreSavedAndReadBack()
+        {
+            var facade = (DbaFacade)_site.Open("anna", "secret").DbFacade;
+            var meta = facade.MetaDAO;
+            var version = facade.Get<IVersionReference>(1);
+            var type = meta.CreateRelationTypeDef("Sequence", "Seq", version);
+            var relation = meta.CreateRelationDef(type, "Before", "is before", "is after", version);
+            var subclass = meta.CreateSubClassDef("Flint tool", "FT", facade.Get<IClassDef>(10), version);
+            meta.CreateAlternativeDef(facade.Get<IAttributeDef>(11), "Stone", "stone", version);
+
+            var reread = (DbaFacade)_site.Open().DbFacade;
+            Assert.Equal("is after", reread.Get<IRelationTypeDef>(type.MetaId).RelationDefs.Single().ChildText);
+            Assert.Equal(relation.MetaId, reread.Get<IRelationDef>(relation.MetaId).Definition.MetaId);
+            Assert.Equal("Flint tool", reread.Get<IClassDef>(10).SubClassDefs.Single(sc => sc.MetaId == subclass.MetaId).Name);
+            Assert.Contains(reread.Get<IAttributeDef>(11).AlternativeDefs, a => a.Value == "stone" && a.Definition.Name == "Stone");
         }
     }
 }
