@@ -14,7 +14,8 @@ namespace Zentafen.Db.Common
         GraduateFillColorSymbol = 5,
         UniqueValueSymbol = 6,
         PictureFillSymbol = 7,
-        PictureMarkerSymbol = 8, GalleryMarkerSymbol = 9, GalleryLineSymbol = 10, GalleryFillSymbol = 11
+        CombinationMarkerFill = 8,
+        CombinationMarkerLine = 9
     }
 
     public enum SubClassLocation

@@ -111,7 +111,7 @@ namespace Zentafen.DataAccess.Entities
                 case (GeoObjectType.Polyline or GeoObjectType.MultiLine)
                     when symbolType == SymbolType.SimpleLineSymbol || symbolType == SymbolType.CharacterMarkerSymbol:
                 case not (GeoObjectType.Point or GeoObjectType.Polyline or GeoObjectType.MultiLine)
-                    when symbolType == SymbolType.SimpleFillSymbol || symbolType == SymbolType.PictureMarkerSymbol || symbolType == SymbolType.CharacterMarkerSymbol:
+                    when symbolType == SymbolType.SimpleFillSymbol || symbolType == SymbolType.PictureFillSymbol || symbolType == SymbolType.CharacterMarkerSymbol:
                     break;
                 default:
                     throw new ApplicationException("Geometry Type " + geoObjectDef.Type + " can't be combined with SymbolType: " + symbolType);
@@ -767,12 +767,12 @@ namespace Zentafen.DataAccess.Entities
         /// </summary>
         public static string TypeName_SimpleMarkerSymbol = nameof(SymbolType.SimpleMarkerSymbol);
         public static string TypeName_CharacterMarkerSymbol = nameof(SymbolType.CharacterMarkerSymbol);
-        public static string TypeName_GalleryMarkerSymbol = nameof(SymbolType.GalleryMarkerSymbol);
-        public static string TypeName_PictureMarkerSymbol = nameof(SymbolType.PictureMarkerSymbol);
+        public static string TypeName_GalleryMarkerSymbol = "GalleryMarkerSymbol";
+        public static string TypeName_PictureMarkerSymbol = "PictureMarkerSymbol";
         public static string TypeName_SimpleLineSymbol = nameof(SymbolType.SimpleLineSymbol);
-        public static string TypeName_GalleryLineSymbol = nameof(SymbolType.GalleryLineSymbol);
+        public static string TypeName_GalleryLineSymbol = "GalleryLineSymbol";
         public static string TypeName_SimpleFillSymbol = nameof(SymbolType.SimpleFillSymbol);
-        public static string TypeName_GalleryFillSymbol = nameof(SymbolType.GalleryFillSymbol);
+        public static string TypeName_GalleryFillSymbol = "GalleryFillSymbol";
 
 
     }
