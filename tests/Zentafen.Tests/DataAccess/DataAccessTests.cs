@@ -19,7 +19,6 @@ namespace Zentafen.Tests.DataAccess
     {
         public DataAccessSite()
         {
-            System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(Console.Out));
             Server = new PostgresFixture();
             Root = Directory.CreateTempSubdirectory("zentafen-dba-").FullName;
             Name = "zt_dba_" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -274,6 +273,29 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             Assert.Equal(relation.MetaId, reread.Get<IRelationDef>(relation.MetaId).Definition.MetaId);
             Assert.Equal("Flint tool", reread.Get<IClassDef>(10).SubClassDefs.Single(sc => sc.MetaId == subclass.MetaId).Name);
             Assert.Contains(reread.Get<IAttributeDef>(11).AlternativeDefs, a => a.Value == "stone" && a.Definition.Name == "Stone");
+        }
+
+        [Fact]
+        public void TableQueries_CreationRelationsFreeTextAndGeoObjects()
+        {
+            var find = MakeFind(_site.Open("anna", "secret"), "shell");
+            var facade = (DbaFacade)_site.Open().DbFacade;
+            var geoObjectId = ((Zentafen.DataAccess.Entities.Object)find).GeoRels.Single().GeoObjectId;
+            var ids = new HashSet<int> { find.ObjectId };
+
+            Assert.Equal(2, facade.ListObjectCreateInfo(10, false)[find.PublicId].UserId);
+            Assert.NotNull(facade.ListObjectLastEditInfo(null));
+            Assert.Contains(facade.ListCreators(), u => u.PublicId == 1);
+            Assert.NotEmpty(facade.ListCreatedTimes());
+            Assert.Equal(1, facade.ListObjectParentRelationCounts(10)[find.PublicId][20]);
+            Assert.Empty(facade.ListObjectChildRelationCounts(10).Where(c => c.Key == find.PublicId));
+            Assert.Contains(find.PublicId, facade.ListObjectsWithFreeTextAttributes(10));
+            Assert.DoesNotContain(find.PublicId, facade.ListObjectsWithBlobAttributes(10));
+            Assert.Equal(find.ObjectId, facade.ListGeoObjectIdToObjectIdMapping(ids)[geoObjectId]);
+            Assert.Equal(GeoObjectType.Point, Assert.Single(facade.ListGeoObjectTypesForObjects(ids)));
+            Assert.Empty(facade.ListRasterObjectInfos(new HashSet<int> { geoObjectId }));
+            Assert.Empty(facade.ListThumbnailAttributeInfos(9995));
+            Assert.Contains(facade.ListAttributes(11).Values.SelectMany(a => a), a => a.ObjectId == find.ObjectId);
         }
     }
 }
