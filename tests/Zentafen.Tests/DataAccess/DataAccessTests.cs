@@ -114,6 +114,7 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             Assert.True(session.ZentafenLogin("anna", "secret"));
             Assert.Equal(SessionState.LoggedIn, session.SessionState);
             Assert.Equal(ZentafenUserType.Admin, session.DbUser.UserType);
+            Assert.True(Assert.IsType<CustomPrincipal>(Thread.CurrentPrincipal).IsAdmin);
             Assert.Same(session, DbaSession.GetDbaSession(session.ConnectionString, _site.Idf.FileName));
 
             Assert.True(session.ZentafenLogin("bo", "pw"));
