@@ -28,7 +28,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using ProjNet.CoordinateSystems.Transformations;
 using Feature = NetTopologySuite.Features.Feature;
-using GeoApiCoordinate = GeoAPI.Geometries.Coordinate;
+using GeoApiCoordinate = NetTopologySuite.Geometries.CoordinateZ;
 using Point = Zentafen.Import.FileImport.Point;
 
 namespace Zentafen.Import
@@ -211,7 +211,7 @@ namespace Zentafen.Import
                 g.SRID = srid;
                 gList.Add(g);
             }
-            else if (type == GeoObjectType.Point)
+            else if (type == GeoObjectType.Square)
             {
                 foreach (var pt in rows)
                 {
@@ -234,7 +234,7 @@ namespace Zentafen.Import
                     gList.Add(g);
                 }
             }
-            else if (type == GeoObjectType.RouteKP)
+            else if (type == GeoObjectType.Point)
             {
                 foreach (var pt in rows)
                 {
@@ -245,7 +245,7 @@ namespace Zentafen.Import
                     var p = new NetTopologySuite.Geometries.Point(x, y, z);
                     p.SRID = srid;
                     g = p;
-                    // RouteKP points are finished and added here directly; they are excluded from
+                    // Point objects are finished and added here directly; they are excluded from
                     // the simplification pass below, which handles every other type.
                     g = g.MakeZMAware();
                     g.ApplyMValues();
@@ -253,7 +253,7 @@ namespace Zentafen.Import
 
                 }
             }
-            else if (type == GeoObjectType.MultiPoint)
+            else if (type == GeoObjectType.Multipoint)
             {
                 var pointList = new List<NetTopologySuite.Geometries.Point>();
                 foreach (var pt in rows)
@@ -268,7 +268,7 @@ namespace Zentafen.Import
                 g.SRID = srid;
                 gList.Add(g);
             }
-            else if (type == GeoObjectType.Route)
+            else if (type == GeoObjectType.Polyline)
             {
                 List<Coordinate> cl = new List<Coordinate>();
                 int index = -1;
@@ -301,7 +301,7 @@ namespace Zentafen.Import
 
             // Every geometry collected in gList is made ZM aware, given M values and simplified if
             // it self-intersects before being returned.
-            if (type != GeoObjectType.RouteKP)
+            if (type != GeoObjectType.Point)
             {
                 foreach (var geom in gList)
                 {
@@ -361,7 +361,7 @@ namespace Zentafen.Import
                     outGeom.ApplyMValues();
                 }
             }
-            else if (type == GeoObjectType.Point)
+            else if (type == GeoObjectType.Square)
             {
                 // Only the first point is used; the list must hold at least one point or indexing
                 // throws.
@@ -389,7 +389,7 @@ namespace Zentafen.Import
                 outGeom = CreateSquare(CreateNtsPoint(x, y, z), size);
                 outGeom.ApplyMValues();
             }
-            else if (type == GeoObjectType.RouteKP)
+            else if (type == GeoObjectType.Point)
             {
                 foreach (var fiPt in importPoints)
                 {
@@ -400,14 +400,14 @@ namespace Zentafen.Import
                     outGeoms.Add(outGeom);
                 }
             }
-            else if (type == GeoObjectType.MultiPoint)
+            else if (type == GeoObjectType.Multipoint)
             {
                 var pointArr =
                     importPoints.Select(fiPt => CreateNtsPoint(fiPt.X, fiPt.Y, fiPt.Z)).ToList();
                 // This MultiPoint gets no M values and no SRID until the common block below.
                 outGeom = NetTopologySuite.Geometries.GeometryFactory.Floating.CreateMultiPoint(pointArr.ToArray());
             }
-            else if (type == GeoObjectType.Route)
+            else if (type == GeoObjectType.Polyline)
             {
                 // A route with fewer than two points leaves outGeom null and falls back to
                 // individual points.
@@ -425,7 +425,7 @@ namespace Zentafen.Import
                 return null;
             }
 
-            // outGeom is null only when a polygon or route had too few points; RouteKP with points
+            // outGeom is null only when a polygon or route had too few points; Point with points
             // always leaves it set and skips both branches below.
             if (outGeom == null)
             {
@@ -447,7 +447,7 @@ namespace Zentafen.Import
                     }
                 }
             }
-            else if (type != GeoObjectType.RouteKP)
+            else if (type != GeoObjectType.Point)
             {
                 outGeom.ApplyMValues();
                 if (!outGeom.IsSimple)

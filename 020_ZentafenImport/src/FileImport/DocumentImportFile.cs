@@ -23,11 +23,11 @@ namespace Zentafen.Import.FileImport
             }
 
             // The object coding comes from the file name, not from the file content.
-            CodedObject = IntrasisCoding.DecodeFileName(dbSession, fullPath);
+            CodedObject = ZentafenCoding.DecodeFileName(dbSession, fullPath);
 
             // A name that does not decode gets a placeholder with id -1. Its decode errors are
             // cleared so an uncoded file name is not reported as an import error.
-            if (CodedObject == null) CodedObject = new IntrasisCodedObject(dbSession, -1, false);
+            if (CodedObject == null) CodedObject = new ZentafenCodedObject(dbSession, -1, false);
             CodedObject.Errors.Clear();
         }
   
@@ -36,7 +36,7 @@ namespace Zentafen.Import.FileImport
    
         #region Properties
         // Document coding
-        public IntrasisCodedObject CodedObject { get; set; }
+        public ZentafenCodedObject CodedObject { get; set; }
         // Document class association
         public IClassDef Class { get; set; }
         // Document subclass association

@@ -33,7 +33,7 @@ namespace Zentafen.Import.FileImport
         /// An object counts as failed if its own list holds an Error-level entry, or if any of its
         /// geo objects does. Warnings alone do not count.
         /// </summary>
-        public bool ObjectHasErrors(IntrasisCodedObject obj)
+        public bool ObjectHasErrors(ZentafenCodedObject obj)
         {
             var objectKey = obj.UniqueId;
             var objectHasErrors = false;

@@ -53,8 +53,8 @@ namespace Zentafen.Import.FileImport
         {
             // Create properties etc
             Measurements = new List<Measurement>();
-            CodedObjects = new List<IntrasisCodedObject>();
-            ImportObjects = new List<IntrasisCodedObject>();
+            CodedObjects = new List<ZentafenCodedObject>();
+            ImportObjects = new List<ZentafenCodedObject>();
             FailingObjects = new List<string>();
         }
         #endregion Constructors
@@ -93,10 +93,10 @@ namespace Zentafen.Import.FileImport
         public List<Measurement> Measurements { get; set; }
 
         [XmlIgnore]
-        public IList<IntrasisCodedObject> CodedObjects { get; }
+        public IList<ZentafenCodedObject> CodedObjects { get; }
 
         [XmlIgnore]
-        public List<IntrasisCodedObject> ImportObjects { get; }
+        public List<ZentafenCodedObject> ImportObjects { get; }
 
         [XmlIgnore]
         public IList<string> FailingObjects { get; }

@@ -26,5 +26,30 @@ public enum ImportFileType
 	/// <summary>
 	/// Type of the survey
 	/// </summary>
-	Survey = 3
+	Survey = 3,
+
+	/// <summary>
+	/// No type chosen yet (the wizard's default)
+	/// </summary>
+	Individual = 4,
+
+	/// <summary>
+	/// Object files (XLS/XLSX, DBF, TXT, MDB): the wizard's name for Object
+	/// </summary>
+	XLS = Object,
+
+	/// <summary>
+	/// Shape file survey
+	/// </summary>
+	Shape = 5,
+
+	/// <summary>
+	/// Map
+	/// </summary>
+	Map = 6,
+
+	/// <summary>
+	/// DXF (CAD)
+	/// </summary>
+	Dxf = 7
 }

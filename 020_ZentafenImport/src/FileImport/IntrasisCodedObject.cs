@@ -11,7 +11,7 @@ using Zentafen.Translations;
 namespace Zentafen.Import.FileImport
 {
     [DebuggerDisplay("Code={OriginalCode}, ClassCode={ClassCode}")]
-    public class IntrasisCodedObject : IEquatable<IntrasisCodedObject>
+    public class ZentafenCodedObject : IEquatable<ZentafenCodedObject>
     {
         private readonly IDbSession _dbSession;
 
@@ -22,7 +22,7 @@ namespace Zentafen.Import.FileImport
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private char? _subClassCode;
 
-        public IntrasisCodedObject(IDbSession dbSession, int publicId, bool simpleCode)
+        public ZentafenCodedObject(IDbSession dbSession, int publicId, bool simpleCode)
         {
             _dbSession = dbSession;
             Errors = new ImportErrorList();
@@ -159,11 +159,11 @@ namespace Zentafen.Import.FileImport
             if (this == IntrasisCodedRelation.Child)
             {
                 return new RelationSelection(IntrasisCodedRelation.RelationRule,
-                    IntrasisCodedRelation.RelationRule.RelationDef.ChildText, RelationDirection.ParentToChild);
+                    IntrasisCodedRelation.RelationRule.RelationDef.ChildText, RelationDirection.ParentChild);
             }
 
             return new RelationSelection(IntrasisCodedRelation.RelationRule,
-                IntrasisCodedRelation.RelationRule.RelationDef.ParentText, RelationDirection.ChildToParent);
+                IntrasisCodedRelation.RelationRule.RelationDef.ParentText, RelationDirection.ChildParent);
         }
 
         public bool CopyGeometryThroughRelation { get; set; }
@@ -177,7 +177,7 @@ namespace Zentafen.Import.FileImport
             return Class == null ? PublicId.ToString(CultureInfo.InvariantCulture) : string.Format("{0}{1}", Class.ObjectDef.Code, PublicId);
         }
 
-        public static bool operator ==(IntrasisCodedObject? a, IntrasisCodedObject? b)
+        public static bool operator ==(ZentafenCodedObject? a, ZentafenCodedObject? b)
         {
             if (ReferenceEquals(a, b))
                 return true;
@@ -189,12 +189,12 @@ namespace Zentafen.Import.FileImport
             return a.Equals(b);
         }
 
-        public static bool operator !=(IntrasisCodedObject a, IntrasisCodedObject b)
+        public static bool operator !=(ZentafenCodedObject a, ZentafenCodedObject b)
         {
             return !(a == b);
         }
 
-        public bool Equals(IntrasisCodedObject? other)
+        public bool Equals(ZentafenCodedObject? other)
         {
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
@@ -203,7 +203,7 @@ namespace Zentafen.Import.FileImport
 
         public override bool Equals(object? obj)
         {
-            return Equals(obj as IntrasisCodedObject);
+            return Equals(obj as ZentafenCodedObject);
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace Zentafen.Import.FileImport
         {
             // With an undefined type nothing is looked up, and GeoObjectDef and SymbolDef keep
             // their previous values.
-            if (geoObjectType == GeoObjectType.Undefined)
+            if (geoObjectType == GeoObjectType.NotSet)
             {
                 Errors.Add(new ImportError(ImportErrorLevel.Error,
                     Strings.GeoObjectTypeNotSetDefaultValueProvided, -1));

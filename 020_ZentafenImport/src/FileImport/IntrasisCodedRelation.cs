@@ -15,7 +15,7 @@ namespace Zentafen.Import.FileImport
         /// The rule search stops at the first hit: the exact child/parent pair first, then the
         /// rules of whichever class is known.
         /// </summary>
-        internal IntrasisCodedRelation(IDataDAO dataDao, IntrasisCodedObject child, IntrasisCodedObject parent, char relationCode)
+        internal IntrasisCodedRelation(IDataDAO dataDao, ZentafenCodedObject child, ZentafenCodedObject parent, char relationCode)
         {
             Child = child;
             Parent = parent;
@@ -70,8 +70,8 @@ namespace Zentafen.Import.FileImport
 
         }
 
-        public IntrasisCodedObject Child { get; set; }
-        public IntrasisCodedObject Parent { get; set; }
+        public ZentafenCodedObject Child { get; set; }
+        public ZentafenCodedObject Parent { get; set; }
 
         public char RelationCode { get; }
 

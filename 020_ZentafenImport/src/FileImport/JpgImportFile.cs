@@ -1,7 +1,6 @@
 using System.IO;
 using Zentafen.Common.Utils;
 using Zentafen.Db.Common;
-using Zentafen.Extension;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
 

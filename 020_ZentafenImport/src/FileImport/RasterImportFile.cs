@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
-using Zentafen.Common.Utils.Entities;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DAO;
 using Zentafen.SystemUtils;
@@ -49,7 +48,7 @@ public abstract class RasterImportFile : ImportFile, IRasterImportFile
 		}
 
 		// This takes the first ClassGeoRef definition, or null if none exists.
-		GeoObjectDef = _dbSession.DbFacade.ListEntitiesOfIType<IGeoObjectDef>().FirstOrDefault(god => god.GeoObjectType == GeoObjectType.ClassGeoRef);
+		GeoObjectDef = _dbSession.DbFacade.ListEntitiesOfIType<IGeoObjectDef>().FirstOrDefault(god => god.GeoObjectType == GeoObjectType.Raster);
 	}
 
 	/// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Data.Common;
 using System.Data.Odbc;
 using System.Data.OleDb;
-using Zentafen.Import.Utils.Interop.Excel;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using MapWinGIS;

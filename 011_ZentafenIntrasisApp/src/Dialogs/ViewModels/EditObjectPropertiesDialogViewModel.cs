@@ -28,7 +28,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         private IClassDef _classDef;
         bool _newObject;
         bool _autoIdChecked;
-        readonly IntrasisCodedObject _codedObject;
+        readonly ZentafenCodedObject _codedObject;
         readonly Dictionary<string, Geometry> _validGeometries;
         IDictionary<object, string> _geoObjectTypes;
         readonly DocumentImportFile _dFile;
@@ -251,7 +251,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         /// read-only, and the geometry type can switch only between Multipoint and Point or between
         /// Polyline and Polygon.
         /// </summary>
-        public EditObjectPropertiesDialogViewModel( SessionBase dbSession, IntrasisCodedObject currentObject, IGeoObject geoObject = null )
+        public EditObjectPropertiesDialogViewModel( SessionBase dbSession, ZentafenCodedObject currentObject, IGeoObject geoObject = null )
                 : this( dbSession )
         {
             IsCodeVisible = true;

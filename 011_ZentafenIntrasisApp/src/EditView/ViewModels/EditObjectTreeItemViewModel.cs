@@ -169,7 +169,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         /// <summary>
         /// Import objects always display their errors.
         /// </summary>
-        public EditObjectTreeItemViewModel(ISysDefs sysDefs, IntrasisCodedObject obj, EditObjectTreeItemViewModel parent, ContextMenuBuilder contextMenuBuilder, bool isEditable = true)
+        public EditObjectTreeItemViewModel(ISysDefs sysDefs, ZentafenCodedObject obj, EditObjectTreeItemViewModel parent, ContextMenuBuilder contextMenuBuilder, bool isEditable = true)
         {
             DisplayErrors = true;
             IsEditable = isEditable;
@@ -291,7 +291,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
 
         public IRasterImportFile RasterImportFile { get { return NodeData as IRasterImportFile; } }
 
-        public IntrasisCodedObject ImportObject { get { return NodeData as IntrasisCodedObject; } }
+        public ZentafenCodedObject ImportObject { get { return NodeData as ZentafenCodedObject; } }
 
         public GeoObjectType GeoObjectType
         {
@@ -369,7 +369,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             OnPropertyChanged(ImportErrorLevelProperty);
         }
 
-        public void UpdateImportObjectNode(IntrasisCodedObject importObj)
+        public void UpdateImportObjectNode(ZentafenCodedObject importObj)
         {
             NodeData = importObj;
             // An object without a class gets color 0 for its icon instead of failing.

@@ -201,7 +201,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
 
                     // Null entries in ImportObjects are skipped.
                     var newObjectsInIntrasisModel = _surveyImportFile.ImportObjects.Where(
-                        delegate (IntrasisCodedObject importObject) { return importObject != null; });
+                        delegate (ZentafenCodedObject importObject) { return importObject != null; });
 
                     foreach (var obj in newObjectsInIntrasisModel)
                     {

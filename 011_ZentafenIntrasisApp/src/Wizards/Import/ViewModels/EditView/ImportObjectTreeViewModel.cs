@@ -348,7 +348,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
 
             bool reprojected = false;
 
-            foreach (IntrasisCodedObject obj in _surveyImportFile.ImportObjects)
+            foreach (ZentafenCodedObject obj in _surveyImportFile.ImportObjects)
             {
                 // reprojected is overwritten on every call, so only the result for the last object
                 // decides whether the message is shown.
@@ -365,7 +365,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
         /// the loop adds under the object's UniqueId therefore reach the node only on a later
         /// revalidation.
         /// </summary>
-        private EditObjectTreeItemViewModel CreateObjectNode(IntrasisCodedObject obj, EditObjectTreeItemViewModel parentNode, bool isExisting, out bool reprojected)
+        private EditObjectTreeItemViewModel CreateObjectNode(ZentafenCodedObject obj, EditObjectTreeItemViewModel parentNode, bool isExisting, out bool reprojected)
         {
             reprojected = false;
             EditObjectTreeItemViewModel objectNode = new EditObjectTreeItemViewModel(_dbSession.DbFacade.SysDefs, obj, parentNode, ContextMenuBuilder, !isExisting);
@@ -506,7 +506,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
         /// True when every geo object of source has a definition with the same MetaId in the target
         /// class. A source with no geo objects always passes.
         /// </summary>
-        private bool CanHaveGeoObjectType(IntrasisCodedObject source, IntrasisCodedObject target)
+        private bool CanHaveGeoObjectType(ZentafenCodedObject source, ZentafenCodedObject target)
         {
             return source.GeoObjects.All(geoObj => target.Class.ObjectDef.GeoObjectDefs.FirstOrDefault(god => god.Definition.MetaId == geoObj.MetaId) != null);
         }
@@ -518,12 +518,12 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
         /// </summary>
         private void UpdateRelatedNodes(EditObjectTreeItemViewModel originalItem)
         {
-            IList<IntrasisCodedObject> associatedImportObjects = _surveyImportFile.ImportObjects.FindAll(o => o.IntrasisCodedRelation != null && (o.IntrasisCodedRelation.Child.UniqueId == originalItem.ImportObject.UniqueId || o.IntrasisCodedRelation.Parent.UniqueId == originalItem.ImportObject.UniqueId));
+            IList<ZentafenCodedObject> associatedImportObjects = _surveyImportFile.ImportObjects.FindAll(o => o.IntrasisCodedRelation != null && (o.IntrasisCodedRelation.Child.UniqueId == originalItem.ImportObject.UniqueId || o.IntrasisCodedRelation.Parent.UniqueId == originalItem.ImportObject.UniqueId));
 
-            foreach (IntrasisCodedObject modifiedObject in associatedImportObjects)
+            foreach (ZentafenCodedObject modifiedObject in associatedImportObjects)
                 _surveyImportFile.ErrorList.Remove(modifiedObject.UniqueId, false);
 
-            foreach (IntrasisCodedObject modifiedObject in associatedImportObjects)
+            foreach (ZentafenCodedObject modifiedObject in associatedImportObjects)
             {
                 // Assumes every related import object still has a node. A missing node throws on
                 // the next line.
@@ -980,7 +980,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             // The object itself is included in the search, but its own class and subclass always
             // match, so only other import objects with the same PublicId can raise an error. Only
             // the first mismatch is reported.
-            foreach (IntrasisCodedObject importObject in _surveyImportFile.ImportObjects.FindAll(i => i.PublicId == objNode.ImportObject.PublicId))
+            foreach (ZentafenCodedObject importObject in _surveyImportFile.ImportObjects.FindAll(i => i.PublicId == objNode.ImportObject.PublicId))
             {
                 int secondClass = importObject.Class?.MetaId ?? -1;
                 int secondSubclass = importObject.SubClass?.MetaId ?? -1;
@@ -1059,7 +1059,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                                 // When the parent is not in the database, it must be another
                                 // import object. Its errors are only visible here if it was
                                 // validated earlier in the same pass.
-                                IntrasisCodedObject parentImportedObj = _surveyImportFile.ImportObjects.FirstOrDefault(io => io.UniqueId == objNode.ImportObject.IntrasisCodedRelation.Parent.UniqueId);
+                                ZentafenCodedObject parentImportedObj = _surveyImportFile.ImportObjects.FirstOrDefault(io => io.UniqueId == objNode.ImportObject.IntrasisCodedRelation.Parent.UniqueId);
                                 if (parentImportedObj != null)
                                 {
                                     if (!_dbSession.DbFacade.DataDAO.IsRelationValid(objNode.ImportObject.Class, parentImportedObj.Class, objNode.ImportObject.IntrasisCodedRelation.RelationRule))
@@ -1106,7 +1106,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                             IObject childObj = _dbSession.DbFacade.GetObjectByPublicId(objNode.ImportObject.IntrasisCodedRelation.Child.PublicId);
                             if (childObj == null)
                             {
-                                IntrasisCodedObject childImportedObj = _surveyImportFile.ImportObjects.FirstOrDefault(io => io.UniqueId == objNode.ImportObject.IntrasisCodedRelation.Child.UniqueId);
+                                ZentafenCodedObject childImportedObj = _surveyImportFile.ImportObjects.FirstOrDefault(io => io.UniqueId == objNode.ImportObject.IntrasisCodedRelation.Child.UniqueId);
                                 if (childImportedObj != null)
                                 {
                                     if (!_dbSession.DbFacade.DataDAO.IsRelationValid(objNode.ImportObject.Class, childImportedObj.Class, objNode.ImportObject.IntrasisCodedRelation.RelationRule))
