@@ -218,7 +218,7 @@ public static class AttributeExtensions
     /// Checks whether a string can be stored for the given data type. Counter and BLOB values are
     /// never accepted from text.
     /// </summary>
-    public static bool IsValidValueType(string value, ZentafenDataType type)
+    public static bool IsValidValueType(this string value, ZentafenDataType type)
     {
         switch (type)
         {

@@ -1229,11 +1229,11 @@ namespace Zentafen.Import
             // recursion.
             if (inGeom.OgcGeometryType != OgcGeometryType.MultiPolygon && inGeom.OgcGeometryType != OgcGeometryType.MultiLineString) // làzy method only works on non-multi geoms
             {
-                var inLnCoords = inGeom.Coordinates.Select(cd => new GeoApiCoordinate(cd.X, cd.Y, cd.Z)).ToList();
+                var inLnCoords = inGeom.Coordinates.Select(cd => new[] { cd.X, cd.Y, cd.Z }).ToList();
                 var transf = ct.MathTransform.TransformList(inLnCoords);
                 for (var i = 0; i < inGeom.Coordinates.Length; i++)
                 {
-                    var transCoord = transf[i];
+                    var transCoord = new GeoApiCoordinate(transf[i][0], transf[i][1], transf[i][2]);
                     var inCoord = inGeom.Coordinates[i];
                     var z = transCoord.Z;
                     // When the transform drops Z to NaN but the source had a height, the source Z

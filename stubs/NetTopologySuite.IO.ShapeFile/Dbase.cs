@@ -58,7 +58,11 @@ namespace NetTopologySuite.IO
 
         public Encoding Encoding { get; }
         public int NumRecords { get; set; }
-        public int NumFields => fields.Count;
+        public int NumFields
+        {
+            get => fields.Count;
+            set => fields.RemoveRange(value, fields.Count - value);
+        }
         public DbaseFieldDescriptor[] Fields => fields.ToArray();
 
         public void AddColumn(string fieldName, char fieldType, int fieldLength, int decimalCount) =>

@@ -117,7 +117,7 @@ namespace Zentafen.Geometry
         /// Returns the input itself when it already has both Z and M; otherwise builds a new
         /// geometry with ZM coordinates and a missing Z set to 0.
         /// </summary>
-        public static Geometry MakeZMAware(Geometry geometry)
+        public static Geometry MakeZMAware(this Geometry geometry)
         {
             if (geometry.IsZAware() && geometry.IsMAware())
             {
@@ -213,7 +213,7 @@ namespace Zentafen.Geometry
             return GeometryFactory.Floating.CreateMultiLineString(outLineStrings.ToArray());
         }
 
-        public static Polygon MakeZMAware(Polygon polygon)
+        public static Polygon MakeZMAware(this Polygon polygon)
         {
             // Shell and holes are converted separately so the ring structure of the polygon is
             // kept.

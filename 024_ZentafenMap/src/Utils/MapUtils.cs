@@ -1,0 +1,182 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using MapWinGIS;
+using NetTopologySuite.Geometries;
+using Zentafen.Db.Common;
+using Zentafen.Map.Entities;
+using Zentafen.Map.Interfaces;
+using Zentafen.SystemUtils;
+using Point = NetTopologySuite.Geometries.Point;
+
+namespace Zentafen.Map.Utils
+{
+    /// <summary>
+    /// Map helpers. Only the members the import part (020) calls are here so far.
+    /// </summary>
+    public static class MapUtils
+    {
+        private static readonly Type[] SpatialSystemEnums =
+        {
+            typeof(EsriSrProjCsType), typeof(EsriSrProjCs2Type), typeof(EsriSrProjCs3Type), typeof(EsriSrProjCs4Type), typeof(EsriSrGeoCsType)
+        };
+
+        /// <summary>
+        /// The SRID of a coordinate system named "EPSG:n" or by its ESRI name ("SWEREF99_TM" or
+        /// "SWEREF99 TM"); -1 when the name is unknown.
+        /// </summary>
+        public static int CoordinateSystemToSrid(this string coordinateSystemName)
+        {
+            if (string.IsNullOrWhiteSpace(coordinateSystemName))
+                return -1;
+            var epsg = Regex.Match(coordinateSystemName.Trim(), @"^EPSG:(\d+)$", RegexOptions.IgnoreCase);
+            if (epsg.Success)
+                return int.Parse(epsg.Groups[1].Value, CultureInfo.InvariantCulture);
+
+            var name = coordinateSystemName.Trim().Replace(' ', '_');
+            foreach (var type in SpatialSystemEnums)
+            {
+                foreach (var enumName in Enum.GetNames(type))
+                {
+                    // The names are "esriSRProjCS_<name>" and "esriSRGeoCS_<name>".
+                    if (string.Equals(enumName.Substring(enumName.IndexOf('_') + 1), name, StringComparison.OrdinalIgnoreCase))
+                        return Convert.ToInt32(Enum.Parse(type, enumName), CultureInfo.InvariantCulture);
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// The SRID of a WKT coordinate system: its own EPSG authority (the last one in the text),
+        /// else its name; -1 when neither is known.
+        /// </summary>
+        public static int ProjWktToSrid(this string wkt)
+        {
+            if (string.IsNullOrWhiteSpace(wkt))
+                return -1;
+            var authorities = Regex.Matches(wkt, @"AUTHORITY\[\s*""EPSG""\s*,\s*""?(\d+)""?\s*\]", RegexOptions.IgnoreCase);
+            if (authorities.Count > 0)
+                return int.Parse(authorities[authorities.Count - 1].Groups[1].Value, CultureInfo.InvariantCulture);
+            var name = Regex.Match(wkt, @"^\s*\w+\[\s*""([^""]*)""");
+            return (name.Success ? name.Groups[1].Value : wkt).CoordinateSystemToSrid();
+        }
+
+        public static ISpatialReference GetSpatialReference(int srid)
+        {
+            var spatialReference = new SpatialReference();
+            spatialReference.ImportFromEpsg(srid);
+            spatialReference.Tag = srid.ToString(CultureInfo.InvariantCulture);
+            return spatialReference;
+        }
+
+        public static ITable ToTable(DataTable dataTable)
+        {
+            return dataTable == null ? null : new MemTable(dataTable);
+        }
+
+        /// <summary>
+        /// Null when the shapefile cannot be opened.
+        /// </summary>
+        public static Shapefile OpenShapefile(string path, out ShpfileType shpType)
+        {
+            var shapefile = new ShapefileClass();
+            if (!shapefile.Open(path))
+            {
+                Kernel32.DebugLog("OpenShapefile(\"{0}\") failed: {1}", path, GetMapWinGisError(shapefile.LastErrorCode));
+                shpType = ShpfileType.SHP_NULLSHAPE;
+                return null;
+            }
+            shpType = shapefile.ShapefileType;
+            return shapefile;
+        }
+
+        /// <summary>
+        /// Opens a shapefile or an image by its extension; null and the error code when it fails.
+        /// </summary>
+        public static object OpenFilename(string path, out int errorCode)
+        {
+            if (string.Equals(Path.GetExtension(path), ".shp", StringComparison.OrdinalIgnoreCase))
+            {
+                var shapefile = new ShapefileClass();
+                errorCode = shapefile.Open(path) ? 0 : shapefile.LastErrorCode;
+                return errorCode == 0 ? shapefile : null;
+            }
+            var image = new ImageClass();
+            errorCode = image.Open(path) ? 0 : image.LastErrorCode;
+            return errorCode == 0 ? image : null;
+        }
+
+        public static string GetMapWinGisError(int errorCode)
+        {
+            return new ImageClass().get_ErrorMsg(errorCode);
+        }
+
+        /// <summary>
+        /// The named layer of a geodatabase (.mdb, .gdb); null when it cannot be opened.
+        /// </summary>
+        public static OgrLayer CreateOgrLayerFromGdb(string path, string layerName, out ShpfileType shpType)
+        {
+            shpType = ShpfileType.SHP_NULLSHAPE;
+            var datasource = new OgrDatasourceClass();
+            if (!datasource.Open(path))
+            {
+                Kernel32.DebugLog("CreateOgrLayerFromGdb(\"{0}\") failed: {1}", path, datasource.GdalLastErrorMsg);
+                return null;
+            }
+            var layer = datasource.GetLayerByName(layerName);
+            if (layer != null)
+                shpType = layer.ActiveShapeType;
+            return layer;
+        }
+
+        public static ITable CreateTableFromGdb(string path, string tableName)
+        {
+            return CreateOgrLayerFromGdb(path, tableName, out _)?.GetBuffer()?.Table;
+        }
+
+        /// <summary>
+        /// A GeoPackage table path is "file.gpkg|table".
+        /// </summary>
+        public static string GetGeoPackageDbPath(string path) => path.Split('|')[0];
+
+        public static string GetGeoPackageTableName(string path) => path.Split('|').ElementAtOrDefault(1);
+
+        /// <summary>
+        /// Writes the table's fields (name, type, width, precision) to the debug log.
+        /// </summary>
+        public static void DumpFieldsEx(this ITable table, string title)
+        {
+            Kernel32.DebugLog("{0}: {1} fields", title, table?.NumFields ?? 0);
+            for (var i = 0; i < (table?.NumFields ?? 0); i++)
+            {
+                var field = table.Field[i];
+                Kernel32.DebugLog("  [{0}] {1} {2} width {3} precision {4}", i, field.Name, field.Type, field.Width, field.Precision);
+            }
+        }
+
+        /// <summary>
+        /// The boundary of a polygon: a line for one ring, a multiline for several.
+        /// </summary>
+        public static NetTopologySuite.Geometries.Geometry PolygonToPolyline(this Polygon polygon) => polygon.Boundary;
+
+        public static NetTopologySuite.Geometries.Geometry PolygonToPolyline(this MultiPolygon multiPolygon) => multiPolygon.Boundary;
+
+        /// <summary>
+        /// A polygon over the line's points, closed back to its first point when open.
+        /// </summary>
+        public static NetTopologySuite.Geometries.Geometry PolylineToPolygon(this LineString line)
+        {
+            var coordinates = line.Coordinates.ToList();
+            if (!coordinates[0].Equals3D(coordinates[^1]))
+                coordinates.Add(coordinates[0].Copy());
+            var polygon = line.Factory.CreatePolygon(coordinates.ToArray());
+            polygon.SRID = line.SRID;
+            return polygon;
+        }
+
+        public static Point[] MultiPointToPoint(this MultiPoint multiPoint) => multiPoint.Geometries.Cast<Point>().ToArray();
+    }
+}
