@@ -176,6 +176,9 @@ namespace MapWinGIS
         {
             Filename = ImageFileName ?? "";
             ImageType = FileType;
+            // A raster with a world file takes its projection from the .prj beside it, as GDAL does.
+            var prj = Path.ChangeExtension(Filename, ".prj");
+            if (File.Exists(prj)) GeoProjection.ImportFromWKT(File.ReadAllText(prj));
             return true;
         }
         public bool Close() => true;

@@ -5,7 +5,6 @@ using MaxRev.Gdal.Core;
 using Zentafen.SystemUtils;
 using System.Data.SQLite;
 using NetTopologySuite;
-using GeoAPI;
 
 
 namespace Zentafen.Import.Utils
