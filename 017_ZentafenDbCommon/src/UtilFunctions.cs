@@ -60,5 +60,11 @@ namespace Zentafen.Db.Common
             }
             return all;
         }
+
+        /// <summary>
+        /// The value with a decimal point whatever the culture, e.g. 1.5 gives "1.5" (for SQL
+        /// literals and attribute texts).
+        /// </summary>
+        public static string DoubleToString(double value) => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 }
