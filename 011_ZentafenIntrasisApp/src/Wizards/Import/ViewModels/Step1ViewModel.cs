@@ -188,7 +188,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                             case ImportFileType.XLS:
                                 // The order of these checks decides which class handles an
                                 // extension that more than one of them accepts.
-                                if (XlsImportFile.IsValidExtension(ext, withShx: false))
+                                if (XlsImportFile.IsValidExtension(ext, onlyCheckForXls: false))
                                 {
                                     importFile = new XlsImportFile(_dbSession, fileName);
                                 }
