@@ -7,7 +7,7 @@ using Zentafen.Translations;
 
 namespace Zentafen.Import.FileImport
 {
-    public class DocumentImportFile : ImportFile
+    public class DocumentImportFile : ImportFile, IDocumentImportFile
     {
         #region Constructors
 

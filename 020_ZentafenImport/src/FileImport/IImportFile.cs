@@ -124,6 +124,14 @@ public interface IObjectImportFile : IImportFile
 }
 
 /// <summary>
+/// A document import file (its errors are kept under key 0 or the owner object's public id).
+/// </summary>
+/// <seealso cref="FileImport.IImportFile" />
+public interface IDocumentImportFile : IImportFile
+{
+}
+
+/// <summary>
 /// Class IRasterImportFile.
 /// </summary>
 /// <seealso cref="FileImport.IImportFile" />
