@@ -19,7 +19,7 @@ namespace Zentafen.UIComponents
             var verList = new List<SoftwareInfo>();
 
             // The 3 passed to GetAssemblyVersion is given only for the PdfSharp entries.
-            string ver = SoftwareInfo.GetAssemblyVersion(typeof(ProductVersionInfo), 3);
+            string ver = SoftwareInfo.GetAssemblyVersion(typeof(PdfSharpProductVersionInformation), 3);
             verList.Add(new SoftwareInfo("DotNetProjects.PdfSharp", ver, "https://github.com/dotnetprojects/PdfSharp"));
 
             ver = SoftwareInfo.GetAssemblyVersion(typeof(XpsConverter), 3);
