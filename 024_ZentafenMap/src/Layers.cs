@@ -155,7 +155,7 @@ public interface IPage
 {
     int Id { get; }
     string Name { get; set; }
-    short Orientation { get; set; }
+    V6OrientationEnum Orientation { get; set; }
     NetTopologySuite.Geometries.Envelope PrintableBounds { get; set; }
 }
 

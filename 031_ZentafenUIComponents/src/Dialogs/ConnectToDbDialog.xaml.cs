@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Zentafen.DataAccess;
 using Zentafen.UIBase;
-using Zentafen.UIComponents.UserControls;
 
 namespace Zentafen.UIComponents.Dialogs
 {

@@ -10,7 +10,6 @@ using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.SaveFile;
 using Zentafen.UIComponents.Components.Printing.Paginators;
 using Zentafen.UIComponents.Dialogs;
-using Zentafen.UIComponents.Services;
 using Zentafen.Translations;
 using PdfSharp.Xps;
 

@@ -8,7 +8,6 @@ using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.SaveFile;
 using Zentafen.Common;
 using Zentafen.UIComponents.Components.Printing.Paginators;
-using Zentafen.UIComponents.Attached;
 using Zentafen.Translations;
 
 namespace Zentafen.UIComponents.Components.Printing.ViewModels;
