@@ -1,5 +1,6 @@
 using Zentafen.SystemUtils;
 using System.Diagnostics;
+using System.IO;
 using System.Globalization;
 using System.Data;
 using System.Data.Common;
@@ -7,11 +8,11 @@ using System.Data.SQLite;
 using System.Reflection;
 using System.Security.Principal;
 using System.Text;
-using Zentafen.Core.Data;
+using Zentafen.Db.Common.Data;
 using Npgsql;
 
 
-namespace Zentafen.Core.Db.Data;
+namespace Zentafen.Db.Common.Data;
 
 /// <summary>
 /// Class representing a PostgreSQL database connection
@@ -1048,7 +1049,7 @@ public abstract class DbManagerBase
             dirInfo.CreateSubdirectory("Backup");
 
             dbDirInfo = new DirectoryInfo(Path.Combine(dirInfo.FullName, "Database"));
-            Utils.CreateSecureDatabaseFolder(dbDirInfo, true);
+            Functions.CreateSecureDatabaseFolder(dbDirInfo, true);
 
             siteDir.CreateSubdirectory("Temp");
             siteDir.CreateSubdirectory("Text");
@@ -1595,7 +1596,7 @@ public abstract class DbManagerBase
             'a', 'a', 'o', 'A', 'A', 'O', 'o', 'O', 'A', 'a', 'A', 'a',
             'e', 'e', 'e', 'o', 'o', 'o'
         };
-        return Utils.ReplaceCharWithChar(siteDirName, findChars, replaceChars);
+        return Functions.ReplaceCharWithChar(siteDirName, findChars, replaceChars);
     }
 
     /// <summary>
@@ -2137,7 +2138,7 @@ public abstract class DbManagerBase
                     }
                     else
                     {
-                        if (Utils.UseUserTablespaces())
+                        if (Functions.UseUserTablespaces())
                         {
                             Kernel32.DebugLog(
                                 $"Failed to find tablespace for database: {dbName} in result from call ListTablespaces()");
@@ -2155,7 +2156,7 @@ public abstract class DbManagerBase
                     Kernel32.DebugLog(errorMessage);
                 }
 
-                if (Utils.UseUserTablespaces() && !slTables.ContainsKey(dbName))
+                if (Functions.UseUserTablespaces() && !slTables.ContainsKey(dbName))
                 {
                     errorMessage = $"Failed to find tablespace for database: {dbName} in result from call ListTablespaces()";
                     Kernel32.DebugLog(errorMessage);
@@ -2246,7 +2247,7 @@ public abstract class DbManagerBase
     public static HashSet<int> DumpEnumCounts()
     {
         var enumList = GetEnumList();
-        return Utils.DumpEnumCounts(enumList);
+        return UtilFunctions.DumpEnumCounts(enumList);
     }
 
     public static Type GetEnumWithValue(int srid)
@@ -2518,8 +2519,8 @@ public abstract class DbManagerBase
     #endregion
 
     /// <summary>
-    /// A database counts as an Intrasis database when its public schema has more than 31 tables and
+    /// A database counts as a Zentafen database when its public schema has more than 31 tables and
     /// includes "GeoObject".
     /// </summary>
-    public static string SELECT_VALID_INTRASIS = @"SELECT CASE WHEN (SELECT count(*) FROM pg_tables where schemaname = 'public') > 31 AND EXISTS(select  * from pg_tables where schemaname = 'public' AND tablename = 'GeoObject') THEN 'Intrasis DB' ELSE 'Not Intrasis' END AS ""Db Type""";
+    public static string SELECT_VALID_ZENTAFEN = @"SELECT CASE WHEN (SELECT count(*) FROM pg_tables where schemaname = 'public') > 31 AND EXISTS(select  * from pg_tables where schemaname = 'public' AND tablename = 'GeoObject') THEN 'Zentafen DB' ELSE 'Not Zentafen' END AS ""Db Type""";
 }
