@@ -172,5 +172,5 @@ public enum AttributeHandling
     CreateIfNotPresent, Default, DoNotCreate, ErrorIfNonExistant, Get, GetStored, INSERT, IncludeIfNull,
     InstantiateInMemory, Load, NoValidationNotSave, None, NullIfNonExistant, OverwriteFirst, Read, ReadOnly,
     Replace, ReturnNullIfNotExist, ScalarValuesOnly, Secure, SetSystemValue, Throw, ThrowIfNotExist,
-    ThrowIfNotPresent, UPDATE
+    ThrowIfNotPresent, UPDATE, INSERT_UPDATE_FORCED
 }

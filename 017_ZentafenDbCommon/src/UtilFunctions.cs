@@ -28,6 +28,18 @@ namespace Zentafen.Db.Common
         public static string MakeValidDirectoryName(string name) => MakeValidPath(name, '_').Trim();
 
         /// <summary>
+        /// The culture's short date and short time patterns together, e.g. "yyyy-MM-dd HH:mm".
+        /// </summary>
+        public static string GetShortDateTimePattern(this System.Globalization.DateTimeFormatInfo format) =>
+            format.ShortDatePattern + " " + format.ShortTimePattern;
+
+        /// <summary>
+        /// The time as the current culture writes a short date and time.
+        /// </summary>
+        public static string GetShortDateTimeString(this DateTime time) =>
+            time.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetShortDateTimePattern());
+
+        /// <summary>
         /// True when the text is a well-formed path (absolute or relative).
         /// </summary>
         public static bool IsPathValid(string path)

@@ -10,7 +10,6 @@ using Zentafen.Db.Common;
 using System.ComponentModel;
 using Zentafen.Translations;
 using Zentafen.SystemUtils;
-using Zentafen.Db.Common.CQL;
 using System.Data.Common;
 
 namespace Zentafen.UIComponents.Dialogs

@@ -112,7 +112,7 @@ public class RTFBoxViewModel : BaseViewModel
 				// markup alone with no visible characters counts as empty.
 				foreach (FreeTextViewModel freeText in FreeTexts)
 				{
-					if (!string.IsNullOrWhiteSpace(DbUtils.DecodeRTF(freeText.Text)))
+					if (!string.IsNullOrWhiteSpace(DbUtils.DecodeRTF(freeText.Text, false, false)))
 					{
 						result = true;
 						break;
