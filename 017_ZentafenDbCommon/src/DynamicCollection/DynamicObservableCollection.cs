@@ -12,7 +12,7 @@ using Zentafen.SystemUtils;
 
 namespace Zentafen.Db.Common.DynamicCollection
 {
-    public class DynamicObservableCollection<T> : ObservableCollection<object>, ITypedList, IDynamicObservableCollection where T : class
+    public class DynamicObservableCollection<T> : ObservableCollection<object>, ITypedList, IDynamicObservableCollection, IDynamicCollection<T> where T : class
     {
         #region Fields
         private DynamicProxyDescriptors _proxyDescriptors;

@@ -3,11 +3,12 @@ using System.ComponentModel;
 namespace Zentafen.Db.Common.DynamicCollection
 {
     /// <summary>
-    /// Unlike a list, this grid collection inherits enumerator members such as MoveNext and
-    /// Current.
+    /// The rows of a grid: the proxies of the T items, enumerated as objects.
     /// </summary>
-    public interface IDynamicCollection<T> : IEnumerator<T>
+    public interface IDynamicCollection<T> : IEnumerable<object>, IDynamicObservableCollection
     {
+        void Sort(params Tuple<PropertyDescriptor, ListSortDirection>[] descriptorDirectionTuples);
+        bool Remove(object item);
         void ResetItem(int index);
 
         void AddPropertyDescriptorRange(IEnumerable<PropertyDescriptor> pds);
