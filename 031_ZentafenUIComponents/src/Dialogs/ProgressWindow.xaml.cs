@@ -8,4 +8,6 @@ public enum ProgressType
     Crates,
     Digger,
     NoImage,
+    // Names the callers use beyond the three above; shown without an image, like NoImage.
+    Determinate, Indeterminate, Infinite, Percentage, Simple, Busy,
 }
