@@ -64,12 +64,23 @@ public class FolderViewModel : BaseViewModel
                 // archive; deselecting leaves parents as they are.
                 if ((Parent != null) && _isSelected)
                 {
-                    Parent.IsSelected = true;
+                    Parent.SelectWithParents();
                 }
 
                 OnPropertyChanged(IsSelectedProperty);
             }
         }
+    }
+
+    /// <summary>
+    /// Selects this folder and its parents without touching their other children.
+    /// </summary>
+    private void SelectWithParents()
+    {
+        if (_isSelected) return;
+        _isSelected = true;
+        Parent?.SelectWithParents();
+        OnPropertyChanged(IsSelectedProperty);
     }
     #endregion
 }
