@@ -242,7 +242,7 @@ public class BackUpDbViewModel : BaseDialogViewModel
             zipFile.AddFolderAndContent(backupFolderPath, "System/Backup");
 
             zipFile.Add(sitePath + dbName + ".idf");
-            zipFile.SetComment("Intrasis " + intrasisVersion + "\r\nServer: " + server +
+            zipFile.SetComment("Zentafen " + intrasisVersion + "\r\nServer: " + server +
                                "\r\nServer version: " + folderServerVersion +
                                "\r\nDatabase: " + database +
                                "\r\nUser: " + username +
