@@ -396,6 +396,24 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
         }
 
         /// <summary>
+        /// The symbol of the chosen tab, as SymbolTypeToIndex numbers them: 0 simple fill, 1
+        /// graduated colours, 2 unique values, 3 picture fill. No definition is made here, so
+        /// symbolDef is always null.
+        /// </summary>
+        public ISymbol ReadSymbol(out ISymbolDef symbolDef)
+        {
+            symbolDef = null;
+            return SelectedSymbolTypeIndex switch
+            {
+                0 => SimpleFillSymbolViewModel.GetSymbol(),
+                1 => GraduateSymbolTypeViewModel.GetSymbol(),
+                2 => UniqueValueSymbolViewModel.GetSymbol(),
+                3 => PictureFillSymbolViewModel.GetSymbol(),
+                _ => throw new ApplicationException("Unknown SelectedSymbolTypeIndex: " + SelectedSymbolTypeIndex)
+            };
+        }
+
+        /// <summary>
         /// Only the graduated tab uses the source, and that tab is null when the dialog was opened
         /// with a unique value or picture fill symbol.
         /// </summary>

@@ -369,6 +369,24 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
         }
 
         /// <summary>
+        /// The symbol of the chosen tab: 0 simple, 1 character, 2 gallery, 3 picture, 4 layered.
+        /// No definition is made here, so symbolDef is always null.
+        /// </summary>
+        public ISymbol ReadSymbol(out ISymbolDef symbolDef)
+        {
+            symbolDef = null;
+            return SelectedSymbolTypeIndex switch
+            {
+                0 => SimpleMarkerSymbolViewModel.GetSymbol(),
+                1 => CharacterSymbolViewModel.GetSymbol(),
+                2 => GalleryMarkerSymbolViewModel.GetSymbol(out ISymbolDef _, true),
+                3 => PictureMarkerSymbolViewModel.GetSymbol(),
+                4 => MultiLayerSymbolPreviewViewModel.GetSymbol(true),
+                _ => throw new ApplicationException("Unknown SelectedSymbolTypeIndex: " + SelectedSymbolTypeIndex)
+            };
+        }
+
+        /// <summary>
         /// Only the character view model has cleanup here. Call this when the dialog closes.
         /// </summary>
         public void CleanUp()
