@@ -29,24 +29,6 @@ namespace Zentafen.Db.Common
 
         public static string MakeValidDirectoryName(string name) => MakeValidPath(name, '_').Trim();
 
-        [System.Runtime.InteropServices.DllImport("mpr.dll", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
-        private static extern int WNetGetConnection(string localName, System.Text.StringBuilder remoteName, ref int length);
-
-        /// <summary>
-        /// The path with a mapped network drive replaced by the share it maps, e.g. Z:\Sites\A with
-        /// Z: mapped to \\server\data gives \\server\data\Sites\A; any other path is returned as it is.
-        /// </summary>
-        public static string MountedDrivePathToUnc(string path)
-        {
-            if (!OperatingSystem.IsWindows() || path is not { Length: >= 2 } || path[1] != ':')
-                return path;
-            var remoteName = new System.Text.StringBuilder(1024);
-            int length = remoteName.Capacity;
-            return WNetGetConnection(path.Substring(0, 2), remoteName, ref length) == 0
-                ? remoteName.ToString().TrimEnd('\\') + path.Substring(2)
-                : path;
-        }
-
         /// <summary>
         /// The host of a UNC path, e.g. "server" for \\server\data\Sites.
         /// </summary>

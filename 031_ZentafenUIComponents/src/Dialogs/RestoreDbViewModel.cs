@@ -261,7 +261,7 @@ namespace Zentafen.UIComponents.Dialogs
             var rootDir = new DirectoryInfo(_targetFolder);
             if (isRemoteServer)
             {
-                string uncPath = UtilFunctions.MountedDrivePathToUnc(rootDir.FullName);
+                string uncPath = UtilFunctions.MountedDrivePathToUnc(rootDir.FullName) ?? rootDir.FullName;
                 if (uncPath.StartsWith("\\"))
                 {
                     // uncpath
