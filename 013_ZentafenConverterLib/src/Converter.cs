@@ -15,7 +15,8 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using Zentafen.DbModel.DAO;
 using Zentafen.DbModel.Entities;
-using Zentafen.DbModel.Util;
+using Zentafen.Db.Common.Interfaces;
+using AttributeExtensions = Zentafen.Db.Common.AttributeExtensions;
 using Zentafen.Geometry;
 using Zentafen.IntrasisApp.Map;
 using Zentafen.Imaging;
@@ -740,8 +741,7 @@ namespace Zentafen.Converter.Lib
 		{
 			try
 			{
-				// Six values are passed to five placeholders, so the last one is never written.
-				dbMgr.ExecuteNonQuery("INSERT INTO \"ObjectDef\" VALUES({0}, {1}, {2}, {3}, {4});",
+				dbMgr.ExecuteNonQuery("INSERT INTO \"ObjectDef\" VALUES({0}, {1}, {2}, {3}, {4}, {5});",
 					newMetaId,
 					StrConv(objectDef.Code),
 					objectDef.PublicId,
@@ -1025,13 +1025,13 @@ namespace Zentafen.Converter.Lib
 					shpFileType = ShapefileType.HistoricShapefile;
 					return GeoObjectType.Multipoint;
 				case "line":
-					return GeoObjectType.Line;
+					return GeoObjectType.Polyline;
 				case "iline":
 					shpFileType = ShapefileType.InvalidMeasurementShapefile;
-					return GeoObjectType.Line;
+					return GeoObjectType.Polyline;
 				case "lline":
 					shpFileType = ShapefileType.HistoricShapefile;
-					return GeoObjectType.Line;
+					return GeoObjectType.Polyline;
 				case "polygon":
 					return GeoObjectType.Polygon;
 				case "ipolygon":
@@ -2607,7 +2607,7 @@ namespace Zentafen.Converter.Lib
 				case ShapeGeometryType.LineString:
 				case ShapeGeometryType.LineStringZM:
 				case ShapeGeometryType.LineStringM:
-					return GeoObjectType.Line;
+					return GeoObjectType.Polyline;
 			}
 			return ((GeoObjectType)(-1));
 		}

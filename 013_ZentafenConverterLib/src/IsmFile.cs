@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using Zentafen.SystemUtils;
-using Zentafen.ZentafenApp.Map;
+using Zentafen.IntrasisApp.Map;
 
 namespace Zentafen.Converter.Lib {
     public class IsmFile {
