@@ -136,9 +136,9 @@ namespace Zentafen.DBConverter.ViewModels
                     new Action(() =>
                     {
                         string text = string.Format(format, args);
-                        // A Progress line followed by Success is replaced by the Success line.
-                        // Progress followed by Progress adds a second line.
-                        if (eventType == ProgressEventType.Success && _lastProgressEvent == ProgressEventType.Progress)
+                        // A StartingBlock line followed by BlockIsDone is replaced by the BlockIsDone
+                        // line. StartingBlock followed by StartingBlock adds a second line.
+                        if (eventType == ProgressEventType.BlockIsDone && _lastProgressEvent == ProgressEventType.StartingBlock)
                         {
                             // overwrite progress with success
                             ProgressItems.RemoveAt(ProgressItems.Count- 1);
@@ -148,7 +148,7 @@ namespace Zentafen.DBConverter.ViewModels
                         ProgressItems.Add(text);
                         OnPropertyChanged(ProgressItemsProperty);
                         _lastProgressEvent = eventType;
-                        if (eventType == ProgressEventType.Error)
+                        if (eventType == ProgressEventType.FatalError)
                         {
                             ConversionError = string.Format(Strings.UnrecoverableErrorInConversion_TheCreatedDatabaseAndFilesWillBeRemoved_0, _converter.ErrorMessage);
                             try
