@@ -1,4 +1,5 @@
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.Interfaces;
 using Object = Zentafen.DataAccess.Entities.Object;
 
 namespace Zentafen.DataAccess.Entities
@@ -26,8 +27,8 @@ namespace Zentafen.DataAccess.Entities
         {
             this.ObjectId = -1;
             this.PublicId = -1;
-            this.Name = ZentafenUserType.Unknown.ToString();
-            this.UserType = ZentafenUserType.Unknown;
+            this.Name = ZentafenUserType.Guest.ToString();
+            this.UserType = ZentafenUserType.Guest;
         }
 
         #region Factory method

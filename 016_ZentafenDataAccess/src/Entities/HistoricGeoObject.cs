@@ -92,10 +92,10 @@ namespace Zentafen.DataAccess.Entities
             cmd.Parameters.Add(DbUtils.CreateParameter("@p1", DbType.Int32, ObjectId ?? (object) System.DBNull.Value));
             cmd.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.Int32, EventId));
             cmd.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.Int32, MetaId));
-            cmd.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Int32, SymbolId));
+            cmd.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Int32, SymbolId ?? (object) System.DBNull.Value));
             if (Geometry != null)
             {
-                var bytea = Geometry.ToPostGIS();
+                var bytea = GeometryConverter.ToPostGIS(Geometry);
                 cmd.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.Binary, bytea));
             }
             else
