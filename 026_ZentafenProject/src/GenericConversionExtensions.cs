@@ -249,8 +249,8 @@ namespace Zentafen.Project
 
             var externalTable = gisTable as ProjectConversion.Tables.ExternalTable;
             var externalLayerTable = gisTable as ProjectConversion.Tables.ExternalLayerTable;
-            var intrasisGisTable = gisTable as ProjectConversion.Tables.IntrasisGISTable;
-            var intrasisGisLayerTable = gisTable as ProjectConversion.Tables.IntrasisGISLayerTable;
+            var intrasisGisTable = gisTable as ProjectConversion.Tables.ZentafenGISTable;
+            var intrasisGisLayerTable = gisTable as ProjectConversion.Tables.ZentafenGISLayerTable;
 
             if (intrasisGisTable != null)
             {
@@ -335,11 +335,11 @@ namespace Zentafen.Project
         /// keep their own class. The type and storage ids are set afterwards on whichever object
         /// was built.
         /// </summary>
-        public static Project.Tables.IntrasisGISTable
-               ConvertToNew(this ProjectConversion.Tables.IntrasisGISTable intrasisGisTable,
+        public static Project.Tables.ZentafenGISTable
+               ConvertToNew(this ProjectConversion.Tables.ZentafenGISTable intrasisGisTable,
                             ProjectConversion.Tables.GISLayer gisLayer, IDbSession dbSession)
         {
-            Project.Tables.IntrasisGISTable newIntrasisGisTable;
+            Project.Tables.ZentafenGISTable newIntrasisGisTable;
 
             var childRelationsTable = intrasisGisTable as ProjectConversion.Tables.ChildRelationsTable;
             var summationTable = intrasisGisTable as ProjectConversion.Tables.SummationTable;
@@ -359,7 +359,7 @@ namespace Zentafen.Project
             }
             else
             {
-                newIntrasisGisTable = new Project.Tables.IntrasisGISTable();
+                newIntrasisGisTable = new Project.Tables.ZentafenGISTable();
             }
 
             newIntrasisGisTable.IntrasisObjectTableType = intrasisGisTable.IntrasisObjectTableType.ConvertToNew();
@@ -367,7 +367,7 @@ namespace Zentafen.Project
             newIntrasisGisTable.StorageIds = intrasisGisTable.StorageIds;
 
             // This replaces any Source already set by the subtype converter, so the final source
-            // is always built for the IntrasisGISTable view of the table.
+            // is always built for the ZentafenGISTable view of the table.
             newIntrasisGisTable.Source = intrasisGisTable.Source.ConvertToNew(intrasisGisTable, gisLayer, dbSession);
 
             return newIntrasisGisTable;
@@ -446,7 +446,7 @@ namespace Zentafen.Project
         /// build their own source, which is then replaced by this one.
         /// </summary>
         public static Project.Tables.GISTable
-               ConvertToNew(this ProjectConversion.Tables.IntrasisGISLayerTable intrasisGisLayerTable,
+               ConvertToNew(this ProjectConversion.Tables.ZentafenGISLayerTable intrasisGisLayerTable,
                             ProjectConversion.Tables.GISLayer gisLayer, IDbSession dbSession)
         {
             Project.Tables.GISTable newGisTable;
@@ -466,7 +466,7 @@ namespace Zentafen.Project
             }
             else
             {
-                newGisTable = new Project.Tables.IntrasisGISLayerTable();
+                newGisTable = new Project.Tables.ZentafenGISLayerTable();
 
                 if (source.LayerDef != null)
                 {
@@ -544,15 +544,15 @@ namespace Zentafen.Project
                 case TableType.External:
                     return Project.Tables.TableType.ExternalTable;
                 case TableType.Intrasis:
-                    return Project.Tables.TableType.IntrasisGISTable;
+                    return Project.Tables.TableType.ZentafenGISTable;
                 case TableType.IntrasisLayer:
-                    return Project.Tables.TableType.IntrasisGISLayerTable;
+                    return Project.Tables.TableType.ZentafenGISLayerTable;
                 case TableType.Rel:
                     return Project.Tables.TableType.IntrasisDBTable;
                 case TableType.SnLst:
-                    return Project.Tables.TableType.IntrasisGISTable;
+                    return Project.Tables.TableType.ZentafenGISTable;
                 case TableType.Cache:
-                    return Project.Tables.TableType.IntrasisGISLayerTable;
+                    return Project.Tables.TableType.ZentafenGISLayerTable;
                 default:
                     return Project.Tables.TableType.ExternalTable;
             }
@@ -563,26 +563,26 @@ namespace Zentafen.Project
         /// not listed throws instead of being guessed.
         /// </summary>
         public static Project.Tables.IntrasisObjectTableType ConvertToNew(this
-            ProjectConversion.Tables.IntrasisObjectTableType intrasisObjectTableType)
+            ProjectConversion.Tables.ZentafenObjectTableType intrasisObjectTableType)
         {
             switch (intrasisObjectTableType)
             {
-                case ProjectConversion.Tables.IntrasisObjectTableType.Root:
+                case ProjectConversion.Tables.ZentafenObjectTableType.Root:
                     return Project.Tables.IntrasisObjectTableType.Root;
-                case ProjectConversion.Tables.IntrasisObjectTableType.Class:
+                case ProjectConversion.Tables.ZentafenObjectTableType.Class:
                     return Project.Tables.IntrasisObjectTableType.Class;
-                case ProjectConversion.Tables.IntrasisObjectTableType.SubClass:
+                case ProjectConversion.Tables.ZentafenObjectTableType.SubClass:
                     return Project.Tables.IntrasisObjectTableType.SubClass;
-                case ProjectConversion.Tables.IntrasisObjectTableType.Group:
+                case ProjectConversion.Tables.ZentafenObjectTableType.Group:
                     return Project.Tables.IntrasisObjectTableType.Group;
-                case ProjectConversion.Tables.IntrasisObjectTableType.Selection:
+                case ProjectConversion.Tables.ZentafenObjectTableType.Selection:
                     return Project.Tables.IntrasisObjectTableType.Selection;
-                case ProjectConversion.Tables.IntrasisObjectTableType.Object:
+                case ProjectConversion.Tables.ZentafenObjectTableType.Object:
                     return Project.Tables.IntrasisObjectTableType.Object;
-                case ProjectConversion.Tables.IntrasisObjectTableType.ChildRel:
+                case ProjectConversion.Tables.ZentafenObjectTableType.ChildRel:
                     return Project.Tables.IntrasisObjectTableType.ChildRel;
-                case ProjectConversion.Tables.IntrasisObjectTableType.GeographicSummation:
-                case ProjectConversion.Tables.IntrasisObjectTableType.FunctionalSummation:
+                case ProjectConversion.Tables.ZentafenObjectTableType.GeographicSummation:
+                case ProjectConversion.Tables.ZentafenObjectTableType.FunctionalSummation:
                     return Project.Tables.IntrasisObjectTableType.Summation;
 
                 default:
@@ -612,18 +612,18 @@ namespace Zentafen.Project
 
             if (classId == null)
             {
-                var intrasisGisTable = table as ProjectConversion.Tables.IntrasisGISTable;
-                var intrasisGisLayerTable = table as ProjectConversion.Tables.IntrasisGISLayerTable;
+                var intrasisGisTable = table as ProjectConversion.Tables.ZentafenGISTable;
+                var intrasisGisLayerTable = table as ProjectConversion.Tables.ZentafenGISLayerTable;
 
                 if (intrasisGisTable != null)
                 {
-                    if (intrasisGisTable.IntrasisObjectTableType == ProjectConversion.Tables.IntrasisObjectTableType.Class)
+                    if (intrasisGisTable.IntrasisObjectTableType == ProjectConversion.Tables.ZentafenObjectTableType.Class)
                     {
                         // A Class or SubClass table is assumed to have at least one storage id,
                         // and the first one is taken. An empty list throws here.
                         classId = intrasisGisTable.StorageIds[0];
                     }
-                    else if (intrasisGisTable.IntrasisObjectTableType == ProjectConversion.Tables.IntrasisObjectTableType.SubClass)
+                    else if (intrasisGisTable.IntrasisObjectTableType == ProjectConversion.Tables.ZentafenObjectTableType.SubClass)
                     {
                         subClassId = intrasisGisTable.StorageIds[0];
                         // The class comes from the subclass's parent. It stays null when the

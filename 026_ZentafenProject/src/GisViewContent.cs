@@ -69,7 +69,7 @@ namespace Zentafen.Project
         private bool _isMapDocumentDirty;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private IntrasisProject _intrasisProject;
+        private ZentafenProject _intrasisProject;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private SceneContent _sceneContent;
@@ -389,10 +389,10 @@ namespace Zentafen.Project
         }
 
         /// <summary>
-        ///     Gets or sets IntrasisProject this gis view content belongs to.
+        ///     Gets or sets ZentafenProject this gis view content belongs to.
         /// </summary>
         [XmlIgnore]
-        public IntrasisProject IntrasisProject
+        public ZentafenProject ZentafenProject
         {
             get
             {
@@ -408,11 +408,11 @@ namespace Zentafen.Project
                 _intrasisProject = value;
 
                 // project changed, try to correct broken prj filename
-                if (IntrasisProject != null && !string.IsNullOrEmpty(IntrasisProject.IpfFilePath))
+                if (ZentafenProject != null && !string.IsNullOrEmpty(ZentafenProject.IpfFilePath))
                 {
                     if (!string.IsNullOrEmpty(MapFileName) && !File.Exists(MapFileName))
                     {
-                        var prjPath = Path.GetDirectoryName(IntrasisProject.IpfFilePath);
+                        var prjPath = Path.GetDirectoryName(ZentafenProject.IpfFilePath);
                         var mapPath = Path.Combine(prjPath, Path.GetFileName(MapFileName));
 
                         if (File.Exists(mapPath))
@@ -479,7 +479,7 @@ namespace Zentafen.Project
 
             // Layers that point to their own definition file get a session for that database. If
             // the file is missing the layer keeps the session it already has.
-            foreach (var sLayer in Layers.Where(gl => gl.GISTable is IntrasisGISLayerTable && gl.LayerDef != null && gl.LayerDef.IdfFile != null))
+            foreach (var sLayer in Layers.Where(gl => gl.GISTable is ZentafenGISLayerTable && gl.LayerDef != null && gl.LayerDef.IdfFile != null))
             {
                 if (File.Exists(sLayer.LayerDef.IdfFile))
                 {
@@ -718,7 +718,7 @@ namespace Zentafen.Project
             // The extent object is shared with the source, not copied.
             gisViewContent.MapExtent = MapExtent;
 
-            gisViewContent.IntrasisProject = IntrasisProject;
+            gisViewContent.ZentafenProject = ZentafenProject;
 
             return gisViewContent;
         }
@@ -728,12 +728,12 @@ namespace Zentafen.Project
         /// </summary>
         public string BuildMapFileName()
         {
-            if (IntrasisProject == null)
+            if (ZentafenProject == null)
             {
-                throw new ApplicationException("BuildMxdFileName() IntrasisProject is null!");
+                throw new ApplicationException("BuildMxdFileName() ZentafenProject is null!");
             }
 
-            return BuildMapFileName(IntrasisProject.IpfFilePath, Name);
+            return BuildMapFileName(ZentafenProject.IpfFilePath, Name);
         }
 
         public static string GetGisViewName(int idx)

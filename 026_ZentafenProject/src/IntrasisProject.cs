@@ -27,7 +27,7 @@ namespace Zentafen.Project
     [Serializable]
     [XmlRoot("IntrasisProject", Namespace = "http://www.zalmerex.se/Intrasis", IsNullable = false)]
     [DataContract(Name = "IntrasisProject", Namespace = "http://www.zalmerex.se/Intrasis")]
-    public class IntrasisProject : NotifyPropertyChangedBase
+    public class ZentafenProject : NotifyPropertyChangedBase
     {
         #region Event handlers
 
@@ -319,12 +319,12 @@ namespace Zentafen.Project
         /// Used by deserialization paths that call constructors. DataContractSerializer skips
         /// constructors, which is why OnDeserializedMethod rewires the collections.
         /// </summary>
-        private IntrasisProject()
+        private ZentafenProject()
         {
             InitializeContents();
         }
 
-        public IntrasisProject(string name)
+        public ZentafenProject(string name)
         {
             _name = name;
             CreationDate = System.DateTime.Now;
@@ -367,15 +367,15 @@ namespace Zentafen.Project
         /// Returns null on any failure unless throwExceptionOnError is set, in which case the
         /// original exception is rethrown after logging.
         /// </summary>
-        public static IntrasisProject Load(string fileName, bool throwExceptionOnError = false)
+        public static ZentafenProject Load(string fileName, bool throwExceptionOnError = false)
         {
-            IntrasisProject ipfFile;
+            ZentafenProject ipfFile;
             try
             {
                 using (var fs = new FileStream(fileName, FileMode.Open))
                 {
-                    DataContractSerializer serializer = new DataContractSerializer(typeof(IntrasisProject));
-                    ipfFile = (IntrasisProject)serializer.ReadObject(fs);
+                    DataContractSerializer serializer = new DataContractSerializer(typeof(ZentafenProject));
+                    ipfFile = (ZentafenProject)serializer.ReadObject(fs);
                     // Backing fields are set directly so that no change notifications fire and
                     // IsModified is not triggered while the object is being restored.
                     ipfFile._isNew = false;
@@ -386,7 +386,7 @@ namespace Zentafen.Project
                     {
                         foreach (GisViewContent gvContent in ipfFile.GISViewContents)
                         {
-                            gvContent.IntrasisProject = ipfFile;
+                            gvContent.ZentafenProject = ipfFile;
                             // Setting view content may raise child change events and mark the
                             // project modified. That is why _isModified is reset only after this
                             // loop.
@@ -446,7 +446,7 @@ namespace Zentafen.Project
             }
             catch (Exception ex)
             {
-                Kernel32.DebugLog("Exception in IntrasisProject.Load(): {0}", ex.ToString());
+                Kernel32.DebugLog("Exception in ZentafenProject.Load(): {0}", ex.ToString());
                 if (throwExceptionOnError)
                     throw;
                 return null;
@@ -530,7 +530,7 @@ namespace Zentafen.Project
                         Name = Path.GetFileNameWithoutExtension(path);
                         CorrectIdfPath();
 
-                        var serializer = new DataContractSerializer(typeof(IntrasisProject));
+                        var serializer = new DataContractSerializer(typeof(ZentafenProject));
                         serializer.WriteObject(writer, this);
                     }
                 }
@@ -840,7 +840,7 @@ namespace Zentafen.Project
 
             foreach (GisViewContent item in e.NewItems.OfType<GisViewContent>())
             {
-                item.IntrasisProject = this;
+                item.ZentafenProject = this;
             }
         }
 

@@ -17,11 +17,11 @@ namespace Zentafen.IntrasisApp.Dialogs
     {
         #region Private fields
 
-        private readonly Zentafen.Project.IntrasisProject _project;
+        private readonly Zentafen.Project.ZentafenProject _project;
 
         #endregion
 
-        public ProjectPropertiesViewModel(Zentafen.Project.IntrasisProject project)
+        public ProjectPropertiesViewModel(Zentafen.Project.ZentafenProject project)
         {
             _project = project;
 

@@ -482,8 +482,8 @@ public partial class GISViewControlManager
 			if ((isGisViewExport) && (!String.IsNullOrEmpty(filename))) {
 				path = QGisUtils.BuildFilenameForGpkg(filename, "gpkg");
 			}
-			else if (!String.IsNullOrWhiteSpace(dataContext.GisViewContent.IntrasisProject.IpfFilePath)) {
-				path = QGisUtils.BuildFilenameFromIpfFile(dataContext.GisViewContent.IntrasisProject.IpfFilePath, "gpkg",
+			else if (!String.IsNullOrWhiteSpace(dataContext.GisViewContent.ZentafenProject.IpfFilePath)) {
+				path = QGisUtils.BuildFilenameFromIpfFile(dataContext.GisViewContent.ZentafenProject.IpfFilePath, "gpkg",
 					dataContext.GisViewContent.Name, isGisViewExport);
 			}
 			else {

@@ -91,7 +91,7 @@ namespace Zentafen.IntrasisApp.ViewModels
         /// </summary>
         private const bool NewTableEnabled = false;
         private SessionBase _dbSession;
-        private IntrasisProject _currentProject;
+        private ZentafenProject _currentProject;
         private ObjectBrowserWindowViewModel _objectBrowserWindowViewModel;
         private EditViewViewModel _editViewViewModel;
         private DocumentViewModel _activeContentViewModel;
@@ -340,10 +340,10 @@ namespace Zentafen.IntrasisApp.ViewModels
                 // The flag is set before loading, so the CurrentProject setter logs in to the
                 // project's database itself.
                 _initialized = true;
-                IntrasisProject project = null;
+                ZentafenProject project = null;
                 try
                 {
-                    project = IntrasisProject.Load(_inputFile, true);
+                    project = ZentafenProject.Load(_inputFile, true);
                 }
                 catch (Exception exc)
                 {
@@ -363,7 +363,7 @@ namespace Zentafen.IntrasisApp.ViewModels
             {
                 // The untitled project is opened while _initialized is still false, so its setter
                 // does not try to log in.
-                OpenProject(new IntrasisProject(Strings.Untitled));
+                OpenProject(new ZentafenProject(Strings.Untitled));
                 _initialized = true;
                 if (!string.IsNullOrWhiteSpace(_inputFile)
                     && string.Compare(Path.GetExtension(_inputFile), ".idf", StringComparison.OrdinalIgnoreCase) == 0)
@@ -501,7 +501,7 @@ namespace Zentafen.IntrasisApp.ViewModels
         /// password are tried first, and the login dialog is shown if they fail. This happens only
         /// after start-up, so ProcessInputArguments can handle the first project itself.
         /// </summary>
-        public IntrasisProject CurrentProject
+        public ZentafenProject CurrentProject
         {
             get { return _currentProject; }
             set
@@ -1273,9 +1273,9 @@ namespace Zentafen.IntrasisApp.ViewModels
 
         private void CurrentProject_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == IntrasisProject.IsModifiedProperty ||
-                e.PropertyName == IntrasisProject.NameProperty ||
-                e.PropertyName == IntrasisProject.IsNewProperty)
+            if (e.PropertyName == ZentafenProject.IsModifiedProperty ||
+                e.PropertyName == ZentafenProject.NameProperty ||
+                e.PropertyName == ZentafenProject.IsNewProperty)
             {
                 OnPropertyChanged(TitleProperty);
                 CommandManager.InvalidateRequerySuggested();
@@ -1784,10 +1784,10 @@ namespace Zentafen.IntrasisApp.ViewModels
             {
                 return;
             }
-            IntrasisProject newProject = null;
+            ZentafenProject newProject = null;
             try
             {
-                newProject = IntrasisProject.Load(dlgVm.FileName, true);
+                newProject = ZentafenProject.Load(dlgVm.FileName, true);
             }
             catch (Exception exc)
             {
@@ -2636,7 +2636,7 @@ namespace Zentafen.IntrasisApp.ViewModels
         /// file aborts with an error and leaves no project open. Other invalid paths are listed in
         /// a warning, and the project is still opened.
         /// </summary>
-        private void OpenProject(IntrasisProject project)
+        private void OpenProject(ZentafenProject project)
         {
             if (project == null)
             {
@@ -2701,7 +2701,7 @@ namespace Zentafen.IntrasisApp.ViewModels
 
         private void NewProjectAction(object param)
         {
-            OpenProject(new IntrasisProject(Strings.Untitled));
+            OpenProject(new ZentafenProject(Strings.Untitled));
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Zentafen.Project.Scene
 {
     /// <summary>
     /// Attribute table behind a scene layer. It either builds its own rows from a layer query plus
-    /// the project's objects, or wraps an IntrasisDataTable (summation or child relations) and
+    /// the project's objects, or wraps an ZentafenDataTable (summation or child relations) and
     /// shares its rows and field properties.
     /// </summary>
     [Serializable]
@@ -65,8 +65,8 @@ namespace Zentafen.Project.Scene
           : base(dynamicFactory, sceneLayer.Name, source, TableType.SceneTable)
         {
             SceneLayer = sceneLayer;
-            IntrasisDataTable = childRelationsLayerTable;
-            IntrasisDataTable.OnRowSelectionChanged += GisTable_OnRowSelectionChanged;
+            ZentafenDataTable = childRelationsLayerTable;
+            ZentafenDataTable.OnRowSelectionChanged += GisTable_OnRowSelectionChanged;
             HasLayer = true;
             DbSession = dbSession;
         }
@@ -75,15 +75,15 @@ namespace Zentafen.Project.Scene
           : base(dynamicFactory, sceneLayer.Name, source, TableType.SceneTable)
         {
             SceneLayer = sceneLayer;
-            IntrasisDataTable = summationLayerTable;
-            IntrasisDataTable.OnRowSelectionChanged += GisTable_OnRowSelectionChanged;
+            ZentafenDataTable = summationLayerTable;
+            ZentafenDataTable.OnRowSelectionChanged += GisTable_OnRowSelectionChanged;
             HasLayer = true;
             DbSession = dbSession;
         }
 
 
         [DataMember]
-        public IntrasisDataTable IntrasisDataTable { get; set; }
+        public ZentafenDataTable ZentafenDataTable { get; set; }
 
         public sealed override void RefreshTableFromSource(bool forceInMemory = false)
         {
@@ -91,15 +91,15 @@ namespace Zentafen.Project.Scene
             // outlive the reload.
             if (GisTableData.Table != null)
                 MapUtils.DeleteTable(GisTableData.Table, true);
-            if (IntrasisDataTable != null)
+            if (ZentafenDataTable != null)
             {
-                HasIntrasisIdColumn = IntrasisDataTable.HasIntrasisIdColumn;
-                if (IntrasisDataTable.GisTableData.Table != null)
-                    MapUtils.DeleteTable(IntrasisDataTable.GisTableData.Table, true);
+                HasIntrasisIdColumn = ZentafenDataTable.HasIntrasisIdColumn;
+                if (ZentafenDataTable.GisTableData.Table != null)
+                    MapUtils.DeleteTable(ZentafenDataTable.GisTableData.Table, true);
                 // Clearing the wrapped table's reference makes its own refresh at the end of this
                 // block build a new one.
-                IntrasisDataTable.GisTableData.Table = (ITable)null;
-                if (IntrasisDataTable is SummationLayerTable summationLayerTable)
+                ZentafenDataTable.GisTableData.Table = (ITable)null;
+                if (ZentafenDataTable is SummationLayerTable summationLayerTable)
                 {
                     // The summation is rebuilt only when filtered objects already exist. The order
                     // matters: unload, reset both lists, load entities, filter, then sum.
@@ -117,7 +117,7 @@ namespace Zentafen.Project.Scene
                         summationLayerTable.FromRefreshLayer = true;
                     }
                 }
-                else if (IntrasisDataTable is ChildRelationsLayerTable childRelationsLayerTable)
+                else if (ZentafenDataTable is ChildRelationsLayerTable childRelationsLayerTable)
                 {
                     // With a missing input object, only a message is shown. The old relation data
                     // stays loaded and the table is still refreshed below.
@@ -135,10 +135,10 @@ namespace Zentafen.Project.Scene
                         childRelationsLayerTable.FromRefreshLayer = true;
                     }
                 }
-                IntrasisDataTable.RefreshTableFromSource(forceInMemory);
+                ZentafenDataTable.RefreshTableFromSource(forceInMemory);
                 // Rows and field properties are shared with the wrapped table, not copied.
-                Rows = IntrasisDataTable.Rows;
-                TableFieldProperties = IntrasisDataTable.TableFieldProperties;
+                Rows = ZentafenDataTable.Rows;
+                TableFieldProperties = ZentafenDataTable.TableFieldProperties;
                 // Oids are realigned to this table's numbering. For example, if FirstRowOid is 0
                 // and the first wrapped row has Oid 1, every row's Oid drops by one, so the first
                 // row becomes 0.
@@ -249,8 +249,8 @@ namespace Zentafen.Project.Scene
                 if (Source.LayerDef == null)
                     return null;
                 // A wrapped table builds its own source.
-                if (IntrasisDataTable != null)
-                    return IntrasisDataTable.ReloadSource(forceInMemory);
+                if (ZentafenDataTable != null)
+                    return ZentafenDataTable.ReloadSource(forceInMemory);
                 var ogcGeometryType = MapUtils.ToOgcGeometryType(Source.LayerDef.GeometryType);
                 string eSql;
                 string query;
@@ -363,7 +363,7 @@ namespace Zentafen.Project.Scene
         public override ITable GetTable()
         {
             // A wrapped table's table wins, then the master table, then the loaded table.
-            var table = IntrasisDataTable?.GetTable();
+            var table = ZentafenDataTable?.GetTable();
             if (table == null)
             {
                 table = GisTableData.MasterTable;
@@ -388,7 +388,7 @@ namespace Zentafen.Project.Scene
             sceneTable.HasIntrasisIdColumn = HasIntrasisIdColumn;
             sceneTable.DbSession = DbSession;
             // The wrapped table is cloned with the same mapping, so its id is recorded as well.
-            sceneTable.IntrasisDataTable = IntrasisDataTable?.Clone(ref slTableIdMapping) as IntrasisDataTable;
+            sceneTable.ZentafenDataTable = ZentafenDataTable?.Clone(ref slTableIdMapping) as ZentafenDataTable;
             sceneTable.LinkedTableId = LinkedTableId;
             // A link field is copied only when both key and value are set. Otherwise it becomes an
             // empty pair.
@@ -408,7 +408,7 @@ namespace Zentafen.Project.Scene
             cloneTarget.HasLayer = HasLayer;
             cloneTarget.HasIntrasisIdColumn = HasIntrasisIdColumn;
             cloneTarget.DbSession = DbSession;
-            cloneTarget.IntrasisDataTable = IntrasisDataTable?.Clone(ref slTableIdMapping) as IntrasisDataTable;
+            cloneTarget.ZentafenDataTable = ZentafenDataTable?.Clone(ref slTableIdMapping) as ZentafenDataTable;
             // Clone sets up first Oids on the new table. CloneTo leaves the target's Oids as they
             // are.
             cloneTarget.SetupFirstOids();
@@ -429,7 +429,7 @@ namespace Zentafen.Project.Scene
         {
             DbSession = dbSession;
             // The wrapped table is moved to the same session so both query the same database.
-            IntrasisDataTable?.SetDbSession(dbSession);
+            ZentafenDataTable?.SetDbSession(dbSession);
             base.SetDbSession(dbSession);
         }
 
@@ -437,8 +437,8 @@ namespace Zentafen.Project.Scene
         {
             // Selection events come from the wrapped table when there is one, and otherwise from
             // this table.
-            if (IntrasisDataTable != null)
-                IntrasisDataTable.OnRowSelectionChanged += GisTable_OnRowSelectionChanged;
+            if (ZentafenDataTable != null)
+                ZentafenDataTable.OnRowSelectionChanged += GisTable_OnRowSelectionChanged;
             else
                 OnRowSelectionChanged += GisTable_OnRowSelectionChanged;
             base.Initialize(dynamicFactory, dbSession);
@@ -474,11 +474,11 @@ namespace Zentafen.Project.Scene
         [OnDeserializing]
         private void OnSerializing(StreamingContext ctx)
         {
-            if (IntrasisDataTable == null)
+            if (ZentafenDataTable == null)
                 return;
             // Records the Oids of the wrapped table's selected rows so the selection can be
             // restored.
-            _selectedObjectIds = IntrasisDataTable.Rows.UnwrappedItems.Where(r => r.IsSelected).Select(tr => tr.Oid).ToList();
+            _selectedObjectIds = ZentafenDataTable.Rows.UnwrappedItems.Where(r => r.IsSelected).Select(tr => tr.Oid).ToList();
         }
 
         public int GetGeometryIndex()

@@ -23,8 +23,8 @@ namespace Zentafen.Project.Tables
     [Serializable]
     [DataContract(Name = "ChildRelationsLayerTable", Namespace = "http://www.zalmerex.se/Intrasis")]
     [XmlRoot(Namespace = "http://www.zalmerex.se/Intrasis")]
-    [KnownType(typeof(IntrasisDataTable))]
-    public sealed class ChildRelationsLayerTable : IntrasisDataTable
+    [KnownType(typeof(ZentafenDataTable))]
+    public sealed class ChildRelationsLayerTable : ZentafenDataTable
     {
         IList<RelationData> _relations;
 

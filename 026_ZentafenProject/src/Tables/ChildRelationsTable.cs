@@ -14,10 +14,10 @@ namespace Zentafen.Project.Tables
 {
 	[Serializable()]
 	[XmlRoot(Namespace = "http://www.heritage.example/Intrasis")]
-	[XmlInclude(typeof(IntrasisDataTable))]
+	[XmlInclude(typeof(ZentafenDataTable))]
 	[DataContract(Name = "ChildRelationsTable", Namespace = "http://www.heritage.example/Intrasis")]
-	[KnownType(typeof(IntrasisDataTable))]
-	public sealed class ChildRelationsTable : IntrasisDataTable
+	[KnownType(typeof(ZentafenDataTable))]
+	public sealed class ChildRelationsTable : ZentafenDataTable
 	{
 		#region Private fields
 

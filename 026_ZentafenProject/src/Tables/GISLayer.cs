@@ -69,7 +69,7 @@ namespace Zentafen.Project.Tables
       this.UniqueId = this.Layer?.UniqueId;
 			if (layerType == GisLayerType.IntrasisGisLayer)
 			{
-				this.GISTable = new IntrasisGISLayerTable(dynamicFactory, dbSession, source, mapControl, layer);
+				this.GISTable = new ZentafenGISLayerTable(dynamicFactory, dbSession, source, mapControl, layer);
 			}
 			else if (layerType == GisLayerType.ExternalLayer)
 			{

@@ -31,14 +31,14 @@ namespace Zentafen.Project.Tables
     [KnownType(typeof(SummationObjectTable))]
     [KnownType(typeof(SummarizeTable))]
     [KnownType(typeof(NorthEastLayerTable))]
-    public abstract class IntrasisDataTable : IntrasisGISTable
+    public abstract class ZentafenDataTable : ZentafenGISTable
     {
-        protected IntrasisDataTable()
+        protected ZentafenDataTable()
         {
 
         }
 
-        protected IntrasisDataTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string name, GisSource source, IntrasisObjectTableType type)
+        protected ZentafenDataTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string name, GisSource source, IntrasisObjectTableType type)
             : base(dynamicFactory, dbSession, name, source, new List<int>(), type)
         {
 
@@ -457,9 +457,9 @@ namespace Zentafen.Project.Tables
         /// </summary>
         public override void CloneTo(GISTable cloneTarget, ref SortedList<string, string> slTableIdMapping)
         {
-            if (cloneTarget is not IntrasisDataTable typedTarget)
+            if (cloneTarget is not ZentafenDataTable typedTarget)
             {
-                throw new System.ApplicationException("Wrong table type, cloneTarget is not of type IntrasisDataTable!");
+                throw new System.ApplicationException("Wrong table type, cloneTarget is not of type ZentafenDataTable!");
             }
 
             typedTarget.IntrasisObjectTableType = IntrasisObjectTableType;

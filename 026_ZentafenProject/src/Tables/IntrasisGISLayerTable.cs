@@ -22,15 +22,15 @@ namespace Zentafen.Project.Tables
     /// definition's ids, and only ids above zero are looked up.
     /// </summary>
     [Serializable]
-    [XmlRoot(Namespace = IntrasisSerializer.IntrasisNamespace)]
-    [DataContract(Name = "IntrasisGISLayerTable", Namespace = IntrasisSerializer.IntrasisNamespace)]
-    public class IntrasisGISLayerTable : GISTable
+    [XmlRoot(Namespace = ZentafenSerializer.IntrasisNamespace)]
+    [DataContract(Name = "IntrasisGISLayerTable", Namespace = ZentafenSerializer.IntrasisNamespace)]
+    public class ZentafenGISLayerTable : GISTable
     {
-        internal IntrasisGISLayerTable() { }
+        internal ZentafenGISLayerTable() { }
 
 
-        public IntrasisGISLayerTable(IDynamicFactory dynamicFactory, IDbSession dbSession, GisSource source, WpfMapControl mapControl, string layerName, IFeatureLayer featureLayer)
-            : base(dynamicFactory, layerName, source, TableType.IntrasisGISLayerTable)
+        public ZentafenGISLayerTable(IDynamicFactory dynamicFactory, IDbSession dbSession, GisSource source, WpfMapControl mapControl, string layerName, IFeatureLayer featureLayer)
+            : base(dynamicFactory, layerName, source, TableType.ZentafenGISLayerTable)
         {
             // A plain DbSession is swapped for the DbaSession opened on the same connection string
             // and IDF file, so every lookup below runs through that session.
@@ -73,8 +73,8 @@ namespace Zentafen.Project.Tables
         /// Builds the table from an existing GIS table, taking its source and a copy of its field
         /// properties; the constructor returns early when that table or its source is null.
         /// </summary>
-        public IntrasisGISLayerTable(IDynamicFactory dynamicFactory, IDbSession dbSession, GISTable gisTable, WpfMapControl mapControl, string layerName, IFeatureLayer featureLayer)
-            : base(dynamicFactory, layerName, gisTable?.Source, TableType.IntrasisGISLayerTable)
+        public ZentafenGISLayerTable(IDynamicFactory dynamicFactory, IDbSession dbSession, GISTable gisTable, WpfMapControl mapControl, string layerName, IFeatureLayer featureLayer)
+            : base(dynamicFactory, layerName, gisTable?.Source, TableType.ZentafenGISLayerTable)
         {
             if (dbSession is Common.DbSession)
             {
@@ -116,8 +116,8 @@ namespace Zentafen.Project.Tables
         /// Unlike the other constructors, this takes its name from the feature layer alias, so
         /// featureLayer and source must not be null.
         /// </summary>
-        public IntrasisGISLayerTable(IDynamicFactory dynamicFactory, IDbSession dbSession, GisSource source, WpfMapControl mapControl, IFeatureLayer featureLayer)
-             : base(dynamicFactory, featureLayer.AliasName, source, TableType.IntrasisGISLayerTable)
+        public ZentafenGISLayerTable(IDynamicFactory dynamicFactory, IDbSession dbSession, GisSource source, WpfMapControl mapControl, IFeatureLayer featureLayer)
+             : base(dynamicFactory, featureLayer.AliasName, source, TableType.ZentafenGISLayerTable)
         {
             if (dbSession is Common.DbSession)
             {
@@ -215,9 +215,9 @@ namespace Zentafen.Project.Tables
         {
             // The target must be the same type; a wrong type throws instead of being copied
             // partly.
-            if (!(cloneTarget is IntrasisGISLayerTable newTable))
+            if (!(cloneTarget is ZentafenGISLayerTable newTable))
             {
-                throw new System.ApplicationException("Wrong table type, cloneTarget is not of type IntrasisGISLayerTable!");
+                throw new System.ApplicationException("Wrong table type, cloneTarget is not of type ZentafenGISLayerTable!");
             }
 
             // Add throws if this table id is already mapped, so each table may be cloned only once
@@ -243,7 +243,7 @@ namespace Zentafen.Project.Tables
 
         public override GISTable Clone(ref SortedList<string, string> slTableIdMapping)
         {
-            var newTable = new IntrasisGISLayerTable();
+            var newTable = new ZentafenGISLayerTable();
 
             slTableIdMapping.Add(this.TableId, newTable.TableId);
             newTable.Type = this.Type;

@@ -23,20 +23,20 @@ namespace Zentafen.Project.Tables
     /// SQL query on the GIS database.
     /// </summary>
     [Serializable]
-    [XmlRoot(Namespace = IntrasisSerializer.IntrasisNamespace)]
-    [DataContract(Name = "IntrasisGISTable", Namespace = IntrasisSerializer.IntrasisNamespace)]
-    public class IntrasisGISTable : GISTable, ICloneableTable
+    [XmlRoot(Namespace = ZentafenSerializer.IntrasisNamespace)]
+    [DataContract(Name = "IntrasisGISTable", Namespace = ZentafenSerializer.IntrasisNamespace)]
+    public class ZentafenGISTable : GISTable, ICloneableTable
     {
         private GisDb _gisDb;
 
-        internal IntrasisGISTable()
+        internal ZentafenGISTable()
         {
             // needed by serializer
         }
 
-        public IntrasisGISTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string name,
+        public ZentafenGISTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string name,
              List<int> storageIds, IntrasisObjectTableType tableType, bool asOtherDb = false)
-            : base(dynamicFactory, name, TableDataUtils.GetGisSource(dbSession, tableType, name), TableType.IntrasisGISTable)
+            : base(dynamicFactory, name, TableDataUtils.GetGisSource(dbSession, tableType, name), TableType.ZentafenGISTable)
         {
             this.Source.AsOtherDb = asOtherDb;
             this.IntrasisObjectTableType = tableType;
@@ -90,9 +90,9 @@ namespace Zentafen.Project.Tables
             Initialize(dynamicFactory, dbaSession);
         }
 
-        public IntrasisGISTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string name,
+        public ZentafenGISTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string name,
              GisSource source, List<int> storageIds, IntrasisObjectTableType tableType)
-            : base(dynamicFactory, name, source, TableType.IntrasisGISTable)
+            : base(dynamicFactory, name, source, TableType.ZentafenGISTable)
         {
             this.IntrasisObjectTableType = tableType;
             // Here the given source is trusted for class ids; only the id filter is overwritten.
@@ -107,8 +107,8 @@ namespace Zentafen.Project.Tables
         /// Copy constructor used by Clone(string): it clones the source, field properties and
         /// joins, but shares StorageIds, class definitions and the linked table with the original.
         /// </summary>
-        private IntrasisGISTable(IDynamicFactory dynamicFactory, IntrasisGISTable table, string name) :
-            base(dynamicFactory, name, (GisSource)table.Source.Clone(), TableType.IntrasisGISTable)
+        private ZentafenGISTable(IDynamicFactory dynamicFactory, ZentafenGISTable table, string name) :
+            base(dynamicFactory, name, (GisSource)table.Source.Clone(), TableType.ZentafenGISTable)
         {
             this.IntrasisObjectTableType = table.IntrasisObjectTableType;
             this.StorageIds = table.StorageIds;
@@ -134,8 +134,8 @@ namespace Zentafen.Project.Tables
 
         public override void RefreshTableFromSource(bool forceInMemory = false)
         {
-            // IntrasisDataTable subclasses keep their own id-column flag.
-            if (this is not IntrasisDataTable)
+            // ZentafenDataTable subclasses keep their own id-column flag.
+            if (this is not ZentafenDataTable)
             {
                 this.HasIntrasisIdColumn = !this.Source.AsOtherDb;
             }
@@ -176,9 +176,9 @@ namespace Zentafen.Project.Tables
 
         public override void CloneTo(GISTable cloneTarget, ref SortedList<string, string> slTableIdMapping)
         {
-            if (cloneTarget is not IntrasisGISTable newTable)
+            if (cloneTarget is not ZentafenGISTable newTable)
             {
-                throw new ApplicationException("Wrong table type, cloneTarget is not of type IntrasisGISTable!");
+                throw new ApplicationException("Wrong table type, cloneTarget is not of type ZentafenGISTable!");
             }
 
             newTable.IntrasisObjectTableType = this.IntrasisObjectTableType;
@@ -208,7 +208,7 @@ namespace Zentafen.Project.Tables
 
         public override GISTable Clone(ref SortedList<string, string> slTableIdMapping)
         {
-            var newTable = new IntrasisGISTable();
+            var newTable = new ZentafenGISTable();
 
             slTableIdMapping.Add(this.TableId, newTable.TableId);
             newTable.Type = this.Type;
@@ -234,7 +234,7 @@ namespace Zentafen.Project.Tables
 
         public object Clone(string tableName)
         {
-            var newTable = new IntrasisGISTable(this._dynamicFactory, this, tableName);
+            var newTable = new ZentafenGISTable(this._dynamicFactory, this, tableName);
 
             return newTable;
         }

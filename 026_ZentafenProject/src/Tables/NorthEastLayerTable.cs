@@ -21,8 +21,8 @@ namespace Zentafen.Project.Tables
     /// Point layer made from the rows of a source table, using one north column and one east column
     /// as coordinates.
     /// </summary>
-    [DataContract(Name = "NorthEastLayerTable", Namespace = IntrasisSerializer.IntrasisNamespace)]
-    public sealed class NorthEastLayerTable : IntrasisDataTable
+    [DataContract(Name = "NorthEastLayerTable", Namespace = ZentafenSerializer.IntrasisNamespace)]
+    public sealed class NorthEastLayerTable : ZentafenDataTable
     {
         private GISTable _sourceTable;
 

@@ -15,10 +15,10 @@ namespace Zentafen.Project.Tables;
 
 [Serializable]
 [XmlRoot(Namespace = "http://www.heritage.example/Intrasis")]
-[XmlInclude(typeof(IntrasisDataTable))]
+[XmlInclude(typeof(ZentafenDataTable))]
 [DataContract(Name = "SummarizeTable", Namespace = "http://www.heritage.example/Intrasis")]
-[KnownType(typeof (IntrasisDataTable))]
-public class SummarizeTable : IntrasisDataTable
+[KnownType(typeof (ZentafenDataTable))]
+public class SummarizeTable : ZentafenDataTable
 {
     private bool _initialized;
     /// <summary>

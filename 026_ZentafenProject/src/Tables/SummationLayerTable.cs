@@ -29,10 +29,10 @@ namespace Zentafen.Project.Tables;
 /// </summary>
 [Serializable]
 [XmlRoot(Namespace = ProjectConsts.ProjectNameSpace)]
-[XmlInclude(typeof(IntrasisDataTable))]
+[XmlInclude(typeof(ZentafenDataTable))]
 [DataContract(Name = nameof(SummationLayerTable), Namespace = ProjectConsts.ProjectNameSpace)]
-[KnownType(typeof(IntrasisDataTable))]
-public class SummationLayerTable : IntrasisDataTable
+[KnownType(typeof(ZentafenDataTable))]
+public class SummationLayerTable : ZentafenDataTable
 {
     /// <summary>
     /// Parameterless constructor for serialization. Fields and source are set up later, in

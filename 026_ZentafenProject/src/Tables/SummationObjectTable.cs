@@ -15,10 +15,10 @@ namespace Zentafen.Project.Tables
 {
     [Serializable]
     [XmlRoot(Namespace = "http://www.zalmerex.se/Intrasis")]
-    [XmlInclude(typeof(IntrasisDataTable))]
+    [XmlInclude(typeof(ZentafenDataTable))]
     [DataContract(Name = "SummationObjectTable", Namespace = "http://www.zalmerex.se/Intrasis")]
-    [KnownType(typeof(IntrasisDataTable))]
-    public sealed class SummationObjectTable : IntrasisDataTable
+    [KnownType(typeof(ZentafenDataTable))]
+    public sealed class SummationObjectTable : ZentafenDataTable
     {
         private IList<ObjectSummationData> _summations;
 

@@ -29,10 +29,10 @@ namespace Zentafen.Project.Tables
     /// </summary>
     [Serializable]
     [XmlRoot(Namespace = "http://www.heritage-board.example/Intrasis")]
-    [XmlInclude(typeof(IntrasisDataTable))]
+    [XmlInclude(typeof(ZentafenDataTable))]
     [DataContract(Name = "SummationTable", Namespace = "http://www.heritage-board.example/Intrasis")]
-    [KnownType(typeof(IntrasisDataTable))]
-    public class SummationTable : IntrasisDataTable
+    [KnownType(typeof(ZentafenDataTable))]
+    public class SummationTable : ZentafenDataTable
     {
         [DataMember]
         public string Description { get; set; }

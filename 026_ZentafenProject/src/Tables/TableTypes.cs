@@ -72,8 +72,8 @@ public enum GisLayerType
 public enum TableType
 {
     IntrasisDBTable = 0,
-    IntrasisGISLayerTable,
-    IntrasisGISTable,
+    ZentafenGISLayerTable,
+    ZentafenGISTable,
     ExternalTable,
     SummationTable,
     ChildRelationTable,

@@ -164,15 +164,15 @@ public class GISViewContent : ProjectContent
 	}
 
 	[XmlIgnore]
-	public IntrasisProject? IntrasisProject { get; internal set; }
+	public ZentafenProject? ZentafenProject { get; internal set; }
 
     public string BuildMapFileName()
 	{
 		// A view gets its owning project only when it is added to a project or loaded with one, so
 		// a view that is standalone here throws.
-		if (IntrasisProject == null)
-			throw new ApplicationException("BuildMxdFileName() IntrasisProject is null!");
-		return BuildMapFileName(IntrasisProject!.IpfFilePath, Name);
+		if (ZentafenProject == null)
+			throw new ApplicationException("BuildMxdFileName() ZentafenProject is null!");
+		return BuildMapFileName(ZentafenProject!.IpfFilePath, Name);
 	}
 
 	public static string BuildMapFileName(string? ipfFilePath, string gisViewName)

@@ -15,7 +15,7 @@ namespace Zentafen.ProjectConversion.Project;
 
 [Serializable()]
 [XmlRootAttribute("IntrasisProject", Namespace = "http://www.heritage.example/Intrasis", IsNullable = false)]
-public class IntrasisProject : NotifyPropertyChangedBase
+public class ZentafenProject : NotifyPropertyChangedBase
 {
 	#region Property names
 
@@ -49,7 +49,7 @@ public class IntrasisProject : NotifyPropertyChangedBase
 	/// The constructor is private, so instances come from Load, where XmlSerializer calls this
 	/// constructor before it fills in the properties.
 	/// </summary>
-	private IntrasisProject()
+	private ZentafenProject()
 	{
 		var contents = new TrulyObservableCollection<GISViewContent>();
 		contents.CollectionChanged += Contents_CollectionChanged;
@@ -57,7 +57,7 @@ public class IntrasisProject : NotifyPropertyChangedBase
 		GISViewContents = contents;
 	}
 
-	public static IntrasisProject? Load(string fileName)
+	public static ZentafenProject? Load(string fileName)
 	{
 		try
 		{
@@ -66,8 +66,8 @@ public class IntrasisProject : NotifyPropertyChangedBase
 			using var sr = new StreamReader(fileName, Encoding.UTF8);
 			XmlReader reader = new XmlTextReader(sr) { XmlResolver = null };
 
-			var ipfSerializer = new XmlSerializer(typeof(IntrasisProject));
-			var p = (IntrasisProject?)ipfSerializer.Deserialize(reader);
+			var ipfSerializer = new XmlSerializer(typeof(ZentafenProject));
+			var p = (ZentafenProject?)ipfSerializer.Deserialize(reader);
 			// The backing fields are set directly so that loading raises no change events and
 			// leaves the project unmodified.
 			p._isNew = false;
@@ -81,14 +81,14 @@ public class IntrasisProject : NotifyPropertyChangedBase
 				// after each load.
 				foreach (var gvc in p.GISViewContents)
 				{
-					gvc.IntrasisProject = p;
+					gvc.ZentafenProject = p;
 				}
 			}
 			return p;
 		}
 		catch (Exception ex)
 		{
-			Kernel32.DebugLog("Exception in IntrasisProject.Load(): {0}", ex.ToString());
+			Kernel32.DebugLog("Exception in ZentafenProject.Load(): {0}", ex.ToString());
 		}
 		return null;
 	}
@@ -197,7 +197,7 @@ public class IntrasisProject : NotifyPropertyChangedBase
 		var nic = e.NewItems.OfType<GISViewContent>();
 		foreach (var newContent in nic)
 		{
-			newContent.IntrasisProject = this;
+			newContent.ZentafenProject = this;
 		}
 	}
 	private void Contents_ChildPropertyChanged(object? sender, PropertyChangedEventArgs e)

@@ -5,7 +5,7 @@ namespace Zentafen.ProjectConversion.Tables;
 
 [Serializable]
 [XmlRoot(Namespace = "http://www.heritage.example/Intrasis")]
-public sealed class ChildRelationsLayerTable : IntrasisGISLayerTable
+public sealed class ChildRelationsLayerTable : ZentafenGISLayerTable
 {
   [XmlIgnore]
   private GeoObjectType _geoObjectType = (GeoObjectType)(-1);

@@ -4,7 +4,7 @@ namespace Zentafen.ProjectConversion.Tables;
 
 [Serializable]
 [XmlRoot(Namespace = "http://www.heritage.example/Intrasis")]
-public class ChildRelationsTable : IntrasisGISTable
+public class ChildRelationsTable : ZentafenGISTable
 {
   public string Description { get; set; }
 

@@ -9,8 +9,8 @@ namespace Zentafen.ProjectConversion.Tables;
 /// through a GISTable reference.
 /// </summary>
 [Serializable]
-[XmlInclude(typeof(IntrasisGISTable))]
-[XmlInclude(typeof(IntrasisGISLayerTable))]
+[XmlInclude(typeof(ZentafenGISTable))]
+[XmlInclude(typeof(ZentafenGISLayerTable))]
 [XmlInclude(typeof(ChildRelationsLayerTable))]
 [XmlInclude(typeof(ChildRelationsTable))]
 [XmlInclude(typeof(SummationTable))]

@@ -10,5 +10,5 @@ public sealed class IntrasisDBTable : Table
   public IntrasisDBTable()
   { }
 
-  public IntrasisObjectTableType IntrasisObjectTableType { get; private set; }
+  public ZentafenObjectTableType ZentafenObjectTableType { get; private set; }
 }

@@ -4,10 +4,11 @@ namespace Zentafen.ProjectConversion.Tables;
 
 [Serializable]
 [XmlRoot(Namespace = "http://www.heritage.example/Intrasis")]
-public class IntrasisGISLayerTable : GISTable
+[XmlType("IntrasisGISLayerTable")]
+public class ZentafenGISLayerTable : GISTable
 {
   /// <summary>
   /// Needed by the XML serializer.
   /// </summary>
-  internal IntrasisGISLayerTable() : base() { }
+  internal ZentafenGISLayerTable() : base() { }
 }

@@ -4,13 +4,15 @@ namespace Zentafen.ProjectConversion.Tables;
 
 [Serializable]
 [XmlRoot(Namespace = "http://www.heritage.example/Intrasis")]
-public class IntrasisGISTable : GISTable
+[XmlType("IntrasisGISTable")]
+public class ZentafenGISTable : GISTable
 {
   /// <summary>
   /// Needed by the XML serializer; StorageIds stays null until it is set.
   /// </summary>
-  internal IntrasisGISTable() : base() { }
+  internal ZentafenGISTable() : base() { }
 
-  public IntrasisObjectTableType IntrasisObjectTableType { get; set; }
+  [XmlElement("IntrasisObjectTableType")]
+  public ZentafenObjectTableType ZentafenObjectTableType { get; set; }
   public List<int> StorageIds { get; set; }
 }

@@ -1,6 +1,6 @@
 namespace Zentafen.ProjectConversion.Tables;
 
-public enum IntrasisObjectTableType
+public enum ZentafenObjectTableType
 {
 	/// <summary>
 	/// The numbers are explicit; new members should continue the sequence after 8.

@@ -14,7 +14,7 @@ namespace Zentafen.ProjectConversion.Tables
     [Serializable]
     [XmlRoot(Namespace = "http://schemas.example/Intrasis")]
 
-    public class SummationTable : IntrasisGISTable
+    public class SummationTable : ZentafenGISTable
     {
         public string Description { get; set; }
 

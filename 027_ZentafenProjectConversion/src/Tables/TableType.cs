@@ -13,11 +13,11 @@ public enum TableType
 	/// <summary>
 	/// Table is a GIS layer table.
 	/// </summary>
-	IntrasisGISLayerTable,
+	ZentafenGISLayerTable,
 	/// <summary>
 	/// Table is GIS table.
 	/// </summary>
-	IntrasisGISTable,
+	ZentafenGISTable,
 	/// <summary>
 	/// Table is a GIS layer table.
 	/// </summary>

@@ -1931,7 +1931,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 		{
 			_gisViewViewModel = gisViewParam.GisViewViewModel;
 			FromItemViewModel temp = null;
-			IntrasisGISLayerTable intrasisGisLayerTable = gisViewParam.Table as IntrasisGISLayerTable;
+			ZentafenGISLayerTable intrasisGisLayerTable = gisViewParam.Table as ZentafenGISLayerTable;
 			foreach (ILayer layer in gisViewParam.GisViewViewModel.SelectableLayers)
 			{
 				FromItems.Add(new FromItemViewModel(layer.Name, layer));

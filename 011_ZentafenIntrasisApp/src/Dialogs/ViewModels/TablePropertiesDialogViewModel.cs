@@ -23,7 +23,7 @@ public class TablePropertiesDialogViewModel : BaseDialogViewModel
     {
         this._table = table;
         this._dbSession = dbSession;
-        this._ipfFilePath = gisViewContent.IntrasisProject.IpfFilePath;
+        this._ipfFilePath = gisViewContent.ZentafenProject.IpfFilePath;
         this.TablePropertiesGeneralTabViewModel = new TablePropertiesGeneralTabViewModel(this._table);
         this.TablePropertiesFieldsTabViewModel = new TablePropertiesFieldsTabViewModel(this._table);
         this.TablePropertiesRelationFieldsTabViewModel = new TablePropertiesRelationFieldsTabViewModel(this._table, dbSession);

@@ -98,7 +98,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     mapLayer.Shapefile.SortAscending = true; // sort on layer order
                     mapLayer.Shapefile.UpdateSortField();
 
-                    var intrasisLayerTable = new IntrasisGISLayerTable(DynamicFactory.Instance, dbaSession, gisSource,
+                    var intrasisLayerTable = new ZentafenGISLayerTable(DynamicFactory.Instance, dbaSession, gisSource,
                         _mapControl, mapFileName, mapLayer);
 
                     var gisLayer = new Project.Tables.GISLayer(GisLayerType.Map, intrasisLayerTable, mapLayer, gisSource, dbaSession,
@@ -373,7 +373,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
                             var mapLayer = intrasisLayerSource.AsMapLayer(_mapControl, symbol, out string mapFileName, attrDefs);
 
-                            var intrasisLayerTable = new IntrasisGISLayerTable(DynamicFactory.Instance, dbaSession, gisSource, _mapControl, mapFileName, mapLayer);
+                            var intrasisLayerTable = new ZentafenGISLayerTable(DynamicFactory.Instance, dbaSession, gisSource, _mapControl, mapFileName, mapLayer);
 
                             var gisLayer = new Project.Tables.GISLayer(GisLayerType.Map, intrasisLayerTable, mapLayer, gisSource, dbaSession,
                                 _mapControl);

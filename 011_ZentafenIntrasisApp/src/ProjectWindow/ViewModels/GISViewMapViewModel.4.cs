@@ -81,7 +81,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
             var qlr = QGisImport.LoadQlrFile(groupLayer.GetQlrFileName());
             // The map file's folder takes precedence over the project file's folder as the base
             // for relative data source paths.
-            var projFolder = Path.GetDirectoryName(GisViewContent.MapFileName ?? GisViewContent.IntrasisProject.IpfFilePath);
+            var projFolder = Path.GetDirectoryName(GisViewContent.MapFileName ?? GisViewContent.ZentafenProject.IpfFilePath);
             QGisUtils.UpdateDataSource(qlr, groupLayer, projFolder, gpkgFileName);
             LoadQlrFileGroupLayer(qlr, groupLayer.QlrFileName, groupLayer, parent);
 

@@ -372,8 +372,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
                             mapLayerCreated.Validate();
 
-                            IntrasisGISLayerTable
-                                intrasisGisLayerTable = new IntrasisGISLayerTable(DynamicFactory.Instance,
+                            ZentafenGISLayerTable
+                                intrasisGisLayerTable = new ZentafenGISLayerTable(DynamicFactory.Instance,
                                     DbSession, mapLayerContent?.GISTable, MapControl, layerStatement,
                                     mapLayerCreated);
 

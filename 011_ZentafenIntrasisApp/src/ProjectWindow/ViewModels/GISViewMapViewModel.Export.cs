@@ -252,7 +252,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 mapLayer1.Shapefile.SortField = "SymbolId";
                 mapLayer1.Shapefile.SortAscending = true;
                 mapLayer1.Shapefile.UpdateSortField();
-                IntrasisGISLayerTable intrasisGisLayerTable = new IntrasisGISLayerTable(DynamicFactory.Instance, this.DbSession, gisSource, this.MapControl, layerName, mapLayer1);
+                ZentafenGISLayerTable intrasisGisLayerTable = new ZentafenGISLayerTable(DynamicFactory.Instance, this.DbSession, gisSource, this.MapControl, layerName, mapLayer1);
                 gisLayer.GISTable = (GISTable)intrasisGisLayerTable;
                 // Initialization runs after the table is attached to the GIS layer, since the
                 // source receives that layer.

@@ -349,15 +349,15 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         private void IntrasisProject_PropertyChanged(object? sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == IntrasisProject.IpfFilePathProperty)
+            if (e.PropertyName == ZentafenProject.IpfFilePathProperty)
             {
                 Kernel32.DebugLog("GISViewMapViewModel.IntrasisProject_PropertyChanged()  _ipfFileName: {0}, New IpfFilePath: {1}",
-                    _ipfFileName ?? "<null>", GisViewContent.IntrasisProject.IpfFilePath ?? "<null>");
+                    _ipfFileName ?? "<null>", GisViewContent.ZentafenProject.IpfFilePath ?? "<null>");
             }
             // Only the first non-null project path is taken; later path changes are logged but not
             // applied.
-            if (_ipfFileName != null || GisViewContent.IntrasisProject.IpfFilePath == null) return;
-            _ipfFileName = GisViewContent.IntrasisProject.IpfFilePath;
+            if (_ipfFileName != null || GisViewContent.ZentafenProject.IpfFilePath == null) return;
+            _ipfFileName = GisViewContent.ZentafenProject.IpfFilePath;
 
             ChangeWorkspaceStrings(_ipfFileName);
         }
@@ -383,7 +383,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     // session on the current database.
                     if (gisLayer.LayerDef.IdfFile == null || currentIdfFile == gisLayer.LayerDef.IdfFile)
                     {
-                        // Optimizing reading for Layers that are not IntrasisGISLayerTable.
+                        // Optimizing reading for Layers that are not ZentafenGISLayerTable.
                         var q = gisLayer.LayerDef.SpecialLayerQuery;
                         if (q == SpecialLayerQuery.ChildRelationsQuery || q == SpecialLayerQuery.SummationQuery)
                         {
@@ -406,7 +406,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             // and whose table has an IntrasisId column.
                             if (gisLayer.GISTable != null && (gisLayer.GISTable.HasIntrasisIdColumn || gisLayer.LayerDef.WksString != null) && gisLayer.LayerDef.WksString == null)
                             {
-                                string pathToIpfFile = GisViewContent.IntrasisProject.IpfFilePath!;
+                                string pathToIpfFile = GisViewContent.ZentafenProject.IpfFilePath!;
                                 // set new WksString
                                 gisLayer.LayerDef.WksString = WorkspaceString.MakeUniqueWksString(null, pathToIpfFile);
                             }
@@ -560,7 +560,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 bool selectListChanged;
                 // For these table kinds the selected oids are also passed to the selection link
                 // object, keeping linked views in step.
-                if (gisLayer.GISTable is IntrasisGISLayerTable or ChildRelationsLayerTable or SummationLayerTable or NorthEastLayerTable)
+                if (gisLayer.GISTable is ZentafenGISLayerTable or ChildRelationsLayerTable or SummationLayerTable or NorthEastLayerTable)
                 {
                     List<int> selectedIndexes = new List<int>();
                     using (AutoLogSession session = new AutoLogSession("Extracting selected Oids"))
@@ -615,7 +615,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 // Computed before anything is loaded. In the finally block it decides whether the
                 // layer changes made while loading are ignored, so opening a saved, unchanged view
                 // does not mark it as modified.
-                _loadingSavedUnchangedGisView = !GisViewContent.IsMapDocumentDirty && !GisViewContent.IntrasisProject.IsModified && !GisViewContent.IntrasisProject.IsNew && !GisViewContent.IntrasisProject.IsUnsaved;
+                _loadingSavedUnchangedGisView = !GisViewContent.IsMapDocumentDirty && !GisViewContent.ZentafenProject.IsModified && !GisViewContent.ZentafenProject.IsNew && !GisViewContent.ZentafenProject.IsUnsaved;
                 _controlManager = MapControlManager.GetOrCreateGISViewManager(GisViewContent, mapControl, out Extents? extents);
                 // The window stays locked while queued layers are added, so the map is not redrawn
                 // for every single layer; it is unlocked after the queue is drained.

@@ -360,7 +360,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             gisObjectTableType = IntrasisObjectTableType.Class;
                             intrasisObjectIDs = [classDef.MetaId];
                             name = string.Format(Strings.Class_0, classDef.Name);
-                            table = new IntrasisGISTable(DynamicFactory.Instance, addDataInfo.ExternalDbSession, name, intrasisObjectIDs, gisObjectTableType, externalSessionIsDifferent);
+                            table = new ZentafenGISTable(DynamicFactory.Instance, addDataInfo.ExternalDbSession, name, intrasisObjectIDs, gisObjectTableType, externalSessionIsDifferent);
                             _gisViewContent.Tables.Add(table);
                         }
                         // These branches add every table to the collection themselves, so extAdded
@@ -374,7 +374,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             gisObjectTableType = IntrasisObjectTableType.SubClass;
                             intrasisObjectIDs = [subClassDef.MetaId];
                             name = string.Format(Strings.Subclass_0, subClassDef.Name);
-                            table = new IntrasisGISTable(DynamicFactory.Instance, addDataInfo.ExternalDbSession, name, intrasisObjectIDs, gisObjectTableType, externalSessionIsDifferent);
+                            table = new ZentafenGISTable(DynamicFactory.Instance, addDataInfo.ExternalDbSession, name, intrasisObjectIDs, gisObjectTableType, externalSessionIsDifferent);
                             _gisViewContent.Tables.Add(table);
                         }
                         extAdded = true;
@@ -383,7 +383,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     {
                         gisObjectTableType = IntrasisObjectTableType.EntireDb;
                         name = string.Format(Strings.RootOf_0, addDataInfo.ExternalDbSession.IdfFile.Name);
-                        table = new IntrasisGISTable(DynamicFactory.Instance, addDataInfo.ExternalDbSession, name, null, gisObjectTableType, externalSessionIsDifferent);
+                        table = new ZentafenGISTable(DynamicFactory.Instance, addDataInfo.ExternalDbSession, name, null, gisObjectTableType, externalSessionIsDifferent);
                         _gisViewContent.Tables.Add(table);
                         extAdded = true;
                     }
@@ -443,7 +443,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                                 throw new InvalidOperationException();
                             }
                             gisSource = new GisSource(parameterNode.Parent.GetSourceClass());
-                            table = new IntrasisGISTable(DynamicFactory.Instance, _dbSession, name, gisSource, intrasisObjectIDs, gisObjectTableType);
+                            table = new ZentafenGISTable(DynamicFactory.Instance, _dbSession, name, gisSource, intrasisObjectIDs, gisObjectTableType);
                         }
                         else if (dataInfo.Parameter is GISTable gisTable)
                         {
@@ -458,11 +458,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             }
                             if (gisSource != null)
                             {
-                                table = new IntrasisGISTable(DynamicFactory.Instance, _dbSession, name, gisSource, intrasisObjectIDs, gisObjectTableType);
+                                table = new ZentafenGISTable(DynamicFactory.Instance, _dbSession, name, gisSource, intrasisObjectIDs, gisObjectTableType);
                             }
                             else
                             {
-                                table = new IntrasisGISTable(DynamicFactory.Instance, _dbSession, name, intrasisObjectIDs, gisObjectTableType, false);
+                                table = new ZentafenGISTable(DynamicFactory.Instance, _dbSession, name, intrasisObjectIDs, gisObjectTableType, false);
                             }
                         }
                     }

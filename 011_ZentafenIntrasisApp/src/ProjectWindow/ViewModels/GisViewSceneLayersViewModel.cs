@@ -686,7 +686,7 @@ public class GisViewSceneLayersViewModel : AnchorableViewModel, IDbSessionHolder
         if (SelectedTreeItem?.SceneLayer.SceneTable is SceneTable sceneTable)
         {
             // In case of class breaks, some data might have been removed or added
-            if (sceneTable.IntrasisDataTable is SummationLayerTable summationLayerTable)
+            if (sceneTable.ZentafenDataTable is SummationLayerTable summationLayerTable)
             {
                 // Class breaks fall back to the "Count" field when no symbol field is set. They
                 // use 5 equal-interval classes over the refreshed data, so the breaks move when
@@ -707,7 +707,7 @@ public class GisViewSceneLayersViewModel : AnchorableViewModel, IDbSessionHolder
             }
 
             // In case of uniquevalue, some new groups might have been added
-            if (sceneTable.IntrasisDataTable is ChildRelationsLayerTable childRelationsLayerTable)
+            if (sceneTable.ZentafenDataTable is ChildRelationsLayerTable childRelationsLayerTable)
             {
                 // The unique-value style is rebuilt from the current table, so groups that appear
                 // after the refresh get their own symbols.

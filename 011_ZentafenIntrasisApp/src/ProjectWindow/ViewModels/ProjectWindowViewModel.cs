@@ -47,7 +47,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         #region Private Attributes
 
         // Model.
-        private IntrasisProject _project;
+        private ZentafenProject _project;
         private SessionBase _dbSession;
 
         // Tree root nodes.
@@ -261,7 +261,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         /// <summary>
         /// Intrasis Project.
         /// </summary>
-        public IntrasisProject Project
+        public ZentafenProject Project
         {
             get => _project;
             set
@@ -625,7 +625,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     items.Add(new MenuItemCommand(
                         Strings.ExportGisView,
                         ImageCacheMgr.GetImage("DiskEdit"),
-                        new RelayCommand((_) => ExportGisView(gisViewContent), _ => treeItem.InvalidSource == false && gisViewContent != null && !gisViewContent.IntrasisProject.IsUnsaved ))
+                        new RelayCommand((_) => ExportGisView(gisViewContent), _ => treeItem.InvalidSource == false && gisViewContent != null && !gisViewContent.ZentafenProject.IsUnsaved ))
                     );
 
                     items.Add(new MenuItemCommand(
@@ -700,13 +700,13 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         private void Project_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Renaming the project updates only the root label; the tree is not rebuilt.
-            if (e.PropertyName == IntrasisProject.NameProperty)
+            if (e.PropertyName == ZentafenProject.NameProperty)
             {
                 _rootNode.Name = _project.Name;
                 return;
             }
 
-            if (e.PropertyName == IntrasisProject.DatabaseViewContentProperty)
+            if (e.PropertyName == ZentafenProject.DatabaseViewContentProperty)
             {
                 // A null database view content disposes the current view model through its setter.
                 // Any other value opens the view or brings it to the front.
@@ -1313,7 +1313,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             // The initial folder is the map file's folder, then the project file's folder, then
             // the default data path.
             string saveAsFilePath = gisViewContent.MapFileName != null ? Path.GetDirectoryName(gisViewContent.MapFileName) :
-                !string.IsNullOrEmpty( gisViewContent.IntrasisProject.IpfFilePath ) ? Path.GetDirectoryName(gisViewContent.IntrasisProject.IpfFilePath) : IntrasisOptions.DefaultDataPath;
+                !string.IsNullOrEmpty( gisViewContent.ZentafenProject.IpfFilePath ) ? Path.GetDirectoryName(gisViewContent.ZentafenProject.IpfFilePath) : IntrasisOptions.DefaultDataPath;
 
             var saveFileDialog = new SaveFileDialogViewModel()
             {
@@ -1360,11 +1360,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 var mapTemporaryFileName = GisViewContent.BuildMapFileName(newFilePath, gvContent.Name);
 
                 // Get the progress step.
-                int pos = gvContent.IntrasisProject.GISViewContents.IndexOf(gvContent);
+                int pos = gvContent.ZentafenProject.GISViewContents.IndexOf(gvContent);
                 // Each view gets an equal share of the progress range. Example: with 4 views and
                 // this one at index 2, the range is 0.5 to 0.75.
-                float gisViewStep = (float)1 / gvContent.IntrasisProject.GISViewContents.Count;
-                float progressStart = (float)pos / gvContent.IntrasisProject.GISViewContents.Count;
+                float gisViewStep = (float)1 / gvContent.ZentafenProject.GISViewContents.Count;
+                float progressStart = (float)pos / gvContent.ZentafenProject.GISViewContents.Count;
                 float progressEnd = progressStart + gisViewStep;
 
                 gvContent.SaveToQGis(mapTemporaryFileName, progressStart, progressEnd);

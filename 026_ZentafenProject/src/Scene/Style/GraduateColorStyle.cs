@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Zentafen.Common.Utils;
 using Zentafen.Db.Common;
-using Zentafen.Db.Common.Serialization;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
 

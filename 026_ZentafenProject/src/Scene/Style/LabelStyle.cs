@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Zentafen.Project.Serialization;
-using Zentafen.Db.Common.Serialization;
 
 namespace Zentafen.Project.Scene.Style
 {

@@ -6,7 +6,6 @@ using Zentafen.DataAccess.Entities;
 using Zentafen.Translations;
 using Zentafen.Db.Common;
 using Zentafen.Project.Serialization;
-using Zentafen.Db.Common.Serialization;
 using System.Xml.Serialization;
 using System.Windows.Shapes;
 using System.Windows.Media.Imaging;

@@ -95,7 +95,7 @@ namespace Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels
                     // is first, or it is added only for layer and shapefile tables.
                     FieldsTree.Add(geoInfoNode);
                     // Object id, symbol and creation fields exist only for layer and scene tables.
-                    if (table is IntrasisGISLayerTable || table is Zentafen.Project.Scene.SceneTable)
+                    if (table is ZentafenGISLayerTable || table is Zentafen.Project.Scene.SceneTable)
                     {
                         var igeoInfoNode = new TreeItemViewModel(Strings.IntrasisGeoInformation, ContextMenuBuilder);
                         igeoInfoNode.Items.Add(new TreeItemViewModel(TableFieldProperties.GeoObjectId, false));
