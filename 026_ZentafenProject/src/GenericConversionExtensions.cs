@@ -4,7 +4,6 @@ using System.Linq;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Map;
-using Intrasis.MapWinGIS.Project;
 using Zentafen.Project.Tables;
 using Zentafen.ProjectConversion;
 using Zentafen.ProjectConversion.Project;

@@ -14,6 +14,7 @@ using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase.Dialogs.Service;
 using MapWinGIS;
+using Table = Zentafen.Project.Tables.Table;
 
 namespace Zentafen.Project;
 

@@ -1,6 +1,6 @@
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
-using Zentafen.Db.Common.GeneralUtilities;
+
 
 namespace Zentafen.ProjectConversion;
 public class LayerDef

@@ -2105,7 +2105,7 @@ namespace Zentafen.IntrasisApp.ViewModels
                                                                      objects: new List<IObject>() { ObjectBrowserWindowViewModel.CurrentObject },
                                                                      dbViewManager: ProjectWindowViewModel.DatabaseViewViewModel);
             }
-            else if (ActiveContentViewModel is TableWindowViewModel tableWindowViewModel && tableWindowViewModel.Table.HasIntrasisIdColumn)
+            else if (ActiveContentViewModel is TableWindowViewModel tableWindowViewModel && tableWindowViewModel.Table.HasZentafenIdColumn)
             {
                 var objs = new List<IObject>();
                 foreach (var tableRow in tableWindowViewModel.Table.Rows.UnwrappedItems)
@@ -2122,7 +2122,7 @@ namespace Zentafen.IntrasisApp.ViewModels
                 if (ActiveContentViewModel is GISViewViewModel gisViewViewModel)
                 {
                     var objs = new List<IObject>();
-                    if (gisViewViewModel.ActiveContentViewModel is TableWindowViewModel twvm && twvm.Table.HasIntrasisIdColumn)
+                    if (gisViewViewModel.ActiveContentViewModel is TableWindowViewModel twvm && twvm.Table.HasZentafenIdColumn)
                     {
                         foreach (var tableRow in twvm.Table.Rows.UnwrappedItems)
                         {

@@ -7,20 +7,15 @@ using System.Xml.Serialization;
 using Zentafen.Common;
 using Zentafen.DataAccess;
 using Zentafen.Db.Common;
-using Zentafen.Db.Common.DataType;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Db.Common.Entities;
-using Zentafen.Db.Common.TableFieldKeys;
+using static Zentafen.Db.Common.TableFieldKeys;
 using Zentafen.Import;
 using Zentafen.Map;
-using Zentafen.Map.ComplexFeatures;
 using Zentafen.Map.Entities;
-using Zentafen.Map.TypedMaps;
 using Zentafen.Project.Tables;
 using Zentafen.ProjectConversion;
 using Zentafen.ProjectConversion.Project;
-using Zentafen.ProjectConversion.SceneLayer;
-using Zentafen.ProjectConversion.SceneProject;
 using MapWinGIS;
 
 namespace Zentafen.Project.Scene;
@@ -105,12 +100,12 @@ public abstract class BaseSceneTable : GISTable
             {
                 // Contour layers from another database get no Intrasis id column here, but line
                 // 136 sets it back to true for every layer, so this value does not last.
-                HasIntrasisIdColumn = !SceneLayer.Source.AsOtherDb;
+                HasZentafenIdColumn = !SceneLayer.Source.AsOtherDb;
             }
         }
         HasLayer = true;
         DbSession = dbSession;
-        HasIntrasisIdColumn = true;
+        HasZentafenIdColumn = true;
 
         // Rows must exist before the refresh below, which fills them; the selection is not applied
         // at this step.
@@ -126,7 +121,7 @@ public abstract class BaseSceneTable : GISTable
     public int PublicIdFromOid(int oid)
     {
         // Returns -1 when no row has this oid or the row has no Intrasis object.
-        return Rows.UnwrappedItems.FirstOrDefault(tRow => tRow.Oid == oid)?.IntrasisObject?.PublicId ?? -1;
+        return Rows.UnwrappedItems.FirstOrDefault(tRow => tRow.Oid == oid)?.ZentafenObject?.PublicId ?? -1;
     }
 
     public IFields GetFields()

@@ -7,10 +7,8 @@ using System.Xml.Serialization;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Tables;
-using Zentafen.Project.Utils;
 using Zentafen.Common;
 using Zentafen.Db.Common;
-using Zentafen.Db.Common.DataAccess;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Map.Interfaces;
 using Zentafen.Import.Utils;
@@ -132,7 +130,7 @@ public class ExternalSceneTable : BaseSceneTable
         // every reload from whether the new source has a shapefile.
         if (!_initialized) // was not successful at construction (due to binary deserialization)
         {
-            HasIntrasisIdColumn =
+            HasZentafenIdColumn =
                 TableFieldProperties.InitializeExternalFields(newTableSource);
             _initialized = true;
         }
@@ -159,7 +157,7 @@ public class ExternalSceneTable : BaseSceneTable
                 TableName = TableName,
                 Source = Source.Clone() as GisSource,
                 HasLayer = HasLayer,
-                HasIntrasisIdColumn = HasIntrasisIdColumn,
+                HasZentafenIdColumn = HasZentafenIdColumn,
                 DbSession = DbSession,
                 LinkedTableId = LinkedTableId,
                 LinkField = LinkField.Key == null || LinkField.Value == null
@@ -232,7 +230,7 @@ public class ExternalSceneTable : BaseSceneTable
             return;
         }
 
-        HasIntrasisIdColumn =
+        HasZentafenIdColumn =
             TableFieldProperties.InitializeExternalFields(table);
         _initialized = true;
     }
@@ -249,7 +247,7 @@ public class ExternalSceneTable : BaseSceneTable
 
     public override void CheckExistenceOfIntrasisIdColumn()
     {
-        // Reloading runs the first-time field initialization, which sets HasIntrasisIdColumn; the
+        // Reloading runs the first-time field initialization, which sets HasZentafenIdColumn; the
         // loaded table is then deleted.
         var tableSource = ReloadSource(true);
         if (tableSource is not null)

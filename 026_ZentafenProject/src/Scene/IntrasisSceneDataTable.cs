@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.Windows;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Map.Entities;
-using Zentafen.Map.Helpers;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Tables;
 using MapWinGIS;

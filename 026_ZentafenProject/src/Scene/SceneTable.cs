@@ -48,11 +48,11 @@ namespace Zentafen.Project.Scene
                     SubClassDef = dbSession.DbFacade.Get<ISubClassDef>(SceneLayer.LayerDef.SubClassId);
             }
             if (SceneLayer.LayerDef is { SpecialLayerQuery: >= SpecialLayerQuery.None and <= SpecialLayerQuery.GeoObjects })
-                HasIntrasisIdColumn = source.AsOtherDb;
+                HasZentafenIdColumn = source.AsOtherDb;
             OnRowSelectionChanged += GisTable_OnRowSelectionChanged;
             HasLayer = true;
             DbSession = dbSession;
-            HasIntrasisIdColumn = true;
+            HasZentafenIdColumn = true;
             Rows = new DynamicDataGridSource<TableRow>(new List<TableRow>(), new List<PropertyDescriptor>());
             // Only the first table attaches itself to the layer. A table already registered on the
             // layer is kept.
@@ -93,7 +93,7 @@ namespace Zentafen.Project.Scene
                 MapUtils.DeleteTable(GisTableData.Table, true);
             if (ZentafenDataTable != null)
             {
-                HasIntrasisIdColumn = ZentafenDataTable.HasIntrasisIdColumn;
+                HasZentafenIdColumn = ZentafenDataTable.HasZentafenIdColumn;
                 if (ZentafenDataTable.GisTableData.Table != null)
                     MapUtils.DeleteTable(ZentafenDataTable.GisTableData.Table, true);
                 // Clearing the wrapped table's reference makes its own refresh at the end of this
@@ -200,7 +200,7 @@ namespace Zentafen.Project.Scene
                 if (index == -1)
                     index = Type == TableType.ExternalTable ? table.FindField(TableFieldKeys.PublicId) : table.FindField("IntrasisId");
                 if (index != -1)
-                    HasIntrasisIdColumn = true;
+                    HasZentafenIdColumn = true;
                 for (var row = 0; row < table.NumRows; ++row)
                 {
                     IObject intrasisObject = null;
@@ -226,7 +226,7 @@ namespace Zentafen.Project.Scene
                 if (!IsCreated || ResetFieldsAfterExternalTableUpdate)
                 {
                     // Only rows linked to an object are passed for field initialization.
-                    TableFieldProperties.Initialize(DbSession, HasIntrasisIdColumn, ClassDef, SubClassDef, true, tableRowList.Where(r => r.IntrasisObject != null).Select(r => r.IntrasisObject).ToList(), GisTableData.Table);
+                    TableFieldProperties.Initialize(DbSession, HasZentafenIdColumn, ClassDef, SubClassDef, true, tableRowList.Where(r => r.ZentafenObject != null).Select(r => r.ZentafenObject).ToList(), GisTableData.Table);
                     ResetFieldsAfterExternalTableUpdate = false;
                 }
                 // External fields of a foreign-database source are read from the table only when
@@ -385,7 +385,7 @@ namespace Zentafen.Project.Scene
             sceneTable.TableName = TableName;
             sceneTable.Source = Source.Clone() as GisSource;
             sceneTable.HasLayer = HasLayer;
-            sceneTable.HasIntrasisIdColumn = HasIntrasisIdColumn;
+            sceneTable.HasZentafenIdColumn = HasZentafenIdColumn;
             sceneTable.DbSession = DbSession;
             // The wrapped table is cloned with the same mapping, so its id is recorded as well.
             sceneTable.ZentafenDataTable = ZentafenDataTable?.Clone(ref slTableIdMapping) as ZentafenDataTable;
@@ -406,7 +406,7 @@ namespace Zentafen.Project.Scene
             cloneTarget.TableName = TableName;
             cloneTarget.Source = Source.Clone() as GisSource;
             cloneTarget.HasLayer = HasLayer;
-            cloneTarget.HasIntrasisIdColumn = HasIntrasisIdColumn;
+            cloneTarget.HasZentafenIdColumn = HasZentafenIdColumn;
             cloneTarget.DbSession = DbSession;
             cloneTarget.ZentafenDataTable = ZentafenDataTable?.Clone(ref slTableIdMapping) as ZentafenDataTable;
             // Clone sets up first Oids on the new table. CloneTo leaves the target's Oids as they

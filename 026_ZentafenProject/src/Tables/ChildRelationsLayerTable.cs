@@ -7,7 +7,6 @@ using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Db.Common.Entities;
-using Zentafen.Db.Common.Enums;
 using Zentafen.Geometry;
 using Zentafen.LibSymbol.Utils;
 using Zentafen.Map.Entities;
@@ -173,7 +172,7 @@ namespace Zentafen.Project.Tables
                 ChildRelationsTable.InitFields(TableFieldProperties, DbSession, true);
             }
 
-            HasIntrasisIdColumn = true;
+            HasZentafenIdColumn = true;
             HasLayer = true;
 
             var geoObjType = GeoObjectType;
@@ -318,7 +317,7 @@ namespace Zentafen.Project.Tables
 
         public override void RefreshTableFromSource(bool forceInMemory = false)
         {
-            HasIntrasisIdColumn = true;
+            HasZentafenIdColumn = true;
 
             // Entities are unloaded only if a table existed before. Loading then always follows so
             // the child relations are read fresh from the database.

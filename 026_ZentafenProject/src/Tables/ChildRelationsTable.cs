@@ -156,7 +156,7 @@ namespace Zentafen.Project.Tables
 				InitFields(TableFieldProperties, DbSession, HasLayer);
 			}
 
-			HasIntrasisIdColumn = true;
+			HasZentafenIdColumn = true;
 
 			List<IAttributeDef> attributeDefs = null;
 
@@ -230,7 +230,7 @@ namespace Zentafen.Project.Tables
 
 		public override void RefreshTableFromSource(bool forceInMemory = false)
 		{
-			HasIntrasisIdColumn = true;
+			HasZentafenIdColumn = true;
 			// Entities are unloaded only if a table was built before. They are then always
 			// reloaded and the relations fetched again before the base refresh.
 			bool wasLoaded = GisTableData.Table != null;

@@ -13,23 +13,15 @@ using Zentafen.Geometry;
 using Zentafen.Imaging;
 using Zentafen.Map;
 using MapWinGIS;
-using Zentafen.Project.Common;
-using Zentafen.Db.Common.Map.Expression;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
-using Zentafen.Map.Tools.ArcMirrorLocation;
 using Zentafen.Map.Utils;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
-using Intrasis.Interoperability.Data;
-using MapWinGIS.Extensions;
-using Zentafen.Db.Common.Configuration;
-using Zentafen.Project.Map.Spatial;
 using Point = System.Windows.Point;
 using Color = System.Windows.Media.Color;
 using SearchOption = System.IO.SearchOption;
-using Zentafen.Map.Spatial;
 
 namespace Zentafen.Project.Tables
 {
@@ -105,7 +97,7 @@ namespace Zentafen.Project.Tables
         public override void RefreshTableFromSource(bool forceInMemory = false)
 		{
 		    // External shapefiles are never treated as having an Intrasis id column.
-		    base.HasIntrasisIdColumn = false;
+		    base.HasZentafenIdColumn = false;
 		    var props = CreatePropertyDescriptors(GisTableData.Table);
 		    DynamicRows = new DynamicDataGridSourceEx<TableRow>(
 		        new ExternalGisTableRowProvider(_dynamicFactory, GisTableData.Shapefile, GisTableData.Table), props, true);
@@ -147,6 +139,11 @@ namespace Zentafen.Project.Tables
 
 		///<inheritdoc/>
 		public override GISTable Clone(ref SortedList<string, string> slTableIdMaping)
+		{
+			throw new ApplicationException("DynamicExternalTable does not support cloning");
+		}
+
+		public object Clone(string tableName)
 		{
 			throw new ApplicationException("DynamicExternalTable does not support cloning");
 		}

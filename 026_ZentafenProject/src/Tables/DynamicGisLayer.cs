@@ -4,8 +4,6 @@ using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Map;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
-using Zentafen.Map.Symbols;
-using Zentafen.Map.Translations;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using System.IO;

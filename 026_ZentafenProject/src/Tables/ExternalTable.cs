@@ -15,14 +15,12 @@ using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
-using Intrasis.Den.v3;
 using Zentafen.Import.Utils;
 using Zentafen.Project.Tables;
 using MapWinGIS;
 using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.LibSymbol;
-using Zentafen.Db.Common.Wsp;
 using System.Data.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using System.Dynamic;
@@ -262,12 +260,12 @@ namespace Zentafen.Project.Tables
 				tableData = TableIO.FileToITable(this.Source.Path);
 			}
 			
-			// External fields and HasIntrasisIdColumn are set only by the first load that returns
+			// External fields and HasZentafenIdColumn are set only by the first load that returns
 			// a table. Later reloads return fresh data but leave the field list and the id flag
 			// unchanged.
 			if (!_initialized && tableData != null)
 			{
-				HasIntrasisIdColumn = TableFieldProperties.InitializeExternalFields(tableData);
+				HasZentafenIdColumn = TableFieldProperties.InitializeExternalFields(tableData);
 
 				_initialized = true;
 			}
@@ -296,7 +294,7 @@ namespace Zentafen.Project.Tables
 			mdl.TableName = this.TableName;
 			mdl.Source = this.Source.Clone() as GisSource;
 			mdl.HasLayer = this.HasLayer;
-			mdl.HasIntrasisIdColumn = this.HasIntrasisIdColumn;
+			mdl.HasZentafenIdColumn = this.HasZentafenIdColumn;
 			mdl.DbSession = this.DbSession;
 			mdl.LinkedTableId = this.LinkedTableId;
 			// The link field is carried over only when both key and value are set, otherwise it
@@ -324,17 +322,17 @@ namespace Zentafen.Project.Tables
 			if (MapUtils.IsGpkgPath(Source.Path))
             {
 				var content = MapUtils.GetGpkgContentFields(Source.Path);
-				// With no content list the current HasIntrasisIdColumn value is kept.
+				// With no content list the current HasZentafenIdColumn value is kept.
 				if (content == null) return;
 
-				HasIntrasisIdColumn = false;
+				HasZentafenIdColumn = false;
 				foreach (var fieldName in content)
 				{					
 					// Either column name counts, compared case-insensitively under the current
 					// culture.
 					if (String.Compare(fieldName, Strings.IntrasisId, StringComparison.CurrentCultureIgnoreCase) == 0 || String.Compare(fieldName, TableFieldKeys.PublicId, StringComparison.CurrentCultureIgnoreCase) == 0)
 					{
-						HasIntrasisIdColumn = true;
+						HasZentafenIdColumn = true;
 						break;
 					}
 
@@ -343,7 +341,7 @@ namespace Zentafen.Project.Tables
 			}
 
 			// The source is loaded only for its side effects: it updates HasLayer and, if fields
-			// are not yet initialized, HasIntrasisIdColumn. The loaded table is then deleted.
+			// are not yet initialized, HasZentafenIdColumn. The loaded table is then deleted.
 			var tableData = ReloadSource(true);
 
             if (tableData != null)
@@ -573,7 +571,7 @@ namespace Zentafen.Project.Tables
 			if (tableSource == null)
 				return;
 
-			HasIntrasisIdColumn = TableFieldProperties.InitializeExternalFields(tableSource);
+			HasZentafenIdColumn = TableFieldProperties.InitializeExternalFields(tableSource);
 			_initialized = true;
 		}
 

@@ -12,12 +12,10 @@ using MapWinGIS;
 using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
-using Zentafen.Db.Common.Extensions;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Map;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Utils;
-using Zentafen.Project.Base;
 using Zentafen.SystemUtils;
 
 namespace Zentafen.Project.Tables
@@ -161,7 +159,7 @@ namespace Zentafen.Project.Tables
             foreach (var deletedObjectId in deletedObjectIds)
             {
                 // First remove deleted rows
-                var row = Rows.DynamicCollection.FirstOrDefault(r => r.IntrasisObject.ObjectId == deletedObjectId);
+                var row = Rows.DynamicCollection.FirstOrDefault(r => r.ZentafenObject.ObjectId == deletedObjectId);
                 if (row != null)
                     Rows.DynamicCollection.Remove(row);
             }
@@ -187,7 +185,7 @@ namespace Zentafen.Project.Tables
                         TableRow trow;
                         // Fast path: when the grid row at the same position already holds this
                         // PublicId it is reused without searching the whole list.
-                        if ((Rows.UnwrappedItems.Count > row) && (Rows.UnwrappedItems[row].IntrasisObject.PublicId == publicId))
+                        if ((Rows.UnwrappedItems.Count > row) && (Rows.UnwrappedItems[row].ZentafenObject.PublicId == publicId))
                         {
                             trow = Rows.UnwrappedItems[row];
                         }
@@ -196,7 +194,7 @@ namespace Zentafen.Project.Tables
                             // Otherwise the row is looked up by PublicId anywhere in the list. If
                             // no row has it, the object is new to the table and is inserted in
                             // sorted position.
-                            trow = Rows.UnwrappedItems.FirstOrDefault(r => r.IntrasisObject.PublicId == publicId);
+                            trow = Rows.UnwrappedItems.FirstOrDefault(r => r.ZentafenObject.PublicId == publicId);
                             if (trow == null)
                             {
                                 var obj = DbSession.DbFacade.GetObjectByPublicId(publicId);
@@ -209,7 +207,7 @@ namespace Zentafen.Project.Tables
                         // because the old FeatureRow belongs to the replaced table.
                         trow.SourceRow = feats;
 
-                        int d = edited.IndexOf(trow.IntrasisObject.ObjectId);
+                        int d = edited.IndexOf(trow.ZentafenObject.ObjectId);
 
                         if (d != -1)
                         {
@@ -231,7 +229,7 @@ namespace Zentafen.Project.Tables
         public override void RefreshTableFromSource(bool forceInMemory = false)
         {
             // Intrasis/selection tables are always with IntrasisId column!
-            HasIntrasisIdColumn = true;
+            HasZentafenIdColumn = true;
 
             IList<IObject> objects = null;
 
@@ -324,7 +322,7 @@ namespace Zentafen.Project.Tables
             }
 
             // Only rows with Intrasis-object.
-            rows = rows.Where(y => y.IntrasisObject != null).OrderBy(y => y.IntrasisObject.PublicId).ToList();
+            rows = rows.Where(y => y.ZentafenObject != null).OrderBy(y => y.ZentafenObject.PublicId).ToList();
             
             // Rows is replaced as a whole, so any existing grid binding sees a new source rather
             // than individual changes.
@@ -384,7 +382,7 @@ namespace Zentafen.Project.Tables
             foreach (int deletedObjectId in deletedObjectIds)
             {
                 // Refresh if object is deleted
-                if (Rows.UnwrappedItems.FirstOrDefault(r => r.IntrasisObject.ObjectId == deletedObjectId) != null)
+                if (Rows.UnwrappedItems.FirstOrDefault(r => r.ZentafenObject.ObjectId == deletedObjectId) != null)
                 {
                     RefreshFromUpdate(deletedObjectIds, editedObjectIds);
                     return;
@@ -408,7 +406,7 @@ namespace Zentafen.Project.Tables
                 }
 
                 // Refres if edited object already is in table
-                if (Rows.UnwrappedItems.FirstOrDefault(r => r.IntrasisObject.ObjectId == editedObjectId) != null)
+                if (Rows.UnwrappedItems.FirstOrDefault(r => r.ZentafenObject.ObjectId == editedObjectId) != null)
                 {
                     RefreshFromUpdate(deletedObjectIds, editedObjectIds);
                     return;
@@ -471,7 +469,7 @@ namespace Zentafen.Project.Tables
                             // Without a booster delegate each row is set one by one. The list is
                             // copied first so that handlers changing Rows cannot break the loop.
                             foreach (var row in Rows.UnwrappedItems.ToList())
-                                row.IsSelected = hsPublicIds.Contains(row.IntrasisObject.PublicId);
+                                row.IsSelected = hsPublicIds.Contains(row.ZentafenObject.PublicId);
                         }
                         break;
                     case SelectionChange.SelectAll:

@@ -481,7 +481,7 @@ namespace Zentafen.Project.Tables
             typedTarget.TableName = TableName;
             typedTarget.Source = Source.Clone() as GisSource;
             typedTarget.HasLayer = HasLayer;
-            typedTarget.HasIntrasisIdColumn = HasIntrasisIdColumn;
+            typedTarget.HasZentafenIdColumn = HasZentafenIdColumn;
             typedTarget.DbSession = DbSession;
         }
     }

@@ -61,7 +61,7 @@ namespace Zentafen.Project.Tables
             // the source is not read as another database.
             if (specialLayer != null && specialLayer.SpecialLayerQuery == SpecialLayerQuery.SelectedObjects)
             {
-                this.HasIntrasisIdColumn = !source.AsOtherDb;
+                this.HasZentafenIdColumn = !source.AsOtherDb;
             }
             // With no map control there is no layer, so HasLayer is false.
             this.HasLayer = mapControl != null;
@@ -104,7 +104,7 @@ namespace Zentafen.Project.Tables
             var specialLayer = gisTable.Source.LayerDef;
             if (specialLayer != null && specialLayer.SpecialLayerQuery == SpecialLayerQuery.SelectedObjects)
             {
-                this.HasIntrasisIdColumn = !gisTable.Source.AsOtherDb;
+                this.HasZentafenIdColumn = !gisTable.Source.AsOtherDb;
             }
             this.HasLayer = mapControl != null;
 
@@ -135,7 +135,7 @@ namespace Zentafen.Project.Tables
                 }
                 // Here the id-column flag is set for every layer definition, not only for the
                 // selected-objects query.
-                this.HasIntrasisIdColumn = !source.AsOtherDb;
+                this.HasZentafenIdColumn = !source.AsOtherDb;
             }
 
             this.Initialize(dynamicFactory, dbSession, source.WspManager, mapControl, featureLayer);
@@ -227,7 +227,7 @@ namespace Zentafen.Project.Tables
             newTable.TableName = this.TableName;
             newTable.Source = this.Source.Clone() as GisSource;
             newTable.HasLayer = this.HasLayer;
-            newTable.HasIntrasisIdColumn = this.HasIntrasisIdColumn;
+            newTable.HasZentafenIdColumn = this.HasZentafenIdColumn;
             newTable.DbSession = this.DbSession;
             newTable.LinkedTableId = this.LinkedTableId;
             // The link field is copied only when both key and value are set; otherwise the default
@@ -250,7 +250,7 @@ namespace Zentafen.Project.Tables
             newTable.TableName = this.TableName;
             newTable.Source = this.Source.Clone() as GisSource;
             newTable.HasLayer = this.HasLayer;
-            newTable.HasIntrasisIdColumn = this.HasIntrasisIdColumn;
+            newTable.HasZentafenIdColumn = this.HasZentafenIdColumn;
             newTable.DbSession = this.DbSession;
             newTable.LinkedTableId = this.LinkedTableId;
             newTable.LinkField = this.LinkField.Key == null || this.LinkField.Value == null ? default(KeyValuePair<string, string>) : new KeyValuePair<string, string>(this.LinkField.Key, this.LinkField.Value);
@@ -274,7 +274,7 @@ namespace Zentafen.Project.Tables
         {
             // The table has an id column unless the source is read as another database; a null
             // source also counts as having one.
-            this.HasIntrasisIdColumn = !(this.Source is { AsOtherDb: true });
+            this.HasZentafenIdColumn = !(this.Source is { AsOtherDb: true });
             base.RefreshTableFromSource(forceInMemory);
         }
 

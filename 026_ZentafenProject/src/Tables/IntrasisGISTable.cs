@@ -7,7 +7,6 @@ using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
-using Zentafen.Project.Properties;
 using Zentafen.Project.Serialization;
 using MapWinGIS;
 using System;
@@ -137,7 +136,7 @@ namespace Zentafen.Project.Tables
             // ZentafenDataTable subclasses keep their own id-column flag.
             if (this is not ZentafenDataTable)
             {
-                this.HasIntrasisIdColumn = !this.Source.AsOtherDb;
+                this.HasZentafenIdColumn = !this.Source.AsOtherDb;
             }
 
             // A null GIS database marks a table restored by the serializer, so the database and
@@ -200,7 +199,7 @@ namespace Zentafen.Project.Tables
             newTable.TableName = this.TableName;
             newTable.Source = this.Source.Clone() as GisSource;
             newTable.HasLayer = this.HasLayer;
-            newTable.HasIntrasisIdColumn = this.HasIntrasisIdColumn;
+            newTable.HasZentafenIdColumn = this.HasZentafenIdColumn;
             newTable.DbSession = this.DbSession;
 
 
@@ -215,7 +214,7 @@ namespace Zentafen.Project.Tables
             newTable.TableName = this.TableName;
             newTable.Source = this.Source.Clone() as GisSource;
             newTable.HasLayer = this.HasLayer;
-            newTable.HasIntrasisIdColumn = this.HasIntrasisIdColumn;
+            newTable.HasZentafenIdColumn = this.HasZentafenIdColumn;
             newTable.DbSession = this.DbSession;
             newTable.LinkedTableId = LinkedTableId;
             newTable.LinkField = this.LinkField.Key == null || this.LinkField.Value == null ? default(KeyValuePair<string, string>) : new KeyValuePair<string, string>(this.LinkField.Key, this.LinkField.Value);

@@ -40,14 +40,14 @@ namespace Zentafen.Project.Tables
             this.SkipZeroRows = skipZeroRows;
             // The layer name takes the source table name, so sourceTable must not be null.
             this.LayerName = "neDataLayer_" + sourceTable.TableName;
-            this.HasIntrasisIdColumn = sourceTable.HasIntrasisIdColumn;
+            this.HasZentafenIdColumn = sourceTable.HasZentafenIdColumn;
             this.Type = TableType.NorthEastLayerTable;
             this.Source = gisSource;
             this.IsCreated = false;
 
             var classDef = this.Source.ClassId.HasValue ? dbSession.DbFacade.Get<IClassDef>(this.Source.ClassId.Value) : null;
             var subClassDef = this.Source.SubClassId.HasValue ? dbSession.DbFacade.Get<ISubClassDef>(this.Source.SubClassId.Value) : null;
-            TableFieldProperties.Initialize(dbSession, sourceTable.HasIntrasisIdColumn, classDef, subClassDef, true, null, null);
+            TableFieldProperties.Initialize(dbSession, sourceTable.HasZentafenIdColumn, classDef, subClassDef, true, null, null);
             Initialize(dynamicFactory, dbSession);
         }
 
@@ -237,7 +237,7 @@ namespace Zentafen.Project.Tables
             this.CloneTo(newTable, ref slTableIdMapping);
             newTable.LayerName = this.LayerName;
             newTable.SourceTableId = this.SourceTableId;
-            newTable.HasIntrasisIdColumn = this.HasIntrasisIdColumn;
+            newTable.HasZentafenIdColumn = this.HasZentafenIdColumn;
             newTable.NorthFieldName = this.NorthFieldName;
             newTable.EasthFieldName = this.EasthFieldName;
             return newTable;

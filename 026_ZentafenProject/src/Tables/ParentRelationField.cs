@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-using Zentafen.Db.Common.TableFieldKeys;
+using static Zentafen.Db.Common.TableFieldKeys;
 using Zentafen.ProjectConversion.Project;
 
 namespace Zentafen.Project.Tables;

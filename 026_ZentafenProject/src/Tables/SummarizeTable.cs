@@ -57,7 +57,7 @@ public class SummarizeTable : ZentafenDataTable
     {
         // This is cleared before the base refresh, which would otherwise expect an id column this
         // derived table does not have.
-        HasIntrasisIdColumn = false;
+        HasZentafenIdColumn = false;
         base.RefreshTableFromSource(forceInMemory);
     }
 
@@ -160,7 +160,7 @@ public class SummarizeTable : ZentafenDataTable
         if(tableFieldProperties.ExternalFields.Count != 0)
             return;
 
-        HasIntrasisIdColumn = false;
+        HasZentafenIdColumn = false;
 
         tableFieldProperties.BaseInitialization(dbSession, true, false);
         this.TableFieldProperties.ExternalFields.Add(new TableField(GroupField.Name, true, GroupField.DataType, GroupField.Alias, 32));

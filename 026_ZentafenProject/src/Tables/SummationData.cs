@@ -12,7 +12,7 @@ using System.Data.Common;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
@@ -819,7 +819,7 @@ namespace Zentafen.Project.Tables
                     else
                     {
 
-                        // Builds a System.Linq.Dynamic projection holding the object itself plus
+                        // Builds a dynamic LINQ (System.Linq.Dynamic.Core) projection holding the object itself plus
                         // one typed member per attribute named in the filter. Example for MetaId
                         // 12: new (it as Object, StringAttributeValues[12] as Find_type).
                         StringBuilder sbSelect = new StringBuilder("new (it as Object");

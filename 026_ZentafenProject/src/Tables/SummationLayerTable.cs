@@ -12,7 +12,6 @@ using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
-using Zentafen.Project.Utils;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using System;
@@ -78,7 +77,7 @@ public class SummationLayerTable : ZentafenDataTable
     [DataMember]
     public string? ClassBreakSymbolField { get; set; }
 
-    public bool HasIntrasisIdColumn
+    public bool HasZentafenIdColumn
     {
         // This layer never has an Intrasis id column, and the setter ignores any assigned value.
         get { return false; }
@@ -109,7 +108,7 @@ public class SummationLayerTable : ZentafenDataTable
 
     public override TableSource? ReloadSource(bool forceInMemory)
     {
-        HasIntrasisIdColumn = false;
+        HasZentafenIdColumn = false;
         try
         {
             // Entities are loaded only when the summation data reports they are needed, so a
@@ -442,7 +441,7 @@ public class SummationLayerTable : ZentafenDataTable
 
         res.LayerName = LayerName;
         res.ClassBreakSymbolField = ClassBreakSymbolField;
-        res.HasIntrasisIdColumn = HasIntrasisIdColumn;
+        res.HasZentafenIdColumn = HasZentafenIdColumn;
         res.FilterAttributeValue = FilterAttributeValue;
         res.GeoObjectType = GeoObjectType;
 

@@ -48,7 +48,7 @@ namespace Zentafen.Project.Tables
         internal new void OnDeserializedMethod(StreamingContext context)
         {
             base.OnDeserializedMethod(context);
-            HasIntrasisIdColumn = true; // To keep compatibility with old cached summation data
+            HasZentafenIdColumn = true; // To keep compatibility with old cached summation data
         }
 
         [XmlIgnore]
@@ -157,7 +157,7 @@ namespace Zentafen.Project.Tables
         {
             try
             {
-                HasIntrasisIdColumn = true; // To keep compatibility with old cached summation data
+                HasZentafenIdColumn = true; // To keep compatibility with old cached summation data
 
                 // Find ClassDef and SubClassDef
                 List<IObject> objs = null;
@@ -195,7 +195,7 @@ namespace Zentafen.Project.Tables
                     }
                 }
 
-                TableFieldProperties.Initialize(DbSession, HasIntrasisIdColumn, ClassDef, SubClassDef, false, objs);
+                TableFieldProperties.Initialize(DbSession, HasZentafenIdColumn, ClassDef, SubClassDef, false, objs);
                 TableFieldProperties.Id.IsVisible = true;
                 TableFieldProperties.Name.IsVisible = true;
                 TableFieldProperties.Class.IsVisible = true;
@@ -267,7 +267,7 @@ namespace Zentafen.Project.Tables
         /// </summary>
         private void InitFields(TableFieldProperties tableFieldProperties, IDbSession dbSession)
         {
-            HasIntrasisIdColumn = true; // To keep compatibility with old cached summation data
+            HasZentafenIdColumn = true; // To keep compatibility with old cached summation data
 
             // Find ClassDef and SubClassDef
             if (SummationData.FileData == null)

@@ -6,17 +6,11 @@ using System.Xml.Serialization;
 using Zentafen.Common;
 using Zentafen.Geometry;
 using Zentafen.Map.Entities;
-using Zentafen.Project.TableViews;
 using Zentafen.SystemUtils;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
-using Zentafen.Project.UI.TableView;
 using MapWinGIS;
 using Zentafen.Map.Interfaces;
-using Zentafen.Project.UI;
-using Zentafen.Project.View;
-using Zentafen.UIBase.UI.TableView;
-using Zentafen.Import.ColumnMapping;
 using SortedList = System.Collections.Generic.SortedList<string, string>;
 using Strings = Zentafen.Translations.Strings;
 
@@ -93,7 +87,7 @@ namespace Zentafen.Project.Tables
         /// </summary>
         public override Zentafen.Map.Entities.TableSource ReloadSource(bool forceInMemory)
         {
-            HasIntrasisIdColumn = false;
+            HasZentafenIdColumn = false;
             try
             {
                 if (!_initialized)
@@ -633,7 +627,7 @@ namespace Zentafen.Project.Tables
         /// </summary>
         private void InitFields(TableFieldProperties tableFieldProperties, IDbSession dbSession)
         {
-            HasIntrasisIdColumn = false;
+            HasZentafenIdColumn = false;
             DbSession = dbSession;
             if (TableFieldProperties.ExternalFields.Count != 0)
                 return;

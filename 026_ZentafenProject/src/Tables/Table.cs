@@ -123,7 +123,7 @@ namespace Zentafen.Project.Tables
         /// after setting true.
         /// </summary>
         [XmlIgnore]
-        public bool HasIntrasisIdColumn { get { return _hasIntrasisIdColumn && DbSession != null && !Source.AsOtherDb; } protected set { _hasIntrasisIdColumn = value; } }
+        public bool HasZentafenIdColumn { get { return _hasIntrasisIdColumn && DbSession != null && !Source.AsOtherDb; } protected set { _hasIntrasisIdColumn = value; } }
 
         [XmlIgnore]
         public IClassDef ClassDef { get; protected set; }

@@ -17,7 +17,7 @@ using Zentafen.Map.Entities;
 using ColorMine.ColorSpaces;
 using Zentafen.Common.Utils;
 using Zentafen.Map.Utils;
-using TableJoin = Zentafen.Map.TableJoin;
+using TableJoin = Zentafen.Project.Tables.TableJoin;
 using translations = Zentafen.Translations;
 
 namespace Zentafen.Project.Tables

@@ -1,5 +1,5 @@
 using Zentafen.Db.Common;
-using Zentafen.Db.Common.GeneralUtilities.Interfaces;
+
 using System.Xml.Serialization;
 
 namespace Zentafen.ProjectConversion.Tables;

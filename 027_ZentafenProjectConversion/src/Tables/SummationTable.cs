@@ -39,7 +39,7 @@ namespace Zentafen.ProjectConversion.Tables
         /// </summary>
         private void InitFields()
         {
-            HasIntrasisIdColumn = false;
+            HasZentafenIdColumn = false;
             // Summation columns are all external, so any static columns are removed first.
             StaticFields.Clear();
             // Per-object summation (every type except PerCoordinate) starts with relation and geo

@@ -79,7 +79,7 @@ namespace Zentafen.ProjectConversion.Tables
         /// Wheather the table has an intrasis id column or not
         /// </summary>
         [XmlIgnore]
-        public bool HasIntrasisIdColumn { get; protected set; }
+        public bool HasZentafenIdColumn { get; protected set; }
 
         /// <summary>
         /// The class definition for the rows in the table

@@ -1,4 +1,3 @@
-using Zentafen.ProjectConversion.Enums;
 
 namespace Zentafen.ProjectConversion.Tables
 {

@@ -404,7 +404,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
                             // A new workspace string is assigned only to a layer that has none yet
                             // and whose table has an IntrasisId column.
-                            if (gisLayer.GISTable != null && (gisLayer.GISTable.HasIntrasisIdColumn || gisLayer.LayerDef.WksString != null) && gisLayer.LayerDef.WksString == null)
+                            if (gisLayer.GISTable != null && (gisLayer.GISTable.HasZentafenIdColumn || gisLayer.LayerDef.WksString != null) && gisLayer.LayerDef.WksString == null)
                             {
                                 string pathToIpfFile = GisViewContent.ZentafenProject.IpfFilePath!;
                                 // set new WksString

@@ -128,12 +128,12 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             PrintPreviewCommand = printPreviewCommand;
 
             OpenLinkedTableCommand = new RelayCommand(OpenLinkedTableAction, c => _table is not null && _table.LinkedTable is not null);
-            AddToSelectionFolderCommand = new RelayCommand(AddToSelectionFolderAction, c => _table.HasIntrasisIdColumn && HasSelectedRows);
+            AddToSelectionFolderCommand = new RelayCommand(AddToSelectionFolderAction, c => _table.HasZentafenIdColumn && HasSelectedRows);
 
             QueryCommand = new RelayCommand(QueryAction);
             SummarizeTableCommand = new RelayCommand(SummarizeTableAction, c => _table is not null && _table.RowCount > 0);
 
-            BrowseCommand = new RelayCommand(BrowseAction, c => _table.HasIntrasisIdColumn);
+            BrowseCommand = new RelayCommand(BrowseAction, c => _table.HasZentafenIdColumn);
             FlashCommand = new RelayCommand(FlashAction, c => HasSelectedRows && _table.HasLayer);
             PropertiesCommand = new RelayCommand(p => _openPropertiesDelegate(_table), c => isPropertiesEnabled);
             JoinCommand = new RelayCommand(JoinAction, c => _gisViewContent is not null && _table is not null);
@@ -142,7 +142,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             CloseCommand = new RelayCommand(p => closeCommand.Execute(this));
             MultiEditValuesCommand = new RelayCommand(MultiEditValues, c => IsIntrasisDbTable && NumSelectedRows > 1 && _hoveredColumn is not null && typeof(DynamicAttributeViewModel).IsAssignableFrom(_hoveredColumn.PropertyType));
 
-            AddToGraphViewCommand = new RelayCommand(AddToGraphViewAction, c => _table is not null && _table.HasIntrasisIdColumn);
+            AddToGraphViewCommand = new RelayCommand(AddToGraphViewAction, c => _table is not null && _table.HasZentafenIdColumn);
 
             // Statistics are offered only for numeric columns, either typed directly as int?,
             // double? or float?, or holding a dynamic attribute of a numeric type. Once the direct
@@ -643,7 +643,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
         private void BrowseAction(object param)
         {
-            if(_hoveredProxy == null || !_table.HasIntrasisIdColumn)
+            if(_hoveredProxy == null || !_table.HasZentafenIdColumn)
             {
                 return;
             }
@@ -665,7 +665,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
         private void AddToGraphViewAction(object param)
         {
-            if(_hoveredProxy == null || !_table.HasIntrasisIdColumn)
+            if(_hoveredProxy == null || !_table.HasZentafenIdColumn)
             {
                 return;
             }
@@ -696,7 +696,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
         private void AddToSelectionFolderAction(object param)
         {
             //Get selected intrasis ids
-            if(!SelectedRows.Any() || !_table.HasIntrasisIdColumn)
+            if(!SelectedRows.Any() || !_table.HasZentafenIdColumn)
             {
                 return;
             }

@@ -120,10 +120,10 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
                 _ => (Table as GISTable)?.LinkedTable != null);
 
             AddToSelectionFolderCommand = new RelayCommand(AddToSelectionFolderAction,
-                _ => Table.HasIntrasisIdColumn && HasSelectedRows);
+                _ => Table.HasZentafenIdColumn && HasSelectedRows);
             QueryCommand = new RelayCommand(QueryAction);
             SummarizeTableCommand = new RelayCommand(SummarizeTableAction, _ => Table != null && Table.RowCount > 0);
-            BrowseCommand = new RelayCommand(BrowseAction, _ => Table.HasIntrasisIdColumn);
+            BrowseCommand = new RelayCommand(BrowseAction, _ => Table.HasZentafenIdColumn);
             // A database table can always flash, since its objects are located through the map
             // command. Other tables need a layer and a selection.
             FlashCommand = new RelayCommand(FlashAction,
@@ -133,7 +133,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             JoinCommand = new RelayCommand(JoinAction, _ => _gisViewContent != null && Table is GISTable);
             LinkCommand = new RelayCommand(LinkAction, _ => _gisViewContent != null && Table is GISTable);
             AllParentRelationsCommand = new RelayCommand(AllParentRelationsAction,
-                _ => _gisViewContent != null && Table is GISTable {HasIntrasisIdColumn: true});
+                _ => _gisViewContent != null && Table is GISTable {HasZentafenIdColumn: true});
             CloseCommand = new RelayCommand(_ => closeCommand.Execute(this));
             // Bulk editing is offered only on a database table with at least two selected rows,
             // and only for a dynamic attribute column or the name column under the mouse.
@@ -143,7 +143,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
                  _hoveredColumn.Name == "_Name"));
             DeleteSelectedObjectsCommand = new RelayCommand(DeleteSelectedObjectsAction, _ =>
                 IsIntrasisDbTable && NumSelectedRows > 0);
-            AddToGraphViewCommand = new RelayCommand(AddToGraphViewAction, _ => Table?.HasIntrasisIdColumn == true);
+            AddToGraphViewCommand = new RelayCommand(AddToGraphViewAction, _ => Table?.HasZentafenIdColumn == true);
             // The casts to DynamicPropertyDescriptor are only reached when the column's own type
             // is not a nullable number, so every column in this grid must be a
             // DynamicPropertyDescriptor or the check throws.
@@ -638,7 +638,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
         private void BrowseAction(object param)
         {
-            if (_hoveredProxy == null || !Table.HasIntrasisIdColumn) return;
+            if (_hoveredProxy == null || !Table.HasZentafenIdColumn) return;
 
             var intrasisObject = ((TableRow) _hoveredProxy.ProxiedObject).IntrasisObject;
             if (intrasisObject == null) return;
@@ -652,7 +652,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
         private void AddToGraphViewAction(object param)
         {
-            if (_hoveredProxy == null || !Table.HasIntrasisIdColumn) return;
+            if (_hoveredProxy == null || !Table.HasZentafenIdColumn) return;
 
             var intrasisObject = ((TableRow) _hoveredProxy.ProxiedObject).IntrasisObject;
             if (intrasisObject == null) return;
@@ -692,7 +692,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
         private void AddToSelectionFolderAction(object param)
         {
-            if (!SelectedRows.Any() || !Table.HasIntrasisIdColumn) return;
+            if (!SelectedRows.Any() || !Table.HasZentafenIdColumn) return;
 
             var ids = new List<int>();
             foreach (var row in SelectedRows)

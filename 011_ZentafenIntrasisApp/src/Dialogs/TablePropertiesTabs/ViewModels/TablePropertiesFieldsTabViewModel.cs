@@ -57,12 +57,12 @@ namespace Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels
                 geoInfoNode.Items.Add(new TreeItemViewModel(TableFieldProperties.LengthPerimeter, false));
                 // The derived-from field is shown only when the table links to Intrasis objects
                 // through an id column.
-                if (table.HasIntrasisIdColumn)
+                if (table.HasZentafenIdColumn)
                     geoInfoNode.Items.Add(new TreeItemViewModel(TableFieldProperties.GeoInfoDerivedFrom, false));
                 #endregion
 
                 #region Parentless - Root, Class & SubClass
-                if (table.HasIntrasisIdColumn)
+                if (table.HasZentafenIdColumn)
                 {
                     var rootNode = new TreeItemViewModel(Strings.Root, ContextMenuBuilder);
                     // With an external id column the id is a plain field of the table, so Root

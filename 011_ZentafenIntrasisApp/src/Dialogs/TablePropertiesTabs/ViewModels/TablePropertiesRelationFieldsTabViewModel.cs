@@ -34,7 +34,7 @@ namespace Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels
 
             // Tables without an Intrasis id column get an empty tree.
             if (table == null
-                || !table.HasIntrasisIdColumn
+                || !table.HasZentafenIdColumn
                 )
                 return;
 

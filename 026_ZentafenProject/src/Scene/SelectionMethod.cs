@@ -1,0 +1,11 @@
+namespace Zentafen.Project.Scene
+{
+    /// <summary>How SceneLayer.SelectObjects combines the given objects with the selection.</summary>
+    public enum SelectionMethod
+    {
+        Replace,
+        Add,
+        Subtract,
+        Intersect
+    }
+}
