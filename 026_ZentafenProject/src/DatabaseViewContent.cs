@@ -174,8 +174,8 @@ public class ClassVisibility
             case Db.Common.Entities.GeometryType.MultiPoint:
                 MultiPointVisible = visible;
                 break;
-            case Db.Common.Entities.GeometryType.Polyline:
-            case Db.Common.Entities.GeometryType.MultiPolyline:
+            case Db.Common.Entities.GeometryType.LineString:
+            case Db.Common.Entities.GeometryType.MultiLineString:
                 PolylinePointVisible = visible;
                 break;
             case Db.Common.Entities.GeometryType.Polygon:
@@ -195,7 +195,7 @@ public class ClassVisibility
         {
             Db.Common.Entities.GeometryType.Point => PointVisible,
             Db.Common.Entities.GeometryType.MultiPoint => MultiPointVisible,
-            Db.Common.Entities.GeometryType.Polyline or Db.Common.Entities.GeometryType.MultiPolyline => PolylinePointVisible,
+            Db.Common.Entities.GeometryType.LineString or Db.Common.Entities.GeometryType.MultiLineString => PolylinePointVisible,
             Db.Common.Entities.GeometryType.Polygon => PolygonVisible,
             _ => true,
         };

@@ -38,7 +38,7 @@ namespace Zentafen.Project
         }
 
         [XmlIgnore]
-        public override Db.Common.Entities.GeometryType GeometryType => Db.Common.Entities.GeometryType.Polyline;
+        public override Db.Common.Entities.GeometryType GeometryType => Db.Common.Entities.GeometryType.LineString;
 
         [DataMember(Name = nameof(LineStrings))]
         public List<LineStringFeature> LineStrings { get; set; } = [];

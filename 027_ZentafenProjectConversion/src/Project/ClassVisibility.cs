@@ -46,8 +46,8 @@ namespace Zentafen.ProjectConversion.Project
                 case GeometryType.MultiPoint:
                     MultiPointVisible = visible; break;
                 // Polyline and MultiPolyline share the single PolylinePointVisible flag.
-                case GeometryType.Polyline:
-                case GeometryType.MultiPolyline:
+                case GeometryType.LineString:
+                case GeometryType.MultiLineString:
                     PolylinePointVisible = visible; break;
                 case GeometryType.Polygon:
                     PolygonVisible = visible; break;
@@ -62,8 +62,8 @@ namespace Zentafen.ProjectConversion.Project
                     return PointVisible;
                 case GeometryType.MultiPoint:
                     return MultiPointVisible;
-                case GeometryType.Polyline:
-                case GeometryType.MultiPolyline:
+                case GeometryType.LineString:
+                case GeometryType.MultiLineString:
                     return PolylinePointVisible;
                 case GeometryType.Polygon:
                     return PolygonVisible;

@@ -1,4 +1,5 @@
 using System.Collections.Specialized;
+using System.IO;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Xml.Serialization;

@@ -16,7 +16,7 @@ namespace Zentafen.ProjectConversion.Tables;
 public sealed class SummationLayerTable : ZentafenGISLayerTable
 {
     [XmlIgnore]
-    private GeoObjectType _geoObjectType = GeoObjectType.Undefined;
+    private GeoObjectType _geoObjectType = GeoObjectType.NotSet;
 
     public SummationLayerTable()
     {
