@@ -92,7 +92,7 @@ namespace Zentafen.Project.Tables
     [XmlIgnore]
     public bool LoadEntitiesNeeded { get; private set; }
 
-    public void LoadEntities(SessionBase dbSession)
+    public void LoadEntities(IDbSession dbSession)
     {
       if (!LoadEntitiesNeeded)
         return;

@@ -103,7 +103,7 @@ namespace Zentafen.Project.Tables
     /// GroupBySquare is serialized as a value and needs no lookup. It assumes _groupedObjectIds was
     /// deserialized as non-null. SummedAttributes is not loaded here.
     /// </summary>
-    public void LoadEntities(SessionBase dbSession)
+    public void LoadEntities(IDbSession dbSession)
     {
       if (!LoadEntitiesNeeded)
         return;

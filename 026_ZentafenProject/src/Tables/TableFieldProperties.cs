@@ -8,10 +8,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using Translations = Zentafen.Translations.Strings;
 
 namespace Zentafen.Project.Tables
 {
+    using Translations = Zentafen.Translations.Strings;
+
     [DataContract(Name = "TableFieldProperties", Namespace = "http://www.heritage-agency.example/Intrasis")]
     public class TableFieldProperties : ICloneable
     {
