@@ -300,7 +300,7 @@ public static class AttributeExtensions
     /// True for "-1", "true", "yes" (case-insensitive) or the localised Yes text; any other
     /// non-blank string gives false.
     /// </summary>
-    public static bool? StringToBool(string value)
+    public static bool? StringToBool(this string value)
     {
         if (string.IsNullOrWhiteSpace(value))
             return null;
@@ -313,7 +313,7 @@ public static class AttributeExtensions
     /// <summary>
     /// Returns defaultValue for null, DBNull, blank or unparseable input instead of throwing.
     /// </summary>
-    public static double ObjectToDouble(object value, double defaultValue)
+    public static double ObjectToDouble(this object value, double defaultValue = 0)
     {
         if (value == null || value == DBNull.Value)
         {
@@ -329,7 +329,7 @@ public static class AttributeExtensions
             return string.IsNullOrWhiteSpace(s) ? defaultValue : StringToDouble(s, defaultValue);
         }
     }
-    public static double StringToDouble(string value, double defaultValue)
+    public static double StringToDouble(this string value, double defaultValue = 0)
     {
         return value == null
             ? defaultValue

@@ -92,10 +92,27 @@ namespace Zentafen.Project.Tables
     [XmlIgnore]
     public bool LoadEntitiesNeeded { get; private set; }
 
-    public void LoadEntities(IDbSession dbSession)
+    [OnDeserialized]
+    internal void OnDeserializedMethod(StreamingContext context)
+    {
+      LoadEntitiesNeeded = true;
+    }
+
+    /// <summary>
+    /// Set when several parents on the same relation level were found for the child; the first
+    /// one was used.
+    /// </summary>
+    [DataMember]
+    public bool HaveMultipleParentRelations { get; set; }
+
+    /// <summary>
+    /// Loads the child, parent and relation from their ids; false when one of them is no longer
+    /// in the database.
+    /// </summary>
+    public bool LoadEntities(IDbSession dbSession)
     {
       if (!LoadEntitiesNeeded)
-        return;
+        return true;
 
       if (_childId.HasValue)
         Child = dbSession.DbFacade.Get<IObject>(_childId.Value);
@@ -107,12 +124,22 @@ namespace Zentafen.Project.Tables
         RelationDef = dbSession.DbFacade.Get<IRelationDef>(_relationDefId.Value);
       
       LoadEntitiesNeeded = false;
+      return (!_childId.HasValue || Child != null) && (!_parentId.HasValue || Parent != null) &&
+             (!_relationDefId.HasValue || RelationDef != null);
     }
 
-    /// <summary>
-    /// This assumes Parent and Child are resolved. It throws for square-based entries, whose Parent
-    /// is null, or before LoadEntities has run.
-    /// </summary>
+    /// <summary>Keeps the ids of the loaded entities and drops the entities, before serializing.</summary>
+    public void UnLoadEntities()
+    {
+      if (Child != null) _childId = Child.ObjectId;
+      Child = null;
+      if (Parent != null) _parentId = Parent.ObjectId;
+      Parent = null;
+      if (RelationDef != null) _relationDefId = RelationDef.MetaId;
+      RelationDef = null;
+      LoadEntitiesNeeded = true;
+    }
+
     public override string ToString()
     {
       return Parent.PublicId + ", " + Parent.ClassName + ", " + ChildId + ", " + Child.ClassName + ", " + Child.SubClassName;

@@ -571,7 +571,7 @@ namespace Zentafen.Project.Tables
                             geoObjType = GeoObjectType.Polygon;
                     }
                 }
-                else if (GeographicSummationType == GeographicSummationType.Point)
+                else if (GeographicSummationType == GeographicSummationType.PointCentroid)
                 {
                     // In Point and Polygon mode the loop stops at the first parent that qualifies.
                     // One point layer or one polygon layer is all these modes produce.
@@ -990,9 +990,9 @@ namespace Zentafen.Project.Tables
                 // SummationClasses and SummationSubClasses must be loaded here. An empty set is
                 // passed as is, and the searches read an empty class set as "no class matches".
                 HashSet<int> hsClassIds = SummationClasses
-                    .Select(cd => cd.MetaId).ToHashSet(true); // classId count should be a small list...
+                    .Select(cd => cd.MetaId).ToHashSet(); // classId count should be a small list...
                 HashSet<int> hsSubClassIds = SummationSubClasses
-                    .Select(scd => scd.MetaId).ToHashSet(true); // subClassId count should be a small list...
+                    .Select(scd => scd.MetaId).ToHashSet(); // subClassId count should be a small list...
                 int? relationDefId = relationDef?.MetaId;
                 int i = 0;
                 int updateInterval = CalculateUpdateInterval(FilteredObjects.Count);
@@ -1032,7 +1032,7 @@ namespace Zentafen.Project.Tables
                         {
                             Kernel32.DebugLog("SummationError: {0}",
                                 Strings.SeveralRelatedObjectsWithTheSameRelationalLevelFoundWithinTheSameTargetClass_pleaseCorrectYourData);
-                            SummationErrors.Add((int)SummationErrorType.NoErrors);
+                            SummationErrors.Add((int)SummationErrorType.MulitpleRelationsOnSameLevel);
                         }
 
                         break;
@@ -1159,7 +1159,7 @@ namespace Zentafen.Project.Tables
                             {
                                 Kernel32.DebugLog("SummationError: {0}",
                                     Strings.SeveralRelatedObjectsWithTheSameRelationalLevelFoundWithinTheSameTargetClass_pleaseCorrectYourData);
-                                SummationErrors.Add((int)SummationErrorType.NoErrors);
+                                SummationErrors.Add((int)SummationErrorType.MulitpleRelationsOnSameLevel);
                             }
 
                             // Step 2 only finds the grid origin, the smallest centroid X and Y
@@ -1580,7 +1580,7 @@ namespace Zentafen.Project.Tables
             SetCurrentStep(Strings.AttributeSummations);
 
             HashSet<int> hsIntrasisIds =
-                ObjectSummations.Select(objSum => objSum.ChildId).Distinct().ToHashSet(false);
+                ObjectSummations.Select(objSum => objSum.ChildId).Distinct().ToHashSet();
             List<DataRow> dataRows = new List<DataRow>();
             foreach (DataRow dataRow in this.FileData.Rows)
             {
@@ -2114,7 +2114,7 @@ namespace Zentafen.Project.Tables
 
                         keyValuePairs["Shape"] = newGeometry;
                     }
-                    else if (GeographicSummationType == GeographicSummationType.Point)
+                    else if (GeographicSummationType == GeographicSummationType.PointCentroid)
                     {
                         Point centroid = GeometryConverter.ToMeanPoint(geoObjects);
                         keyValuePairs["Shape"] = centroid;
@@ -2169,7 +2169,7 @@ namespace Zentafen.Project.Tables
                         if (sumGroup != null && sumGroup.SummedAttributes.ContainsKey(attrDefMetaId))
                         {
                             HashSet<string> hsFltAttrValues = filterAttributeValue != null
-                                ? filterAttributeValue.Split('|').ToHashSet(false)
+                                ? filterAttributeValue.Split('|').ToHashSet()
                                 : new HashSet<string>();
                             // Columns follow the order of FilterAttribute.Values. Only values that
                             // appear in the '|' separated input get a column.
@@ -2368,7 +2368,7 @@ namespace Zentafen.Project.Tables
                             if (group.SummedAttributes.ContainsKey(attrDefMetaId))
                             {
                                 HashSet<string> hsFltAttrValues = filterAttributeValue != null
-                                    ? filterAttributeValue.Split('|').ToHashSet(false)
+                                    ? filterAttributeValue.Split('|').ToHashSet()
                                     : new HashSet<string>();
                                 foreach (string fltAtrValue in FilterAttribute.Values.Where(aValue => hsFltAttrValues.Contains(aValue)))
                                 {
@@ -2405,7 +2405,7 @@ namespace Zentafen.Project.Tables
                     if (summationSquare.Size > 0)
                     {
                         NetTopologySuite.Geometries.Geometry polygon = summationSquare.MakePolygon();
-                        if (GeographicSummationType == GeographicSummationType.Point)
+                        if (GeographicSummationType == GeographicSummationType.PointCentroid)
                         {
                             targetGeoObjectType = GeoObjectType.Point;
                             Point centroid = GeometryConverter.GeomFact.CreatePoint(polygon.Centroid.Coordinate);
@@ -2426,7 +2426,7 @@ namespace Zentafen.Project.Tables
                     }
                     else
                     {
-                        if (GeographicSummationType == GeographicSummationType.Point)
+                        if (GeographicSummationType == GeographicSummationType.PointCentroid)
                         {
                             targetGeoObjectType = GeoObjectType.Point;
                             Point centroid = summationSquare.MakePoint();
@@ -2673,7 +2673,7 @@ namespace Zentafen.Project.Tables
                             if (sg != null && sg.SummedAttributes.ContainsKey(attrDefMetaId))
                             {
                                 HashSet<string> hsFltAttrValues = filterAttributeValue != null
-                                    ? filterAttributeValue.Split('|').ToHashSet(false)
+                                    ? filterAttributeValue.Split('|').ToHashSet()
                                     : new HashSet<string>();
                                 foreach (string fltAtrValue in FilterAttribute.Values.Where(aValue => hsFltAttrValues.Contains(aValue)))
                                 {
@@ -2713,7 +2713,7 @@ namespace Zentafen.Project.Tables
 
                         keyValuePairs["Shape"] = newGeometry;
                     }
-                    else if (GeographicSummationType == GeographicSummationType.Point)
+                    else if (GeographicSummationType == GeographicSummationType.PointCentroid)
                     {
                         Point centroid = GeometryConverter.ToMeanPoint(geoObjects);
                         keyValuePairs["Shape"] = centroid;
@@ -2942,7 +2942,7 @@ namespace Zentafen.Project.Tables
                                 if (sg.SummedAttributes.ContainsKey(attrDefMetaId))
                                 {
                                     HashSet<string> hsFltAttrValues = filterAttributeValue != null
-                                        ? filterAttributeValue.Split('|').ToHashSet(false)
+                                        ? filterAttributeValue.Split('|').ToHashSet()
                                         : new HashSet<string>();
                                     foreach (string fltAtrValue in FilterAttribute.Values.Where(aValue => hsFltAttrValues.Contains(aValue)))
                                     {
@@ -2984,7 +2984,7 @@ namespace Zentafen.Project.Tables
 
                         keyValuePairs["Shape"] = newGeometry;
                     }
-                    else if (GeographicSummationType == GeographicSummationType.Point)
+                    else if (GeographicSummationType == GeographicSummationType.PointCentroid)
                     {
                         Point centroid = GeometryConverter.ToMeanPoint(geoObjects);
                         keyValuePairs["Shape"] = centroid;

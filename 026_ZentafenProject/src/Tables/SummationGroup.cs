@@ -99,6 +99,12 @@ namespace Zentafen.Project.Tables
     [XmlIgnore]
     public bool LoadEntitiesNeeded { get; private set; }
 
+    [OnDeserialized]
+    internal void OnDeserializedMethod(StreamingContext context)
+    {
+      LoadEntitiesNeeded = true;
+    }
+
     /// <summary>
     /// GroupBySquare is serialized as a value and needs no lookup. It assumes _groupedObjectIds was
     /// deserialized as non-null. SummedAttributes is not loaded here.
@@ -119,6 +125,18 @@ namespace Zentafen.Project.Tables
         GroupedObjects.Add(dbSession.DbFacade.Get<IObject>(objId));
 
       LoadEntitiesNeeded = false;
+    }
+
+    /// <summary>Keeps the ids of the loaded entities and drops the entities, before serializing.</summary>
+    public void UnLoadEntities()
+    {
+      if (GroupByObject != null) _groupByObjectId = GroupByObject.ObjectId;
+      GroupByObject = null;
+      if (GroupByRelationDef != null) _groupByRelationDefId = GroupByRelationDef.MetaId;
+      GroupByRelationDef = null;
+      if (GroupedObjects != null) _groupedObjectIds = GroupedObjects.Select(obj => obj.ObjectId).ToList();
+      GroupedObjects = null;
+      LoadEntitiesNeeded = true;
     }
   }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
+using NetTopologySuite.Geometries;
 
 namespace Zentafen.Project.Tables
 {
@@ -45,6 +46,22 @@ namespace Zentafen.Project.Tables
     [DataMember]
 
     public int SquareId { get; set; }
+
+    /// <summary>The square as a polygon: (X, Y) is its lower left corner.</summary>
+    public Polygon MakePolygon()
+    {
+      return new GeometryFactory().CreatePolygon(new[]
+      {
+        new Coordinate(X, Y), new Coordinate(X, Y + Size), new Coordinate(X + Size, Y + Size),
+        new Coordinate(X + Size, Y), new Coordinate(X, Y)
+      });
+    }
+
+    /// <summary>The centre of the square.</summary>
+    public Point MakePoint()
+    {
+      return new GeometryFactory().CreatePoint(new Coordinate(X + Size / 2, Y + Size / 2));
+    }
 
     internal static void ResetIdCount()
     {

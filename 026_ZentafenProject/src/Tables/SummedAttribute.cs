@@ -20,7 +20,14 @@ namespace Zentafen.Project.Tables
     /// Keys use the default string comparison. SortedList rejects null keys, so null maps to
     /// DefaultSum instead.
     /// </summary>
-    private readonly SortedList<string, double> _slAttributeSum;
+    private SortedList<string, double> _slAttributeSum;
+
+    // The serializer runs no constructor, so the list is made before the members are read.
+    [OnDeserializing]
+    internal void OnDeserializingMethod(StreamingContext context)
+    {
+      _slAttributeSum = new SortedList<string, double>();
+    }
     
     private int? _attributeId;
 

@@ -16,7 +16,14 @@ namespace Zentafen.Project.Tables
   [Serializable]
   public class SummedAttributes : IEnumerable<SummedAttribute>
   {
-    private readonly SortedList<int, SummedAttribute> _slSummedAttributes;
+    private SortedList<int, SummedAttribute> _slSummedAttributes;
+
+    // The serializer runs no constructor, so the list is made before the members are read.
+    [OnDeserializing]
+    internal void OnDeserializingMethod(StreamingContext context)
+    {
+      _slSummedAttributes = new SortedList<int, SummedAttribute>();
+    }
     
     public SummedAttributes()
     {

@@ -214,10 +214,11 @@ public enum SelectionChange
 public delegate IList<IObject> GetTableObjectsDelegate(object param);
 
 /// <summary>
-/// Kind of summation error; only one value is defined so far.
+/// Kind of summation error; NoErrors is what SummationData.IsFatalError takes as no error.
 /// </summary>
 public enum SummationErrorType
 {
+    NoErrors = -1,
     MulitpleRelationsOnSameLevel = 0,
 }
 /// <summary>
