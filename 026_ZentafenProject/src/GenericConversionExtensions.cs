@@ -12,6 +12,8 @@ using Zentafen.Translations;
 using MapWinGIS;
 using GeoObjectType = Zentafen.Db.Common.GeoObjectType;
 using TableType = Zentafen.ProjectConversion.Tables.TableType;
+using LayerDef = Zentafen.Map.LayerDef;
+using SpecialLayerQuery = Zentafen.Map.SpecialLayerQuery;
 
 
 namespace Zentafen.Project
@@ -361,7 +363,7 @@ namespace Zentafen.Project
                 newIntrasisGisTable = new Project.Tables.ZentafenGISTable();
             }
 
-            newIntrasisGisTable.IntrasisObjectTableType = intrasisGisTable.IntrasisObjectTableType.ConvertToNew();
+            newIntrasisGisTable.IntrasisObjectTableType = intrasisGisTable.ZentafenObjectTableType.ConvertToNew();
 
             newIntrasisGisTable.StorageIds = intrasisGisTable.StorageIds;
 
@@ -427,7 +429,7 @@ namespace Zentafen.Project
 
             newSummationObjectTable.Source = summationObjectTable.Source.ConvertToNew(summationObjectTable, gisLayer, dbSession);
 
-            newSummationObjectTable.IntrasisObjectTableType = summationObjectTable.IntrasisObjectTableType.ConvertToNew();
+            newSummationObjectTable.IntrasisObjectTableType = summationObjectTable.ZentafenObjectTableType.ConvertToNew();
             newSummationObjectTable.StorageIds = summationObjectTable.StorageIds;
 
 
@@ -616,13 +618,13 @@ namespace Zentafen.Project
 
                 if (intrasisGisTable != null)
                 {
-                    if (intrasisGisTable.IntrasisObjectTableType == ProjectConversion.Tables.ZentafenObjectTableType.Class)
+                    if (intrasisGisTable.ZentafenObjectTableType == ProjectConversion.Tables.ZentafenObjectTableType.Class)
                     {
                         // A Class or SubClass table is assumed to have at least one storage id,
                         // and the first one is taken. An empty list throws here.
                         classId = intrasisGisTable.StorageIds[0];
                     }
-                    else if (intrasisGisTable.IntrasisObjectTableType == ProjectConversion.Tables.ZentafenObjectTableType.SubClass)
+                    else if (intrasisGisTable.ZentafenObjectTableType == ProjectConversion.Tables.ZentafenObjectTableType.SubClass)
                     {
                         subClassId = intrasisGisTable.StorageIds[0];
                         // The class comes from the subclass's parent. It stays null when the
