@@ -82,7 +82,7 @@ namespace Zentafen.Project.Scene
         }
 
 
-        [DataMember]
+        [DataMember(Name = "IntrasisDataTable")]
         public ZentafenDataTable ZentafenDataTable { get; set; }
 
         public sealed override void RefreshTableFromSource(bool forceInMemory = false)
