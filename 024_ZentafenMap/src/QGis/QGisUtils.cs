@@ -1,10 +1,8 @@
 using Zentafen.Db.Common;
-using Zentafen.Gpkg;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
-using Zentafen.Platform;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Npgsql;
@@ -39,7 +37,7 @@ namespace Zentafen.Map.QGis
             return string.Join(",", colors);
         }
 
-        public static uint QGisColorToUint(string qgisColor)
+        public static uint QGisColorToUint(this string qgisColor)
         {
             if (string.IsNullOrEmpty(qgisColor))
                 return 0;

@@ -14,6 +14,7 @@ using Zentafen.SystemUtils;
 using Npgsql;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
+using Zentafen.Db.Common.Interfaces;
 using Zentafen.DbModel.Entities;
 using Event = Zentafen.DbModel.Entities.Event;
 using Object = Zentafen.DbModel.Entities.Object;
@@ -79,9 +80,12 @@ namespace Zentafen.Common
 			{
 				connection.Open();
 			}
+			// NHibernate and the raw Npgsql commands get the connection inside the retry wrapper.
+			if (connection is ReliableNpgsqlConnection reliableConnection)
+				connection = reliableConnection.GetInternalConnection();
 			_connection = connection as NpgsqlConnection;
 			_NHibernateSession = NHibernateHelper.OpenSession(connection);
-			_NHibernateSession.FlushMode = flushMode;
+			_NHibernateSession.FlushMode = (global::NHibernate.FlushMode)flushMode;
 			MetaDAO = new MetaDAO(_NHibernateSession, this);
 			DataDAO = new DataDAO(_NHibernateSession, this);
 			if (importSession)
@@ -322,6 +326,10 @@ namespace Zentafen.Common
 				}
 				return (T)(object)_slClassDefs[id];
 			}
+			// Callers ask by interface (IClassDef, IObject, ...): the session gets the entity that implements it.
+			var entityName = typeof(T).IsInterface ? ((global::NHibernate.Engine.ISessionFactoryImplementor)NHibernateHelper.GetSessionFactory()).GetImplementors(typeof(T).AssemblyQualifiedName).FirstOrDefault() : null;
+			if (entityName != null)
+				return (T)(_NHibernateSession != null ? _NHibernateSession.Get(entityName, id) : _statelessSession.Get(entityName, id));
 			return (_NHibernateSession != null ? _NHibernateSession.Get<T>(id) : _statelessSession.Get<T>(id));
 		}
 
@@ -575,7 +583,7 @@ namespace Zentafen.Common
 		/// </summary>
 		public void SetBinaryValue(int attributeId, byte[] value)
 		{
-			NpgsqlCommand command = null;
+			DbCommand command = null;
 			try
 			{
 				command = MakeSetBinaryValueCommand();
@@ -606,9 +614,9 @@ namespace Zentafen.Common
 		/// Parameters are positional: index 0 is the bytea value and index 1 is the attribute id,
 		/// as SetBinaryValue relies on.
 		/// </summary>
-		public NpgsqlCommand MakeSetBinaryValueCommand()
+		public ReliableNpgsqlCommand MakeSetBinaryValueCommand()
 		{
-			var command = new NpgsqlCommand("UPDATE \"BinaryAttributeValue\" SET \"Value\" = @1  WHERE \"AttributeId\" = @2", _connection);
+			var command = new ReliableNpgsqlConnection(_connection, new DatabaseRetryPolicy(4, 5)).CreateDbCommand("UPDATE \"BinaryAttributeValue\" SET \"Value\" = @1  WHERE \"AttributeId\" = @2");
 			var param1 = new NpgsqlParameter("@1", NpgsqlTypes.NpgsqlDbType.Bytea);
 			command.Parameters.Add(param1);
 			var param2 = new NpgsqlParameter("@2", NpgsqlTypes.NpgsqlDbType.Integer);
@@ -630,7 +638,7 @@ namespace Zentafen.Common
 					query = "SELECT a.\"AttributeId\", bav.\"MimeType\" FROM \"Object\" o JOIN \"Attribute\" a ON o.\"ObjectId\" = a.\"ObjectId\" JOIN \"BinaryAttributeValue\" bav ON a.\"AttributeId\" = bav.\"AttributeId\" AND bav.\"Value\" IS NOT NULL" + ";";
 				}
 				var valueCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = valueCommand.ExecuteReader();
+				using NpgsqlDataReader reader = valueCommand.ExecuteReader();
 				return ReadIdAndStringMapping(reader);
 			}
 			catch (Exception e)
@@ -664,19 +672,19 @@ namespace Zentafen.Common
 		public IList<IAttribute> GetExistingBlobs(IObject obj, BLOBType blobType)
 		{
 			List<IAttribute> retVal = obj.Attributes.Where(a => a.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB).ToList();
-			if (blobType == BLOBType.ALL)
+			if (blobType == BLOBType.All)
 			{
 				return retVal;
 			}
-			// This is null if the lookup fails, and then the IMAGE and OTHER filters throw on
+			// This is null if the lookup fails, and then the Image and Document filters throw on
 			// ContainsKey.
 			var slAttrIdMimeTypes = ListAttributesWithBinaryValue(obj.ObjectId);
 			int thumbnailMetaId = SysDefs.GetMetaId(SystemDefinitions.AttributeThumbnailMetaId);
-			if (blobType == BLOBType.IMAGE)
+			if (blobType == BLOBType.Image)
 			{
 				return retVal.Where(a => a.AttributeDef.MetaId != thumbnailMetaId && slAttrIdMimeTypes.ContainsKey(a.AttributeId) && MimeTypes.IsSupportedImageMimeType(slAttrIdMimeTypes[a.AttributeId])).ToList();
 			}
-			if (blobType == BLOBType.OTHER)
+			if (blobType == BLOBType.Document)
 			{
 				return retVal.Where(a => a.AttributeDef.MetaId != thumbnailMetaId && slAttrIdMimeTypes.ContainsKey(a.AttributeId) && !MimeTypes.IsSupportedImageMimeType(slAttrIdMimeTypes[a.AttributeId])).ToList();
 			}
@@ -1095,27 +1103,27 @@ namespace Zentafen.Common
 			{
 				switch (geoObjectDef.GeoObjectType)
 				{
-					case GeoObjectType.POINT:
+					case GeoObjectType.Point:
 						// ST_GeometryType returns names like ST_Point. A plain LIKE '%ST_Point%'
 						// would also match ST_MultiPoint, so the MULTIPOINT case has its own,
 						// narrower pattern.
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%ST_Point%'";
 						break;
-					case GeoObjectType.MULTIPOINT:
+					case GeoObjectType.Multipoint:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%ST_MultiPoint%'";
 						break;
-					case GeoObjectType.LINE:
+					case GeoObjectType.Polyline:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%Line%'";
 						break;
-					case GeoObjectType.POLYGON:
+					case GeoObjectType.Polygon:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%Polygon%'";
 						break;
-					case GeoObjectType.POLYGONSYMBOL:
+					case GeoObjectType.Square:
 						// POLYGONSYMBOL narrows polygons to symbols whose GeoDefId is this geo
 						// object definition.
 						geoTypeWhere = $" AND ST_GeometryType(go.the_geom) like '%Polygon%' AND go.\"SymbolId\" IN (SELECT \"SymbolId\" from \"SymbolDef\" WHERE \"GeoDefId\" = {geoObjectDef.MetaId})";
 						break;
-					case GeoObjectType.RASTER:
+					case GeoObjectType.Raster:
 						geoTypeWhere = " AND go.the_raster is NOT NULL";
 						break;
 				}
@@ -1137,22 +1145,22 @@ namespace Zentafen.Common
 			{
 				switch (geoObjectDef.GeoObjectType)
 				{
-					case GeoObjectType.POINT:
+					case GeoObjectType.Point:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%ST_Point%'";
 						break;
-					case GeoObjectType.MULTIPOINT:
+					case GeoObjectType.Multipoint:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%ST_MultiPoint%'";
 						break;
-					case GeoObjectType.LINE:
+					case GeoObjectType.Polyline:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%Line%'";
 						break;
-					case GeoObjectType.POLYGON:
+					case GeoObjectType.Polygon:
 						geoTypeWhere = " AND ST_GeometryType(go.the_geom) like '%Polygon%'";
 						break;
-					case GeoObjectType.POLYGONSYMBOL:
+					case GeoObjectType.Square:
 						geoTypeWhere = $" AND ST_GeometryType(go.the_geom) like '%Polygon%' AND go.\"SymbolId\" IN (SELECT \"SymbolId\" from \"SymbolDef\" WHERE \"GeoDefId\" = {geoObjectDef.MetaId})";
 						break;
-					case GeoObjectType.RASTER:
+					case GeoObjectType.Raster:
 						geoTypeWhere = " AND go.the_raster is NOT NULL";
 						break;
 				}
@@ -1352,7 +1360,7 @@ namespace Zentafen.Common
 			try
 			{
 				NpgsqlCommand originsCommand = new NpgsqlCommand("SELECT \"ObjectId\", \"PublicId\" FROM \"Object\" WHERE \"ObjectId\" IN (SELECT DISTINCT \"Origin\" FROM \"Object\" WHERE \"Origin\" IS NOT NULL);", _connection);
-				NpgsqlDataReader reader = originsCommand.ExecuteReader();
+				using NpgsqlDataReader reader = originsCommand.ExecuteReader();
 				return ReadIdMapping(reader);
 			}
 			catch (Exception e)
@@ -1378,7 +1386,7 @@ namespace Zentafen.Common
 				// condition, or nothing.
 				String query = Resources.Select_CreateObjectInfo.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadDateTimeInfos(reader);
 			}
 			catch (Exception e)
@@ -1395,7 +1403,7 @@ namespace Zentafen.Common
 				var classClause = classId.HasValue ? $"and o.\"ClassId\" = {classId}" : string.Empty;
 				String query = Resources.Select_LastEditObjectInfo.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadDateTimeInfos(reader);
 			}
 			catch (Exception e)
@@ -1415,7 +1423,7 @@ namespace Zentafen.Common
 				string classClause = classId != null ? $"{thumbnailMetaId} and o.\"ClassId\" = {classId}" : $"{thumbnailMetaId}";
 				String query = Resources.Select_ObjectsWithBlobAttributes.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadPublicIds(reader);
 			}
 			catch (Exception e)
@@ -1432,7 +1440,7 @@ namespace Zentafen.Common
 				string classClause = classId != null ? $"AND o.\"ClassId\" = {classId}" : string.Empty;
 				String query = Resources.Select_ObjectsWithFreeTextAttributes.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadPublicIds(reader);
 			}
 			catch (Exception e)
@@ -1463,7 +1471,7 @@ namespace Zentafen.Common
 					sql = $"SELECT o.\"PublicId\", go.\"ObjectId\" from \"GeoObject\" go join \"GeoRel\" gr on go.\"ObjectId\" = gr.\"GeoObjectId\" AND go.the_raster is not null join \"Object\" o on gr.\"ObjectId\" = o.\"ObjectId\" AND o.\"ClassId\" = {classId.Value}{objectIdsWhere}";
 				}
 				NpgsqlCommand objectCommand = new NpgsqlCommand(sql, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadRasterIds(reader);
 			}
 			catch (Exception e)
@@ -1479,7 +1487,7 @@ namespace Zentafen.Common
 			{
 				String sql = "SELECT o.\"PublicId\", go.\"ObjectId\" from \"GeoObject\" go JOIN \"GeoRel\" gr on go.\"ObjectId\" = gr.\"GeoObjectId\" AND go.the_raster is not null join \"Object\" o on gr.\"ObjectId\" = o.\"ObjectId\";";
 				NpgsqlCommand objectCommand = new NpgsqlCommand(sql, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadRasterIds(reader);
 			}
 			catch (Exception e)
@@ -1504,7 +1512,7 @@ namespace Zentafen.Common
 				NpgsqlCommand geoObjectCommand = new NpgsqlCommand(sql, _connection);
 				// SequentialAccess requires the columns to be read in order, which
 				// ReadGeoObjectRasters does.
-				NpgsqlDataReader reader = geoObjectCommand.ExecuteReader(CommandBehavior.SequentialAccess);
+				using NpgsqlDataReader reader = geoObjectCommand.ExecuteReader(CommandBehavior.SequentialAccess);
 				return ReadGeoObjectRasters(reader);
 			}
 			catch (Exception e)
@@ -1574,7 +1582,7 @@ namespace Zentafen.Common
 				var classClause = classId != null ? $"AND o.\"ClassId\" = {classId}" : string.Empty;
 				String query = Resources.Select_ObjectsParentRelationCounts.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadRelationCounts(reader);
 			}
 			catch (Exception e)
@@ -1591,7 +1599,7 @@ namespace Zentafen.Common
 				var classClause = classId != null ? $"AND o.\"ClassId\" = {classId}" : string.Empty;
 				String query = Resources.Select_ObjectsChildRelationCounts.Replace("_0_", classClause);
 				NpgsqlCommand objectCommand = new NpgsqlCommand(query, _connection);
-				NpgsqlDataReader reader = objectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = objectCommand.ExecuteReader();
 				return ReadRelationCounts(reader);
 			}
 			catch (Exception e)
@@ -1606,7 +1614,7 @@ namespace Zentafen.Common
 			try
 			{
 				NpgsqlCommand geoObjectCommand = new NpgsqlCommand(String.Format(Resources.Select_GeoObjectIdToObjectIdMappings, string.Join(",", objectIds.ToArray())), _connection);
-				NpgsqlDataReader reader = geoObjectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = geoObjectCommand.ExecuteReader();
 				return ReadIdMapping(reader);
 			}
 			catch (Exception e)
@@ -1621,7 +1629,7 @@ namespace Zentafen.Common
 			try
 			{
 				NpgsqlCommand geoObjectCommand = new NpgsqlCommand(String.Format(Resources.Select_RasterObjectInfos, string.Join(",", geoObjectIds.ToArray())), _connection);
-				NpgsqlDataReader reader = geoObjectCommand.ExecuteReader();
+				using NpgsqlDataReader reader = geoObjectCommand.ExecuteReader();
 				return ReadRasterObjectInfos(reader);
 			}
 			catch (Exception e)
@@ -1637,7 +1645,7 @@ namespace Zentafen.Common
 			var retVal = new SortedList<int, string>();
 			using (NpgsqlCommand classCommand = new NpgsqlCommand("SELECT cd.\"MetaId\", d.\"Name\" FROM \"ClassDef\" cd inner join \"Definition\" d on cd.\"MetaId\" = d.\"MetaId\"", _connection))
 			{
-				NpgsqlDataReader reader = classCommand.ExecuteReader();
+				using NpgsqlDataReader reader = classCommand.ExecuteReader();
 				while (reader.Read())
 				{
 					var metaId = reader.GetInt32(0);
@@ -1771,11 +1779,8 @@ namespace Zentafen.Common
 					return retVal;
 				}
 				int ordinalPublicId = reader.GetOrdinal("PublicId");
-				int ordinalDateTime = reader.GetOrdinal("min");
-				// GetOrdinal throws for a missing column rather than returning -1, so the fallback
-				// to "max" only applies if it returns -1. The exception is logged and null is
-				// returned.
-				ordinalDateTime = ordinalDateTime != -1 ? ordinalDateTime : reader.GetOrdinal("max");
+				// The time column is "min" (created) or "max" (last edit); GetOrdinal throws for a missing name.
+				int ordinalDateTime = Enumerable.Range(0, reader.FieldCount).First(i => reader.GetName(i) is "min" or "max");
 				int ordinalObjectId = reader.GetOrdinal("ObjectId");
 				while (reader.Read())
 				{
