@@ -300,7 +300,7 @@ public static class AttributeExtensions
     /// True for "-1", "true", "yes" (case-insensitive) or the localised Yes text; any other
     /// non-blank string gives false.
     /// </summary>
-    public static bool? StringToBool(this string value)
+    public static bool? StringToBool(string value)
     {
         if (string.IsNullOrWhiteSpace(value))
             return null;

@@ -1451,7 +1451,7 @@ namespace Zentafen.Project.Tables
                                     // parsed counts as No.
                                     if (FilterAttribute.AttributeDef.ZentafenDataType == ZentafenDataType.Boolean)
                                     {
-                                        bool? val32 = filterAttributeValue.StringToBool();
+                                        bool? val32 = AttributeExtensions.StringToBool(filterAttributeValue);
                                         filterAttributeValue = val32 != null && val32.Value
                                             ? Strings.Yes
                                             : Strings.No;
@@ -1523,7 +1523,7 @@ namespace Zentafen.Project.Tables
                                     filterAttributeValue = attr.AttributeValues.First().Value;
                                     if (FilterAttribute.AttributeDef.ZentafenDataType == ZentafenDataType.Boolean)
                                     {
-                                        bool? val32 = filterAttributeValue.StringToBool();
+                                        bool? val32 = AttributeExtensions.StringToBool(filterAttributeValue);
                                         filterAttributeValue = val32 != null && val32.Value
                                             ? Strings.Yes
                                             : Strings.No;
