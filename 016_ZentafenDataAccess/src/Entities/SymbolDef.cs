@@ -108,10 +108,10 @@ namespace Zentafen.DataAccess.Entities
                 // to default and throws.
                 case GeoObjectType.Point
                     when symbolType == SymbolType.SimpleMarkerSymbol || symbolType == SymbolType.CharacterMarkerSymbol:
-                case (GeoObjectType.Line or GeoObjectType.MultiLine)
+                case (GeoObjectType.Polyline or GeoObjectType.MultiLine)
                     when symbolType == SymbolType.SimpleLineSymbol || symbolType == SymbolType.CharacterMarkerSymbol:
-                case not (GeoObjectType.Point or GeoObjectType.Line or GeoObjectType.MultiLine)
-                    when symbolType == SymbolType.SimpleFillSymbol || symbolType == SymbolType.PictureMarkerSymbol || symbolType == SymbolType.CharacterMarkerSymbol:
+                case not (GeoObjectType.Point or GeoObjectType.Polyline or GeoObjectType.MultiLine)
+                    when symbolType == SymbolType.SimpleFillSymbol || symbolType == SymbolType.PictureFillSymbol || symbolType == SymbolType.CharacterMarkerSymbol:
                     break;
                 default:
                     throw new ApplicationException("Geometry Type " + geoObjectDef.Type + " can't be combined with SymbolType: " + symbolType);
@@ -512,7 +512,7 @@ namespace Zentafen.DataAccess.Entities
                 case GeoObjectType.Point: {
                     return SymbolType.SimpleMarkerSymbol.ToString();
                 }
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                 case GeoObjectType.MultiLine: {
                     return SymbolType.SimpleLineSymbol.ToString();
                 }
@@ -526,7 +526,7 @@ namespace Zentafen.DataAccess.Entities
                 case GeoObjectType.Point: {
                     return 0;
                 }
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                 case GeoObjectType.MultiLine: {
                     return 0;
                 }
@@ -544,7 +544,7 @@ namespace Zentafen.DataAccess.Entities
                 case GeoObjectType.MultiLine: {
                     return 1;
                 }
-                case GeoObjectType.Line: {
+                case GeoObjectType.Polyline: {
                     return 0;
                 }
                 default: {
@@ -558,7 +558,7 @@ namespace Zentafen.DataAccess.Entities
         /// </summary>
         public static int? GetDefaultBorderWidth(GeoObjectType geoType)
         {	switch (geoType) {
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                 case GeoObjectType.MultiLine: {
                     return 1;
                 }
@@ -569,7 +569,7 @@ namespace Zentafen.DataAccess.Entities
         }
         public static int? GetDefaultBorderColor(GeoObjectType geoType)
         {	switch (geoType) {
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                 case GeoObjectType.MultiLine: {
                     return 0;
                 }
@@ -767,12 +767,12 @@ namespace Zentafen.DataAccess.Entities
         /// </summary>
         public static string TypeName_SimpleMarkerSymbol = nameof(SymbolType.SimpleMarkerSymbol);
         public static string TypeName_CharacterMarkerSymbol = nameof(SymbolType.CharacterMarkerSymbol);
-        public static string TypeName_GalleryMarkerSymbol = nameof(SymbolType.GalleryMarkerSymbol);
-        public static string TypeName_PictureMarkerSymbol = nameof(SymbolType.PictureMarkerSymbol);
+        public static string TypeName_GalleryMarkerSymbol = "GalleryMarkerSymbol";
+        public static string TypeName_PictureMarkerSymbol = "PictureMarkerSymbol";
         public static string TypeName_SimpleLineSymbol = nameof(SymbolType.SimpleLineSymbol);
-        public static string TypeName_GalleryLineSymbol = nameof(SymbolType.GalleryLineSymbol);
+        public static string TypeName_GalleryLineSymbol = "GalleryLineSymbol";
         public static string TypeName_SimpleFillSymbol = nameof(SymbolType.SimpleFillSymbol);
-        public static string TypeName_GalleryFillSymbol = nameof(SymbolType.GalleryFillSymbol);
+        public static string TypeName_GalleryFillSymbol = "GalleryFillSymbol";
 
 
     }
