@@ -1,0 +1,60 @@
+// Stand-in for CefSharp's Cef (set-up and shut-down of the embedded Chromium), CefSettings,
+// AssemblyInfo and CefSharp.Core.ObjectFactory, and CefSharp.Wpf's ChromiumWebBrowser (with the
+// touch-support variant): no Chromium runs here, the browser is an empty control.
+using System.Windows.Controls;
+
+namespace CefSharp
+{
+    public static class Cef
+    {
+        public static bool IsInitialized { get; private set; }
+
+        public static bool Initialize(CefSettingsBase settings)
+        {
+            IsInitialized = true;
+            return true;
+        }
+
+        public static void RunMessageLoop()
+        {
+        }
+
+        public static void Shutdown()
+        {
+            IsInitialized = false;
+        }
+    }
+
+    public abstract class CefSettingsBase
+    {
+    }
+
+    public static class AssemblyInfo
+    {
+    }
+}
+
+namespace CefSharp.Core
+{
+    public static class ObjectFactory
+    {
+    }
+}
+
+namespace CefSharp.Wpf
+{
+    public class CefSettings : CefSettingsBase
+    {
+    }
+
+    public class ChromiumWebBrowser : ContentControl
+    {
+    }
+}
+
+namespace CefSharp.Wpf.Experimental
+{
+    public class ChromiumWebBrowserWithTouchSupport : ChromiumWebBrowser
+    {
+    }
+}
