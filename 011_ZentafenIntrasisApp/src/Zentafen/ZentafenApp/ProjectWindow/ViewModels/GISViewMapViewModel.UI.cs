@@ -9,10 +9,10 @@ using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Imaging;
-using Zentafen.ZentafenApp.Components.Map;
-using Zentafen.ZentafenApp.Components.Map.ViewModels;
-using Zentafen.ZentafenApp.Docking;
-using Zentafen.ZentafenApp.Map;
+using Zentafen.IntrasisApp.Components.Map;
+using Zentafen.IntrasisApp.Components.Map.ViewModels;
+using Zentafen.IntrasisApp.Docking;
+using Zentafen.IntrasisApp.Map;
 using Zentafen.Map;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
@@ -30,7 +30,7 @@ using Zentafen.UIComponents.Dialogs;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.LibSymbol.Utils;
 
-namespace Zentafen.ZentafenApp.ProjectWindow.ViewModels
+namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 {
     public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
     {

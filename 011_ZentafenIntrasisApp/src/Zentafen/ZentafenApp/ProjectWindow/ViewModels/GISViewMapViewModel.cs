@@ -1,8 +1,8 @@
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Geometry;
-using Zentafen.ZentafenApp.Components.Map;
-using Zentafen.ZentafenApp.Docking;
+using Zentafen.IntrasisApp.Components.Map;
+using Zentafen.IntrasisApp.Docking;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map;
 using Zentafen.Map.Entities;
@@ -32,7 +32,7 @@ using System.Windows.Forms;
 using AxMapWinGIS;
 using Timer = System.Timers.Timer;
 
-namespace Zentafen.ZentafenApp.ProjectWindow.ViewModels
+namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 {
 public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
 {

@@ -1,7 +1,7 @@
 using Zentafen.Translations;
 using Zentafen.UIBase.Components;
 
-namespace Zentafen.ZentafenApp.Wizards.AddData.ViewModels;
+namespace Zentafen.IntrasisApp.Wizards.AddData.ViewModels;
 
 public class Step1ViewModel : WizardStepBaseViewModel
 {

@@ -9,7 +9,7 @@ using Zentafen.UIBase.Components;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.OpenFile;
 
-namespace Zentafen.ZentafenApp.Wizards.AddData.ViewModels;
+namespace Zentafen.IntrasisApp.Wizards.AddData.ViewModels;
 
 public class Step2ViewModel : WizardStepBaseViewModel
 {

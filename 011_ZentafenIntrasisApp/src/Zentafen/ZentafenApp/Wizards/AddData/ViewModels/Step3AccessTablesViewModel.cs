@@ -10,7 +10,7 @@ using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase.Components;
 
-namespace Zentafen.ZentafenApp.Wizards.AddData.ViewModels;
+namespace Zentafen.IntrasisApp.Wizards.AddData.ViewModels;
 
 public class Step3AccessTablesViewModel : WizardStepBaseViewModel
 {

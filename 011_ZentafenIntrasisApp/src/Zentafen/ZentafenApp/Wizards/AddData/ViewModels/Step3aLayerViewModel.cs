@@ -7,7 +7,7 @@ using Zentafen.Db.Common;
 using Zentafen.Translations;
 using Zentafen.UIBase.Components;
 
-namespace Zentafen.ZentafenApp.Wizards.AddData.ViewModels;
+namespace Zentafen.IntrasisApp.Wizards.AddData.ViewModels;
 
 public class Step3aLayerViewModel : WizardStepBaseViewModel, IStep3ViewModel
 {
