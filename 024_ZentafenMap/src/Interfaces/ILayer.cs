@@ -2,7 +2,6 @@ using Zentafen.Map.Enums;
 using AxMapWinGIS;
 using Zentafen.Map.Map;
 using MapWinGIS;
-using static Zentafen.Map.Map.AttachableMapWpfControl;
 
 
 namespace Zentafen.Map.Interfaces;
