@@ -7,6 +7,7 @@ using Zentafen.Map.Map;
 using GeometryType = Zentafen.Db.Common.Entities.GeometryType;
 using GeoObjectType = Zentafen.Db.Common.GeoObjectType;
 using System.Collections.Generic;
+using MapWinGIS;
 using System.Drawing;
 using NetTopologySuite.Geometries;
 

@@ -394,7 +394,7 @@ namespace Zentafen.Map.Map
         public void Refresh() => Map?.Redraw();
 
         /// <summary>Raises OnSelectionChanged for a selection the program changed.</summary>
-        public void FireSelectionChanged(object sender, SelectionChangedEventArgs e) =>
+        public void FireSelectionChanged(object sender, Events.SelectionChangedEventArgs e) =>
             OnSelectionChanged?.Invoke(sender, new _DMapEvents_SelectionChangedEvent(e.LayerHandle));
 
         /// <summary>Writes the map's layers (position, handle, name) to the debug log.</summary>
