@@ -14,10 +14,10 @@ namespace Zentafen.Project.Tables
 {
 	[Serializable()]
 	[XmlRoot(Namespace = "http://www.heritage.example/Intrasis")]
-	[XmlInclude(typeof(IntrasisDataTable))]
+	[XmlInclude(typeof(ZentafenDataTable))]
 	[DataContract(Name = "ChildRelationsTable", Namespace = "http://www.heritage.example/Intrasis")]
-	[KnownType(typeof(IntrasisDataTable))]
-	public sealed class ChildRelationsTable : IntrasisDataTable
+	[KnownType(typeof(ZentafenDataTable))]
+	public sealed class ChildRelationsTable : ZentafenDataTable
 	{
 		#region Private fields
 
@@ -156,7 +156,7 @@ namespace Zentafen.Project.Tables
 				InitFields(TableFieldProperties, DbSession, HasLayer);
 			}
 
-			HasIntrasisIdColumn = true;
+			HasZentafenIdColumn = true;
 
 			List<IAttributeDef> attributeDefs = null;
 
@@ -230,7 +230,7 @@ namespace Zentafen.Project.Tables
 
 		public override void RefreshTableFromSource(bool forceInMemory = false)
 		{
-			HasIntrasisIdColumn = true;
+			HasZentafenIdColumn = true;
 			// Entities are unloaded only if a table was built before. They are then always
 			// reloaded and the relations fetched again before the base refresh.
 			bool wasLoaded = GisTableData.Table != null;

@@ -7,7 +7,6 @@ using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
-using Zentafen.Project.Properties;
 using Zentafen.Project.Serialization;
 using MapWinGIS;
 using System;
@@ -23,20 +22,20 @@ namespace Zentafen.Project.Tables
     /// SQL query on the GIS database.
     /// </summary>
     [Serializable]
-    [XmlRoot(Namespace = IntrasisSerializer.IntrasisNamespace)]
-    [DataContract(Name = "IntrasisGISTable", Namespace = IntrasisSerializer.IntrasisNamespace)]
-    public class IntrasisGISTable : GISTable, ICloneableTable
+    [XmlRoot(Namespace = ZentafenSerializer.IntrasisNamespace)]
+    [DataContract(Name = "IntrasisGISTable", Namespace = ZentafenSerializer.IntrasisNamespace)]
+    public class ZentafenGISTable : GISTable, ICloneableTable
     {
         private GisDb _gisDb;
 
-        internal IntrasisGISTable()
+        internal ZentafenGISTable()
         {
             // needed by serializer
         }
 
-        public IntrasisGISTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string name,
+        public ZentafenGISTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string name,
              List<int> storageIds, IntrasisObjectTableType tableType, bool asOtherDb = false)
-            : base(dynamicFactory, name, TableDataUtils.GetGisSource(dbSession, tableType, name), TableType.IntrasisGISTable)
+            : base(dynamicFactory, name, TableDataUtils.GetGisSource(dbSession, tableType, name), TableType.ZentafenGISTable)
         {
             this.Source.AsOtherDb = asOtherDb;
             this.IntrasisObjectTableType = tableType;
@@ -90,9 +89,9 @@ namespace Zentafen.Project.Tables
             Initialize(dynamicFactory, dbaSession);
         }
 
-        public IntrasisGISTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string name,
+        public ZentafenGISTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string name,
              GisSource source, List<int> storageIds, IntrasisObjectTableType tableType)
-            : base(dynamicFactory, name, source, TableType.IntrasisGISTable)
+            : base(dynamicFactory, name, source, TableType.ZentafenGISTable)
         {
             this.IntrasisObjectTableType = tableType;
             // Here the given source is trusted for class ids; only the id filter is overwritten.
@@ -107,8 +106,8 @@ namespace Zentafen.Project.Tables
         /// Copy constructor used by Clone(string): it clones the source, field properties and
         /// joins, but shares StorageIds, class definitions and the linked table with the original.
         /// </summary>
-        private IntrasisGISTable(IDynamicFactory dynamicFactory, IntrasisGISTable table, string name) :
-            base(dynamicFactory, name, (GisSource)table.Source.Clone(), TableType.IntrasisGISTable)
+        private ZentafenGISTable(IDynamicFactory dynamicFactory, ZentafenGISTable table, string name) :
+            base(dynamicFactory, name, (GisSource)table.Source.Clone(), TableType.ZentafenGISTable)
         {
             this.IntrasisObjectTableType = table.IntrasisObjectTableType;
             this.StorageIds = table.StorageIds;
@@ -134,10 +133,10 @@ namespace Zentafen.Project.Tables
 
         public override void RefreshTableFromSource(bool forceInMemory = false)
         {
-            // IntrasisDataTable subclasses keep their own id-column flag.
-            if (this is not IntrasisDataTable)
+            // ZentafenDataTable subclasses keep their own id-column flag.
+            if (this is not ZentafenDataTable)
             {
-                this.HasIntrasisIdColumn = !this.Source.AsOtherDb;
+                this.HasZentafenIdColumn = !this.Source.AsOtherDb;
             }
 
             // A null GIS database marks a table restored by the serializer, so the database and
@@ -176,9 +175,9 @@ namespace Zentafen.Project.Tables
 
         public override void CloneTo(GISTable cloneTarget, ref SortedList<string, string> slTableIdMapping)
         {
-            if (cloneTarget is not IntrasisGISTable newTable)
+            if (cloneTarget is not ZentafenGISTable newTable)
             {
-                throw new ApplicationException("Wrong table type, cloneTarget is not of type IntrasisGISTable!");
+                throw new ApplicationException("Wrong table type, cloneTarget is not of type ZentafenGISTable!");
             }
 
             newTable.IntrasisObjectTableType = this.IntrasisObjectTableType;
@@ -200,7 +199,7 @@ namespace Zentafen.Project.Tables
             newTable.TableName = this.TableName;
             newTable.Source = this.Source.Clone() as GisSource;
             newTable.HasLayer = this.HasLayer;
-            newTable.HasIntrasisIdColumn = this.HasIntrasisIdColumn;
+            newTable.HasZentafenIdColumn = this.HasZentafenIdColumn;
             newTable.DbSession = this.DbSession;
 
 
@@ -208,14 +207,14 @@ namespace Zentafen.Project.Tables
 
         public override GISTable Clone(ref SortedList<string, string> slTableIdMapping)
         {
-            var newTable = new IntrasisGISTable();
+            var newTable = new ZentafenGISTable();
 
             slTableIdMapping.Add(this.TableId, newTable.TableId);
             newTable.Type = this.Type;
             newTable.TableName = this.TableName;
             newTable.Source = this.Source.Clone() as GisSource;
             newTable.HasLayer = this.HasLayer;
-            newTable.HasIntrasisIdColumn = this.HasIntrasisIdColumn;
+            newTable.HasZentafenIdColumn = this.HasZentafenIdColumn;
             newTable.DbSession = this.DbSession;
             newTable.LinkedTableId = LinkedTableId;
             newTable.LinkField = this.LinkField.Key == null || this.LinkField.Value == null ? default(KeyValuePair<string, string>) : new KeyValuePair<string, string>(this.LinkField.Key, this.LinkField.Value);
@@ -234,7 +233,7 @@ namespace Zentafen.Project.Tables
 
         public object Clone(string tableName)
         {
-            var newTable = new IntrasisGISTable(this._dynamicFactory, this, tableName);
+            var newTable = new ZentafenGISTable(this._dynamicFactory, this, tableName);
 
             return newTable;
         }

@@ -15,10 +15,10 @@ namespace Zentafen.Project.Tables;
 
 [Serializable]
 [XmlRoot(Namespace = "http://www.heritage.example/Intrasis")]
-[XmlInclude(typeof(IntrasisDataTable))]
+[XmlInclude(typeof(ZentafenDataTable))]
 [DataContract(Name = "SummarizeTable", Namespace = "http://www.heritage.example/Intrasis")]
-[KnownType(typeof (IntrasisDataTable))]
-public class SummarizeTable : IntrasisDataTable
+[KnownType(typeof (ZentafenDataTable))]
+public class SummarizeTable : ZentafenDataTable
 {
     private bool _initialized;
     /// <summary>
@@ -57,7 +57,7 @@ public class SummarizeTable : IntrasisDataTable
     {
         // This is cleared before the base refresh, which would otherwise expect an id column this
         // derived table does not have.
-        HasIntrasisIdColumn = false;
+        HasZentafenIdColumn = false;
         base.RefreshTableFromSource(forceInMemory);
     }
 
@@ -160,7 +160,7 @@ public class SummarizeTable : IntrasisDataTable
         if(tableFieldProperties.ExternalFields.Count != 0)
             return;
 
-        HasIntrasisIdColumn = false;
+        HasZentafenIdColumn = false;
 
         tableFieldProperties.BaseInitialization(dbSession, true, false);
         this.TableFieldProperties.ExternalFields.Add(new TableField(GroupField.Name, true, GroupField.DataType, GroupField.Alias, 32));
