@@ -45,7 +45,7 @@ namespace Zentafen.Map.Entities
 		    Name = ogrLayer?.Name;
 		    UniqueId = Guid.NewGuid().ToString();
 		    SourceId = null;
-		    GeoObjectType = ogrLayer?.ActiveShapeType.ToGeoObjectType() ?? GeoObjectType.Undefined;
+		    GeoObjectType = ogrLayer?.ActiveShapeType.ToGeoObjectType() ?? GeoObjectType.NotSet;
 		    HideFromToc = hideFromToc;
 		    _visible = visible;
 
