@@ -391,6 +391,56 @@ namespace Zentafen.Map.Map
 
         #endregion
 
+        #region Scale and selection
+
+        /// <summary>Map units per pixel across the map's width.</summary>
+        public double GetInversePixelPerProjectionX() =>
+            Map == null || Map.Width <= 0 || Map.Extents == null ? 0 : Map.Extents.Width / Map.Width;
+
+        public double PixelToMapLength(double pixels) => pixels * GetInversePixelPerProjectionX();
+
+        /// <summary>A distance in pixels as map units, for a control of the given width (height).</summary>
+        public double PixelDistanceToMapDistanceX(double controlWidth, double pixels) =>
+            Map?.Extents == null || controlWidth <= 0 ? 0 : pixels * Map.Extents.Width / controlWidth;
+
+        public double PixelDistanceToMapDistanceY(double controlHeight, double pixels) =>
+            Map?.Extents == null || controlHeight <= 0 ? 0 : pixels * Map.Extents.Height / controlHeight;
+
+        /// <summary>The mouse tolerance (pixels) in map units.</summary>
+        public double GetSearchDistanceInMapUnits() => PixelToMapLength(MapSettings.MouseTolerance);
+
+        private IEnumerable<Shapefile> Shapefiles()
+        {
+            if (Map == null) yield break;
+            for (int pos = 0; pos < Map.NumLayers; pos++)
+                if (Map.get_Shapefile(Map.get_LayerHandle(pos)) is { } sf) yield return sf;
+        }
+
+        private Dictionary<Shapefile, bool> _storedSelectable;
+
+        /// <summary>Keeps every shapefile layer's Selectable flag for RestoreSelectable.</summary>
+        public void StoreSelectable() => _storedSelectable = Shapefiles().ToDictionary(sf => sf, sf => sf.Selectable);
+
+        public bool HaveStoredSelectable() => _storedSelectable != null;
+
+        public void RestoreSelectable()
+        {
+            if (_storedSelectable == null) return;
+            foreach (var (sf, selectable) in _storedSelectable) sf.Selectable = selectable;
+            _storedSelectable = null;
+        }
+
+        public int FeatureSelectionCount() => Shapefiles().Sum(sf => sf.NumSelected);
+
+        public bool HaveSelectedFeatures => FeatureSelectionCount() > 0;
+
+        public void ClearSelection()
+        {
+            foreach (var sf in Shapefiles()) sf.SelectNone();
+        }
+
+        #endregion
+
         public void Refresh() => Map?.Redraw();
 
         /// <summary>Raises OnSelectionChanged for a selection the program changed.</summary>
