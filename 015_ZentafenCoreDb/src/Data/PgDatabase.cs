@@ -45,6 +45,12 @@ public class PgTableSpace
     public long Oid { get; set; }
     public string Name { get; set; }
     public string Location { get; set; }
+
+    /// <summary>
+    /// The site folder of a tablespace made in its System/Database folder (DbManagerBase.CreateFolderTree);
+    /// null for a tablespace without a folder of its own (pg_default).
+    /// </summary>
+    public string GetSiteLocation() => string.IsNullOrEmpty(Location) ? null : System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(Location.TrimEnd('/', '\\')));
 }
 
 /// <summary>
