@@ -223,7 +223,12 @@ public class DbMgr : DbManagerBase
         try
         {
 
-            if (_connection.Database != database.Name)
+            if (_connection.State != ConnectionState.Open)
+            {
+                // A database that refused the login left the connection closed; open it anew here.
+                SetConnectionString(new NpgsqlConnectionStringBuilder(_connection.ConnectionString) { Database = database.Name }.ConnectionString);
+            }
+            else if (_connection.Database != database.Name)
             {
                 _connection.ChangeDatabase(database.Name);
             }
@@ -467,10 +472,11 @@ public class DbMgr : DbManagerBase
             #region combine result tables into one
             lock (_slResults)
             {
-                // First throws when no databases were given; rows from the other tables are
-                // imported into this first table.
-                var dtCombined = _slResults.Values.First();
-                foreach (var dt in _slResults.Values.Skip(1))
+                // First throws when no database answered; a failed query left a null table, which
+                // is skipped. Rows from the other tables are imported into this first table.
+                var tables = _slResults.Values.Where(dt => dt != null).ToList();
+                var dtCombined = tables.First();
+                foreach (var dt in tables.Skip(1))
                 {
                     foreach (DataRow dr in dt.Rows)
                     {

@@ -55,7 +55,16 @@ public class DbThreadPool : IDisposable
                 Interlocked.Decrement(ref _idle);
                 try
                 {
-                    DbMgr.AssignWorkerThread(Environment.CurrentManagedThreadId);
+                    // A worker whose connection cannot be made still runs the job, which then
+                    // reports its database and counts itself done.
+                    try
+                    {
+                        DbMgr.AssignWorkerThread(Environment.CurrentManagedThreadId);
+                    }
+                    catch (Exception ex)
+                    {
+                        Kernel32.DebugLog(ex.ToString());
+                    }
                     job();
                 }
                 catch (Exception ex)

@@ -1,0 +1,141 @@
+using Npgsql;
+using Xunit;
+using Zentafen.DatabaseSearch.Data;
+using Zentafen.DatabaseSearch.Properties;
+using Zentafen.Db.Common.Data;
+using Zentafen.Tests.DataCore;
+
+namespace Zentafen.Tests.DatabaseSearch
+{
+    /// <summary>
+    /// Two site databases made by the data-core code, each with one object; the first also holds
+    /// an invalid geometry drawn with the symbol of another class.
+    /// </summary>
+    public class TwoSites : IDisposable
+    {
+        public TwoSites()
+        {
+            Root = Directory.CreateTempSubdirectory("zentafen-search-").FullName;
+            var tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Names = new[] { "zt_srch_a_" + tag, "zt_srch_b_" + tag };
+            for (var i = 0; i < 2; i++)
+            {
+                SiteDatabase.Create(Server, Root, Names[i], "S" + i);
+                using var c = Server.Open(Names[i]);
+                new NpgsqlCommand($"INSERT INTO \"Definition\" (\"MetaId\", \"Name\") VALUES (1, 'Find'); INSERT INTO \"ObjectDef\" (\"MetaId\") VALUES (1);" +
+                    $"INSERT INTO \"ClassDef\" (\"MetaId\") VALUES (1); INSERT INTO \"Object\" (\"ObjectId\", \"ClassId\", \"PublicId\", \"Name\") VALUES (1, 1, 1, 'Find {i}');", c).ExecuteNonQuery();
+            }
+            using var a = Server.Open(Names[0]);
+            new NpgsqlCommand("INSERT INTO \"Definition\" (\"MetaId\", \"Name\") VALUES (8, 'Pit'); INSERT INTO \"ObjectDef\" (\"MetaId\") VALUES (8); INSERT INTO \"ClassDef\" (\"MetaId\") VALUES (8);" +
+                "INSERT INTO \"SymbolDef\" (\"SymbolId\", \"ClassId\") VALUES (5, 8); INSERT INTO \"Object\" (\"ObjectId\", \"ClassId\", \"PublicId\") VALUES (2, 1, 2);" +
+                "INSERT INTO \"GeoObject\" (\"ObjectId\", \"SymbolId\", the_geom) VALUES (3, 5, 'POLYGON((0 0, 1 1, 1 0, 0 1, 0 0))'), (4, NULL, 'POINT(1 1)');" +
+                "INSERT INTO \"GeoRel\" (\"ObjectId\", \"GeoObjectId\") VALUES (2, 3), (1, 4);", a).ExecuteNonQuery();
+        }
+
+        public PostgresFixture Server { get; } = new PostgresFixture();
+        public string Root { get; }
+        public string[] Names { get; }
+
+        /// <summary>
+        /// Logged in to the server as ConnectToServerDialogViewModel does, with a pool of worker
+        /// connections cloned from it.
+        /// </summary>
+        public DbMgr Connect()
+        {
+            var b = Server.Builder;
+            b.Database = "postgres";
+            b.PersistSecurityInfo = true;
+            b.Pooling = false;
+            DbMgr.Init();
+            DbMgr.ClearConnections();
+            var dbMgr = new DbMgr(b.ConnectionString, true);
+            dbMgr.MakeInitialDbMgr();
+            return dbMgr;
+        }
+
+        public void Dispose()
+        {
+            DbMgr.ClearConnections();
+            foreach (var name in Names)
+            {
+                SiteDatabase.Drop(Server, name);
+            }
+            Directory.Delete(Root, true);
+        }
+    }
+
+    [Collection("postgres")]
+    public class MultiDbSearchTests : IClassFixture<TwoSites>
+    {
+        private readonly TwoSites _sites;
+
+        public MultiDbSearchTests(TwoSites sites)
+        {
+            _sites = sites;
+        }
+
+        [Fact]
+        public void DetectedDatabases_SearchedInOneGo_GiveTheRowsOfEachWithItsName()
+        {
+            var dbMgr = _sites.Connect();
+            using var pool = new DbThreadPool(2, 4);
+
+            var found = dbMgr.DetectZentafenDatabases(pool, null, null);
+            Assert.Contains(_sites.Names[0], found.Keys);
+            Assert.Contains(_sites.Names[1], found.Keys);
+            Assert.DoesNotContain("postgres", found.Keys);
+
+            var dt = dbMgr.MulitDbExecute(pool, _sites.Names.Select(n => found[n]).ToList(), "SELECT o.\"Name\" FROM \"Object\" o WHERE o.\"Name\" IS NOT NULL", "{0}", null);
+            var rows = dt.Rows.Cast<System.Data.DataRow>().Select(r => r["Database"] + ":" + r["Name"]).OrderBy(s => s);
+            Assert.Equal(new[] { _sites.Names[0] + ":Find 0", _sites.Names[1] + ":Find 1" }, rows);
+            dbMgr.Close();
+        }
+
+        [Fact]
+        public void Presets_FindTheInvalidGeometryAndTheSymbolOfAnotherClass()
+        {
+            var dbMgr = _sites.Connect();
+            using var pool = new DbThreadPool(2, 2);
+            var databases = dbMgr.ListZentafenDatabases();
+            var sites = _sites.Names.Select(n => databases[n]).ToList();
+
+            var geometries = dbMgr.MulitDbExecute(pool, sites, Resources.Select_Invalid_Geometries, "{0}", null);
+            var bad = Assert.Single(geometries.Rows.Cast<System.Data.DataRow>());
+            Assert.Equal(_sites.Names[0], bad["Database"]);
+            Assert.Equal(2, bad["ObjectId"]);
+            Assert.Contains("Self-intersection", (string)bad["Reason"]);
+
+            var symbols = dbMgr.MulitDbExecute(pool, sites, Resources.Select_Invalid_Class_Symbols, "{0}", null);
+            Assert.Equal(5, Assert.Single(symbols.Rows.Cast<System.Data.DataRow>())["SymbolId"]);
+            dbMgr.Close();
+        }
+
+        [Fact]
+        public void DatabaseRefusingTheLogin_IsReported_AndTheOthersAreStillSearched()
+        {
+            var refused = _sites.Names[0];
+            var dbMgr = _sites.Connect();
+            var databases = dbMgr.ListZentafenDatabases();
+            using (var c = _sites.Server.Open())
+                new NpgsqlCommand($"ALTER DATABASE \"{refused}\" ALLOW_CONNECTIONS false", c).ExecuteNonQuery();
+            try
+            {
+                const string sql = "SELECT o.\"Name\" FROM \"Object\" o WHERE o.\"Name\" IS NOT NULL";
+
+                // One worker: the refused database and the next one share its connection.
+                using var pool = new DbThreadPool(1, 1);
+                var dt = dbMgr.MulitDbExecute(pool, _sites.Names.Select(n => databases[n]).ToList(), sql, "{0}", null);
+                Assert.Equal(_sites.Names[1], Assert.Single(dt.Rows.Cast<System.Data.DataRow>())["Database"]);
+
+                Assert.Null(dbMgr.Execute(out _, out var error, databases[refused], sql));
+                Assert.Contains("not currently accepting connections", error);
+                dbMgr.Close();
+            }
+            finally
+            {
+                using var c = _sites.Server.Open();
+                new NpgsqlCommand($"ALTER DATABASE \"{refused}\" ALLOW_CONNECTIONS true", c).ExecuteNonQuery();
+            }
+        }
+    }
+}
