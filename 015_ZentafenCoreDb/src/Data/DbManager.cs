@@ -219,6 +219,7 @@ public class DbManager : DbManagerBase
                                       _connection.PostgreSqlVersion);
       CreateUserAndGrantDatabaseAccess(dbName);
       session = sessionFactory.OpenIdfFileForDbInitialization(idfFile);
+      session.DbFacade.SysDefs.Load();
       // All seeded records are written in one transaction, so a half-seeded site, user or database
       // record is never committed.
       using (IDbTransaction tx = session.DbFacade.BeginTransaction(IsolationLevel.ReadCommitted))
