@@ -1,10 +1,7 @@
 using System.Windows.Controls;
 using Zentafen.DbModel;
 using Zentafen.DatabaseAdmin.ViewModels;
-using Zentafen.DbModel.Connection;
 using Zentafen.Db.Common;
-using Zentafen.Common.WPF;
-using Zentafen.UIComponents.Controls.Dialogs;
 using System.Windows;
 using Zentafen.Common;
 

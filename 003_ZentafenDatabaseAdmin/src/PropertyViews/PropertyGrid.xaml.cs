@@ -3,13 +3,9 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows;
 using Zentafen.UIBase;
-using Zentafen.DatabaseAdmin.Controls;
 using Zentafen.DatabaseAdmin.ViewModels;
-using Zentafen.UIComponents.Controls.Documents;
-using Zentafen.DbModel.Connection;
 using Zentafen.Common;
 using Zentafen.DbModel;
-using Zentafen.DbModel.Query;
 
 namespace Zentafen.DatabaseAdmin.PropertyViews;
 

@@ -2,10 +2,7 @@ using System.Windows.Controls;
 using System.Windows;
 using Zentafen.DbModel;
 using Zentafen.UIBase;
-using Zentafen.DatabaseAdmin.Controls;
 using Zentafen.DatabaseAdmin.ViewModels;
-using Zentafen.UIComponents.Controls.Documents;
-using Zentafen.DbModel.Connection;
 using Zentafen.Common;
 
 namespace Zentafen.DatabaseAdmin.PropertyViews;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Zentafen.DatabaseAdmin.ViewModels;
 using Zentafen.DbModel;
-using Zentafen.DbModel.Connection;
 using Zentafen.Db.Common;
 using Zentafen.Common;
 using Zentafen.UIBase;

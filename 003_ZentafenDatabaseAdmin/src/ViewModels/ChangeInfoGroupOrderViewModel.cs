@@ -6,7 +6,6 @@ using System.Windows.Input;
 using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.DbModel.Entities;
-using Zentafen.DbModel.Entities.Exceptions;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIComponents;

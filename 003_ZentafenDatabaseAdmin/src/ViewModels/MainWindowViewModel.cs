@@ -1,7 +1,6 @@
 using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.DatabaseAdmin.Dialogs.ViewModels;
-using Zentafen.DatabaseAdmin.ViewModels.MetaNodeViewModels;
 using Zentafen.DbModel.Entities;
 using Zentafen.Imaging;
 using Zentafen.SystemUtils;
@@ -9,7 +8,6 @@ using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs.Service;
-using Zentafen.UIBase.Services;
 using Zentafen.UIComponents.Dialogs;
 using System;
 using System.Linq;

@@ -10,16 +10,12 @@ using System.Windows;
 using System.Windows.Input;
 using Common;
 using DbModel.Entities;
-using DbModel.StaticData;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Dialogs.Service;
 using UIComponents;
 using Db.Common;
-using Extensions;
-using Db.Common.Exceptions;
 using SystemUtils;
 using Translations;
-using static DatabaseAdmin.ViewModels.DatabaseDescriptionViewModel;
 using static DbModel.Entities.AttributeExtensions;
 
 /// <summary>

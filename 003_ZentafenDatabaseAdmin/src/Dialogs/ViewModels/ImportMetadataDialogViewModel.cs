@@ -1,4 +1,3 @@
-using Zentafen.DatabaseAdmin.Resources.Graphics;
 using Zentafen.Db.Common;
 using Zentafen.DbModel.Entities;
 using Zentafen.UIBase;

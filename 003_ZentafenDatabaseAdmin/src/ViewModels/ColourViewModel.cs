@@ -1,0 +1,33 @@
+using Zentafen.Common;
+using Zentafen.DbModel.Entities;
+using Zentafen.UIBase;
+
+namespace Zentafen.DatabaseAdmin.ViewModels
+{
+	/// <summary>
+	/// The Colour page of a class or subclass: the colour of its object definition. The page's
+	/// fields are not bound, so nothing is changed here and Save has nothing to write.
+	/// </summary>
+	internal class ColourViewModel : BaseViewModel, IValueModifierExectuor
+	{
+		private readonly DbSession _dbSession;
+
+		public ColourViewModel(DbSession dbSession, ClassDef classDef, SubClassDef subClass)
+		{
+			_dbSession = dbSession;
+			ObjectDef = subClass?.ObjectDef ?? classDef?.ObjectDef;
+		}
+
+		public ObjectDef ObjectDef { get; }
+
+		public int Color => ObjectDef?.Color ?? 0;
+
+		public bool IsValid() => true;
+
+		public bool IsModified() => false;
+
+		public void Save()
+		{
+		}
+	}
+}
