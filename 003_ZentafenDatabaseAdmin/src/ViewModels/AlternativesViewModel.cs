@@ -291,7 +291,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                             var definitionEdited = _parentAttributeMember.ObjectDef.Definition;
                             var editStr = string.Format(Strings._0_1_wasEditedAlternative_2_wasDisconnected, definitionEdited.GetTypeName(), definitionEdited.Name,
                                 alternativeDef.Definition.Name);
-                            _session.DbFacade.MetaDAO.CreateMetadataEvent(editStr, definitionEdited, EventType.Edited);
+                            _session.DbFacade.MetaDAO.CreateMetadataEvent(editStr, definitionEdited, EventType.MetadataEdited);
                         }
                         //Register delete metadata event for the AlternativeDef, somewhat in-optimal without a separate transaction, but will have to do
                         _session.DbFacade.MetaDAO.CreateDeleteMetadataEvent(alternativeDef.Definition);
@@ -404,7 +404,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                         var editedDefinition = _parentAttributeMember.ObjectDef.Definition;
                         var editStr = string.Format(Strings._0_1_wasEditedAlternative_2_wasDisconnected, editedDefinition.GetTypeName(),
                             editedDefinition.Name, alternativeDef.Definition.Name);
-                        _session.DbFacade.MetaDAO.CreateMetadataEvent(editStr, editedDefinition, EventType.Edited);
+                        _session.DbFacade.MetaDAO.CreateMetadataEvent(editStr, editedDefinition, EventType.MetadataEdited);
                         trans.Commit();
                     }
                     catch (Exception e)
@@ -548,7 +548,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                             var definitionEdited = alternativeMember.AttributeMember.ObjectDef.Definition;
                             var editStr = string.Format(Strings._0_1_wasEditedAlternative_2_wasConnected, definitionEdited.GetTypeName(), definitionEdited.Name,
                                 definition.Name);
-                            _session.DbFacade.MetaDAO.CreateMetadataEvent(editStr, definitionEdited, EventType.Edited);
+                            _session.DbFacade.MetaDAO.CreateMetadataEvent(editStr, definitionEdited, EventType.MetadataEdited);
                         }
                         if (editedMetaEvent)
                         {

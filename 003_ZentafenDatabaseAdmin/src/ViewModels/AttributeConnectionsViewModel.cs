@@ -150,7 +150,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                 var lastEditedDef = definitionToConnect.Definition;
                 // The event text is built from the edited definition, after the connect call.
                 var eventMessage = String.Format(Translations.Strings._0_1_wasEditedAttribute_2_wasConnected, lastEditedDef.GetTypeName(), lastEditedDef.Name, _attributeDef.Definition.Name);
-                _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(eventMessage, lastEditedDef, EventType.Update);
+                _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(eventMessage, lastEditedDef, EventType.MetadataEdited);
                 transaction.Commit();
             }
             catch (Exception ex)
@@ -178,7 +178,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                 objectDef.DisconnectAttributeDef(_attributeDef);
                 var lastEditedDef = objectDef.Definition;
                 var eventMessage = String.Format(Translations.Strings._0_1_wasEditedAttribute_2_wasDisconnected, lastEditedDef.GetTypeName(),lastEditedDef.Name, _attributeDef.Definition.Name);
-                _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(eventMessage, lastEditedDef, EventType.Update);
+                _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(eventMessage, lastEditedDef, EventType.MetadataEdited);
                 transaction.Commit();
             }
             catch (Exception ex)

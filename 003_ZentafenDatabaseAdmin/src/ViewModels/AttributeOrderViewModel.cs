@@ -166,7 +166,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                     var objectFromDef = item.AttributeMember.ObjectDef.Definition;
                     var msg = String.Format(Strings._0_1_wasEditedAttributeOrderWasModified, objectFromDef.GetTypeName(), objectFromDef.Name);
                     // At most one event is logged per save, however many attributes moved.
-                    _session.DbFacade.MetaDAO.CreateMetadataEvent(msg, objectFromDef, EventType.Update);
+                    _session.DbFacade.MetaDAO.CreateMetadataEvent(msg, objectFromDef, EventType.MetadataEdited);
                 }
 
                 transaction.Commit();

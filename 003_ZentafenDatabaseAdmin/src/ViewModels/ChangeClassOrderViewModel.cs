@@ -107,7 +107,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                         classDef.ClassOrder = (short)item.ClassOrder;
                         var objectFromDef = classDef.ObjectDef.Definition;
                         var msg = String.Format(Translations.Strings._0_1_wasEditedOrderWasModified, objectFromDef.GetTypeName(), objectFromDef.Name);
-                        _session.DbFacade.MetaDAO.CreateMetadataEvent(msg, objectFromDef, EventType.Update);
+                        _session.DbFacade.MetaDAO.CreateMetadataEvent(msg, objectFromDef, EventType.MetadataEdited);
                     }
                 }
                 transaction.Commit();

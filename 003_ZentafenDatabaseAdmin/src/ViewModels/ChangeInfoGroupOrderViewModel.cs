@@ -127,7 +127,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 						// Create MetadataEvent
 						var definition = infoGroupDef.Definition;
 						string eventDescription = string.Format(Strings._0_1_wasEditedOrderWasModified, definition.GetTypeName(), definition.Name);
-						_session.DbFacade.MetaDAO.CreateMetadataEvent(eventDescription, definition, EventType.Modified);
+						_session.DbFacade.MetaDAO.CreateMetadataEvent(eventDescription, definition, EventType.MetadataEdited);
 					}
 				}
 

@@ -1155,7 +1155,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                         Definition definition = objectDef.Definition;
                         string des = string.Format(Strings._0_1_wasEditedAttribute_2_wasDisconnected, definition.GetTypeName(),
                             definition.Name, attributeDef.Definition.Name);
-                        _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(des, definition, EventType.Update);
+                        _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(des, definition, EventType.MetadataEdited);
                         // Both events are written before the disconnect and delete, while the
                         // definitions still exist to be referenced.
                         _dbSession.DbFacade.MetaDAO.CreateDeleteMetadataEvent(attributeDef.Definition);
@@ -1500,7 +1500,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 
                     Definition definition = clonedDef.Definition;
                     string des = string.Format(Strings._0_1_wasCreatedByCloning, definition.GetTypeName(), definition.Name);
-                    _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(des, definition, EventType.Insert);
+                    _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(des, definition, EventType.MetadataCreated);
 
                     transaction.Commit();
                 }
@@ -1530,7 +1530,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                     // The cloned subclass's event is linked to both the new definition and its
                     // owning class.
                     _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(des, new List<IDefinition> { definition, 
-                        originalDef.Class.ObjectDef.Definition}, EventType.Insert);
+                        originalDef.Class.ObjectDef.Definition}, EventType.MetadataCreated);
 
                     transaction.Commit();
                 }
@@ -1691,7 +1691,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                     Definition definition = objectDef.Definition;
                     string des = string.Format(Strings._0_1_wasEditedAttribute_2_wasDisconnected, definition.GetTypeName(),
                         definition.Name, attributeMember.AttributeDef.Definition.Name);
-                    _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(des, definition, EventType.Update);
+                    _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(des, definition, EventType.MetadataEdited);
                     transaction.Commit();
                 }
                 catch (Exception ex)
@@ -1736,7 +1736,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                     Definition definition = classDef.ObjectDef.Definition;
                     string des = string.Format(Strings._0_1_wasEditedGeoObject_2_wasDisconnected, definition.GetTypeName(),
                         definition.Name, geoObjectDef.Definition.Name);
-                    _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(des, definition, EventType.Update);
+                    _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(des, definition, EventType.MetadataEdited);
                     transaction.Commit();
                 }
                 catch (Exception ex)

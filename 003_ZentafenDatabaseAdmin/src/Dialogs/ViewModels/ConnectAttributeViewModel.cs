@@ -144,7 +144,7 @@
                 // The event text's arguments are the type name, the object type name and the
                 // attribute name, in that order.
                 var eventText = string.Format(Translations.Strings._0_1_wasEditedAttribute_2_wasConnected, definition.GetTypeName(), definition.Name, attributeDef.Definition.Name);
-                _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(eventText, definition, EventType.InformationCommonLogType);
+                _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(eventText, definition, EventType.MetadataEdited);
 
                 transaction.Commit();
             }

@@ -97,7 +97,7 @@
                 var definition = _objectDef.Definition;
 
                 var eventText = string.Format(Translations.Strings._0_1_wasEditedGeoObject_2_wasConnected, definition.GetTypeName(), definition.Name, SelectedGeoObjectDef.GeoObjectDef.Definition.Name);
-                _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(eventText, definition, EventType.InformationCommonLogType);                
+                _dbSession.DbFacade.MetaDAO.CreateMetadataEvent(eventText, definition, EventType.MetadataEdited);                
 
                 transaction.Commit();
             }
