@@ -8,7 +8,7 @@ namespace Zentafen.UIBase;
 /// </summary>
 public static class VisualSearch
 {
-	public static T FindFirstParentOfType<T>(DependencyObject element) where T : DependencyObject
+	public static T FindFirstParentOfType<T>(this DependencyObject element) where T : DependencyObject
 	{
 		for (var current = element; current != null; current = GetParent(current))
 		{

@@ -22,7 +22,7 @@ namespace Zentafen.UIBase.Dialogs.Service;
 /// owner window of a dialog is the window whose DataContext is the owner view model (registered
 /// windows first, then the application's windows), else the active window.
 /// </summary>
-public class DialogService
+public class DialogService : Zentafen.SystemUtils.IMessageService
 {
 	private readonly List<Window> _views = new();
 
