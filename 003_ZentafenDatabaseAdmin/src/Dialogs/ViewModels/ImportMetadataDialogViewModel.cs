@@ -1,4 +1,5 @@
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.DAO;
 using Zentafen.DbModel.Entities;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
