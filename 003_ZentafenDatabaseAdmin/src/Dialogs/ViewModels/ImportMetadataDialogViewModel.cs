@@ -1,5 +1,5 @@
-using Zentafen.DatabaseAdmin.Resources.Graphics;
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.DAO;
 using Zentafen.DbModel.Entities;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
