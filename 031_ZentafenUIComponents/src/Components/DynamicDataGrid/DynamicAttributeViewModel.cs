@@ -62,9 +62,9 @@ namespace Zentafen.UIComponents.Components.DynamicDataGrid
         public void CancelEdit() => EditingViewModel.Load(GetValue(true));
 
         /// <summary>
-        /// Writes the values (one per stored value, as text) to the attribute of the object, made
-        /// in memory when the object has none, inside one transaction; a feature row gets the first
-        /// value and is stored.
+        /// Writes the values (texts, one per stored value) through the data DAO to the attribute
+        /// passed in, or to the object's attribute of this definition, inside one transaction; a
+        /// feature row gets the edited value and is stored.
         /// </summary>
         internal void Commit(IDbSession session, IList<string> values)
         {
@@ -75,19 +75,19 @@ namespace Zentafen.UIComponents.Components.DynamicDataGrid
             }
             if (_object == null || _attributeDef == null)
                 return;
+            var dao = session.DbFacade.DataDAO;
             var transaction = session.DbFacade.BeginTransaction();
-            _attribute ??= _object.GetAttribute(_attributeDef.MetaId, AttributeHandling.InstantiateInMemory);
-            var list = _attribute.AttributeValues;
-            while (list.Count > Math.Max(values.Count, 1))
-                list.RemoveAt(list.Count - 1);
-            for (var i = list.Count; i < values.Count; i++)
+            if (values.Count > 1 || EditingViewModel is MultiAlternativeAttributeViewModel)
             {
-                var value = (IAttributeValue)Activator.CreateInstance(list[0].GetType());
-                value.Attribute = _attribute;
-                list.Add(value);
+                if (_attribute != null)
+                    dao.SetAttributeValues(_attribute, values, AttributeHandling.Replace);
+                else
+                    dao.SetAttributeValues(_object, _attributeDef.MetaId, values, AttributeHandling.Replace);
             }
-            for (var i = 0; i < list.Count; i++)
-                list[i].Value = i < values.Count ? values[i] : null;
+            else if (_attribute != null)
+                dao.SetAttributeValueFromString(_attribute, values[0], false);
+            else
+                dao.SetAttributeValueFromString(_object, _attributeDef.MetaId, values[0], false);
             transaction.Commit();
             _committed = true;
             _committedValue = string.Join(", ", values);
