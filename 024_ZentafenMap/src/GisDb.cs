@@ -17,6 +17,7 @@ using NetTopologySuite.Operation.Buffer;
 using Zentafen.Geometry;
 using Zentafen.Translations;
 using Zentafen.Map.Properties;
+using Zentafen.Db.Common.Interfaces;
 
 namespace Zentafen.Map
 {

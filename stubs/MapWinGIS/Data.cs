@@ -1,11 +1,13 @@
 // Stand-in for the MapWinGIS engine (an ActiveX control no registry serves): projections, OGR and
 // WMS layers, images and raster bands, global settings, utilities, the shape editor and the map's
-// helper objects. They keep what the code puts in and give it back. With no GDAL/OGR here, opening
+// helper objects; projections transform points through ProjNet. They keep what the code puts in and give it back. With no GDAL/OGR here, opening
 // a raster or an OGR source does nothing and reports no error; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using stdole;
+using ProjNet.CoordinateSystems;
+using ProjNet.CoordinateSystems.Transformations;
 
 namespace MapWinGIS
 {
@@ -27,6 +29,59 @@ namespace MapWinGIS
         public bool TryAutoDetectEpsg(out int epsgCode) { epsgCode = epsg; return epsg > 0; }
         public GeoProjection Clone() { var p = new GeoProjectionClass(); p.epsg = epsg; p.wkt = wkt; p.Name = Name; p.Key = Key; return p; }
         public bool get_IsSame(GeoProjection proj) => proj != null && proj.epsg == epsg && proj.wkt == wkt;
+
+        // The coordinate system behind the projection, through ProjNet: from the WKT, or for an EPSG
+        // code from the systems ProjNet knows by itself (WGS 84, Web Mercator, UTM on WGS 84).
+        private CoordinateSystem ToCoordinateSystem()
+        {
+            if (wkt.Length > 0)
+            {
+                try { return new CoordinateSystemFactory().CreateFromWkt(wkt); }
+                catch (Exception) { return null; }
+            }
+            if (epsg == 4326) return GeographicCoordinateSystem.WGS84;
+            if (epsg == 3857 || epsg == 900913) return ProjectedCoordinateSystem.WebMercator;
+            if (epsg > 32600 && epsg <= 32660) return ProjectedCoordinateSystem.WGS84_UTM(epsg - 32600, true);
+            if (epsg > 32700 && epsg <= 32760) return ProjectedCoordinateSystem.WGS84_UTM(epsg - 32700, false);
+            return null;
+        }
+
+        public bool IsGeographic => ToCoordinateSystem() is GeographicCoordinateSystem;
+
+        public tkUnitsOfMeasure LinearUnits
+        {
+            get
+            {
+                var unit = (ToCoordinateSystem() as ProjectedCoordinateSystem)?.LinearUnit;
+                if (unit == null) return tkUnitsOfMeasure.umDecimalDegrees;
+                double m = unit.MetersPerUnit;
+                if (Math.Abs(m - 0.3048) < 1e-4) return tkUnitsOfMeasure.umFeets;
+                if (Math.Abs(m - 1000) < 1e-6) return tkUnitsOfMeasure.umKilometers;
+                return tkUnitsOfMeasure.umMeters;
+            }
+        }
+
+        private MathTransform transform;
+
+        public bool StartTransform(GeoProjection target)
+        {
+            var from = ToCoordinateSystem();
+            var to = target?.ToCoordinateSystem();
+            if (from == null || to == null) return false;
+            try { transform = new CoordinateTransformationFactory().CreateFromCoordinateSystems(from, to).MathTransform; }
+            catch (Exception) { return false; }
+            return true;
+        }
+
+        public bool Transform(ref double x, ref double y)
+        {
+            if (transform == null) return false;
+            try { (x, y) = transform.Transform(x, y); }
+            catch (Exception) { return false; }
+            return !double.IsNaN(x) && !double.IsNaN(y) && !double.IsInfinity(x) && !double.IsInfinity(y);
+        }
+
+        public void StopTransform() => transform = null;
     }
     public class GeoProjection : IGeoProjection { }
     public class GeoProjectionClass : GeoProjection { }

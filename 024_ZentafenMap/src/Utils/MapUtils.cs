@@ -15,10 +15,52 @@ using Point = NetTopologySuite.Geometries.Point;
 namespace Zentafen.Map.Utils
 {
     /// <summary>
-    /// Map helpers. Only the members the import part (020) calls are here so far.
+    /// Map helpers: the members the data side (import, GeoPackage, project tables) calls. The
+    /// map-control members are in MapUtils.Map.cs.
     /// </summary>
-    public static class MapUtils
+    public static partial class MapUtils
     {
+        /// <summary>
+        /// A name fit for a table or field: every character other than a letter, a digit or "_"
+        /// becomes "_". A file geodatabase name (geoPackage false) must also start with a letter,
+        /// so one that does not gets an "F" in front.
+        /// </summary>
+        public static string CleanName(this string name, bool geoPackage)
+        {
+            var clean = new string((name ?? "").Select(c => char.IsLetterOrDigit(c) || c == '_' ? c : '_').ToArray());
+            return !geoPackage && clean.Length > 0 && !char.IsLetter(clean[0]) ? "F" + clean : clean;
+        }
+
+        /// <summary>The file name of a data source without folder and extension ("C:/a/roads.shp" gives "roads").</summary>
+        public static string PathToLayerName(string path) => Path.GetFileNameWithoutExtension(GetGeoPackageDbPath(path ?? ""));
+
+        private static bool HasExtension(string path, string extension) =>
+            !string.IsNullOrEmpty(path) && string.Equals(Path.GetExtension(GetGeoPackageDbPath(path).TrimEnd('/', '\\')), extension, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>A GeoPackage file, or a table in one ("file.gpkg|table").</summary>
+        public static bool IsGpkgPath(string path) => HasExtension(path, ".gpkg");
+
+        public static bool IsShapefilePath(string path) => HasExtension(path, ".shp");
+
+        public static bool IsGmlFile(string path) => HasExtension(path, ".gml");
+
+        public static bool IsLyrFile(string path) => HasExtension(path, ".lyr");
+
+        public static bool IsQlrFile(string path) => HasExtension(path, ".qlr");
+
+        /// <summary>
+        /// A file geodatabase (a ".gdb" folder), or a feature class in one ("x.gdb/roads"). With
+        /// withLayer false only the folder itself counts.
+        /// </summary>
+        public static bool IsFileGdbPath(string path, bool withLayer = true)
+        {
+            if (string.IsNullOrEmpty(path))
+                return false;
+            if (HasExtension(path, ".gdb"))
+                return true;
+            return withLayer && HasExtension(Path.GetDirectoryName(path.TrimEnd('/', '\\')) ?? "", ".gdb");
+        }
+
         private static readonly Type[] SpatialSystemEnums =
         {
             typeof(EsriSrProjCsType), typeof(EsriSrProjCs2Type), typeof(EsriSrProjCs3Type), typeof(EsriSrProjCs4Type), typeof(EsriSrGeoCsType)
@@ -72,9 +114,31 @@ namespace Zentafen.Map.Utils
             return spatialReference;
         }
 
-        public static ITable ToTable(DataTable dataTable)
+        /// <summary>
+        /// The area where the coordinate system is usable, in its own units: the box of the
+        /// longitude/latitude grid (every 5 degrees, latitudes up to 85) that transforms to it.
+        /// When the system cannot be set up the box is unbounded, so nothing falls outside it.
+        /// </summary>
+        public static WmsBoundingBox GetExtentFromSrid(int srid)
         {
-            return dataTable == null ? null : new MemTable(dataTable);
+            var wgs84 = new GeoProjection();
+            var target = new GeoProjection();
+            double minX = double.MaxValue, minY = double.MaxValue, maxX = double.MinValue, maxY = double.MinValue;
+            if (wgs84.ImportFromEPSG(4326) && target.ImportFromEPSG(srid) && wgs84.StartTransform(target))
+            {
+                for (double lon = -180; lon <= 180; lon += 5)
+                    for (double lat = -85; lat <= 85; lat += 5)
+                    {
+                        double x = lon, y = lat;
+                        if (!wgs84.Transform(ref x, ref y)) continue;
+                        minX = Math.Min(minX, x); maxX = Math.Max(maxX, x);
+                        minY = Math.Min(minY, y); maxY = Math.Max(maxY, y);
+                    }
+                wgs84.StopTransform();
+            }
+            return minX <= maxX
+                ? new WmsBoundingBox(minX, minY, maxX, maxY, "EPSG:" + srid)
+                : new WmsBoundingBox(double.MinValue, double.MinValue, double.MaxValue, double.MaxValue, "EPSG:" + srid);
         }
 
         /// <summary>

@@ -398,6 +398,10 @@ public class WmsBoundingBox
         return result;
     }
 
+    /// <summary>True when the two boxes share at least one point (touching edges count).</summary>
+    public bool Intersects(WmsBoundingBox other) =>
+        other != null && MinX <= other.MaxX && other.MinX <= MaxX && MinY <= other.MaxY && other.MinY <= MaxY;
+
     public Envelope3D ToEnvelope3D()
     {
         return new Envelope3D(MinX, MaxX, MinY, MaxY);
