@@ -1,0 +1,59 @@
+using Xunit;
+using Zentafen.Map.Utils;
+
+namespace Zentafen.Tests.Map
+{
+    public class WmsCapabilitiesTests
+    {
+        // WMS 1.3.0: EPSG:4326 boxes come latitude first; the "asia" box below is written so.
+        private const string Capabilities = @"<WMS_Capabilities version=""1.3.0"">
+  <Service><Title>Test WMS</Title></Service>
+  <Capability>
+    <Request><GetMap><Format>image/png</Format>
+      <DCPType><HTTP><Get><OnlineResource xmlns:xlink=""http://www.w3.org/1999/xlink"" xlink:href=""http://localhost/wms?"" /></Get></HTTP></DCPType>
+    </GetMap></Request>
+    <Layer>
+      <Title>Root</Title>
+      <CRS>EPSG:4326</CRS><CRS>EPSG:3857</CRS>
+      <Layer queryable=""1"">
+        <Name>roads</Name><Title>Roads</Title>
+        <EX_GeographicBoundingBox><westBoundLongitude>11</westBoundLongitude><eastBoundLongitude>24</eastBoundLongitude><southBoundLatitude>55</southBoundLatitude><northBoundLatitude>69</northBoundLatitude></EX_GeographicBoundingBox>
+        <BoundingBox CRS=""EPSG:3857"" minx=""1224514"" miny=""7361866"" maxx=""2671667"" maxy=""10844454"" />
+        <MinScaleDenominator>1000</MinScaleDenominator><MaxScaleDenominator>50000</MaxScaleDenominator>
+      </Layer>
+      <Layer>
+        <Name>asia</Name><Title>Asia</Title>
+        <BoundingBox CRS=""EPSG:4326"" minx=""20"" miny=""100"" maxx=""40"" maxy=""120"" />
+      </Layer>
+    </Layer>
+  </Capability>
+</WMS_Capabilities>";
+
+        [Fact]
+        public void CapabilitiesParseIntoLayersWithBoundingBoxesAndTheAxesAreSwappedWhereTheyMustBe()
+        {
+            var caps = WmsCapabilities.Parse(Capabilities);
+
+            Assert.Equal("1.3.0", caps.Version);
+            Assert.Equal(new[] { "EPSG:4326", "EPSG:3857" }, caps.Layer.Src);
+            var roads = caps.Layer.GetLayerByName("roads");
+            Assert.True(roads.Queryable);
+            // The geographic box is kept in the EPSG:4326 axis order of 1.3.0: latitude first.
+            var ll = roads.LatLonBoundingBox;
+            Assert.Equal((55d, 11d, 69d, 24d, "EPSG:4326"), (ll.MinX, ll.MinY, ll.MaxX, ll.MaxY, ll.Srs));
+            Assert.True(roads.MatchMapScale(50000));
+            Assert.False(roads.MatchMapScale(50001));
+
+            // Web Mercator box: it lies inside the projection's area, so it is taken as it is.
+            var mercator = roads.ChooseBoundingBox(MapUtils.GetSpatialReference(3857), allowDefault: false, flipIfNeeded: true);
+            Assert.Equal(1224514, mercator.MinX);
+            Assert.Equal(7361866, mercator.MinY);
+
+            // Latitude-first geographic box: a "latitude" of 100..120 is outside the world, so the
+            // axes are swapped to longitude 100..120, latitude 20..40.
+            var asia = caps.Layer.GetLayerByName("asia").GetExtents(MapUtils.GetSpatialReference(4326), flipIfNeeded: true);
+            Assert.Equal((100d, 20d, 120d, 40d), (asia.xMin, asia.yMin, asia.xMax, asia.yMax));
+            Assert.Null(roads.ChooseBoundingBox(MapUtils.GetSpatialReference(4326), allowDefault: false));
+        }
+    }
+}
