@@ -1,5 +1,6 @@
 using Zentafen.Db.Common;
 using System;
+using System.IO;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
