@@ -10,6 +10,7 @@ namespace Zentafen.Db.Common.Entities
         MultiLineString,
         MultiPolygon,
         MultiPatch,
+        GeometryCollection, Geometry, Undefined, None,
         /// <summary>
         /// GeometryAny is set to 64 explicitly, away from the numbered shape types.
         /// </summary>

@@ -7,7 +7,10 @@ using System.Text.RegularExpressions;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.Entities;
 using Zentafen.Map.Entities;
+using Zentafen.Map.GeoPackage;
+using Zentafen.Map.GeoPackage.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.SystemUtils;
 using Point = NetTopologySuite.Geometries.Point;
@@ -29,6 +32,73 @@ namespace Zentafen.Map.Utils
         {
             var clean = new string((name ?? "").Select(c => char.IsLetterOrDigit(c) || c == '_' ? c : '_').ToArray());
             return !geoPackage && clean.Length > 0 && !char.IsLetter(clean[0]) ? "F" + clean : clean;
+        }
+
+        /// <summary>
+        /// The geometry type as OGC names it; a type OGC has no name for (not set, any, multipatch)
+        /// is a geometry collection.
+        /// </summary>
+        public static OgcGeometryType ToOgcGeometryType(GeometryType geometryType) => geometryType switch
+        {
+            GeometryType.Point => OgcGeometryType.Point,
+            GeometryType.LineString => OgcGeometryType.LineString,
+            GeometryType.Polygon => OgcGeometryType.Polygon,
+            GeometryType.MultiPoint => OgcGeometryType.MultiPoint,
+            GeometryType.MultiLineString => OgcGeometryType.MultiLineString,
+            GeometryType.MultiPolygon => OgcGeometryType.MultiPolygon,
+            _ => OgcGeometryType.GeometryCollection,
+        };
+
+        /// <summary>
+        /// Whether a data source is there: a file or a folder (file geodatabase), a GeoPackage by
+        /// its file; a relative path is taken from the project folder (projectFolder).
+        /// </summary>
+        public static bool SourcePathExist(string path, string projectFolder)
+        {
+            if (string.IsNullOrWhiteSpace(path))
+                return false;
+            path = GetGeoPackageDbPath(path);
+            if (!Path.IsPathRooted(path) && !string.IsNullOrEmpty(projectFolder))
+                path = Path.Combine(projectFolder, path);
+            return File.Exists(path) || Directory.Exists(path);
+        }
+
+        private static readonly System.Collections.Generic.Dictionary<string, bool> GpkgSpatialCache = new();
+        private static bool _cacheGpkgSourceInformation;
+
+        /// <summary>
+        /// While set (a project being opened), what IsGpkgSpatial finds out is kept per path;
+        /// clearing it forgets all.
+        /// </summary>
+        public static bool CacheGpkgSourceInformation
+        {
+            get => _cacheGpkgSourceInformation;
+            set
+            {
+                _cacheGpkgSourceInformation = value;
+                if (!value)
+                    GpkgSpatialCache.Clear();
+            }
+        }
+
+        /// <summary>Whether a GeoPackage table ("file.gpkg|table") has a geometry column.</summary>
+        public static bool IsGpkgSpatial(string path)
+        {
+            if (CacheGpkgSourceInformation && GpkgSpatialCache.TryGetValue(path, out bool cached))
+                return cached;
+            var content = new GpkgContent(GetGeoPackageTableName(path) ?? "", ContentType.Features, GpkgUtility.CreateConnectionString(GetGeoPackageDbPath(path), readOnly: true));
+            bool spatial;
+            try
+            {
+                spatial = content.GetConnection().HaveGeometryColumnDef(content);
+            }
+            finally
+            {
+                content.Close();
+            }
+            if (CacheGpkgSourceInformation)
+                GpkgSpatialCache[path] = spatial;
+            return spatial;
         }
 
         /// <summary>The file name of a data source without folder and extension ("C:/a/roads.shp" gives "roads").</summary>

@@ -4,6 +4,7 @@ using NetTopologySuite.IO;
 using Xunit;
 using Zentafen.Map.GeoPackage;
 using Zentafen.Map.GeoPackage.Entities;
+using Zentafen.Map.Utils;
 
 namespace Zentafen.Tests.Map
 {
@@ -43,6 +44,8 @@ namespace Zentafen.Tests.Map
                 Assert.False(reader.Read());
 
                 // A table without a geometry-columns row is no feature table.
+                Assert.True(MapUtils.IsGpkgSpatial(path + "|Roads"));
+                Assert.False(MapUtils.IsGpkgSpatial(path + "|Plain"));
                 var plain = new GpkgContent("Plain", ContentType.Features, GpkgUtility.CreateConnectionString(path));
                 Assert.Throws<GeoPackageException>(() => plain.ExecuteFeatureReader());
                 plain.Close();
