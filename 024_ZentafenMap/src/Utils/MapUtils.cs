@@ -7,7 +7,10 @@ using System.Text.RegularExpressions;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.Entities;
 using Zentafen.Map.Entities;
+using Zentafen.Map.GeoPackage;
+using Zentafen.Map.GeoPackage.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.SystemUtils;
 using Point = NetTopologySuite.Geometries.Point;
@@ -15,10 +18,119 @@ using Point = NetTopologySuite.Geometries.Point;
 namespace Zentafen.Map.Utils
 {
     /// <summary>
-    /// Map helpers. Only the members the import part (020) calls are here so far.
+    /// Map helpers: the members the data side (import, GeoPackage, project tables) calls. The
+    /// map-control members are in MapUtils.Map.cs.
     /// </summary>
-    public static class MapUtils
+    public static partial class MapUtils
     {
+        /// <summary>
+        /// A name fit for a table or field: every character other than a letter, a digit or "_"
+        /// becomes "_". A file geodatabase name (geoPackage false) must also start with a letter,
+        /// so one that does not gets an "F" in front.
+        /// </summary>
+        public static string CleanName(this string name, bool geoPackage)
+        {
+            var clean = new string((name ?? "").Select(c => char.IsLetterOrDigit(c) || c == '_' ? c : '_').ToArray());
+            return !geoPackage && clean.Length > 0 && !char.IsLetter(clean[0]) ? "F" + clean : clean;
+        }
+
+        /// <summary>
+        /// The geometry type as OGC names it; a type OGC has no name for (not set, any, multipatch)
+        /// is a geometry collection.
+        /// </summary>
+        public static OgcGeometryType ToOgcGeometryType(GeometryType geometryType) => geometryType switch
+        {
+            GeometryType.Point => OgcGeometryType.Point,
+            GeometryType.LineString => OgcGeometryType.LineString,
+            GeometryType.Polygon => OgcGeometryType.Polygon,
+            GeometryType.MultiPoint => OgcGeometryType.MultiPoint,
+            GeometryType.MultiLineString => OgcGeometryType.MultiLineString,
+            GeometryType.MultiPolygon => OgcGeometryType.MultiPolygon,
+            _ => OgcGeometryType.GeometryCollection,
+        };
+
+        /// <summary>
+        /// Whether a data source is there: a file or a folder (file geodatabase), a GeoPackage by
+        /// its file; a relative path is taken from the project folder (projectFolder).
+        /// </summary>
+        public static bool SourcePathExist(string path, string projectFolder)
+        {
+            if (string.IsNullOrWhiteSpace(path))
+                return false;
+            path = GetGeoPackageDbPath(path);
+            if (!Path.IsPathRooted(path) && !string.IsNullOrEmpty(projectFolder))
+                path = Path.Combine(projectFolder, path);
+            return File.Exists(path) || Directory.Exists(path);
+        }
+
+        private static readonly System.Collections.Generic.Dictionary<string, bool> GpkgSpatialCache = new();
+        private static bool _cacheGpkgSourceInformation;
+
+        /// <summary>
+        /// While set (a project being opened), what IsGpkgSpatial finds out is kept per path;
+        /// clearing it forgets all.
+        /// </summary>
+        public static bool CacheGpkgSourceInformation
+        {
+            get => _cacheGpkgSourceInformation;
+            set
+            {
+                _cacheGpkgSourceInformation = value;
+                if (!value)
+                    GpkgSpatialCache.Clear();
+            }
+        }
+
+        /// <summary>Whether a GeoPackage table ("file.gpkg|table") has a geometry column.</summary>
+        public static bool IsGpkgSpatial(string path)
+        {
+            if (CacheGpkgSourceInformation && GpkgSpatialCache.TryGetValue(path, out bool cached))
+                return cached;
+            var content = new GpkgContent(GetGeoPackageTableName(path) ?? "", ContentType.Features, GpkgUtility.CreateConnectionString(GetGeoPackageDbPath(path), readOnly: true));
+            bool spatial;
+            try
+            {
+                spatial = content.GetConnection().HaveGeometryColumnDef(content);
+            }
+            finally
+            {
+                content.Close();
+            }
+            if (CacheGpkgSourceInformation)
+                GpkgSpatialCache[path] = spatial;
+            return spatial;
+        }
+
+        /// <summary>The file name of a data source without folder and extension ("C:/a/roads.shp" gives "roads").</summary>
+        public static string PathToLayerName(string path) => Path.GetFileNameWithoutExtension(GetGeoPackageDbPath(path ?? ""));
+
+        private static bool HasExtension(string path, string extension) =>
+            !string.IsNullOrEmpty(path) && string.Equals(Path.GetExtension(GetGeoPackageDbPath(path).TrimEnd('/', '\\')), extension, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>A GeoPackage file, or a table in one ("file.gpkg|table").</summary>
+        public static bool IsGpkgPath(string path) => HasExtension(path, ".gpkg");
+
+        public static bool IsShapefilePath(string path) => HasExtension(path, ".shp");
+
+        public static bool IsGmlFile(string path) => HasExtension(path, ".gml");
+
+        public static bool IsLyrFile(string path) => HasExtension(path, ".lyr");
+
+        public static bool IsQlrFile(string path) => HasExtension(path, ".qlr");
+
+        /// <summary>
+        /// A file geodatabase (a ".gdb" folder), or a feature class in one ("x.gdb/roads"). With
+        /// withLayer false only the folder itself counts.
+        /// </summary>
+        public static bool IsFileGdbPath(string path, bool withLayer = true)
+        {
+            if (string.IsNullOrEmpty(path))
+                return false;
+            if (HasExtension(path, ".gdb"))
+                return true;
+            return withLayer && HasExtension(Path.GetDirectoryName(path.TrimEnd('/', '\\')) ?? "", ".gdb");
+        }
+
         private static readonly Type[] SpatialSystemEnums =
         {
             typeof(EsriSrProjCsType), typeof(EsriSrProjCs2Type), typeof(EsriSrProjCs3Type), typeof(EsriSrProjCs4Type), typeof(EsriSrGeoCsType)
@@ -72,9 +184,31 @@ namespace Zentafen.Map.Utils
             return spatialReference;
         }
 
-        public static ITable ToTable(DataTable dataTable)
+        /// <summary>
+        /// The area where the coordinate system is usable, in its own units: the box of the
+        /// longitude/latitude grid (every 5 degrees, latitudes up to 85) that transforms to it.
+        /// When the system cannot be set up the box is unbounded, so nothing falls outside it.
+        /// </summary>
+        public static WmsBoundingBox GetExtentFromSrid(int srid)
         {
-            return dataTable == null ? null : new MemTable(dataTable);
+            var wgs84 = new GeoProjection();
+            var target = new GeoProjection();
+            double minX = double.MaxValue, minY = double.MaxValue, maxX = double.MinValue, maxY = double.MinValue;
+            if (wgs84.ImportFromEPSG(4326) && target.ImportFromEPSG(srid) && wgs84.StartTransform(target))
+            {
+                for (double lon = -180; lon <= 180; lon += 5)
+                    for (double lat = -85; lat <= 85; lat += 5)
+                    {
+                        double x = lon, y = lat;
+                        if (!wgs84.Transform(ref x, ref y)) continue;
+                        minX = Math.Min(minX, x); maxX = Math.Max(maxX, x);
+                        minY = Math.Min(minY, y); maxY = Math.Max(maxY, y);
+                    }
+                wgs84.StopTransform();
+            }
+            return minX <= maxX
+                ? new WmsBoundingBox(minX, minY, maxX, maxY, "EPSG:" + srid)
+                : new WmsBoundingBox(double.MinValue, double.MinValue, double.MaxValue, double.MaxValue, "EPSG:" + srid);
         }
 
         /// <summary>
