@@ -1,7 +1,9 @@
 using Zentafen.UIBase;
+using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
+using Zentafen.IntrasisApp.Dialogs.ViewModels;
 
 namespace Zentafen.IntrasisApp.Dialogs
 {
@@ -30,6 +32,15 @@ namespace Zentafen.IntrasisApp.Dialogs
         {
             // Throws if the ComboBox template has no TextBox, for example when it is not editable.
             VisualSearch.FindFirstChildOfType<TextBox>(SearchComboBox).Focus();
+        }
+
+        /// <summary>
+        /// A DataGrid's SelectedItems cannot be bound: the view model's list follows it here.
+        /// </summary>
+        private void ResultGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (DataContext is FindDialogViewModel vm)
+                vm.SelectedDataGridItems = new(ResultGrid.SelectedItems.Cast<FindDialogViewModel.ResultRow>());
         }
     }
 }

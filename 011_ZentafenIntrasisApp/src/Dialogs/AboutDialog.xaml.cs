@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace Zentafen.IntrasisApp.Dialogs;
+
+/// <summary>
+/// Shows the program, licence and database information of AboutDialogViewModel.
+/// </summary>
+public partial class AboutDialog : Window
+{
+    public AboutDialog() => InitializeComponent();
+}
