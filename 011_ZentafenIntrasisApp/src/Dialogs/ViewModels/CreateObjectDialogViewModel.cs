@@ -5,7 +5,6 @@ using Zentafen.IntrasisApp.Components.Attributes;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.SystemUtils;
 using Zentafen.Common.Utils;
-using Intrasis.Log;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;
