@@ -113,6 +113,12 @@ public enum FillSymbolStyle
     BackwardDiagonal = 5,  //esriSFSBackwardDiagonal	5	
     Cross = 6,  //esriSFSCross	6	
     DiagonalCross = 7,  //esriSFSDiagonalCross	7	
+
+    // Other names callers use for the styles above.
+    Unknown = NotSet, UNK = NotSet,
+    Default = Solid,
+    NULL = Hollow, NoFill = Hollow, Empty = Hollow, None = Hollow, Transparent = Hollow,
+    FDiagonal = ForwardDiagonal, BDiagonal = BackwardDiagonal, FillStyleCross = Cross, DiagCross = DiagonalCross,
 }
 
 /// <summary>
@@ -130,8 +136,23 @@ public enum GeoObjectType
     Polyline = 3,
     Square = 4,
     Raster = 5,
-    MultiLine = 6
-
+    MultiLine = 6,
+    // Other names callers use for the types above; GeoObjectDef."Type" holds ToName()'s "Line"
+    // and "Boundary", which Enum.Parse must read back as Polyline and Polygon.
+    Unknown = NotSet, Undefined = NotSet, UNDEFINED = NotSet, None = NotSet, Null = NotSet, Unspecified = NotSet,
+    MultiPoint = Multipoint,
+    GeoObjectPoint = Point, gXPoint = Point, Marker = Point, Node = Point,
+    Boundary = Polygon, Area = Polygon, GeoArea = Polygon, GeoObjectPolygon = Polygon, PolygonType = Polygon,
+    BoundedArea = Polygon, Surface = Polygon, Region = Polygon,
+    Line = Polyline, LineString = Polyline, Lines = Polyline, GeoObjectLine = Polyline, PolylineType = Polyline, Arc = Polyline,
+    Rectangle = Square,
+    GeoObjectRaster = Raster, RasterImage = Raster,
+    MultiLineString = MultiLine,
+    // Types without a counterpart above (appended, so those keep their values).
+    MultiPolygon = 7, MultiArea = MultiPolygon,
+    PointCloud, Text, Altitude, Annotation, AreaSymbol, Bb, Bbb, Border, Character, Chart_Image, ClassDef, Color, Crevice,
+    Entrance, Label, Line3D, LineOrMulti, MapGrid, Mesh, Other, Overlay, Pattern, Point3D, PointOrMulti, PolygonOrMulti,
+    RasterExtent, ShockWave, Spr, Station, Symbol, TargetPoint, Truss, gXPointZ
 }
 
 
@@ -168,10 +189,14 @@ public enum AttributeHandling
 
     ExceptionIfDataTypeMissmatch,
 
-    // Names the callers use beyond the four above (appended, so those keep their values).
-    Active, ActiveAndDormant, AddIfNotExists, Attribute, Cached, CancelIfNotPresent, CheckExisting,
-    CreateIfNotPresent, Default, DoNotCreate, ErrorIfNonExistant, Get, GetStored, INSERT, IncludeIfNull,
-    InstantiateInMemory, Load, NoValidationNotSave, None, NullIfNonExistant, OverwriteFirst, Read, ReadOnly,
-    Replace, ReturnNullIfNotExist, ScalarValuesOnly, Secure, SetSystemValue, Throw, ThrowIfNotExist,
-    ThrowIfNotPresent, UPDATE, INSERT_UPDATE_FORCED
+    // Other names callers use for the four above.
+    InstantiateInMemory = CreateIfNotExisting, CreateIfNotPresent = CreateIfNotExisting, AddIfNotExists = CreateIfNotExisting,
+    Default = CreateIfNotExisting, None = CreateIfNotExisting, Attribute = CreateIfNotExisting, IncludeIfNull = CreateIfNotExisting,
+    NoValidationNotSave = CreateIfNotExisting, Replace = CreateIfNotExisting, OverwriteFirst = CreateIfNotExisting,
+    SetSystemValue = CreateIfNotExisting, UPDATE = CreateIfNotExisting, INSERT_UPDATE_FORCED = CreateIfNotExisting, Secure = CreateIfNotExisting,
+    Throw = ExceptionIfNotExisting, ThrowIfNotExist = ExceptionIfNotExisting, ThrowIfNotPresent = ExceptionIfNotExisting,
+    ErrorIfNonExistant = ExceptionIfNotExisting,
+    ReturnNullIfNotExist = ReturnNull, NullIfNonExistant = ReturnNull, CancelIfNotPresent = ReturnNull, DoNotCreate = ReturnNull,
+    CheckExisting = ReturnNull, Get = ReturnNull, GetStored = ReturnNull, Load = ReturnNull, ReadOnly = ReturnNull,
+    Cached = ReturnNull, Active = ReturnNull, ActiveAndDormant = ReturnNull, ScalarValuesOnly = ReturnNull
 }

@@ -26,6 +26,8 @@ namespace Zentafen.Db.Common
 	/// </summary>
 	public enum ZentafenDataType
     {
+        // Stored by name ("DataType" column); StoredName() gives the name to write, as aliases
+        // share a value and ToString() may return any of them.
         NotSet,
         BLOB,
         Boolean,
@@ -37,23 +39,28 @@ namespace Zentafen.Db.Common
         String,
         Text,
         Path,
-        // Names the callers use beyond the stored kinds above (appended, so the stored values keep theirs).
-        AlfaNumSelection, Alternative, AttributeDefId, AttributeValueId, BOOLEAN, BigInt, Binary,
-        BinaryData, Blob, Bool, BooleanType, CLASS, CLASSREF, Character, CharacterVarying, ClassId,
-        ColorOverride, Container, DATETIME, DateTime, DateTimeType, Double, DoublePrecision,
-        DoubleType, Empty, Encrypted, Enum, EnumMultiple, Enumerated, Enumeration, FREETEXT, File,
-        FilePath, Float, FreeText, GEO, Geometry, HTMLString, IDT_MEASUREMENT, IMAGE, INDEX,
-        INTEGER, Id, IdLabeled, IdpBlobInt, Image, Int, Int32, IntegerType, IsLink,
-        KnownCharacters, Link, List, ListType, Long, LongString, LongText, LongType, MEASUREDVALUE,
-        Media, Memo, MultiLine, MultiLineStringType, MultipleList, Nokey, None, Number, Numeric,
-        Numerical, ObjectData, ObjectRel, Picture, PositiveInteger, REAL, REALNUMBER, Real,
-        Relation, RichField, RichText, SelectOne, Selection, SelectionRel, ShortText, SingleType,
-        StringArray, StringList, StringLong, StringType, SystemGenerated, TEXT, TextAbove,
-        TextMemo, TextRoundUp, TextTimeStamp, TextUTMInsp, Timestamp, Undefined, Unknown,
-        Unspecified, Value, VarChar, WritingSystem, YesNo, ZentafenBLOB, ZentafenBool,
-        ZentafenDate, ZentafenDecimal, ZentafenFile, ZentafenIdReference, ZentafenInt,
-        ZentafenObjectLink, ZentafenSelection, ZentafenText, ZentafenText255, date, decimal_number,
-        list_single_select, multi_language, unknown, whole_number
+        // Other names callers use for the stored kinds above.
+        None = NotSet, Undefined = NotSet, Unspecified = NotSet, Unknown = NotSet, unknown = NotSet, Empty = NotSet,
+        Binary = BLOB, BinaryData = BLOB, Blob = BLOB, ZentafenBLOB = BLOB, Image = BLOB, IMAGE = BLOB, Media = BLOB,
+        Bool = Boolean, BOOLEAN = Boolean, BooleanType = Boolean, ZentafenBool = Boolean,
+        DateTime = Date, DATETIME = Date, DateTimeType = Date, date = Date, ZentafenDate = Date,
+        Double = Decimal, DoublePrecision = Decimal, DoubleType = Decimal, Float = Decimal, REAL = Decimal, REALNUMBER = Decimal,
+        Real = Decimal, Numeric = Decimal, decimal_number = Decimal, ZentafenDecimal = Decimal,
+        Int = Integer, INTEGER = Integer, Int32 = Integer, IntegerType = Integer,
+        whole_number = Integer, ZentafenInt = Integer,
+        Encrypted = Password,
+        StringType = String, VarChar = String, ShortText = String, ZentafenText255 = String,
+        TEXT = Text, LongText = Text, StringLong = Text, Memo = Text, TextMemo = Text, RichText = Text,
+        FreeText = Text, FREETEXT = Text, ZentafenText = Text,
+        FilePath = Path, File = Path, ZentafenFile = Path,
+        // Kinds without a stored counterpart (appended, so the stored values keep theirs).
+        ZentafenSelection, SelectOne = ZentafenSelection, Selection = ZentafenSelection, list_single_select = ZentafenSelection,
+        AlfaNumSelection, Alternative, AttributeDefId, AttributeValueId, CLASS, CLASSREF, Character, ClassId, ColorOverride,
+        Container, Enum, EnumMultiple, Enumerated, Enumeration, GEO, Geometry, HTMLString, IDT_MEASUREMENT, INDEX, Id, IdLabeled,
+        IdpBlobInt, IsLink, KnownCharacters, Link, List, ListType, MEASUREDVALUE, MultiLine, MultiLineStringType, MultipleList,
+        Nokey, Number, Numerical, ObjectData, ObjectRel, PositiveInteger, Relation, RichField, SelectionRel, StringArray,
+        StringList, SystemGenerated, TextAbove, TextRoundUp, TextTimeStamp, TextUTMInsp, Timestamp, Value, WritingSystem,
+        ZentafenIdReference, ZentafenObjectLink, multi_language, Picture, LongString, Long, LongType, BigInt, SingleType, CharacterVarying
     }
 
     /// <summary>
@@ -70,8 +77,12 @@ namespace Zentafen.Db.Common
         Guest,
         User,
         Admin,
-        AdminUser, Administrator, Contributor, DatabaseAdministrator, EDITOR, FIELD, GuestUser, InternalUser, Invalid, LIMITED, Meta, NORMAL, NewUser,
-        NoRights, None, NormalUserWrite, Observator, ReadOnly, ReadOnlyUser, ReadWrite, Reader, Readonly, Regular, Unknown
+        // Other names callers use for the three roles.
+        Administrator = Admin, AdminUser = Admin, DatabaseAdministrator = Admin, Meta = Admin,
+        ReadWrite = User, Contributor = User, InternalUser = User, NORMAL = User, NormalUserWrite = User,
+        ReadOnly = Guest, ReadOnlyUser = Guest, Readonly = Guest, Reader = Guest, Observator = Guest, LIMITED = Guest,
+        FIELD = Guest, Regular = Guest, GuestUser = Guest, NoRights = Guest, None = Guest,
+        Invalid = 3, NewUser, Unknown
     }
 
 }

@@ -1,5 +1,8 @@
 using Zentafen.Translations;
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 namespace Zentafen.Db.Common;
 
 /// <summary>
@@ -8,6 +11,15 @@ namespace Zentafen.Db.Common;
 /// </summary>
 public static class IntrasisDataTypeExtensions
 {
+    private static readonly Dictionary<ZentafenDataType, string> StoredNames = typeof(ZentafenDataType)
+        .GetFields(BindingFlags.Public | BindingFlags.Static)
+        .GroupBy(f => (ZentafenDataType)f.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Name);
+
+    /// <summary>
+    /// The name the "DataType" column holds: the first member declared with this value.
+    /// </summary>
+    public static string StoredName(this ZentafenDataType val) => StoredNames[val];
+
     /// <summary>
     /// Only these types accept a length setting; BLOB, Boolean, Date, Text and NotSet do not.
     /// </summary>

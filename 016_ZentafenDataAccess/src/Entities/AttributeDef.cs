@@ -202,7 +202,7 @@ namespace Zentafen.DataAccess.Entities
             }
             set
             {
-                DataType = value.ToString();
+                DataType = value.StoredName();
             }
         }
 

@@ -29,7 +29,6 @@ namespace Zentafen.DbModel.Entities
 					case ZentafenDataType.List:
 					case ZentafenDataType.Numeric:
 					case ZentafenDataType.Picture:
-					case ZentafenDataType.Text:
 					case ZentafenDataType.WritingSystem:
 						return !AttributeValues.Any() || string.IsNullOrEmpty( AttributeValues[0].Value );
 					default:

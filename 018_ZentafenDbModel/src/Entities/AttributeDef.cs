@@ -9,7 +9,7 @@ public class AttributeDef : DefinitionSubclassBase, IAttributeDef
   public AttributeDef()
   {
     NotNull = true;
-    DataType = ZentafenDataType.ZentafenSelection.ToString();
+    DataType = ZentafenDataType.ZentafenSelection.StoredName();
     this.AlternativeDefs = new List<AlternativeDef>();
     this.ClassDefs = new List<ClassDef>();
     this.AttributeMembers = new List<AttributeMember>();
@@ -30,7 +30,7 @@ public class AttributeDef : DefinitionSubclassBase, IAttributeDef
     {
       return (ZentafenDataType)Enum.Parse(typeof(ZentafenDataType), DataType);
     }
-    set { DataType = value.ToString(); }
+    set { DataType = value.StoredName(); }
   }
   public virtual string DataType
   {

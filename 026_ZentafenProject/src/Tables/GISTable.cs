@@ -1197,7 +1197,6 @@ namespace Zentafen.Project.Tables
                 case ZentafenDataType.Binary:
                     return GetDynamicPropertyDescriptor<string>(label, indexer, -1, true);
                 case ZentafenDataType.FreeText:
-                case ZentafenDataType.LongText:
                     if (_dynamicFactory != null)
                     {
                         int index = GetFieldIndex(indexer);
