@@ -97,3 +97,6 @@ ALTER TABLE ONLY "HistoricGeoObject"
 
 ALTER TABLE ONLY "ReservedIds"
     ADD CONSTRAINT "ReservedIds_pkey" PRIMARY KEY ("PublicId");
+
+ALTER TABLE ONLY "Counter"
+    ADD CONSTRAINT "Counter_pkey" PRIMARY KEY ("MetaId");

@@ -1,13 +1,18 @@
 -- The site schema: metadata tables (copied into metadata templates) and data tables.
+-- DbManager and the converter create the counters first (with their start values); code that
+-- inserts versions and definitions without ids reads the ids back from these sequences.
+CREATE SEQUENCE IF NOT EXISTS versionreference_id_seq;
+CREATE SEQUENCE IF NOT EXISTS definition_metaid_seq;
+
 CREATE TABLE "VersionReference" (
-    "VersionReferenceId" integer NOT NULL,
+    "VersionReferenceId" integer DEFAULT nextval('versionreference_id_seq'::regclass) NOT NULL,
     "Name" character varying(255),
     "Description" text,
     "Type" character varying(50)
 );
 
 CREATE TABLE "Definition" (
-    "MetaId" integer NOT NULL,
+    "MetaId" integer DEFAULT nextval('definition_metaid_seq'::regclass) NOT NULL,
     "VersionReferenceId" integer,
     "Name" character varying(255) NOT NULL,
     "Description" text,
@@ -143,6 +148,12 @@ CREATE TABLE "RelationRule" (
     "ChildId" integer NOT NULL,
     "IsVisible" boolean DEFAULT true NOT NULL,
     "RelCode" character varying(50)
+);
+
+-- The last number handed out per Counter attribute definition.
+CREATE TABLE "Counter" (
+    "MetaId" integer NOT NULL,
+    "CurrentObjectId" integer NOT NULL
 );
 
 CREATE TABLE "SysDefs" (
