@@ -18,7 +18,7 @@ public static class IntrasisDataTypeExtensions
     /// <summary>
     /// The name the "DataType" column holds: the first member declared with this value.
     /// </summary>
-    public static string StoredName(this ZentafenDataType val) => StoredNames[val];
+    public static string StoredName(this ZentafenDataType val) => StoredNames.TryGetValue(val, out var name) ? name : val.ToString();
 
     /// <summary>
     /// Only these types accept a length setting; BLOB, Boolean, Date, Text and NotSet do not.

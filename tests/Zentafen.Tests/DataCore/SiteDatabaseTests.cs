@@ -31,7 +31,7 @@ namespace Zentafen.Tests.DataCore
             var dbm = new DbManager(server.ConnectionString);
             dbm.CreateFolderTree(Path.Combine(root, dbName), out _);
             dbm.CreateDatabase(dbName, null, true);
-            dbm.AddCounters(new SortedList<string, int> { { "definition_metaid_seq", 1 }, { "object_objectid_seq", 1 } });
+            dbm.AddCounters(new SortedList<string, int> { { "definition_metaid_seq", 1 }, { "object_objectid_seq", 1 }, { "versionreference_id_seq", 1 } });
             dbm.CreateTables();
             dbm.AddPrimaryKeys();
             dbm.AddIndexes();
@@ -175,6 +175,21 @@ namespace Zentafen.Tests.DataCore
             {
                 SiteDatabase.Drop(_site.Server, copy);
             }
+        }
+
+        [Fact]
+        public void ConverterInserts_DefinitionWithoutId_AndCounterRow_Work()
+        {
+            using var c = _site.Server.Open(_site.Name);
+            using var t = c.BeginTransaction();
+            // The statements Converter sends: ids come from the sequences, counters are (MetaId, value).
+            new NpgsqlCommand("INSERT INTO \"VersionReference\" (\"Name\", \"Description\", \"Type\") VALUES('V', 'V', null);" +
+                "INSERT INTO \"Definition\" (\"Name\", \"Description\", \"IsSystemDefinition\", \"VersionReferenceId\") VALUES('S', 'S', false, currval('versionreference_id_seq'));" +
+                "INSERT INTO \"Counter\" VALUES(5, 41);", c, t).ExecuteNonQuery();
+            var metaId = new NpgsqlCommand("select currval('definition_metaid_seq'::regclass);", c, t).ExecuteScalar();
+            Assert.Equal("S", new NpgsqlCommand($"SELECT \"Name\" FROM \"Definition\" WHERE \"MetaId\" = {metaId}", c, t).ExecuteScalar());
+            Assert.Equal(41, new NpgsqlCommand("SELECT \"CurrentObjectId\" FROM \"Counter\" WHERE \"MetaId\" =5", c, t).ExecuteScalar());
+            t.Rollback();
         }
 
         [Fact]

@@ -26,7 +26,7 @@ namespace Zentafen.Tests.NHibernate
             // The other counters DbManager.CreateNewDb makes.
             var dbm = new DbManager(Server.ConnectionString) { Database = Name };
             dbm.AddCounters(new SortedList<string, int> { { "attribute_attributeid_seq", 1 }, { "attributevalue_attributevalueid_seq", 1 },
-                { "event_eventid_seq", 1 }, { "historicgeoobject_id_seq", 1 }, { "symbolid_seq", 1 }, { "versionreference_id_seq", 1 },
+                { "event_eventid_seq", 1 }, { "historicgeoobject_id_seq", 1 }, { "symbolid_seq", 1 },
                 { "graduatesymboldef_id_seq", 1 } });
             dbm.CreateUserAndGrantDatabaseAccess(Name);
             dbm.Close();
