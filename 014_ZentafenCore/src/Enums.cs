@@ -53,7 +53,10 @@ namespace Zentafen.Db.Common
         Triangle = 5,
         Plus = 6,
         Arrow = 7,
-        Line = 8
+        Line = 8,
+        // Other names callers use: two for styles above, the rest appended.
+        PointStyleCircle = Circle, KreuzDiagonl = X,
+        Character = 9, Currentposition, Default, Dot, EmptySquare, File, FillCircle, Folder, SmoothCircle, Star
     }
 
     public enum OpenType
