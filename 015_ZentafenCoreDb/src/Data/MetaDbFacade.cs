@@ -70,6 +70,7 @@ public class MetaDbFacade
     {
         var query = Resources.SelectObjectAttributes;
         var command = new SQLiteCommand( query, _connection );
+        command.Parameters.AddWithValue( "@MetaId", metaId );
 
         using ( new AutoLogSession( "ListAttributes()" ) )
         {

@@ -135,7 +135,7 @@ namespace Zentafen.DataAccess.Entities
         #endregion
 
         #region Private Properties
-        private DbCache PrivateDefinition_DbCache
+        private Zentafen.DataAccess.DbCache PrivateDefinition_DbCache
         {
             get;
             set;

@@ -39,6 +39,11 @@ namespace Zentafen.Db.Common.Entities
         public MetadataTemplateLanguage Language { get; }
         public int ModelVersion { get; }
 
+        /// <summary>
+        /// Opens the template's metadata tables for reading (through DbCache).
+        /// </summary>
+        public MetaDbFacade GetDbFacade() => new MetaDbFacade(FileName);
+
         public string ReadCreateTablesSql() => ReadSql("CreateTables");
         public string ReadCreatePrimaryKeysSql() => ReadSql("CreatePrimaryKeys");
         public string ReadCreateIndexesSql() => ReadSql("CreateIndexes");

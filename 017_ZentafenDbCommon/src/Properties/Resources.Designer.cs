@@ -60,6 +60,10 @@ namespace Zentafen.Db.Common.Properties {
             get { return ResourceManager.GetString("Create_MakeRasterFunction", resourceCulture); }
         }
 
+        internal static string SelectObjectAttributes {
+            get { return ResourceManager.GetString("SelectObjectAttributes", resourceCulture); }
+        }
+
         internal static string Select_PgDatabases {
             get { return ResourceManager.GetString("Select_PgDatabases", resourceCulture); }
         }

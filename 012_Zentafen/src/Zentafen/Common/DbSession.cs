@@ -12,7 +12,7 @@ using Npgsql;
 using Zentafen.Common.Entities;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
-using Zentafen.Db.Common.Entities;
+using MetadataTemplate = Zentafen.Db.Common.Entities.MetadataTemplate;
 using Zentafen.DbModel.Entities;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
