@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Media.Imaging;
 using Zentafen.DataAccess.Entities;
+using ClassDef = Zentafen.DataAccess.Entities.ClassDef;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Imaging;

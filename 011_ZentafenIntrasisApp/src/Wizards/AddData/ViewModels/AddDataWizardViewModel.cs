@@ -1,6 +1,7 @@
 using Zentafen.Common;
 using Zentafen.DataAccess;
 using Zentafen.DataAccess.Entities;
+using SymbolDef = Zentafen.DataAccess.Entities.SymbolDef;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Geometry;

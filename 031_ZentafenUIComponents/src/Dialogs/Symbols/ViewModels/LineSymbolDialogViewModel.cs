@@ -7,6 +7,7 @@ using Zentafen.Translations;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.DataAccess.Entities;
+using SymbolDef = Zentafen.DataAccess.Entities.SymbolDef;
 using Strings = Zentafen.Translations.Strings;
 using LibSymbol = Zentafen.LibSymbol;
 using LibSymbolData = Zentafen.LibSymbol.Data;
