@@ -40,7 +40,12 @@ public enum BLOBType
     /// <summary>
     /// Document blobs, all except image/jpeg and tumb/jpeg 
     /// </summary>
-    NonThumbnail
+    NonThumbnail,
+
+    /// <summary>
+    /// Any blob, whatever its type.
+    /// </summary>
+    Unknown = All
 
 }
 
@@ -91,7 +96,13 @@ public enum EventType
     RelationCreated,
     RelationDeleted,
     UpdateDbRequired,
-    Unknown
+    Unknown,
+    // Other names callers use for the kinds above.
+    EventInput_Create = MetadataCreated, EventInput_Edit = MetadataEdited,
+    Update = ObjectAttributeEdited, Updated = ObjectAttributeDeleted, UpdateFast = ObjectChangeSubClass,
+    UpdatedFast = GeoObjectEdited, UpdateObject = GeoObjectEdited, SaveDatabase = GeoObjectEdited,
+    Relation = RelationCreated, RemoveRelation = RelationDeleted,
+    CalculateSummationObject = UpdateDbRequired, DatabaseCreate = Forced
 }
 
 /// <summary>

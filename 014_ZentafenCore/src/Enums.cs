@@ -28,6 +28,8 @@ namespace Zentafen.Db.Common
         AfterName = 2,
         AfterClass = 3,
         AfterClassAttributes = 4,
+        // Kept out of the placement list (0 has no placement).
+        NoMatch = NotSet,
     }
 
     public enum SessionState
@@ -35,7 +37,9 @@ namespace Zentafen.Db.Common
         Closed = 0,
         OpenGuest = 1,
         LoggedIn = 2,
-        DbSetup = 3
+        DbSetup = 3,
+        // Other names callers use for a session with no database open.
+        Uninitialized = Closed, Disposed = Closed, Idle = Closed, Ready = Closed
     }
 
     public enum PointSymbolStyle
@@ -72,6 +76,11 @@ namespace Zentafen.Db.Common
         AddFileTable = 8,
         AddAccessTable = 9,
         AddGdbTable = 10,
+        // Other names callers use for the folders above.
+        ConfigFile = CreateGeoDatabase, ExportFile = ExportOther, GeoDatabase = ExportOtherGDB,
+        AddDataToView = AddFileLayer, AddDataToView_PGeodatabase = AddAccessLayer, AddDataToView_GeodatabaseFolder = AddGdbLayer,
+        AddData3DModel = Add3DModel, AddLayersFromGPackage = AddGeoPackage, AddTableFiles = AddFileTable,
+        AccesTablesAdd = AddAccessTable, AddData_Gdb = AddGdbTable,
     }
 
 

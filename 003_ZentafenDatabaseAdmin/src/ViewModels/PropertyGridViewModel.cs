@@ -238,9 +238,9 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
 
         var scLocDef = this._dbSession.DbFacade.Get<IDefinition>(SystemDefinitions.SubClassTypeLocationId);
 
-        // PseudoClass is shown when no location definition exists yet or the definition has no
+        // The last placement (after the class attributes) is shown when no location definition exists yet or the definition has no
         // ExternalId.
-        var scLocValue = SubClassLocation.PseudoClass.ToTranslatedName();
+        var scLocValue = SubClassLocation.AfterClassAttributes.ToTranslatedName();
 
         if (scLocDef != null)
         { // We had an existing definition

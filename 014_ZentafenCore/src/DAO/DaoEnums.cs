@@ -10,7 +10,10 @@ namespace Zentafen.Db.Common.DAO
         ObjectImport = 2,
         SurveyImport = 3,
         RasterImport = 4,
-        UISession = 5
+        UISession = 5,
+        ExternalIntegration = 6,
+        // Other names callers use for sessions of the user interface.
+        Update = UISession, CreateObject = UISession
     }
 
     public enum RelationDirection
@@ -21,5 +24,9 @@ namespace Zentafen.Db.Common.DAO
         Any = 0,
         ParentChild = 1,
         ChildParent = 2,
+        // Other names callers use for the directions above.
+        NoDirection = Any,
+        ParentToChild = ParentChild, Down = ParentChild, IsParent = ParentChild,
+        ChildToParent = ChildParent, Up = ChildParent, IsChild = ChildParent,
     }
 }

@@ -22,5 +22,8 @@ public enum LibSymbolType
     GraduateColor,
     GraduateSymbol,
     RulesSymbol,
-    LinePatternFillSymbol
+    LinePatternFillSymbol,
+    // Other names callers use for the kinds above.
+    Marker = SimpleMarkerSymbol, Character = CharacterMarkerSymbol, Line = SimpleLineSymbol, Simple = SimpleFillSymbol,
+    GraduatedColor = GraduateColor, ColorBreaks = GraduateColor, GraduateBreaks = GraduateSymbol
 }

@@ -108,17 +108,17 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 				{
 					switch ((SubClassLocation)subClassLocationInList.ExternalId)
 					{
-						case SubClassLocation.First:
+						case SubClassLocation.BeforeName:
 							// Index 1 puts the subclass row before the name row, e.g. id,
 							// subclass, name, class.
 							subClassPlacementInListIx = 1;
 							break;
-						case SubClassLocation.Last:
+						case SubClassLocation.AfterClass:
 							// Index 3 puts it right after the class row, ahead of the class
 							// attributes, not at the list end.
 							subClassPlacementInListIx = 3;
 							break;
-						case SubClassLocation.SecondRow:
+						case SubClassLocation.AfterName:
 							subClassPlacementInListIx = 2;
 							break;
 					}
