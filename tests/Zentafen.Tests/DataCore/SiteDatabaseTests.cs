@@ -178,6 +178,44 @@ namespace Zentafen.Tests.DataCore
         }
 
         [Fact]
+        public void MetadataTemplate_ReadThroughMetaDbFacade_FindsClassAttributeAndAlternative()
+        {
+            // The tree 003's metadata-import dialog shows: classes from the template, their
+            // attribute members and the alternatives of each attribute, found through DbCache.
+            using (var c = _site.Server.Open(_site.Name))
+            {
+                new NpgsqlCommand(
+                    "INSERT INTO \"Definition\" VALUES (20, NULL, 'Pit', NULL, NULL, NULL, NULL, false), (21, NULL, 'Fill', NULL, NULL, NULL, NULL, false)," +
+                    " (22, NULL, 'Clay', NULL, NULL, NULL, NULL, false), (23, NULL, 'Features', NULL, NULL, NULL, NULL, false);" +
+                    "INSERT INTO \"InfoGroupDef\" VALUES (23, true, 0);" +
+                    "INSERT INTO \"ObjectDef\" VALUES (20, 'P', 0, 255, true, true);" +
+                    "INSERT INTO \"ClassDef\" (\"MetaId\", \"InfoGroupDefId\") VALUES (20, 23);" +
+                    "INSERT INTO \"AttributeDef\" VALUES (21, 'Fill', false, true, false, 'String', NULL, 50);" +
+                    "INSERT INTO \"AttributeMember\" (\"AttributeMemberId\", \"ObjectDefId\", \"AttributeDefId\") VALUES (7, 20, 21);" +
+                    "INSERT INTO \"AlternativeDef\" VALUES (22, 21, 'Clay');", c).ExecuteNonQuery();
+            }
+            string dir = Path.Combine(_site.Root, "readback");
+            var exporter = new DbManager(_site.Server.ConnectionString) { Database = _site.Name };
+            Assert.Null(exporter.ExportMetadataTemplate(dir, "site.db3"));
+            exporter.Close();
+
+            var facade = new MetadataTemplate(Path.Combine(dir, "site.db3")).GetDbFacade();
+            try
+            {
+                var classDef = facade.ListClassDefs()[20];
+                Assert.Equal("Pit", classDef.Name);
+                Assert.Equal("Features", classDef.InfoGroupDef.Name);
+                var member = Assert.Single(classDef.ObjectDef.AttributeMembers);
+                Assert.Equal("Fill", member.AttributeDef.Label);
+                Assert.Equal("Clay", Assert.Single(member.AttributeDef.AlternativeDefs).Value);
+            }
+            finally
+            {
+                facade.Close();
+            }
+        }
+
+        [Fact]
         public void ConverterInserts_DefinitionWithoutId_AndCounterRow_Work()
         {
             using var c = _site.Server.Open(_site.Name);
