@@ -299,7 +299,7 @@ public static class TableFieldKeys
         RelSubclassAttribute,
         InfoGroupRelId,
         InfoGroupRelClass,
-        InfoGroupRelSubclass
+        InfoGroupRelSubclass, ListOfPublicIds, FirstObjName, FirstObjClassName, AttributeValue, AttributeAuxValue
     }
 
 

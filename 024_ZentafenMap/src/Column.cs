@@ -65,7 +65,7 @@ namespace Zentafen.Map
 		/// Sets only the cached type and leaves DataType unchanged, unlike the other overloads.
 		/// Type and DataType can then disagree with ColumnType.
 		/// </summary>
-		public void SetColumnDataType(Type dataType)
+		public Column SetColumnDataType(Type dataType)
 		{
 			if (dataType == typeof(int))
 			{
@@ -99,6 +99,7 @@ namespace Zentafen.Map
 			{
 				throw new ApplicationException($"Unsupported DataType: {dataType}");
 			}
+			return this;
 		}
 
 		public ColumnDataType ColumnType

@@ -9,6 +9,11 @@ namespace Zentafen.Map
 	/// </summary>
 	public static class ColumnDataTypeExtensions
 	{
+		/// <summary>
+		/// The data type name of a MapWinGIS field type, as Column.DataType holds it.
+		/// </summary>
+		public static string ToDataType(this FieldType fieldType) => Column.ColumnDataTypeToDataType(fieldType.ToColumnDataType());
+
 		public static FieldType ToFieldType(this ColumnDataType columnDataType)
 		{
 			switch (columnDataType)

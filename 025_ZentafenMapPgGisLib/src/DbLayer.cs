@@ -9,8 +9,9 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using Zentafen.Db.Common.Entities;
 using Zentafen.SystemUtils;
+using Zentafen.Map.PgGis.Lib;
 
-namespace Zentafen.Map.PgGis.Lib
+namespace Zentafen.Map.Entities
 {
     /// <summary>
     /// A map layer backed by either a record-class query (LayerDef set) or a plain table named by
@@ -20,11 +21,12 @@ namespace Zentafen.Map.PgGis.Lib
     public class DbLayer : IComparable<DbLayer>
     {
         public GisDb Db;
-        public PgGis.Lib.LayerDef LayerDef { set; get; }
+        public LayerDef LayerDef { set; get; }
 
         private List<Zentafen.Db.Common.Entities.AttributeDef> Attributes;
         private List<Zentafen.Db.Common.Entities.AttributeDef> SubClsAttributes;
         private List<Column> m_columns;
+        private readonly bool _geomAsBytea;
 
         public string Name { set; get; }
 
@@ -47,12 +49,14 @@ namespace Zentafen.Map.PgGis.Lib
 
         /// <summary>
         /// Writes the geometry type back into the shared LayerDef before building SQL, so the
-        /// LayerDef keeps the type this layer was built for.
+        /// LayerDef keeps the type this layer was built for. geomAsBytea selects the geometry as
+        /// bytea (read by DbLayerReader) instead of as a geometry (read by OGR).
         /// </summary>
-        public DbLayer(GisDb db, LayerDef layerDef, GeometryType geometryType)
+        public DbLayer(GisDb db, LayerDef layerDef, GeometryType geometryType, bool geomAsBytea)
         {
             this.Db = db;
             GeometryType = geometryType;
+            _geomAsBytea = geomAsBytea;
             GeometryColumn = "the_geom";
 
             LayerDef = layerDef;
@@ -64,7 +68,7 @@ namespace Zentafen.Map.PgGis.Lib
         /// With a LayerDef the id and envelope are ignored and the prebuilt LayerDef.Sql runs as
         /// is; only table layers filter by id and extent.
         /// </summary>
-        public DbLayerReader ReadLayer(int? id, Envelope env)
+        public DbLayerReader ReadLayer(int? id = null, Envelope env = null)
         {
             DbLayerReader dbLayerReader = null;
 
@@ -81,49 +85,38 @@ namespace Zentafen.Map.PgGis.Lib
         }
 
         /// <summary>
-        /// Rebuilds LayerDef.Sql and Name from the LayerDef; the historic line query returns at
-        /// once and leaves both as they were.
+        /// Rebuilds LayerDef.Sql and Name from the LayerDef.
         /// </summary>
         public void UpdateSqlFromLayerDef()
         {
             string sql = null;
 
-            if (this.LayerDef.SpecialLayerQuery == SpecialLayerQuery.HistoricLoesningStrekning)
-            {
-                return;
-            }
-
             Attributes = new List<Zentafen.Db.Common.Entities.AttributeDef>();
             SubClsAttributes = new List<Zentafen.Db.Common.Entities.AttributeDef>();
 
-            if (this.LayerDef.SpecialLayerQuery == SpecialLayerQuery.None || this.LayerDef.SpecialLayerQuery == SpecialLayerQuery.LoesningStrekning
-                || this.LayerDef.SpecialLayerQuery == SpecialLayerQuery.HistoricLoesningPunkt)
+            if (this.LayerDef.SpecialLayerQuery == SpecialLayerQuery.Default)
             {
                 if (!this.LayerDef.HistoricGeoObjects)
                 {
-                    // Historic point layers are the only ones built with replaceXZ set to false.
-                    var replaceXZ = (this.LayerDef.SpecialLayerQuery != SpecialLayerQuery.HistoricLoesningPunkt);
-
                     // FilterByIdIsPublicId picks which id column the filter value is matched
                     // against.
                     if (this.LayerDef.SubClassId > 0)
-                        sql = this.Db.BuildSubClassLayerQuerySql(this.LayerDef.ClassId, this.LayerDef.SubClassId, this.LayerDef.FilterById, this.LayerDef.FilterByIdIsPublicId ? "PublicId" : "ObjectId", true, true, true, out Attributes,
-                            out SubClsAttributes, replaceXZ);
+                        sql = this.Db.BuildSubClassLayerQuerySql(this.LayerDef.ClassId, this.LayerDef.SubClassId, this.LayerDef.FilterById, this.LayerDef.FilterByIdIsPublicId ? "PublicId" : "ObjectId", true, _geomAsBytea, true, out Attributes,
+                            out SubClsAttributes);
                     else
-                        sql = this.Db.BuildClassLayerQuerySql(this.LayerDef.ClassId, this.LayerDef.FilterById, this.LayerDef.FilterByIdIsPublicId ? "PublicId" : "ObjectId", true, true, true, true, out Attributes,
-                            replaceXZ);
+                        sql = this.Db.BuildClassLayerQuerySql(this.LayerDef.ClassId, this.LayerDef.FilterById, this.LayerDef.FilterByIdIsPublicId ? "PublicId" : "ObjectId", true, _geomAsBytea, true, true, out Attributes);
                 }
                 else
                 {
                     sql = GisDb.BuildHistoricLayerQuerySql(this.LayerDef);
                 }
             }
-            else if (this.LayerDef.SpecialLayerQuery == SpecialLayerQuery.AllGeometries)
+            else if (this.LayerDef.SpecialLayerQuery == SpecialLayerQuery.AllGeoObjectsInDb)
             {
                 string newName;
                 // The all-geometries query supplies its own filters and ordering, so the
                 // geometry-type branches below are skipped.
-                this.LayerDef.Sql = GetSqlForAllGeoObjectsInDb(this.LayerDef, this.GeometryColumn, out newName);
+                this.LayerDef.Sql = GetSqlForAllGeoObjectsInDb(this.LayerDef, this.GeometryColumn, _geomAsBytea, out newName);
                 Name = newName;
                 return;
             }
@@ -136,13 +129,13 @@ namespace Zentafen.Map.PgGis.Lib
                         + " ORDER BY o.\"PublicId\" ASC";
                 Name = this.LayerDef.BaseName + " (" + Zentafen.Translations.Strings.Point + ")";
             }
-            else if (GeometryType == GeometryType.Multipoint)
+            else if (GeometryType == GeometryType.MultiPoint)
             {
                 this.LayerDef.Sql = sql + " WHERE upper(geometrytype(\"" + GeometryColumn + "\")) IN ('MULTIPOINT')"
                         + " ORDER BY o.\"PublicId\" ASC";
                 Name = this.LayerDef.BaseName + " (" + Zentafen.Translations.Strings.Multipoint + ")";
             }
-            else if (GeometryType == GeometryType.Polyline || GeometryType == GeometryType.Multiline)
+            else if (GeometryType == GeometryType.LineString || GeometryType == GeometryType.MultiLineString)
             {
                 // Lines and multilines share one layer, so both geometry type names are accepted.
                 this.LayerDef.Sql = sql + " WHERE upper(geometrytype(\"" + GeometryColumn + "\")) IN ('LINESTRING','MULTILINESTRING')"
@@ -155,7 +148,7 @@ namespace Zentafen.Map.PgGis.Lib
                         + " ORDER BY o.\"PublicId\" ASC";
                 Name = this.LayerDef.BaseName + " (" + Zentafen.Translations.Strings.Polygon + ")";
             }
-            else if (this.LayerDef.GeoObjectType == GeoObjectType.Truss)
+            else if (this.LayerDef.GeoObjectType == GeoObjectType.Square)
             {
                 if (!this.LayerDef.HistoricGeoObjects)
                 {
@@ -266,7 +259,7 @@ namespace Zentafen.Map.PgGis.Lib
 
             for (var i = 0; i < m_columns.Count; i++)
             {
-                if (m_columns[i].ColumnType == ColumnDataType.DbGeometry)
+                if (m_columns[i].ColumnType == ColumnDataType.Geometry)
                     return i;
             }
 
@@ -327,11 +320,13 @@ namespace Zentafen.Map.PgGis.Lib
         /// Name is left null for an unlisted geometry type, and that query then has no type filter
         /// or ordering.
         /// </summary>
-        public static string GetSqlForAllGeoObjectsInDb(LayerDef layerDef, string geometryColumn, out string name)
+        public static string GetSqlForAllGeoObjectsInDb(LayerDef layerDef, string geometryColumn, bool geomAsBytea, out string name)
         {
             name = null;
 
-            string sql = PgGis.Lib.Properties.Resources.SelectGeometry;
+            string sql = GisDb.BaseSelectGeometrySql;
+            if (geomAsBytea)
+                sql = sql.Replace(", go.the_geom", ", Cast(go.the_geom as bytea)");
 
             if (layerDef.AsOtherDbLayer)
                 sql = sql.Replace("DISTINCT o.\"PublicId\"", "DISTINCT o.\"PublicId\" as \"OtherDbId\"");
@@ -354,7 +349,7 @@ namespace Zentafen.Map.PgGis.Lib
                     name = layerDef.BaseName + " (" + Zentafen.Translations.Strings.Polygon + ")";
                     return sql + " AND upper(geometrytype(\"" + geometryColumn + "\")) IN ('POLYGON','MULTIPOLYGON')"
                             + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";
-                case GeoObjectType.Truss:
+                case GeoObjectType.Square:
                     name = layerDef.BaseName + " (" + Zentafen.Translations.Strings.Square + ")";
                     return sql + " AND go.\"MetaId\" = (SELECT \"MetaId\" FROM \"GeoObjectDef\" WHERE \"Code\" = '5') AND the_geom IS NOT NULL"
                             + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";

@@ -8,8 +8,9 @@ using NetTopologySuite.Geometries;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using Zentafen.Db.Common.Entities;
+using Zentafen.Map.PgGis.Lib;
 
-namespace Zentafen.Map.PgGis.Lib
+namespace Zentafen.Map.Entities
 {
     /// <summary>
     /// Streams rows for one layer. ExecuteSql must run before Read, and Close releases the reader
@@ -65,7 +66,7 @@ namespace Zentafen.Map.PgGis.Lib
                     // index 0.
                     string comma = column.DbColumnIndex > 0 ? ", " : string.Empty;
 
-                    if (column.ColumnType != ColumnDataType.DbGeometry)
+                    if (column.ColumnType != ColumnDataType.Geometry)
                     {
                         query.Append($"{comma}\"{column.Name}\"");
                     }

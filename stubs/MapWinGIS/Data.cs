@@ -161,6 +161,10 @@ namespace MapWinGIS
     }
 
     /// <summary>A band of an image that is never read: no statistics, no overviews.</summary>
+    public class GridHeader { }
+    public class Vector { }
+    public class FieldStatOperations { }
+
     public class GdalRasterBand
     {
         public tkColorInterpretation ColorInterpretation { get; set; }
@@ -193,7 +197,8 @@ namespace MapWinGIS
         public Extents Extents { get; set; } = new ExtentsClass();
         public GeoProjection GeoProjection { get; set; } = new GeoProjectionClass();
         public IPictureDisp Picture { get; set; }
-        public int ActiveBand { get; set; } = 1;
+        public int ActiveBandIndex { get; set; } = 1;
+        public GdalRasterBand ActiveBand => get_Band(ActiveBandIndex);
         public int SourceGridBandIndex { get; set; } = 1;
         public int RedBandIndex { get; set; } = 1;
         public int GreenBandIndex { get; set; } = 2;

@@ -46,6 +46,7 @@ namespace MapWinGIS
         public bool EditingShapes { get; private set; }
         public bool EditingTable => Table.EditingTable;
         public bool Selectable { get; set; }
+        public uint SelectionColor { get; set; }
         public bool Identifiable { get; set; } = true;
         public bool InteractiveEditing { get; set; }
         public bool Volatile { get; set; }

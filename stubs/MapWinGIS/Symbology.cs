@@ -79,6 +79,7 @@ namespace MapWinGIS
         public int Count => items.Count;
         public string Key { get; set; } = "";
         public int ClassificationField { get; set; } = -1;
+        [System.Runtime.CompilerServices.IndexerName("Category")] public ShapefileCategory this[int Index] => get_Item(Index);
         public ShapefileCategory get_Item(int Index) => Index >= 0 && Index < items.Count ? items[Index] : null;
         public ShapefileCategory Add(string Name) { var c = new ShapefileCategoryClass { Name = Name }; items.Add(c); return c; }
         public bool Add2(ShapefileCategory Category) { items.Add(Category); return true; }

@@ -6,7 +6,7 @@ namespace Zentafen.Db.Common.DynamicCollection
     /// A column of a dynamic table: its value is read from a row object through a getter, not
     /// from a property of the row's class.
     /// </summary>
-    public class DynamicPropertyDescriptor : PropertyDescriptor
+    public partial class DynamicPropertyDescriptor : PropertyDescriptor
     {
         private readonly string _displayName;
         private readonly Type _componentType;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Zentafen.Map.Interfaces;
 using MapWinGIS;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.Map.Entities;
 

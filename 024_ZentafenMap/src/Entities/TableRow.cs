@@ -130,7 +130,7 @@ namespace Zentafen.Map.Entities
                         // An empty or null string has already returned default(T), so only a
                         // non-empty text is parsed as a date here.
                         if (typeof(T) == typeof(DateTime?))
-                            return (T)(object)str.StringToDate();
+                            return (T)(object)AttributeExtensions.StringToDate(str);
                         if (typeof(T) == typeof(int?))
                         {
                             // Text that is not a whole number gives null for int? instead of

@@ -102,6 +102,7 @@ namespace Zentafen.Map.Interfaces
 		bool Reprojected { get; }
 
 		List<string> FindFields { get; }
+		internal bool ParentVisible { set; get; }
 
 		List<string> FindAliasFields { get; }
 		

@@ -13,6 +13,7 @@ namespace Zentafen.Map.Interfaces;
 public interface ILabelsLayer : ILayer, IChildLayer, IDynamicVisibility
 {
     bool Empty { get; }
+    internal bool ParentVisible { set; get; }
     int Count { get; }
 
     bool AvoidCollisions { get; set; }

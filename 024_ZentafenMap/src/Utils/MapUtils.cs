@@ -230,6 +230,14 @@ namespace Zentafen.Map.Utils
         /// <summary>
         /// Opens a shapefile or an image by its extension; null and the error code when it fails.
         /// </summary>
+        public static object OpenFilename(string path, out int errorCode, bool reportError = true)
+        {
+            var result = OpenFilename(path, out errorCode);
+            if (errorCode != 0 && reportError)
+                Kernel32.DebugLog("Failed to open {0}: {1}", path, GetMapWinGisError(errorCode));
+            return result;
+        }
+
         public static object OpenFilename(string path, out int errorCode)
         {
             if (string.Equals(Path.GetExtension(path), ".shp", StringComparison.OrdinalIgnoreCase))

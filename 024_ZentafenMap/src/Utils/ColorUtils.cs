@@ -1,0 +1,20 @@
+using System.Drawing;
+
+namespace Zentafen.Map.Utils;
+
+/// <summary>
+/// Colours as MapWinGIS takes them: an OLE colour, red in the low byte, then green, then blue.
+/// </summary>
+public static class ColorUtils
+{
+    public static uint ColorToUInt(this Color color) => (uint)(color.R | color.G << 8 | color.B << 16);
+
+    public static uint ColorToUInt(this System.Windows.Media.Color color) => (uint)(color.R | color.G << 8 | color.B << 16);
+
+    public static void GetRgb(int color, out int r, out int g, out int b)
+    {
+        r = color & 0xFF;
+        g = (color >> 8) & 0xFF;
+        b = (color >> 16) & 0xFF;
+    }
+}
