@@ -13,4 +13,14 @@ public static class FieldExtensions
         // Constant result: callers always treat fields as non-nullable, whatever the source.
         return false;
     }
+
+    /// <summary>
+    /// A double field without decimals is an integer field (as Visual Basic wrote them to dBase),
+    /// so it is made one.
+    /// </summary>
+    public static void AdjustField(this IField field)
+    {
+        if (field.Type == FieldType.DOUBLE_FIELD && field.Precision == 0)
+            field.Type = FieldType.INTEGER_FIELD;
+    }
 }
