@@ -475,7 +475,7 @@ namespace Zentafen.Import
             int i = 0;
             var sr = sf.GeoProjection;
 
-            var fc = sf.Search();
+            var fc = sf.Search(null);
             var feat = fc.NextFeature();
             while (feat != null)
             {
