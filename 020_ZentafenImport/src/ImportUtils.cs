@@ -1053,7 +1053,7 @@ namespace Zentafen.Import
                     var shapeFile = new ShapefileClass();
                     shapeFile.Open(outPath);
                     shapeFile.StartEditingShapes(true);
-                    var fc = shapeFile.Search();
+                    var fc = shapeFile.Search(null);
                     var feat = fc.NextFeature();
                     while (feat != null)
                     {
