@@ -1,13 +1,30 @@
 using System;
 using System.IO;
+using System.Linq;
+using Zentafen.Common;
+using Zentafen.Db.Common;
+using Zentafen.Import;
 using Zentafen.Import.FileImport;
+using Zentafen.Tests.NHibernate;
 using Zentafen.Translations;
 using Xunit;
 
 namespace Zentafen.Tests.Import
 {
-    public class TxtObjectFileTests
+    /// <summary>
+    /// The object-file side of the import wizard: a tab-separated text file read by TxtImportFile,
+    /// its columns mapped to the attributes of a class of a site database, each row checked.
+    /// </summary>
+    [Collection("postgres")]
+    public class TxtObjectFileTests : IClassFixture<ModelDatabase>
     {
+        private readonly ModelDatabase _db;
+
+        public TxtObjectFileTests(ModelDatabase db)
+        {
+            _db = db;
+        }
+
         private static string WriteTemp(string text)
         {
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
@@ -16,20 +33,47 @@ namespace Zentafen.Tests.Import
         }
 
         [Fact]
-        public void TabTextObjectFileReadsIntoItsTable()
+        public void TextObjectFileRowsAreCheckedAgainstTheClassAttributes()
         {
-            var file = WriteTemp("ZentafenId\tName\tMaterial\n12\tF12\tFlint\n13\tF13\t\n");
+            // A numeric attribute on the find class, made as the meta model editor makes one.
+            var init = DbSession.OpenIdfFileForDbInitialization(_db.Idf);
+            IAttributeDef depth;
+            using (var tx = init.DbFacade.BeginTransaction())
+            {
+                depth = init.DbFacade.MetaDAO.CreateAttributeDef("Depth", "Depth", null);
+                depth.ZentafenDataType = ZentafenDataType.Numerical;
+                depth.FreeValueAllowed = true;
+                init.DbFacade.Get<IClassDef>(_db.Find.MetaId).ObjectDef.ConnectAttributeDef(depth, true);
+                tx.Commit();
+            }
+            init.Close();
+
+            var file = WriteTemp("ZentafenId\tName\tMaterial\tDepth\n12\tF12\tFlint\t0.25\n13\tF13\tBone\tdeep\n");
+            var session = _db.Open();
             try
             {
-                var txt = new TxtImportFile(null, file);
+                Assert.True(session.ZentafenLogin("bo", "bopass"));
+                var find = session.DbFacade.Get<IClassDef>(_db.Find.MetaId);
+                var txt = new TxtImportFile(session, file);
+                txt.ObjectFileMapping.IdField = "ZentafenId";
+                txt.ObjectFileMapping.ClassAttributeFieldMappings.Add(_db.Material.MetaId, Tuple.Create("Material", "Material"));
+                txt.ObjectFileMapping.ClassAttributeFieldMappings.Add(depth.MetaId, Tuple.Create("Depth", "Depth"));
 
                 Assert.Equal(ImportFileType.Object, txt.Type);
-                Assert.Equal(new[] { "ZentafenId", "Name", "Material" }, new[] { txt.ImportedDataTable.Columns[0].ColumnName, txt.ImportedDataTable.Columns[1].ColumnName, txt.ImportedDataTable.Columns[2].ColumnName });
-                Assert.Equal(2, txt.ImportedDataTable.Rows.Count);
                 Assert.Equal(12, Convert.ToInt32(txt.ImportedDataTable.Rows[0]["ZentafenId"]));
-                Assert.Equal("Flint", txt.ImportedDataTable.Rows[0]["Material"]);
+                var errors = txt.ImportedDataTable.Rows.Cast<System.Data.DataRow>().Select(row =>
+                {
+                    ImportUtils.ValidateAttributes(null, row, txt.ObjectFileMapping, find, null, out var error);
+                    return error;
+                }).ToList();
+                Assert.Equal("", errors[0]);
+                Assert.Equal(string.Format(Strings.IncorrectDataType_0_ForValue_1_, ZentafenDataType.Numerical, "deep") + "\n", errors[1]);
             }
-            finally { File.Delete(file); }
+            finally
+            {
+                session.Close();
+                File.Delete(file);
+            }
         }
 
         [Fact]
