@@ -428,18 +428,18 @@ namespace Zentafen.Import.Utils
 						int colIndex = 0;
 						foreach (string name in values)
 						{
-							AttributeType at = AttributeType.Normal;
-							ColumnDataType dt = ColumnDataType.Text;
+							AttributeType at = AttributeType.None;
+							ColumnDataType dt = ColumnDataType.String;
 							switch (name)
 							{
 								case "ZentafenId":
 									dt = ColumnDataType.Int32;
-									at = AttributeType.Label;
+									at = AttributeType.Root;
 									break;
 								case "Name":
 								case "Class":
 								case "Subclass":
-									at = AttributeType.Label;
+									at = AttributeType.Root;
 									break;
 							}
 							Zentafen.Map.Column c = new Zentafen.Map.Column(name, colIndex++, at);
