@@ -5,6 +5,7 @@ using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.Import;
 using Zentafen.Import.FileImport;
+using Zentafen.Import.Utils;
 using Zentafen.Tests.NHibernate;
 using Zentafen.Translations;
 using Xunit;
@@ -12,8 +13,10 @@ using Xunit;
 namespace Zentafen.Tests.Import
 {
     /// <summary>
-    /// The object-file side of the import wizard: a tab-separated text file read by TxtImportFile,
-    /// its columns mapped to the attributes of a class of a site database, each row checked.
+    /// The object-file side of the import wizard: a tab-separated text file read as
+    /// TxtImportFile reads it, its columns mapped to the attributes of a class of a site database,
+    /// each row checked. TableIO.FileToDataTable wraps the table in a TableSource, which pins a
+    /// COM reference (Windows only), so the test reads it through the two calls around that.
     /// </summary>
     [Collection("postgres")]
     public class TxtObjectFileTests : IClassFixture<ModelDatabase>
@@ -35,14 +38,13 @@ namespace Zentafen.Tests.Import
         [Fact]
         public void TextObjectFileRowsAreCheckedAgainstTheClassAttributes()
         {
-            // A numeric attribute on the find class, made as the meta model editor makes one.
+            // A decimal attribute on the find class, made as the meta model editor makes one.
             var init = DbSession.OpenIdfFileForDbInitialization(_db.Idf);
             IAttributeDef depth;
             using (var tx = init.DbFacade.BeginTransaction())
             {
                 depth = init.DbFacade.MetaDAO.CreateAttributeDef("Depth", "Depth", null);
-                depth.ZentafenDataType = ZentafenDataType.Numerical;
-                depth.FreeValueAllowed = true;
+                depth.ZentafenDataType = ZentafenDataType.Decimal;
                 init.DbFacade.Get<IClassDef>(_db.Find.MetaId).ObjectDef.ConnectAttributeDef(depth, true);
                 tx.Commit();
             }
@@ -54,20 +56,19 @@ namespace Zentafen.Tests.Import
             {
                 Assert.True(session.ZentafenLogin("bo", "bopass"));
                 var find = session.DbFacade.Get<IClassDef>(_db.Find.MetaId);
-                var txt = new TxtImportFile(session, file);
-                txt.ObjectFileMapping.IdField = "ZentafenId";
-                txt.ObjectFileMapping.ClassAttributeFieldMappings.Add(_db.Material.MetaId, Tuple.Create("Material", "Material"));
-                txt.ObjectFileMapping.ClassAttributeFieldMappings.Add(depth.MetaId, Tuple.Create("Depth", "Depth"));
+                var table = TableIO.ConvertITableToDataTable(TableIO.TxtToITable(file), "objects");
+                var mapping = new ObjectFileMapping { IdField = "ZentafenId" };
+                mapping.ClassAttributeFieldMappings.Add(_db.Material.MetaId, Tuple.Create("Material", "Material"));
+                mapping.ClassAttributeFieldMappings.Add(depth.MetaId, Tuple.Create("Depth", "Depth"));
 
-                Assert.Equal(ImportFileType.Object, txt.Type);
-                Assert.Equal(12, Convert.ToInt32(txt.ImportedDataTable.Rows[0]["ZentafenId"]));
-                var errors = txt.ImportedDataTable.Rows.Cast<System.Data.DataRow>().Select(row =>
+                Assert.Equal(12, table.Rows[0]["ZentafenId"]);
+                var errors = table.Rows.Cast<System.Data.DataRow>().Select(row =>
                 {
-                    ImportUtils.ValidateAttributes(null, row, txt.ObjectFileMapping, find, null, out var error);
+                    ImportUtils.ValidateAttributes(null, row, mapping, find, null, out var error);
                     return error;
                 }).ToList();
                 Assert.Equal("", errors[0]);
-                Assert.Equal(string.Format(Strings.IncorrectDataType_0_ForValue_1_, ZentafenDataType.Numerical, "deep") + "\n", errors[1]);
+                Assert.Equal(string.Format(Strings.IncorrectDataType_0_ForValue_1_, ZentafenDataType.Decimal, "deep") + "\n", errors[1]);
             }
             finally
             {
