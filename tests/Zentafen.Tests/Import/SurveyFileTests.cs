@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using Zentafen.Db.Common;
+using Zentafen.Geometry;
+using Zentafen.Import;
 using Zentafen.Import.FileImport;
 using Xunit;
 
@@ -47,6 +51,18 @@ namespace Zentafen.Tests.Import
                 Assert.Contains(Path.GetFileName(file), ex.Message);
             }
             finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void SurveyPointsBecomeAClosedPolygonWhoseMValuesPassTheCheck()
+        {
+            var points = new[] { (0.0, 0.0), (4.0, 0.0), (4.0, 3.0) }.Select((c, i) => new Point(i + 1) { X = 150200 + c.Item1, Y = 6500100 + c.Item2, Z = 12.5 }).ToList();
+
+            var polygon = ImportUtils.ImportPointsToAo(points, GeoObjectType.Polygon, 3006).Single();
+
+            Assert.Equal(("Polygon", 3006, 6.0), (polygon.GeometryType, polygon.SRID, polygon.Area));
+            Assert.Equal(4, polygon.NumPoints);
+            Assert.True(new GeometryMValidator().ValidateGeometry(polygon, out var message), message);
         }
     }
 }
