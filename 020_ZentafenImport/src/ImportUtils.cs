@@ -475,7 +475,7 @@ namespace Zentafen.Import
             int i = 0;
             var sr = sf.GeoProjection;
 
-            var fc = sf.Search();
+            var fc = sf.Search(null);
             var feat = fc.NextFeature();
             while (feat != null)
             {
@@ -1053,7 +1053,7 @@ namespace Zentafen.Import
                     var shapeFile = new ShapefileClass();
                     shapeFile.Open(outPath);
                     shapeFile.StartEditingShapes(true);
-                    var fc = shapeFile.Search();
+                    var fc = shapeFile.Search(null);
                     var feat = fc.NextFeature();
                     while (feat != null)
                     {
