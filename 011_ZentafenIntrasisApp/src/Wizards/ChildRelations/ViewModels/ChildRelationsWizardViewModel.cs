@@ -32,9 +32,9 @@ public class ChildRelationsWizardViewModel : WizardBaseViewModel
 
     private readonly string _inputTableName;
 
-    public ChildRelationsWizardViewModel(IDbSession dbSession, InputDataType inputDataType, bool hasOpenTableOrLayer,
-                                         IList<IObject> objects, DatabaseViewViewModel databaseViewViewModel,
-                                         string inputTableName, GISViewViewModel activeGisView)
+    public ChildRelationsWizardViewModel(IDbSession dbSession, InputDataType inputDataType, bool createRelationsForSelectedObjectsOnly = false,
+                                         IList<IObject> objects = null, DatabaseViewViewModel dbViewManager = null,
+                                         string tableName = null, GISViewViewModel gisViewViewModel = null)
         : base(Strings.ChildRelationsWizard, Zentafen.Imaging.ImageCacheMgr.GetImage("ChildRelation"))
     {
         // A plain Common.DbSession is swapped for a DbaSession opened on the same connection
@@ -48,23 +48,23 @@ public class ChildRelationsWizardViewModel : WizardBaseViewModel
             _dbSession = dbSession;
         }
         _preselectedObjects = objects;
-        _inputTableName = inputTableName;
-        _databaseViewViewModel = databaseViewViewModel;
+        _inputTableName = tableName;
+        _databaseViewViewModel = dbViewManager;
         // Only a single preselected object fills in the public id in step 1; with several, step 1
         // starts empty.
         if (_preselectedObjects is { Count: 1 })
         {
-            _step1ViewModel = new Step1ViewModel(_dbSession, inputDataType, hasOpenTableOrLayer, _preselectedObjects[0], _inputTableName);
+            _step1ViewModel = new Step1ViewModel(_dbSession, inputDataType, createRelationsForSelectedObjectsOnly, _preselectedObjects[0], _inputTableName);
         }
         else
         {
-            _step1ViewModel = new Step1ViewModel(_dbSession, inputDataType, hasOpenTableOrLayer, null, _inputTableName);
+            _step1ViewModel = new Step1ViewModel(_dbSession, inputDataType, createRelationsForSelectedObjectsOnly, null, _inputTableName);
         }
 
         CurrentStep = _step1ViewModel;
         _childRelationsData = new ChildRelationsData(false);
 
-        ActiveGisView = activeGisView;
+        ActiveGisView = gisViewViewModel;
     }
 
     public ChildRelationsTable ChildRelationsTable { get; private set; }
