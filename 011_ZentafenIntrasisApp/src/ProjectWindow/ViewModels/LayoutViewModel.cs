@@ -13,6 +13,7 @@ using Zentafen.IntrasisApp.ProjectWindow.Components.LayoutViewCommands;
 using Zentafen.IntrasisApp.ProjectWindow.Components.LayoutViewCommands.Grid;
 using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Layout.LayoutProject;
 using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Layout.LayoutProject.Content;
+using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Interfaces;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Model;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
@@ -278,6 +279,12 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         {
             LayoutContent.LayoutElements = LayoutContentHandler.CreateLayoutElements(this);
             LayoutContent.IsLayoutDirty = true;
+        }
+
+        /// <summary>A turned element is stored with its new angle.</summary>
+        public void OnEndRotation(IRotatable element)
+        {
+            SetLayoutDirty();
         }
 
         public void NotifyLayoutChanged()
