@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
+using Zentafen.Db.Common;
+using Zentafen.Imaging;
+using Zentafen.IntrasisApp.Components.Map;
+using Zentafen.IntrasisApp.Dialogs.ViewModels;
+using Zentafen.IntrasisApp.Docking;
+using Zentafen.IntrasisApp.ProjectWindow.Components;
+using Zentafen.IntrasisApp.TableWindow.ViewModels;
+using Zentafen.Map;
+using Zentafen.Map.Interfaces;
+using Zentafen.Map.Map;
+using Zentafen.Map.Utils;
+using Zentafen.Project;
+using Zentafen.Project.Scene;
+using Zentafen.Project.Tables;
+using Zentafen.UIBase.Commands;
+using Zentafen.UIBase.Dialogs.Service;
+using Zentafen.IntrasisApp.Wizards.Export;
+using Zentafen.IntrasisApp.Wizards.Export.ViewModels;
+
+namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
+{
+    /// <summary>
+    /// One open GIS view: its map, its table windows and 3D scene as inner documents, and its
+    /// table of contents, tables and selectable layers as panes around them.
+    /// </summary>
+    public class GISViewViewModel : DocumentViewModel, IDbSessionHolder
+    {
+        private readonly ProjectWindowViewModel _projectWindowViewModel;
+        private readonly ICommand _browseObjectCommand;
+        private readonly ICommand _queryDialogCommand;
+        private readonly ICommand _addToSelectionCommand;
+        private readonly ICommand _printPreviewCommand;
+        private readonly ICommand _editViewCommand;
+        private readonly ICommand _closeTableCommand;
+        private DocumentViewModel _activeContentViewModel;
+        private string _statusBarText;
+
+        public GISViewViewModel(GisViewContent gisViewContent, ProjectWindowViewModel projectWindowViewModel,
+            ICommand closeCommand, ICommand browseObjectCommand, ICommand queryDialogCommand,
+            ICommand addToSelectionCommand, ICommand printPreviewCommand, ICommand editViewCommand)
+            : base(gisViewContent.Name, closeCommand, ImageCacheMgr.GetImage("GISView"))
+        {
+            GisViewContent = gisViewContent;
+            _projectWindowViewModel = projectWindowViewModel;
+            _browseObjectCommand = browseObjectCommand;
+            _queryDialogCommand = queryDialogCommand;
+            _addToSelectionCommand = addToSelectionCommand;
+            _printPreviewCommand = printPreviewCommand;
+            _editViewCommand = editViewCommand;
+            _closeTableCommand = new RelayCommand(p => CloseTableWindow(p as Table));
+
+            GISViewMapViewModel = new GISViewMapViewModel(this, browseObjectCommand);
+            GISViewTocViewModel = new GISViewTocViewModel(this);
+            GISViewTablesViewModel = new GISViewTablesViewModel(this,
+                new RelayCommand(p => OpenTableWindow(p as GISTable)),
+                new RelayCommand(p => ExportTable(p as GISTable)),
+                queryDialogCommand,
+                new RelayCommand(AddToEditView));
+            GisViewSelectableLayersViewModel = new GisViewSelectableLayersViewModel(this);
+
+            Documents = new ObservableCollection<DocumentViewModel> { GISViewMapViewModel };
+            Anchorables = new ObservableCollection<AnchorableViewModel>
+            {
+                GISViewTocViewModel, GISViewTablesViewModel, GisViewSelectableLayersViewModel
+            };
+            ActiveContentViewModel = GISViewMapViewModel;
+        }
+
+        #region Content
+        public GisViewContent GisViewContent { get; }
+        public SessionBase DbSession { get; private set; }
+        public GISViewMapViewModel GISViewMapViewModel { get; }
+        public GISViewTocViewModel GISViewTocViewModel { get; }
+        public GISViewTablesViewModel GISViewTablesViewModel { get; }
+        public GisViewSelectableLayersViewModel GisViewSelectableLayersViewModel { get; }
+        public GisViewSceneLayersViewModel GisViewSceneLayersViewModel { get; private set; }
+        public GISView GisView { get; private set; }
+
+        /// <summary>The map, the open table windows and the 3D scene of this view.</summary>
+        public ObservableCollection<DocumentViewModel> Documents { get; }
+        public ObservableCollection<AnchorableViewModel> Anchorables { get; }
+
+        public DocumentViewModel ActiveContentViewModel
+        {
+            get => _activeContentViewModel;
+            set
+            {
+                if (_activeContentViewModel == value) return;
+                _activeContentViewModel?.Deactivate();
+                _activeContentViewModel = value;
+                _activeContentViewModel?.Activate();
+                OnPropertyChanged(nameof(ActiveContentViewModel));
+            }
+        }
+
+        public MapToolsContainer MapToolsContainer => GISViewMapViewModel.MapToolsContainer;
+        public WpfMapControl MapControl => GISViewMapViewModel.MapControl;
+
+        /// <summary>True while ValidateGisView loads the view, so extent changes are not stored as the user's.</summary>
+        public bool InValidateGisView { get; private set; }
+
+        /// <summary>Whether the table of contents may start a drag; off while the 3D scene is active.</summary>
+        public bool IsIsDragSourceEnabled { get; set; } = true;
+
+        public string StatusBarText
+        {
+            get => _statusBarText;
+            set { _statusBarText = value; OnPropertyChanged(nameof(StatusBarText)); }
+        }
+
+        public IList<ILayer> SelectableLayers => GisViewSelectableLayersViewModel.ListSelectedLayers();
+        public IList<SceneLayer> SelectedSceneLayers => GisViewSelectableLayersViewModel.ListSelectedSceneLayers();
+        #endregion
+
+        #region Set-up
+        public void SetGisView(GISView gisView)
+        {
+            GisView = gisView;
+        }
+
+        public void SetDbSession(SessionBase dbSession)
+        {
+            DbSession = dbSession;
+            GISViewMapViewModel.SetDbSession(dbSession);
+            OnPropertyChanged(nameof(DbSession));
+        }
+
+        /// <summary>The map control is created: the table of contents takes it.</summary>
+        public void SetMapControl(WpfMapControl mapControl)
+        {
+            GISViewTocViewModel.SetMapControl(mapControl);
+        }
+
+        /// <summary>The table of contents has its layers: the selectable layers are built from the same map.</summary>
+        public void ControlsLoaded(WpfMapControl mapControl)
+        {
+            GisViewSelectableLayersViewModel.ControlsLoaded(mapControl);
+        }
+
+        /// <summary>Returns whether the selectable layers could be loaded, which needs the map control.</summary>
+        public bool LoadSelectableLayers()
+        {
+            if (MapControl == null) return false;
+            GisViewSelectableLayersViewModel.ControlsLoaded(MapControl);
+            return true;
+        }
+
+        /// <summary>
+        /// Makes sure the view's layers are loaded into its map manager, also when the view was not
+        /// shown, as export and layouts need.
+        /// </summary>
+        public void ValidateGisView()
+        {
+            InValidateGisView = true;
+            try
+            {
+                MapControlManager.GetOrCreateGISViewManager(GisViewContent, MapControl, out _);
+            }
+            finally
+            {
+                InValidateGisView = false;
+            }
+        }
+
+        /// <summary>Shows the map scale as the view's map state; force raises the change even when the text is the same.</summary>
+        public void SignalMapState(bool force = false)
+        {
+            if (MapControl == null) return;
+            if (force) MapState = null;
+            MapState = "1 : " + Math.Round(MapControl.CurrentScale);
+        }
+        #endregion
+
+        #region Content actions
+        /// <summary>Adds objects, tables, layers or files to the map of this view.</summary>
+        public void Add(object parameter, GisViewContentType contentType)
+        {
+            GISViewMapViewModel.Add(new AddToGisViewDataInfo(parameter, contentType));
+        }
+
+        public void AddToEditView(object parameter)
+        {
+            _editViewCommand?.Execute(parameter);
+        }
+
+        public void UpdateLayerRendering(ILayer layer)
+        {
+            GISViewMapViewModel.UpdateLayerRendering(layer);
+        }
+
+        public void OpenQueryDialog(ILayer layer)
+        {
+            _queryDialogCommand?.Execute(new GisViewParameter(layer, this));
+        }
+
+        public void OpenQueryDialog(SceneLayer sceneLayer)
+        {
+            _queryDialogCommand?.Execute(new GisViewParameter(sceneLayer, this));
+        }
+
+        public ILayer GetSelectedLayer() => GISViewTocViewModel.SelectedTreeItem?.Layer;
+
+        public GISTable GetSelectedTable() => GISViewTablesViewModel.SelectedTreeItem?.Table as GISTable;
+
+        public DatabaseViewViewModel GetDatabaseViewViewModel() => _projectWindowViewModel.DatabaseViewViewModel;
+
+        /// <summary>Opens the attribute table of a layer of this view.</summary>
+        public void OpenLayerTable(IFeatureBasedLayer layer)
+        {
+            var gisLayer = GisViewContent.Layers.FirstOrDefault(l => MapUtils.IsLayersEqual(l.Layer, layer));
+            if (gisLayer?.GISTable != null)
+            {
+                OpenTableWindow(gisLayer.GISTable);
+            }
+        }
+
+        /// <summary>Shows the table in a window among the view's documents, or activates the one already open.</summary>
+        public TableWindowViewModel OpenTableWindow(GISTable table)
+        {
+            if (table == null) return null;
+            var open = Documents.OfType<TableWindowViewModel>().FirstOrDefault(t => t.Table == table);
+            if (open == null)
+            {
+                open = new TableWindowViewModel(DbSession, table, true, _closeTableCommand, _addToSelectionCommand,
+                    _browseObjectCommand, _queryDialogCommand, null, new RelayCommand(p => OpenTableWindow(p as GISTable)),
+                    new RelayCommand(GISViewMapViewModel.FlashInMap), _printPreviewCommand, GisViewContent, this,
+                    GetDatabaseViewViewModel());
+                Documents.Add(open);
+            }
+            ActiveContentViewModel = open;
+            return open;
+        }
+
+        public void CloseTableWindow(Table table)
+        {
+            var open = Documents.OfType<TableWindowViewModel>().FirstOrDefault(t => t.Table == table);
+            if (open == null) return;
+            Documents.Remove(open);
+            if (ActiveContentViewModel == open)
+            {
+                ActiveContentViewModel = GISViewMapViewModel;
+            }
+            open.Dispose();
+        }
+
+        public void OnKeyPress(Key key)
+        {
+            GISViewTocViewModel.OnKeyPress(key);
+        }
+
+        private void ExportTable(GISTable table)
+        {
+            var exportWizardViewModel = new ExportWizardViewModel(this, this);
+            exportWizardViewModel.SetTableToExport(table);
+            DialogService.Instance.ShowDialog<ExportWizard>(this, exportWizardViewModel);
+        }
+        #endregion
+
+        protected override void DisposeAndCleanUp()
+        {
+            foreach (var table in Documents.OfType<TableWindowViewModel>().ToList())
+            {
+                table.Dispose();
+            }
+            GISViewMapViewModel.Dispose();
+            base.DisposeAndCleanUp();
+        }
+    }
+}
