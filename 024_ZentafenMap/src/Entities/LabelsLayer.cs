@@ -384,7 +384,7 @@ namespace Zentafen.Map.Entities
 				{
 					"PublicId" =>
 						Strings.IntrasisId,
-					$"{SymbolsUtils.SpecialChar}PublicId" =>
+					var n when n == $"{SymbolsUtils.SpecialChar}PublicId" =>
 						Strings.IntrasisId,
 					_ => field.Name[0] == SymbolsUtils.SpecialChar ? field.Name[1..] : field.Name
 				};
@@ -706,12 +706,12 @@ namespace Zentafen.Map.Entities
 					    if (labelProperties.Count > 1)
 					    {
 						    var sw = Stopwatch.StartNew();
-						    shp = buffer!.DeepClone(lp.Expression);
+						    shp = buffer!.DeepClone(lp.Expression, null);
 						    sw.Stop();
 						    double swSeconds = sw.ElapsedMilliseconds / 1000.0;
 						    if (shp == null)
 						    {
-							    MapUtils.DumpFieldsEx(buffer, $"shp.DeepClone({lp.Expression}) failed!");
+							    MapUtils.DumpFieldsEx(buffer.Table, $"shp.DeepClone({lp.Expression}) failed!");
 							    shp = buffer!.ShallowClone();
 						    }
 						    else
