@@ -11,7 +11,7 @@ public static class ColorHelper
 {
     public static Color GetPseudoRandomColor() => ImgUtils.GetPseudoRandomColor();
 
-    public static Color ToColor(int dbColor) => ImgUtils.DbColorToColor(dbColor);
+    public static Color ToColor(this int dbColor) => ImgUtils.DbColorToColor(dbColor);
 
     public static int ToDbColor(Color color) => ImgUtils.ColorToDbColorValue(color);
 }

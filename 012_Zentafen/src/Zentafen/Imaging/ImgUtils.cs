@@ -40,9 +40,9 @@ namespace Zentafen.Imaging
 
         private static readonly Random PseudoRandom = new Random(1);
 
-        public static int ColorToDbColorValue(Color color) => DrawingColorToDbColorValue(System.Drawing.Color.FromArgb(color.R, color.G, color.B));
+        public static int ColorToDbColorValue(this Color color) => DrawingColorToDbColorValue(System.Drawing.Color.FromArgb(color.R, color.G, color.B));
 
-        public static Color DbColorToColor(int dbColor)
+        public static Color DbColorToColor(this int dbColor)
         {
             var c = DbColorToDrawingColor(dbColor);
             return Color.FromRgb(c.R, c.G, c.B);

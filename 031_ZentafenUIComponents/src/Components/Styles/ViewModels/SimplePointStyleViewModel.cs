@@ -11,6 +11,7 @@ using System.Windows.Shapes;
 using Zentafen.Db.Common;
 using Zentafen.Imaging;
 using Zentafen.Project.Scene.Style;
+using Style = Zentafen.Project.Scene.Style.Style;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;

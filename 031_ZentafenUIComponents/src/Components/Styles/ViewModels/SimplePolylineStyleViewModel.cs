@@ -9,6 +9,7 @@ using ColorMine.ColorSpaces;
 using Zentafen.UIBase;
 using Zentafen.Project.Scene;
 using Zentafen.Project.Scene.Style;
+using Style = Zentafen.Project.Scene.Style.Style;
 using Zentafen.Common;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;

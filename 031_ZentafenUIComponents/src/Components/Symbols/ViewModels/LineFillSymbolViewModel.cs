@@ -152,7 +152,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
 		/// </summary>
 		public LineFillSymbolViewModel(IDbFacade dbFacade) {
 			_dbFacade = dbFacade;
-			_backColor = MapUtils.ToDbColor(Colors.White);
+			_backColor = ColorHelper.ToDbColor(Colors.White);
 
 			Init();
 

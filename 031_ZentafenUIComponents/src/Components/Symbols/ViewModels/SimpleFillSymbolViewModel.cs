@@ -55,7 +55,7 @@ public class SimpleFillSymbolViewModel : SymbolBaseViewModel
         SelectOutlineColorCommand = new RelayCommand(OnSelectOutlineColor);
     }
 
-    public SimpleFillSymbolViewModel(Color color, FillSymbolStyle style, int? borderColor, double? borderWidth)
+    public SimpleFillSymbolViewModel(Color color, FillSymbolStyle style = FillSymbolStyle.Solid, int? borderColor = null, double? borderWidth = null)
     {
         Init(color, style, borderColor, borderWidth);
         SelectFillColorCommand = new RelayCommand(OnSelectFillColor);

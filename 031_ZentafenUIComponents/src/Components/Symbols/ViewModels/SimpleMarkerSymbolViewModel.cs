@@ -326,7 +326,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 		{
 			_duringInit = true;
 
-			var color = symbolDef.Color.ToMediaColor();
+			var color = symbolDef.Color.DbColorToColor();
 			// SymbolIndex is cast straight to the enum; a value of -1 is mapped to Circle in Init.
 			var style = (PointSymbolStyle)symbolDef.SymbolIndex;
 
@@ -342,16 +342,16 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 		}
 
 		public SimpleMarkerSymbolViewModel(
-			Color color,
+			Color backColor,
 			double symbolSize,
 			PointSymbolStyle style,
 			double offsetX,
 			double offsetY,
-			int? borderColor,
-			double? borderWidth
+			int? borderColor = null,
+			double? borderWidth = null
 		)
 		{
-			Init(color, symbolSize, style, offsetX, offsetY, borderColor, borderWidth);
+			Init(backColor, symbolSize, style, offsetX, offsetY, borderColor, borderWidth);
 		}
 
 		public override void ReadSymbolValues(ISymbolDef symbolDef)

@@ -1,6 +1,4 @@
 using System.Windows;
-using HorizontalAlignment = Zentafen.Db.Common.HorizontalAlignment;
-using VerticalAlignment = Zentafen.Db.Common.VerticalAlignment;
 using Zentafen.UIBase;
 
 namespace Zentafen.UIComponents.Components.Symbols.ViewModels

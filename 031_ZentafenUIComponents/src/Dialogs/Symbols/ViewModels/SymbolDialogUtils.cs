@@ -1,6 +1,4 @@
 using Zentafen.DataAccess.DAO;
-using Zentafen.DataAccess.IO.Shapefiles;
-using Zentafen.DataAccess.Utils;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.LibSymbol.Data;
