@@ -132,7 +132,7 @@ public static partial class SymbolsUtils
     /// <summary>
     /// The main colour of a single symbol; black for a symbol with none.
     /// </summary>
-    public static MediaColor GetSymbolColor(ISymbol symbol)
+    public static MediaColor GetSymbolColor(this ISymbol symbol)
     {
         var color = symbol switch
         {

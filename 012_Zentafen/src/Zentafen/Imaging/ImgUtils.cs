@@ -72,7 +72,7 @@ namespace Zentafen.Imaging
             return ImageFromByteArray(stream.ToArray());
         }
 
-        public static BitmapImage ToBitmapImage(BitmapSource source)
+        public static BitmapImage ToBitmapImage(this BitmapSource source)
         {
             var encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(source));

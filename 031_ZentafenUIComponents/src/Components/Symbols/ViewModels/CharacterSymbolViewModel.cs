@@ -37,9 +37,9 @@ public class CharacterSymbolViewModel : SymbolBaseViewModel
     Init(clr, symbolDef.SymbolSize, symbolDef.Font, symbolDef.SymbolIndex, symbolDef.SymbolIndex);
   }
 
-  public CharacterSymbolViewModel(Color color, double symbolSize, string font, int? unicodeValue)
+  public CharacterSymbolViewModel(Color backColor, double symbolSize, string fontName, int? unicodeValue = null)
   {
-    Init(color, symbolSize, font, 0, unicodeValue);
+    Init(backColor, symbolSize, fontName, 0, unicodeValue);
   }
 
   /// <summary>

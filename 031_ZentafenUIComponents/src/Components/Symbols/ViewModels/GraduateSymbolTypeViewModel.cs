@@ -72,15 +72,15 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
                 _geometryType = value;
                 switch (_geometryType) {
                 case GeometryType.Point:
-                case GeometryType.PointZ:
+                case GeometryType.MultiPoint:
                     GraduateSymbolsViewModel.SelectedSymbolType = Strings.MarkerSymbol;
                     GraduateSymbolsViewModel.MarkerSymbolEnabled = true;
                     GraduateSymbolsViewModel.LineSymbolEnabled = false;
                     GraduateSymbolsViewModel.FillSymbolEnabled = false;
                     ShowSymbolProperties = true;
                     break;
-                case GeometryType.Polyline:
-                case GeometryType.PolylineZ:
+                case GeometryType.LineString:
+                case GeometryType.MultiLineString:
                     GraduateSymbolsViewModel.SelectedSymbolType = Strings.LineSymbol;
                     GraduateSymbolsViewModel.MarkerSymbolEnabled = false;
                     GraduateSymbolsViewModel.LineSymbolEnabled = true;
@@ -208,7 +208,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
             GeometryType gType = layerDataSource.GeometryType;
             // Polygons can only use graduated colours, so the type is forced to 0 and the selector
             // is hidden.
-            if (gType == GeometryType.Polygon || gType == GeometryType.PolygonZ) {
+            if (gType == GeometryType.Polygon || gType == GeometryType.MultiPolygon) {
                 SelectedGraduateTypeIndex = 0;
                 ShowTypeSelector = false;
             }
@@ -681,7 +681,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
         #region Private functions
 
         ISymbol MakeSymbolFromColor(Color color) {
-            if (_geometryType == GeometryType.Polyline || _geometryType == GeometryType.PolylineZ) {
+            if (_geometryType == GeometryType.LineString || _geometryType == GeometryType.MultiLineString) {
                 // The clone of the base line or marker symbol keeps its style and only changes
                 // colour. Point, line and polygon geometries are handled; others get null.
                 var newSym = _lineSymbol.Clone();
@@ -689,7 +689,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
                 newSym.Color = new SymbolColor(color);
                 return newSym;
             }
-            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.PointZ) {
+            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.MultiPoint) {
                 var newSym = _markerSymbol.Clone();
                 if (newSym == null) return null;
                 newSym.Color = new SymbolColor(color);
@@ -697,7 +697,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
             }
             // Polygons always get a new simple fill with a 1-unit black border, whatever the base
             // symbol is.
-            if (_geometryType == GeometryType.Polygon || _geometryType == GeometryType.PolygonZ) {
+            if (_geometryType == GeometryType.Polygon || _geometryType == GeometryType.MultiPolygon) {
                 return new SimpleFillSymbol {
                     Color = new SymbolColor(color),
                     FillStyle = FillSymbolStyle.Default,
@@ -709,19 +709,19 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
         }
 
         ISingleStyle MakeStyleFromColor(Color color) {
-            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.PointZ) {
+            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.MultiPoint) {
                 var newSym = _singleStyle.Clone() as SinglePointStyle;
                 if (newSym == null) return null;
                 newSym.Color = new StyleColor(color);
                 return newSym;
             }
-            if (_geometryType == GeometryType.Polyline || _geometryType == GeometryType.PolylineZ) {
+            if (_geometryType == GeometryType.LineString || _geometryType == GeometryType.MultiLineString) {
                 var newSym = _singleStyle.Clone() as SinglePolylineStyle;
                 if (newSym == null) return null;
                 newSym.Color = new StyleColor(color);
                 return newSym;
             }
-            if (_geometryType == GeometryType.Polygon || _geometryType == GeometryType.PolygonZ) {
+            if (_geometryType == GeometryType.Polygon || _geometryType == GeometryType.MultiPolygon) {
                 var newSym = _singleStyle.Clone() as SinglePolygonStyle;
                 if (newSym == null) return null;
                 newSym.FillColor = new StyleColor(color);
@@ -963,7 +963,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
             // to edit.
             if (_markerSymbol == null && _lineSymbol == null)
                 MakeDefaultSymbol();
-            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.PointZ) {
+            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.MultiPoint) {
                 var vm = new MarkerSymbolDialogViewModel(_dbFacade, _markerSymbol);
                 DialogService.Instance.ShowDialog<MarkerSymbolDialog>(this, vm);
                 if (vm.DialogResult == true) {
@@ -971,7 +971,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
                     SetBaseSymbol(symbol);
                 }
             }
-            else if (_geometryType == GeometryType.Polyline || _geometryType == GeometryType.PolylineZ) {
+            else if (_geometryType == GeometryType.LineString || _geometryType == GeometryType.MultiLineString) {
                 var vm = new LineSymbolDialogViewModel(_dbFacade, _lineSymbol);
                 DialogService.Instance.ShowDialog<LineSymbolDialog>(this, vm);
                 if (vm.DialogResult == true) {
@@ -997,14 +997,14 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
         }
 
         void MakeDefaultSymbol() {
-            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.PointZ) {
+            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.MultiPoint) {
                 _markerSymbol = new SimpleMarkerSymbol() {
                     Color = new SymbolColor(GraduateColorsViewModel.StartColor),
                     Size = 4,
                     Style = PointSymbolStyle.SmoothCircle
                 };
             }
-            else if (_geometryType == GeometryType.Polyline || _geometryType == GeometryType.PolylineZ) {
+            else if (_geometryType == GeometryType.LineString || _geometryType == GeometryType.MultiLineString) {
                 _lineSymbol = new SimpleLineSymbol() {
                     Width = 2,
                     LineStyle = LineSymbolStyle.Solid,

@@ -145,7 +145,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 MultiLayerMarkerSymbolDialogViewModel vm = new MultiLayerMarkerSymbolDialogViewModel();
                 IMarkerSymbol markerSymbol = _symbol as IMarkerSymbol;
-                vm.SetSymbol(symbol: markerSymbol);
+                vm.SetSymbol(markerSymbol);
 
                 DialogService.Instance.ShowDialog<MultiLayerMarkerSymbolDialog>
                     (parent: this, viewModel: vm);
@@ -164,7 +164,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 MultiLayerLineSymbolDialogViewModel vm = new MultiLayerLineSymbolDialogViewModel(_dbFacade);
                 ILineSymbol lineSymbol = _symbol as ILineSymbol;
-                vm.SetSymbol(symbol: lineSymbol);
+                vm.SetSymbol(lineSymbol);
 
                 DialogService.Instance.ShowDialog<MultiLayerLineSymbolDialog>
                     (parent: this, viewModel: vm);
@@ -181,7 +181,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 MultiLayerFillSymbolDialogViewModel vm = new MultiLayerFillSymbolDialogViewModel();
                 IFillSymbol fillSymbol = _symbol as IFillSymbol;
-                vm.SetSymbol(symbol: fillSymbol);
+                vm.SetSymbol(fillSymbol);
 
                 DialogService.Instance.ShowDialog<MultiLayerFillSymbolDialog>
                     (parent: this, viewModel: vm);

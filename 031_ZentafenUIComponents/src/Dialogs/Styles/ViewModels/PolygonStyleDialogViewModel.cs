@@ -42,7 +42,7 @@ public class PolygonStyleDialogViewModel : BaseDialogViewModel
         ISinglePolygonStyle? polygonStyle = style as ISinglePolygonStyle;
         if (polygonStyle == null)
         {
-            ISingleStyle? singleStyle = (style as IValueBasedStyle)?.GetStyle();
+            ISingleStyle? singleStyle = (style as IValueBasedStyle)?.GetStyle(null);
             singleStyle ??= (style as IValueBasedStyle)?.GetFirstStyle();
             polygonStyle = singleStyle as ISinglePolygonStyle;
         }

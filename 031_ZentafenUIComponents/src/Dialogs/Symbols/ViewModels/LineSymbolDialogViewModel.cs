@@ -77,7 +77,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
 
             GalleryLineSymbolViewModel = new Components.Symbols.GalleryLineSymbolViewModel();
             _graduateSymbolTypeViewModel = new GraduateSymbolTypeViewModel(_dbFacade, color);
-            _graduateSymbolTypeViewModel.GeometryType = GeometryType.Polyline;
+            _graduateSymbolTypeViewModel.GeometryType = GeometryType.LineString;
             _graduateSymbolTypeViewModel.SelectedGraduateTypeIndex = 0;
             _graduateSymbolTypeViewModel.ShowTypeSelector = true;
             CartographicLineSymbolViewModel = new CartographicLineSymbolViewModel();
@@ -185,7 +185,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
             _graduateSymbolTypeViewModel = new GraduateSymbolTypeViewModel(_dbFacade, symbol.Color.Color);
             _graduateSymbolTypeViewModel.SelectedGraduateTypeIndex = 0;
             _graduateSymbolTypeViewModel.ShowTypeSelector = true;
-            _graduateSymbolTypeViewModel.GeometryType = GeometryType.Polyline;
+            _graduateSymbolTypeViewModel.GeometryType = GeometryType.LineString;
             CartographicLineSymbolViewModel = new CartographicLineSymbolViewModel();
             MultiLayerSymbolPreviewViewModel = new MultiLayerSymbolPreviewViewModel(_dbFacade, Strings.LineSymbol);
             // The layer preview starts from the incoming symbol, so switching to the layered page
@@ -207,7 +207,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
             _graduateSymbolTypeViewModel = new GraduateSymbolTypeViewModel(_dbFacade, ((LibSymbol.Symbol.ILineSymbol)symbol).Color.Color);
             _graduateSymbolTypeViewModel.SelectedGraduateTypeIndex = 0;
             _graduateSymbolTypeViewModel.ShowTypeSelector = true;
-            _graduateSymbolTypeViewModel.GeometryType = GeometryType.Polyline;
+            _graduateSymbolTypeViewModel.GeometryType = GeometryType.LineString;
             CartographicLineSymbolViewModel = new CartographicLineSymbolViewModel();
             MultiLayerSymbolPreviewViewModel = new MultiLayerSymbolPreviewViewModel(_dbFacade, Strings.LineSymbol);
             MultiLayerSymbolPreviewViewModel.SetSymbol(symbol);
@@ -222,7 +222,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
             _graduateSymbolTypeViewModel = new GraduateSymbolTypeViewModel(_dbFacade, multiLayLineSymbol.Color.Color);
             _graduateSymbolTypeViewModel.SelectedGraduateTypeIndex = 0;
             _graduateSymbolTypeViewModel.ShowTypeSelector = true;
-            _graduateSymbolTypeViewModel.GeometryType = GeometryType.Polyline;
+            _graduateSymbolTypeViewModel.GeometryType = GeometryType.LineString;
             CartographicLineSymbolViewModel = new CartographicLineSymbolViewModel();
             MultiLayerSymbolPreviewViewModel = new MultiLayerSymbolPreviewViewModel(_dbFacade, Strings.LineSymbol);
             MultiLayerSymbolPreviewViewModel.SetSymbol(multiLayLineSymbol);

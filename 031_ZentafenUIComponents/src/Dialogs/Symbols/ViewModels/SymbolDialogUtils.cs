@@ -25,8 +25,8 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
         {
             switch (geomType)
             {
-                case GeometryType.POINT:
-                case GeometryType.MULTIPOINT:
+                case GeometryType.Point:
+                case GeometryType.MultiPoint:
                     MarkerSymbolDialogViewModel viewModelMarker = new MarkerSymbolDialogViewModel(dbFacade, symbol);
                     DialogService.Instance.ShowDialog<MarkerSymbolDialog>(viewModel, viewModelMarker);
                     // A null DialogResult counts as cancel, so ?? false never lets an unconfirmed
@@ -35,16 +35,16 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
                         return viewModelMarker.ReadSymbol(out _);
 
                     break;
-                case GeometryType.LINESTRING:
-                case GeometryType.MULTILINESTRING:
+                case GeometryType.LineString:
+                case GeometryType.MultiLineString:
                     LineSymbolDialogViewModel viewModelLine = new LineSymbolDialogViewModel(dbFacade, symbol);
                     DialogService.Instance.ShowDialog<LineSymbolDialog>(viewModel, viewModelLine);
                     if (viewModelLine.DialogResult ?? false)
                         return viewModelLine.ReadSymbol();
 
                     break;
-                case GeometryType.POLYGON:
-                case GeometryType.MULTIPOLYGON:
+                case GeometryType.Polygon:
+                case GeometryType.MultiPolygon:
                     FillSymbolDialogViewModel viewModelFill = new FillSymbolDialogViewModel(dbFacade, layerDataSource, symbol, singleSymbol);
                     DialogService.Instance.ShowDialog<FillSymbolDialog>(viewModel, viewModelFill);
                     if (viewModelFill.DialogResult ?? false)
