@@ -10,6 +10,7 @@ using Zentafen.Common.Entities;
 using Zentafen.Common.Interfaces;
 using Zentafen.Imaging;
 using Zentafen.LibSymbol.Entities;
+using Zentafen.LibSymbol.Utils;
 using Zentafen.Map.Utils;
 using Zentafen.UIBase;
 using MapWinGIS;

@@ -228,7 +228,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 //  make simple multi layer marker symbol
                 IMultiLayerMarkerSymbol multiLayer = new MultiLayerMarkerSymbol();
-                multiLayer.AddLayer(symbol: symbol);
+                multiLayer.AddLayer(symbol);
                 SetMultiLayerSymbol(multiLayerMarkerSymbol: multiLayer);
                 return;
             }
@@ -247,7 +247,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 if (layer.IsChecked)
                 {
-                    symbol.AddLayer(symbol: layer.Symbol as IMarkerSymbol);
+                    symbol.AddLayer(layer.Symbol as IMarkerSymbol);
                 }
             }
 

@@ -148,7 +148,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
                 vm.SetSymbol(markerSymbol);
 
                 DialogService.Instance.ShowDialog<MultiLayerMarkerSymbolDialog>
-                    (parent: this, viewModel: vm);
+                    (owner: this, viewModel: vm);
 
                 // Only an accepted dialog replaces the held symbol; cancel or close keeps the
                 // previous one.
@@ -167,7 +167,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
                 vm.SetSymbol(lineSymbol);
 
                 DialogService.Instance.ShowDialog<MultiLayerLineSymbolDialog>
-                    (parent: this, viewModel: vm);
+                    (owner: this, viewModel: vm);
 
                 if (vm.DialogResult == true)
                 {
@@ -184,7 +184,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
                 vm.SetSymbol(fillSymbol);
 
                 DialogService.Instance.ShowDialog<MultiLayerFillSymbolDialog>
-                    (parent: this, viewModel: vm);
+                    (owner: this, viewModel: vm);
 
                 if (vm.DialogResult == true)
                 {
