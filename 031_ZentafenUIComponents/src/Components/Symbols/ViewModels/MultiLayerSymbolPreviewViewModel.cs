@@ -145,10 +145,10 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 MultiLayerMarkerSymbolDialogViewModel vm = new MultiLayerMarkerSymbolDialogViewModel();
                 IMarkerSymbol markerSymbol = _symbol as IMarkerSymbol;
-                vm.SetSymbol(symbol: markerSymbol);
+                vm.SetSymbol(markerSymbol);
 
                 DialogService.Instance.ShowDialog<MultiLayerMarkerSymbolDialog>
-                    (parent: this, viewModel: vm);
+                    (owner: this, viewModel: vm);
 
                 // Only an accepted dialog replaces the held symbol; cancel or close keeps the
                 // previous one.
@@ -164,10 +164,10 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 MultiLayerLineSymbolDialogViewModel vm = new MultiLayerLineSymbolDialogViewModel(_dbFacade);
                 ILineSymbol lineSymbol = _symbol as ILineSymbol;
-                vm.SetSymbol(symbol: lineSymbol);
+                vm.SetSymbol(lineSymbol);
 
                 DialogService.Instance.ShowDialog<MultiLayerLineSymbolDialog>
-                    (parent: this, viewModel: vm);
+                    (owner: this, viewModel: vm);
 
                 if (vm.DialogResult == true)
                 {
@@ -181,10 +181,10 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 MultiLayerFillSymbolDialogViewModel vm = new MultiLayerFillSymbolDialogViewModel();
                 IFillSymbol fillSymbol = _symbol as IFillSymbol;
-                vm.SetSymbol(symbol: fillSymbol);
+                vm.SetSymbol(fillSymbol);
 
                 DialogService.Instance.ShowDialog<MultiLayerFillSymbolDialog>
-                    (parent: this, viewModel: vm);
+                    (owner: this, viewModel: vm);
 
                 if (vm.DialogResult == true)
                 {
