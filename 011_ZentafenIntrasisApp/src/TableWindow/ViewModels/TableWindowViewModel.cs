@@ -20,7 +20,7 @@ using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.IntrasisApp.Docking;
 using Zentafen.IntrasisApp.Map;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
-using Zentafen.IntrasisApp.TableWindow.Views;
+using EventType = GongSolutions.Wpf.DragDrop.EventType;
 using Zentafen.Map;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Utils;
