@@ -56,7 +56,7 @@ public sealed class ClassItemViewModel : AttributeBaseItemViewModel
 
     public string ToolTipText { get; }
 
-    public ClassItemViewModel(SessionBase session, string name) : base(session)
+    public ClassItemViewModel(SessionBase session, string name) : base(session, null)
     {
         Name = name;
         IsRootAttribute = true;

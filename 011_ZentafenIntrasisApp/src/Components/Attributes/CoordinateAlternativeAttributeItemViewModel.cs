@@ -63,7 +63,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
             if (_spatialSystems == null)
                 UpdateAlternatives();
             // The attribute holds the SRID as an int; a SRID with no matching system yields null.
-            var srid = _attribute.GetIntValue();
+            var srid = _attribute.GetIntValue(true);
             if (srid != null)
             {
                 var ss = _spatialSystems?.FirstOrDefault(ss => ss.Srid == srid);
@@ -93,11 +93,11 @@ namespace Zentafen.IntrasisApp.Components.Attributes
                 if (ss != null)
                     srid = ss.Srid;
 
-                _session.DbFacade.DataDAO.SetAttributeValue(_object, _attributeDef.MetaId, srid);
+                _session.DbFacade.DataDAO.SetAttributeValue(_object, _attributeDef.MetaId, srid, AttributeHandling.CreateIfNotExisting);
                 if (tx != null)
                     tx.Commit();
 
-                var attribute = _object.GetAttribute(_attributeDef.MetaId);
+                var attribute = _object.GetAttribute(_attributeDef.MetaId, AttributeHandling.ReturnNull);
                 if (attribute != null)
                     _attribute = attribute;
                 SignalOnValueCommitted();
@@ -111,7 +111,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
             }
 
             if (_attribute == null)
-                _attribute = _object.GetAttribute(_attributeDef.MetaId);
+                _attribute = _object.GetAttribute(_attributeDef.MetaId, AttributeHandling.ReturnNull);
 
             // Fires only when the value goes between empty or none and a real system; switching
             // between two systems, or between empty and none, raises nothing.

@@ -132,17 +132,17 @@ namespace Zentafen.IntrasisApp.Components.Attributes
                     .Where(avm => avm.IsChecked)
                     .Select(avm => avm.Value).ToList();
 
-                _session.DbFacade.DataDAO.SetAttributeValues(_object, _attributeDef.MetaId, keys);
+                _session.DbFacade.DataDAO.SetAttributeValues(_object, _attributeDef.MetaId, keys, AttributeHandling.CreateIfNotExisting);
                 if (tx != null)
                     tx.Commit();
 
                 // The attribute is read back after commit, and again after SignalOnValueCommitted,
                 // because handlers of that signal may replace it on the object.
-                var attribute = _object.GetAttribute(_attributeDef.MetaId);
+                var attribute = _object.GetAttribute(_attributeDef.MetaId, AttributeHandling.ReturnNull);
                 if (attribute != null)
                     _attribute = attribute;
                 SignalOnValueCommitted();
-                var tmpAttribute  = _object.GetAttribute(_attributeDef.MetaId);
+                var tmpAttribute  = _object.GetAttribute(_attributeDef.MetaId, AttributeHandling.ReturnNull);
                 if (tmpAttribute != null)
                     _attribute = tmpAttribute;
             }
@@ -154,7 +154,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
             }
 
             if (_attribute == null)
-                _attribute = _object.GetAttribute(_attributeDef.MetaId);
+                _attribute = _object.GetAttribute(_attributeDef.MetaId, AttributeHandling.ReturnNull);
 
             // The changed event reports true only when at least one non-blank key was saved.
             TriggerControlAttributeChangedEvent(valueChanged && keys.Count > 0 && keys.Any(v => !string.IsNullOrWhiteSpace(v)));

@@ -7,7 +7,6 @@ using Zentafen.Translations;
 using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
 using Zentafen.UIBase;
-using Zentafen.IntrasisApp.Common;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.OpenFile;

@@ -73,7 +73,7 @@ public class RelatedToItemViewModel : AttributeItemViewModel<string>
 
     public override bool IsEnabled => _isEnabled;
 
-    public RelatedToItemViewModel(SessionBase session, ICommand? showSelectionCommand) : base(session)
+    public RelatedToItemViewModel(SessionBase session, ICommand? showSelectionCommand) : base(session, null)
     {
         Name = Strings.RelatedTo;
         IsRootAttribute = true;

@@ -61,7 +61,7 @@ public class RelationRulesItemViewModel : AttributeItemViewModel<string>
         }
     }
 
-    public RelationRulesItemViewModel(SessionBase session) : base(session)
+    public RelationRulesItemViewModel(SessionBase session) : base(session, null)
     {
         Name = Strings.Relation;
         IsRootAttribute = true;
