@@ -114,6 +114,9 @@ namespace MapWinGIS
         public Shapefile GetBuffer() => buffer;
         public bool get_Extents(out Extents layerExtents, bool forceLoading = false) { layerExtents = buffer.Extents; return true; }
         public bool ReloadFromSource() => true;
+        /// <summary>No database is opened here, so the layer has no connection and its query is its name.</summary>
+        public string GetConnectionString() => "";
+        public string GetSourceQuery() => Name;
         public void Close() => buffer = new ShapefileClass();
         public string Serialize() => "";
         public bool Deserialize(string newVal) => true;

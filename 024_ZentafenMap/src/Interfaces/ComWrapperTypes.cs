@@ -8,7 +8,10 @@ namespace Zentafen.Map.Interfaces
     public interface IImageSource : IComWrapper { }
     public interface IAttributeField : IComWrapper { }
     public interface ILabelStyle : IComWrapper { }
-    public interface IFeatureSet : IComWrapper { }
+    public interface IFeatureSet : IComWrapper
+    {
+        System.Drawing.Color SelectionColor { get; set; }
+    }
     public interface IAttributeTable : IComWrapper { }
     public interface IGeometryFillStyle { }
     public interface IGeometryMarkerStyle { }
