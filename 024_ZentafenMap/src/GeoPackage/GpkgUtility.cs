@@ -33,6 +33,44 @@ namespace Zentafen.Map.GeoPackage
       return connStrBuilder.ConnectionString;
     }
     
+    /// <summary>
+    /// Makes the tables every GeoPackage holds (spec 1.2, Annex C): spatial reference systems
+    /// with the undefined cartesian and geographic rows and WGS 84, contents, geometry columns
+    /// and extensions.
+    /// </summary>
+    internal static void CreateGeoPackageTables(SQLiteConnection cn)
+    {
+      ExecuteScalar(cn, @"PRAGMA application_id = 1196444487; PRAGMA user_version = 10200;
+CREATE TABLE gpkg_spatial_ref_sys (srs_name TEXT NOT NULL, srs_id INTEGER PRIMARY KEY, organization TEXT NOT NULL, organization_coordsys_id INTEGER NOT NULL, definition TEXT NOT NULL, description TEXT);
+INSERT INTO gpkg_spatial_ref_sys VALUES ('Undefined cartesian SRS', -1, 'NONE', -1, 'undefined', 'undefined cartesian coordinate reference system'),
+ ('Undefined geographic SRS', 0, 'NONE', 0, 'undefined', 'undefined geographic coordinate reference system'),
+ ('WGS 84 geodetic', 4326, 'EPSG', 4326, 'GEOGCS[""WGS 84"",DATUM[""WGS_1984"",SPHEROID[""WGS 84"",6378137,298.257223563]],PRIMEM[""Greenwich"",0],UNIT[""degree"",0.0174532925199433]]', '');
+CREATE TABLE gpkg_contents (table_name TEXT NOT NULL PRIMARY KEY, data_type TEXT NOT NULL, identifier TEXT UNIQUE, description TEXT DEFAULT '', last_change DATETIME NOT NULL DEFAULT (strftime('%Y-%m-%dT%H:%M:%fZ','now')), min_x DOUBLE, min_y DOUBLE, max_x DOUBLE, max_y DOUBLE, srs_id INTEGER REFERENCES gpkg_spatial_ref_sys(srs_id));
+CREATE TABLE gpkg_geometry_columns (table_name TEXT NOT NULL, column_name TEXT NOT NULL, geometry_type_name TEXT NOT NULL, srs_id INTEGER NOT NULL, z TINYINT NOT NULL, m TINYINT NOT NULL, PRIMARY KEY (table_name, column_name));
+CREATE TABLE gpkg_extensions (table_name TEXT, column_name TEXT, extension_name TEXT NOT NULL, definition TEXT NOT NULL, scope TEXT NOT NULL, UNIQUE (table_name, column_name, extension_name));");
+    }
+
+    /// <summary>Drops a table with its R-tree index and its rows in the GeoPackage tables.</summary>
+    internal static void DropTable(SQLiteConnection cn, string tableName)
+    {
+      var rtrees = new List<string>();
+      using (var cmd = new SQLiteCommand("SELECT column_name FROM gpkg_geometry_columns WHERE table_name = ?;", cn))
+      {
+        cmd.Parameters.AddWithValue(null, tableName);
+        using var rdr = cmd.ExecuteReader();
+        while (rdr.Read())
+          rtrees.Add($"rtree_{tableName}_{rdr.GetString(0)}");
+      }
+      foreach (var name in rtrees.Append(tableName))
+        ExecuteScalar(cn, "DROP TABLE IF EXISTS [{0}];", name);
+      foreach (var gpkgTable in new[] { "gpkg_contents", "gpkg_geometry_columns", "gpkg_extensions" })
+      {
+        using var cmd = new SQLiteCommand($"DELETE FROM {gpkgTable} WHERE table_name = ?;", cn);
+        cmd.Parameters.AddWithValue(null, tableName);
+        cmd.ExecuteNonQuery();
+      }
+    }
+
     #region implementation
     
     internal static bool HaveGpkgContent(this SQLiteConnection cn, GpkgContent gpkgContent)
