@@ -109,6 +109,25 @@ namespace Zentafen.Map.Utils
             writer.Close();
         }
 
+        /// <summary>
+        /// The named layer of a GeoPackage, opened for update when asked; null when it cannot be
+        /// opened.
+        /// </summary>
+        public static OgrLayer CreateOgrLayerFromGpkg(string path, string layerName, out ShpfileType shpType, bool forUpdate = false)
+        {
+            shpType = ShpfileType.SHP_NULLSHAPE;
+            var datasource = new OgrDatasourceClass();
+            if (!datasource.Open(path))
+            {
+                SystemUtils.Kernel32.DebugLog("CreateOgrLayerFromGpkg(\"{0}\") failed: {1}", path, datasource.GdalLastErrorMsg);
+                return null;
+            }
+            var layer = datasource.GetLayerByName(layerName, forUpdate);
+            if (layer != null)
+                shpType = layer.ActiveShapeType;
+            return layer;
+        }
+
         /// <summary>The column names of a GeoPackage table ("file.gpkg|table"); null when it cannot be read.</summary>
         public static List<string> GetGpkgContentFields(string path)
         {
