@@ -107,7 +107,7 @@ public static class GeoObjectTypeExtensions
     /// <param name="geoType"></param>
     /// <param name="defaultValue"></param>
     /// <returns></returns>
-    public static GeoObjectType NameToGeoObjectType(string geoType, GeoObjectType defaultValue)
+    public static GeoObjectType NameToGeoObjectType(this string geoType, GeoObjectType defaultValue)
     {
         // A null name throws here. Only trailing whitespace is trimmed, and ToLower uses the
         // current culture.

@@ -106,6 +106,7 @@ namespace MapWinGIS
         public string Key { get; set; } = "";
         public string Name { get; set; } = "";
         public string DriverName => "";
+        public string GeometryColumnName { get; set; } = "";
         public bool DynamicLoading { get; set; }
         public ShpfileType ActiveShapeType { get; set; }
         public ShpfileType ShapeType => ActiveShapeType;

@@ -51,7 +51,7 @@ public static partial class SymbolsUtils
     /// A map-engine filter as a QGIS filter: [field] becomes "field" and "text" becomes 'text',
     /// e.g. [Class] = "Pit" gives "Class" = 'Pit'.
     /// </summary>
-    public static string ExpressionToQgisFilter(string expression)
+    public static string ExpressionToQgisFilter(this string expression)
     {
         if (expression == null) return null;
         return ExpressionPart.Replace(expression, m => m.Groups[3].Success ? $"\"{m.Groups[3].Value}\"" : m.Groups[1].Success ? $"'{m.Groups[1].Value}'" : m.Value);

@@ -244,10 +244,9 @@ public class QGisOption
 
     internal ISymbol GetSymbol(LibSymbolType symbolType)
     {
-        var c = new SymbolColor();
         // FirstOrDefault takes the first entry with a given name, so later duplicates are ignored.
         // A missing color entry passes null to QGisColorToColor.
-        c.SetColor(QGisUtils.QGisColorToColor(_optionField.FirstOrDefault(x => x.Name == "color")?.Value));
+        var c = new SymbolColor(QGisUtils.QGisColorToColor(_optionField.FirstOrDefault(x => x.Name == "color")?.Value));
 
         if (symbolType == LibSymbolType.Character)
         {

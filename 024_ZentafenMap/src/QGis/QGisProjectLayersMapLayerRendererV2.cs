@@ -229,7 +229,7 @@ namespace Zentafen.Map.QGis
                 List<QGisProjectLayersMapLayerRendererV2Category> categories = new List<QGisProjectLayersMapLayerRendererV2Category>();
                 // For Intrasis layers with a non-GeoPackage datasource, the attribute name is
                 // resolved through QGisUtils from the datasource.
-                if (featureLayer.IntrasisLayer && !string.IsNullOrEmpty(datasource))
+                if (featureLayer.ZentafenLayer && !string.IsNullOrEmpty(datasource))
                 {
                     // For GeoPackage datasources, the name is passed through CleanName, using the
                     // alias only when useAlias is set and an alias exists.
@@ -268,7 +268,7 @@ namespace Zentafen.Map.QGis
             }
             else if (featureLayer.Symbol is ClassBreaksSymbol clsSymbol)
             {
-                if (featureLayer.IntrasisLayer && !string.IsNullOrEmpty(datasource))
+                if (featureLayer.ZentafenLayer && !string.IsNullOrEmpty(datasource))
                 {
                     if (QGisUtils.CheckUseAlias(datasource, clsSymbol.Field, clsSymbol.AliasField))
                         _attr = clsSymbol.AliasField;
