@@ -120,6 +120,14 @@ public static class QGisEnumUtils
         layerType is InternalLayerType.Image or InternalLayerType.Grid or InternalLayerType.WmsLayer ? "raster" : "vector";
 
     /// <summary>The layerType of label placement: PointGeometry, LineGeometry, PolygonGeometry.</summary>
+    /// <summary>The geometry attribute of a QGIS map layer (Point, Line, Polygon or a stored name) as a GeoObjectType.</summary>
+    public static GeoObjectType ToGeoObjectType(this string geometry) => geometry?.ToLowerInvariant() switch
+    {
+        null => GeoObjectType.NotSet,
+        "polygon" => GeoObjectType.Polygon,
+        _ => geometry.NameToGeoObjectType(GeoObjectType.NotSet),
+    };
+
     public static string QGisLabelLayerType(this GeometryType geometryType) => geometryType switch
     {
         GeometryType.Point or GeometryType.MultiPoint => "PointGeometry",

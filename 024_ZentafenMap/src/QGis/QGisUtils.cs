@@ -168,7 +168,7 @@ namespace Zentafen.Map.QGis
         {
             var fontstyle = settings.TextStyle.GetFontStyle();
             var font = QGisUtils.GetFontFamily(settings.TextStyle.fontFamily);
-            double fontSize = UtilFunctions.ToDouble(settings.TextStyle.fontSize, 8);
+            double fontSize = Zentafen.Map.Entities.StringExtensions.ToDouble(settings.TextStyle.fontSize, 8);
             // Mapping "Point" to "PointX1" makes ToPixelSize match none of its branches, so a size
             // given in points passes through unchanged. The Font is then created with
             // GraphicsUnit.Point, which interprets that number as points.
