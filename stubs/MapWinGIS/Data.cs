@@ -106,6 +106,7 @@ namespace MapWinGIS
         public string Key { get; set; } = "";
         public string Name { get; set; } = "";
         public string DriverName => "";
+        public string GeometryColumnName { get; set; } = "";
         public bool DynamicLoading { get; set; }
         public ShpfileType ActiveShapeType { get; set; }
         public ShpfileType ShapeType => ActiveShapeType;
@@ -114,6 +115,9 @@ namespace MapWinGIS
         public Shapefile GetBuffer() => buffer;
         public bool get_Extents(out Extents layerExtents, bool forceLoading = false) { layerExtents = buffer.Extents; return true; }
         public bool ReloadFromSource() => true;
+        /// <summary>No database is opened here, so the layer has no connection and its query is its name.</summary>
+        public string GetConnectionString() => "";
+        public string GetSourceQuery() => Name;
         public void Close() => buffer = new ShapefileClass();
         public string Serialize() => "";
         public bool Deserialize(string newVal) => true;
