@@ -9,4 +9,5 @@ public enum SymbolContext
     UniqueValueList,
     ItemList = UniqueValueList,
     SymbolPreview,
+    Marker,
 }

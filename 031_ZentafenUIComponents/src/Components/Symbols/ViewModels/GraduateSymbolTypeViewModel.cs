@@ -181,7 +181,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
             _defaultSymbolImgSize = new System.Drawing.Size(24, 24);
         }
 
-        public GraduateSymbolTypeViewModel(IDbFacade dbFacade, Color color, string font, int? borderColor, double? borderWidth, IList<IGraduateSymbolDef> graduateSymbolDefs) {
+        public GraduateSymbolTypeViewModel(IDbFacade dbFacade, Color color, string font = null, int? borderColor = null, double? borderWidth = null, IList<IGraduateSymbolDef> graduateSymbolDefs = null) {
             _dbFacade = dbFacade;
             Init(color, font, borderColor, borderWidth, graduateSymbolDefs);
             _defaultSymbolImgSize = new System.Drawing.Size(24, 24);
@@ -536,8 +536,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
 
                     IColorRamp cRamp = null;
                     if (GraduateColorsViewModel.SelectedColorsTypeIndex == 0) {
-                        var rgb1 = GraduateColorsViewModel.StartColor.ToRgb();
-                        var rgb2 = GraduateColorsViewModel.EndColor.ToRgb();
+                        var rgb1 = GraduateColorsViewModel.StartColor.ColorToDbColorValue().ToRgb();
+                        var rgb2 = GraduateColorsViewModel.EndColor.ColorToDbColorValue().ToRgb();
                         cRamp = new Zentafen.Common.Entities.AlgorithmicColorRamp(
                             rgb1,
                             rgb2,
@@ -619,8 +619,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
                     cbs.MinimumBreak = GraduateRangeRows[0].RangeStart;
                     IColorRamp cRamp = null;
                     if (GraduateColorsViewModel.SelectedColorsTypeIndex == 0) {
-                        var rgb1 = GraduateColorsViewModel.StartColor.ToRgb();
-                        var rgb2 = GraduateColorsViewModel.EndColor.ToRgb();
+                        var rgb1 = GraduateColorsViewModel.StartColor.ColorToDbColorValue().ToRgb();
+                        var rgb2 = GraduateColorsViewModel.EndColor.ColorToDbColorValue().ToRgb();
                         cRamp = new Zentafen.Common.Entities.AlgorithmicColorRamp(
                             rgb1,
                             rgb2,

@@ -373,9 +373,9 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 var img = SymbolsUtils.RenderSymbolPreview(
                     symbol: layer.Symbol,
-                    context: SymbolContext.Marker,
-                    previewWidth: pixelWidth,
-                    previewHeight: pixelHeight);
+                    symbolContext: SymbolContext.Marker,
+                    pixelWidth: pixelWidth,
+                    pixelHeight: pixelHeight);
 
                 dc.DrawImage(imageSource: img, rectangle: rc);
             }

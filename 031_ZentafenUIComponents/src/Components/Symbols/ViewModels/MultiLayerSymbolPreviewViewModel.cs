@@ -200,8 +200,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
         {
             // The preview is 120x100 with a box geometry on a white background.
             PreviewImage = _symbol.SymbolToBitmapImage(
-                previewSize: new System.Drawing.Size(120, 100),
-                geometry: ImgUtils.DrawSymbolGeometry.Box,
+                size: new System.Drawing.Size(120, 100),
+                symbolGeometry: ImgUtils.DrawSymbolGeometry.Box,
                 backColor: _backColor);
         }
 
