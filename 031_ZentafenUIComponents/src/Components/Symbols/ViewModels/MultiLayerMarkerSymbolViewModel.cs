@@ -228,7 +228,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 //  make simple multi layer marker symbol
                 IMultiLayerMarkerSymbol multiLayer = new MultiLayerMarkerSymbol();
-                multiLayer.AddLayer(symbol: symbol);
+                multiLayer.AddLayer(symbol);
                 SetMultiLayerSymbol(multiLayerMarkerSymbol: multiLayer);
                 return;
             }
@@ -247,7 +247,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 if (layer.IsChecked)
                 {
-                    symbol.AddLayer(symbol: layer.Symbol as IMarkerSymbol);
+                    symbol.AddLayer(layer.Symbol as IMarkerSymbol);
                 }
             }
 
@@ -373,9 +373,9 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             {
                 var img = SymbolsUtils.RenderSymbolPreview(
                     symbol: layer.Symbol,
-                    context: SymbolContext.Marker,
-                    previewWidth: pixelWidth,
-                    previewHeight: pixelHeight);
+                    symbolContext: SymbolContext.Marker,
+                    pixelWidth: pixelWidth,
+                    pixelHeight: pixelHeight);
 
                 dc.DrawImage(imageSource: img, rectangle: rc);
             }
