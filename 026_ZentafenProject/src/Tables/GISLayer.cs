@@ -19,6 +19,7 @@ using Zentafen.DataAccess;
 using System.Runtime.Serialization;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map;
+using Zentafen.Map.Map;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Db.Common.Entities;
