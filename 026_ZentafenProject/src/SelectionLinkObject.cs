@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using System.Windows;
 using Zentafen.Common;
 using Zentafen.Db.Common;
+using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Scene;
