@@ -519,7 +519,7 @@ namespace Zentafen.Project {
 		private static TableField MakeAttributeTableField(IAttributeDef attributeDef) {
 			var classAttributeIndex = attributeDef.MetaId;
 			var field = new TableField(attributeDef.Label,
-				TableFieldKeys.GetClassAttributeKey(classAttributeIndex), attributeDef.ZentafenDataType.FromZentafenDataType()) { IsVisible = true };
+				TableFieldKeys.GetClassAttributeKey(classAttributeIndex), attributeDef.ZentafenDataType.FromIntrasisDataType()) { IsVisible = true };
 			return field;
 		}
 

@@ -15,6 +15,7 @@ using Zentafen.Map;
 using Zentafen.Map.Entities;
 using Zentafen.Project.Tables;
 using Zentafen.ProjectConversion;
+using SpecialLayerQuery = Zentafen.Map.SpecialLayerQuery;
 using Zentafen.ProjectConversion.Project;
 using MapWinGIS;
 

@@ -24,6 +24,7 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Map.Utils;
+using Zentafen.Translations;
 using Zentafen.SystemUtils;
 
 namespace Zentafen.Project.Tables

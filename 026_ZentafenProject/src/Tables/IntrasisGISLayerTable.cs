@@ -8,6 +8,7 @@ using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Serialization;
 using Zentafen.ProjectConversion;
+using SpecialLayerQuery = Zentafen.Map.SpecialLayerQuery;
 using Zentafen.SystemUtils;
 using MapWinGIS;
 using System;

@@ -87,13 +87,13 @@ public class SummarizeTable : ZentafenDataTable
             // table is built with no rows.
             if(groupFieldIndex == -1)
             {
-                groupFieldIndex = this.BaseTable.GetFieldIndex(this.BaseTable.GetTableFieldInfos().Cast<Zentafen.Project.FieldInfo>().FirstOrDefault(n => n.InternalName == GroupField.Name)?.Name);
+                groupFieldIndex = this.BaseTable.GetFieldIndex(this.BaseTable.GetTableFieldInfos().Cast<Zentafen.Project.Tables.FieldInfo>().FirstOrDefault(n => n.InternalName == GroupField.Name)?.Name);
             }
 
             var summarizeFieldIndex = this.BaseTable.GetFieldIndex(SummarizeField.Name);
             if(summarizeFieldIndex == -1)
             {
-                summarizeFieldIndex = this.BaseTable.GetFieldIndex(this.BaseTable.GetTableFieldInfos().Cast<Zentafen.Project.FieldInfo>().FirstOrDefault(n => n.InternalName == SummarizeField.Name)?.Name);
+                summarizeFieldIndex = this.BaseTable.GetFieldIndex(this.BaseTable.GetTableFieldInfos().Cast<Zentafen.Project.Tables.FieldInfo>().FirstOrDefault(n => n.InternalName == SummarizeField.Name)?.Name);
             }
             IList<TableRow> rows = this.BaseTable.Rows.UnwrappedItems;
             if (groupFieldIndex >= 0 && summarizeFieldIndex >= 0)

@@ -4,6 +4,7 @@ using Zentafen.Common.Utils;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Geometry;
+using GeometryConverter = Zentafen.Geometry.GeometryConverter;
 using Zentafen.Imaging;
 using Zentafen.LibSymbol.Data;
 using Zentafen.LibSymbol.Symbol;

@@ -38,7 +38,7 @@ namespace Zentafen.Project.Tables
         public static string TableNameProperty => nameof(TableName);
 
         public static string RowsProperty => nameof(Rows);
-        public static string IsModifiedProperty => nameof(IsModified);
+        public static string IsModifiedProperty => "IsModified";
 
         public event TableRowSelectionChangedHandler OnRowSelectionChanged;
         public event TableSelectionChangedHandler OnSelectionChanged;
@@ -628,7 +628,7 @@ namespace Zentafen.Project.Tables
             };
         }
 
-        public static TableFieldDataType FromNetType(Type type)
+        public static TableFieldDataType FromNetType(this Type type)
         {
             // Matches on the lower-cased CLR type name, so "int" and "short" only help for names
             // made that way. Nullable types carry the name "nullable`1" and fall to String, and
@@ -656,7 +656,7 @@ namespace Zentafen.Project.Tables
                     return TableFieldDataType.String;
             }
         }
-        public static TableFieldDataType FromIntrasisDataType(ZentafenDataType dataType)
+        public static TableFieldDataType FromIntrasisDataType(this ZentafenDataType dataType)
         {
             switch (dataType)
             {

@@ -327,8 +327,7 @@ namespace Zentafen.Project.Tables
                     // the object scan did not, for example when no objects were passed.
                     if (!RelationFields.Any(r => r.RelationDefId == relId && r.ClassDefId == classId))
                     {
-                        var classDef = session.DbFacade.Get<IClassDef>(classId);
-                        RelationFields.Add(new RelationTableFields(session, relId, classDef));
+                        RelationFields.Add(new RelationTableFields(session, relId, session.DbFacade.Get<IClassDef>(classId)));
                     }
                     // The Id column is handled first and guarantees the entry exists. The relation
                     // name, subclass and attribute branches below rely on that entry existing
