@@ -6,6 +6,9 @@ namespace Zentafen.Project.Scene
         Replace,
         Add,
         Subtract,
-        Intersect
+        Intersect,
+        /// <summary>SelectionLinkObject's names for Add and Subtract.</summary>
+        Extend = Add,
+        Unselect = Subtract
     }
 }

@@ -144,7 +144,7 @@ public class SummarizeTable : ZentafenDataTable
                 table.EditCellValue(countIndex, rowIndex, summarizeGroup.Count);
             }
 
-            return new TableSource(table, null);
+            return new TableSource(table);
         }
         catch(Exception ex)
         {

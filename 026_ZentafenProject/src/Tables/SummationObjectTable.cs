@@ -130,7 +130,7 @@ namespace Zentafen.Project.Tables
                 // SetPublicIdAndClassSubClassFields is released once after all rows have been
                 // filled.
                 DbUtils.DisposeRTFDecoder();
-                return new TableSource(emptyTable, null);
+                return new TableSource(emptyTable);
             }
             catch (Exception e)
             {

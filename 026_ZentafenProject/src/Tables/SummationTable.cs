@@ -59,7 +59,7 @@ namespace Zentafen.Project.Tables
         /// early.
         /// </summary>
         public SummationTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string tableName, SummationData summationData, string filterAttributeValue) :
-            base(dynamicFactory, dbSession, tableName, new GisSource(summationData, dbSession), IntrasisObjectTableType.Summation)
+            base(dynamicFactory, dbSession, tableName, new GisSource(summationData, dbSession, GeoObjectType.Unknown), IntrasisObjectTableType.Summation)
         {
             SummationData.LoadEntities(dbSession);
             FilterAttributeValue = filterAttributeValue;
@@ -308,7 +308,7 @@ namespace Zentafen.Project.Tables
                         // set.
                         SetSummationTableData(table, fieldMapping, rowObject);
                     } 
-                    GisTableData.Table = new Zentafen.Map.Entities.TableSource(table, null);
+                    GisTableData.Table = new Zentafen.Map.Entities.TableSource(table);
                     return GisTableData.Table;
                 }
 
@@ -322,7 +322,7 @@ namespace Zentafen.Project.Tables
                     tempRow.PropertyChanged += TableRow_PropertyChanged;
                     SetSummationTableData(attTable, slFieldIndex, sumGroupRow);
                 } 
-                GisTableData.Table = new Zentafen.Map.Entities.TableSource(attTable, null);
+                GisTableData.Table = new Zentafen.Map.Entities.TableSource(attTable);
 
                 return GisTableData.Table;
             }
