@@ -27,7 +27,7 @@ namespace Zentafen.Project.Tables
             Init();
         }
 
-        internal void BaseInitialization(IDbSession session, bool hasIdColumn, bool isGisLayerTable)
+        internal void BaseInitialization(IDbSession session, bool hasIdColumn = false, bool isGisLayerTable = false)
         {
             // Returns early without a session, which leaves the id-related fields null. The field
             // lists filter out nulls through NonNullFields, so a layout built this way simply
@@ -86,7 +86,7 @@ namespace Zentafen.Project.Tables
         [IgnoreDataMember]
         internal bool NeedRelationFieldsInit { get; private set; }
 
-        internal void Initialize(IDbSession session, bool hasIdColumn, IClassDef classDef, ISubClassDef subClassDef, bool isGisLayerTable, IEnumerable<IObject> objects, ITable table)
+        internal void Initialize(IDbSession session, bool hasIdColumn, IClassDef classDef, ISubClassDef subClassDef, bool isGisLayerTable, IEnumerable<IObject> objects, ITable table = null)
         {
             if (IsInitialized) return;
             // A PublicId column in the table turns on class, subclass and relation handling even
