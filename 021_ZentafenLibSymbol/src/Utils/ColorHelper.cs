@@ -13,5 +13,5 @@ public static class ColorHelper
 
     public static Color ToColor(this int dbColor) => ImgUtils.DbColorToColor(dbColor);
 
-    public static int ToDbColor(Color color) => ImgUtils.ColorToDbColorValue(color);
+    public static int ToDbColor(this Color color) => ImgUtils.ColorToDbColorValue(color);
 }
