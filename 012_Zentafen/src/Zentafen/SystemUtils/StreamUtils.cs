@@ -36,7 +36,7 @@ namespace Zentafen.SystemUtils
         }
     }
 
-    public static class StringExtensions
+    public static partial class StringExtensions
     {
         /// <summary>
         /// True when <paramref name="path"/> lies inside <paramref name="baseDirectory"/> (or is it):

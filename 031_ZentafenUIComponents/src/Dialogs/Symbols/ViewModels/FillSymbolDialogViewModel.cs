@@ -203,19 +203,19 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
 
             var items = new List<EnumViewModel>
             {
-                new EnumViewModel(SymbolType.SimpleFill.AsString(), SymbolType.SimpleFill)
+                new EnumViewModel(SymbolType.SimpleFillSymbol.AsString(), SymbolType.SimpleFillSymbol)
             };
 
             if (!SingleSymbolMode) 
             {
-                items.Add(new EnumViewModel(SymbolType.GraduateColors.AsString(), SymbolType.GraduateColors));
-                items.Add(new EnumViewModel(SymbolType.UniqueValue.AsString(), SymbolType.UniqueValue));
+                items.Add(new EnumViewModel(SymbolType.GraduateFillColorSymbol.AsString(), SymbolType.GraduateFillColorSymbol));
+                items.Add(new EnumViewModel(SymbolType.UniqueValueSymbol.AsString(), SymbolType.UniqueValueSymbol));
             }
 
             // Picture fill stays last so its list position matches index 3 in SymbolTypeToIndex
             // when all four entries are shown. In single mode it sits at position 1 while its
             // index stays 3.
-            items.Add(new EnumViewModel(SymbolType.PictureFill.AsString(), SymbolType.PictureFill));
+            items.Add(new EnumViewModel(SymbolType.PictureFillSymbol.AsString(), SymbolType.PictureFillSymbol));
 
             SymbolTypes = items; // notify
 
@@ -297,7 +297,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
             // The mode must be set before the type. Its setter rebuilds the list, and selecting a
             // type needs that list to exist.
             SingleSymbolMode = singleSymbol;
-            SelectedSymbolType = SymbolType.SimpleFill;
+            SelectedSymbolType = SymbolType.SimpleFillSymbol;
 
             // Rebuilds the list again after the type is set, so the current selection is selected
             // again in the new list.
@@ -322,7 +322,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
 
             // Unique value needs the full list, so single mode is always turned off.
             SingleSymbolMode = false;
-            SelectedSymbolType = SymbolType.UniqueValue;
+            SelectedSymbolType = SymbolType.UniqueValueSymbol;
 
             UpdateSymbolTypes();
         }
@@ -351,7 +351,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
             PictureFillSymbolViewModel = new PictureFillSymbolViewModel();
 
             SingleSymbolMode = false;
-            SelectedSymbolType = SymbolType.GraduateColors;
+            SelectedSymbolType = SymbolType.GraduateFillColorSymbol;
 
             UpdateSymbolTypes();
         }
@@ -374,7 +374,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
             PictureFillSymbolViewModel = new PictureFillSymbolViewModel(picFillSymbol);
             
             SingleSymbolMode = singleSymbol;
-            SelectedSymbolType = SymbolType.PictureFill;
+            SelectedSymbolType = SymbolType.PictureFillSymbol;
 
             UpdateSymbolTypes();
         }
@@ -387,10 +387,10 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
         {
             return symbolType switch
             {
-                SymbolType.SimpleFill => 0,
-                SymbolType.GraduateColors => 1,
-                SymbolType.UniqueValue => 2,
-                SymbolType.PictureFill => 3,
+                SymbolType.SimpleFillSymbol => 0,
+                SymbolType.GraduateFillColorSymbol => 1,
+                SymbolType.UniqueValueSymbol => 2,
+                SymbolType.PictureFillSymbol => 3,
                 _ => 0
             };
         }
