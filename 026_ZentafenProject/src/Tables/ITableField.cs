@@ -17,5 +17,5 @@ public interface ITableField : ICloneable
     /// <summary>
     /// fullReset selects a fuller reset than the default.
     /// </summary>
-    void Reset(bool fullReset);
+    void Reset(bool fullReset = false);
 }
