@@ -233,7 +233,7 @@ namespace Zentafen.Project
 
                 LayerDef = myNewLayerDef1,
 
-                GisLayerType = gisLayer.GisLayerType,
+                GisLayerType = Enum.Parse<Project.Tables.GisLayerType>(gisLayer.GisLayerType.ToString()),
 
                 GISTable = myNewGisTable1
             };
@@ -819,8 +819,8 @@ namespace Zentafen.Project
                 newSumData.NumericalFilterAttributes.Add(numFilterAttribute.ConvertToNew());
             }
 
-            newSumData.ValueHandling = sumData.ValueHandling;
-            newSumData.SummationType = sumData.SummationType;
+            newSumData.ValueHandling = (Project.Tables.ValueHandlingType)sumData.ValueHandling;
+            newSumData.SummationType = (Project.Tables.SummationType)sumData.SummationType;
             newSumData.ObjectRepresentedByMoreThanOneGeoObject = sumData.ObjectRepresentedByMoreThanOneGeoObject;
 
             newSumData.SummationGroups = new List<SummationGroup>();
@@ -833,7 +833,7 @@ namespace Zentafen.Project
             newSumData.SummationSubClassIds = sumData.SummationSubClassIds;
             newSumData.SummationInfoGroupDefId = sumData.SummationInfoGroupDefId;
             newSumData.SummationCoordinateSquareSize = sumData.SummationCoordinateSquareSize;
-            newSumData.GeographicSummationType = sumData.GeographicSummationType;
+            newSumData.GeographicSummationType = (Project.Tables.GeographicSummationType)sumData.GeographicSummationType;
 
             newSumData.FilteredObjectIds = sumData.FilteredObjectIds;
             newSumData.ObjectSummations = new List<ObjectSummationData>();
