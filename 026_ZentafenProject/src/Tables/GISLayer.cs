@@ -19,10 +19,12 @@ using Zentafen.DataAccess;
 using System.Runtime.Serialization;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map;
+using Zentafen.Map.Map;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Map.Utils;
+using Zentafen.Translations;
 using Zentafen.SystemUtils;
 
 namespace Zentafen.Project.Tables
