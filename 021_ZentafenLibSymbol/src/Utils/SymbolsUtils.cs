@@ -51,7 +51,7 @@ public static partial class SymbolsUtils
     /// A map-engine filter as a QGIS filter: [field] becomes "field" and "text" becomes 'text',
     /// e.g. [Class] = "Pit" gives "Class" = 'Pit'.
     /// </summary>
-    public static string ExpressionToQgisFilter(string expression)
+    public static string ExpressionToQgisFilter(this string expression)
     {
         if (expression == null) return null;
         return ExpressionPart.Replace(expression, m => m.Groups[3].Success ? $"\"{m.Groups[3].Value}\"" : m.Groups[1].Success ? $"'{m.Groups[1].Value}'" : m.Value);
@@ -132,7 +132,7 @@ public static partial class SymbolsUtils
     /// <summary>
     /// The main colour of a single symbol; black for a symbol with none.
     /// </summary>
-    public static MediaColor GetSymbolColor(ISymbol symbol)
+    public static MediaColor GetSymbolColor(this ISymbol symbol)
     {
         var color = symbol switch
         {
