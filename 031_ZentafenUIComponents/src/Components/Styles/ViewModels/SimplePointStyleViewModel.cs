@@ -167,11 +167,11 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
     private void Init(ISinglePointStyle ptStyle = null, ISymbolDef symbolDef = null)
     {
         var pss = new List<EnumViewModel>();
-        pss.Add(new EnumViewModel(PointShape.Circle.ToName(), PointShape.Circle));
-        pss.Add(new EnumViewModel(PointShape.Square.ToName(), PointShape.Square));
-        pss.Add(new EnumViewModel(PointShape.CircleWithOutline.ToName(), PointShape.CircleWithOutline));
-        pss.Add(new EnumViewModel(PointShape.Triangle.ToName(), PointShape.Triangle));
-        pss.Add(new EnumViewModel(PointShape.Cross.ToName(), PointShape.Cross));
+        pss.Add(new EnumViewModel(PointShape.Sphere.ToName(), PointShape.Sphere));
+        pss.Add(new EnumViewModel(PointShape.SquareBox.ToName(), PointShape.SquareBox));
+        pss.Add(new EnumViewModel(PointShape.Diamond.ToName(), PointShape.Diamond));
+        pss.Add(new EnumViewModel(PointShape.Pyramid.ToName(), PointShape.Pyramid));
+        pss.Add(new EnumViewModel(PointShape.Plus.ToName(), PointShape.Plus));
         PointShapeStyles = pss;
 
         if (ptStyle != null)
@@ -191,7 +191,7 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
         else
         {
             Color = Colors.Black;
-            SelectedPointShape = PointShape.Circle;
+            SelectedPointShape = PointShape.Sphere;
             SymbolSize = 4;
         }
         
@@ -200,7 +200,7 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
         // Point clouds only support circles, so any loaded shape is overridden here.
         if (IsPointCloud)
         {
-            SelectedPointShape = PointShape.Circle;
+            SelectedPointShape = PointShape.Sphere;
         }
         
         _duringInit = false;
@@ -272,7 +272,7 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
             
             switch (ptStyle.PointShape)
             {
-                case PointShape.Circle:
+                case PointShape.Sphere:
                 {
                     var circle = new Ellipse
                     {
@@ -284,7 +284,7 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
                     bmp.Render(circle);
                 }
                     break;
-                case PointShape.Square:
+                case PointShape.SquareBox:
                 {
                     var square = new Rectangle
                     {
@@ -296,7 +296,7 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
                     bmp.Render(square);
                 }
                     break;
-                case PointShape.Triangle:
+                case PointShape.Pyramid:
                 {
                     var drawingVisual = new DrawingVisual();
                     var dc = drawingVisual.RenderOpen();
@@ -319,9 +319,9 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
                     
                 }
                     break;
-                case PointShape.CircleWithOutline:
+                case PointShape.Diamond:
                 {
-                    // This case draws a square rotated by -45 degrees (a diamond), not a circle.
+                    // This case draws a square rotated by -45 degrees (a diamond).
                     // LayoutTransform rotates before layout, so the drawn bounds grow past
                     // symbolSize.
                     var square = new Rectangle
@@ -335,7 +335,7 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
                     bmp.Render(square);
                 }
                     break;
-                case PointShape.Cross:
+                case PointShape.Plus:
                 {
                     // Splits the size into thirds, each arm being 2*d = symbolSize/3 wide. For
                     // size 6: d=1, od=2, x2=y2=4, so the centre bar runs from 2 to 4.

@@ -198,9 +198,9 @@ public class SimplePolygonStyleViewModel : StyleBaseViewModel
     private void Init(ISinglePolygonStyle polyStyle = null, ISymbolDef symbolDef = null)
     {
         var pss = new List<EnumViewModel>();
-        pss.Add(new EnumViewModel(PointShape.Circle.ToName(), PointShape.Circle));
-        pss.Add(new EnumViewModel(PointShape.Square.ToName(), PointShape.Square));
-        pss.Add(new EnumViewModel(PointShape.CircleWithOutline.ToName(), PointShape.CircleWithOutline));
+        pss.Add(new EnumViewModel(PointShape.Sphere.ToName(), PointShape.Sphere));
+        pss.Add(new EnumViewModel(PointShape.SquareBox.ToName(), PointShape.SquareBox));
+        pss.Add(new EnumViewModel(PointShape.Diamond.ToName(), PointShape.Diamond));
         // UseOutlineColor is set first so later branches can turn it on; it is off by default.
         PointShapeStyles = pss;
         
@@ -237,7 +237,7 @@ public class SimplePolygonStyleViewModel : StyleBaseViewModel
         else
         {
             FillColor = Colors.Black;
-            SelectedPointShape = PointShape.Circle;
+            SelectedPointShape = PointShape.Sphere;
             OutlineWidth = 1;
             OutlineColor = Colors.Black;
         }

@@ -501,7 +501,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
         {
             case GeometryType.Point:
             case GeometryType.Multipoint:
-                _pointStyle = new SinglePointStyle(4.0f, Colors.Blue, PointShape.Circle);
+                _pointStyle = new SinglePointStyle(4.0f, Colors.Blue, PointShape.Sphere);
                 break;
             case GeometryType.Line:
             case GeometryType.Multiline:
