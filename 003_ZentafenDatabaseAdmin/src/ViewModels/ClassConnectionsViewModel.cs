@@ -1,8 +1,15 @@
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
 using System.Linq;
+using System.Windows.Input;
 using Zentafen.Common;
+using Zentafen.Db.Common;
 using Zentafen.DbModel.Entities;
 using Zentafen.UIBase;
+using Zentafen.UIBase.Commands;
+using Zentafen.UIComponents;
 
 namespace Zentafen.DatabaseAdmin.ViewModels
 {
@@ -22,6 +29,19 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 			public string ConnectedClassTranslation { get; init; }
 		}
 
+		/// <summary>
+		/// A relation this class can get: the relation definition and the child class.
+		/// </summary>
+		public class RelationOption
+		{
+			public RelationDef RelationDef { get; init; }
+			public ClassDef Child { get; init; }
+			public string Translation => RelationDef.Definition?.Name + " - " + Child.Name;
+		}
+
+		private readonly ClassDef _classDef;
+		private readonly DbSession _dbSession;
+
 		public ClassConnectionsViewModel(RelationDef relationDef, DbSession dbSession)
 		{
 			IsForSpecificClass = false;
@@ -31,17 +51,59 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 				RelationName = relationDef.Definition?.Name,
 				ConnectedClassTranslation = r.Parent?.Name + " - " + r.Child?.Name
 			}).ToList();
-			TypeOptions = new List<RelationDef> { relationDef };
-			SelectedRelation = relationDef;
+			TypeOptions = new List<RelationOption>();
+			AddRelationCommand = new RelayCommand(AddRelationAction, _ => false);
 		}
 
 		public ClassConnectionsViewModel(ClassDef classDef, DbSession dbSession)
 		{
+			_classDef = classDef;
+			_dbSession = dbSession;
 			IsForSpecificClass = true;
-			Connections = classDef.RelationRulesByParent.Select(r => Row(r, r.Child))
-				.Concat(classDef.RelationRulesByChild.Select(r => Row(r, r.Parent))).ToList();
-			TypeOptions = dbSession.DbFacade.ListEntitiesOfType<RelationDef>();
+			Connections = new ObservableCollection<ConnectionViewModel>();
+			PopulateConnections();
+			var classDefs = dbSession.DbFacade.ListEntitiesOfType<ClassDef>();
+			TypeOptions = dbSession.DbFacade.ListEntitiesOfType<RelationDef>()
+				.SelectMany(r => classDefs.Select(c => new RelationOption { RelationDef = r, Child = c })).ToList();
 			SelectedRelation = TypeOptions.FirstOrDefault();
+			AddRelationCommand = new RelayCommand(AddRelationAction, _ => SelectedRelation != null &&
+				dbSession.DbUser.UserType == ZentafenUserType.Administrator &&
+				!classDef.RelationRulesByParent.Any(r => r.RelationDef == SelectedRelation.RelationDef && r.Child == SelectedRelation.Child));
+		}
+
+		private void PopulateConnections()
+		{
+			Connections.Clear();
+			foreach (var row in _classDef.RelationRulesByParent.Select(r => Row(r, r.Child))
+				.Concat(_classDef.RelationRulesByChild.Select(r => Row(r, r.Parent))))
+			{
+				Connections.Add(row);
+			}
+		}
+
+		/// <summary>
+		/// Writes a relation rule with this class as parent and the selected child, with its
+		/// metadata event, in one transaction.
+		/// </summary>
+		private void AddRelationAction(object param)
+		{
+			var transaction = _dbSession.DbFacade.BeginTransaction(IsolationLevel.ReadCommitted);
+			try
+			{
+				var rule = _dbSession.DbFacade.MetaDAO.CreateRelationRule(SelectedRelation.RelationDef, _classDef, SelectedRelation.Child);
+				_dbSession.DbFacade.SaveNewEntity(rule);
+				var definition = _classDef.ObjectDef.Definition;
+				var eventMessage = String.Format(Translations.Strings._0_1_wasEdited, definition.GetTypeName(), definition.Name);
+				_dbSession.DbFacade.MetaDAO.CreateMetadataEvent(eventMessage, definition, EventType.MetadataEdited);
+				transaction.Commit();
+			}
+			catch (Exception ex)
+			{
+				transaction.Rollback();
+				this.HandleDbTransactionException(ex, _dbSession);
+				throw;
+			}
+			PopulateConnections();
 		}
 
 		private static ConnectionViewModel Row(RelationRule rule, ClassDef other) => new ConnectionViewModel
@@ -55,9 +117,11 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 
 		public IList<ConnectionViewModel> Connections { get; }
 
-		public IList<RelationDef> TypeOptions { get; }
+		public IList<RelationOption> TypeOptions { get; }
 
-		public RelationDef SelectedRelation { get; set; }
+		public RelationOption SelectedRelation { get; set; }
+
+		public ICommand AddRelationCommand { get; }
 
 		public bool IsValid() => true;
 
