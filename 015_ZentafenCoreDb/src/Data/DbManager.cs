@@ -313,6 +313,8 @@ public class DbManager : DbManagerBase
       Close();
       throw;
     }
+    session.Close(false);
+    Close();
     return idfFile;
   }
 

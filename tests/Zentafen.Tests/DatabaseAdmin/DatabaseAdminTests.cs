@@ -125,9 +125,9 @@ namespace Zentafen.Tests.DatabaseAdmin
                     DataCore.SiteDatabase.Drop(_model.Server, copy);
                 }
 
-                // Deleting it (DeleteDatabaseViewModel: DbSession.DeleteDatabaseAndFiles after closing the session)
-                // fails here with 55006: the closed sessions leave connections open (reported); DeleteDatabaseTests
-                // covers the delete of a database no session opened.
+                // Delete it after the sessions closed (DeleteDatabaseViewModel: the server login, then the drop).
+                Assert.True(DbSession.DeleteDatabaseAndFiles(idf, builder.Username, builder.Password, true, out _, out _, out var error), error);
+                Assert.DoesNotContain(name, new DbManager(_model.Server.ConnectionString).ListDatabases().Keys);
             }
             finally
             {

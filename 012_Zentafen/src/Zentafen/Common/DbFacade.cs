@@ -1995,7 +1995,7 @@ namespace Zentafen.Common
 	    /// SysDefs is created lazily from the owning DbSession, so it needs the constructor that
 	    /// takes a DbSession.
 	    /// </summary>
-	    public ISysDefs SysDefs => _sysDefs ?? (_sysDefs = global::Zentafen.Db.Common.SysDefs.CreateSysDefs(_dbSession.ConnectionString));
+	    public ISysDefs SysDefs => _sysDefs ?? (_sysDefs = global::Zentafen.Db.Common.SysDefs.CreateSysDefs(_connection));
 
 	    IObject IDbFacade.GetObjectByObjectId(int objectId)
 		{

@@ -440,6 +440,7 @@ namespace Zentafen.Common
 
                 DbManager dbMgr = new DbManager(pgConnectionString);
                 string message = dbMgr.ExportMetadataTemplate(targetDirectory, fileName);
+                dbMgr.Close();
                 return message;
             }
             catch (Exception e)
