@@ -225,9 +225,9 @@ public class GpkgContent
                 : "INSERT INTO gpkg_geometry_columns (column_name, geometry_type_name, srs_id, z, m, table_name) VALUES(?, ?, ?, ?, ?, ?);";
             cmd.CreateParameter("prmColumnName", DbType.String, GeometryColumn);
             cmd.CreateParameter("prmGeometryTypeName", DbType.String, ((OgcGeometryType)GeometryType).ToString());
-            cmd.CreateParameter("prmSrid", DbType.Int32, Srid);
-            cmd.CreateParameter("prmZ", DbType.Int32, haveZ ? 1 : 0);
-            cmd.CreateParameter("prmM", DbType.Int32, haveM ? 1 : 0);
+            cmd.CreateParameter("prmSrid", DbType.Int32, (object)Srid);
+            cmd.CreateParameter("prmZ", DbType.Int32, (object)(haveZ ? 1 : 0));
+            cmd.CreateParameter("prmM", DbType.Int32, (object)(haveM ? 1 : 0));
             cmd.CreateParameter("prmTableName", DbType.String, TableName);
             cmd.ExecuteNonQuery();
         }
@@ -306,7 +306,7 @@ public class GpkgContent
         cmd.CreateParameter("prmIdentifier", DbType.String, gpkgContent.Identifier);
         cmd.CreateParameter("prmDescription", DbType.String, gpkgContent.Description);
         cmd.CreateParameter("prmLastChange", DbType.String, gpkgContent.LastChange);
-        cmd.CreateParameter("prmSrid", DbType.Int32, gpkgContent.Srid);
+        cmd.CreateParameter("prmSrid", DbType.Int32, (object)gpkgContent.Srid);
         // A missing or null envelope stores all four bounds as database nulls, which the reading
         // constructor then treats as having no extent.
         if (Extent == null || Extent.IsNull)
