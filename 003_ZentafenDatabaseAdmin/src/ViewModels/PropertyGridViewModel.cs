@@ -824,7 +824,7 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
                idxDispNames,
                attributeMember,
                nameof(AttributeMember.ControlAttributeDef),
-               nameof(AttributeMember.ControlAttributeMembers)));
+               nameof(AttributeDef.ControlAttributeMembers)));
         }
 
         // Added after the member rows, which is why its index is 10 for class attributes and 8

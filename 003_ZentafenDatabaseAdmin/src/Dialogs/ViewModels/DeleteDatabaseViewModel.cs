@@ -53,7 +53,7 @@ public class DeleteDatabaseViewModel : ConnectToDbViewModel
                 }
             }
 
-            if (!DbSession.DeleteDatabaseAndFiles(idfFile, pgUser, pgPwd, true, out var deleteDbError,
+            if (!Zentafen.Common.DbSession.DeleteDatabaseAndFiles(idfFile, pgUser, pgPwd, true, out var deleteDbError,
                     out var deleteTableSpaceError, out var deleteError))
             {
                 // When the database drop itself fails, deleteError is shown; otherwise a
