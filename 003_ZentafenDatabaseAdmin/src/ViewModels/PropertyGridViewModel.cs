@@ -997,8 +997,8 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
 
         // The data type row is found by either label, since it is named DataTypeLimited when
         // values already exist.
-        var dataType = ((AlternativeTablePropertyItem)this.MetaProperties.First(
-            x => x.Name == Strings.DataType || x.Name == Strings.DataTypeLimited)).Value.ZentafenDataTypeFromPublicName(true);
+        var dataType = IntrasisDataTypeExtensions.IntrasisDataTypeFromPublicName(((AlternativeTablePropertyItem)this.MetaProperties.First(
+            x => x.Name == Strings.DataType || x.Name == Strings.DataTypeLimited)).Value, true);
 
         switch (dataType)
         {
@@ -1061,7 +1061,7 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
 
         // The row holds the public name; the argument true is passed to the same conversion used
         // by the default-value check.
-        var newDataType = dataTypeItem!.Value.ZentafenDataTypeFromPublicName(true);
+        var newDataType = IntrasisDataTypeExtensions.IntrasisDataTypeFromPublicName(dataTypeItem!.Value, true);
 
         var lengthItem = (TextTablePropertyItem)this.MetaProperties.First(item => item.Name == Strings.Length);
         lengthItem.IsEnabled = newDataType.CanHaveLength();
