@@ -17,4 +17,7 @@ public static class ColorUtils
         g = (color >> 8) & 0xFF;
         b = (color >> 16) & 0xFF;
     }
+
+    public static System.Windows.Media.Color UintToMediaColor(this uint color) =>
+        System.Windows.Media.Color.FromRgb((byte)(color & 0xFF), (byte)(color >> 8 & 0xFF), (byte)(color >> 16 & 0xFF));
 }
