@@ -74,16 +74,16 @@ public class SymbolItemViewModel : BaseViewModel
         // without a case leaves Symbol null.
         switch ((SymbolType)Enum.Parse(typeof(SymbolType), _symbolDef.Type, true))
         {
-            case SymbolType.Marker:
+            case SymbolType.SimpleMarkerSymbol:
                 Symbol = RenderSimpleMarkerSymbol();
                 break;
-            case SymbolType.Line:
+            case SymbolType.SimpleLineSymbol:
                 Symbol = RenderSimpleLineSymbol();
                 break;
-            case SymbolType.Fill:
+            case SymbolType.SimpleFillSymbol:
                 Symbol = RenderFillSymbol();
                 break;
-            case SymbolType.MarkerWithSymbol:
+            case SymbolType.CharacterMarkerSymbol:
                 Symbol = RenderCharacterMarkerSymbol();
                 break;
         }
