@@ -90,7 +90,6 @@ namespace Zentafen.Map
         {
             Geometry geometry => geometry,
             byte[] bytes => reader.Read(bytes),
-            string hex when hex.Length > 0 => reader.Read(WKBReader.HexToBytes(hex)),
             _ => null
         };
 

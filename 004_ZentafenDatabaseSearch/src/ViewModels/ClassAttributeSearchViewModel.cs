@@ -101,7 +101,7 @@ public class ClassAttributeSearchViewModel : BaseViewModel
 
         if (geometry)
         {
-            select.Append(", g.the_geom");
+            select.Append(", ST_AsEWKB(g.the_geom) AS the_geom");
             from.Append(" JOIN \"GeoRel\" gr ON gr.\"ObjectId\" = o.\"ObjectId\" JOIN \"GeoObject\" g ON g.\"ObjectId\" = gr.\"GeoObjectId\"");
         }
 

@@ -11,7 +11,7 @@ namespace Zentafen.Tests.DatabaseSearch
 {
     /// <summary>
     /// 004's export of a search result (MainWindowViewModel.ExportToGeodatabaseAction): rows filled
-    /// from PostGIS, the geometry as hex EWKB text; one GeoPackage per database.
+    /// from PostGIS, the geometry as ClassAttributeSearchViewModel selects it (EWKB); one GeoPackage per database.
     /// </summary>
     [Collection("postgres")]
     public class ExportToGeoDatabasesTests
@@ -27,8 +27,8 @@ namespace Zentafen.Tests.DatabaseSearch
             using (var c = server.Open(name))
             {
                 new NpgsqlCommand("CREATE EXTENSION postgis", c).ExecuteNonQuery();
-                new NpgsqlDataAdapter("SELECT 'site a' AS \"Database\", 'Find' AS \"Name\", ST_GeomFromText('POINT(150000 6500000)', 3006)::text AS the_geom " +
-                    "UNION ALL SELECT 'site b', 'Pit', ST_GeomFromText('POLYGON((0 0, 1 0, 1 1, 0 0))', 3008)::text", c).Fill(result);
+                new NpgsqlDataAdapter("SELECT 'site a' AS \"Database\", 'Find' AS \"Name\", ST_AsEWKB(ST_GeomFromText('POINT(150000 6500000)', 3006)) AS the_geom " +
+                    "UNION ALL SELECT 'site b', 'Pit', ST_AsEWKB(ST_GeomFromText('POLYGON((0 0, 1 0, 1 1, 0 0))', 3008))", c).Fill(result);
             }
             NpgsqlConnection.ClearAllPools();
             using (var c = server.Open())
