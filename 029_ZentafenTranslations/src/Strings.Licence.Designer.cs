@@ -1,6 +1,13 @@
 namespace Zentafen.Translations {
-    // The texts of the licence window (031 LicenseDialogViewModel).
+    // Texts the designer files lack: the licence window (031 LicenseDialogViewModel) and 003's
+    // metadata import dialog.
     public partial class Strings {
+        
+        public static string UnselectAllSubclasses {
+            get {
+                return ResourceManager.GetString("UnselectAllSubclasses", resourceCulture);
+            }
+        }
         
         public static string CannotSaveInstallationKey {
             get {

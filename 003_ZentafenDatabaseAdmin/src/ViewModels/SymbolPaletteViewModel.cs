@@ -30,7 +30,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
             // Set the valid values.
             SymbolTypes = new List<SymbolType>
                                   {
-                                      SymbolType.Marker, SymbolType.Line, SymbolType.Fill, SymbolType.Character
+                                      SymbolType.SimpleMarkerSymbol, SymbolType.SimpleLineSymbol, SymbolType.SimpleFillSymbol, SymbolType.CharacterMarkerSymbol
                                   };
 
             CharacterSymbolViewModel = new CharacterSymbolViewModel(symbolDef);
@@ -44,10 +44,10 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 
                 SelectedSymbolType = symbolType.AsString();
 
-                ShowSymbolType = symbolType == SymbolType.Marker || symbolType == SymbolType.Character;
+                ShowSymbolType = symbolType == SymbolType.SimpleMarkerSymbol || symbolType == SymbolType.CharacterMarkerSymbol;
                 ShowMarkerSymbols = ShowSymbolType;
-                ShowLineSymbols = symbolType == SymbolType.Line;
-                ShowFillSymbols = symbolType == SymbolType.Fill;
+                ShowLineSymbols = symbolType == SymbolType.SimpleLineSymbol;
+                ShowFillSymbols = symbolType == SymbolType.SimpleFillSymbol;
             }
             catch (Exception)
             {

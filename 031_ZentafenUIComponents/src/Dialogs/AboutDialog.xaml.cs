@@ -1,6 +1,6 @@
 using System.Windows;
 
-namespace Zentafen.IntrasisApp.Dialogs;
+namespace Zentafen.UIComponents.Dialogs;
 
 /// <summary>
 /// Shows the program, licence and database information of AboutDialogViewModel.
