@@ -11,7 +11,7 @@ namespace Zentafen.Db.Common
     /// <summary>
     /// Name and path helpers for the database layer.
     /// </summary>
-    public static class UtilFunctions
+    public static partial class UtilFunctions
     {
         // The characters Windows refuses in a file or folder name; databases and their site
         // folders move between Windows and Linux servers, so the stricter set applies everywhere.

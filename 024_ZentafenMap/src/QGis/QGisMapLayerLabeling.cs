@@ -124,7 +124,7 @@ namespace Zentafen.Map.QGis
                         // does not parse, the helper is given 8 as the default.
                         if (! string.IsNullOrWhiteSpace(rule.Settings.TextStyle.fontSize))
                         {
-                            var pts = QGisUtils.ToPixelSize(Zentafen.Map.Entities.StringExtensions.ToDouble(rule.Settings.TextStyle.fontSize, 8), rule.Settings.TextStyle.fontSizeUnit, 96);
+                            var pts = QGisUtils.ToPixelSize(UtilFunctions.ToDouble(rule.Settings.TextStyle.fontSize, 8), rule.Settings.TextStyle.fontSizeUnit, 96);
                             var px = (float)pts;
                             var ipx = (int)px;
                             lp.LabelSize = ipx;

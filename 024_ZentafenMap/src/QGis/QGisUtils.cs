@@ -13,6 +13,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
+using StringExtensions = Zentafen.SystemUtils.StringExtensions;
 
 namespace Zentafen.Map.QGis
 {
@@ -168,7 +169,7 @@ namespace Zentafen.Map.QGis
         {
             var fontstyle = settings.TextStyle.GetFontStyle();
             var font = QGisUtils.GetFontFamily(settings.TextStyle.fontFamily);
-            double fontSize = Zentafen.Map.Entities.StringExtensions.ToDouble(settings.TextStyle.fontSize, 8);
+            double fontSize = UtilFunctions.ToDouble(settings.TextStyle.fontSize, 8);
             // Mapping "Point" to "PointX1" makes ToPixelSize match none of its branches, so a size
             // given in points passes through unchanged. The Font is then created with
             // GraphicsUnit.Point, which interprets that number as points.
@@ -795,6 +796,13 @@ namespace Zentafen.Map.QGis
             // Both ',' and '.' are accepted as the decimal mark. For example "0.5" maps to 127.5.
             return float.Parse(alphaText.Replace(',','.'), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture).Map(0, 1, 0, 255);
         }
+    }
+
+    public static class FloatExtensions
+    {
+        /// <summary>The value moved linearly from the range fromLow..fromHigh to toLow..toHigh.</summary>
+        public static float Map(this float value, float fromLow, float fromHigh, float toLow, float toHigh) =>
+            (value - fromLow) * (toHigh - toLow) / (fromHigh - fromLow) + toLow;
     }
 
     public class UrlParts
