@@ -51,7 +51,7 @@ namespace Zentafen.Db.Common
         /// <summary>
         /// The handling value decides what happens when the object does not yet have the attribute.
         /// </summary>
-        IAttribute GetAttribute(int attributeMetaId, AttributeHandling handling);
+        IAttribute GetAttribute(int attributeMetaId, AttributeHandling handling = AttributeHandling.CreateIfNotExisting);
         IEvent GetFirstEvent();
         bool Equals(object obj);
         /// <summary>

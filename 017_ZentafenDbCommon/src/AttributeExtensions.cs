@@ -13,23 +13,23 @@ namespace Zentafen.Db.Common;
 /// </summary>
 public static class AttributeExtensions
 {
-    public static int? GetIntValue(this IAttribute attribute, bool allowNull)
+    public static int? GetIntValue(this IAttribute attribute, bool allowNull = true)
     {
         return attribute.GetValue<int?>(allowNull);
     }
-    public static double? GetDecimalValue(this IAttribute attribute, bool allowNull)
+    public static double? GetDecimalValue(this IAttribute attribute, bool allowNull = true)
     {
         return attribute.GetValue<double?>(allowNull);
     }
-    public static string GetStringValue(this IAttribute attribute, bool allowNull)
+    public static string GetStringValue(this IAttribute attribute, bool allowNull = true)
     {
         return attribute.GetValue<string>(allowNull);
     }
-    public static DateTime? GetDateTimeValue(this IAttribute attribute, bool allowNull)
+    public static DateTime? GetDateTimeValue(this IAttribute attribute, bool allowNull = true)
     {
         return attribute.GetValue<DateTime?>(allowNull);
     }
-    public static bool? GetBoolValue(this IAttribute attribute, bool allowNull)
+    public static bool? GetBoolValue(this IAttribute attribute, bool allowNull = true)
     {
         return attribute.GetValue<bool?>(allowNull);
     }

@@ -23,7 +23,7 @@ namespace Zentafen.Db.Common
     /// Turns RTF into plain text through a shared RichTextBox, so calls must come from a thread
     /// that may use that control.
     /// </summary>
-    public static string DecodeRTF(string freeTextString, bool disposeConverter, bool removeLineBreaks, int limit = -1)
+    public static string DecodeRTF(string freeTextString, bool disposeConverter = false, bool removeLineBreaks = false, int limit = -1)
     {
       try
       {

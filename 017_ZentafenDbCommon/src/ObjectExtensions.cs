@@ -164,7 +164,7 @@ namespace Zentafen.Db.Common
 		/// Returns the value of the attribute matching the supplied meta id
 		/// </summary>
 		/// <param name="allowNull">If this is false then an exception (MissingAttributeException) will be thrown if the value is null</param>
-		public static int? GetIntAttributeValue(this IObject obj, int attributeMetaId, bool allowNull)
+		public static int? GetIntAttributeValue(this IObject obj, int attributeMetaId, bool allowNull = true)
 		{
 			// ReturnNull makes a missing attribute come back as null instead of throwing. That
 			// lets allowNull decide between returning null and raising MissingAttributeException.
@@ -184,7 +184,7 @@ namespace Zentafen.Db.Common
 		/// Returns the value of the attribute matching the supplied meta id
 		/// </summary>
 		/// <param name="allowNull">If this is false then an exception (MissingAttributeException) will be thrown if the value is null</param>
-		public static double? GetDecimalAttributeValue(this IObject obj, int attributeMetaId, bool allowNull)
+		public static double? GetDecimalAttributeValue(this IObject obj, int attributeMetaId, bool allowNull = true)
 		{
 			var att = obj.GetAttribute(attributeMetaId, AttributeHandling.ReturnNull);
 			if (att != null)
@@ -202,7 +202,7 @@ namespace Zentafen.Db.Common
 		/// Returns the value of the attribute matching the supplied meta id
 		/// </summary>
 		/// <param name="allowNull">If this is false then an exception (MissingAttributeException) will be thrown if the value is null</param>
-		public static string? GetStringAttributeValue(this IObject obj, int attributeMetaId, bool allowNull, bool joinMultiple = false)
+		public static string? GetStringAttributeValue(this IObject obj, int attributeMetaId, bool allowNull = true, bool joinMultiple = false)
 		{
 			var att = obj.GetAttribute(attributeMetaId, AttributeHandling.ReturnNull);
 			if (att != null)
@@ -226,7 +226,7 @@ namespace Zentafen.Db.Common
 		/// Returns the value of the attribute matching the supplied meta id
 		/// </summary>
 		/// <param name="allowNull">If this is false then an exception (MissingAttributeException) will be thrown if the value is null</param>
-		public static bool? GetBoolAttributeValue(this IObject obj, int attributeMetaId, bool allowNull)
+		public static bool? GetBoolAttributeValue(this IObject obj, int attributeMetaId, bool allowNull = true)
 		{
 			var att = obj.GetAttribute(attributeMetaId, AttributeHandling.ReturnNull);
 			if (att != null)
@@ -244,7 +244,7 @@ namespace Zentafen.Db.Common
 		/// Returns the value of the attribute matching the supplied meta id
 		/// </summary>
 		/// <param name="allowNull">If this is false then an exception (MissingAttributeException) will be thrown if the value is null</param>
-		public static DateTime? GetDateTimeAttributeValue(this IObject obj, int attributeMetaId, bool allowNull)
+		public static DateTime? GetDateTimeAttributeValue(this IObject obj, int attributeMetaId, bool allowNull = true)
 		{
 			var att = obj.GetAttribute(attributeMetaId, AttributeHandling.ReturnNull);
 			if (att != null)
@@ -262,7 +262,7 @@ namespace Zentafen.Db.Common
 		/// Returns the value of the attribute matching the supplied meta id
 		/// </summary>
 		/// <param name="allowNull">If this is false then an exception (MissingAttributeException) will be thrown if the value is null</param>
-		public static byte[] GetByteArrayAttributeValue(this IObject obj, int attributeMetaId, bool allowNull)
+		public static byte[] GetByteArrayAttributeValue(this IObject obj, int attributeMetaId, bool allowNull = true)
 		{
 			var att = obj.GetAttribute(attributeMetaId, AttributeHandling.ReturnNull);
 			if (att != null)

@@ -134,7 +134,7 @@ public static class TableFieldKeys
     }
 
 
-    public static bool IsRelIdKey(string field, out int relationDefMetaId, out int classDefMetaId)
+    public static bool IsRelIdKey(this string field, out int relationDefMetaId, out int classDefMetaId)
     {
         relationDefMetaId = -1;
         classDefMetaId = -1;
@@ -152,7 +152,7 @@ public static class TableFieldKeys
         return true;
     }
 
-    public static bool IsRelNameKey(string field, out int relationDefMetaId, out int classDefMetaId)
+    public static bool IsRelNameKey(this string field, out int relationDefMetaId, out int classDefMetaId)
     {
         relationDefMetaId = -1;
         classDefMetaId = -1;
@@ -164,7 +164,7 @@ public static class TableFieldKeys
         return true;
     }
 
-    public static bool IsRelSubclassKey(string field, out int relationDefMetaId, out int subclassDefMetaId)
+    public static bool IsRelSubclassKey(this string field, out int relationDefMetaId, out int subclassDefMetaId)
     {
         relationDefMetaId = -1;
         subclassDefMetaId = -1;
@@ -233,7 +233,7 @@ public static class TableFieldKeys
     }
 
 
-    public static bool IsInfoGroupRelIdKey(string field, out int infoGroupMetaId, out int relationDefMetaId)
+    public static bool IsInfoGroupRelIdKey(this string field, out int infoGroupMetaId, out int relationDefMetaId)
     {
 
         relationDefMetaId = -1;
@@ -246,7 +246,7 @@ public static class TableFieldKeys
         return true;
     }
 
-    public static bool IsInfoGroupRelClassKey(string field, out int infoGroupMetaId, out int relationDefMetaId)
+    public static bool IsInfoGroupRelClassKey(this string field, out int infoGroupMetaId, out int relationDefMetaId)
     {
         relationDefMetaId = -1;
         infoGroupMetaId = -1;
@@ -258,7 +258,7 @@ public static class TableFieldKeys
         return true;
     }
 
-    public static bool IsInfoGroupRelSubclassKey(string field, out int infoGroupMetaId, out int relationDefMetaId)
+    public static bool IsInfoGroupRelSubclassKey(this string field, out int infoGroupMetaId, out int relationDefMetaId)
     {
         relationDefMetaId = -1;
         infoGroupMetaId = -1;

@@ -268,7 +268,7 @@ namespace Zentafen.Project {
 			//We should have a Public Id field. If so don't add the GeoObjectId.
 			var publicField = gisTable.StaticFields.Any(name => name == fileKeys.PublicId);
 
-			targetTable.TableFieldProperties.BaseInitialization(dbSession, publicField, isFromV3: true);
+			targetTable.TableFieldProperties.BaseInitialization(dbSession, publicField, isGisLayerTable: true);
 
 			// Legacy static names with no current counterpart get null from MakeTableField and are
 			// skipped. Fields already created by base initialization are made visible directly.
@@ -521,6 +521,20 @@ namespace Zentafen.Project {
 			var field = new TableField(attributeDef.Label,
 				TableFieldKeys.GetClassAttributeKey(classAttributeIndex), attributeDef.ZentafenDataType.FromIntrasisDataType()) { IsVisible = true };
 			return field;
+		}
+
+		/// <summary>
+		/// The geometry kind and the fields of the shapefile at path; NotSet and null fields when
+		/// it cannot be opened.
+		/// </summary>
+		internal static GeoObjectType GetGeoObjectTypeFromPath(string path, out List<TableField> fields) {
+			fields = null;
+			var shapefile = Zentafen.Map.Utils.MapUtils.OpenShapefile(path, out var shpType);
+			if (shapefile == null) return GeoObjectType.NotSet;
+			fields = Enumerable.Range(0, shapefile.NumFields).Select(i => shapefile.get_Field(i))
+				.Select(f => new TableField(f.Name, true, f.Type.MapWinTypeToTableFieldDataType(), string.IsNullOrWhiteSpace(f.Alias) ? f.Name : f.Alias, f.Width)).ToList();
+			shapefile.Close();
+			return Zentafen.Geometry.MapWinGisGeomExtensions.ToGeoObjectType(shpType);
 		}
 
 		#endregion

@@ -542,13 +542,13 @@ namespace Zentafen.Project
         {
             switch (tableType)
             {
-                case TableType.External:
+                case TableType.Table:
                     return Project.Tables.TableType.ExternalTable;
-                case TableType.Intrasis:
+                case TableType.ZentafenGISTable:
                     return Project.Tables.TableType.ZentafenGISTable;
-                case TableType.IntrasisLayer:
+                case TableType.ZentafenGISLayerTable:
                     return Project.Tables.TableType.ZentafenGISLayerTable;
-                case TableType.Rel:
+                case TableType.IntrasisDBTable:
                     return Project.Tables.TableType.IntrasisDBTable;
                 case TableType.SnLst:
                     return Project.Tables.TableType.ZentafenGISTable;
@@ -560,7 +560,7 @@ namespace Zentafen.Project
         }
 
         /// <summary>
-        /// Geographic and functional summations both map to the single Summation type. Any value
+        /// Both summation kinds (table and object) map to the single Summation type. Any value
         /// not listed throws instead of being guessed.
         /// </summary>
         public static Project.Tables.IntrasisObjectTableType ConvertToNew(this
@@ -580,10 +580,10 @@ namespace Zentafen.Project
                     return Project.Tables.IntrasisObjectTableType.Selection;
                 case ProjectConversion.Tables.ZentafenObjectTableType.Object:
                     return Project.Tables.IntrasisObjectTableType.Object;
-                case ProjectConversion.Tables.ZentafenObjectTableType.ChildRel:
+                case ProjectConversion.Tables.ZentafenObjectTableType.ChildRelationWizard:
                     return Project.Tables.IntrasisObjectTableType.ChildRel;
-                case ProjectConversion.Tables.ZentafenObjectTableType.GeographicSummation:
-                case ProjectConversion.Tables.ZentafenObjectTableType.FunctionalSummation:
+                case ProjectConversion.Tables.ZentafenObjectTableType.SummationWizard:
+                case ProjectConversion.Tables.ZentafenObjectTableType.SummationObjectWizard:
                     return Project.Tables.IntrasisObjectTableType.Summation;
 
                 default:
@@ -725,7 +725,7 @@ namespace Zentafen.Project
             {
                 newLayerDef.SpecialLayerQuery = SpecialLayerQuery.InvalidLayoutQuery;
             }
-            else if (gisLayer?.GISTable.Type == TableType.IntrasisLayer)
+            else if (gisLayer?.GISTable.Type == TableType.ZentafenGISLayerTable)
             {
                 newLayerDef.SpecialLayerQuery = SpecialLayerQuery.IntrasisGISLayer;
             }

@@ -88,7 +88,7 @@ namespace Zentafen.Geometry
         /// Averages the centre point of each geometry; an empty list makes Average and the
         /// first-element access throw.
         /// </summary>
-        public static Point ToMeanPoint(List<IGeoObject> geoObjects)
+        public static Point ToMeanPoint(this List<IGeoObject> geoObjects)
         {
             var geometries = geoObjects.Select(go => go.Geometry).ToArray();
             var points = new List<Point>();
@@ -105,7 +105,7 @@ namespace Zentafen.Geometry
             return GeomFact.CreatePoint(result);
         }
 
-        public static Point ToMeanPoint(NetTopologySuite.Geometries.Geometry geometry)
+        public static Point ToMeanPoint(this NetTopologySuite.Geometries.Geometry geometry)
         {
             switch (geometry.OgcGeometryType)
             {

@@ -58,7 +58,7 @@ namespace Zentafen.Project.Scene
             Extent3D = new Extent3D();
 
             LayerDef = layerDef;
-            Name = UtilFunctions.ToLayerName(LayerDef.BaseName, LayerDef.GeoObjectType);
+            Name = LayerDef.MakeLayerName();
             _visible = true;
             Transparency = 0f;
         }
@@ -71,7 +71,7 @@ namespace Zentafen.Project.Scene
             Extent3D = new Extent3D();
 
             LayerDef = layerDef;
-            Name = UtilFunctions.ToLayerName(LayerDef.BaseName, LayerDef.GeoObjectType);
+            Name = LayerDef.MakeLayerName();
             _visible = true;
             Transparency = 0f;
 

@@ -416,7 +416,7 @@ namespace Zentafen.Project.Tables
 						// written as a plain string: rich text is not decoded and the value text
 						// is not preferred.
 						var attributeDef = attributeDefs?.FirstOrDefault(ad => ad.MetaId == clsAttr.Key);
-						string attrValue = rowObject.GetStringAttributeValue(clsAttr.Key, preferValueText: attributeDef?.MultipleAllowed ?? false);
+						string attrValue = rowObject.GetStringAttributeValue(clsAttr.Key, joinMultiple: attributeDef?.MultipleAllowed ?? false);
 
 						if (attributeDef == null || attributeDef.ZentafenDataType != ZentafenDataType.RichField)
 						{

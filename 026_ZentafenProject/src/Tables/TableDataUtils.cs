@@ -748,12 +748,12 @@ namespace Zentafen.Project.Tables
                      // field kind; "_RId_" marks an Id field.
                      var keySplit = tableField.Name.IndexOf('_', 1);
                      prf.RelationFieldType = TableFieldKeys.RelationFieldTypeExtension.FromString(tableField.Name.Substring(1, keySplit));
-                     if (prf.RelationFieldType == TableFieldKeys.RelationFieldType.attribute &&
+                     if (prf.RelationFieldType == TableFieldKeys.RelationFieldType.RelClassAttribute &&
                          TableFieldKeys.IsRelClassAttributeKey(prf.Field.Name, out var relationDefMetaId, out var classDefMetaId, out int attrMetaId))
                      {
                         prf.AttributeMetaId = attrMetaId;
                      }
-                     else if (prf.RelationFieldType == TableFieldKeys.RelationFieldType.csAttribute &&
+                     else if (prf.RelationFieldType == TableFieldKeys.RelationFieldType.RelSubclassAttribute &&
                               TableFieldKeys.IsRelSubclassAttributeKey(prf.Field.Name, out classDefMetaId, out relationDefMetaId, out int subclassDefMetaId, out attrMetaId))
                      {
                         prf.AttributeMetaId = attrMetaId;
@@ -1271,21 +1271,21 @@ namespace Zentafen.Project.Tables
                            {
                               // Subclass attribute fields of parent relations are not written
                               // here, so their cells keep their initial value.
-                              case TableFieldKeys.RelationFieldType.csAttribute:
+                              case TableFieldKeys.RelationFieldType.RelSubclassAttribute:
                                  break;
-                              case TableFieldKeys.RelationFieldType.id:
+                              case TableFieldKeys.RelationFieldType.RelId:
                                  fieldValue = string.Join(", ", foundParents.Select(o => o.PublicId.ToString()));
                                  t.EditCellValue(prf.Index, insertRow, fieldValue);
                                  break;
-                              case TableFieldKeys.RelationFieldType.name:
+                              case TableFieldKeys.RelationFieldType.RelName:
                                  fieldValue = string.Join(", ", foundParents.Select(o => o.Name));
                                  t.EditCellValue(prf.Index, insertRow, fieldValue);
                                  break;
-                              case TableFieldKeys.RelationFieldType.subclass:
+                              case TableFieldKeys.RelationFieldType.RelSubclass:
                                  fieldValue = string.Join(", ", foundParents.Select(o => o.SubClass != null ? o.SubClassName : translations.Strings.NoSubclass));
                                  t.EditCellValue(prf.Index, insertRow, fieldValue);
                                  break;
-                              case TableFieldKeys.RelationFieldType.attribute:
+                              case TableFieldKeys.RelationFieldType.RelClassAttribute:
                                  switch (prf.Field.DataType)
                                  {
                                     case TableFieldDataType.Single:

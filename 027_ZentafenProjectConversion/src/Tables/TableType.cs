@@ -25,5 +25,7 @@ public enum TableType
 	/// <summary>
 	/// Table is an Intrasis Database table.
 	/// </summary>
-	Table
+	Table,
+	SnLst,
+	Cache
 }

@@ -36,6 +36,12 @@ namespace NetTopologySuite.Geometries
             return geometry.Coordinates.All(crd => crd is CoordinateZ);
         }
 
+        /// <summary>
+        /// The highest and lowest Z of the coordinates (NaN where they carry none).
+        /// </summary>
+        public static double GetMaxZ(this Geometry geometry) => geometry.Coordinates.Max(crd => crd.Z);
+        public static double GetMinZ(this Geometry geometry) => geometry.Coordinates.Min(crd => crd.Z);
+
         public static bool IsZAware(this Point pt)
         {
             return pt.Coordinate is CoordinateZ;
