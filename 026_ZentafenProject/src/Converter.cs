@@ -263,7 +263,7 @@ namespace Zentafen.Project {
 			}
 
 			// Do the rest of conversion.
-			var fileKeys = new ProjectConversion.Tables.TableFieldKeys(ProjectConversion.Tables.TableFieldKeyType.PublicId);
+			var fileKeys = new ProjectConversion.Tables.TableFieldKeys(ProjectConversion.Tables.TableFieldKeyType.NewFormat);
 
 			//We should have a Public Id field. If so don't add the GeoObjectId.
 			var publicField = gisTable.StaticFields.Any(name => name == fileKeys.PublicId);
@@ -392,7 +392,7 @@ namespace Zentafen.Project {
 		private static TableField MakeTableField(string fieldName) {
 			string label = null;
 			string name = null;
-			var fileKeys = new ProjectConversion.Tables.TableFieldKeys(ProjectConversion.Tables.TableFieldKeyType.PublicId);
+			var fileKeys = new ProjectConversion.Tables.TableFieldKeys(ProjectConversion.Tables.TableFieldKeyType.NewFormat);
 
 			if (fileKeys.Area == fieldName) {
 				name = TableFieldKeys.Area;

@@ -167,7 +167,7 @@ namespace Zentafen.Project
                 // The geometry type is read from the file at Source.Path. oldTableFields is null
                 // when the fields could not be read.
                 myNewLayerDef1.GeoObjectType = Converter.GetGeoObjectTypeFromPath(myNewGisTable1.Source.Path, out oldTableFields);
-                myNewLayerDef1.GeometryType = myNewLayerDef1.GeoObjectType.ToGeometryTypeInt();
+                myNewLayerDef1.GeometryType = myNewLayerDef1.GeoObjectType.ToGeometryType();
 
                 myNewGisTable1.Source.LayerDef = myNewLayerDef1;
 
@@ -674,7 +674,7 @@ namespace Zentafen.Project
                         }
 
 
-                        conversionLayerDef.GeometryType = conversionLayerDef.GeoObjectType.ToGeometryTypeInt();
+                        conversionLayerDef.GeometryType = conversionLayerDef.GeoObjectType.ToGeometryType();
                     }
 
                     if (conversionLayerDef.ClassId > 0) classId = conversionLayerDef.ClassId;
@@ -798,7 +798,7 @@ namespace Zentafen.Project
 
             newSumData.FileData = sumData.FileData;
             newSumData.FileDataPath = sumData.FileDataPath;
-            newSumData.IdxIntrasisId = sumData.IdxIntrasisId;
+            newSumData.IdxIntrasisId = sumData.IdxZentafenId;
             newSumData.ClassId = sumData.ClassId;
             newSumData.SubClassId = sumData.SubClassId;
             newSumData.RelationTypeDefId = sumData.RelationTypeDefId;

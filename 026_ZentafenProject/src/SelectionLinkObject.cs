@@ -275,7 +275,7 @@ public class SelectionLinkObject
     if (fl == null) return;
 
     fl.Shapefile.SelectNone();
-    MapUtils.SelectByIndex(fl, hsOids);
+    fl.Shapefile.SelectByIndex(hsOids);
 
     // Index-based OIDs start at 0. Tables whose row OIDs start at 1 get each id moved up by one,
     // so index 0 becomes row OID 1.

@@ -111,7 +111,7 @@ public abstract class BaseSceneTable : GISTable
         // Rows must exist before the refresh below, which fills them; the selection is not applied
         // at this step.
         Rows = new DynamicDataGridSource<TableRow>(new List<TableRow>(), new List<PropertyDescriptor>(), true);
-        RefreshTableFromSource(withSelection: false);
+        RefreshTableFromSource(false);
     }
 
     /// <summary>
@@ -141,7 +141,7 @@ public abstract class BaseSceneTable : GISTable
     {
         if (GetTable() == null)
         {
-            RefreshTableFromSource(withSelection: false);
+            RefreshTableFromSource(false);
         }
     }
 

@@ -60,7 +60,9 @@ namespace Zentafen.Project.Scene
         /// <summary>
         /// Source is a Intrasis Obj Model (not tiled)
         /// </summary>
-        IntrasisObjModel
+        IntrasisObjModel,
+        GltfFile,
+        GlbFile
     };
     #endregion
 }

@@ -356,7 +356,7 @@ namespace Zentafen.Project.Tables
           // Reloads the table from its source only when no data table is attached yet, so an
           // already loaded table is not read again.
           if (data.Table == null)
-            data.Table = table.ReloadSource();
+            data.Table = table.ReloadSource(false);
           // When the map layer is invalid but data exists, the method returns before table
           // initialization and before the field rebuild check below.
           if (!layer.Valid && data.Table != null)

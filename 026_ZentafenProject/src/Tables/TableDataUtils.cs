@@ -22,7 +22,7 @@ using translations = Zentafen.Translations;
 
 namespace Zentafen.Project.Tables
 {
-   public class TableDataUtils
+   public static class TableDataUtils
    {
       #region make empty table/shapefile
 
@@ -271,7 +271,7 @@ namespace Zentafen.Project.Tables
          return table;
       }
 
-      public static TableFieldDataType MapWinTypeToTableFieldDataType(FieldType fieldType)
+      public static TableFieldDataType MapWinTypeToTableFieldDataType(this FieldType fieldType)
       {
          switch (fieldType)
          {
