@@ -266,7 +266,7 @@ public class ExternalSceneTable : BaseSceneTable
             if (field is not null)
             {
                 return _dynamicFactory.CreateEditableDynamicPropertyDescriptor(name, alias,
-                    typeof(TableRow), field.DataType.ToNetType(), (x, _) => ((TableRow)x).DynamicAttributeViewModel(-1, index), false);
+                    typeof(TableRow), field.DataType.ToNetType(), (x, _) => ((TableRow)x).DynamicAttributeViewModel(-1, index, false), false) as DynamicPropertyDescriptor;
             }
             return base.CreateDynamicPropertyDescriptor<T>(alias, name, index);
         }

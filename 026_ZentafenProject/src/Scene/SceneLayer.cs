@@ -488,7 +488,7 @@ namespace Zentafen.Project.Scene
 
             // A Replace that would leave the same set selected returns early, so neither the
             // boosters nor OnNeedRedraw fire.
-            if (selectionMethod == SelectionMethod.Replace && SceneTable.SelectedObjectIds.EqualTo(hsOids2))
+            if (selectionMethod == SelectionMethod.Replace && hsOids2.SetEquals(SceneTable.SelectedObjectIds))
             {
                 return;
             }
@@ -521,7 +521,7 @@ namespace Zentafen.Project.Scene
                     // unshifted hsOids before intersecting. The result is shifted up again below
                     // only if FirstFtOid is 1.
                     var currentSelectedOids = tableRows.Where(row => row.IsSelected).Select(row => SceneTable.FirstRowOid == 1 ? row.Oid - 1 : row.Oid).ToHashSet();
-                    var intersectedOids = hsOids.Intersect(currentSelectedOids);
+                    var intersectedOids = hsOids.Intersect(currentSelectedOids).ToHashSet();
                     SceneTable.SelectionBoosterDelegate?.Invoke(intersectedOids, false, false);
                     if (SceneTable.FirstFtOid == 1)
                     {

@@ -98,7 +98,7 @@ namespace Zentafen.Project.Scene
                     MapUtils.DeleteTable(ZentafenDataTable.GisTableData.Table, true);
                 // Clearing the wrapped table's reference makes its own refresh at the end of this
                 // block build a new one.
-                ZentafenDataTable.GisTableData.Table = (ITable)null;
+                ZentafenDataTable.GisTableData.Table = null;
                 if (ZentafenDataTable is SummationLayerTable summationLayerTable)
                 {
                     // The summation is rebuilt only when filtered objects already exist. The order
@@ -110,7 +110,7 @@ namespace Zentafen.Project.Scene
                         summationLayerTable.Source.SummationData.ObjectSummations = new List<ObjectSummationData>();
                         summationLayerTable.Source.SummationData.FilteredObjects = new List<IObject>();
                         summationLayerTable.Source.SummationData.LoadEntities(summationLayerTable.DbSession);
-                        summationLayerTable.Source.SummationData.RunObjectFilter(summationLayerTable.DbSession);
+                        summationLayerTable.Source.SummationData.RunObjectFilter(summationLayerTable.DbSession, null);
                         summationLayerTable.Source.SummationData.PerformSummation(summationLayerTable.DbSession);
                         // Marks the wrapped table as refreshed through the layer rather than
                         // opened directly.
@@ -218,7 +218,7 @@ namespace Zentafen.Project.Scene
                 }
                 // Relation fields are initialized once, from the full object list.
                 if (TableFieldProperties.NeedRelationFieldsInit)
-                    TableFieldProperties.RelationFieldsInit(DbSession, (IEnumerable<IObject>)objects);
+                    TableFieldProperties.RelationFieldsInit(DbSession, objects);
                 if (Source.DataSourceInfo == null)
                     Source.DataSourceInfo = DbUtils.BuildDataSourceString(DbSession);
                 // Fields are built on the first load, or again after an external table update. The
@@ -484,7 +484,7 @@ namespace Zentafen.Project.Scene
         public int GetGeometryIndex()
         {
             // Returns -1 when no geometry column has been read.
-            return _columns.FirstOrDefault(col => col.ColumnType == ColumnDataType.GeomType)?.DbColumnIndex ?? -1;
+            return _columns.FirstOrDefault(col => col.ColumnType == ColumnDataType.Geometry)?.DbColumnIndex ?? -1;
         }
     }
 }

@@ -207,7 +207,7 @@ namespace Zentafen.Project.Tables
             }
 
             var table = MakeEmptyShapefile("ChildRelationsLayerTable_{0}", out var slFields, true, true, coordinateSystemId, shpType);
-            table.DumpFieldsEx("ChildRelationsLayerTable");  
+            table.Table.DumpFieldsEx("ChildRelationsLayerTable");  
 
             //MainLayer!!
             var uniqueSymbols = new HashSet<int>();
@@ -292,7 +292,7 @@ namespace Zentafen.Project.Tables
                     // When the unique-value symbol cannot be made, the field list is dumped for
                     // diagnosis and a plain black symbol of size 4 is used, so the layer still
                     // draws.
-                    table.DumpFieldsEx("MakeUniqueValueSymbol() failed");
+                    table.Table.DumpFieldsEx("MakeUniqueValueSymbol() failed");
                     // Precocious solution at first, Problem remains
                     // col 13 = Symbol klumpar sig ihop i ValueRender Shapfile2.
                     // 'Symbol' är enda kolumnen utan rubrik i resultattabellen

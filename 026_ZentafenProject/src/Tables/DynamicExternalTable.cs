@@ -69,7 +69,7 @@ namespace Zentafen.Project.Tables
                 // Unknown object type.
                 Source.LayerDef.GeometryType = orgShapefile.ShapefileType.ToGeoObjectType().ToGeometryType(true);
 
-                Source.LayerDef.GeoObjectType = Source.LayerDef.GeometryType != GeometryType.Unknown ? Source.LayerDef.GeometryType.ToGeoObjectType() : GeoObjectType.Unknown;
+                Source.LayerDef.GeoObjectType = Source.LayerDef.GeometryType != GeometryType.NotSet ? Source.LayerDef.GeometryType.ToGeoObjectType() : GeoObjectType.Unknown;
             }
 
 			GisTableData.MapControl = mapControl;
@@ -211,7 +211,7 @@ namespace Zentafen.Project.Tables
                             field.Name,
                             label,
                             typeof(TableRow), theType,
-                            (x, c) => ((TableRow)x).DynamicAttributeViewModel(metaId, idx),
+                            (x, c) => ((TableRow)x).DynamicAttributeViewModel(metaId, idx, false),
                             false));
                     }
                     else

@@ -41,7 +41,7 @@ namespace Zentafen.Project.Tables
                 // Each row reads row i of the shape file on demand. TableRow gets no database
                 // session because these rows never reference the database.
                 IFeatureRow featureRow = new OgcFeature(_shapefile, _table, i);
-                var row = new TableRow(_dynamicFactory, null, featureRow);
+                var row = new TableRow(_dynamicFactory, null, featureRow, null);
                 rows.Add(row);
             }
             return rows;

@@ -595,8 +595,8 @@ namespace Zentafen.Project.Tables
 						alias,
 						typeof(TableRow),
 						 propDesc.DataType.ToNetType(),
-						(x, v) => ((TableRow)x).DynamicAttributeViewModel(-1, index)
-					);
+						(x, v) => ((TableRow)x).DynamicAttributeViewModel(-1, index, false), false
+					) as Zentafen.Db.Common.DynamicCollection.DynamicPropertyDescriptor;
 				}
 
                 return base.CreateDynamicPropertyDescriptor<T>(alias, name, index);
@@ -606,7 +606,7 @@ namespace Zentafen.Project.Tables
 			return new Zentafen.Db.Common.DynamicCollection.DynamicPropertyDescriptor(name, alias, typeof(TableRow), typeof(T), (x, v) =>
 			{
 				return ((TableRow)x).GetValue<T>(index);
-			});
+			}, true);
 		}
 
 		#endregion

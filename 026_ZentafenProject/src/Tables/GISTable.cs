@@ -2375,7 +2375,7 @@ namespace Zentafen.Project.Tables
                     return;
                 }
 
-                var gl = gisViewContent.Layers.FirstOrDefault(layer => layer.Layer.IsLayersEqual(GisTableData.FeatureLayer));
+                var gl = gisViewContent.Layers.FirstOrDefault(layer => MapUtils.IsLayersEqual(layer.Layer, GisTableData.FeatureLayer));
 
                 var newTable = gl?.GISTable.GisTableData.MasterTable as TableSource;
 

@@ -159,7 +159,7 @@ namespace Zentafen.Project.Tables
             foreach (var deletedObjectId in deletedObjectIds)
             {
                 // First remove deleted rows
-                var row = Rows.DynamicCollection.FirstOrDefault(r => r.ZentafenObject.ObjectId == deletedObjectId);
+                var row = Rows.UnwrappedItems.FirstOrDefault(r => r.ZentafenObject.ObjectId == deletedObjectId);
                 if (row != null)
                     Rows.DynamicCollection.Remove(row);
             }

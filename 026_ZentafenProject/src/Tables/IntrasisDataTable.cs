@@ -118,7 +118,7 @@ namespace Zentafen.Project.Tables
 
             // With no srid, or no spatial reference found for it, the shapefile keeps its default
             // projection.
-            var spatialReference = srid.HasValue ? srid.Value.GetSpatialReference() : null;
+            var spatialReference = srid.HasValue ? MapUtils.GetSpatialReference(srid.Value) : null;
             if (spatialReference != null)
             {
                 ret.GeoProjection = spatialReference.GeoProjection;

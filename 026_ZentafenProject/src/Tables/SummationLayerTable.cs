@@ -402,10 +402,10 @@ public class SummationLayerTable : ZentafenDataTable
                 }
                 else
                 {
-                    res.DumpFieldsEx("Failed MakeClassBreaksSymbol()");
+                    res.Table.DumpFieldsEx("Failed MakeClassBreaksSymbol()");
                     // Fallback when no class breaks could be built: a plain black symbol, 2.0 wide
                     // for lines and 4.0 for other types.
-                    var symbol = SymbolsUtils.MakeSimpleSymbol(res.ShapefileType.ToGeoObjectType(), Colors.Black, 0,
+                    var symbol = SymbolsUtils.MakeSimpleSymbol(Zentafen.Geometry.MapWinGisGeomExtensions.ToGeoObjectType(res.ShapefileType), Colors.Black, 0,
                         (float)symbolSize, null, 0f);
 
                     GisTableData.FeatureLayer.Symbol = symbol;
