@@ -29,4 +29,8 @@ public static class GeometryTypeExtensions
         GeometryType.Polygon or GeometryType.MultiPolygon => GeoObjectType.Polygon,
         _ => GeoObjectType.NotSet,
     };
+
+    /// <summary>The shapefile type of the GeoObjectType's OGC geometry type.</summary>
+    public static MapWinGIS.ShpfileType ToShpfileType(this GeoObjectType geoObjectType, bool haveZ = false, bool haveM = false) =>
+        Zentafen.Geometry.MapWinGisGeomExtensions.ToShpfileType(geoObjectType.ToOgcGeometryType(), haveZ, haveM);
 }

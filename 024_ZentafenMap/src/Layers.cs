@@ -137,6 +137,8 @@ public interface IFields
     /// </summary>
     MapWinGIS.IField get_Field([In] int index);
     int FieldCount { get; }
+    /// <summary>The C# form of the COM indexed property: Field[i] is get_Field(i).</summary>
+    MapWinGIS.ComIndexer<int, MapWinGIS.IField> Field => new MapWinGIS.ComIndexer<int, MapWinGIS.IField>(get_Field);
 }
 
 public interface IGisViewContent
@@ -242,4 +244,26 @@ public enum SpecialLayerQuery
     /// </summary>
     SceneLayerDefBased,
 
+    [EnumMember] ObjectId,
+    [EnumMember] PublicId,
+    [EnumMember] Summation,
+    [EnumMember] InfoGroupRelation,
+    [EnumMember] Selection,
+    [EnumMember] GeoObjects,
+    [EnumMember] BuildFromSqlSelectLists,
+    [EnumMember] SelectedObjects,
+    [EnumMember] ClassField,
+    [EnumMember] ExternalTables,
+    [EnumMember] ExternalDataSource,
+    [EnumMember] IntrasisGISLayer,
+    [EnumMember] InvalidLayoutQuery,
+    [EnumMember] BottomLayersOfSummationLayer,
+    [EnumMember] ChildRelationLinesLayer,
+    [EnumMember] PointCloud,
+    [EnumMember] Terrain,
+    [EnumMember] VectorLayer,
+    [EnumMember] ContourCircle,
+    [EnumMember] ContourElInTrans,
+    [EnumMember] ContourRail,
+    [EnumMember] TableLayer,
 }

@@ -648,7 +648,7 @@ namespace Zentafen.Project
 
                         if (table.Source.SummationData != null || table.Source.ChildRelationsData != null)
                         {
-                            conversionLayerDef.SpecialLayerQuery = SpecialLayerQuery.CalculatedQuery;
+                            conversionLayerDef.SpecialLayerQuery = SpecialLayerQuery.Summation;
                         }
 
                         var summationLayerTable = table as ProjectConversion.Tables.SummationLayerTable;
@@ -731,7 +731,7 @@ namespace Zentafen.Project
             }
             else
             {
-                newLayerDef.SpecialLayerQuery = SpecialLayerQuery.None;
+                newLayerDef.SpecialLayerQuery = SpecialLayerQuery.Default;
             }
 
 

@@ -115,8 +115,11 @@ namespace MapWinGIS
         public Shapefile GetBuffer() => buffer;
         public bool get_Extents(out Extents layerExtents, bool forceLoading = false) { layerExtents = buffer.Extents; return true; }
         public bool ReloadFromSource() => true;
-        /// <summary>No database is opened here, so the layer has no connection and its query is its name.</summary>
-        public string GetConnectionString() => "";
+        private string connectionString = "";
+        public string GdalLastErrorMsg => "";
+        /// <summary>No database is opened here: the layer keeps the connection and takes the query as its name; its buffer stays empty.</summary>
+        public bool OpenFromQuery(string connectionString, string sql) { this.connectionString = connectionString ?? ""; Name = sql ?? ""; return true; }
+        public string GetConnectionString() => connectionString;
         public string GetSourceQuery() => Name;
         public void Close() => buffer = new ShapefileClass();
         public string Serialize() => "";

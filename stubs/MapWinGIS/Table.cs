@@ -29,7 +29,7 @@ namespace MapWinGIS
     {
         private readonly Func<TKey, TValue> get;
         private readonly Action<TKey, TValue> set;
-        internal ComIndexer(Func<TKey, TValue> get, Action<TKey, TValue> set = null) { this.get = get; this.set = set; }
+        public ComIndexer(Func<TKey, TValue> get, Action<TKey, TValue> set = null) { this.get = get; this.set = set; }
         public TValue this[TKey key] { get => get(key); set => set?.Invoke(key, value); }
     }
 
@@ -37,7 +37,7 @@ namespace MapWinGIS
     {
         private readonly Func<TKey1, TKey2, TValue> get;
         private readonly Action<TKey1, TKey2, TValue> set;
-        internal ComIndexer(Func<TKey1, TKey2, TValue> get, Action<TKey1, TKey2, TValue> set = null) { this.get = get; this.set = set; }
+        public ComIndexer(Func<TKey1, TKey2, TValue> get, Action<TKey1, TKey2, TValue> set = null) { this.get = get; this.set = set; }
         public TValue this[TKey1 key1, TKey2 key2] { get => get(key1, key2); set => set?.Invoke(key1, key2, value); }
     }
 

@@ -15,7 +15,11 @@ namespace Zentafen.Map.Entities
         public static string IsSelectedProperty { get { return "IsSelected"; } }
         private bool _isSelected;
 
-        public TableRow(IDynamicFactory dynamicFactory, IDbSession dbSession, IObject zentafenObject) : this(dynamicFactory, dbSession, null, zentafenObject)
+        public TableRow(IDynamicFactory dynamicFactory, IDbSession dbSession, IObject zentafenObject = null) : this(dynamicFactory, dbSession, null, zentafenObject)
+        {
+        }
+
+        public TableRow(IDynamicFactory dynamicFactory, IDbSession dbSession, IFeatureRow row) : this(dynamicFactory, dbSession, row, null)
         {
         }
 

@@ -411,6 +411,8 @@ namespace Zentafen.Map.Entities
 
         public CellValue CellValue { get; }
         
+        public ComIndexer<int, Field> Field => new ComIndexer<int, Field>(get_Field);
+
         public Field get_Field(int fieldIndex)
         {
             return Table.get_Field(fieldIndex);

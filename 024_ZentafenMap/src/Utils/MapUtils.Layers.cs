@@ -13,7 +13,7 @@ namespace Zentafen.Map.Utils
         /// Two wrappers are the same layer when they are of one kind and hold the same map layer
         /// (handle) with the same unique id.
         /// </summary>
-        public static bool IsLayersEqual(ILayer layer1, ILayer layer2)
+        public static bool IsLayersEqual(this ILayer layer1, ILayer layer2)
         {
             if (ReferenceEquals(layer1, layer2))
                 return true;

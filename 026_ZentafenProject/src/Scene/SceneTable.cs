@@ -47,7 +47,7 @@ namespace Zentafen.Project.Scene
                 if (SceneLayer.LayerDef.SubClassId > 0)
                     SubClassDef = dbSession.DbFacade.Get<ISubClassDef>(SceneLayer.LayerDef.SubClassId);
             }
-            if (SceneLayer.LayerDef is { SpecialLayerQuery: >= SpecialLayerQuery.None and <= SpecialLayerQuery.GeoObjects })
+            if (SceneLayer.LayerDef is { SpecialLayerQuery: >= SpecialLayerQuery.Default and <= SpecialLayerQuery.GeoObjects })
                 HasZentafenIdColumn = source.AsOtherDb;
             OnRowSelectionChanged += GisTable_OnRowSelectionChanged;
             HasLayer = true;
@@ -308,7 +308,7 @@ namespace Zentafen.Project.Scene
                     MapUtils.ReadFields((IList<AttributeDef>)existingAttributes, (IList<AttributeDef>)denormilsedAttributes, GisTableData.Shapefile, out edbNames, out denormalizedDbNames);
                     return GisTableData.Table;
                 }
-                if (Source.LayerDef.SpecialLayerQuery == SpecialLayerQuery.None)
+                if (Source.LayerDef.SpecialLayerQuery == SpecialLayerQuery.Default)
                 {
                     query = null;
                     // Historic layers get a geometry-type filter that follows GeoObjectType. Point

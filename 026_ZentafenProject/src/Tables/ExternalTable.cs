@@ -451,7 +451,7 @@ namespace Zentafen.Project.Tables
 				if (String.Compare(ext, ".idf", StringComparison.OrdinalIgnoreCase) != 0)
 					dbPath = null;
 
-				Source.LayerDef = new LayerDef(dbPath, TableName, SpecialLayerQuery.LayerExternal);
+				Source.LayerDef = new LayerDef(dbPath, TableName, SpecialLayerQuery.ExternalLayer);
 				Source.LayerDef.GeometryType = featureLayer.GeometryType;
 				// GeometryType None maps to GeoObjectType Unknown.
 				Source.LayerDef.GeoObjectType = Source.LayerDef.GeometryType != Db.Common.Entities.GeometryType.None ? Source.LayerDef.GeometryType.ToGeoObjectType() : GeoObjectType.Unknown;

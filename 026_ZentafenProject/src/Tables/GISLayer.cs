@@ -431,7 +431,7 @@ namespace Zentafen.Project.Tables
       var featureLayer = featureBasedLayer as IFeatureLayer;
       if (featureLayer != null)
       {
-        var intrLayer = featureLayer.IntrasisLayer;
+        var intrLayer = featureLayer.ZentafenLayer;
       }
     } // public void SetLayer(IDynamicFactory dynamicFactory, IDbSession dbSession, IWspManager wspManager, WpfMapControl mapControl, IFeatureBasedLayer featureBasedLayer, bool delayLoading = false)
 

@@ -124,7 +124,7 @@ namespace Zentafen.Project.Tables
                         FirstFtOid = 0;
                         break;
 
-                    case SpecialLayerQuery.None:
+                    case SpecialLayerQuery.Default:
                         FirstRowOid = 0;
                         FirstFtOid = 0;
                         break;

@@ -313,9 +313,9 @@ namespace Zentafen.Project.Tables
                // attribute key for class and subclass attributes, so it does not collide with base
                // columns.
                column.AliasName = column.Name == "PublicId" ? translations.Strings.IntrasisId : column.Name;
-               column.InternalName = column.AttributeType == AttributeType.IntrasisId ? $"_{column.Name}" : 
-                                     column.AttributeType == AttributeType.ClassAttribute ? TableFieldKeys.GetClassAttributeKey(column.MetaId) :
-                                     column.AttributeType == AttributeType.SubclassAttribute ? TableFieldKeys.GetSubclassAttributeKey(column.MetaId) :
+               column.InternalName = column.AttributeType == AttributeType.Root ? $"_{column.Name}" : 
+                                     column.AttributeType == AttributeType.Class ? TableFieldKeys.GetClassAttributeKey(column.MetaId) :
+                                     column.AttributeType == AttributeType.SubClass ? TableFieldKeys.GetSubclassAttributeKey(column.MetaId) :
                                      column.Name;
             }
 

@@ -885,7 +885,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
       foreach (var geomType in _gisDb.GeometryClasses.Keys)
       {
         // Now we have got which gdb classes in that GeometryType
-        var layerDef = new LayerDef(_dbSession.IdfFile.FileName, Strings.All, SpecialLayerQuery.AllGeometryType)
+        var layerDef = new LayerDef(_dbSession.IdfFile.FileName, Strings.All, SpecialLayerQuery.AllGeoObjectsInDb)
         {
           GeometryType = geomType,
           GeoObjectType = geomType.ToGeoObjectType()

@@ -68,7 +68,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 // Create layers
                 foreach (var geomType in gisDb.GeometryClasses.Keys)
                 {
-                    LayerDef layerDef = new LayerDef(dbSession.IdfFile.FileName, Strings.All, SpecialLayerQuery.All)
+                    LayerDef layerDef = new LayerDef(dbSession.IdfFile.FileName, Strings.All, SpecialLayerQuery.AllGeoObjectsInDb)
                     {
                         GeometryType = geomType,
                         GeoObjectType = geomType.ToGeoObjectType()
@@ -350,7 +350,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
                             layerDef.GeometryType = geomType;
                             layerDef.GeoObjectType = geomType.ToGeoObjectType();
-                            layerDef.SpecialLayerQuery = SpecialLayerQuery.ClassLayer;
+                            layerDef.SpecialLayerQuery = SpecialLayerQuery.LayerDefBased;
 
                             GisSource gisSource = new GisSource(layerDef, dbaSession);
                             gisSource.AsOtherDb = !thisDb;

@@ -157,7 +157,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 // the project geometry type.
                 if (mapLayerContent == null)
                 {
-                    layerDef = new LayerDef(_dbSession.IdfFile.FileName, global::Zentafen.Translations.Strings.All, SpecialLayerQuery.SetAllAsVisible)
+                    layerDef = new LayerDef(_dbSession.IdfFile.FileName, global::Zentafen.Translations.Strings.All, SpecialLayerQuery.AllGeoObjectsInDb)
                     {
                         GeometryType = mapLayer.geometry.ToGeometryType(),
                         GeoObjectType = mapLayer.geometry.ToGeoObjectType()

@@ -124,7 +124,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
                         // Label layers are symbolized with the line geometry type.
                         geomType = geomType == GeometryType.Label ? GeometryType.Line : geomType;
 
-                        if (layerPart.LayerDef.SpecialLayerQuery == SpecialLayerQuery.FromAllClasses)   // All Classes
+                        if (layerPart.LayerDef.SpecialLayerQuery == SpecialLayerQuery.AllGeoObjectsInDb)   // All Classes
                         {
 
                             List<IClassDef> classDefs = _gisDb.GeometryClasses[geomType].Select(classId => _dbSession.DbFacade.Get<IClassDef>(classId)).ToList();
@@ -133,7 +133,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
 
                             symbol = SymbolsUtils.MakeUniqueValueSymbol(classDefs, subtypesForClasses, geomType);
                         }
-                        else if (layerPart.LayerDef.SpecialLayerQuery == SpecialLayerQuery.ApplyQuery) // Query (Classes, subClass)
+                        else if (layerPart.LayerDef.SpecialLayerQuery == SpecialLayerQuery.LayerDefBased) // Query (Classes, subClass)
                         {
                             // Subclass
                             if (layerPart.LayerDef.SubClassId > 0)

@@ -385,7 +385,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     {
                         // Optimizing reading for Layers that are not ZentafenGISLayerTable.
                         var q = gisLayer.LayerDef.SpecialLayerQuery;
-                        if (q == SpecialLayerQuery.ChildRelationsQuery || q == SpecialLayerQuery.SummationQuery)
+                        if (q == SpecialLayerQuery.Summation)
                         {
                             currentDbaSession ??= DbaSession.GetDbaSession(dbSession.ConnectionString, dbSession.IdfFile.FileName);
                             gisLayer.SetDbSession(currentDbaSession);

@@ -221,7 +221,7 @@ public class IntrasisIdentifyTool : ToolBase
                             int idxPublicId = featureLayer.FindField(TableFieldKeys.PublicId);
                             int idxObjectId = featureLayer.FindField(TableFieldKeys.ObjectId);
 
-                            AddFeature(featureLayer, feature, featureLayer.IntrasisLayer, idxPublicId, idxObjectId);
+                            AddFeature(featureLayer, feature, featureLayer.ZentafenLayer, idxPublicId, idxObjectId);
                         }
                     }
                 }

@@ -435,7 +435,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                 // One greyed layer for each geometry class in the project database.
                 foreach (var geometryType in _gisDb.GeometryClasses.Keys)
                 {
-                    var layerDef = new LayerDef(_dbSession.IdfFile.FileName, Strings.All, SpecialLayerQuery.AllGeoObjects)
+                    var layerDef = new LayerDef(_dbSession.IdfFile.FileName, Strings.All, SpecialLayerQuery.AllGeoObjectsInDb)
                     {
                         GeometryType = geometryType,
                         GeoObjectType = geometryType.ToGeoObjectType()
