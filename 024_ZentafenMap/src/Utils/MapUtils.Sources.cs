@@ -107,6 +107,9 @@ namespace Zentafen.Map.Utils
 
         public static void DumpFieldsEx(this IShapefile shapefile, string title) => DumpFieldsEx(shapefile?.Table, title);
 
+        /// <summary>Selects the layer's shapes at the given indexes (the others keep their state).</summary>
+        public static bool SelectByIndex(IFeatureLayer layer, HashSet<int> indexes) => layer.Shapefile?.SelectByIndex(indexes) ?? false;
+
         /// <summary>The selected shapes' indexes; empty when the layer has no shapefile.</summary>
         public static HashSet<int> GetSelectedIndexes(this IFeatureLayer layer) => layer.Shapefile?.GetSelected() ?? new HashSet<int>();
 

@@ -176,7 +176,7 @@ namespace Zentafen.Map.Utils
             return (name.Success ? name.Groups[1].Value : wkt).CoordinateSystemToSrid();
         }
 
-        public static ISpatialReference GetSpatialReference(int srid)
+        public static ISpatialReference GetSpatialReference(this int srid)
         {
             var spatialReference = new SpatialReference();
             spatialReference.ImportFromEpsg(srid);
