@@ -7,4 +7,5 @@ public enum SpecialLayerQuery
 	/// </summary>
 	NotSet = 0,
 	AllGeoObjectsInDb = 1,
+	LayoutQuery = 2,
 }
