@@ -11,6 +11,7 @@ using Zentafen.Project.Scene;
 using Zentafen.SystemUtils;
 using MapWinGIS;
 using Shapefile = MapWinGIS.Shapefile;
+using LayerSourceField = Zentafen.Map.LayerSourceField;
 
 namespace Zentafen.Project
 {
@@ -47,13 +48,13 @@ namespace Zentafen.Project
                 case ShpfileType.SHP_POLYGON:
                 case ShpfileType.SHP_POLYGONZ:
                 case ShpfileType.SHP_POLYGONM:
-                    SymbolType = SymbolType.Polygon;
+                    SymbolType = SymbolType.SimpleFillSymbol;
                     break;
 
                 case ShpfileType.SHP_POLYLINE:
                 case ShpfileType.SHP_POLYLINEZ:
                 case ShpfileType.SHP_POLYLINEM:
-                    SymbolType = SymbolType.Polyline;
+                    SymbolType = SymbolType.SimpleLineSymbol;
                     break;
 
                 case ShpfileType.SHP_POINT:
@@ -62,11 +63,11 @@ namespace Zentafen.Project
                 case ShpfileType.SHP_MULTIPOINT:
                 case ShpfileType.SHP_MULTIPOINTZ:
                 case ShpfileType.SHP_MULTIPOINTM:
-                    SymbolType = SymbolType.Point;
+                    SymbolType = SymbolType.SimpleMarkerSymbol;
                     break;
 
                 default:
-                    SymbolType = SymbolType.Point;
+                    SymbolType = SymbolType.SimpleMarkerSymbol;
                     break;
             }
         }
@@ -83,20 +84,20 @@ namespace Zentafen.Project
             _shapefile = featureLayer.Shapefile;
             switch (featureLayer.GeometryType)
             {
-                case GeometryType.Points:
-                case GeometryType.PointsZ:
-                    SymbolType = SymbolType.Point;
+                case GeometryType.Point:
+                case GeometryType.MultiPoint:
+                    SymbolType = SymbolType.SimpleMarkerSymbol;
                     break;
-                case GeometryType.Lines:
-                case GeometryType.LinesZ:
-                    SymbolType = SymbolType.Polyline;
+                case GeometryType.LineString:
+                case GeometryType.MultiLineString:
+                    SymbolType = SymbolType.SimpleLineSymbol;
                     break;
-                case GeometryType.Polygons:
-                case GeometryType.PolygonsZ:
-                    SymbolType = SymbolType.Polygon;
+                case GeometryType.Polygon:
+                case GeometryType.MultiPolygon:
+                    SymbolType = SymbolType.SimpleFillSymbol;
                     break;
                 default:
-                    SymbolType = SymbolType.Point;
+                    SymbolType = SymbolType.SimpleMarkerSymbol;
                     break;
             }
         }
@@ -118,17 +119,17 @@ namespace Zentafen.Project
                 // Other maps to Point and Color maps to Polygon for symbol selection.
                 case GeoObjectType.Other:
                 case GeoObjectType.Point:
-                    SymbolType = SymbolType.Point;
+                    SymbolType = SymbolType.SimpleMarkerSymbol;
                     break;
                 case GeoObjectType.Line:
-                    SymbolType = SymbolType.Polyline;
+                    SymbolType = SymbolType.SimpleLineSymbol;
                     break;
                 case GeoObjectType.Area:
                 case GeoObjectType.Color:
-                    SymbolType = SymbolType.Polygon;
+                    SymbolType = SymbolType.SimpleFillSymbol;
                     break;
                 default:
-                    SymbolType = SymbolType.Point;
+                    SymbolType = SymbolType.SimpleMarkerSymbol;
                     break;
             }
         }
@@ -170,30 +171,30 @@ namespace Zentafen.Project
             {
                 if (_shapefile != null)
                 {
-                    // This mapping differs from the constructor's: multipoints report PointsZ and
-                    // every polyline reports LinesZ, while polygons report Polygons even when
+                    // This mapping differs from the constructor's: multipoints report MultiPoint and
+                    // every polyline reports MultiLineString, while polygons report Polygon even when
                     // Z-aware.
                     switch (_shapefile.ShapefileType)
                     {
                         case ShpfileType.SHP_POINT:
                         case ShpfileType.SHP_POINTZ:
                         case ShpfileType.SHP_POINTM:
-                            return GeometryType.Points;
+                            return GeometryType.Point;
 
                         case ShpfileType.SHP_MULTIPOINT:
                         case ShpfileType.SHP_MULTIPOINTZ:
                         case ShpfileType.SHP_MULTIPOINTM:
-                            return GeometryType.PointsZ;
+                            return GeometryType.MultiPoint;
 
                         case ShpfileType.SHP_POLYLINE:
                         case ShpfileType.SHP_POLYLINEZ:
                         case ShpfileType.SHP_POLYLINEM:
-                            return GeometryType.LinesZ;
+                            return GeometryType.MultiLineString;
 
                         case ShpfileType.SHP_POLYGON:
                         case ShpfileType.SHP_POLYGONZ:
                         case ShpfileType.SHP_POLYGONM:
-                            return GeometryType.Polygons;
+                            return GeometryType.Polygon;
 
                         default:
                             // Shape types outside the listed ones throw here, even though the

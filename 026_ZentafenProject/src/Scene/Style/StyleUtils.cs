@@ -51,14 +51,14 @@ public static class StyleUtils {
         Color randomColor = GetRandomColor();
         switch (sceneLayer.LayerDef.GeometryType)
         {
-            case GeometryType.GeoPoint:
-            case GeometryType.SymbolOrPoint:
+            case GeometryType.Point:
+            case GeometryType.MultiPoint:
                 return new SinglePointStyle(size: 2, randomColor, PointShape.Sphere);
-            case GeometryType.GeoLine:
-            case GeometryType.SymbolOrLine:
-                return new SinglePolylineStyle(size: 2, randomColor);
-            case GeometryType.GeoPolygon:
-            case GeometryType.SymbolOrPolygon:
+            case GeometryType.LineString:
+            case GeometryType.MultiLineString:
+                return new SinglePolylineStyle(width: 2, randomColor);
+            case GeometryType.Polygon:
+            case GeometryType.MultiPolygon:
                 return new SinglePolygonStyle(0, (Color?)null, randomColor);
             default:
                 throw new ApplicationException($"Unsupported GeometryType: {sceneLayer.LayerDef.GeometryType}");
@@ -107,16 +107,16 @@ public static class StyleUtils {
             ISingleStyle? singleValueStyle = null;
             switch (lds.GeometryType)
             {
-                case GeometryType.GeoPoint:
-                case GeometryType.SymbolOrPoint:
+                case GeometryType.Point:
+                case GeometryType.MultiPoint:
                     singleValueStyle = new SinglePointStyle(5, new StyleColor(colorInt), PointShape.SquareBox);
                     break;
-                case GeometryType.GeoLine:
-                case GeometryType.SymbolOrLine:
+                case GeometryType.LineString:
+                case GeometryType.MultiLineString:
                     singleValueStyle = new SinglePolylineStyle(1, new StyleColor(colorInt));
                     break;
-                case GeometryType.GeoPolygon:
-                case GeometryType.SymbolOrPolygon:
+                case GeometryType.Polygon:
+                case GeometryType.MultiPolygon:
                     singleValueStyle = new SinglePolygonStyle(1, new StyleColor(colorInt));
                     break;
             }
@@ -144,16 +144,16 @@ public static class StyleUtils {
             uvs.UseDefaultSymbol = true;
             switch (lds.GeometryType)
             {
-                case GeometryType.GeoPoint:
-                case GeometryType.SymbolOrPoint:
+                case GeometryType.Point:
+                case GeometryType.MultiPoint:
                     uvs.DefaultStyle = new SinglePointStyle(size: 5, new StyleColor(0), PointShape.Sphere);
                     break;
-                case GeometryType.GeoLine:
-                case GeometryType.SymbolOrLine:
+                case GeometryType.LineString:
+                case GeometryType.MultiLineString:
                     uvs.DefaultStyle = new SinglePolylineStyle(1, new StyleColor(0));
                     break;
-                case GeometryType.GeoPolygon:
-                case GeometryType.SymbolOrPolygon:
+                case GeometryType.Polygon:
+                case GeometryType.MultiPolygon:
                     uvs.DefaultStyle = new SinglePolygonStyle(1, new StyleColor(0));
                     break;
             }
@@ -173,16 +173,16 @@ public static class StyleUtils {
 
         switch (geomType)
         {
-            case GeometryType.GeoPoint:
+            case GeometryType.Point:
                 return new SinglePointStyle(size: 4, new StyleColor(greyColorHex), PointShape.Sphere);
-            case GeometryType.SymbolOrPoint:
+            case GeometryType.MultiPoint:
                 StyleColor Color = (isHistoricObjects ? new StyleColor(greyColorHex) : new StyleColor(0x606060));
                 return new SinglePointStyle(size: 4, Color, PointShape.SquareBox);
-            case GeometryType.GeoLine:
-            case GeometryType.SymbolOrLine:
+            case GeometryType.LineString:
+            case GeometryType.MultiLineString:
                 return new SinglePolylineStyle(2, new StyleColor(greyColorHex));
-            case GeometryType.GeoPolygon:
-            case GeometryType.SymbolOrPolygon:
+            case GeometryType.Polygon:
+            case GeometryType.MultiPolygon:
                 // Historic polygons are drawn as a grey outline with no fill; current ones get a
                 // grey fill with a 1-wide border.
                 return isHistoricObjects 
@@ -375,7 +375,7 @@ public static class StyleUtils {
     public static UniqueValueStyle? MakeUniqueValueStyle(List<IClassDef> classDefs, HashSet<int>? symbolIds, GeometryType geometryType, bool useSymbolId)
     {
         var symbolDefs = new SortedList<int, ISymbolDef>();
-        if (geometryType == GeometryType.GeoPoint || geometryType == GeometryType.SymbolOrPoint)
+        if (geometryType == GeometryType.Point || geometryType == GeometryType.MultiPoint)
         {
             if (!useSymbolId)
             {
@@ -398,7 +398,7 @@ public static class StyleUtils {
                 }
             }
         }
-        else if (geometryType == GeometryType.GeoLine || geometryType == GeometryType.SymbolOrLine)
+        else if (geometryType == GeometryType.LineString || geometryType == GeometryType.MultiLineString)
         {
             if (!useSymbolId)
             {
@@ -411,7 +411,7 @@ public static class StyleUtils {
             else
             {
                 foreach (var symbolDef in classDefs
-                .SelectMany(classDef => classDef.SymbolDefs.Where(s => s.Type == SymbolType.LineSymbol.ToString() && s.GeoDef.IsVisible), (classDef, symbolDef) => new { classDef, symbolDef })
+                .SelectMany(classDef => classDef.SymbolDefs.Where(s => s.Type == SymbolType.SimpleLineSymbol.ToString() && s.GeoDef.IsVisible), (classDef, symbolDef) => new { classDef, symbolDef })
                 .Where(c => !symbolDefs.ContainsKey(c.symbolDef.SymbolId) && (symbolIds == null || symbolIds.Contains(c.symbolDef.SymbolId)))
                  .Select(c => c.symbolDef))
                 {
@@ -419,7 +419,7 @@ public static class StyleUtils {
                 }
             }
         }
-        else if (geometryType == GeometryType.GeoPolygon || geometryType == GeometryType.SymbolOrPolygon)
+        else if (geometryType == GeometryType.Polygon || geometryType == GeometryType.MultiPolygon)
         {
             if (!useSymbolId)
             {
@@ -432,7 +432,7 @@ public static class StyleUtils {
             else
             {
                 foreach (var symbolDef in classDefs
-                 .SelectMany(classDef => classDef.SymbolDefs.Where(s => s.Type == SymbolType.AreaSymbol.ToString() && s.GeoDef.IsVisible), (classDef, symbolDef) => new { classDef, symbolDef })
+                 .SelectMany(classDef => classDef.SymbolDefs.Where(s => s.Type == SymbolType.SimpleFillSymbol.ToString() && s.GeoDef.IsVisible), (classDef, symbolDef) => new { classDef, symbolDef })
                  .Where(c => !symbolDefs.ContainsKey(c.symbolDef.SymbolId) && (symbolIds == null || symbolIds.Contains(c.symbolDef.SymbolId)))
                  .Select(c => c.symbolDef))
                 {
