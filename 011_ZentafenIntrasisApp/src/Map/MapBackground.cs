@@ -1,8 +1,11 @@
 using System;
 using System.IO;
 using System.Xml.Serialization;
+using System.Text;
+using System.Xml;
 
 using Zentafen.SystemUtils;
+using Zentafen.Project.Scene;
 
 namespace Zentafen.IntrasisApp.Map
 {
