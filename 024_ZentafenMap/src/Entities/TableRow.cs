@@ -201,7 +201,7 @@ namespace Zentafen.Map.Entities
         /// </summary>
         public IDictionary<int, IDynamicAttributeViewModel> DynamicAttributeViewModels => _dynamicAttributeViewModels ?? (_dynamicAttributeViewModels = new Dictionary<int, IDynamicAttributeViewModel>());
         private int? _oid;
-        public virtual IDynamicAttributeViewModel DynamicAttributeViewModel(int metaId, int index, bool canEditFreeText, string indexer=null)
+        public virtual IDynamicAttributeViewModel DynamicAttributeViewModel(int metaId, int index, bool canEditFreeText = false, string indexer=null)
         {
             IDynamicAttributeViewModel result = null;
             // Rows with no database object, or a metaId of -1, use the plain field view model in
