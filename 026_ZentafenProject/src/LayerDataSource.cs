@@ -11,6 +11,7 @@ using Zentafen.Project.Scene;
 using Zentafen.SystemUtils;
 using MapWinGIS;
 using Shapefile = MapWinGIS.Shapefile;
+using LayerSourceField = Zentafen.Map.LayerSourceField;
 
 namespace Zentafen.Project
 {
