@@ -167,7 +167,7 @@ namespace Zentafen.Project
                 // The geometry type is read from the file at Source.Path. oldTableFields is null
                 // when the fields could not be read.
                 myNewLayerDef1.GeoObjectType = Converter.GetGeoObjectTypeFromPath(myNewGisTable1.Source.Path, out oldTableFields);
-                myNewLayerDef1.GeometryType = myNewLayerDef1.GeoObjectType.ToGeometryTypeInt();
+                myNewLayerDef1.GeometryType = myNewLayerDef1.GeoObjectType.ToGeometryType();
 
                 myNewGisTable1.Source.LayerDef = myNewLayerDef1;
 
@@ -542,13 +542,13 @@ namespace Zentafen.Project
         {
             switch (tableType)
             {
-                case TableType.External:
+                case TableType.Table:
                     return Project.Tables.TableType.ExternalTable;
-                case TableType.Intrasis:
+                case TableType.ZentafenGISTable:
                     return Project.Tables.TableType.ZentafenGISTable;
-                case TableType.IntrasisLayer:
+                case TableType.ZentafenGISLayerTable:
                     return Project.Tables.TableType.ZentafenGISLayerTable;
-                case TableType.Rel:
+                case TableType.IntrasisDBTable:
                     return Project.Tables.TableType.IntrasisDBTable;
                 case TableType.SnLst:
                     return Project.Tables.TableType.ZentafenGISTable;
@@ -560,7 +560,7 @@ namespace Zentafen.Project
         }
 
         /// <summary>
-        /// Geographic and functional summations both map to the single Summation type. Any value
+        /// Both summation kinds (table and object) map to the single Summation type. Any value
         /// not listed throws instead of being guessed.
         /// </summary>
         public static Project.Tables.IntrasisObjectTableType ConvertToNew(this
@@ -580,10 +580,10 @@ namespace Zentafen.Project
                     return Project.Tables.IntrasisObjectTableType.Selection;
                 case ProjectConversion.Tables.ZentafenObjectTableType.Object:
                     return Project.Tables.IntrasisObjectTableType.Object;
-                case ProjectConversion.Tables.ZentafenObjectTableType.ChildRel:
+                case ProjectConversion.Tables.ZentafenObjectTableType.ChildRelationWizard:
                     return Project.Tables.IntrasisObjectTableType.ChildRel;
-                case ProjectConversion.Tables.ZentafenObjectTableType.GeographicSummation:
-                case ProjectConversion.Tables.ZentafenObjectTableType.FunctionalSummation:
+                case ProjectConversion.Tables.ZentafenObjectTableType.SummationWizard:
+                case ProjectConversion.Tables.ZentafenObjectTableType.SummationObjectWizard:
                     return Project.Tables.IntrasisObjectTableType.Summation;
 
                 default:
@@ -648,7 +648,7 @@ namespace Zentafen.Project
 
                         if (table.Source.SummationData != null || table.Source.ChildRelationsData != null)
                         {
-                            conversionLayerDef.SpecialLayerQuery = SpecialLayerQuery.CalculatedQuery;
+                            conversionLayerDef.SpecialLayerQuery = SpecialLayerQuery.Summation;
                         }
 
                         var summationLayerTable = table as ProjectConversion.Tables.SummationLayerTable;
@@ -674,7 +674,7 @@ namespace Zentafen.Project
                         }
 
 
-                        conversionLayerDef.GeometryType = conversionLayerDef.GeoObjectType.ToGeometryTypeInt();
+                        conversionLayerDef.GeometryType = conversionLayerDef.GeoObjectType.ToGeometryType();
                     }
 
                     if (conversionLayerDef.ClassId > 0) classId = conversionLayerDef.ClassId;
@@ -725,13 +725,13 @@ namespace Zentafen.Project
             {
                 newLayerDef.SpecialLayerQuery = SpecialLayerQuery.InvalidLayoutQuery;
             }
-            else if (gisLayer?.GISTable.Type == TableType.IntrasisLayer)
+            else if (gisLayer?.GISTable.Type == TableType.ZentafenGISLayerTable)
             {
                 newLayerDef.SpecialLayerQuery = SpecialLayerQuery.IntrasisGISLayer;
             }
             else
             {
-                newLayerDef.SpecialLayerQuery = SpecialLayerQuery.None;
+                newLayerDef.SpecialLayerQuery = SpecialLayerQuery.Default;
             }
 
 
@@ -798,7 +798,7 @@ namespace Zentafen.Project
 
             newSumData.FileData = sumData.FileData;
             newSumData.FileDataPath = sumData.FileDataPath;
-            newSumData.IdxIntrasisId = sumData.IdxIntrasisId;
+            newSumData.IdxIntrasisId = sumData.IdxZentafenId;
             newSumData.ClassId = sumData.ClassId;
             newSumData.SubClassId = sumData.SubClassId;
             newSumData.RelationTypeDefId = sumData.RelationTypeDefId;

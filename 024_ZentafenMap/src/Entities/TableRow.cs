@@ -15,7 +15,11 @@ namespace Zentafen.Map.Entities
         public static string IsSelectedProperty { get { return "IsSelected"; } }
         private bool _isSelected;
 
-        public TableRow(IDynamicFactory dynamicFactory, IDbSession dbSession, IObject zentafenObject) : this(dynamicFactory, dbSession, null, zentafenObject)
+        public TableRow(IDynamicFactory dynamicFactory, IDbSession dbSession, IObject zentafenObject = null) : this(dynamicFactory, dbSession, null, zentafenObject)
+        {
+        }
+
+        public TableRow(IDynamicFactory dynamicFactory, IDbSession dbSession, IFeatureRow row) : this(dynamicFactory, dbSession, row, null)
         {
         }
 
@@ -197,7 +201,7 @@ namespace Zentafen.Map.Entities
         /// </summary>
         public IDictionary<int, IDynamicAttributeViewModel> DynamicAttributeViewModels => _dynamicAttributeViewModels ?? (_dynamicAttributeViewModels = new Dictionary<int, IDynamicAttributeViewModel>());
         private int? _oid;
-        public virtual IDynamicAttributeViewModel DynamicAttributeViewModel(int metaId, int index, bool canEditFreeText, string indexer=null)
+        public virtual IDynamicAttributeViewModel DynamicAttributeViewModel(int metaId, int index, bool canEditFreeText = false, string indexer=null)
         {
             IDynamicAttributeViewModel result = null;
             // Rows with no database object, or a metaId of -1, use the plain field view model in

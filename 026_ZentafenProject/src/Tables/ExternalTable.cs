@@ -451,7 +451,7 @@ namespace Zentafen.Project.Tables
 				if (String.Compare(ext, ".idf", StringComparison.OrdinalIgnoreCase) != 0)
 					dbPath = null;
 
-				Source.LayerDef = new LayerDef(dbPath, TableName, SpecialLayerQuery.LayerExternal);
+				Source.LayerDef = new LayerDef(dbPath, TableName, SpecialLayerQuery.ExternalLayer);
 				Source.LayerDef.GeometryType = featureLayer.GeometryType;
 				// GeometryType None maps to GeoObjectType Unknown.
 				Source.LayerDef.GeoObjectType = Source.LayerDef.GeometryType != Db.Common.Entities.GeometryType.None ? Source.LayerDef.GeometryType.ToGeoObjectType() : GeoObjectType.Unknown;
@@ -595,8 +595,8 @@ namespace Zentafen.Project.Tables
 						alias,
 						typeof(TableRow),
 						 propDesc.DataType.ToNetType(),
-						(x, v) => ((TableRow)x).DynamicAttributeViewModel(-1, index)
-					);
+						(x, v) => ((TableRow)x).DynamicAttributeViewModel(-1, index, false), false
+					) as Zentafen.Db.Common.DynamicCollection.DynamicPropertyDescriptor;
 				}
 
                 return base.CreateDynamicPropertyDescriptor<T>(alias, name, index);
@@ -606,7 +606,7 @@ namespace Zentafen.Project.Tables
 			return new Zentafen.Db.Common.DynamicCollection.DynamicPropertyDescriptor(name, alias, typeof(TableRow), typeof(T), (x, v) =>
 			{
 				return ((TableRow)x).GetValue<T>(index);
-			});
+			}, true);
 		}
 
 		#endregion
