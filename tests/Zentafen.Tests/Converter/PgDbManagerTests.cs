@@ -100,5 +100,26 @@ namespace Zentafen.Tests.Converter
             Assert.True(PgReservedWords.IsWordReserved("Join"));
             Assert.False(PgReservedWords.IsWordReserved("Name"));
         }
+    
+        [Fact]
+        public void CleanupFailedConversion_DropsTheHalfMadeDatabaseAndItsSiteFolder()
+        {
+            var dir = Directory.CreateTempSubdirectory("zt_conv").FullName;
+            var converter = new Zentafen.Converter.Lib.Converter(
+                new IsfFile { Database = "zt_conv_" + Guid.NewGuid().ToString("N")[..8] }, dir, _server.Builder);
+            using (var c = _server.Open())
+                new NpgsqlCommand($"CREATE DATABASE \"{converter.DatabaseName}\"", c).ExecuteNonQuery();
+            Assert.True(Directory.Exists(Path.Combine(dir, converter.DatabaseName)));
+
+            converter.CleanupFailedConversion();
+
+            Assert.False(Directory.Exists(Path.Combine(dir, converter.DatabaseName)));
+            using (var c = _server.Open())
+            {
+                var cmd = new NpgsqlCommand("SELECT count(*) FROM pg_database WHERE datname = @n", c);
+                cmd.Parameters.AddWithValue("n", converter.DatabaseName);
+                Assert.Equal(0L, (long)cmd.ExecuteScalar());
+            }
+        }
     }
 }
