@@ -1,7 +1,5 @@
 using AvalonDock.Layout;
-using Zentafen.IntrasisApp.EditView.TableCategories;
 using Zentafen.IntrasisApp.EditView.ViewModels;
-using Zentafen.IntrasisApp.EditView.Views;
 using System.Windows;
 using System.Windows.Controls;
 

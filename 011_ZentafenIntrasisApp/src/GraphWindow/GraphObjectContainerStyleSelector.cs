@@ -1,5 +1,4 @@
 using Zentafen.IntrasisApp.GraphWindow.ViewModels;
-using Zentafen.Project.Graph;
 using System.Windows;
 using System.Windows.Controls;
 

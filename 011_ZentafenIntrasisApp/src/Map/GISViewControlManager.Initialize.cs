@@ -1,5 +1,4 @@
 using Zentafen.Db.Common;
-using Zentafen.Geometry.MapWinGIS;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map.Entities;

@@ -18,7 +18,7 @@ using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIComponents.Components.DynamicDataGrid;
 using Zentafen.UIComponents.Dialogs;
-using Zentafen.UIComponents.Utils;
+using Zentafen.Map.Enums;
 using Task = System.Threading.Tasks.Task;
 
 namespace Zentafen.IntrasisApp.Map;

@@ -1,5 +1,5 @@
 using System.Windows.Input;
-using Zentafen.Common.ExtensionMethods;
+using Zentafen.Map;
 using Zentafen.Db.Common.DynamicCollection;
 using Zentafen.UIBase;
 using Zentafen.UIComponents.Components.DynamicDataGrid;

@@ -68,7 +68,9 @@ using MapWinGIS;
 using PdfSharp.Snippets.Font;
 using System.Data;
 using Zentafen.IntrasisApp.Dialogs;
-using Zentafen.Project.Paths;
+using AvalonDock;
+using Zentafen.Common;
+using Zentafen.Map.Map;
 using MenuItem = Zentafen.UIBase.Menus.MenuItem;
 using MapSettings = Zentafen.Map.Map.MapSettings;
 

@@ -1,6 +1,6 @@
 using CefSharp.Wpf;
 using Zentafen.IntrasisApp.Engine3D;
-using Zentafen.IntrasisApp.Manager;
+using CefSharp;
 using Zentafen.IntrasisApp.Map;
 using Zentafen.Map.Map;
 using Zentafen.Project;

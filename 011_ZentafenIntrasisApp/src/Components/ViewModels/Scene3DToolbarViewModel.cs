@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Input;
 using Zentafen.IntrasisApp.Engine3D;
-using Zentafen.IntrasisApp.Framework;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

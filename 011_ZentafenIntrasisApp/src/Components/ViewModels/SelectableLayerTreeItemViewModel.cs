@@ -6,7 +6,7 @@ using System.Windows.Media.Imaging;
 using Zentafen.Db.Common;
 using Zentafen.Imaging;
 using Zentafen.IntrasisApp.Map;
-using Zentafen.IntrasisApp.ResourceAccessor;
+using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Scene;

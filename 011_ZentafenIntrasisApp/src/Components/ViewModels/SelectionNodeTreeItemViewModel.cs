@@ -1,4 +1,3 @@
-using Zentafen.IntrasisApp.Resources;
 using System.Collections.Generic;
 using System.Linq;
 using Zentafen.Db.Common;

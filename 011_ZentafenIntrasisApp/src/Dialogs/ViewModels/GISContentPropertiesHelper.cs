@@ -1,6 +1,4 @@
 using Zentafen.Db.Common;
-using Zentafen.Import.Geospatial.Item;
-using Zentafen.Import.Geospatial.Settings;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
@@ -13,7 +11,6 @@ using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIComponents.Components.DynamicDataGrid;
 using Zentafen.UIComponents.Dialogs.WMS;
 using Zentafen.UIComponents.Dialogs.WMS.ViewModels;
-using Zentafen.Import.Geospatial;
 using Zentafen.Translations;
 
 namespace Zentafen.IntrasisApp.Dialogs.ViewModels

@@ -4,7 +4,7 @@ using Zentafen.Map.Interfaces;
 using Zentafen.Project.Scene;
 using Zentafen.Project.Tables;
 using Zentafen.Translations;
-using Intrasis.Ultilities;
+using Zentafen.Map.Entities;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Components.CheckComboBox;
 using MapWinGIS;

@@ -22,7 +22,6 @@ using Zentafen.UIBase.Dialogs;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIComponents.Dialogs;
 
-using Zentafen.Map.RDNAPTRANS2018;
 
 namespace Zentafen.IntrasisApp.Dialogs.ViewModels {
     public class GpsConnectionSetupViewModel : BaseDialogViewModel {

@@ -1,5 +1,5 @@
 using GongSolutions.Wpf.DragDrop;
-using Zentafen.Common.Extensions;
+using Zentafen.Map;
 using Zentafen.Common.Utils;
 using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.Components.Map.GISViewCommands;
@@ -10,7 +10,6 @@ using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project.Scene;
-using Zentafen.Project.Utils;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;

@@ -2,8 +2,6 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels;
 using System.Globalization;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
-using Zentafen.Map.Entities.Geometry;
-using Zentafen.Map.Symbols;
 using Zentafen.Project.Tables;
 
 /// <summary>

@@ -11,7 +11,6 @@ using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;
 using Zentafen.UIBase.Dialogs.Service;
-using Zentafen.UIBase.Utils;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 

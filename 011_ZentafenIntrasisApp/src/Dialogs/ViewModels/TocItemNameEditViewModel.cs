@@ -8,7 +8,6 @@ using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;
-using Zentafen.UIBase.Utils;
 
 public class TocItemNameEditViewModel : BaseDialogViewModel
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Zentafen.IntrasisApp.EditView.ViewModels;
-using Zentafen.Map.Project.Wpf.Commands;
 using Zentafen.SystemUtils;
 
 

@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using System.Windows.Controls;
-using Zentafen.Map.Core.MapInteractionModes;
 using Zentafen.Map.Map;
 using MapWinGIS;
 using Zentafen.SystemUtils;

@@ -5,15 +5,14 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Windows.Media.Imaging;
-    using Intrasis.Admin;
+    using Zentafen.Map;
+    using Zentafen.Map.Entities;
     using Zentafen.Db.Common;
     using Zentafen.Imaging;
     using Zentafen.Map.Interfaces;
-    using Intrasis.MapProject.Project;
     using Zentafen.Project.Scene;
     using Zentafen.SystemUtils;
     using Zentafen.Translations;
-    using Zentafen.Project.Context;
     using Zentafen.UIBase;
     using Zentafen.UIBase.Menus;
 

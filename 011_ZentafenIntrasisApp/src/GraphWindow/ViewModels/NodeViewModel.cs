@@ -1,6 +1,3 @@
-using Zentafen.IntrasisApp.GraphWindow.Model;
-using Intrasis.NetStd.Environment;
-using Intrasis.Plugin;
 using System.Collections.Generic;
 
 namespace Zentafen.IntrasisApp.GraphWindow.ViewModels

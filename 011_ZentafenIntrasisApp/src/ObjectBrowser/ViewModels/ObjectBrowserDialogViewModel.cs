@@ -3,7 +3,6 @@ using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.Components.Map;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.UIBase.Dialogs;
-using Zentafen.UIBase.Dialogs.Implementation;
 
 namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 {

@@ -1,6 +1,6 @@
 using Zentafen.Common;
 using Zentafen.Db.Common;
-using Zentafen.Db.Common.RepositoryEntities;
+using Zentafen.Map;
 using Zentafen.DataAccess.Entities;
 using Zentafen.IntrasisApp.Components.Attributes;
 using Zentafen.IntrasisApp.Components.Map;
@@ -22,7 +22,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using GongSolutions.Wpf.DragDrop;
-using Zentafen.UIComponents.RTFBox.ViewModels;
 using ObjectModel = System.Collections.ObjectModel;
 
 namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels

@@ -16,7 +16,6 @@ using Zentafen.IntrasisApp.Components.ViewModels;
 using Zentafen.IntrasisApp.Dialogs;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.Imaging;
-using Intrasis.Tables;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

@@ -1,4 +1,3 @@
-using Intrasis;
 using Zentafen.UIComponents;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.Components {

@@ -6,18 +6,10 @@ using System.Windows.Media;
 
 using GongSolutions.Wpf.DragDrop;
 
-using Zentafen.Db.Common.DataContext;
-using Zentafen.IntrasisApp.DataContext;
-using Zentafen.IntrasisApp.DataContext.DataModel;
-using Zentafen.Map.Enumerations;
-using Zentafen.Common.Extensions;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 
-using Zentafen.Project.ApplicationInfo;
 
 using Zentafen.SystemUtils;
-using Zentafen.UIBase.DataModel;
-using Zentafen.UIBase.Utilities;
 using Zentafen.UIComponents.Dialogs;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.Components;

@@ -8,9 +8,6 @@ using Zentafen.IntrasisApp.ProjectWindow.Components.Utilities;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.Project;
 using Zentafen.SystemUtils;
-using Zentafen.UIBase.UserControls;
-using Zentafen.UIBase.UserControls.Base;
-using Zentafen.UIComponents.UserControls;
 
 #endregion
 

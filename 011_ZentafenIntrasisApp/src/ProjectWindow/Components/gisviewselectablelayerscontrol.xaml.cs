@@ -1,5 +1,4 @@
 using Zentafen.UIBase;
-using Zentafen.UIComponents.Controls;
 using System.Windows.Controls;
 using System.Windows.Input;
 

@@ -1,6 +1,5 @@
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.UIBase;
-using Zentafen.UIComponents.Controls;
 using System.Windows.Controls;
 using System.Windows.Input;
 

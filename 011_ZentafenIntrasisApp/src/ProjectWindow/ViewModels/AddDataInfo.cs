@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
-using Intrasis;
 using Zentafen.Db.Common;
 using Zentafen.LibSymbol;
 using Zentafen.LibSymbol.Symbol;
 using MapWinGIS;
 using Zentafen.Project.Tables;
-using Zentafen.IntrasisApp.Core.Messaging;
-using Zentafen.IntrasisApp.SystemMessages;
-using Zentafen.IntrasisApp.SystemMessages.Events;
 using Zentafen.Map;
 using Zentafen.Map.QGis;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
-using Zentafen.Map.Serialization;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 {

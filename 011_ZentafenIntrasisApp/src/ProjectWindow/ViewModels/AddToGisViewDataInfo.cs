@@ -2,7 +2,7 @@ using MapWinGIS;
 using Zentafen.Project;
 using Zentafen.Map;
 using Zentafen.Map.QGis;
-using Zentafen.Map.Serialization;
+using Zentafen.Map.GeoPackage.Entities;
 using System.Collections.Generic;
 using Zentafen.Map.Interfaces;
 using System.Linq;

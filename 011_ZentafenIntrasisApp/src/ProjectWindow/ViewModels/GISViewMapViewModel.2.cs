@@ -10,7 +10,6 @@ using Zentafen.IntrasisApp.Components.Map;
 using Zentafen.IntrasisApp.Components.ViewModels;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.IntrasisApp.Docking;
-using Zentafen.IntrasisApp.ProjectWindow.Controls;
 using Zentafen.IntrasisApp.Wizards.ChildRelations.ViewModels;
 using Zentafen.IntrasisApp.Wizards.Summation.ViewModels;
 using Zentafen.Map.Entities;
@@ -24,7 +23,6 @@ using Zentafen.SystemUtils;
 using Zentafen.UIComponents;
 using Zentafen.UIComponents.Components.DynamicDataGrid;
 using Zentafen.UIComponents.Dialogs;
-using Zentafen.IntrasisApp.Components.Legend;
 
 using MapWinGIS;
 

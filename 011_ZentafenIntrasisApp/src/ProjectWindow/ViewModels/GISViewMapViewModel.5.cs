@@ -8,7 +8,6 @@ using Zentafen.Db.Common.Entities;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map;
 using Zentafen.Map.Entities;
-using Zentafen.Map.GdalLib;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Map.Events;

@@ -1,12 +1,9 @@
 using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.Components.ViewModels;
-using Zentafen.IntrasisApp.SharedResources;
+using Zentafen.Map;
 using Zentafen.IntrasisApp.Wizards.ChildRelations.ViewModels;
-using Zentafen.IntrasisApp.Wizards.Data;
-using Zentafen.IntrasisApp.Wizards.Summation.Data;
 using Zentafen.IntrasisApp.Wizards.Summation.ViewModels;
-using Intrasis.Langauge.Translation.Base;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
 using Zentafen.SystemUtils;

@@ -12,13 +12,11 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System;
 using System.Linq;
-using Zentafen.IntrasisApp.ProjectWindow.LayerViews;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Menus;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Utils;
 using MapWinGIS;
-using Intrasis.Config;
 using Zentafen.Map.QGis;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels

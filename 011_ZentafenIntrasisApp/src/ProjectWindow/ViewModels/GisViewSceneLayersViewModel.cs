@@ -23,7 +23,6 @@ using Zentafen.Map;
 using Zentafen.Project;
 using Zentafen.Project.Scene;
 using Zentafen.Project.Scene.Style;
-using Zentafen.Project.Scene.V4Model;
 using Zentafen.Project.Tables;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;

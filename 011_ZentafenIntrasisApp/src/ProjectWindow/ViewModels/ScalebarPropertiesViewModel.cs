@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using Zentafen.UIBase.Bases;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;
 using MapWinGIS;

@@ -1,11 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Zentafen.Db.Common;
-using Intrasis.Dbase;
-using Zentafen.UIComponents.Interfaces;
-using Zentafen.UIComponents.UserControls;
 using Zentafen.SystemUtils;
-using Zentafen.UIComponents.Input;
 using Zentafen.UIComponents.Dialogs;
 using Zentafen.UIBase.Components;
 

@@ -1,12 +1,7 @@
 using Zentafen.Map.Commands;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Map;
-using Zentafen.Map.Shape;
-using Zentafen.Project.Project;
-using Zentafen.UIBase.Resources;
-using Zentafen.UIComponents.ControlUtils;
 using Zentafen.UIComponents.Dialogs;
-using Zentafen.UIComponents.Utils;
 using MapWinGIS;
 using System;
 using System.Windows;
@@ -14,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.LibSymbol.Utils;
-using Zentafen.Map.CompositeShape;
 
 namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 {

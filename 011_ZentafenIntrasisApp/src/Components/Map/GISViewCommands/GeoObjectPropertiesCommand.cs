@@ -9,7 +9,6 @@ using Zentafen.IntrasisApp.Dialogs;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.IntrasisApp.EditView;
 using Zentafen.IntrasisApp.EditView.ViewModels;
-using Zentafen.IntrasisApp.Settings;
 using Zentafen.IntrasisApp.Wizards.Import.ViewModels;
 using Zentafen.Map.Commands;
 using Zentafen.Map.Entities;

@@ -3,7 +3,7 @@ using MapWinGIS;
 using Zentafen.IntrasisApp.Components.Map.ViewModels;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
-using Zentafen.Map.RasterSupport;
+using Zentafen.Map.Entities;
 
 namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 {

@@ -1,5 +1,4 @@
 using Zentafen.Db.Common;
-using Zentafen.Db.Generated;
 using Zentafen.IntrasisApp.Dialogs;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.Map.Commands;

@@ -5,7 +5,6 @@ using Zentafen.LibSymbol.Utils;
 using Zentafen.Map.Commands;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Map;
-using Zentafen.Map.Query;
 using Zentafen.SystemUtils;
 using Zentafen.Imaging;
 using Zentafen.UIBase.Dialogs.Service;

@@ -8,7 +8,6 @@ using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Menus;
 using Zentafen.IntrasisApp.Dialogs;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
-using Zentafen.IntrasisApp.EditView.Views;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.SystemUtils;
 using NetTopologySuite.Geometries;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Input;
 using System.Windows.Media;
 using MapWinGIS;
-using Intrasis.Utils;
 using Zentafen.Map.Entities;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;

@@ -1,8 +1,6 @@
 using Zentafen.Imaging;
-using Zentafen.Project.Tables.RasterImages;
+using Zentafen.Map;
 using Zentafen.Project.Tables;
-using Zentafen.Project.Tables.ExternalTableFields;
-using Zentafen.Project.Valuetable;
 using Zentafen.Translations;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs.Service;

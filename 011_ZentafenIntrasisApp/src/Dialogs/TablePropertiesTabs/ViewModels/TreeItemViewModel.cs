@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Reflection;
 using System.Windows.Input;
-using Zentafen.IntrasisApp.UserControls.ViewModels;
 using Zentafen.Project.Tables;
 using Zentafen.Translations;
 using Zentafen.UIBase;

@@ -3,7 +3,6 @@ using System.Windows.Media;
 using Zentafen.Imaging;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.IntrasisApp.ProjectWindow.Components;
-using Zentafen.IntrasisApp.ProjectWindow.Components.DrawOptions;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIComponents.Dialogs.Symbols;

@@ -21,7 +21,6 @@ using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.Project.Scene;
-using Zentafen.Project.SymbolSchema.Drawing;
 using Zentafen.Project.Tables;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;

@@ -8,7 +8,6 @@ using System.Windows;
 using MapWinGIS;
 using Zentafen.IntrasisApp.Components.ViewModels;
 using Zentafen.UIBase.Components;
-using Zentafen.UIBase.Data;
 using Zentafen.Db.Common;
 using Zentafen.SystemUtils;
 using Zentafen.Map.Interfaces;

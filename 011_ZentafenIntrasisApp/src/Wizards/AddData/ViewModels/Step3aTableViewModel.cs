@@ -7,7 +7,6 @@ using Zentafen.UIBase.Components;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Windows;
-using Zentafen.UIComponents.Controls.Wizard;
 using System.Windows.Controls.Primitives;
 using Zentafen.SystemUtils;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;

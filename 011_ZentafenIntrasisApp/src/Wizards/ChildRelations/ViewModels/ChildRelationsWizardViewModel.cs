@@ -4,7 +4,6 @@ using System.Linq;
 using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.Project;
-using Zentafen.Project.GisView;
 using Zentafen.Project.Tables;
 using Zentafen.Translations;
 using Zentafen.UIBase.Components;

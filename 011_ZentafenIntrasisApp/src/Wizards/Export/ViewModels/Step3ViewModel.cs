@@ -9,7 +9,6 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
     using Dialogs.ViewModels;
     using Zentafen.Common;
     using Zentafen.Map.Interfaces;
-    using Zentafen.Project.Context;
     using Zentafen.Translations;
     using IntrasisApp.Dialogs;
     using UIBase;

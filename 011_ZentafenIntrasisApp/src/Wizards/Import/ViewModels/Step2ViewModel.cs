@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Input;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DAO;
-using Zentafen.Db.DAO.SqlServerUtils;
 using Zentafen.Import.FileImport;
 using Zentafen.IntrasisApp.Components.Attributes;
 using Zentafen.IntrasisApp.Wizards.Import.Dialogs;

@@ -1,6 +1,5 @@
 using Zentafen.Common;
 using Zentafen.Db.Common;
-using Zentafen.Db.Extensions;
 using Zentafen.Project.Tables;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Components;

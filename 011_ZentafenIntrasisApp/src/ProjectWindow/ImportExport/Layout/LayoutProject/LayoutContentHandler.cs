@@ -1,17 +1,13 @@
-using Zentafen.IntrasisApp.ProjectWindow.Converters;
 using Zentafen.IntrasisApp.ProjectWindow.Extensions;
 using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Layout.LayoutProject.Content;
 using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Layout.LayoutTemplate.Content;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
-using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Commands;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Model;
-using Zentafen.IntrasisApp.ProjectWindow.Views.LayoutViews;
 using Zentafen.Map;
 using Zentafen.Project;
 using Zentafen.Project.Layout;
 using Zentafen.SystemUtils;
 using Zentafen.UIBase;
-using Zentafen.UIBase.Annotations;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,4 @@
 using Zentafen.IntrasisApp.EditView.ViewModels;
-using Zentafen.IntrasisApp.Outline.ViewModels;
-using Zentafen.IntrasisApp.ProjectSetup.ViewModels;
 using Zentafen.IntrasisApp.Wizards.Import.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,10 +3,6 @@ using System.Windows.Controls;
 using AvalonDock.Layout;
 
 
-using Zentafen.Db.Models;
-using Zentafen.IntrasisApp.Db.PropertyFields;
-using Zentafen.IntrasisApp.Db.ViewModels;
-using Zentafen.Db.Components;
 using Zentafen.IntrasisApp.Components;
 using Zentafen.IntrasisApp.EditView.ViewModels;
 using Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView;

@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.EditView.ViewModels;
-using Zentafen.IntrasisApp.EditView.ViewModels.Scene;
 
 namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
 {
