@@ -1,4 +1,3 @@
-using Zentafen.Core;
 using Zentafen.IntrasisApp.Components.Attributes;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.IntrasisApp.ViewModels;

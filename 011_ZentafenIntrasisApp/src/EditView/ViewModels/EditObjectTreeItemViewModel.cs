@@ -11,6 +11,8 @@ using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Menus;
 using NetTopologySuite.Geometries;
+using Zentafen.Db.Common.DAO;
+using Zentafen.Db.Common.Interfaces;
 
 namespace Zentafen.IntrasisApp.EditView.ViewModels
 {

@@ -34,6 +34,7 @@ using MapWinGIS;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries.Implementation;
 using Newtonsoft.Json;
+using Zentafen.Db.Common.DAO;
 using Object = Zentafen.DataAccess.Entities.Object;
 
 

@@ -33,6 +33,7 @@ using Shape = MapWinGIS.Shape;
 using AxMapWinGIS;
 using Zentafen.Map.Commands;
 using Zentafen.Translations;
+using Zentafen.Map.Map.Events;
 
 namespace Zentafen.IntrasisApp.EditView.ViewModels
 {

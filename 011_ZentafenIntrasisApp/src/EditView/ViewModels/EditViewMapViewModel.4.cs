@@ -12,6 +12,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels {
    using Zentafen.SystemUtils;
    using Zentafen.UIBase.Dialogs.Service;
    using Zentafen.IntrasisApp.Components.Map;
+   using Zentafen.Map.Map.Events;
    using Point = NetTopologySuite.Geometries.Point;
    using Geometry = NetTopologySuite.Geometries.Geometry;
 

@@ -1,6 +1,7 @@
 using System;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
+using Zentafen.IntrasisApp.Dialogs.ViewModels;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 

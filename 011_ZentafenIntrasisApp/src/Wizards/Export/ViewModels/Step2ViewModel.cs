@@ -1,5 +1,4 @@
 using System;
-using Zentafen.Core;
 using Zentafen.Translations;
 using Zentafen.UIBase.Components;
 

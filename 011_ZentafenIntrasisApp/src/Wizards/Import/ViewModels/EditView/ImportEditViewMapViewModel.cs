@@ -7,6 +7,7 @@ using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
 using Zentafen.IntrasisApp.EditView.ViewModels;
 using Zentafen.UIBase.Commands;
+using Zentafen.Map.Map.Events;
 using Strings = Zentafen.Translations.Strings;
 
 namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView

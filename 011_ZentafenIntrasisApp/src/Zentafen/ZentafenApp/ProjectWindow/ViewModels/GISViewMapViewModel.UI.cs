@@ -29,6 +29,7 @@ using Zentafen.UIBase.Menus;
 using Zentafen.UIComponents.Dialogs;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.LibSymbol.Utils;
+using Zentafen.Map.Entities;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 {
