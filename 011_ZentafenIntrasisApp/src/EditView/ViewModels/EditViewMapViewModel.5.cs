@@ -26,7 +26,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Extents = MapWinGIS.Extents;
 using Point = NetTopologySuite.Geometries.Point;
-using Project = Zentafen.IntrasisApp.Models.Project;
 using Thread = System.Threading.Thread;
 
 namespace Zentafen.IntrasisApp.EditView.ViewModels

@@ -38,7 +38,6 @@ using Shape = MapWinGIS.Shape;
 using ShapeType = Zentafen.Map.Enums.ShapeType;
 using Zentafen.Map.Map;
 using Zentafen.UIBase.Dialogs;
-using GisTools = Zentafen.Common.GisTools;
 using MenuItem = System.Windows.Controls.MenuItem;
 using Spatial_CallbackAction = Zentafen.Map.Enums.ActionType;
 using Spatial_EditorBehavior = Zentafen.Map.Enums.EditorBehavior;

@@ -19,7 +19,6 @@ using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.SaveFile;
 using Zentafen.UIBase.Menus;
 using Zentafen.UIComponents.Dialogs;
-using SchemaFactory = Zentafen.UIBase.SchemaFactory;
 
 namespace Zentafen.IntrasisApp.GraphWindow.ViewModels;
 

@@ -40,7 +40,7 @@ using Symbol = Zentafen.LibSymbol.Symbol.Symbol;
 using Shapefile = MapWinGIS.Shapefile;
 using GeometryType = Zentafen.Db.Common.Entities.GeometryType;
 using Column = Zentafen.Project.Tables.Column;
-using ColumnDataType = Zentafen.Project.Tables.ColumnDataType;
+using ColumnDataType = Zentafen.Map.ColumnDataType;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 

@@ -30,6 +30,7 @@ using Zentafen.IntrasisApp.Components.Map;
 using Zentafen.IntrasisApp.Docking;
 using Zentafen.IntrasisApp.Map;
 using Zentafen.SystemUtils;
+using AxMapWinGIS;
 using Zentafen.UIBase.Menus;
 using Zentafen.UIBase.Dialogs.Service;
 using MapWinGIS;

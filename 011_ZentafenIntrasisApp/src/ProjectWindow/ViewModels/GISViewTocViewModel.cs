@@ -52,7 +52,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 	public class GISViewTocViewModel : AnchorableViewModel, IDragSource, IDropTarget, ILayerTocTree
 	{
 		private readonly GisTocItemViewModel _layersNode;
-		private Map.WpfMapControl _mapControl;
+		private Zentafen.Map.Map.WpfMapControl _mapControl;
 
 		#region Observable properties
 		
@@ -92,7 +92,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
 		private AxMapWinGIS.AxMap Map => _mapControl.Map;
 
-		public void SetMapControl(Map.WpfMapControl mapControl)
+		public void SetMapControl(Zentafen.Map.Map.WpfMapControl mapControl)
 		{
 			// The map control is wired up only once. Later calls are ignored, so its events are
 			// never subscribed twice.

@@ -14,7 +14,7 @@ using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Linemerge;
 using NetTopologySuite.Operation.Union;
 using System.Windows;
-using Feature = Zentafen.Map.Map.Feature;
+using Feature = Zentafen.Map.Entities.Feature;
 
 namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands;
 

@@ -19,7 +19,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
 	{
 		#region Contructors
 
-		public CreateImportFileRelationViewModel(Db.SessionBase dbSession, ImportData importData)
+		public CreateImportFileRelationViewModel(Db.Common.SessionBase dbSession, ImportData importData)
 		{
 			this._dbSession = dbSession;
 			this._importData = importData;
@@ -299,7 +299,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
 
 		#region Private data
 
-		private readonly Db.SessionBase _dbSession; // read-only
+		private readonly Db.Common.SessionBase _dbSession; // read-only
 		private readonly ImportData _importData; // read-only
 		private readonly IDictionary<RelationSelection, IList<Db.IObject>> _internalRelationCopy;
 
