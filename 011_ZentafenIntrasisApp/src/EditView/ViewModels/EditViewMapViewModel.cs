@@ -35,11 +35,9 @@ using NetTopologySuite.IO;
 using CheckBox = System.Windows.Controls.CheckBox;
 using Cursors = System.Windows.Input.Cursors;
 using Shape = MapWinGIS.Shape;
-using ShapeType = Zentafen.Map.Enums.ShapeType;
 using Zentafen.Map.Map;
 using Zentafen.UIBase.Dialogs;
 using MenuItem = System.Windows.Controls.MenuItem;
-using Spatial_CallbackAction = Zentafen.Map.Enums.ActionType;
 using Spatial_EditorBehavior = Zentafen.Map.Enums.EditorBehavior;
 using Microsoft.Win32;
 

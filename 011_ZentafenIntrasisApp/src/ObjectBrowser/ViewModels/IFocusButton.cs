@@ -1,9 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using Db = Zentafen.Db.Common;
 
 namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 {
+    using Db = Zentafen.Db.Common;
     /// <summary>
     /// Tells a view model which element received focus.
     /// </summary>

@@ -39,7 +39,6 @@ using ISymbol = Zentafen.LibSymbol.Symbol.ISymbol;
 using Symbol = Zentafen.LibSymbol.Symbol.Symbol;
 using Shapefile = MapWinGIS.Shapefile;
 using GeometryType = Zentafen.Db.Common.Entities.GeometryType;
-using Column = Zentafen.Project.Tables.Column;
 using ColumnDataType = Zentafen.Map.ColumnDataType;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels;

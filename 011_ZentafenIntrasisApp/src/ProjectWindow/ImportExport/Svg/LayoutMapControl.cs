@@ -29,7 +29,6 @@ using SvgNet.Types;
 using Color = System.Drawing.Color;
 using Coordinate = NetTopologySuite.Geometries.Coordinate;
 using FontFamily = System.Windows.Media.FontFamily;
-using Geometry = NetTopologySuite.Geometries.Geometry;
 using MultiPoint = NetTopologySuite.Geometries.MultiPoint;
 using Point = NetTopologySuite.Geometries.Point;
 using Rectangle = System.Drawing.Rectangle;
@@ -37,6 +36,7 @@ using TopologyException = NetTopologySuite.Geometries.TopologyException;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     /// <summary>
     /// Writes one layout map into an SVG root: pattern defs, layer groups, labels and optional
     /// grid. Element ids come from counters that are reset in AddToRoot.

@@ -7,10 +7,10 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
-using Db = Zentafen.Db.Common;
 
 namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
 {
+	using Db = Zentafen.Db.Common;
 	/// <summary>
 	/// Dialog step that edits a working copy of the import file's relations; the import data is
 	/// only overwritten when OK is pressed, so Cancel leaves it untouched.
@@ -19,7 +19,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
 	{
 		#region Contructors
 
-		public CreateImportFileRelationViewModel(Db.Common.SessionBase dbSession, ImportData importData)
+		public CreateImportFileRelationViewModel(Db.SessionBase dbSession, ImportData importData)
 		{
 			this._dbSession = dbSession;
 			this._importData = importData;
@@ -299,7 +299,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
 
 		#region Private data
 
-		private readonly Db.Common.SessionBase _dbSession; // read-only
+		private readonly Db.SessionBase _dbSession; // read-only
 		private readonly ImportData _importData; // read-only
 		private readonly IDictionary<RelationSelection, IList<Db.IObject>> _internalRelationCopy;
 

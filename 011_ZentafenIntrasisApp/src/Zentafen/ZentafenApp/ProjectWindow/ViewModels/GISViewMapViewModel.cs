@@ -10,6 +10,7 @@ using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.QGis;
+using GeometryType = Zentafen.Db.Common.Entities.GeometryType;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
 using Zentafen.SystemUtils;

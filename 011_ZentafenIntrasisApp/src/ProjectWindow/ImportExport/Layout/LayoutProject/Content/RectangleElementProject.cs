@@ -4,10 +4,10 @@ using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Interfaces;
 using Zentafen.IntrasisApp.ProjectWindow.Extensions;
 using RectangleTemplate = Zentafen.Project.Layout.RectangleElement;
-using LayoutTemplate = Zentafen.Project.Layout.LayoutElements;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Layout.LayoutProject.Content
 {
+    using LayoutTemplate = Zentafen.Project.Layout.LayoutElements;
     /// <summary>
     /// Converts rectangle elements between saved project data in paper units and their view models,
     /// using the same scheme as polylines plus a fill and a transparency flag.

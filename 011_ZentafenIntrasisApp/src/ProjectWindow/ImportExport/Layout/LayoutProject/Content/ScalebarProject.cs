@@ -1,11 +1,11 @@
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Interfaces;
 using ScalebarTemplate = Zentafen.Project.Layout.Scalebar;
-using LayoutTemplate = Zentafen.Project.Layout.LayoutElements;
 using Zentafen.IntrasisApp.ProjectWindow.Extensions;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Layout.LayoutProject.Content
 {
+    using LayoutTemplate = Zentafen.Project.Layout.LayoutElements;
     /// <summary>
     /// Converts scalebars between saved project data and their view models.
     /// </summary>

@@ -3,10 +3,10 @@ using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Interfaces;
 using Zentafen.IntrasisApp.ProjectWindow.Extensions;
 using TextElementTemplate = Zentafen.Project.Layout.TextElement;
-using LayoutTemplate = Zentafen.Project.Layout.LayoutElements;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Layout.LayoutProject.Content
 {
+    using LayoutTemplate = Zentafen.Project.Layout.LayoutElements;
     /// <summary>
     /// Converts text elements between saved project data and their view models.
     /// </summary>
