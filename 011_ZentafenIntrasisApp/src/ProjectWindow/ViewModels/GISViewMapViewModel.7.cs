@@ -28,7 +28,6 @@ using Zentafen.UIComponents.Dialogs;
 using MapWinGIS;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using static Zentafen.UIBase.ViewModels.IViewModel;
 using Point = MapWinGIS.Point;
 using DataTable = System.Data.DataTable;
 using DataSet = System.Data.DataSet;

@@ -8,6 +8,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Media.Imaging;
+using BitmapSource = System.Windows.Media.Imaging.BitmapSource;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System;

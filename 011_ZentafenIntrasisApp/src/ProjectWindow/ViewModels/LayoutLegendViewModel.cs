@@ -12,6 +12,7 @@ using Zentafen.IntrasisApp.ProjectWindow.ViewModels.Interfaces;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map.Interfaces;
 using Zentafen.Project.Layout;
+using Symbol = Zentafen.Project.Layout.Symbol;
 using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;

@@ -19,6 +19,7 @@ using Zentafen.UIBase;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIBase.Menus;
+using MenuItem = Zentafen.UIBase.Menus.MenuItem;
 using Zentafen.UIComponents;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
