@@ -1,14 +1,9 @@
 using GongSolutions.Wpf.DragDrop;
-using Zentafen.DataAccess.Enums;
 using Zentafen.Db.Common;
-using Intrasis.Export;
 using Zentafen.Geometry;
 using Zentafen.IntrasisApp.Components.Map;
 using Zentafen.IntrasisApp.Components.Map.GISViewCommands;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
-using Zentafen.IntrasisApp.EditView.Views;
-using Zentafen.IntrasisApp.Enums;
-using Zentafen.IntrasisApp.Properties;
 using Zentafen.IntrasisApp.ViewModels;
 using Zentafen.LibSymbol;
 using Zentafen.Map.Commands;
@@ -16,7 +11,6 @@ using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
-using Zentafen.Project.Models;
 using Zentafen.SystemUtils;
 using Zentafen.UIBase;
 using MapWinGIS;
@@ -32,7 +26,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Extents = MapWinGIS.Extents;
 using Point = NetTopologySuite.Geometries.Point;
-using Project = Zentafen.IntrasisApp.Models.Project;
 using Thread = System.Threading.Thread;
 
 namespace Zentafen.IntrasisApp.EditView.ViewModels

@@ -2,8 +2,7 @@ using GongSolutions.Wpf.DragDrop;
 using Zentafen.Db.Common;
 using Zentafen.Geometry;
 using Zentafen.Imaging;
-using Zentafen.Import.AgisoftTiledIndex.Model;
-using Zentafen.IntrasisApp.ApplicationUI.ViewModels;
+using Zentafen.Map.Map.Events;
 using Zentafen.IntrasisApp.Components.ViewModels;
 using Zentafen.IntrasisApp.Docking;
 using Zentafen.IntrasisApp.Dialogs;
@@ -53,7 +52,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 	public class GISViewTocViewModel : AnchorableViewModel, IDragSource, IDropTarget, ILayerTocTree
 	{
 		private readonly GisTocItemViewModel _layersNode;
-		private Map.WpfMapControl _mapControl;
+		private Zentafen.Map.Map.WpfMapControl _mapControl;
 
 		#region Observable properties
 		
@@ -93,7 +92,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
 		private AxMapWinGIS.AxMap Map => _mapControl.Map;
 
-		public void SetMapControl(Map.WpfMapControl mapControl)
+		public void SetMapControl(Zentafen.Map.Map.WpfMapControl mapControl)
 		{
 			// The map control is wired up only once. Later calls are ignored, so its events are
 			// never subscribed twice.

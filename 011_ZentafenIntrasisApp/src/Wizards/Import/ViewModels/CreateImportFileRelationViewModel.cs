@@ -7,10 +7,10 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
-using Db = Zentafen.Db.Common;
 
 namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
 {
+	using Db = Zentafen.Db.Common;
 	/// <summary>
 	/// Dialog step that edits a working copy of the import file's relations; the import data is
 	/// only overwritten when OK is pressed, so Cancel leaves it untouched.
