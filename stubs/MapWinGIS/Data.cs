@@ -186,6 +186,8 @@ namespace MapWinGIS
         public bool ComputeMinMax(bool allowApproximate, out double min, out double max) { min = max = 0; return true; }
         public bool GetStatistics(bool allowApproximate, bool forceCalculation, out double min, out double max, out double mean, out double stdDev) { min = max = mean = stdDev = 0; return true; }
         public Histogram GetHistogram(double minValue, double maxValue, int numBuckets, bool includeOutOfRange, bool allowApproximate) => new Histogram();
+        /// <summary>No pixels are read, so there are no classes to make.</summary>
+        public GridColorScheme Classify(double minValue, double maxValue, tkClassificationType classification, int numBreaks) => null;
     }
 
     public class IImage

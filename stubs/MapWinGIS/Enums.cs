@@ -46,6 +46,7 @@ namespace MapWinGIS
     public enum tkPointShapeType { ptShapeRegular = 0, ptShapeCross = 1, ptShapeStar = 2, ptShapeCircle = 3, ptShapeArrow = 4, ptShapeFlag = 5 }
     public enum tkPointSymbolType { ptSymbolStandard = 0, ptSymbolFontCharacter = 1, ptSymbolPicture = 2 }
     public enum tkRasterOverviewCreation { rocAuto = 0, rocYes = 1, rocNo = 2 }
+    public enum tkClassificationType { ctEqualIntervals, ctEqualCount, ctUniqueValues }
     public enum tkRasterRendering { rrAuto = 0, rrSingleBand = 1, rrRGB = 2, rrBuiltInColorTable = 3, rrColorScheme = 4 }
     public enum tkRedrawType { RedrawAll = 0, RedrawMinimal = 1, RedrawWithFullPointer = 2, RedrawSkipDataLayers = 3, RedrawSkipAllLayers = 4 }
     public enum tkSelectionAppearance { saSelectionColor = 0, saDrawingOptions = 1 }

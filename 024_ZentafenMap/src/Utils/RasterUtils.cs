@@ -7,6 +7,13 @@ namespace Zentafen.Map.Utils;
 public static partial class RasterUtils
 {
     /// <summary>
+    /// Classifies band bandIndex of the image between min and max into count classes by the
+    /// engine's band classifier; null when the band is missing or cannot be classified.
+    /// </summary>
+    public static MapWinGIS.GridColorScheme Classify(MapWinGIS.IImage image, RasterClassifications classification, int count, int bandIndex, double min, double max) =>
+        image.get_Band(bandIndex)?.Classify(min, max, System.Enum.Parse<MapWinGIS.tkClassificationType>("ct" + classification), count);
+
+    /// <summary>
     /// The legend of a raster layer: one entry per break of its colour scheme ("low - high" when a
     /// break has no caption), or the layer's name when it has no scheme.
     /// </summary>

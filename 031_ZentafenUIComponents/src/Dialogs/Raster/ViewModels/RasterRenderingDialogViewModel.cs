@@ -17,7 +17,6 @@ using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIComponents.Components.Symbols.ViewModels;
-using Zentafen.UIComponents.Utils;
 using MapWinGIS;
 
 namespace Zentafen.UIComponents.Dialogs.Raster.ViewModels;

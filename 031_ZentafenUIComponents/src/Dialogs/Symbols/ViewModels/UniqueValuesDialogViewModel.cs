@@ -150,7 +150,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
         _geometryType = featureLayer.GeometryType;
         ShowSymbolProperties = true;
 
-        _backColor = MapUtils.ToDbColor(Colors.White);
+        _backColor = ColorHelper.ToDbColor(Colors.White);
         _defaultSymbolImgSize = new System.Drawing.Size(24,24);
 
         // gradient init
@@ -176,7 +176,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
         _geometryType = featureLayer.GeometryType;
         ShowSymbolProperties = true;
 
-        _backColor = MapUtils.ToDbColor(Colors.White);
+        _backColor = ColorHelper.ToDbColor(Colors.White);
         _defaultSymbolImgSize = new System.Drawing.Size(24,24);
 
         // gradient init
@@ -206,7 +206,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
         }
         ShowSymbolProperties = true;
 
-        _backColor = MapUtils.ToDbColor(Colors.White);
+        _backColor = ColorHelper.ToDbColor(Colors.White);
         _defaultSymbolImgSize = new System.Drawing.Size(24,24);
 
         // gradient init
