@@ -486,7 +486,7 @@ public static class StyleUtils {
         return new UniqueValueStyle("SymbolId", symbolDefs.Values);
     }
 
-    public static BitmapSource? StyleToBitmapImage(ISinglePointStyle ptStyle, System.Drawing.Size imgSize, int? backColor)
+    public static BitmapSource? StyleToBitmapImage(this ISinglePointStyle ptStyle, System.Drawing.Size imgSize, int? backColor)
     {
         try
         {
@@ -574,7 +574,7 @@ public static class StyleUtils {
         }
     }
 
-    public static BitmapSource? StyleToBitmapImage(ISinglePolylineStyle polylineStyle, System.Drawing.Size imgSize, int? backColor)
+    public static BitmapSource? StyleToBitmapImage(this ISinglePolylineStyle polylineStyle, System.Drawing.Size imgSize, int? backColor)
     {
         try
         {
@@ -608,7 +608,7 @@ public static class StyleUtils {
         }
     }
 
-    public static BitmapSource? StyleToBitmapImage(ISinglePolygonStyle polygonStyle, System.Drawing.Size imgSize, int? backColor)
+    public static BitmapSource? StyleToBitmapImage(this ISinglePolygonStyle polygonStyle, System.Drawing.Size imgSize, int? backColor)
     {
         try
         {

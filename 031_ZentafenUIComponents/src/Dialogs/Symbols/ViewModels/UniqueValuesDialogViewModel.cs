@@ -330,10 +330,10 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
                 _geometryType = GeometryType.Point;
                 break;
             case StyleType.Polyline:
-                _geometryType = GeometryType.Line;
+                _geometryType = GeometryType.LineString;
                 break;
             case StyleType.Polygon:
-                _geometryType = GeometryType.Area;
+                _geometryType = GeometryType.Polygon;
                 break;
             default:
                 // Only point, polyline and polygon styles can be edited as a base for unique
@@ -362,7 +362,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
             switch (_geometryType)
             {
                 case GeometryType.Point:
-                case GeometryType.Multipoint:
+                case GeometryType.MultiPoint:
                     MarkerSymbolDialogViewModel markerSymbolDialogViewModel = new MarkerSymbolDialogViewModel(_dbFacade, _markerSymbol);
                     DialogService.Instance.ShowDialog<MarkerSymbolDialog>(this, markerSymbolDialogViewModel);
                     if (markerSymbolDialogViewModel.DialogResult == true)
@@ -371,8 +371,8 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
                         SetBaseSymbol(symbol);
                     }
                     break;
-                case GeometryType.Line:
-                case GeometryType.Multiline:
+                case GeometryType.LineString:
+                case GeometryType.MultiLineString:
                     LineSymbolDialogViewModel lineSymbolDialogViewModel = new LineSymbolDialogViewModel(_dbFacade, _lineSymbol);
                     DialogService.Instance.ShowDialog<LineSymbolDialog>(this, lineSymbolDialogViewModel);
                     if (lineSymbolDialogViewModel.DialogResult == true)
@@ -381,8 +381,8 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
                         SetBaseSymbol(symbol);
                     }
                     break;
-                case GeometryType.Area:
-                case GeometryType.Multipolygon:
+                case GeometryType.Polygon:
+                case GeometryType.MultiPolygon:
                     FillSymbolDialogViewModel fillSymbolDialogViewModel =
                             new FillSymbolDialogViewModel(_dbFacade, _layerDataSource, _fillSymbol, true);
                     DialogService.Instance.ShowDialog<FillSymbolDialog>(this, fillSymbolDialogViewModel);
@@ -402,10 +402,10 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
         switch (_geometryType)
         {
             case GeometryType.Point:
-            case GeometryType.Multipoint:
+            case GeometryType.MultiPoint:
                 // White marker colour is offered only when the layer source itself holds
                 // multipoints.
-                bool showWhiteMarkerColor = _layerDataSource.GeometryType == GeometryType.Multipoint;
+                bool showWhiteMarkerColor = _layerDataSource.GeometryType == GeometryType.MultiPoint;
                 PointStyleDialogViewModel pointStyleDialogViewModel = new PointStyleDialogViewModel(_pointStyle as Style, showWhiteMarkerColor);
                 DialogService.Instance.ShowDialog<PointStyleDialog>(this, pointStyleDialogViewModel);
                 if (pointStyleDialogViewModel.DialogResult == true)
@@ -413,8 +413,8 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
                     SetBaseStyle(pointStyleDialogViewModel.ReadStyle() as ISingleStyle);
                 }
                 break;
-            case GeometryType.Line:
-            case GeometryType.Multiline:
+            case GeometryType.LineString:
+            case GeometryType.MultiLineString:
                 LineSymbolDialogViewModel lineSymbolDialogViewModel = new LineSymbolDialogViewModel(_dbFacade, _lineSymbol);
                 DialogService.Instance.ShowDialog<LineSymbolDialog>(this, lineSymbolDialogViewModel);
                 if (lineSymbolDialogViewModel.DialogResult == true)
@@ -423,8 +423,8 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
                     SetBaseSymbol(symbol);
                 }
                 break;
-            case GeometryType.Area:
-            case GeometryType.Multipolygon:
+            case GeometryType.Polygon:
+            case GeometryType.MultiPolygon:
                 FillSymbolDialogViewModel fillSymbolDialogViewModel =
                         new FillSymbolDialogViewModel(_dbFacade, _layerDataSource, _fillSymbol, true);
                 DialogService.Instance.ShowDialog<FillSymbolDialog>(this, fillSymbolDialogViewModel);
@@ -478,17 +478,17 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
         switch (_geometryType)
         {
             case GeometryType.Point:
-            case GeometryType.Multipoint:
+            case GeometryType.MultiPoint:
                 _markerSymbol = new SimpleMarkerSymbol()
                     { Color = new SymbolColor(Colors.Blue), Size = 4f, Style = PointSymbolStyle.Circle };
                 break;
-            case GeometryType.Line:
-            case GeometryType.Multiline:
+            case GeometryType.LineString:
+            case GeometryType.MultiLineString:
                 _lineSymbol = new SimpleLineSymbol()
                     { Width = 2, LineStyle = LineSymbolStyle.Solid, Color = new SymbolColor(Colors.Blue) };
                 break;
-            case GeometryType.Area:
-            case GeometryType.Multipolygon:
+            case GeometryType.Polygon:
+            case GeometryType.MultiPolygon:
                 _fillSymbol = new SimpleFillSymbol()
                     { FillStyle = FillSymbolStyle.Solid, Color = new SymbolColor(Colors.Blue) };
                 break;
@@ -500,15 +500,15 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
         switch (_geometryType)
         {
             case GeometryType.Point:
-            case GeometryType.Multipoint:
+            case GeometryType.MultiPoint:
                 _pointStyle = new SinglePointStyle(4.0f, Colors.Blue, PointShape.Sphere);
                 break;
-            case GeometryType.Line:
-            case GeometryType.Multiline:
+            case GeometryType.LineString:
+            case GeometryType.MultiLineString:
                 _polylineStyle = new SinglePolylineStyle(2.0f, Colors.Blue);
                 break;
-            case GeometryType.Area:
-            case GeometryType.Multipolygon:
+            case GeometryType.Polygon:
+            case GeometryType.MultiPolygon:
                 // Border width 0 with no border colour gives a plain blue fill.
                 _polygonStyle = new SinglePolygonStyle(0.0f, null, Colors.Blue);// fill color
                 break;
@@ -610,7 +610,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
         {
             // Point and line copies keep every property of the base and only change the colour. A
             // null Clone result gives null and no error.
-            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.Multipoint)
+            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.MultiPoint)
             {
                 IMarkerSymbol newSymbol = _markerSymbol.Clone() as IMarkerSymbol;
                 if (newSymbol == null)
@@ -618,7 +618,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
                 newSymbol.Color = new SymbolColor(color);
                 return newSymbol;
             }
-            if (_geometryType == GeometryType.Line || _geometryType == GeometryType.Multiline)
+            if (_geometryType == GeometryType.LineString || _geometryType == GeometryType.MultiLineString)
             {
                 ILineSymbol newSymbol = _lineSymbol.Clone() as ILineSymbol;
                 if (newSymbol == null)
@@ -628,7 +628,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
             }
             // Area symbols are built new as solid, borderless fills, so hatches and borders on the
             // base fill symbol are not carried over.
-            if (_geometryType == GeometryType.Area || _geometryType == GeometryType.Multipolygon)
+            if (_geometryType == GeometryType.Polygon || _geometryType == GeometryType.MultiPolygon)
             {
                 return new SimpleFillSymbol()
                     { Color = new SymbolColor(color), FillStyle = FillSymbolStyle.Solid, BorderColor = null, BorderWidth = 0 };
@@ -647,19 +647,19 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
     {
         try
         {
-            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.Multipoint)
+            if (_geometryType == GeometryType.Point || _geometryType == GeometryType.MultiPoint)
             {
                 IPointStyle newStyle = _pointStyle.Clone();
                 newStyle.Color = new StyleColor(color);
                 return newStyle as ISingleStyle;
             }
-            if (_geometryType == GeometryType.Line || _geometryType == GeometryType.Multiline)
+            if (_geometryType == GeometryType.LineString || _geometryType == GeometryType.MultiLineString)
             {
                 IPolylineStyle newStyle = _polylineStyle.Clone();
                 newStyle.Color = new StyleColor(color);
                 return newStyle as ISingleStyle;
             }
-            if (_geometryType == GeometryType.Area || _geometryType == GeometryType.Multipolygon)
+            if (_geometryType == GeometryType.Polygon || _geometryType == GeometryType.MultiPolygon)
             {
                 IPolygonStyle newStyle = _polygonStyle.Clone();
                 newStyle.FillColor = new StyleColor(color);
