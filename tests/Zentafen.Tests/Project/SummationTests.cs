@@ -1,0 +1,64 @@
+using System.Data;
+using Xunit;
+using Zentafen.DataAccess;
+using Zentafen.Db.Common;
+using Zentafen.Project.Tables;
+using Zentafen.Tests.DataAccess;
+
+namespace Zentafen.Tests.Project
+{
+    /// <summary>
+    /// The summation 011's wizard runs over a table of values read from a file (an IntrasisId
+    /// column and a value column): SummationData set as the wizard's steps set it, then the
+    /// object filter (step 4) and the summation (step 9).
+    /// </summary>
+    [Collection("postgres")]
+    public class SummationTests : IClassFixture<DataAccessSite>
+    {
+        private readonly DataAccessSite _site;
+
+        public SummationTests(DataAccessSite site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void FileDataSummation_SumsTheValuesOfChildAndParentOntoTheParentWithGeoObject()
+        {
+            var created = DataAccessTests.MakeFind(_site.Open("anna", "secret"), "amber");
+            int parentId = created.PublicId;
+            int childId = created.Children.Single().Child.PublicId;
+
+            var values = new DataTable("Weights");
+            values.Columns.Add("IntrasisId", typeof(int));
+            values.Columns.Add("Weight", typeof(double));
+            values.Rows.Add(parentId, 4.0);
+            values.Rows.Add(childId, 3.0);
+            values.Rows.Add(999999, 100.0); // no such object: left out
+
+            var session = _site.Open();
+            var facade = (DbaFacade)session.DbFacade;
+            var sum = new SummationData(null)
+            {
+                FileData = values,
+                IdxIntrasisId = 0,
+                RelationType = facade.Get<IRelationTypeDef>(20),
+                FilterAttribute = new FilterAttribute { Values = new List<string>() },
+                AdditionalFilterAttributes = new List<FilterAttribute>(),
+                NumericalAttributes = new List<DefViewModel> { new DefViewModel(values.Columns[1], 1) },
+                SummationType = SummationType.NearestGeoObject,
+                SummationClasses = new List<IClassDef> { facade.Get<IClassDef>(10) },
+                SummationSubClasses = new List<ISubClassDef>(),
+            };
+
+            Assert.Equal(2, sum.RunObjectFilter(session, null));
+            sum.PerformSummation(session);
+
+            var group = Assert.Single(sum.SummationGroups);
+            Assert.Equal(parentId, group.GroupByObject.PublicId);
+            Assert.Equal(2, group.GroupedObjects.Count);
+            Assert.True(group.SummedAttributes.TryGetValue(1, string.Empty, out double total));
+            Assert.Equal(7.0, total);
+        }
+    }
+}
