@@ -63,6 +63,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
         public ObservableCollection<DefViewModel> RelationTypes { get; }
         public ObservableCollection<DefViewModel> Relations { get; }
         public DataTable FileData { get; set; }
+        public int IdxIntrasisId { get; private set; }
         public DefViewModel Class { get; set; }
         public bool IsSelectRelationTypeEnabled { get; set; }
 
@@ -489,7 +490,10 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
                 DialogService.Instance.ShowMessageBox(this, Strings.TheFileCannotBeReadEitherTheFormatIsNotSupportedOrTheFileIsMissingAnIntrasisIdField, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Information);
             }
             else
+            {
                 FileData = dt;
+                IdxIntrasisId = idxIntrasisId;
+            }
 
             EvaluateIsComplete();
         }

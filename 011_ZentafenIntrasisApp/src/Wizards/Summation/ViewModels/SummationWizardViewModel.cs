@@ -171,6 +171,7 @@ public class SummationWizardViewModel : WizardBaseViewModel
         {
             _summationData.FileData =
                 _step2ViewModel.FileData;
+            _summationData.IdxIntrasisId = _step2ViewModel.IdxIntrasisId;
 
             _summationData.FileDataPath =
                 _step2ViewModel.SelectedFile;
