@@ -65,6 +65,7 @@ using Zentafen.UIComponents.Components.Printing;
 using Zentafen.UIComponents.Components.Printing.ViewModels;
 using Zentafen.UIComponents.Dialogs;
 using MapWinGIS;
+using Table = Zentafen.Project.Tables.Table;
 using PdfSharp.Snippets.Font;
 using System.Data;
 using Zentafen.IntrasisApp.Dialogs;

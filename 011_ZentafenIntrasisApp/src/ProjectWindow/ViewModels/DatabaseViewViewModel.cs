@@ -1,4 +1,5 @@
 using GongSolutions.Wpf.DragDrop;
+using EventType = GongSolutions.Wpf.DragDrop.EventType;
 using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.DataAccess;

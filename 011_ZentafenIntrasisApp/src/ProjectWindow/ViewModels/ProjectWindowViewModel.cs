@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using GongSolutions.Wpf.DragDrop;
+using EventType = GongSolutions.Wpf.DragDrop.EventType;
 using Zentafen.Db.Common;
 using Zentafen.Common;
 using Zentafen.DataAccess;
