@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Media;
 using MapWinGIS;
+using Point = System.Windows.Point;
 using Zentafen.IntrasisApp.ProjectWindow.Components;
 using Zentafen.UIBase.Dialogs.Service;
 

@@ -38,7 +38,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export
 
         public bool OnlySelected { get; internal set; }
 
-        public Map.Map.WpfMapControl MapControl { get; internal set; }
+        public global::Zentafen.Map.Map.WpfMapControl MapControl { get; internal set; }
 
         public bool DeleteTargetBeforeExport { get; internal set; }
 
@@ -55,7 +55,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export
         /// <summary>
         /// Always returns -1 here, whatever map control or flag is passed.
         /// </summary>
-        public static int CountGraphicElements(Map.Map.WpfMapControl mapControl, bool onlySelected) {
+        public static int CountGraphicElements(global::Zentafen.Map.Map.WpfMapControl mapControl, bool onlySelected) {
             return -1;
         }
     }

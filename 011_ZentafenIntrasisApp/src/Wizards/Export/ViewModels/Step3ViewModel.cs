@@ -3,7 +3,6 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.IO;
-    using Core;
     using Db.Common;
     using Dialogs;
     using Dialogs.ViewModels;
