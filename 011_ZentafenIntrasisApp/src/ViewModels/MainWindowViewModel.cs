@@ -2109,7 +2109,7 @@ namespace Zentafen.IntrasisApp.ViewModels
                 var objs = new List<IObject>();
                 foreach (var tableRow in tableWindowViewModel.Table.Rows.UnwrappedItems)
                 {
-                    objs.Add(tableRow.IntrasisObject);
+                    objs.Add(tableRow.ZentafenObject);
                 }
                 vmChildRelations = new ChildRelationsWizardViewModel(_dbSession, InputDataType.TableLayer,
                     createRelationsForSelectedObjectsOnly: true, objects: objs,
@@ -2125,7 +2125,7 @@ namespace Zentafen.IntrasisApp.ViewModels
                     {
                         foreach (var tableRow in twvm.Table.Rows.UnwrappedItems)
                         {
-                            objs.Add(tableRow.IntrasisObject);
+                            objs.Add(tableRow.ZentafenObject);
                         }
 
                         vmChildRelations = new ChildRelationsWizardViewModel(_dbSession, InputDataType.TableLayer,
@@ -3061,7 +3061,7 @@ namespace Zentafen.IntrasisApp.ViewModels
                     {
                         foreach (var tRow in table.Rows.UnwrappedItems)
                         {
-                            tRow.IsSelected = pubIds.Contains(tRow.IntrasisObject.PublicId);
+                            tRow.IsSelected = pubIds.Contains(tRow.ZentafenObject.PublicId);
                         }
                     }
                     table.OnRowSelectionChanged += DbRowTable_OnSelectionChanged;
@@ -3163,7 +3163,7 @@ namespace Zentafen.IntrasisApp.ViewModels
                         _selectionDelayTimer.Change(250, Timeout.Infinite);
                     }
                     // Used, in a short time-speam, to check if rows where marked or unmarked
-                    if (tableRow.IntrasisObject == null)
+                    if (tableRow.ZentafenObject == null)
                     {
                         return;
                     }
@@ -3172,13 +3172,13 @@ namespace Zentafen.IntrasisApp.ViewModels
                     // decides whether it is applied as a select or an unselect.
                     if (tableRow.IsSelected)
                     {
-                        _hsSelectedRows.Add(tableRow.IntrasisObject.PublicId);
-                        _hsUnselectedRows.Remove(tableRow.IntrasisObject.PublicId);
+                        _hsSelectedRows.Add(tableRow.ZentafenObject.PublicId);
+                        _hsUnselectedRows.Remove(tableRow.ZentafenObject.PublicId);
                     }
                     else
                     {
-                        _hsSelectedRows.Remove(tableRow.IntrasisObject.PublicId);
-                        _hsUnselectedRows.Add(tableRow.IntrasisObject.PublicId);
+                        _hsSelectedRows.Remove(tableRow.ZentafenObject.PublicId);
+                        _hsUnselectedRows.Add(tableRow.ZentafenObject.PublicId);
                     }
                     return;
                 }
@@ -3258,7 +3258,7 @@ namespace Zentafen.IntrasisApp.ViewModels
 
                 // Groups the selected rows by class. For example, rows of class 5 with public ids
                 // 1 and 2, and a row of class 7 with id 3, give {5: {1, 2}, 7: {3}}.
-                foreach (var obj in rows.Where(row => row.IsSelected).Select(tableRow => tableRow.IntrasisObject))
+                foreach (var obj in rows.Where(row => row.IsSelected).Select(tableRow => tableRow.ZentafenObject))
                 {
                     if (!slClassPublicIds.ContainsKey(obj.ClassId))
                     {

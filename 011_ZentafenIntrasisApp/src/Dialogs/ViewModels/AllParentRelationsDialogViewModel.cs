@@ -687,7 +687,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 // Back at the base node, the candidate classes are again the distinct classes of
                 // the table's rows.
                 _currentClassDefs = _gisTable.Rows.UnwrappedItems
-                    .Select(r => r.IntrasisObject?.Class!).Distinct().ToList();
+                    .Select(r => r.ZentafenObject?.Class!).Distinct().ToList();
                 FieldsTree = new ObservableCollection<TreeItemViewModel>();
             }
 
@@ -720,7 +720,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             SelectedParentTreeItem = null;
             ParentTreeItems = new ObservableCollection<ParentItemViewModel> { _initialTableObjectsNode };
             _currentClassDefs = _gisTable.Rows.UnwrappedItems
-                .Select(r => r.IntrasisObject?.Class!).Distinct().ToList();
+                .Select(r => r.ZentafenObject?.Class!).Distinct().ToList();
             FieldsTree = new ObservableCollection<TreeItemViewModel>();
 
             TreeItemVM_PropertyChanged(this, null);
@@ -809,7 +809,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 
         private void Init(bool populateFromProperties = true)
         {
-            var lstRow = _gisTable.Rows.UnwrappedItems.Select(r => r.IntrasisObject?.Class!)
+            var lstRow = _gisTable.Rows.UnwrappedItems.Select(r => r.ZentafenObject?.Class!)
                 .Distinct().ToList();
             if (_initialTableObjectsNode == null)
             {

@@ -498,7 +498,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 			if (isIntrasisLayer)
 			{
 				bool foundInHeader = false;
-				IObject obj = row.IntrasisObject;
+				IObject obj = row.ZentafenObject;
 
 				if (obj == null)
 				{

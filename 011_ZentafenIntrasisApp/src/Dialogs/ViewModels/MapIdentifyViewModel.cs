@@ -425,7 +425,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 		/// </summary>
 		private void AddSceneRow(SceneLayer sceneLayer, TableRow row)
 		{
-			if (row.IntrasisObject == null)
+			if (row.ZentafenObject == null)
 			{
 				return;
 			}

@@ -1245,7 +1245,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 			var rowsSelector = SelectedFromItem.Table.Rows.UnwrappedItems;
 			// Public ids are used only when every row has an Intrasis object. Otherwise rows are
 			// matched by position.
-			bool publicIdValues = rowsSelector.All(tblRow => tblRow.IntrasisObject != null);
+			bool publicIdValues = rowsSelector.All(tblRow => tblRow.ZentafenObject != null);
 
 			if (publicIdValues)
 			{
@@ -1281,7 +1281,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						{
 							foreach (TableRow tblRow in rowsSelector)
 							{
-								tblRow.IsSelected = hsPublicIds.Contains(tblRow.IntrasisObject.PublicId);
+								tblRow.IsSelected = hsPublicIds.Contains(tblRow.ZentafenObject.PublicId);
 							}
 						}
 
@@ -1294,7 +1294,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						}
 						else
 						{
-							foreach (TableRow tblRow in rowsSelector.Where(tblRow => hsPublicIds.Contains(tblRow.IntrasisObject.PublicId)))
+							foreach (TableRow tblRow in rowsSelector.Where(tblRow => hsPublicIds.Contains(tblRow.ZentafenObject.PublicId)))
 							{
 								tblRow.IsSelected = true;
 							}
@@ -1309,7 +1309,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						}
 						else
 						{
-							foreach (TableRow tblRow in rowsSelector.Where(tblRow => tblRow.IsSelected && hsPublicIds.Contains(tblRow.IntrasisObject.PublicId)))
+							foreach (TableRow tblRow in rowsSelector.Where(tblRow => tblRow.IsSelected && hsPublicIds.Contains(tblRow.ZentafenObject.PublicId)))
 							{
 								tblRow.IsSelected = false;
 							}
@@ -1321,7 +1321,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						if (SelectedFromItem.Table.SelectionBoosterDelegate != null)
 						{
 							// Select-from keeps only rows that are both selected now and matched.
-							HashSet<int> hsCurrSelection = rowsSelector.Where(row => row.IsSelected).Select(row => row.IntrasisObject.PublicId).ToHashSet();
+							HashSet<int> hsCurrSelection = rowsSelector.Where(row => row.IsSelected).Select(row => row.ZentafenObject.PublicId).ToHashSet();
 							HashSet<int> hsToBeSelected = hsPublicIds.Intersect(hsCurrSelection).ToHashSet();
 							SelectedFromItem.Table.SelectionBoosterDelegate(hsToBeSelected, true, false);
 						}
@@ -1329,7 +1329,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						{
 							foreach (TableRow tblRow in rowsSelector)
 							{
-								tblRow.IsSelected &= hsPublicIds.Contains(tblRow.IntrasisObject.PublicId);
+								tblRow.IsSelected &= hsPublicIds.Contains(tblRow.ZentafenObject.PublicId);
 							}
 						}
 
@@ -1375,7 +1375,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 			// reflects the combined state.
 			if (publicIdValues)
 			{
-				_hsResults = rowsSelector.Where(r => r.IsSelected).Select(r => r.IntrasisObject.PublicId).ToHashSet();
+				_hsResults = rowsSelector.Where(r => r.IsSelected).Select(r => r.ZentafenObject.PublicId).ToHashSet();
 			}
 			else
 			{

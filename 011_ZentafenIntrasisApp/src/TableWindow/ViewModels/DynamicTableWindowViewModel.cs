@@ -400,9 +400,9 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
         /// Uses the object's display name only when the hovered row carries an Intrasis object;
         /// otherwise it falls back to the generic text.
         /// </summary>
-        public string BrowseCommandName => HoveredProxy?.ProxiedObject is TableRow && (HoveredProxy.ProxiedObject as TableRow).IntrasisObject != null ? string.Format(Strings.Browse_0, (HoveredProxy.ProxiedObject as TableRow).IntrasisObject.DisplayName()) : Strings.Browse;
+        public string BrowseCommandName => HoveredProxy?.ProxiedObject is TableRow && (HoveredProxy.ProxiedObject as TableRow).ZentafenObject != null ? string.Format(Strings.Browse_0, (HoveredProxy.ProxiedObject as TableRow).ZentafenObject.DisplayName()) : Strings.Browse;
 
-        public string AddToGraphViewCommandName => HoveredProxy?.ProxiedObject is TableRow && (HoveredProxy.ProxiedObject as TableRow).IntrasisObject != null ? string.Format(Strings.Add_0_toNewGraphView, (HoveredProxy.ProxiedObject as TableRow).IntrasisObject.DisplayName()) : Strings.Browse;
+        public string AddToGraphViewCommandName => HoveredProxy?.ProxiedObject is TableRow && (HoveredProxy.ProxiedObject as TableRow).ZentafenObject != null ? string.Format(Strings.Add_0_toNewGraphView, (HoveredProxy.ProxiedObject as TableRow).ZentafenObject.DisplayName()) : Strings.Browse;
 
         public string MultiEditValuesCommandName => HoveredColumn is null ? Strings.MultiEditValues : string.Format(Strings.MultiEdit_0, HoveredColumn.DisplayName);
 
@@ -486,7 +486,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             {
                 // In public id mode, every selected row must carry an Intrasis object, or this
                 // lookup throws.
-                removedProxy = SelectedRows.Where(row => ids.Contains((row.ProxiedObject as TableRow).IntrasisObject.PublicId)).ToList();
+                removedProxy = SelectedRows.Where(row => ids.Contains((row.ProxiedObject as TableRow).ZentafenObject.PublicId)).ToList();
             }
             else
             {
@@ -527,7 +527,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             List<DynamicProxy> addedProxy;
             if(isPublicId)
             {
-                addedProxy = _table.Rows.ProxyItems.Where(r => ids is null || ids.Contains((r.ProxiedObject as TableRow).IntrasisObject.PublicId)).ToList();
+                addedProxy = _table.Rows.ProxyItems.Where(r => ids is null || ids.Contains((r.ProxiedObject as TableRow).ZentafenObject.PublicId)).ToList();
             }
             else
             {
@@ -616,7 +616,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             // only when at least one Intrasis object was deselected.
             var intrasisIds = new SortedList<int, HashSet<int>>();
 
-            foreach(var io in SelectedRows.Select(row => (row.ProxiedObject as TableRow).IntrasisObject).ToList().Where(o => o is not null))
+            foreach(var io in SelectedRows.Select(row => (row.ProxiedObject as TableRow).ZentafenObject).ToList().Where(o => o is not null))
             {
                 if(!intrasisIds.ContainsKey(io.ClassId))
                 {
@@ -649,7 +649,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             }
 
             var tableRow = _hoveredProxy.ProxiedObject as TableRow;
-            var io = tableRow.IntrasisObject;
+            var io = tableRow.ZentafenObject;
             if(io == null)
             {
                 return;
@@ -671,7 +671,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             }
 
             var tableRow = _hoveredProxy.ProxiedObject as TableRow;
-            var io = tableRow.IntrasisObject;
+            var io = tableRow.ZentafenObject;
             if(io == null)
             {
                 return;
@@ -706,7 +706,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             {
                 // Rows without an Intrasis object are skipped, so the list can be shorter than the
                 // selection.
-                var io = (row.ProxiedObject as TableRow).IntrasisObject;
+                var io = (row.ProxiedObject as TableRow).ZentafenObject;
                 if(io is not null)
                 {
                     intrasisIds.Add(io.PublicId);
@@ -792,7 +792,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             // objects at once.
             if(firstvm is not null && firstvm.EditingViewModel is TextAttributeViewModel)
             {
-                var vm = new TextEditDialogViewModel(_dbSession, [.. selectedRows.Select(r => r.IntrasisObject)], _dbSession.DbFacade.Get<IAttributeDef>(attributeMetaId), usingBlobs: true);
+                var vm = new TextEditDialogViewModel(_dbSession, [.. selectedRows.Select(r => r.ZentafenObject)], _dbSession.DbFacade.Get<IAttributeDef>(attributeMetaId), usingBlobs: true);
                 DialogService.Instance.ShowDialog<TextEditDialog>(this, vm);
                 //Refresh updated values
                 foreach(var cell in cellVms)

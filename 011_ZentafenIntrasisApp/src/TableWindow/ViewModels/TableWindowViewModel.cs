@@ -405,14 +405,14 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
         }
 
         public string BrowseCommandName =>
-            HoveredProxy?.ProxiedObject is not TableRow row || row.IntrasisObject == null
+            HoveredProxy?.ProxiedObject is not TableRow row || row.ZentafenObject == null
                 ? Strings.Browse
-                : string.Format(Strings.Browse_0, row.IntrasisObject.DisplayName());
+                : string.Format(Strings.Browse_0, row.ZentafenObject.DisplayName());
 
         public string AddToGraphViewCommandName =>
-            HoveredProxy?.ProxiedObject is not TableRow row || row.IntrasisObject == null
+            HoveredProxy?.ProxiedObject is not TableRow row || row.ZentafenObject == null
                 ? Strings.Browse
-                : string.Format(Strings.Add_0_toNewGraphView, row.IntrasisObject.DisplayName());
+                : string.Format(Strings.Add_0_toNewGraphView, row.ZentafenObject.DisplayName());
 
         public string MultiEditValuesCommandName => _hoveredColumn == null
             ? Strings.MultiEditValues
@@ -490,7 +490,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
             if (isPublicId)
             {
-                matchingRows = SelectedRows.Where(row => ids.Contains(((TableRow) row.ProxiedObject).IntrasisObject.PublicId)).ToList();
+                matchingRows = SelectedRows.Where(row => ids.Contains(((TableRow) row.ProxiedObject).ZentafenObject.PublicId)).ToList();
             }
             else
             {
@@ -528,7 +528,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             if (isPublicId)
             {
                 matchingRows = Table.Rows.ProxyItems
-                    .Where(r => ids == null || ids.Contains(((TableRow) r.ProxiedObject).IntrasisObject.PublicId))
+                    .Where(r => ids == null || ids.Contains(((TableRow) r.ProxiedObject).ZentafenObject.PublicId))
                     .ToList();
             }
             else
@@ -609,7 +609,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             // needs to call signalSelectionChanged for each unique intrasis class id
             var signalMap = new SortedList<int, HashSet<int>>();
             foreach (var intrasisObject in SelectedRows
-                         .Select(row => ((TableRow) row.ProxiedObject).IntrasisObject).ToList().Where(o => o != null))
+                         .Select(row => ((TableRow) row.ProxiedObject).ZentafenObject).ToList().Where(o => o != null))
             {
                 if (!signalMap.ContainsKey(intrasisObject.ClassId))
                 {
@@ -640,7 +640,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
         {
             if (_hoveredProxy == null || !Table.HasZentafenIdColumn) return;
 
-            var intrasisObject = ((TableRow) _hoveredProxy.ProxiedObject).IntrasisObject;
+            var intrasisObject = ((TableRow) _hoveredProxy.ProxiedObject).ZentafenObject;
             if (intrasisObject == null) return;
 
             var dbObject = _dbSession.DbFacade.Get<IObject>(intrasisObject.ObjectId);
@@ -654,7 +654,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
         {
             if (_hoveredProxy == null || !Table.HasZentafenIdColumn) return;
 
-            var intrasisObject = ((TableRow) _hoveredProxy.ProxiedObject).IntrasisObject;
+            var intrasisObject = ((TableRow) _hoveredProxy.ProxiedObject).ZentafenObject;
             if (intrasisObject == null) return;
 
             var dbObject = _dbSession.DbFacade.Get<IObject>(intrasisObject.ObjectId);
@@ -672,7 +672,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
             if (Table is IntrasisDBTable)
             {
-                var objects = SelectedRows.Select(row => ((TableRow) row.ProxiedObject).IntrasisObject)
+                var objects = SelectedRows.Select(row => ((TableRow) row.ProxiedObject).ZentafenObject)
                     .ToList();
                 _flashInMapCommand.Execute(objects);
             }
@@ -697,7 +697,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             var ids = new List<int>();
             foreach (var row in SelectedRows)
             {
-                var intrasisObject = ((TableRow) row.ProxiedObject).IntrasisObject;
+                var intrasisObject = ((TableRow) row.ProxiedObject).ZentafenObject;
                 if (intrasisObject != null) ids.Add(intrasisObject.PublicId);
             }
 
@@ -823,7 +823,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             if (cellVm?.EditingViewModel is TextAttributeViewModel)
             {
                 var textEditDialogViewModel = new TextEditDialogViewModel(_dbSession,
-                    rows.Select(r => r.IntrasisObject).ToList(), _dbSession.DbFacade.Get<IAttributeDef>(attributeMetaId),
+                    rows.Select(r => r.ZentafenObject).ToList(), _dbSession.DbFacade.Get<IAttributeDef>(attributeMetaId),
                     true);
                 DialogService.Instance.ShowDialog<TextEditDialog>(this, textEditDialogViewModel);
 
@@ -834,7 +834,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             }
             else
             {
-                IEnumerable<IObject> intrasisObjects = rows.Select(row => row.IntrasisObject).ToList();
+                IEnumerable<IObject> intrasisObjects = rows.Select(row => row.ZentafenObject).ToList();
 
                 var vm = cellVm != null
                     ? new MultiEditValuesDialogViewModel(_hoveredColumn.DisplayName, _dbSession, cellVm, attributeValues)
@@ -857,7 +857,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
         private void DeleteSelectedObjectsAction(object prm)
         {
             var objectCollection = SelectedRows.Select(dp => dp.ProxiedObject as TableRow)
-                .Select(row => row.IntrasisObject)
+                .Select(row => row.ZentafenObject)
                 .ToList();
 
             // The whole batch is checked before anything is deleted, and one forbidden object
