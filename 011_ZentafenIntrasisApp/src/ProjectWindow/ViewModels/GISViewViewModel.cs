@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using Zentafen.Common;
 using Zentafen.Db.Common;
 using Zentafen.Imaging;
 using Zentafen.IntrasisApp.Components.Map;
@@ -79,6 +80,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         public GISViewTablesViewModel GISViewTablesViewModel { get; }
         public GisViewSelectableLayersViewModel GisViewSelectableLayersViewModel { get; }
         public GisViewSceneLayersViewModel GisViewSceneLayersViewModel { get; private set; }
+        public GisView3DSceneViewModel GisView3DSceneViewModel { get; private set; }
         public GISView GisView { get; private set; }
 
         /// <summary>The map, the open table windows and the 3D scene of this view.</summary>
@@ -112,6 +114,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             get => _statusBarText;
             set { _statusBarText = value; OnPropertyChanged(nameof(StatusBarText)); }
         }
+
+        /// <summary>Whether 3D is licensed and switched on in the options.</summary>
+        public bool Use3D => Map3DEngine.Have3DSupport && ZentafenOptions.Instance.Use3D;
 
         public IList<ILayer> SelectableLayers => GisViewSelectableLayersViewModel.ListSelectedLayers();
         public IList<SceneLayer> SelectedSceneLayers => GisViewSelectableLayersViewModel.ListSelectedSceneLayers();
@@ -240,6 +245,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         {
             var open = Documents.OfType<TableWindowViewModel>().FirstOrDefault(t => t.Table == table);
             if (open == null) return;
+            open.Table.OnRowSelectionChanged -= GISViewMapViewModel.GISTable_OnSelectionChanged;
             Documents.Remove(open);
             if (ActiveContentViewModel == open)
             {
@@ -247,6 +253,21 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             }
             open.Dispose();
         }
+
+        /// <summary>A table window of this view shows its row selection in the map.</summary>
+        public void Register_Table_OnRowSelectionChanged(TableWindowViewModel tableWindowViewModel)
+        {
+            tableWindowViewModel.Table.OnRowSelectionChanged -= GISViewMapViewModel.GISTable_OnSelectionChanged;
+            tableWindowViewModel.Table.OnRowSelectionChanged += GISViewMapViewModel.GISTable_OnSelectionChanged;
+        }
+
+        public void UpdateTocControl() => GISViewTocViewModel.UpdateTocControl();
+
+        public void DumpTocLayers() => GISViewTocViewModel.DumpTocLayers();
+
+        public void ShowSceneDevTools() => GisView3DSceneViewModel?.ShowSceneDevTools();
+
+        public void Show3DGpuInfoAction() => GisView3DSceneViewModel?.Show3DGpuInfoAction();
 
         public void OnKeyPress(Key key)
         {

@@ -355,6 +355,19 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             }
         }
 
+        /// <summary>Leaving the layout for its GIS view: the map frame takes the view's extent when the layout is active again.</summary>
+        public void DelayExtentUpdate() => _extentUpdateDelayed = true;
+
+        public override void Activate()
+        {
+            base.Activate();
+            if (!_extentUpdateDelayed) return;
+            _extentUpdateDelayed = false;
+            LayoutMapControlViewModel?.RenderMap();
+        }
+
+        private bool _extentUpdateDelayed;
+
         public void DumpTocLayers() => GisViewViewModel?.GISViewMapViewModel?.DumpTocLayers();
         #endregion
     }
