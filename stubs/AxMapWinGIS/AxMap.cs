@@ -106,6 +106,7 @@ namespace AxMapWinGIS
         public virtual ComIndexer<int, Labels> DrawingLabels => new ComIndexer<int, Labels>(get_DrawingLabels);
 
         /// <summary>No tiles are served here; nothing is loaded.</summary>
+        public virtual Tiles Tiles { get; } = new Tiles();
         public virtual bool LoadTilesForSnapshot(Extents extents, int width, string key) => true;
 
         /// <summary>Scale as width in map units per (an assumed 0.25 m wide) screen.</summary>

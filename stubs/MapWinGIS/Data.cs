@@ -272,7 +272,12 @@ namespace MapWinGIS
     {
         public bool Visible { get; set; }
         public bool SetProxyAuthentication(string username, string password, string domain) => true;
+        // The stand-in engine fetches no tiles, so its caches stay empty.
+        public double get_CacheSize(CacheType type) => 0;
+        public void ClearCache(CacheType type) { }
     }
+
+    public enum CacheType { cdLocal = 0, cdHard = 1 }
 
     /// <summary>Engine-wide settings: each keeps the value the code sets.</summary>
     public class GlobalSettings

@@ -144,7 +144,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
   public void SetMapControl(WpfMapControl mapControl)
   {
     _mapControl = mapControl;
-    Kernel32.DebugLog("EditViewMapDocumentVM SetMapControl(Id: {0})  mapControl.Handle: {1}", Id, mapControl.Handle);
+    Kernel32.DebugLog("EditViewMapDocumentVM SetMapControl(Id: {0})  mapControl.Handle: {1}", Id, mapControl.MapHandle);
     EditViewTocViewModel.SetMapControl(mapControl);
     if (_gisDb != null)
     {

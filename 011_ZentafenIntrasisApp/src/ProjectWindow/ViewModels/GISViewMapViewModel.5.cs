@@ -742,7 +742,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     _mapControl.OnAfterDraw -= MapControl_OnAfterDraw;
                     _mapControl.OnAfterLayers -= MapControl_OnAfterLayers;
                     _mapControl.TilesLoaded -= MapControl_TilesLoaded;
-                    _mapControl.LayerMoved -= MapControl_LayerMoved;
+                    _mapControl.OnLayerReordered -= MapControl_LayerMoved;
                 }
             }
             catch (Exception)

@@ -237,7 +237,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         _mapControl.OnAfterDraw += MapControl_OnAfterDraw;
                         _mapControl.OnAfterLayers += MapControl_OnAfterLayers;
                         _mapControl.TilesLoaded += MapControl_TilesLoaded;
-                        _mapControl.LayerMoved += MapControl_LayerMoved;
+                        _mapControl.OnLayerReordered += MapControl_LayerMoved;
 
                         // Selectable layers are loaded on a later draw, and only if the saved map
                         // file exists on disk.
