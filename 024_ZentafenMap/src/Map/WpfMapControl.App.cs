@@ -20,6 +20,9 @@ namespace Zentafen.Map.Map
             set { if (Map != null && value?.InternalObject is Extents extents) Map.Extents = extents; }
         }
 
+        /// <summary>While set (a tool's press is active), OnAfterDraw is held back.</summary>
+        public bool IgnoreAfterDrawingEvent { get; set; }
+
         /// <summary>The group layer the table of contents shows the map's layers under.</summary>
         public IGroupLayer LayersGroupLayer { get; set; }
 

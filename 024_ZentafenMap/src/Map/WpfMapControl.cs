@@ -116,7 +116,7 @@ namespace Zentafen.Map.Map
                 OnExtentUpdated?.Invoke(this, new ExtentUpdatedArgs(Map.Extents));
             };
             Map.SelectionChanged += (s, e) => OnSelectionChanged?.Invoke(this, e);
-            Map.AfterDrawing += (s, e) => OnAfterDraw?.Invoke(this, e);
+            Map.AfterDrawing += (s, e) => { if (!IgnoreAfterDrawingEvent) OnAfterDraw?.Invoke(this, e); };
             Map.AfterLayers += (s, e) => OnAfterLayers?.Invoke(this, e);
             Map.TilesLoaded += (s, e) => TilesLoaded?.Invoke(this, e);
             Map.LayerReprojected += (s, e) => { if (e.success) _reprojectedLayers.Add(e.layerHandle); };

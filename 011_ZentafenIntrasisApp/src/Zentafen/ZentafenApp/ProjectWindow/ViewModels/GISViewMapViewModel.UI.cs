@@ -684,7 +684,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             }
         }
 
-        private void MapControl_TilesLoaded(object sender, TilesLoadedEventArgs e)
+        private void MapControl_TilesLoaded(object sender, AxMapWinGIS._DMapEvents_TilesLoadedEvent e)
         {
         }
 
