@@ -18,9 +18,9 @@ namespace Zentafen.IntrasisApp.Engine3D
                 case SceneTool.MeasureCoordinates:
                     return MapTool.MeasureCoordinates;
                 case SceneTool.Navigation:
-                    return MapTool.Navigate;
+                    return MapTool.Navigation;
                 case SceneTool.SelectFeatures:
-                    return MapTool.Select;
+                    return MapTool.SelectFeatures;
                 case SceneTool.SetPivot:
                     return MapTool.SetPivot;
                 case SceneTool.SetObserver:

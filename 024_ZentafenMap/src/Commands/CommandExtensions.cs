@@ -46,5 +46,16 @@ public enum MapTool
     SetPivot,
     SetObserver,
     MeasureCoordinates,
-    MapRotate
+    MapRotate,
+    Measure,
+    AddCircle,
+    AddLine,
+    AddPoint,
+    AddPolygon,
+    ZoomLayout,
+    InteractiveLegend,
+    LayoutMeasure,
+    Undefined,
+    ZoomInByBounds,
+    ZoomOutByBounds
 }

@@ -33,7 +33,7 @@ public static class MapToolExtensions
         {
             case MapTool.ZoomLayout:
             case MapTool.PanLayout:
-            case MapTool.SelectLayout:
+            case MapTool.SelectElementsLayout:
             case MapTool.InteractiveLegend:
             case MapTool.LayoutMeasure:
                 return true;

@@ -176,7 +176,13 @@ public enum DrawLayerType
     Polygon = 5,
     PolygonSelection = 6,
     Label = 7,
-    LabelExtent = 8
+    LabelExtent = 8,
+    Correction = 9,
+    DrawTemp = 10,
+    DrawSnap = 11,
+    NoteLines = 12,
+    NoteLinesSelection = 13,
+    DrewOnSelectionLayer = 14
 }
 
 public enum DriverFilter

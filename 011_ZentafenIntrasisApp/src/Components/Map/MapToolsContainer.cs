@@ -225,8 +225,8 @@ public class MapToolsContainer {
             case MapTool.Identify:         mapToolsContainer.IdentifyTool();          return;
             case MapTool.MeasureLength:     mapToolsContainer.MeasureTool(true);       return;
             case MapTool.MeasureArea:       mapToolsContainer.MeasureTool(false);      return;
-            case MapTool.Select: mapToolsContainer.SelectFeatures(); return;
-            case MapTool.RotateMap: mapToolsContainer.MapRotateTool();  return;
+            case MapTool.SelectFeatures: mapToolsContainer.SelectFeatures(); return;
+            case MapTool.MapRotate: mapToolsContainer.MapRotateTool();  return;
             // None does not clear the tool. In GIS views it re-applies the stored tool to the
             // control and raises MapToolChanged again.
             case MapTool.None:
@@ -240,15 +240,15 @@ public class MapToolsContainer {
         if (mapToolsContainer.SupportsDrawTools) {
             switch (currentTool) {
                 case MapTool.SelectElements:    mapToolsContainer.SelectElementsTool(); return;
-                case MapTool.NewMarkerTool:     mapToolsContainer.NewMarkerTool();    return;
-                case MapTool.NewLineTool:       mapToolsContainer.NewLineTool();    return;
-                case MapTool.NewFreehandLineTool: mapToolsContainer.NewFreehandLineTool(); return;
-                case MapTool.NewRectangeTool:   mapToolsContainer.NewRectangleTool(); return;
-                case MapTool.NewPolygonTool:    mapToolsContainer.NewPolygonTool(); return;
-                case MapTool.NewCircleTool:     mapToolsContainer.NewCircleTool();  return;
-                case MapTool.NewEllipseTool:     mapToolsContainer.NewEllipseTool();  return;
-                case MapTool.NewTextTool:       mapToolsContainer.NewTextTool();    return;
-                case MapTool.RotateElementTool: mapToolsContainer.RotateElementTool(); return;
+                case MapTool.NewMarker:     mapToolsContainer.NewMarkerTool();    return;
+                case MapTool.NewLine:       mapToolsContainer.NewLineTool();    return;
+                case MapTool.NewFreehandLine: mapToolsContainer.NewFreehandLineTool(); return;
+                case MapTool.NewRectangle:   mapToolsContainer.NewRectangleTool(); return;
+                case MapTool.NewPolygon:    mapToolsContainer.NewPolygonTool(); return;
+                case MapTool.NewCircle:     mapToolsContainer.NewCircleTool();  return;
+                case MapTool.NewEllipse:     mapToolsContainer.NewEllipseTool();  return;
+                case MapTool.NewText:       mapToolsContainer.NewTextTool();    return;
+                case MapTool.RotateElement: mapToolsContainer.RotateElementTool(); return;
             }
         }
 
@@ -327,14 +327,14 @@ public class MapToolsContainer {
 
     private void NewMarkerTool() {
         if (_mapViewModel is LayoutViewModel) {
-            _currentTool = MapTool.NewMarkerTool;
+            _currentTool = MapTool.NewMarker;
             _currentToolBase?.Deactivate();
             MapToolChanged?.Invoke(this, _currentTool);
         } else {
             if (_currentToolBase is NewMarkerTool newMarkerTool) {
                 newMarkerTool.Activate();
             } else {
-                _currentTool = MapTool.NewMarkerTool;
+                _currentTool = MapTool.NewMarker;
                 _mapControl.StoreSelectable();
                 _mapControl.SetupDrawLayers();
                 _currentToolBase?.Deactivate();
@@ -346,14 +346,14 @@ public class MapToolsContainer {
 
     private void NewLineTool() {
         if (_mapViewModel is LayoutViewModel) {
-            _currentTool = MapTool.NewLineTool;
+            _currentTool = MapTool.NewLine;
             _currentToolBase?.Deactivate();
             MapToolChanged?.Invoke(this, _currentTool);
         } else {
             if (_currentToolBase is NewLineTool newLineTool) {
                 newLineTool.Activate();
             } else {
-                _currentTool = MapTool.NewLineTool;
+                _currentTool = MapTool.NewLine;
                 _mapControl.StoreSelectable();
                 _mapControl.SetupDrawLayers();
                 _currentToolBase?.Deactivate();
@@ -365,14 +365,14 @@ public class MapToolsContainer {
 
     private void NewFreehandLineTool() {
         if (_mapViewModel is LayoutViewModel) {
-            _currentTool = MapTool.NewFreehandLineTool;
+            _currentTool = MapTool.NewFreehandLine;
             _currentToolBase?.Deactivate();
             MapToolChanged?.Invoke(this, _currentTool);
         } else {
             if (_currentToolBase is NewFreehandLineTool newFreehandLineTool) {
                 newFreehandLineTool.Activate();
             } else {
-                _currentTool = MapTool.NewFreehandLineTool;
+                _currentTool = MapTool.NewFreehandLine;
                 _mapControl.StoreSelectable();
                 _mapControl.SetupDrawLayers();
                 _currentToolBase?.Deactivate();
@@ -384,14 +384,14 @@ public class MapToolsContainer {
 
     private void NewRectangleTool() {
         if (_mapViewModel is LayoutViewModel) {
-            _currentTool = MapTool.NewRectangeTool;
+            _currentTool = MapTool.NewRectangle;
             _currentToolBase?.Deactivate();
             MapToolChanged?.Invoke(this, _currentTool);
         } else {
             if (_currentToolBase is NewRectangleTool newRectangleTool) {
                 newRectangleTool.Activate();
             } else {
-                _currentTool = MapTool.NewRectangeTool;
+                _currentTool = MapTool.NewRectangle;
                 _mapControl.StoreSelectable();
                 _mapControl.SetupDrawLayers();
                 _currentToolBase?.Deactivate();
@@ -403,14 +403,14 @@ public class MapToolsContainer {
 
     private void NewPolygonTool() {
         if (_mapViewModel is LayoutViewModel) {
-            _currentTool = MapTool.NewPolygonTool;
+            _currentTool = MapTool.NewPolygon;
             _currentToolBase?.Deactivate();
             MapToolChanged?.Invoke(this, _currentTool);
         } else {
             if (_currentToolBase is NewPolygonTool newPolygonTool) {
                 newPolygonTool.Activate();
             } else {
-                _currentTool = MapTool.NewPolygonTool;
+                _currentTool = MapTool.NewPolygon;
                 _mapControl.StoreSelectable();
                 _mapControl.SetupDrawLayers();
                 _currentToolBase?.Deactivate();
@@ -422,13 +422,13 @@ public class MapToolsContainer {
 
     private void NewCircleTool() {
         if (_mapViewModel is LayoutViewModel) {
-            _currentTool = MapTool.NewCircleTool;
+            _currentTool = MapTool.NewCircle;
             MapToolChanged?.Invoke(this, _currentTool);
         } else {
             if (_currentToolBase is NewCircleTool newCircleTool) {
                 newCircleTool.Activate();
             } else {
-                _currentTool = MapTool.NewCircleTool;
+                _currentTool = MapTool.NewCircle;
                 _mapControl.StoreSelectable();
                 _mapControl.SetupDrawLayers();
                 _currentToolBase?.Deactivate();
@@ -440,13 +440,13 @@ public class MapToolsContainer {
 
     private void NewEllipseTool() {
         if (_mapViewModel is LayoutViewModel) {
-            _currentTool = MapTool.NewEllipseTool;
+            _currentTool = MapTool.NewEllipse;
             MapToolChanged?.Invoke(this, _currentTool);
         } else {
             if (_currentToolBase is NewEllipseTool newEllipseTool) {
                 newEllipseTool.Activate();
             } else {
-                _currentTool = MapTool.NewEllipseTool;
+                _currentTool = MapTool.NewEllipse;
                 _mapControl.StoreSelectable();
                 _mapControl.SetupDrawLayers();
                 _currentToolBase?.Deactivate();
@@ -458,14 +458,14 @@ public class MapToolsContainer {
 
     private void NewTextTool() {
         if (_mapViewModel is LayoutViewModel) {
-            _currentTool = MapTool.NewTextTool;
+            _currentTool = MapTool.NewText;
             _currentToolBase?.Deactivate();
             MapToolChanged?.Invoke(this, _currentTool);
         } else {
             if (_currentToolBase is NewTextTool newTextTool) {
                 newTextTool.Activate();
             } else {
-                _currentTool = MapTool.NewTextTool;
+                _currentTool = MapTool.NewText;
                 _mapControl.StoreSelectable();
                 _mapControl.SetupDrawLayers();
                 _currentToolBase?.Deactivate();
@@ -477,14 +477,14 @@ public class MapToolsContainer {
 
     private void RotateElementTool() {
         if(_mapViewModel is LayoutViewModel) {
-            _currentTool = MapTool.RotateElementTool;
+            _currentTool = MapTool.RotateElement;
             _currentToolBase?.Deactivate();
             MapToolChanged?.Invoke(this, _currentTool);
         } else {
             if (_currentToolBase is RotateElementTool rotateElementTool) {
                 rotateElementTool.Activate();
             } else {
-                _currentTool = MapTool.RotateElementTool;
+                _currentTool = MapTool.RotateElement;
                 _mapControl.StoreSelectable();
                 _mapControl.SetupDrawLayers();
                 _currentToolBase?.Deactivate();
@@ -618,7 +618,7 @@ public class MapToolsContainer {
     /// Only records the tool. No control, cursor or event is updated.
     /// </summary>
     public  void MapRotateTool() {
-        _currentTool = MapTool.RotateMap;
+        _currentTool = MapTool.MapRotate;
     }
 
     public void ZoomToSelection() {
@@ -637,7 +637,7 @@ public class MapToolsContainer {
         }
         // A full-extent zoom is a one-shot action, so an active tool is kept and the action is
         // recorded only when no tool was set. The event is raised in both cases.
-        if (_currentTool == MapTool.None) { _currentTool = MapTool.ZoomFullExtent; }
+        if (_currentTool == MapTool.None) { _currentTool = MapTool.FullExtent; }
         MapToolChanged?.Invoke(this, _currentTool);
         RefreshLayout();
     }
@@ -715,7 +715,7 @@ public class MapToolsContainer {
 
     public  void SelectFeatures() {
         DeactivateCurrentTool();
-        _currentTool = MapTool.Select;
+        _currentTool = MapTool.SelectFeatures;
         if (_mapControl?.Map != null) {
             UpdateCursor();
             MapToolChanged?.Invoke(this, _currentTool);
@@ -849,7 +849,7 @@ public class MapToolsContainer {
                 _mapControl.Map.CursorMode = tkCursorMode.cmMeasure;
                 _mapControl.Map.MapCursor = tkCursor.crsrCross;
                 break;
-            case MapTool.Select:
+            case MapTool.SelectFeatures:
                 _mapControl.Map.CursorMode = tkCursorMode.cmSelection;
                 _mapControl.Map.MapCursor = tkCursor.crsrArrow;
                 break;

@@ -137,7 +137,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                     Zentafen.UIBase.Dialogs.Service.DialogService.Instance.ShowMessageBox(this, Zentafen.Translations.Strings.WrongTargetLayerForTool,
                         Zentafen.Translations.Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Information);
                     _mapControl.CurrentTool.Deactivate();
-                    _mapControl.SetMapTool(MapTool.Unknown);
+                    _mapControl.SetMapTool(MapTool.Undefined);
                 }
             }
 

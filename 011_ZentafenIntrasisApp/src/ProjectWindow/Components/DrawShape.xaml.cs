@@ -40,7 +40,7 @@ public partial class DrawShape : UserControl
             // This range check relies on the enum order: every tool from the point tool through
             // the text tool gets the cross cursor. Inserting a non-drawing value inside that range
             // would give it the cross cursor too.
-            case >= Map.Commands.MapTool.IngresarPuntoGis and <= Map.Commands.MapTool.IngresarTextoGis:
+            case >= Map.Commands.MapTool.NewMarker and <= Map.Commands.MapTool.NewText:
                 Mouse.OverrideCursor = _crossCursor;
                 break;
         }
@@ -67,34 +67,34 @@ public partial class DrawShape : UserControl
     {
         switch (_vm.LayoutViewModel.MapToolsContainer.CurrentMapTool)
         {
-            case Map.Commands.MapTool.IngresarPuntoGis:
+            case Map.Commands.MapTool.NewMarker:
                 AddMarker(sender, e);
                 break;
-            case Map.Commands.MapTool.IngresarLineaGis:
+            case Map.Commands.MapTool.NewLine:
                 _vm.PolylineIsVisible = true;
                 DrawPolygonAndPolyline(sender, e);
                 break;
-            case Map.Commands.MapTool.IngresarLineaManoAlzadaGis:
+            case Map.Commands.MapTool.NewFreehandLine:
                 _vm.FreehandLineIsVisible = true;
                 DrawFreehandLine(sender, e);
                 break;
-            case Map.Commands.MapTool.IngresarPoligonoGis:
+            case Map.Commands.MapTool.NewPolygon:
                 _vm.PolygonIsVisible = true;
                 DrawPolygonAndPolyline(sender, e);
                 break;
-            case Map.Commands.MapTool.IngresarCirculoGis:
+            case Map.Commands.MapTool.NewCircle:
                 _vm.CircleIsVisible = true;
                 DrawCircle(sender, e);
                 break;
-            case Map.Commands.MapTool.IngresarEliopseGis:
+            case Map.Commands.MapTool.NewEllipse:
                 _vm.EllipseIsVisible = true;
                 DrawEllipse(sender, e);
                 break;
-            case Map.Commands.MapTool.IngresarRectanguloGis:
+            case Map.Commands.MapTool.NewRectangle:
                 _vm.RectangleIsVisible = true;
                 DrawRectangle(sender, e);
                 break;
-            case Map.Commands.MapTool.IngresarTextoGis:
+            case Map.Commands.MapTool.NewText:
                 AddText(sender, e);
                 break;
         }
@@ -104,9 +104,9 @@ public partial class DrawShape : UserControl
     {
         // Line, polygon, text and point tools finish on mouse down or on right click. For them a
         // left release must not end the shape or open the menu.
-        if (_vm.LayoutViewModel.MapToolsContainer.CurrentMapTool is Map.Commands.MapTool.IngresarLineaGis
-            or Map.Commands.MapTool.IngresarPoligonoGis or Map.Commands.MapTool.IngresarTextoGis
-            or Map.Commands.MapTool.IngresarPuntoGis)
+        if (_vm.LayoutViewModel.MapToolsContainer.CurrentMapTool is Map.Commands.MapTool.NewLine
+            or Map.Commands.MapTool.NewPolygon or Map.Commands.MapTool.NewText
+            or Map.Commands.MapTool.NewMarker)
         {
             return;
         }
@@ -125,16 +125,16 @@ public partial class DrawShape : UserControl
         // be removed on every release.
         switch (_vm.LayoutViewModel.MapToolsContainer.CurrentMapTool)
         {
-            case Map.Commands.MapTool.IngresarLineaManoAlzadaGis:
+            case Map.Commands.MapTool.NewFreehandLine:
                 MouseMove -= DrawFreehandLine;
                 break;
-            case Map.Commands.MapTool.IngresarRectanguloGis:
+            case Map.Commands.MapTool.NewRectangle:
                 MouseMove -= DrawRectangle;
                 break;
-            case Map.Commands.MapTool.IngresarCirculoGis:
+            case Map.Commands.MapTool.NewCircle:
                 MouseMove -= DrawCircle;
                 break;
-            case Map.Commands.MapTool.IngresarEliopseGis:
+            case Map.Commands.MapTool.NewEllipse:
                 MouseMove -= DrawEllipse;
                 break;
         }
@@ -144,8 +144,8 @@ public partial class DrawShape : UserControl
     {
         switch (_vm.LayoutViewModel.MapToolsContainer.CurrentMapTool)
         {
-            case Map.Commands.MapTool.IngresarLineaGis:
-            case Map.Commands.MapTool.IngresarPoligonoGis:
+            case Map.Commands.MapTool.NewLine:
+            case Map.Commands.MapTool.NewPolygon:
                 // A right click ends a line or polygon. It raises StopMouseMoveEvent and removes
                 // the rubber-band handler added on each left click.
                 _vm.StopMouseMoveEvent = true;
@@ -156,7 +156,7 @@ public partial class DrawShape : UserControl
         // The context menu opens for every tool except the point tool, including when no draw tool
         // is active.
         _vm.ContextMenuIsOpen =
-            _vm.LayoutViewModel.MapToolsContainer.CurrentMapTool != Map.Commands.MapTool.IngresarPuntoGis;
+            _vm.LayoutViewModel.MapToolsContainer.CurrentMapTool != Map.Commands.MapTool.NewMarker;
     }
 
     #endregion

@@ -157,12 +157,12 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
         }
 
         /// <summary>
-        /// Tools from IdentifyLayerElement through Text in the container own the cursor, so nothing
+        /// Tools from NewMarker through NewText in the container own the cursor, so nothing
         /// is set for them. Tools not listed in the switch leave the current override unchanged.
         /// </summary>
         private void SetCursor(MapTool mapTool)
         {
-            if (_vm.MapToolsContainer.CurrentMapTool is >= MapTool.IdentifyLayerElement and <= MapTool.Text)
+            if (_vm.MapToolsContainer.CurrentMapTool is >= MapTool.NewMarker and <= MapTool.NewText)
             {
                 return;
             }
@@ -178,7 +178,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
                 case MapTool.Pan:
                     Mouse.OverrideCursor = _panCursor;
                     break;
-                case MapTool.Rotate:
+                case MapTool.RotateElement:
                     Mouse.OverrideCursor = _rotateCursor;
                     break;
             }
@@ -204,7 +204,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
                 _vm.LayoutToolbarViewModel.CurrentMapTool = mapTool;
             }
 
-            if (_vm.MapToolsContainer.CurrentMapTool is >= MapTool.IdentifyLayerElement and <= MapTool.Text)
+            if (_vm.MapToolsContainer.CurrentMapTool is >= MapTool.NewMarker and <= MapTool.NewText)
             {
                 return;
             }
@@ -238,7 +238,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
                 }
             }
 
-            if (_vm.LayoutToolbarViewModel.CurrentMapTool == MapTool.Rotate)
+            if (_vm.LayoutToolbarViewModel.CurrentMapTool == MapTool.RotateElement)
             {
                 BaseLayoutElementModel baseLayoutElementModel = _vm.LayoutElements.FirstOrDefault(le => le.ControlIsSelected);
                 if (baseLayoutElementModel == null)
@@ -272,7 +272,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
             }
 
             var currentMapToolNone = _vm.LayoutToolbarViewModel.CurrentMapTool;
-            if (currentMapToolNone.Equals(MapTool.None) && _vm.MapToolsContainer.IsCurrentTool(MapTool.Text))
+            if (currentMapToolNone.Equals(MapTool.None) && _vm.MapToolsContainer.IsCurrentTool(MapTool.NewText))
             {
                 var text = new TextElementViewModel(_vm, _vm.LayoutToolbarViewModel);
 
@@ -287,7 +287,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
 
         private void Layout_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            if (_vm.LayoutToolbarViewModel.CurrentMapTool == MapTool.Rotate)
+            if (_vm.LayoutToolbarViewModel.CurrentMapTool == MapTool.RotateElement)
             {
                 if (_vm.RotateElementTool.LayoutElement == null)
                 {
@@ -303,7 +303,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
 
         private void Layout_MouseMove(object sender, MouseEventArgs e)
         {
-            if (_vm.LayoutToolbarViewModel.CurrentMapTool == MapTool.Rotate)
+            if (_vm.LayoutToolbarViewModel.CurrentMapTool == MapTool.RotateElement)
             {
                 if (_vm.RotateElementTool.LayoutElement == null)
                 {
@@ -328,11 +328,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
         }
 
         /// <summary>
-        /// Mouse-up under an IdentifyLayerElement through Text tool skips the drag cleanup.
+        /// Mouse-up under a NewMarker through NewText tool skips the drag cleanup.
         /// </summary>
         private void StopMouseMoveEvents(object sender, MouseButtonEventArgs e)
         {
-            if (_vm.MapToolsContainer.CurrentMapTool is >= MapTool.IdentifyLayerElement and <= MapTool.Text)
+            if (_vm.MapToolsContainer.CurrentMapTool is >= MapTool.NewMarker and <= MapTool.NewText)
             {
                     return;
             }

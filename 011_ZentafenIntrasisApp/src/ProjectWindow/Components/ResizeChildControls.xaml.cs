@@ -179,7 +179,7 @@ public partial class ResizeChildControls : UserControl
             return;
         }
         // Selecting and dragging the outline happen only with the arrow layout tool.
-        if (_vm!.LayoutToolbarViewModel.CurrentMapTool == MapTool.ArrowLayout)
+        if (_vm!.LayoutToolbarViewModel.CurrentMapTool == MapTool.SelectElements)
         {
             _vm.ControlIsSelected = true;
             _vm.MoveOutline(sender, e);
@@ -245,7 +245,7 @@ public partial class ResizeChildControls : UserControl
     /// </summary>
     private void ThumbTopLeft_OnMouseEnter(object sender, MouseEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -258,7 +258,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbTopLeft_OnMouseLeave(object sender, MouseEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -268,7 +268,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbTopRight_OnMouseEnter(object sender, MouseEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -278,7 +278,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbTopRight_OnMouseLeave(object sender, MouseEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -288,7 +288,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbBotLeft_OnMouseEnter(object sender, MouseEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -298,7 +298,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbBotLeft_OnMouseLeave(object sender, MouseEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -308,7 +308,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbBotRight_OnMouseEnter(object sender, MouseEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -318,7 +318,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbBotRight_OnMouseLeave(object sender, MouseEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -338,7 +338,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbTopLeft_OnDragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -363,7 +363,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbTopRight_OnDragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -386,7 +386,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbBotLeft_OnDragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -409,7 +409,7 @@ public partial class ResizeChildControls : UserControl
 
     private void ThumbBotRight_OnDragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }
@@ -432,7 +432,7 @@ public partial class ResizeChildControls : UserControl
     /// </summary>
     private void Outline_OnMouseEnter(object sender, MouseEventArgs e)
     {
-        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.ArrowLayout))
+        if (!_vm!.LayoutToolbarViewModel.CurrentMapTool.Equals(MapTool.SelectElements))
         {
             return;
         }

@@ -310,7 +310,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             MapTool currentMapTool = LayoutViewModel.MapToolsContainer.CurrentMapTool;
             switch (currentMapTool)
             {
-                case MapTool.DrawPolyline:
+                case MapTool.NewLine:
                 {
                     PolylineElementViewModel polylineElementViewModel = new PolylineElementViewModel(LayoutViewModel, LayoutViewModel.LayoutToolbarViewModel);
                     // This derives ShapeWidth and ShapeHeight from the points, so it must run
@@ -326,7 +326,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     PolylineIsVisible = false;
                     break;
                 }
-                case MapTool.DrawFreeHand:
+                case MapTool.NewFreehandLine:
                 {
                     FreehandLineElementViewModel freehandLineElementViewModel = new FreehandLineElementViewModel(LayoutViewModel, LayoutViewModel.LayoutToolbarViewModel);
                     SetPolygonViewModelFromShapePoints(freehandLineElementViewModel);
@@ -340,7 +340,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     FreehandLineIsVisible = false;
                     break;
                 }
-                case MapTool.DrawPolygon:
+                case MapTool.NewPolygon:
                 {
                     PolygonElementViewModel polygonElementViewModel = new PolygonElementViewModel(LayoutViewModel, LayoutViewModel.LayoutToolbarViewModel);
                     SetPolygonViewModelFromShapePoints(polygonElementViewModel);
@@ -354,7 +354,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     PolygonIsVisible = false;
                     break;
                 }
-                case MapTool.DrawCircle:
+                case MapTool.NewCircle:
                 {
                     CircleElementViewModel circleElementViewModel = new CircleElementViewModel(LayoutViewModel, LayoutViewModel.LayoutToolbarViewModel);
                     // tm is always the origin, so these four points are just the corners of the
@@ -381,7 +381,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     CircleIsVisible = false;
                     break;
                 }
-                case MapTool.DrawEllipse:
+                case MapTool.NewEllipse:
                 {
                     EllipseElementViewModel ellipseElementViewModel = new EllipseElementViewModel(LayoutViewModel, LayoutViewModel.LayoutToolbarViewModel);
                     SetEllipseViewModelFromShapes(ellipseElementViewModel);
@@ -396,7 +396,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     EllipseIsVisible = false;
                     break;
                 }
-                case MapTool.DrawRectangle:
+                case MapTool.NewRectangle:
                 {
                     RectangleElementViewModel rectangleElementViewModel = new RectangleElementViewModel(LayoutViewModel, LayoutViewModel.LayoutToolbarViewModel);
                     SetPolygonViewModelFromShapes(rectangleElementViewModel);

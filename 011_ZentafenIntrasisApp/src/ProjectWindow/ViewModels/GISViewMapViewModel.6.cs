@@ -222,7 +222,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
 
             // Only the Editing draw layer has a drawing-label set; for other layers labels is null
             // and only shapes are deleted.
-            MapWinGIS.Labels? labels = fLayer.ToDrawLayerType() == DrawLayerType.Editing ? MapControl.Map.DrawingLabels[MapControl.GetTextDrawingLayerHandle()] : null;
+            MapWinGIS.Labels? labels = fLayer.ToDrawLayerType() == DrawLayerType.Label ? MapControl.Map.DrawingLabels[MapControl.GetTextDrawingLayerHandle()] : null;
 
             if (labels == null)
             {
@@ -333,11 +333,11 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
 
 
         // See if the new shapes was in progress.
-        GetDrawLayer(DrawLayerType.Graphic)?.Shapefile?.EditClear();
+        GetDrawLayer(DrawLayerType.Point)?.Shapefile?.EditClear();
 
-        GetDrawLayer(DrawLayerType.DigitizedLine)?.Shapefile?.EditClear();
+        GetDrawLayer(DrawLayerType.Polyline)?.Shapefile?.EditClear();
 
-        GetDrawLayer(DrawLayerType.DigitizedPolygon)?.Shapefile?.EditClear();
+        GetDrawLayer(DrawLayerType.Polygon)?.Shapefile?.EditClear();
         
 
         MapToolsContainer.DeleteButtonClick();

@@ -142,7 +142,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 DrawLayerType drawLayerType = this._mapControl.IsDrawLayer(featureLayer);
                 // Layers that are not drawing layers are ignored, and label drawings are only
                 // logged.
-                if (drawLayerType == DrawLayerType.None)
+                if (drawLayerType == DrawLayerType.NotSet)
                     return;
                 if (drawLayerType == DrawLayerType.Label)
                 {
@@ -160,11 +160,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             // For text drawings the selected shape's first attribute field holds
                             // the label index, not the shape index; other drawings use the shape
                             // index directly.
-                            num = drawLayerType != DrawLayerType.Text ? index : Convert.ToInt32(featureLayer.Shapefile.CellValue[0, index]);
+                            num = drawLayerType != DrawLayerType.Label ? index : Convert.ToInt32(featureLayer.Shapefile.CellValue[0, index]);
                             break;
                         }
                     }
-                    if (drawLayerType == DrawLayerType.Text)
+                    if (drawLayerType == DrawLayerType.Label)
                     {
                         int textDrawingLayerHandle = this._mapControl.GetTextDrawingLayerHandle();
                         MapWinGIS.Labels drawingLabels = this._mapControl.Map.get_DrawingLabels(textDrawingLayerHandle);

@@ -785,7 +785,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 switch (type)
                 {
                     case DrawLayerType.Point:
-                    case DrawLayerType.Line:
+                    case DrawLayerType.Polyline:
                     case DrawLayerType.Polygon:
                     {
                         var fromLayer = fromDrawLayers[type];
@@ -800,7 +800,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         break;
                     }
 
-                    case DrawLayerType.Text:
+                    case DrawLayerType.Label:
                     {
                         var gisTextDrawingLayer = gisMapControl.GetTextDrawingLayerHandle();
                         var fromLabels = gisMapControl.Map.get_DrawingLabels(gisTextDrawingLayer);

@@ -17,7 +17,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         
 
         public const int PointSearchDistance = 8;
-        protected readonly DrawLayerType[] DrawLayerTypes = { DrawLayerType.Draw, DrawLayerType.Correction, DrawLayerType.DrawTemp, DrawLayerType.DrawSnap};
+        protected readonly DrawLayerType[] DrawLayerTypes = { DrawLayerType.Point, DrawLayerType.Correction, DrawLayerType.DrawTemp, DrawLayerType.DrawSnap};
 
         #region Constructor
 

@@ -48,7 +48,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         public override void Activate()
         {
             // Circles are stored on the same draw layer as ellipses.
-            _featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.EllipseLayer);
+            _featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Polygon);
 
             MapControl.Map.CursorMode = tkCursorMode.cmNone;
             MapControl.Map.MapCursor = tkCursor.crsrCross;

@@ -51,7 +51,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         // Activate the tool.
         public override void Activate()
         {
-            _featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.EllipseLayer);
+            _featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Polygon);
 
             MapControl.Map.CursorMode = tkCursorMode.cmNone;
             MapControl.Map.MapCursor = tkCursor.crsrCross;

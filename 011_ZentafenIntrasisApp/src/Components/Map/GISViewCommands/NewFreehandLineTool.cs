@@ -121,7 +121,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
          // Activate the tool.
         public override void Activate()
         {
-            _featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.FreeHandLineLayer);
+            _featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Polyline);
             MapControl.Map.CursorMode = tkCursorMode.cmNone;
             MapControl.Map.MapCursor = tkCursor.crsrCross;
             MapControl.Map.SendMouseDown = true;

@@ -125,7 +125,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
         public override void Activate()
         {
-            _featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.LocalFeatureDrawLayer);
+            _featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Polyline);
             // Map_MouseUpEvent to set a vertex.
             // Map_MouseMove to create rubber band line
             // Map_DblCick to create an Item.

@@ -87,7 +87,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
         public override void Activate()
         {
-            _featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Feature);
+            _featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Point);
             Map.CursorMode = MapWinGIS.tkCursorMode.cmNone;
             Map.MapCursor = MapWinGIS.tkCursor.crsrCross;
             Map.SendMouseDown = true;

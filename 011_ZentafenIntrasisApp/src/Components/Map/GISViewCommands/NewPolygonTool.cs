@@ -127,7 +127,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
 		public override void Activate()
 		{
-			_featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.LocalArea);
+			_featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Polygon);
 
 			Map.CursorMode = MapWinGIS.tkCursorMode.cmAddShape;
 			this.SetCursor(CursorType.Crosshair);

@@ -147,7 +147,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
 		public override void Activate()
 		{
-			_featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.LocalArea);
+			_featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Polygon);
 
 			Map.CursorMode = MapWinGIS.tkCursorMode.cmNone;
 			this.SetCursor(CursorType.Crosshair);

@@ -441,9 +441,9 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             // Maps each draw layer to its selection layer. The label-extent layer maps to itself.
             _selectionLayers = new SortedList<DrawLayerType, IFeatureLayer>()
             {
-                {DrawLayerType.Draw, _mapViewModel.GetDrawLayer(DrawLayerType.DrawSelection)},
-                {DrawLayerType.DrawPolyline, _mapViewModel.GetDrawLayer(DrawLayerType.DrawPolylineSelection) },
-                {DrawLayerType.DrawPolygon, _mapViewModel.GetDrawLayer(DrawLayerType.DrawPolygonSelection) },
+                {DrawLayerType.Point, _mapViewModel.GetDrawLayer(DrawLayerType.PointSelection)},
+                {DrawLayerType.Polyline, _mapViewModel.GetDrawLayer(DrawLayerType.PolylineSelection) },
+                {DrawLayerType.Polygon, _mapViewModel.GetDrawLayer(DrawLayerType.PolygonSelection) },
                 { DrawLayerType.LabelExtent, _mapViewModel.GetDrawLayer(DrawLayerType.LabelExtent ) }
             };
 
@@ -488,13 +488,13 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                     switch (_activeLayer.GeoObjectType)
                     {
                         case GeoObjectType.Bb:
-                            _selectionLayer = _mapViewModel.GetDrawLayer(DrawLayerType.DrawSelection);
+                            _selectionLayer = _mapViewModel.GetDrawLayer(DrawLayerType.PointSelection);
                             break;
                         case GeoObjectType.Spr:
-                            _selectionLayer = _mapViewModel.GetDrawLayer(DrawLayerType.DrawPolylineSelection);
+                            _selectionLayer = _mapViewModel.GetDrawLayer(DrawLayerType.PolylineSelection);
                             break;
                         case GeoObjectType.Bbb:
-                            _selectionLayer = _mapViewModel.GetDrawLayer(DrawLayerType.DrawPolygonSelection);
+                            _selectionLayer = _mapViewModel.GetDrawLayer(DrawLayerType.PolygonSelection);
                             break;
                         default:
                             break;

@@ -25,11 +25,11 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
         public void RotateElements(float angle)
         {
-            IFeatureLayer? featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.DrawPolyline);
+            IFeatureLayer? featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Polyline);
 
             RotateElements(angle, featureLayer);
 
-            featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.DrawPolygon);
+            featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Polygon);
 
             RotateElements(angle, featureLayer);
 

@@ -133,9 +133,9 @@ public class SelectElementsTool : DrawToolBase
                     IFeatureLayer? layer = _selectionLayers[drawLayerType];
 
                     var baseDrawLayerType = drawLayerType.FromSelectionType();
-                    IFeatureLayer? baseLayer = baseDrawLayerType != DrawLayerType.DrawingLabels ? _layers[baseDrawLayerType] : null;
+                    IFeatureLayer? baseLayer = baseDrawLayerType != DrawLayerType.Label ? _layers[baseDrawLayerType] : null;
 
-                    var labels = baseDrawLayerType == DrawLayerType.DrawingLabels ?
+                    var labels = baseDrawLayerType == DrawLayerType.Label ?
                         _mapViewModel.MapControl!.Map.get_DrawingLabels(MapControl.GetTextDrawingLayerHandle()) : null;
                     if (labels != null)
                     {
@@ -267,7 +267,7 @@ public class SelectElementsTool : DrawToolBase
 
                 // Shape selection layers are emptied and refilled with copies of the hits below;
                 // the label layer is not emptied because it is a base layer itself.
-                if (drawLayerType != DrawLayerType.LabelSelection)
+                if (drawLayerType != DrawLayerType.LabelExtent)
                 {
                     selectionLayer.Shapefile!.EditClear();
                 }
@@ -282,7 +282,7 @@ public class SelectElementsTool : DrawToolBase
                     shp.SelectNone();
                 }
 
-                if (drawLayerType == DrawLayerType.LabelSelection)
+                if (drawLayerType == DrawLayerType.LabelExtent)
                 {
                     Kernel32.DebugLog(bBox.ToShape().ToGeometry(3006, false).ToText());
                     int textLayerHandle = MapControl.GetTextDrawingLayerHandle();
@@ -298,13 +298,13 @@ public class SelectElementsTool : DrawToolBase
                     continue;
                 }
                 Kernel32.DebugLog($"SelectByExtent() drawLayerType: {drawLayerType} results: {((int[])results).Length}");
-                var labels = drawLayerType == DrawLayerType.LabelSelection ?
+                var labels = drawLayerType == DrawLayerType.LabelExtent ?
                     _mapViewModel.MapControl!.Map.get_DrawingLabels(MapControl.GetTextDrawingLayerHandle()) : null;
 
                 _slSelectedItems.Add(drawLayerType, new List<DrawSelectionObject>());
                 if (results is int[] arrResults)
                 {
-                    if (drawLayerType == DrawLayerType.LabelSelection)
+                    if (drawLayerType == DrawLayerType.LabelExtent)
                     {
                         List<int> fids = new List<int>();
                         foreach (var shpIdx in arrResults)
@@ -496,10 +496,10 @@ public class SelectElementsTool : DrawToolBase
         _selectionLayers = new SortedList<DrawLayerType, IFeatureLayer?>
         {
             // We cannot select from RecordsPoints.
-            { DrawLayerType.RecordPolyline, _mapViewModel.GetDrawLayer(DrawLayerType.RecordPolylineSelection) },
+            { DrawLayerType.Polyline, _mapViewModel.GetDrawLayer(DrawLayerType.PolylineSelection) },
             { DrawLayerType.NoteLines, _mapViewModel.GetDrawLayer(DrawLayerType.NoteLinesSelection) },
-            { DrawLayerType.RecordPolygon, _mapViewModel.GetDrawLayer(DrawLayerType.RecordPolygonSelection) },
-            { DrawLayerType.LabelSelection, _mapViewModel.GetDrawLayer(DrawLayerType.LabelSelection) }
+            { DrawLayerType.Polygon, _mapViewModel.GetDrawLayer(DrawLayerType.PolygonSelection) },
+            { DrawLayerType.LabelExtent, _mapViewModel.GetDrawLayer(DrawLayerType.LabelExtent) }
         };
 
         // Built-in pan and zoom are turned off so the tool's own mouse handlers get drags;

@@ -705,7 +705,7 @@ public class LayerPropertiesLabelsTabViewModel : BaseViewModel
             // Draw layers are set up before the lookup. If there is still no Labels layer, nothing
             // is converted.
             _featureLayer.MapControl.SetupDrawLayers();
-            if (!_featureLayer.MapControl.GetDrawLayers().TryGetValue(DrawLayerType.Labels, out var ftExtLayer))
+            if (!_featureLayer.MapControl.GetDrawLayers().TryGetValue(DrawLayerType.Label, out var ftExtLayer))
                 return;
 
             // Taken before any labels are added, so the final log line can report how many labels

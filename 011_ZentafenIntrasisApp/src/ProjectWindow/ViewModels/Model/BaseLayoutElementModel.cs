@@ -170,7 +170,7 @@ public class BaseLayoutElementModel : BaseViewModel
     }
     private void LayoutToolbarViewModel_PropertyChanged(object? sender, PropertyChangedEventArgs e)
     {
-        if (LayoutToolbarViewModel.CurrentMapTool == MapTool.SelectTool)
+        if (LayoutToolbarViewModel.CurrentMapTool == MapTool.SelectElements)
         {
             SelectElementsLayoutIsActive = true;
         }

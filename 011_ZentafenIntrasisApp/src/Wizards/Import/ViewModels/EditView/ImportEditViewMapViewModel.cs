@@ -78,7 +78,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             // The parameter must be a MapTool. The tool is switched on only when the parameter is
             // MeasureTool.
             MeasureCommand = new RelayCommand(
-                p => MapToolsContainer.MeasureTool((MapTool) p == MapTool.MeasureTool));
+                p => MapToolsContainer.MeasureTool((MapTool) p == MapTool.MeasureLength));
 
             MapScaleEnterCommand = new RelayCommand(MapScaleEnterAction);
 

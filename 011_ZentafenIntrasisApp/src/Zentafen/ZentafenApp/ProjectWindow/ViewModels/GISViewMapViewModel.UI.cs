@@ -446,7 +446,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 {
                     int handle = MapControl.GetTextDrawingLayerHandle();
                     MapWinGIS.Labels labels = MapControl.Map.get_DrawingLabels(handle);
-                    IFeatureLayer textLayer = _mapControl.GetDrawLayer(DrawLayerType.Text);
+                    IFeatureLayer textLayer = _mapControl.GetDrawLayer(DrawLayerType.Label);
                     if (labels == null)
                     {
                         Kernel32.DebugLog($"LoadDrawLayers() get_DrawingLabels({handle}) returned null");
@@ -479,7 +479,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 }
                 else if (drawLayer is LineStringDrawLayer lineStringDrawLayer)
                 {
-                    IFeatureLayer lineLayer = _mapControl.GetDrawLayer(DrawLayerType.Line);
+                    IFeatureLayer lineLayer = _mapControl.GetDrawLayer(DrawLayerType.Polyline);
                     foreach (LineStringFeature lineString in lineStringDrawLayer.LineStrings)
                     {
                         lineStringDrawLayer.AddLineString(lineString, lineLayer.Shapefile);
@@ -589,7 +589,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 return;
             }
 
-            IFeatureLayer labelLayer = MapControl.GetDrawLayer(DrawLayerType.Text);
+            IFeatureLayer labelLayer = MapControl.GetDrawLayer(DrawLayerType.Label);
             if (labelLayer?.Shapefile == null)
             {
                 return;
