@@ -7,6 +7,9 @@ namespace Zentafen.Project
     {
         Table,
         Layer,
-        TableAndLayer
+        TableAndLayer,
+        Graph,
+        Standalone,
+        ParentViewBrowser
     }
 }

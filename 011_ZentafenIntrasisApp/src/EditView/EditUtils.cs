@@ -154,8 +154,8 @@ namespace Zentafen.IntrasisApp.EditView
                 sourceFeature.Delete();
             }
 
-            // Always left as Unknown once a save completes.
-            createFeatureMethod = CreateFeatureMethod.Unknown;
+            // Always left as New once a save completes.
+            createFeatureMethod = CreateFeatureMethod.New;
         }
 
         /// <summary>

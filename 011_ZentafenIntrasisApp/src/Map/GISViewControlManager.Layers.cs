@@ -93,7 +93,7 @@ public partial class GISViewControlManager
 								layerCount, currentCount, null);
 						}
 						else {
-							dataContext.Add(new AddToGisViewDataInfo(groupLayer, GisViewContentType.strGroupLayer_Info, treeGroup));
+							dataContext.Add(new AddToGisViewDataInfo(groupLayer, GisViewContentType.Layer, treeGroup));
 						}
 						// The group named after the database file id decides whether the database
 						// root node is shown.
@@ -441,7 +441,7 @@ public partial class GISViewControlManager
 		var dataContext = MapControl.DataContext as GISViewMapViewModel;
 		if (addDataInfo != null)
 		{
-			var gisLayer = new GISLayer(DynamicFactory.Instance, GisLayerType.IntrasisLayer, null, featureLayer, new GisSource(addDataInfo.FileName, dataContext.DbSession), dataContext.DbSession, MapControl);
+			var gisLayer = new GISLayer(DynamicFactory.Instance, GisLayerType.IntrasisGisLayer, null, featureLayer, new GisSource(addDataInfo.FileName, dataContext.DbSession), dataContext.DbSession, MapControl);
 			GisViewContent.Layers.Add(gisLayer);
 		}
 		return featureLayer;

@@ -2543,7 +2543,7 @@ namespace Zentafen.IntrasisApp.ViewModels
             bool? result = DialogService.Instance.ShowDialog<DisplayNEDataDialog>(this, vm);
             if (result == true)
             {
-                ((ActiveContentViewModel as GISViewViewModel))?.Add(vm, GisViewContentType.NEData);
+                ((ActiveContentViewModel as GISViewViewModel))?.Add(vm, GisViewContentType.Layer);
             }
         }
 

@@ -10,5 +10,14 @@ public enum CreateFeatureMethod
     Cut,
     Clone,
     Divide,
-    Update
+    Update,
+    DigitizeAttach,
+    FreehandAttach,
+    PolylineXYAttach,
+    PolygonTraceXYAttach,
+    EditWithoutHandler,
+    ConvertMultipointToPoint,
+    MoveToAnotherLayer,
+    ModifyExistingMultipointShp,
+    NoAreaFeature
 }

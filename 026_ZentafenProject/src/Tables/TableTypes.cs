@@ -64,7 +64,9 @@ public enum GisLayerType
     /// <summary>
     /// Layer to show almenhojdsmodellen. Almenhojdsmodellen support - not supported in v3
     /// </summary>
-    NorthEastDataLayer
+    NorthEastDataLayer,
+    WorkSites,
+    Core
 };
 /// <summary>
 /// Kind of table source; numeric values may be stored, so append new kinds only.

@@ -35,11 +35,11 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 				switch (layer)
 				{
 					case IFeatureLayer featureLayer:
-						treeGisLayer = new GISLayer(DynamicFactory.Instance, GisLayerType.File, null, featureLayer, new GisSource(Translations.Strings.Unknown), dbSession, mapControl);
+						treeGisLayer = new GISLayer(DynamicFactory.Instance, GisLayerType.ExternalLayer, null, featureLayer, new GisSource(Translations.Strings.Unknown), dbSession, mapControl);
 						break;
 
 					default:
-						treeGisLayer = new GISLayer(GisLayerType.File, null, layer, null, dbSession, mapControl);
+						treeGisLayer = new GISLayer(GisLayerType.ExternalLayer, null, layer, null, dbSession, mapControl);
 						break;
 				}
 			}

@@ -544,6 +544,6 @@ public class NewTableDialogViewModel : BaseDialogViewModel
 
 			var table = Map.Utils.MapUtils.CreateTableFromGdb(fileName, tableName);
 
-			_dbViewViewModel.AddToGisView(new ProjectWindow.ViewModels.AddDataInfo(table, fileName + "|" + tableName), GisViewContentType.DataObjects);
+			_dbViewViewModel.AddToGisView(new ProjectWindow.ViewModels.AddDataInfo(table, fileName + "|" + tableName), GisViewContentType.Table);
 		}
 	}

@@ -1023,23 +1023,23 @@ public class QueryDialogViewModel : BaseDialogViewModel
 			{
 				switch (SelectedSelectionMethod)
 				{
-					case SelectionMethod.ReplaceCurrentSelection:
+					case SelectionMethod.Replace:
 						_databaseWindowViewModel.SelectInMapByPublicId(hsPublicIds, true);
 						_hsResults = hsPublicIds;
 						break;
 
-					case SelectionMethod.AddToCurrentSelection:
+					case SelectionMethod.Add:
 						_databaseWindowViewModel.SelectInMapByPublicId(hsPublicIds, false);
 						_hsResults.UnionWith(hsPublicIds);
 						break;
 
-					case SelectionMethod.RemoveFromCurrentSelection:
+					case SelectionMethod.Subtract:
 						_databaseWindowViewModel.UnselectInMap(hsPublicIds, true);
 						// ReSharper disable once SuspiciousArgumentOfLinqExpression
 						_hsResults.Remove(hsPublicIds);
 						break;
 
-					case SelectionMethod.SelectFromCurrentSelection:
+					case SelectionMethod.Intersect:
 						_databaseWindowViewModel.SelectFromCurrentSelectionInMap(hsPublicIds);
 						_hsResults = _hsResults.Intersect(hsPublicIds);
 						break;
@@ -1132,7 +1132,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 				MapUtils.SetSelectionColor(featureLayer.Shapefile, ZentafenOptions.Instance.SelectionColor);
 				switch (SelectedSelectionMethod)
 				{
-					case SelectionMethod.ReplaceCurrentSelection:
+					case SelectionMethod.Replace:
 						featureLayer.Shapefile.SelectNone();
 						stateChanged = featureLayer.Shapefile.SelectByIndex(hsMatchingObjects);
 						// Only Replace sets the result from the matches. The other methods take it
@@ -1140,15 +1140,15 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						_hsResults = hsMatchingObjects.ToHashSet();
 						break;
 
-					case SelectionMethod.AddToCurrentSelection:
+					case SelectionMethod.Add:
 						stateChanged = featureLayer.Shapefile.SelectByIndex(hsMatchingObjects);
 						break;
 
-					case SelectionMethod.RemoveFromCurrentSelection:
+					case SelectionMethod.Subtract:
 						stateChanged = featureLayer.Shapefile.UnSelectByIndex(hsMatchingObjects);
 						break;
 
-					case SelectionMethod.SelectFromCurrentSelection:
+					case SelectionMethod.Intersect:
 						stateChanged = featureLayer.Shapefile.SelectFromCurrentSelection(hsMatchingObjects);
 						break;
 				}
@@ -1185,14 +1185,14 @@ public class QueryDialogViewModel : BaseDialogViewModel
 			{
 				switch (SelectedSelectionMethod)
 				{
-					case SelectionMethod.ReplaceCurrentSelection:
+					case SelectionMethod.Replace:
 						_hsResults = hsMatchingObjects.ToHashSet();
 						sceneLayer.SelectObjects(SelectedSelectionMethod, hsMatchingObjects);
 						break;
 
-					case SelectionMethod.AddToCurrentSelection:
-					case SelectionMethod.RemoveFromCurrentSelection:
-					case SelectionMethod.SelectFromCurrentSelection:
+					case SelectionMethod.Add:
+					case SelectionMethod.Subtract:
+					case SelectionMethod.Intersect:
 						sceneLayer.SelectObjects(SelectedSelectionMethod, hsMatchingObjects);
 						// After an incremental change the scene table's own selection is the
 						// authoritative result.
@@ -1270,7 +1270,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 				dataTable.Clear();
 				switch (SelectedSelectionMethod)
 				{
-					case SelectionMethod.ReplaceCurrentSelection:
+					case SelectionMethod.Replace:
 						// A table with a booster delegate updates its selection in bulk. Otherwise
 						// each row's IsSelected is set.
 						if (SelectedFromItem.Table.SelectionBoosterDelegate != null)
@@ -1287,7 +1287,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 
 						break;
 
-					case SelectionMethod.AddToCurrentSelection:
+					case SelectionMethod.Add:
 						if (SelectedFromItem.Table.SelectionBoosterDelegate != null)
 						{
 							SelectedFromItem.Table.SelectionBoosterDelegate(hsPublicIds, true, true);
@@ -1302,7 +1302,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 
 						break;
 
-					case SelectionMethod.RemoveFromCurrentSelection:
+					case SelectionMethod.Subtract:
 						if (SelectedFromItem.Table.DeselectionBoosterDelegate != null)
 						{
 							SelectedFromItem.Table.DeselectionBoosterDelegate(true, hsPublicIds);
@@ -1317,7 +1317,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 
 						break;
 
-					case SelectionMethod.SelectFromCurrentSelection:
+					case SelectionMethod.Intersect:
 						if (SelectedFromItem.Table.SelectionBoosterDelegate != null)
 						{
 							// Select-from keeps only rows that are both selected now and matched.
@@ -1344,11 +1344,11 @@ public class QueryDialogViewModel : BaseDialogViewModel
 					var row = dataTable.Rows[i];
 					switch (SelectedSelectionMethod)
 					{
-						case SelectionMethod.ReplaceCurrentSelection:
+						case SelectionMethod.Replace:
 							rowsSelector[i].IsSelected = rows.Contains(row);
 							break;
 
-						case SelectionMethod.AddToCurrentSelection:
+						case SelectionMethod.Add:
 							if (rows.Contains(row))
 							{
 								rowsSelector[i].IsSelected = true;
@@ -1356,7 +1356,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 
 							break;
 
-						case SelectionMethod.RemoveFromCurrentSelection:
+						case SelectionMethod.Subtract:
 							if (rows.Contains(row))
 							{
 								rowsSelector[i].IsSelected = false;
@@ -1364,7 +1364,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 
 							break;
 
-						case SelectionMethod.SelectFromCurrentSelection:
+						case SelectionMethod.Intersect:
 							rowsSelector[i].IsSelected &= rows.Contains(row);
 							break;
 					}

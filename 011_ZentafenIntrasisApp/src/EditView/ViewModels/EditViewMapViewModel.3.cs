@@ -509,7 +509,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         private void Map_BeforeShapeEdit(object sender, _DMapEvents_BeforeShapeEditEvent e)
         {
             Kernel32.DebugLog($"Map_BeforeShapeEdit(LayerHandle: {e.layerHandle}, ShapeIndex: {e.shapeIndex})");
-            CreateFeatureMethod = CreateFeatureMethod.None;
+            CreateFeatureMethod = CreateFeatureMethod.New;
 
             // reset
             _pointInsertionList = new List<Point>();

@@ -275,8 +275,8 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels {
             _geometryVertices.Clear();
             // Digitizing adjusts Z and returns it. Other creation methods use AdjustedZ with
             // automatic Z/M.
-            var mvalue1 = CreateFeatureMethod == CreateFeatureMethod.Digitize ? MapUtils.MValue1StCreate.AdjustZ : MapUtils.MValue1StCreate.AdjustedZ;
-            var valueZMethod = CreateFeatureMethod == CreateFeatureMethod.Digitize ? MapUtils.MValue3RdZMethod.Return : MapUtils.MValue3RdZMethod.ZMAuto;
+            var mvalue1 = CreateFeatureMethod == CreateFeatureMethod.New ? MapUtils.MValue1StCreate.AdjustZ : MapUtils.MValue1StCreate.AdjustedZ;
+            var valueZMethod = CreateFeatureMethod == CreateFeatureMethod.New ? MapUtils.MValue3RdZMethod.Return : MapUtils.MValue3RdZMethod.ZMAuto;
             shape.ApplyMValues(mvalue1, MapUtils.MValue2NdMove.Preserved, valueZMethod);
             _mValuesUpdated = true;
          } else {

@@ -227,7 +227,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
 
         private void engineEditEvents_OnStartEditing()
         {
-            CreateFeatureMethod = CreateFeatureMethod.None;
+            CreateFeatureMethod = CreateFeatureMethod.New;
             _pointInsertionList = new List<Point>();
         }
 

@@ -384,7 +384,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                 // The sketch preview is removed and the creation method is reset only after the
                 // feature has been added and its create event raised.
                 ClearGpsSketch();
-                CreateFeatureMethod = CreateFeatureMethod.CreateNew;
+                CreateFeatureMethod = CreateFeatureMethod.New;
             }
             catch (Exception ex)
             {

@@ -328,7 +328,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
                 if (featureLayer != null)
                 {
                     SetCoordinateSystem(featureLayer);
-                    var gisLayer = new GISLayer(GisLayerType.ChildRelations, layerTable, featureLayer, gisSource,
+                    var gisLayer = new GISLayer(GisLayerType.ChildRelationsLayer, layerTable, featureLayer, gisSource,
                         writableDbsSession, _mapControl);
                     GisViewContent.Layers.Add(gisLayer);
                     layerName = layerTable.LayerName;
@@ -384,7 +384,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
                 var featureLayer = layerTable.GetLayer();
                 if (featureLayer != null)
                 {
-                    var gisLayer = new GISLayer(GisLayerType.Summation, layerTable, featureLayer, gisSource, _dbSession, _mapControl);
+                    var gisLayer = new GISLayer(GisLayerType.SummationLayer, layerTable, featureLayer, gisSource, _dbSession, _mapControl);
                     GisViewContent.Layers.Add(gisLayer);
                     gisLayer.SetLayer(DynamicFactory.Instance, writableDbsSession, gisSource.WspManager, _mapControl,
                         featureLayer);
@@ -423,7 +423,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
             var neLayerTable = neData.Table;
             var featureLayer = neLayerTable.GetLayer();
             var gisSource = new GisSource(writableDbSession, GeoObjectType.ClassDef);
-            var gisLayer = new GISLayer(GisLayerType.NorthEast, neLayerTable, featureLayer, gisSource, writableDbSession, _mapControl);
+            var gisLayer = new GISLayer(GisLayerType.NorthEastDataLayer, neLayerTable, featureLayer, gisSource, writableDbSession, _mapControl);
             gisLayer.LayerDef.BaseName = neLayerTable.TableName;
             GisViewContent.Layers.Add(gisLayer);
             // The table is refreshed after the GIS layer is registered. The layer is then fetched

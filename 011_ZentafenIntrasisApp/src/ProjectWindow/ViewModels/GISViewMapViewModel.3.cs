@@ -96,7 +96,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     var intrasisLayerTable = new ZentafenGISLayerTable(DynamicFactory.Instance, dbaSession, gisSource,
                         _mapControl, mapFileName, mapLayer);
 
-                    var gisLayer = new Project.Tables.GISLayer(GisLayerType.Map, intrasisLayerTable, mapLayer, gisSource, dbaSession,
+                    var gisLayer = new Project.Tables.GISLayer(GisLayerType.IntrasisGisLayer, intrasisLayerTable, mapLayer, gisSource, dbaSession,
                         _mapControl);
 
                     GisViewContent.Layers.Add(gisLayer);
@@ -164,7 +164,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         }
 
                         // Make source to GIS.
-                        AddNewRasterLayerToContent(rasterLayer, new GisSource(rasterFile), GisLayerType.RasterFile);
+                        AddNewRasterLayerToContent(rasterLayer, new GisSource(rasterFile), GisLayerType.IntrasisGisRasterLayer);
 
                         var shape = rId.Geometry.ToShape() as Shape;
 
@@ -370,7 +370,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
                             var intrasisLayerTable = new ZentafenGISLayerTable(DynamicFactory.Instance, dbaSession, gisSource, _mapControl, mapFileName, mapLayer);
 
-                            var gisLayer = new Project.Tables.GISLayer(GisLayerType.Map, intrasisLayerTable, mapLayer, gisSource, dbaSession,
+                            var gisLayer = new Project.Tables.GISLayer(GisLayerType.IntrasisGisLayer, intrasisLayerTable, mapLayer, gisSource, dbaSession,
                                 _mapControl);
 
                             GisViewContent.Layers.Add(gisLayer);
@@ -493,7 +493,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         }
                         GisSource gisSource = new GisSource(layerDef);
 
-                        GISLayer gisLayer = new GISLayer(GisLayerType.Raster, layerDef, rasterLayer, gisSource, dbaSession, _mapControl);
+                        GISLayer gisLayer = new GISLayer(GisLayerType.IntrasisGisRasterLayer, layerDef, rasterLayer, gisSource, dbaSession, _mapControl);
                         // Individual raster layers stay out of the legend; the group represents
                         // them.
                         gisLayer.DisplayInLegend = false;

@@ -225,7 +225,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
             }
             else
             {
-                AddNewLayerToContent(null, fl, gisSource, GisLayerType.ExternalFile);
+                AddNewLayerToContent(null, fl, gisSource, GisLayerType.ExternalLayer);
             }
 
             TrackVisibilityChanged(fl);
@@ -450,7 +450,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
             }
             else
             {
-                AddNewLayerToContent(null, fl, gisSource, GisLayerType.ExternalFile, addDataInfo.FromQlr);
+                AddNewLayerToContent(null, fl, gisSource, GisLayerType.ExternalLayer, addDataInfo.FromQlr);
             }
 
             // Valid layers in an ordinary group go in at the saved index when one is given. Layers
@@ -536,7 +536,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
     }
 
     private void AddNewLayerToContent(LayerDef? layerDef, IFeatureLayer featureLayer, GisSource source,
-        GisLayerType gisLayerType = GisLayerType.Default, string? fromQlrFile = null)
+        GisLayerType gisLayerType = GisLayerType.ExternalLayer, string? fromQlrFile = null)
     {
         GISLayer docDef = new GISLayer(DynamicFactory.Instance, gisLayerType, layerDef, featureLayer, source, _dbSession, _mapControl);
         // A new entry with no definition of its own takes the layer's unique id as its GUID, so
@@ -553,7 +553,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
 
 
     private void AddNewLayerToContent(LayerDef? layerDef, ILabelsLayer labelsLayer, GisSource source,
-        GisLayerType gisLayerType = GisLayerType.Default, string? fromQlrFile = null)
+        GisLayerType gisLayerType = GisLayerType.ExternalLayer, string? fromQlrFile = null)
     {
         GISLayer docDef = new GISLayer(DynamicFactory.Instance, gisLayerType, layerDef, labelsLayer, source, _dbSession, _mapControl);
         if (layerDef == null && docDef.LayerDef != null)
@@ -569,14 +569,14 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
     #region RasterLayer
 
     private void AddNewRasterLayerToContent(IRasterLayer layer, GisSource source,
-        GisLayerType gisLayerType = GisLayerType.ExternalFile)
+        GisLayerType gisLayerType = GisLayerType.ExternalLayer)
     {
         var docDef = new GISLayer(gisLayerType, default, layer, source, _dbSession, _mapControl);
         GisViewContent.Layers.Add(docDef);
     }
 
     private void AddNewWmsLayerToContent(IWMSMapLayer wmsMapLayer, GisSource source,
-        GisLayerType gisLayerType = GisLayerType.ExternalFile)
+        GisLayerType gisLayerType = GisLayerType.ExternalLayer)
     {
         var docDef = new GISLayer(gisLayerType, default, wmsMapLayer, source, _dbSession, _mapControl);
         GisViewContent.Layers.Add(docDef);

@@ -381,7 +381,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             if (mapLayerContent == null)
                             {
                                 mapLayerContent =
-                                    new GISLayer(GisLayerType.UserDefined, intrasisGisLayerTable, mapLayerCreated,
+                                    new GISLayer(GisLayerType.IntrasisGisLayer, intrasisGisLayerTable, mapLayerCreated,
                                         new GisSource(layerDef, _dbSession), _dbSession, _mapControl);
                                 GisViewContent.Layers.Add(mapLayerContent);
                             }
@@ -416,7 +416,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         else
                         {
                             AddNewLayerToContent(null, mapLayerCreated, mapLayerContent?.GISTable?.Source,
-                                GisLayerType.DbLayer);
+                                GisLayerType.IntrasisGisLayer);
                         }
                     }
                 }
@@ -680,7 +680,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     }
                     else
                     {
-                        AddNewRasterLayerToContent(rasterLayer, source, GisLayerType.DbLayer);
+                        AddNewRasterLayerToContent(rasterLayer, source, GisLayerType.IntrasisGisRasterLayer);
                     }
 
                     // A group not yet attached to a map is added and bound before the raster goes

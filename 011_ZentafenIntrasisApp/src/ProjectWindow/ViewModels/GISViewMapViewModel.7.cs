@@ -87,7 +87,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
             if (targetGroupLayer.IsQlrGroupLayer && layerTreeGroup.Name == targetGroupLayer.Name)
             {
                 addDataInfo = new AddDataInfo(targetGroupLayer, layerTreeGroup);
-                this.Add(new AddToGisViewDataInfo(targetGroupLayer, GisViewContentType.Data, addDataInfo));
+                this.Add(new AddToGisViewDataInfo(targetGroupLayer, GisViewContentType.Layer, addDataInfo));
             }
             else if (!string.IsNullOrWhiteSpace(layerTreeGroup.groupLayer))
             {
@@ -99,12 +99,12 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                         Expanded = layerTreeGroup.Expanded,
                     },
                     layerTreeGroup);
-                this.Add(new AddToGisViewDataInfo(targetGroupLayer, GisViewContentType.Data, addDataInfo));
+                this.Add(new AddToGisViewDataInfo(targetGroupLayer, GisViewContentType.Layer, addDataInfo));
             }
             else
             {
                 addDataInfo = new AddDataInfo(targetGroupLayer.ParentGroupLayer, targetGroupLayer);
-                this.Add(new AddToGisViewDataInfo(targetGroupLayer, GisViewContentType.Data, addDataInfo));
+                this.Add(new AddToGisViewDataInfo(targetGroupLayer, GisViewContentType.Layer, addDataInfo));
                 if (layerTreeGroup.Layers.Count == 0)
                 {
                     // An empty group has nothing else to add, so the closing GroupLayerDone entry
@@ -137,7 +137,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                 addDataInfo = new AddDataInfo(
                     targetGroupLayer,
                     layerTreeGroup);
-                Add(new AddToGisViewDataInfo(wmsGroupLayer, GisViewContentType.Data, addDataInfo));
+                Add(new AddToGisViewDataInfo(wmsGroupLayer, GisViewContentType.Layer, addDataInfo));
                 // From here on every child of this tree group is added under the new WMS sub-group
                 // instead of the caller's group.
                 targetGroupLayer = wmsGroupLayer;
@@ -192,7 +192,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                         // style; without a symbol the key is kept as it is.
                         shapeFile.Key = symbol != null ? symbol.SymbolType.ToString() : shapeFile.Key;
                         var labelProperties = mapLayer.GetLabelProperties();
-                        Add(new AddToGisViewDataInfo(shapeFile, GisViewContentType.Data,
+                        Add(new AddToGisViewDataInfo(shapeFile, GisViewContentType.Layer,
                             new AddDataInfo(targetGroupLayer, mapLayer, symbol, labelProperties, null, visible, expanded, fromQlr)));
                         UpdateProgress(totalCount, ++count);
                     }
@@ -201,14 +201,14 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                         var ogrLayer = mapLayer.GetOgrLayer(ipfPath);
                         var symbol = mapLayer.MapLayerRendererV2.GetSymbol(mapLayer.geometry);
                         var labelProperties = mapLayer.GetLabelProperties();
-                        Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Data,
+                        Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Layer,
                             new AddDataInfo(targetGroupLayer, mapLayer, symbol, labelProperties, null, visible, expanded, fromQlr)));
                         UpdateProgress(totalCount, ++count);
                     }
                     else if (existingGisLayer?.GisLayerType is GisLayerType.WorkSites or GisLayerType.Core)
                     {
                         var symbol = mapLayer.MapLayerRendererV2.GetSymbol(mapLayer.geometry);
-                        Add(new AddToGisViewDataInfo(mapLayer, GisViewContentType.Data,
+                        Add(new AddToGisViewDataInfo(mapLayer, GisViewContentType.Layer,
                             new AddDataInfo(targetGroupLayer, string.Empty, symbol, visible, expanded)));
                         UpdateProgress(totalCount, ++count);
                     }
@@ -251,13 +251,13 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                         {
                             addDataInfo.ParentGroupIndex = indexCounter;
                         }
-                        Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Data, addDataInfo));
+                        Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Layer, addDataInfo));
                         UpdateProgress(totalCount, ++count);
                     }
                     else
                     {
                         var symbol = mapLayer.MapLayerRendererV2.GetSymbol(mapLayer.geometry, mapLayer.Aliases);
-                        Add(new AddToGisViewDataInfo(mapLayer, GisViewContentType.Data,
+                        Add(new AddToGisViewDataInfo(mapLayer, GisViewContentType.Layer,
                             new AddDataInfo(targetGroupLayer, string.Empty, symbol, visible, expanded, fromQlr)));
                         UpdateProgress(totalCount, ++count);
                     }
@@ -286,7 +286,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                                 var groupMapLayers = projectLayers.Where(lyr => lyr.type == "raster" && layerIds.Contains(lyr.id))
                                     .ToList();
                                 var wmsLayers = QGisUtils.GetWmsLayers(projectLayers, layerTreeGroup);
-                                Add(new AddToGisViewDataInfo(wmsSource, GisViewContentType.Data,
+                                Add(new AddToGisViewDataInfo(wmsSource, GisViewContentType.Layer,
                                     new AddDataInfo(targetGroupLayer, groupMapLayers, wmsLayers, expanded,
                                         layerTreeGroup.Visible)));
                                 UpdateProgress(totalCount, ++count);
@@ -315,7 +315,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                                 // comma-separated list, e.g. "roads,water" becomes two WMS layer
                                 // names.
                                 var wmsLayerNames = Zentafen.Map.QGis.QGisUtils.GetLayersFromSource(mapLayer.OriginalDataSource).Split(',').ToList();
-                                Add(new AddToGisViewDataInfo(wmsSource, GisViewContentType.Data,
+                                Add(new AddToGisViewDataInfo(wmsSource, GisViewContentType.Layer,
                                 new AddDataInfo(targetGroupLayer, mapLayer, wmsLayerNames, expanded, visible, true)));
                                 UpdateProgress(totalCount, ++count);
                             }
@@ -330,7 +330,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                         // Non-WMS rasters are resolved against the map file, not the qlr or
                         // project folder.
                         var gdalRaster = mapLayer.GetImage(mapFileName);
-                        Add(new AddToGisViewDataInfo(gdalRaster, GisViewContentType.Data,
+                        Add(new AddToGisViewDataInfo(gdalRaster, GisViewContentType.Layer,
                             new AddDataInfo(targetGroupLayer, mapLayer, visible)));
                         UpdateProgress(totalCount, ++count);
                     }
@@ -398,7 +398,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
         // were queued.
         addDataInfo = new AddDataInfo(targetGroupLayer, layerTreeGroup);
         addDataInfo.GroupLayerDone = true;
-        this.Add(new AddToGisViewDataInfo(targetGroupLayer, GisViewContentType.Data,
+        this.Add(new AddToGisViewDataInfo(targetGroupLayer, GisViewContentType.Layer,
             addDataInfo));
         return count;
     }
@@ -490,13 +490,13 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                     shapeFile.Key = symbol == null ? shapeFile.Key : symbol.SymbolType.ToString();
                 }
 
-                Add(new AddToGisViewDataInfo(shapeFile, GisViewContentType.Data,
+                Add(new AddToGisViewDataInfo(shapeFile, GisViewContentType.Layer,
                     new AddDataInfo(targetGroupLayer, mapLayer, symbol, visible, expanded)));
             }
             else if (existingGisLayer?.GisLayerType is GisLayerType.WorkSites or GisLayerType.Core)
             {
                 var symbol = mapLayer.MapLayerRendererV2.GetSymbol(mapLayer.geometry);
-                Add(new AddToGisViewDataInfo(mapLayer, GisViewContentType.Data,
+                Add(new AddToGisViewDataInfo(mapLayer, GisViewContentType.Layer,
                     new AddDataInfo(targetGroupLayer, string.Empty, symbol, visible, expanded)));
             }
             else if (MapUtils.IsGpkgPath(mapLayer.datasource) || MapUtils.IsFileGdbPath(mapLayer.datasource))
@@ -509,7 +509,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                 }
 
                 var labelProperties = mapLayer.GetLabelProperties();
-                Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Data,
+                Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Layer,
                     new AddDataInfo(targetGroupLayer, mapLayer, symbol, labelProperties, layersUsed, visible, expanded)));
             }
             else if (MapUtils.IsGmlFile(mapLayer.datasource))
@@ -520,13 +520,13 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                 // key.
                 ogrLayer.Key = symbol == null ? ogrLayer.Key : symbol.SymbolType.ToString();
                 var labelProperties = mapLayer.GetLabelProperties();
-                Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Data,
+                Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Layer,
                     new AddDataInfo(targetGroupLayer, mapLayer, symbol, labelProperties, mapLayer.datasource, visible, expanded)));
             }
             else
             {
                 var symbol = mapLayer.MapLayerRendererV2.GetSymbol(mapLayer.geometry, mapLayer.Aliases);
-                Add(new AddToGisViewDataInfo(mapLayer, GisViewContentType.Data,
+                Add(new AddToGisViewDataInfo(mapLayer, GisViewContentType.Layer,
                     new AddDataInfo(targetGroupLayer, string.Empty, symbol, visible, expanded)));
             }
         }
@@ -541,7 +541,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                 {
                     wmsSource.Name = mapLayer.layername ?? wmsSource.Name;
                     var layers = QGisUtils.GetWmsLayers(mapLayer);
-                    Add(new AddToGisViewDataInfo(wmsSource, GisViewContentType.Data,
+                    Add(new AddToGisViewDataInfo(wmsSource, GisViewContentType.Layer,
                         new AddDataInfo(targetGroupLayer, mapLayer, layers, expanded, visible)));
                 }
                 else
@@ -552,7 +552,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
             else
             {
                 var gdalRaster = mapLayer.GetImage(mapFileName);
-                Add(new AddToGisViewDataInfo(gdalRaster, GisViewContentType.Data,
+                Add(new AddToGisViewDataInfo(gdalRaster, GisViewContentType.Layer,
                     new AddDataInfo(null, mapLayer, (List<string>)null, expanded, visible)));
             }
         }

@@ -362,7 +362,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             currentDbaSession ??= DbaSession.GetDbaSession(dbSession.ConnectionString, dbSession.IdfFile.FileName);
                             gisLayer.SetDbSession(currentDbaSession);
                         }
-                        else if (gisLayer.GisLayerType == GisLayerType.Intrasis)
+                        else if (gisLayer.GisLayerType == GisLayerType.IntrasisGisLayer)
                         {
                             currentDbaSession ??= DbaSession.GetDbaSession(dbSession.ConnectionString, dbSession.IdfFile.FileName);
                             gisLayer.SetDbSession(currentDbaSession);
@@ -406,7 +406,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             extGisDb.Close();
                         }
                         // Only non-Intrasis layers are given the external session.
-                        if (gisLayer.GisLayerType != GisLayerType.Intrasis)
+                        if (gisLayer.GisLayerType != GisLayerType.IntrasisGisLayer)
                         {
                             // Reading Intrasis GisLayerTables from other Idf file is not optimized.
                             gisLayer.SetDbSession(extDbaSession);

@@ -98,7 +98,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             _gisViewViewModel = gisViewViewModel;
             _databaseViewViewModel = databaseViewViewModel ?? _gisViewViewModel?.GetDatabaseViewViewModel();
 
-            var isPropertiesEnabled = Table.Type != GisViewContentType.GisData;
+            var isPropertiesEnabled = Table.Type != TableType.ZentafenGISTable;
 
             // if there's an IntrasisId property, sort on that by default
             var intrasisIdProp = Table.Rows.GetPropertyDescriptors()
@@ -758,7 +758,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             if (_databaseViewViewModel != null)
                 _databaseViewViewModel.AddToGisView(info);
             else
-                _gisViewViewModel.Add(info, GisViewContentType.GisData);
+                _gisViewViewModel.Add(info, GisViewContentType.Layer);
         }
 
         private void JoinAction(object obj)

@@ -115,7 +115,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                     editViewMapViewModel.CreateFeatureMethod = CreateFeatureMethod.Clone;
                     var targetCloneFeature = targetLayer.GetFeature(newShapeIndex);
                     editViewMapViewModel.engineEditEvents_OnCreateFeature(targetCloneFeature);
-                    editViewMapViewModel.CreateFeatureMethod = CreateFeatureMethod.None;
+                    editViewMapViewModel.CreateFeatureMethod = CreateFeatureMethod.New;
                 }
             }
             else

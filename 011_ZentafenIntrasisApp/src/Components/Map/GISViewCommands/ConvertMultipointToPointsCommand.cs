@@ -184,7 +184,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                     }
                     this._editViewMapVm.CreateFeatureMethod = CreateFeatureMethod.ConvertMultipointToPoint;
                     this._editViewMapVm.engineEditEvents_OnCreateFeature(targetFeature);
-                    this._editViewMapVm.CreateFeatureMethod = CreateFeatureMethod.None;
+                    this._editViewMapVm.CreateFeatureMethod = CreateFeatureMethod.New;
                 }
                 // The original is deleted only after every point has been created. If an exception
                 // occurs, it is logged and the method returns false, and any points already

@@ -128,7 +128,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands;
                     // Include both the removed and the new feature in the edit log.
                     editViewMapViewModel.engineEditEvents_OnCreateFeature(newFeature);
 
-                    editViewMapViewModel.CreateFeatureMethod = CreateFeatureMethod.None;
+                    editViewMapViewModel.CreateFeatureMethod = CreateFeatureMethod.New;
                     // Each delete is logged before Delete is called, while the feature still holds
                     // its values.
                     editViewMapViewModel.engineEditEvents_OnDeleteFeature(cutterFeature);

@@ -707,7 +707,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 ProgressDialogManager.SetProgressMessage(Strings.BuildingGeoObjectsForAll_0_Squares, squares.Count);
 
                 // must be zero, or else we start looping back to the original method when creating objects
-                _editViewMapVm.CreateFeatureMethod = CreateFeatureMethod.FromCreateToolInPolygonLayerSplit;
+                _editViewMapVm.CreateFeatureMethod = CreateFeatureMethod.New;
 
                 // -1 means "no such attribute". Coordinates are only written when both X and Y
                 // exist as visible Double attributes, with labels matched case-insensitively.

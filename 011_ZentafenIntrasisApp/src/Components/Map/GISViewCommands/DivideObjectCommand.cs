@@ -362,10 +362,10 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 					}
 					// CreateFeatureMethod is set only for the duration of the create event, so
 					// handlers can tell a split part from a normal creation.
-					_editViewMapVm.CreateFeatureMethod = CreateFeatureMethod.SplitByLine;
+					_editViewMapVm.CreateFeatureMethod = CreateFeatureMethod.Divide;
 					_editViewMapVm.engineEditEvents_OnCreateFeature(newGeoObjFeature);
 
-					_editViewMapVm.CreateFeatureMethod = CreateFeatureMethod.None;
+					_editViewMapVm.CreateFeatureMethod = CreateFeatureMethod.New;
 
 				} // foreach(var geometry in newGeometries)
 

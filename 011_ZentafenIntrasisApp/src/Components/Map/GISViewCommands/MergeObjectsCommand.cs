@@ -247,7 +247,7 @@ public class MergeObjectsCommand : ToolBase
 
                     // The creation method is set before the create event, so handlers can tell a
                     // merge from an ordinary edit.
-                    editViewMapDocumentViewModel.EditViewMapViewModel.CreateFeatureMethod = CreateFeatureMethod.MERGE_OBJECTS;
+                    editViewMapDocumentViewModel.EditViewMapViewModel.CreateFeatureMethod = CreateFeatureMethod.Merge;
                     editViewMapDocumentViewModel.EditViewMapViewModel.engineEditEvents_OnCreateFeature(createFeature);
 
                     foreach (int index in selectedIndexes)

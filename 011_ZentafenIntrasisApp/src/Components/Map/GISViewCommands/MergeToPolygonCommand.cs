@@ -303,7 +303,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                     editViewMapDocumentViewModel.EditViewMapViewModel.engineEditEvents_OnCreateFeature(feature);
 
                     // Defualt create feature method.
-                    editViewMapDocumentViewModel.EditViewMapViewModel.CreateFeatureMethod = CreateFeatureMethod.Draw;
+                    editViewMapDocumentViewModel.EditViewMapViewModel.CreateFeatureMethod = CreateFeatureMethod.New;
 
                     return true;
                 }

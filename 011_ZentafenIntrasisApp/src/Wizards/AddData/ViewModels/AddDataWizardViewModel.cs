@@ -1820,7 +1820,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                       }
                       if (ogrLayer != null)
                       {
-                        _gvModel.Add(new AddDataInfo(_targetGroupLayer, ogrLayer, gdbNode.Path), GisViewContentType.Map);
+                        _gvModel.Add(new AddDataInfo(_targetGroupLayer, ogrLayer, gdbNode.Path), GisViewContentType.Layer);
                       }
                       else if (iTable != null)
                       {
@@ -1846,7 +1846,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
 
                         if (ogrLayer != null)
                         {
-                          _gisView3DSceneViewModel.Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Map,
+                          _gisView3DSceneViewModel.Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Layer,
                             new AddDataInfo(gdbNode.Path)));
                         }
                       }
@@ -1884,7 +1884,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                   {
                     if (nodeVm.Map)
                     {
-                      _gvModel?.Add(new AddDataInfo(_targetGroupLayer, nodeVm.Path), GisViewContentType.Map);
+                      _gvModel?.Add(new AddDataInfo(_targetGroupLayer, nodeVm.Path), GisViewContentType.Layer);
                     }
 
                     if (nodeVm.Scene && _gisView3DSceneViewModel != null)
@@ -1892,7 +1892,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                       var shapefile = MapUtils.OpenFilename(nodeVm.Path, out _, false) as IShapefile;
                       if (shapefile != null)
                       {
-                        _gisView3DSceneViewModel.Add(new AddToGisViewDataInfo(shapefile, GisViewContentType.Map,
+                        _gisView3DSceneViewModel.Add(new AddToGisViewDataInfo(shapefile, GisViewContentType.Layer,
                           new AddDataInfo(nodeVm.Path)));
                       }
                     }
@@ -1904,7 +1904,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                   if (_gvModel != null)
                   {
                     var layer = _gvModel.MapControl.CreateLayerFromRasterfile(nodeVm.Path);
-                    _gvModel.Add(new AddDataInfo(_targetGroupLayer, layer, nodeVm.Path), GisViewContentType.Map);
+                    _gvModel.Add(new AddDataInfo(_targetGroupLayer, layer, nodeVm.Path), GisViewContentType.Layer);
                   }
                   else
                   {
@@ -1917,7 +1917,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                 {
                   if (_gvModel != null)
                   {
-                    _gvModel.Add(new AddDataInfo(_targetGroupLayer, nodeVm.Path), GisViewContentType.Map);
+                    _gvModel.Add(new AddDataInfo(_targetGroupLayer, nodeVm.Path), GisViewContentType.Layer);
                   }
                   else if (_dbViewModel != null)
                   {
@@ -1929,7 +1929,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                 {
                   if (_gvModel != null)
                   {
-                    _gvModel.Add(new AddDataInfo(_targetGroupLayer, nodeVm.Path), GisViewContentType.Map);
+                    _gvModel.Add(new AddDataInfo(_targetGroupLayer, nodeVm.Path), GisViewContentType.Layer);
                   }
                   else if (_dbViewModel != null)
                   {
@@ -1960,7 +1960,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                       foreach (CadLayerItemViewModel cadLayerVM in cadLayerVMArray)
                       {
                         var ogrLayer = ogrDataSource.GetLayerByName(cadLayerVM.Name, false);
-                        _gvModel.Add(new AddDataInfo(_targetGroupLayer, ogrLayer, nodeVm.Path), GisViewContentType.Map);
+                        _gvModel.Add(new AddDataInfo(_targetGroupLayer, ogrLayer, nodeVm.Path), GisViewContentType.Layer);
                       }
 
                       ogrDataSource.Close();
@@ -1996,7 +1996,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                     if (table is IFeatureClass)
                     {
                       AddToGisViewDataInfo item =
-                        new AddToGisViewDataInfo(table, GisViewContentType.Map, nodeVm.Path);
+                        new AddToGisViewDataInfo(table, GisViewContentType.Layer, nodeVm.Path);
                       if (nodeVm.Map)
                       {
                         _gvModel?.GISViewMapViewModel.Add(item);
@@ -2020,7 +2020,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                   {
                     if (nodeVm.Map)
                     {
-                      _gvModel?.Add(new AddDataInfo(_targetGroupLayer, nodeVm.Path), GisViewContentType.Map);
+                      _gvModel?.Add(new AddDataInfo(_targetGroupLayer, nodeVm.Path), GisViewContentType.Layer);
                     }
 
                     if (nodeVm.Scene && _gisView3DSceneViewModel != null)
@@ -2032,7 +2032,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                         // it is limited to a local list.
                         shapefile.CollisionMode = tkCollisionMode.LocalList;
                         _gisView3DSceneViewModel.Add(new AddToGisViewDataInfo(shapefile,
-                          GisViewContentType.Map, new AddDataInfo(nodeVm.Path)));
+                          GisViewContentType.Layer, new AddDataInfo(nodeVm.Path)));
                       }
                     }
                   }
@@ -2082,7 +2082,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                     if (_gvModel != null && classDefs.Any())
                     {
                       var dt1 = new AddDataInfo(_dbSession, classDefs);
-                      _gvModel?.Add(dt1, GisViewContentType.Map);
+                      _gvModel?.Add(dt1, GisViewContentType.Layer);
                     }
 
                     classDefs = _step4ViewModel.Layers.Where(li => li.Scene).Select(li => li.SelectedItem.Class)
@@ -2091,7 +2091,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                     {
                       var dt2 = new AddDataInfo(_dbSession, classDefs);
                       _gisView3DSceneViewModel?.Add(
-                        new AddToGisViewDataInfo(dt2, GisViewContentType.Map, dt2));
+                        new AddToGisViewDataInfo(dt2, GisViewContentType.Layer, dt2));
                     }
 
 
@@ -2101,7 +2101,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                     if (_gvModel != null && subClassDefs.Any())
                     {
                       var dt1 = new AddDataInfo(_dbSession, subClassDefs);
-                      _gvModel.Add(dt1, GisViewContentType.Map);
+                      _gvModel.Add(dt1, GisViewContentType.Layer);
                     }
 
                     subClassDefs = _step4ViewModel.Layers.Where(li => li.Scene).Select(li => li.SelectedItem.SubClass)
@@ -2110,7 +2110,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                     {
                       var dt2 = new AddDataInfo(_dbSession, subClassDefs);
                       _gisView3DSceneViewModel?.Add(
-                        new AddToGisViewDataInfo(dt2, GisViewContentType.Map, dt2));
+                        new AddToGisViewDataInfo(dt2, GisViewContentType.Layer, dt2));
                     }
 
                     break;
@@ -2120,7 +2120,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                     {
                       if (_step4ViewModel.Layers.Any(li => li.Map))
                       {
-                        _gvModel.Add(dt, GisViewContentType.Map);
+                        _gvModel.Add(dt, GisViewContentType.Layer);
                       }
                     }
 
@@ -2129,7 +2129,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                       if (_step4ViewModel.Layers.Any(li => li.Scene))
                       {
                         _gisView3DSceneViewModel.Add(
-                          new AddToGisViewDataInfo(dt, GisViewContentType.Map, dt));
+                          new AddToGisViewDataInfo(dt, GisViewContentType.Layer, dt));
                       }
                     }
                     break;
@@ -2210,7 +2210,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
               }
 
               _gvModel.Add(new AddDataInfo(_targetGroupLayer, wmsSource, _step3WmsLayersViewModel.WmsUrl),
-                GisViewContentType.Map);
+                GisViewContentType.Layer);
             }
             else if (_dbViewModel != null)
             {
@@ -2241,27 +2241,27 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                   // when that model is added.
                   _gisView3DSceneViewModel.Validate3DWindow();
                   addRslt = new AddToGisViewDataInfo(
-                    MapUtils.OpenShapefile(fn, out _), GisViewContentType.Map, new AddDataInfo(fn));
+                    MapUtils.OpenShapefile(fn, out _), GisViewContentType.Layer, new AddDataInfo(fn));
                   break;
                 case ".obj":
                   _gisView3DSceneViewModel.Validate3DWindow();
                   addRslt = new AddToGisViewDataInfo(
-                    Util3D.MakeSceneModelFromObj(fn), GisViewContentType.Map, new AddDataInfo(fn));
+                    Util3D.MakeSceneModelFromObj(fn), GisViewContentType.Layer, new AddDataInfo(fn));
                   break;
                 case ".zip":
                   _gisView3DSceneViewModel.Validate3DWindow();
                   addRslt = new AddToGisViewDataInfo(
-                    Util3D.ProcessTiledArchive(_gisView3DSceneViewModel.BoundApp.Srid, this, _gisView3DSceneViewModel.BoundApp.ValueSpace3D, fn), GisViewContentType.Map, new AddDataInfo(fn));
+                    Util3D.ProcessTiledArchive(_gisView3DSceneViewModel.BoundApp.Srid, this, _gisView3DSceneViewModel.BoundApp.ValueSpace3D, fn), GisViewContentType.Layer, new AddDataInfo(fn));
                   break;
                 case ".itm":
                   _gisView3DSceneViewModel.Validate3DWindow();
                   addRslt = new AddToGisViewDataInfo(
-                    Util3D.MakeSceneModelFromItm(fn), GisViewContentType.Map, new AddDataInfo(fn));
+                    Util3D.MakeSceneModelFromItm(fn), GisViewContentType.Layer, new AddDataInfo(fn));
                   break;
                 case ".iom":
                   _gisView3DSceneViewModel.Validate3DWindow();
                   addRslt = new AddToGisViewDataInfo(
-                    Util3D.MakeSceneModelFromIom(fn), GisViewContentType.Map, new AddDataInfo(fn));
+                    Util3D.MakeSceneModelFromIom(fn), GisViewContentType.Layer, new AddDataInfo(fn));
                   break;
                 default:
                   Kernel32.DebugLog("Adding 3D model, extension: {0} not supported", ext);

@@ -264,7 +264,7 @@ public class ChildRelationsWizardViewModel : WizardBaseViewModel
     {
         if (_childRelationsData.GetChildRelations().Count > 0)
         {
-            _databaseViewViewModel.AddToGisView(this, GisViewContentType.ChildRelationsLayer, null);
+            _databaseViewViewModel.AddToGisView(this, GisViewContentType.Layer, null);
         }
         return base.Finish();
     }

@@ -417,10 +417,10 @@ public class SummationWizardViewModel : WizardBaseViewModel
             if (_summationData.OutputLayer || outputTables)
             {
                 var contentType = (outputTables && _summationData.OutputLayer) ?
-                                  GisViewContentType.Mixed :
+                                  GisViewContentType.TableAndLayer :
                                   outputTables ?
-                                  GisViewContentType.Grid :
-                                  GisViewContentType.Map;
+                                  GisViewContentType.Table :
+                                  GisViewContentType.Layer;
 
                 _databaseViewViewModel.AddToGisView(this, contentType, null);
             }

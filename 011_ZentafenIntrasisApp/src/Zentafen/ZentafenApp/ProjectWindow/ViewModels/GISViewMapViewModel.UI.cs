@@ -324,7 +324,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                                 AddDataInfo addInfo = rootItem.ExtraParameter as AddDataInfo;
                                 if (addInfo != null)
                                 {
-                                    Add(new AddToGisViewDataInfo(addInfo.GroupLayer, GisViewContentType.Folder, addInfo));
+                                    Add(new AddToGisViewDataInfo(addInfo.GroupLayer, GisViewContentType.Layer, addInfo));
                                 }
 
                                 TaskUtils.WaitWithPumping(Task.Factory.StartNew(() =>
