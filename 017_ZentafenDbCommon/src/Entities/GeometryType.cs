@@ -14,6 +14,14 @@ namespace Zentafen.Db.Common.Entities
         /// <summary>
         /// GeometryAny is set to 64 explicitly, away from the numbered shape types.
         /// </summary>
-        GeometryAny = 64
+        GeometryAny = 64,
+        Label,
+        Location,
+        Extent,
+        Ring,
+        Annotation,
+        Annotation_M,
+        Symbol,
+        Symbol_M
     }
 }

@@ -195,7 +195,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
                     pointNode.PropertyChanged += Node_PropertyChanged;
                     clsDefNode.SortedInsertChildNode(pointNode);
                     break;
-                case GeometryType.Multipoint:
+                case GeometryType.MultiPoint:
                     SelectableLayerTreeItemViewModel multipointNode = new SelectableLayerTreeItemViewModel(SelectableLayerTreeItemNodeType.MultipointNode, subClassDef, layer, true, clsDefNode, ContextMenuBuilder);
                     multipointNode.PropertyChanged += Node_PropertyChanged;
                     clsDefNode.SortedInsertChildNode(multipointNode);
@@ -259,7 +259,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
                     pointNode.PropertyChanged += Node_PropertyChanged;
                     _externalLayers.SortedInsertChildNode(pointNode);
                     break;
-                case GeometryType.Multipoint:
+                case GeometryType.MultiPoint:
                     SelectableLayerTreeItemViewModel multipointNode = new SelectableLayerTreeItemViewModel(SelectableLayerTreeItemNodeType.MultipointNode, layer.Name, layer, true, _externalLayers, ContextMenuBuilder);
                     multipointNode.PropertyChanged += Node_PropertyChanged;
                     _externalLayers.SortedInsertChildNode(multipointNode);
@@ -299,7 +299,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
             {
                 nodeType = SelectableLayerTreeItemNodeType.PointNode;
             }
-            else if (geomType == GeometryType.Multipoint)
+            else if (geomType == GeometryType.MultiPoint)
             {
                 nodeType = SelectableLayerTreeItemNodeType.MultipointNode;
             }

@@ -122,7 +122,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
                     {
                         var geomType = flayer.GeometryType;
                         // Label layers are symbolized with the line geometry type.
-                        geomType = geomType == GeometryType.Label ? GeometryType.Line : geomType;
+                        geomType = geomType == GeometryType.Label ? GeometryType.LineString : geomType;
 
                         if (layerPart.LayerDef.SpecialLayerQuery == SpecialLayerQuery.AllGeoObjectsInDb)   // All Classes
                         {

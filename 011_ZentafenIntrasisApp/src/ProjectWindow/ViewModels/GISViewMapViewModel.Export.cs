@@ -242,8 +242,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 GisSource gisSource = new GisSource(layerDef, _dbSession);
                 GeometryType geometryType;
                 // The wkbType string must match a GeometryType member name; anything else becomes
-                // Unknown.
-                layerDef.GeometryType = Enum.TryParse<GeometryType>(mapLayer.wkbType, out geometryType) ? geometryType : GeometryType.Unknown;
+                // Undefined.
+                layerDef.GeometryType = Enum.TryParse<GeometryType>(mapLayer.wkbType, out geometryType) ? geometryType : GeometryType.Undefined;
                 // Falls back to the session's own IDF file when the layer definition names none.
                 IIntrasisLayerSource layerSource = IntrasisLayerSource.CreateIntrasisLayerSource(_dbSession, layerDef, layerDef.IdfFile ?? _dbSession.IdfFile.FileName, mapLayer.srs.spatialrefsys.srid, geometryType);
                 string layerName;

@@ -162,7 +162,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     case GeometryType.Location: 
                         valueSymbol = SymbolsUtils.MakeMarkerSymbol(color, 1, 5);
                         break;
-                    case GeometryType.Polyline:
+                    case GeometryType.LineString:
                     case GeometryType.Extent:
                         valueSymbol = SymbolsUtils.MakeLineSymbol(color, 0, 1);
                         break;
