@@ -137,7 +137,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                     Zentafen.UIBase.Dialogs.Service.DialogService.Instance.ShowMessageBox(this, Zentafen.Translations.Strings.WrongTargetLayerForTool,
                         Zentafen.Translations.Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Information);
                     _mapControl.CurrentTool.Deactivate();
-                    _mapControl.SetMapTool(MapTool.Unknown);
+                    _mapControl.SetMapTool(MapTool.Undefined);
                 }
             }
 
@@ -509,7 +509,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         private void Map_BeforeShapeEdit(object sender, _DMapEvents_BeforeShapeEditEvent e)
         {
             Kernel32.DebugLog($"Map_BeforeShapeEdit(LayerHandle: {e.layerHandle}, ShapeIndex: {e.shapeIndex})");
-            CreateFeatureMethod = CreateFeatureMethod.None;
+            CreateFeatureMethod = CreateFeatureMethod.New;
 
             // reset
             _pointInsertionList = new List<Point>();

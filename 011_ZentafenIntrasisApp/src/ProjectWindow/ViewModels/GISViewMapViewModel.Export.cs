@@ -142,7 +142,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 DrawLayerType drawLayerType = this._mapControl.IsDrawLayer(featureLayer);
                 // Layers that are not drawing layers are ignored, and label drawings are only
                 // logged.
-                if (drawLayerType == DrawLayerType.None)
+                if (drawLayerType == DrawLayerType.NotSet)
                     return;
                 if (drawLayerType == DrawLayerType.Label)
                 {
@@ -160,11 +160,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             // For text drawings the selected shape's first attribute field holds
                             // the label index, not the shape index; other drawings use the shape
                             // index directly.
-                            num = drawLayerType != DrawLayerType.Text ? index : Convert.ToInt32(featureLayer.Shapefile.CellValue[0, index]);
+                            num = drawLayerType != DrawLayerType.Label ? index : Convert.ToInt32(featureLayer.Shapefile.CellValue[0, index]);
                             break;
                         }
                     }
-                    if (drawLayerType == DrawLayerType.Text)
+                    if (drawLayerType == DrawLayerType.Label)
                     {
                         int textDrawingLayerHandle = this._mapControl.GetTextDrawingLayerHandle();
                         MapWinGIS.Labels drawingLabels = this._mapControl.Map.get_DrawingLabels(textDrawingLayerHandle);
@@ -242,8 +242,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 GisSource gisSource = new GisSource(layerDef, _dbSession);
                 GeometryType geometryType;
                 // The wkbType string must match a GeometryType member name; anything else becomes
-                // Unknown.
-                layerDef.GeometryType = Enum.TryParse<GeometryType>(mapLayer.wkbType, out geometryType) ? geometryType : GeometryType.Unknown;
+                // Undefined.
+                layerDef.GeometryType = Enum.TryParse<GeometryType>(mapLayer.wkbType, out geometryType) ? geometryType : GeometryType.Undefined;
                 // Falls back to the session's own IDF file when the layer definition names none.
                 IIntrasisLayerSource layerSource = IntrasisLayerSource.CreateIntrasisLayerSource(_dbSession, layerDef, layerDef.IdfFile ?? _dbSession.IdfFile.FileName, mapLayer.srs.spatialrefsys.srid, geometryType);
                 string layerName;
