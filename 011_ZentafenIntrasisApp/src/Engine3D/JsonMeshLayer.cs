@@ -280,7 +280,7 @@ public class JsonMeshLayer : ILayerDataAccess
             float[] tempclr = null;
             if (!translateCachedColors.ContainsKey(clr))
             {
-                var tPref = MapUtils.ToColor(clr);
+                var tPref = Zentafen.LibSymbol.Utils.ColorHelper.ToColor(clr);
                 tempclr = new float[4];
                 tempclr[0] = (float)(tPref.R / 255.0);
                 tempclr[1] = (float)(tPref.G / 255.0);

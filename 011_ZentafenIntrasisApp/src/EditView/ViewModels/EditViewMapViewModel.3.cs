@@ -755,7 +755,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                 }
                 else if (geometryType == OgcGeometryType.Polygon || geometryType == OgcGeometryType.MultiPolygon)
                 {
-                    uvsymbol.DefaultSymbol = SymbolsUtils.MakeFillSymbol(0, (short)0, Zentafen.Map.Utils.MapUtils.ToDbColor(System.Windows.Media.Colors.Red), 1.5);
+                    uvsymbol.DefaultSymbol = SymbolsUtils.MakeFillSymbol(0, (short)0, Zentafen.LibSymbol.Utils.ColorHelper.ToDbColor(System.Windows.Media.Colors.Red), 1.5);
                 }
                 else
                 {

@@ -175,7 +175,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             ZoomToObjectsCommand = new RelayCommand(ZoomToObjectsAction);
             ZoomToDbCommand = new RelayCommand(ZoomToDbAction);
             EditToolCommand = new RelayCommand(EditToolAction);
-            EditSketchPropertiesCommand = new RelayCommand(EditSketchPropertiesAction, _ => MapUtils.FeatureSelectionCount(_mapControl) == 1);
+            EditSketchPropertiesCommand = new RelayCommand(EditSketchPropertiesAction, _ => _mapControl.FeatureSelectionCount() == 1);
             ClearSelectedCommand = new RelayCommand(ClearSelectedAction, _ => MapToolsContainer.HaveSelectedFeatures);
             DeleteCommand = new RelayCommand(DeleteAction, _ => MapToolsContainer.HaveSelectedFeatures);
             SketchToolCommand = new RelayCommand(SketchToolAction, _ => SelectedGeoObjectTyp != null && SelectedGeoObjectTyp.GeoObjectType != GeoObjectType.Square);
@@ -367,7 +367,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         {
             get
             {
-                return (int)MapUtils.FeatureSelectionCount(_mapControl);
+                return (int)_mapControl.FeatureSelectionCount();
             }
         }
 
@@ -383,7 +383,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         {
             get
             {
-                if (_mapControl == null || MapUtils.FeatureSelectionCount(_mapControl) == 0)
+                if (_mapControl == null || _mapControl.FeatureSelectionCount() == 0)
                 {
                     return null;
                 }

@@ -1283,7 +1283,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         internal long GetMapSelectionCount()
         {
-            return MapUtils.FeatureSelectionCount(_mapControl);
+            return _mapControl.FeatureSelectionCount();
         }
 
         private void SelectableLayerTreeViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)

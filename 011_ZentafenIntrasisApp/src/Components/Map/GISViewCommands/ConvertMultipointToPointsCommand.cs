@@ -108,7 +108,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         private bool ValidateSplitPreConditions()
         {
             // Exactly one feature must be selected across the whole map.
-            if (MapUtils.FeatureSelectionCount(this.MapControl) != 1)
+            if (this.MapControl.FeatureSelectionCount() != 1)
             {
                 DialogService.Instance.ShowMessageBox(this._editViewMapVm, Strings.ConvertObjectNotValidSelection, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Information);
                 return false;

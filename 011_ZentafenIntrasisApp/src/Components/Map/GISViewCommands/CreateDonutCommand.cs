@@ -44,7 +44,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands;
         {
             try
             {
-                if (MapUtils.FeatureSelectionCount(mapControl) == 2)
+                if (mapControl.FeatureSelectionCount() == 2)
                 {
                     IFeatureLayer featureLayer = editViewMapViewModel.FindTargetLayer(GeoObjectType.GeoArea);
                     List<int> listidx = null;

@@ -434,7 +434,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
 
     private static AddDataSourceDataType DataSourceDataTypeFromSceneLayer(SceneLayer sceneLayer)
     {
-      if (MapUtils.IsGdbPath(sceneLayer.Source.Path))
+      if (MapUtils.IsFileGdbPath(sceneLayer.Source.Path))
       {
         return AddDataSourceDataType.Gdb;
       }
@@ -618,7 +618,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                           string shpFile = ch.BackgroundLayer.FileName;
                           if (shpFileName == nameOfNewFile)
                           {
-                            if (MapUtils.IsGdbPath(shpFile))
+                            if (MapUtils.IsFileGdbPath(shpFile))
                             {
                               string gdbPath = shpFile;
                               int index = gdbPath.IndexOf('|');
@@ -1152,7 +1152,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                     string dataSource = MapUtils.GetDataSourcePathFromLayer(fl);
                     if (dataSource != null)
                     {
-                      if (MapUtils.IsGdbPath(dataSource))
+                      if (MapUtils.IsFileGdbPath(dataSource))
                       {
                         string gdbPath = dataSource;
                         int index = gdbPath.IndexOf('|');
@@ -1214,7 +1214,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                   string shpFile = ch.BackgroundLayer.FileName;
                   if (shpFile != null)
                   {
-                    if (MapUtils.IsGdbPath(shpFile))
+                    if (MapUtils.IsFileGdbPath(shpFile))
                     {
                       string gdbPath = shpFile;
                       int index = gdbPath.IndexOf('|');
@@ -1336,7 +1336,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                     string dataSource = MapUtils.GetDataSourcePathFromLayer(fl);
                     if (dataSource != null)
                     {
-                      if (MapUtils.IsGdbPath(dataSource))
+                      if (MapUtils.IsFileGdbPath(dataSource))
                       {
                         string gdbPath = dataSource;
                         int index = gdbPath.IndexOf('|');
@@ -1393,7 +1393,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                   string shpFile = ch.BackgroundLayer.FileName;
                   if (shpFile != null)
                   {
-                    if (MapUtils.IsGdbPath(shpFile))
+                    if (MapUtils.IsFileGdbPath(shpFile))
                     {
                       string gdbPath = shpFile;
                       int index = gdbPath.IndexOf('|');
@@ -1535,7 +1535,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
           foreach (var toUpdate in _layersToUpdate)
           {
             var newDataSource = toUpdate.NewDataSource;
-            bool isGdbLayer = MapUtils.IsGdbPath(newDataSource);
+            bool isGdbLayer = MapUtils.IsFileGdbPath(newDataSource);
             var gdbNode = toUpdate.Node;
             // Only the first entry with a feature layer becomes _targetLayer. The target repaired
             // from the constructor therefore stays put, and the QLR group checks after the loop
@@ -1972,7 +1972,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                         // The symbol type is the geometry type's name followed by "_L". The CAD
                         // layer name is stored in PictureFile, so the background layer knows which
                         // drawing layer to read.
-                        string symbolType = MapUtils.ToGeoObjectType(cadLayerVM.GeometryType).ToName() + "_L";
+                        string symbolType = cadLayerVM.GeometryType.ToGeoObjectType().ToName() + "_L";
                         var layer = new Zentafen.IntrasisApp.Map.BackgroundLayer(nodeVm.Path, symbolType, "Cad")
                           { PictureFile = cadLayerVM.Name };
                         layer.Visible = true;
@@ -1982,7 +1982,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                   }
                 }
 
-                if (MapUtils.IsGdbPath(nodeVm.Path))
+                if (MapUtils.IsFileGdbPath(nodeVm.Path))
                 {
                   // An .mdb is read without the class attribute and a .gdb with it, as the inline
                   // comments note.
@@ -2328,7 +2328,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
           }
         }
 
-        if (MapUtils.IsGdbPath(fullDataPath))
+        if (MapUtils.IsFileGdbPath(fullDataPath))
         {
           CurrentStep = GetNextStep(); // Step2
           _step2ViewModel.SourceDataType = AddDataSourceDataType.Gdb;
