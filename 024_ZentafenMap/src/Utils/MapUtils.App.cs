@@ -4,8 +4,11 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using MapWinGIS;
+using Zentafen.Db.Common;
+using Zentafen.Map.Entities;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
+using Zentafen.Map.Map;
 using Zentafen.Project;
 
 namespace Zentafen.Map.Utils
@@ -113,6 +116,133 @@ namespace Zentafen.Map.Utils
                     ids.Add(Convert.ToInt32(value, CultureInfo.InvariantCulture));
             }
             return ids;
+        }
+
+        /// <summary>The field of the public id in the layer; -1 when it has none.</summary>
+        private static int PublicIdField(IFeatureLayer layer) => layer is FeatureLayer fl && fl.Shapefile != null ? fl.FindField(TableFieldKeys.PublicId) : -1;
+
+        /// <summary>The indexes of the layer's features whose public id is in publicIds.</summary>
+        private static List<int> IndexesOfPublicIds(IFeatureLayer layer, HashSet<int> publicIds)
+        {
+            var field = PublicIdField(layer);
+            var result = new List<int>();
+            for (int i = 0; field != -1 && i < layer.Shapefile.NumShapes; i++)
+            {
+                if (layer.Shapefile.CellValue[field, i] is { } value && value is not DBNull && publicIds.Contains(Convert.ToInt32(value, CultureInfo.InvariantCulture)))
+                    result.Add(i);
+            }
+            return result;
+        }
+
+        /// <summary>Selects the features of the layers whose public id is in publicIds, after clearing their selection when asked.</summary>
+        public static void SelectByPublicId(IDbSession dbSession, IEnumerable<ILayer> layers, HashSet<int> publicIds, bool clearSelection)
+        {
+            foreach (var layer in layers.OfType<IFeatureLayer>())
+                layer.UpdateSelection(IndexesOfPublicIds(layer, publicIds), clearSelection ? SelectionOperation.New : SelectionOperation.Add);
+        }
+
+        /// <summary>Takes the features whose public id is in publicIds out of the layers' selection.</summary>
+        public static void UnselectByPublicId(IDbSession dbSession, IEnumerable<ILayer> layers, HashSet<int> publicIds)
+        {
+            foreach (var layer in layers.OfType<IFeatureLayer>())
+                foreach (var i in IndexesOfPublicIds(layer, publicIds))
+                    layer.Shapefile.ShapeSelected[i] = false;
+        }
+
+        /// <summary>The public ids of the layer's selected features.</summary>
+        public static HashSet<int> GetSelectedPublicIds(IFeatureLayer layer)
+        {
+            var field = PublicIdField(layer);
+            var ids = new HashSet<int>();
+            foreach (var i in field == -1 ? new HashSet<int>() : layer.GetSelectedIndexes())
+            {
+                if (layer.Shapefile.CellValue[field, i] is { } value && value is not DBNull)
+                    ids.Add(Convert.ToInt32(value, CultureInfo.InvariantCulture));
+            }
+            return ids;
+        }
+
+        /// <summary>The public ids of the selected features of every project layer of the map.</summary>
+        public static HashSet<int> GetSelectedPublicIds(WpfMapControl mapControl)
+        {
+            var ids = new HashSet<int>();
+            foreach (var layer in ListAllFeatureLayers(mapControl).Where(IsIntrasisLayer))
+                ids.UnionWith(GetSelectedPublicIds(layer));
+            return ids;
+        }
+
+        /// <summary>The first feature layer with selected features and their indexes; an empty list and null when none is selected.</summary>
+        public static List<int> GetLayerAndSelections(WpfMapControl mapControl, out IFeatureLayer layer)
+        {
+            layer = ListAllFeatureLayers(mapControl).FirstOrDefault(l => l.NumSelected > 0);
+            return layer?.GetSelectedIndexes().OrderBy(i => i).ToList() ?? new List<int>();
+        }
+
+        /// <summary>Clears the selection of every layer of the map; redraws when asked.</summary>
+        public static void ClearSelectedFeatures(WpfMapControl mapControl, bool redraw)
+        {
+            mapControl.ClearSelection();
+            if (redraw)
+                mapControl.Refresh();
+        }
+
+        /// <summary>Makes a feature layer, or every feature layer in a group, selectable or not.</summary>
+        public static void SetLayersSelectable(ILayer layer, bool selectable)
+        {
+            if (layer is IFeatureLayer featureLayer)
+                featureLayer.Selectable = selectable;
+            else if (layer is IGroupLayer { Layer: not null } group)
+                foreach (var child in group.Layer)
+                    SetLayersSelectable(child, selectable);
+        }
+
+        /// <summary>Every feature layer of the map, group layers opened.</summary>
+        public static List<IFeatureLayer> ListAllFeatureLayers(WpfMapControl mapControl) => mapControl.GetAllLayers(false).OfType<IFeatureLayer>().ToList();
+
+        /// <summary>The map's layer of that name; null when there is none.</summary>
+        public static ILayer GetMapLayer(string name, WpfMapControl mapControl) => mapControl.GetAllLayers(true).FirstOrDefault(l => l.Name == name);
+
+        /// <summary>Releases the layers' data sources.</summary>
+        public static void ReleaseLayers(IEnumerable<ILayer> layers)
+        {
+            foreach (var layer in layers)
+                layer?.Release();
+        }
+
+        /// <summary>The names of the layer's boolean columns.</summary>
+        public static List<string> GetBooleanColumns(IFeatureLayer layer) =>
+            layer.GetSourceColumns()?.Where(c => c.ColumnType == ColumnDataType.Boolean).Select(c => c.Name).ToList() ?? new List<string>();
+
+        /// <summary>The extents of a map of width x height pixels at dpi, drawn at scale around center (map units in metres).</summary>
+        public static Extents CreateExtentsFromCenterScaleAndPixels(MapWinGIS.Point center, double scale, int width, int height, double dpi)
+        {
+            const double metresPerInch = 0.0254;
+            double halfWidth = width / dpi * metresPerInch * scale / 2, halfHeight = height / dpi * metresPerInch * scale / 2;
+            var extents = new ExtentsClass();
+            extents.SetBounds(center.x - halfWidth, center.y - halfHeight, 0, center.x + halfWidth, center.y + halfHeight, 0);
+            return extents;
+        }
+
+        /// <summary>The union of the extents of the map's visible layers; null when no layer has one.</summary>
+        public static Extents GetFullExtent(WpfMapControl mapControl)
+        {
+            var all = mapControl.GetAllLayers(false).Where(l => l.Visible && l.Extents != null).Select(l => l.Extents).ToList();
+            if (all.Count == 0)
+                return null;
+            var extents = new ExtentsClass();
+            extents.SetBounds(all.Min(e => e.xMin), all.Min(e => e.yMin), 0, all.Max(e => e.xMax), all.Max(e => e.yMax), 0);
+            return extents;
+        }
+
+        /// <summary>Deletes the files of a shapefile (.shp and its companions) that exist.</summary>
+        public static void DeleteShapefilesIfExist(string shapefile)
+        {
+            foreach (var extension in new[] { ".shp", ".shx", ".dbf", ".prj", ".cpg", ".sbn", ".sbx", ".qix", ".mwd", ".mwx" })
+            {
+                var file = Path.ChangeExtension(shapefile, extension);
+                if (File.Exists(file))
+                    File.Delete(file);
+            }
         }
     }
 }

@@ -934,7 +934,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 fieldIdx = ftLayer.FindField(valueBasedSymbol.ValueField);
                 if (fieldIdx == -1)
                 {
-                    var fullPath = MapUtils.GetDataSourceFullPathFromLayer(ftLayer);
+                    var fullPath = MapUtils.GetDataSourcePathFromLayer(ftLayer);
                     // It is fault to return here, since the layout might temporary render a missed ValueField layer
                     throw new ApplicationException($"AddPolylineLayer() Failed to find Field: {valueBasedSymbol.ValueField}");
                 }

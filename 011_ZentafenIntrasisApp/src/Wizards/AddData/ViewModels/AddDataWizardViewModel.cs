@@ -548,7 +548,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                     string oldFile;
                     if (_targetLayer != null)
                     {
-                      oldFile = MapUtils.GetDataSourceFullPathFromLayer(_targetLayer);
+                      oldFile = MapUtils.GetDataSourcePathFromLayer(_targetLayer);
                     }
                     else if(_bgLayerNode != null)
                     {

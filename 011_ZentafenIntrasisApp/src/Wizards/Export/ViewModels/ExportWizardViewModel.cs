@@ -505,7 +505,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                     // original layer's selected indices are kept. These indices come from the
                     // original shapefile, so this relies on the clone keeping the same shape
                     // order.
-                    MapUtils.SelectAll(newShapefile);
+                    newShapefile.SelectAll();
                     newShapefile = newShapefile.SelectShapes(((MapWinGIS.IShapefile?)fl1.Shapefile).SelectionIndices);
                 }
 
