@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,7 @@ using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Project;
+using Zentafen.SystemUtils;
 
 namespace Zentafen.Map.Utils
 {
@@ -242,6 +244,23 @@ namespace Zentafen.Map.Utils
                 var file = Path.ChangeExtension(shapefile, extension);
                 if (File.Exists(file))
                     File.Delete(file);
+            }
+        }
+
+        /// <summary>Writes the columns of a table (name and type) to the debug log.</summary>
+        public static void DumpColumns(DataColumnCollection columns)
+        {
+            foreach (DataColumn column in columns)
+                Kernel32.DebugLog("Column {0}: {1} {2}", column.Ordinal, column.ColumnName, column.DataType.Name);
+        }
+
+        /// <summary>Writes the breaks of a grid colour scheme (values and colours) to the debug log.</summary>
+        public static void DumpGridColorScheme(GridColorScheme scheme)
+        {
+            for (int i = 0; scheme != null && i < scheme.NumBreaks; i++)
+            {
+                var brk = scheme.get_Break(i);
+                Kernel32.DebugLog("Break {0} \"{1}\": {2} - {3}, colours {4:X6} - {5:X6}", i, brk.Caption, brk.LowValue, brk.HighValue, brk.LowColor, brk.HighColor);
             }
         }
     }

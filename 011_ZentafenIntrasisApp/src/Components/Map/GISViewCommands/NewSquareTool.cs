@@ -116,7 +116,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             _editViewMapVm.CreateFeatureMethod = CreateFeatureMethod.NoAreaFeature;
             var feature = _targetLayer!.GetFeature(shapeIndex);
             _editViewMapVm.engineEditEvents_OnCreateFeature(feature);
-            MapUtils.DumpFeatureValues(feature, "new square Feature");
+            feature.DumpFeatureValues("new square Feature");
             // Reapplies category expressions so the new shape gets its symbol.
             _targetLayer.Shapefile!.Categories!.ApplyExpressions();
         }
