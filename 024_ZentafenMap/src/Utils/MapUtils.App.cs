@@ -5,7 +5,9 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using MapWinGIS;
+using NetTopologySuite.Geometries;
 using Zentafen.Db.Common;
+using Zentafen.Geometry;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Enums;
 using Zentafen.Map.Interfaces;
@@ -262,6 +264,57 @@ namespace Zentafen.Map.Utils
                 var brk = scheme.get_Break(i);
                 Kernel32.DebugLog("Break {0} \"{1}\": {2} - {3}, colours {4:X6} - {5:X6}", i, brk.Caption, brk.LowValue, brk.HighValue, brk.LowColor, brk.HighColor);
             }
+        }
+
+        /// <summary>The coordinates of a geometry, in order.</summary>
+        public static List<Coordinate> ToPointList(this NetTopologySuite.Geometries.Geometry geometry) => geometry?.Coordinates.ToList() ?? new List<Coordinate>();
+
+        /// <summary>Gives each vertex of the geometry the Z of the point of points at the same X and Y; the others keep theirs.</summary>
+        public static void ApplyZValues(NetTopologySuite.Geometries.Geometry geometry, List<Coordinate> points)
+        {
+            foreach (var coordinate in geometry.Coordinates)
+            {
+                var match = points.FirstOrDefault(p => p.X == coordinate.X && p.Y == coordinate.Y);
+                if (match != null)
+                    coordinate.Z = match.Z;
+            }
+            geometry.GeometryChanged();
+        }
+
+        /// <summary>A feature class of that name exists in the file geodatabase.</summary>
+        public static bool NameExistInGdb(string name, string gdbPath) => CreateOgrLayerFromGdb(gdbPath, name, out _) != null;
+
+        /// <summary>The source's geometries have Z values (a shapefile, or a layer GDAL reads).</summary>
+        public static bool LayerSourceIsZAware(string path)
+        {
+            if (IsShapefilePath(path))
+            {
+                var sf = new ShapefileClass();
+                if (!sf.Open(path))
+                    return false;
+                var haveZ = sf.ShapefileType.HaveZ();
+                sf.Close();
+                return haveZ;
+            }
+            return CreateOgrLayerFromPath(path)?.ActiveShapeType.HaveZ() ?? false;
+        }
+
+        /// <summary>Zooms the map to the extents of the selected shapes of all its shapefiles; nothing when none is selected.</summary>
+        public static void ZoomToSelection(AxMapWinGIS.AxMap map)
+        {
+            var extents = new List<Extents>();
+            for (int i = 0; i < map.NumLayers; i++)
+            {
+                var sf = map.get_Shapefile(map.get_LayerHandle(i));
+                for (int s = 0; sf != null && s < sf.NumShapes; s++)
+                    if (sf.ShapeSelected[s])
+                        extents.Add(sf.get_Shape(s).Extents);
+            }
+            if (extents.Count == 0)
+                return;
+            var union = new ExtentsClass();
+            union.SetBounds(extents.Min(e => e.xMin), extents.Min(e => e.yMin), 0, extents.Max(e => e.xMax), extents.Max(e => e.yMax), 0);
+            map.Extents = union;
         }
     }
 }
