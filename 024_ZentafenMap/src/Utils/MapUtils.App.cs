@@ -316,5 +316,18 @@ namespace Zentafen.Map.Utils
             union.SetBounds(extents.Min(e => e.xMin), extents.Min(e => e.yMin), 0, extents.Max(e => e.xMax), extents.Max(e => e.yMax), 0);
             map.Extents = union;
         }
+
+        /// <summary>A polygon shapefile in memory holding the box of two corners given in any order.</summary>
+        public static IShapefile CreateBoundingBoxShapefile(double x1, double y1, double x2, double y2)
+        {
+            var box = new ShapeClass();
+            box.Create(ShpfileType.SHP_POLYGON);
+            foreach (var (x, y) in new[] { (x1, y1), (x1, y2), (x2, y2), (x2, y1), (x1, y1) })
+                box.AddPoint(x, y);
+            var sf = new ShapefileClass();
+            sf.CreateNew("", ShpfileType.SHP_POLYGON);
+            sf.EditAddShape(box);
+            return sf;
+        }
     }
 }
