@@ -329,5 +329,12 @@ namespace Zentafen.Map.Utils
             sf.EditAddShape(box);
             return sf;
         }
+
+        /// <summary>The path of a geodatabase named name in folder: a ".gdb" folder, or a personal ".mdb" file.</summary>
+        public static string GetFullGeoDatabasePath(string folder, string name, GeoDatabaseType type)
+        {
+            var extension = type == GeoDatabaseType.PersonalGeoDatabase ? ".mdb" : ".gdb";
+            return Path.Combine(folder ?? "", HasExtension(name, extension) ? name : name + extension);
+        }
     }
 }

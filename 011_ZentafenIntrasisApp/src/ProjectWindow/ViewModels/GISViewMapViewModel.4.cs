@@ -325,7 +325,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
             {
                 gisSource = new GisSource(QGisUtils.GetIntrasisGpkgSource(mapLayer.datasource), _dbSession);
             }
-            else if (MapUtils.IsValidDataSource(addDataInfo.FileName))
+            else if (MapUtils.SourcePathExist(addDataInfo.FileName, null))
             {
                 gisSource = new GisSource(addDataInfo.FileName, _dbSession);
             }
