@@ -336,5 +336,29 @@ namespace Zentafen.Map.Utils
             var extension = type == GeoDatabaseType.PersonalGeoDatabase ? ".mdb" : ".gdb";
             return Path.Combine(folder ?? "", HasExtension(name, extension) ? name : name + extension);
         }
+
+        /// <summary>Sets the Z of every point of the shape to value, or with calculate raises it by value.</summary>
+        public static void AdjustZValues(IShape shape, double value, bool calculate)
+        {
+            for (int i = 0; i < shape.NumPoints; i++)
+            {
+                var point = shape.get_Point(i);
+                point.Z = calculate ? point.Z + value : value;
+                shape.set_Point(i, point);
+            }
+        }
+
+        /// <summary>Gives each vertex of the geometry the M of the reference's vertex at the same X and Y; the others keep theirs.</summary>
+        public static void CopyMValues(NetTopologySuite.Geometries.Geometry geometry, NetTopologySuite.Geometries.Geometry reference)
+        {
+            var points = reference?.Coordinates ?? Array.Empty<Coordinate>();
+            foreach (var coordinate in geometry.Coordinates)
+            {
+                var match = points.FirstOrDefault(p => p.X == coordinate.X && p.Y == coordinate.Y);
+                if (match != null)
+                    coordinate.M = match.M;
+            }
+            geometry.GeometryChanged();
+        }
     }
 }
