@@ -87,14 +87,14 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             get
             {
                 if (_type == Strings.FileGeoDatabase)
-                { return GeoDatabaseType.FileGdb; }
+                { return GeoDatabaseType.FileGeoDatabase; }
 
                 if (_type == Strings.PersonalGeoDatabase)
-                { return GeoDatabaseType.Personal;}
+                { return GeoDatabaseType.PersonalGeoDatabase;}
 
                 // Any selection that matches neither display string falls back to a file
                 // geodatabase.
-                return GeoDatabaseType.FileGdb;
+                return GeoDatabaseType.FileGeoDatabase;
             }
         }
 
