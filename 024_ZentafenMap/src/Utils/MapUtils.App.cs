@@ -213,9 +213,11 @@ namespace Zentafen.Map.Utils
                 layer?.Release();
         }
 
-        /// <summary>The names of the layer's boolean columns.</summary>
+        /// <summary>The class and subclass attribute keys of the layer's boolean columns, as ExportWizardViewModel reads them for a table.</summary>
         public static List<string> GetBooleanColumns(IFeatureLayer layer) =>
-            layer.GetSourceColumns()?.Where(c => c.ColumnType == ColumnDataType.Boolean).Select(c => c.Name).ToList() ?? new List<string>();
+            layer.GetSourceColumns()?.Where(c => c.ColumnType == ColumnDataType.Boolean && (c.AttributeType == AttributeType.Class || c.AttributeType == AttributeType.SubClass))
+                .Select(c => c.AttributeType == AttributeType.Class ? TableFieldKeys.GetClassAttributeKey(c.MetaId) : TableFieldKeys.GetSubclassAttributeKey(c.MetaId))
+                .ToList() ?? new List<string>();
 
         /// <summary>The extents of a map of width x height pixels at dpi, drawn at scale around center (map units in metres).</summary>
         public static Extents CreateExtentsFromCenterScaleAndPixels(MapWinGIS.Point center, double scale, int width, int height, double dpi)
