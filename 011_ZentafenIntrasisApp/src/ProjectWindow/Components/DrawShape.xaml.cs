@@ -6,6 +6,8 @@ using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.Components;
 
+using Map = Zentafen.Map;
+
 public partial class DrawShape : UserControl
 {
     private DrawShapeViewModel _vm;

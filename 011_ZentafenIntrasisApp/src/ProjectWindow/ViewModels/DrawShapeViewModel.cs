@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

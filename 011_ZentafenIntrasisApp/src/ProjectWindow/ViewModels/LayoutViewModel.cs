@@ -28,7 +28,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
     /// layout elements (map frame, legend, scalebar, north arrow, text, drawings) placed on it.
     /// The elements are kept in the layout content of the project.
     /// </summary>
-    public class LayoutViewModel : DocumentViewModel, IMapViewModel
+    public class LayoutViewModel : DocumentViewModel, IMapViewModel, Zentafen.Map.IPage
     {
         /// <summary>Pixels per millimetre of paper at 96 dpi.</summary>
         private const double DefaultPaperPixelFactor = 96 / 25.4;
@@ -125,6 +125,15 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         {
             get => _paperHeight;
             set { _paperHeight = value; OnPropertyChanged(nameof(PaperHeight)); OnPropertyChanged(nameof(PaperPixelHeight)); }
+        }
+
+        /// <summary>The page as the page setup dialog reads it: orientation 1 is portrait.</summary>
+        int Zentafen.Map.IPage.Id => 0;
+        string Zentafen.Map.IPage.Name { get => LayoutContent.Name; set => LayoutContent.Name = value; }
+        Zentafen.Map.V6OrientationEnum Zentafen.Map.IPage.Orientation
+        {
+            get => Orientation == 1 ? Zentafen.Map.V6OrientationEnum.Portrait : Zentafen.Map.V6OrientationEnum.Landscape;
+            set => Orientation = (short)(value == Zentafen.Map.V6OrientationEnum.Portrait ? 1 : 0);
         }
 
         /// <summary>Pixels per millimetre of paper.</summary>

@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

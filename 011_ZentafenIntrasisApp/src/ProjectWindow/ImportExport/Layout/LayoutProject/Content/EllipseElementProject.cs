@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using Zentafen.IntrasisApp.ProjectWindow.Extensions;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.Project.Layout;

@@ -5,6 +5,7 @@ using Zentafen.IntrasisApp.ProjectWindow.ImportExport.Interfaces;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.Project.Layout;
+using Symbol = Zentafen.Project.Layout.Symbol;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Layout.LayoutProject.Content
 {

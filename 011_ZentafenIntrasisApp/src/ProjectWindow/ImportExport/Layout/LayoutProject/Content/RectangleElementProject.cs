@@ -1,3 +1,4 @@
+using Zentafen.SystemUtils;
 using System.Linq;
 using System.Windows.Media;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
