@@ -9,6 +9,7 @@ using Zentafen.Translations;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;
 using Zentafen.UIBase.Dialogs.Service;
+using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.SaveFile;
 
 namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 {
