@@ -31,12 +31,12 @@ public static class VisualSearch
 	/// <summary>
 	/// Breadth first, so the nearest descendant is found.
 	/// </summary>
-	public static T FindFirstChildOfType<T>(DependencyObject root) where T : DependencyObject
+	public static T FindFirstChildOfType<T>(this DependencyObject root) where T : DependencyObject
 	{
 		return (T)FindFirstChild(root, d => d is T);
 	}
 
-	public static FrameworkElement FindFirstChildWithModel(DependencyObject root, object model)
+	public static FrameworkElement FindFirstChildWithModel(this DependencyObject root, object model)
 	{
 		return (FrameworkElement)FindFirstChild(root, d => d is FrameworkElement fe && fe.DataContext == model && model != null);
 	}

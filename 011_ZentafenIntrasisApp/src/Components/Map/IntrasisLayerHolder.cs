@@ -6,9 +6,9 @@ namespace Zentafen.IntrasisApp.Components.Map
     /// <summary>
     /// Pairs a layer source with the map layer built from it.
     /// </summary>
-    public  class IntrasisLayerHolder
+    public  class ZentafenLayerHolder
     {
-        public IntrasisLayerHolder(IIntrasisLayerSource layerSource, IFeatureLayer mapLayer)
+        public ZentafenLayerHolder(IIntrasisLayerSource layerSource, IFeatureLayer mapLayer)
         {
             LayerSource = layerSource;
             Layer = mapLayer;

@@ -41,7 +41,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
     // this handles layers (checkBoxes upon)
     public partial class GISViewMapViewModel : Zentafen.IntrasisApp.Docking.DocumentViewModel, IMapViewModel
     {
-        void AddDatabase(GisDb gisDb, IDbSession dbSession, SelectionLinkObject selectionLinkObject = null)
+        void AddDatabase(GisDb gisDb = null, IDbSession dbSession = null, SelectionLinkObject selectionLinkObject = null)
         {
             try
             {
@@ -194,7 +194,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 var rasterExtentLayer = new FeatureLayer(_mapControl, handle, InternalLayerType.RasterLayerExtents,
                     invisibleFillSymbol, GeoObjectType.Area, true, true);
 
-                rasterExtentLayer.IntrasisLayer = true;
+                rasterExtentLayer.ZentafenLayer = true;
                 rasterExtentLayer.Name = rasterExtentShapefile.Key;
                 rasterExtentLayer.Validate();
 
@@ -206,7 +206,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             }
         }
 
-        private void AddClassAsLayer(GisDb gisDb, IDbSession dbSession, IClassDef classDef, GeoObjectType? geoObjectType, string srcName, string groupName, HashSet<int> objectIds, SelectionLinkObject selectionLinkObject)
+        private void AddClassAsLayer(GisDb gisDb, IDbSession dbSession, IClassDef classDef, GeoObjectType? geoObjectType, string srcName = null, string groupName = null, HashSet<int> objectIds = null, SelectionLinkObject selectionLinkObject = null)
         {   // GisDbInfo is used in WorkspaceUtils.SetTag and only for sync layer: OK
 
             try
@@ -535,7 +535,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 var rasterExtentLayer = new FeatureLayer(_mapControl, handle, InternalLayerType.RasterLayerExtents,
                     invisibleFillSymbol, GeoObjectType.Area, null, null, false);
 
-                rasterExtentLayer.IntrasisLayer = true;
+                rasterExtentLayer.ZentafenLayer = true;
                 rasterExtentLayer.Name = rasterExtentShapefile.Key;
                 // Hidden from the table of contents, since this layer exists only so its table can
                 // enable or disable the raster layers.

@@ -27,6 +27,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using GeomType = Zentafen.Db.Common.GeoObjectType;
+using GeometryType = Zentafen.Db.Common.Entities.GeometryType;
 using Zentafen.Map.Map;
 using Zentafen.Translations;
 using System.Windows;
@@ -646,7 +647,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
             }
             else
             {
-                var gisDb = Map.GisDb.GetGisDbForConnectionString(externalDbSession.IdfFile.BuildConnectionString());
+                var gisDb = GisDb.GetGisDbForConnectionString(externalDbSession.IdfFile.BuildConnectionString());
                 if (addDataInfo.Classes != null)
                 {
                     foreach (var classDef in addDataInfo.Classes)

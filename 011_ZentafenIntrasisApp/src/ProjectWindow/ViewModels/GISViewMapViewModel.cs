@@ -319,11 +319,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             }
         }
 
-        private void IntrasisProject_PropertyChanged(object? sender, PropertyChangedEventArgs e)
+        private void ZentafenProject_PropertyChanged(object? sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == ZentafenProject.IpfFilePathProperty)
             {
-                Kernel32.DebugLog("GISViewMapViewModel.IntrasisProject_PropertyChanged()  _ipfFileName: {0}, New IpfFilePath: {1}",
+                Kernel32.DebugLog("GISViewMapViewModel.ZentafenProject_PropertyChanged()  _ipfFileName: {0}, New IpfFilePath: {1}",
                     _ipfFileName ?? "<null>", GisViewContent.ZentafenProject.IpfFilePath ?? "<null>");
             }
             // Only the first non-null project path is taken; later path changes are logged but not

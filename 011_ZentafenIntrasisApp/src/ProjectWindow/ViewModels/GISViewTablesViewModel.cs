@@ -409,7 +409,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         }
                         if (summationWizardViewModel.SummationData.OutputObjectTable)
                         {
-                            table = summationWizardViewModel.GetObjectTable();
+                            table = summationWizardViewModel.GetObjectTable(null);
                             _gisViewContent.Tables.Add(table);
                         }
 

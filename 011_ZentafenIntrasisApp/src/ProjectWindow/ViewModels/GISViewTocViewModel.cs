@@ -46,6 +46,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Point = System.Windows.Point;
+using CacheType = MapWinGIS.CacheType;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 {
@@ -1445,7 +1446,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
 				if (layer != null)
 				{
-					GISViewViewModel.GisViewContent.SignalLayerChanged(layer, new LayerChangedEventArg(ChangeType.LayerRenameEvent));
+					GISViewViewModel.GisViewContent.SignalLayerChanged(layer, new LayerChangedEventArg(ChangeType.Name));
 					var gisLayer = GISViewViewModel.GisViewContent.Layers.FirstOrDefault(l => MapUtils.IsLayersEqual(l.Layer, layer));
 
 					if (gisLayer == null)
@@ -1461,7 +1462,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 					var symbolInfo = SelectedTreeItem.SymbolInfo;
 
 					if (symbolInfo != null)
-						GISViewViewModel.GisViewContent.SignalLayerChanged(symbolInfo, new LayerChangedEventArg(ChangeType.SymbolRenameEvent));
+						GISViewViewModel.GisViewContent.SignalLayerChanged(symbolInfo, new LayerChangedEventArg(ChangeType.SymbolName));
 				}
 			}
 		}

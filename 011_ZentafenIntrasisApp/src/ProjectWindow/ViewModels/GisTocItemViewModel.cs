@@ -452,6 +452,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             return Parent.IsChildOf(srcItem);
         }
 
+        /// <summary>Whether a node above this one is of the given type.</summary>
+        public bool IsChild(TocTreeItemNodeType nodeType) => Parent != null && (Parent.NodeType == nodeType || Parent.IsChild(nodeType));
+
         public GisTocItemViewModel GetLastChildNode() => Children.Count != 0 ? Children.Last().GetLastChildNode() : this;
 
         /// <summary>

@@ -15,6 +15,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         Symbol,
         SymbolField,
         RasterGroupLayer,
-        WmsStyle
+        WmsStyle,
+        Indexed,
+        GroupSet,
+        SubGroupSet
     }
 }

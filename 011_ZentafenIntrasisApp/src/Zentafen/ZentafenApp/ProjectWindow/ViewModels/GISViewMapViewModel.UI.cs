@@ -10,6 +10,7 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Imaging;
 using Zentafen.IntrasisApp.Components.Map;
+using Zentafen.IntrasisApp.Components.Map.GISViewCommands;
 using Zentafen.IntrasisApp.Components.Map.ViewModels;
 using Zentafen.IntrasisApp.Docking;
 using Zentafen.IntrasisApp.Map;
@@ -90,10 +91,10 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             _mapContextMenuGraphics = new List<MenuItem>();
             // Rotate and Properties need exactly one selected graphics element. Export needs at
             // least one.
-            _mapContextMenuGraphics.Add(new MenuItemCommand(Strings.GraphicCmdNameRotateRight, new RelayCommand(RotateRightAction, _ => SelectedGraphicsElementCount(out _) == 1), false));
-            _mapContextMenuGraphics.Add(new MenuItemCommand(Strings.GraphicCmdNameRotateLeft, new RelayCommand(RotateLeftAction, _ => SelectedGraphicsElementCount(out _) == 1), false));
-            _mapContextMenuGraphics.Add(new MenuItemCommand(Strings.Export, new RelayCommand(ExportGraphicsAction, _ => SelectedGraphicsElementCount(out _) > 0), false));
-            _mapContextMenuGraphics.Add(new MenuItemCommand(Strings.Properties, ImageCacheMgr.GetImage("Properties"), new RelayCommand(PropertiesAction, _ => SelectedGraphicsElementCount(out _) == 1)));
+            _mapContextMenuGraphics.Add(new MenuItemCommand(Strings.GraphicCmdNameRotateRight, new RelayCommand(RotateRightAction, _ => SelectedGraphicsElementCount(out var _) == 1), false));
+            _mapContextMenuGraphics.Add(new MenuItemCommand(Strings.GraphicCmdNameRotateLeft, new RelayCommand(RotateLeftAction, _ => SelectedGraphicsElementCount(out var _) == 1), false));
+            _mapContextMenuGraphics.Add(new MenuItemCommand(Strings.Export, new RelayCommand(ExportGraphicsAction, _ => SelectedGraphicsElementCount(out var _) > 0), false));
+            _mapContextMenuGraphics.Add(new MenuItemCommand(Strings.Properties, ImageCacheMgr.GetImage("Properties"), new RelayCommand(PropertiesAction, _ => SelectedGraphicsElementCount(out var _) == 1)));
 
             _slSelectUpdateTimers = new SortedList<string, Timer>();
             GeoReferenceViewModel = new GeoReferenceViewModel(false);
@@ -539,7 +540,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         private void MapControl_OnLayerRemoved(object sender, LayerCollectionEventArgs e)
         {
-            GisViewContent.SignalLayerChanged(e.Layer, new LayerChangedEventArg(ChangeType.Removed));
+            GisViewContent.SignalLayerChanged(e.Layer, new LayerChangedEventArg(ChangeType.Deleted));
         }
 
         /// <summary>
@@ -635,7 +636,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 string extentSource;
                 if (label.ScreenExtents == null)
                 {
-                    extents = GISViewCommands.NewTextTool.CalculateLabelExtent(MapControl, hdc, labels, label, 1.4298713, 1.5217391);
+                    extents = NewTextTool.CalculateLabelExtent(MapControl, hdc, labels, label, 1.4298713, 1.5217391);
                     extentSource = "Calculated";
                 }
                 else

@@ -426,7 +426,7 @@ if (loadedLayer == null)
 infoFileName = mapLayer?.datasource ?? mapLayer?.OriginalDataSource ?? addDataInfo.FileName;
 
 var tmpQlrFileName = addDataInfo.GroupLayer?.IsQlrGroupLayer == true ? addDataInfo.GroupLayer.QlrFileName : null;
-AddNewLayerToContent(null, labelsLayer, new GisSource(infoFileName, _dbSession), qlrFileName: tmpQlrFileName);
+AddNewLayerToContent(null, labelsLayer, new GisSource(infoFileName, _dbSession), fromQlrFile: tmpQlrFileName);
 }
 else
 {
@@ -835,7 +835,7 @@ return pos;
 // =======================================================
 // IDbGISViewMap Members
 // =======================================================
-private IGroupLayer? FixDatabaseLayersGroup(IDbSession? dbSession, bool expanded = true)
+private IGroupLayer? FixDatabaseLayersGroup(IDbSession? dbSession = null, bool expanded = true)
 {
 // Only a call without a session works on this view's own session; only then is a newly created
 // group stored as the database group.
