@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Input;
 using MapWinGIS;
+using Zentafen.DataAccess;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.IntrasisApp.Components.Map.GISViewCommands;
@@ -214,7 +215,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
         {
             parent ??= _bgLayersNode;
             var path = Path.Combine(_dbSession.IdfFile.SitePath, "Gisdata");
-            var layer = MapUtils.LoadBackgroundLayer(_mapControl, path, bgLayer, false, out _);
+            ILayer layer = MapUtils.LoadBackgroundLayer(_mapControl, path, bgLayer, false, out _);
 
             var geomType = GeometryType.Undefined;
             if (layer != null)

@@ -683,7 +683,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 				parentGroupLayer = SelectedTreeItem.GetParentLayer() as IGroupLayer;
 
 			var addDataInfo = new AddDataInfo(GISViewViewModel, parentGroupLayer);
-			var addDataWizardViewModel = new AddDataWizardViewModel(null, null, addDataInfo);
+			var addDataWizardViewModel = new AddDataWizardViewModel(null, null, addDataInfo, null, GISViewViewModel.DbSession?.IdfFile.FileName);
 			DialogService.Instance.ShowDialog<AddDataWizard>(this, addDataWizardViewModel);
 		}
 

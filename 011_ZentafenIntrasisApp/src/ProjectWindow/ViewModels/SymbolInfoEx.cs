@@ -18,6 +18,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         public bool IntrasisLayer { get; set; }
 
+        /// <summary>Whether the user put this entry in the legend himself.</summary>
+        public bool ManuallyAddToLegend { get; set; }
+
         public string UniqueId => Symbol?.UniqueId;
     }
 }
