@@ -76,6 +76,9 @@ namespace AxMapWinGIS
             eventMulticaster.ExtentsChanged();
         }
 
+        public virtual int ExtentHistoryUndoCount => Math.Max(0, extentHistoryPosition);
+        public virtual int ExtentHistoryRedoCount => extentHistory.Count - 1 - extentHistoryPosition;
+
         public virtual int ZoomToPrev()
         {
             if (extentHistoryPosition > 0) SetExtents(extentHistory[--extentHistoryPosition]);

@@ -423,6 +423,9 @@ namespace MapWinGIS
         public tkMeasuringType MeasuringType { get; set; }
         public bool ShowBearing { get; set; }
         public bool ShowLength { get; set; }
+        public bool ShowTotalLength { get; set; }
+        public tkUndoShortcut UndoButton { get; set; }
+        public short FillTransparency { get; set; }
         public double Length => 0;
         public double Area => 0;
         public bool IsStopped => true;

@@ -156,6 +156,12 @@ namespace MapWinGIS
         public double Length => ToNts().Length;
         public double Area => ToNts().Area;
 
+        /// <summary>Moves every point by the offsets.</summary>
+        public void Move(double xProjOffset, double yProjOffset)
+        {
+            foreach (var p in Points) { p.x += xProjOffset; p.y += yProjOffset; }
+        }
+
         public Shape Clone()
         {
             var shp = new ShapeClass { ShapeType = ShapeType, Key = Key };

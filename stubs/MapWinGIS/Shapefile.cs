@@ -232,6 +232,27 @@ namespace MapWinGIS
             return hits.Length > 0;
         }
 
+        /// <summary>Selects the shapes standing in the relation to any shape of sf (its selected ones with SelectedOnly); Result the indices.</summary>
+        public bool SelectByShapefile(IShapefile sf, tkSpatialRelation Relation, bool SelectedOnly, ref object Result, ICallback cBack = null)
+        {
+            var hits = new SortedSet<int>();
+            for (int i = 0; i < sf.NumShapes; i++)
+            {
+                if (SelectedOnly && !sf.get_ShapeSelected(i)) continue;
+                object found = null;
+                if (GetRelatedShapes2(sf.get_Shape(i), Relation, ref found)) hits.UnionWith((int[])found);
+            }
+            foreach (var index in hits) set_ShapeSelected(index, true);
+            Result = hits.ToArray();
+            return hits.Count > 0;
+        }
+
+        public ShapefileCategory get_ShapeCategory3(int ShapeIndex) => Categories.get_Item(get_ShapeCategory(ShapeIndex));
+        public bool CacheExtents { get; set; }
+        public void ClearCachedGeometries() { }
+        /// <summary>Nothing is drawn, so there is no drawing order to refresh.</summary>
+        public void UpdateSortField() { }
+
         /// <summary>No reprojection engine here: gives a copy with the target projection.</summary>
         public Shapefile Reproject(GeoProjection newProjection, ref int reprojectedCount)
         {

@@ -97,6 +97,7 @@ namespace MapWinGIS
         public double Rotation { get; set; }
         public int Category { get; set; } = -1;
         public bool Visible { get; set; } = true;
+        public bool Selected { get; set; }
         public string Key { get; set; } = "";
         /// <summary>Nothing is drawn, so a label has no place on the screen.</summary>
         public Extents ScreenExtents => null;
@@ -199,6 +200,15 @@ namespace MapWinGIS
         }
 
         public void Clear() => labels.Clear();
+
+        /// <summary>The labels (first parts) not drawn in the map whose point lies in the box; none is ever drawn here.</summary>
+        public bool SelectNotDrawn(Extents BoundingBox, ref object Result)
+        {
+            var hits = Enumerable.Range(0, labels.Count).Where(i => labels[i].Count > 0 && labels[i][0].x >= BoundingBox.xMin && labels[i][0].x <= BoundingBox.xMax
+                && labels[i][0].y >= BoundingBox.yMin && labels[i][0].y <= BoundingBox.yMax).ToArray();
+            Result = hits;
+            return hits.Length > 0;
+        }
     }
     public class Labels : ILabels { }
 

@@ -16,7 +16,7 @@ namespace Zentafen.Geometry
         /// <param name="splitLine">Split line</param>
         /// <returns>The result of the split</returns>
         /// <exception cref="ApplicationException"></exception>
-        public static List<Geometry> SplitGeometry(Geometry geometry, LineString splitLine)
+        public static List<Geometry> SplitGeometry(this Geometry geometry, LineString splitLine)
         {
             // A single point cannot be split, so it is returned unchanged as a one-item list.
             switch (geometry.OgcGeometryType)

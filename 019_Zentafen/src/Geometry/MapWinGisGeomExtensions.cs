@@ -152,7 +152,7 @@ namespace Zentafen.Geometry
         /// existing file is overwritten.
         /// </summary>
         public static Geometry ToGeometry(this IShape shp,
-                                          int srid,
+                                          int srid = 0,
                                           bool forceZMAware = false,
                                           string? saveToBinaryFile = null)
         {

@@ -40,7 +40,7 @@ public static partial class SymbolsUtils
         map.Redraw();
     }
 
-    public static void SetSymbol(IShapefile shp, ISymbol symbol, float transparency = 255f)
+    public static void SetSymbol(this IShapefile shp, ISymbol symbol, float transparency = 255f)
     {
         // Styling of an earlier symbol must not show through for shapes no category takes.
         shp.DefaultDrawingOptions = new ShapeDrawingOptionsClass();

@@ -25,4 +25,6 @@ public class PointD
 
     [DataMember(Name = nameof(Y))]
     public double Y { get; set; }
+
+    public PointD Clone() => new PointD(X, Y);
 }

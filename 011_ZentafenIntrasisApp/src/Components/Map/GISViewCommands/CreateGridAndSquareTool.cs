@@ -324,13 +324,13 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
                     MapControl.Refresh();
 
-                    SetCursor(CursorType.ctHand);
+                    SetCursor(CursorType.Rotate);
                 }
                 else
                 {
                     Reset(true);
 
-                    SetCursor(CursorType.ctDefault);
+                    SetCursor(CursorType.Default);
                     MapControl.Refresh();
 
                     CommandState = CommandEnumState.PreClick;
@@ -342,7 +342,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         }
         public override void Activate()
         {
-            SetCursor(CursorType.ctDefault);
+            SetCursor(CursorType.Default);
 
             _targetLayer = _editViewMapVm.FindTargetLayer(GeoObjectType.Square);
 
@@ -373,7 +373,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             _editViewMapVm.UseDefaultContextMenu = false;
             _editViewMapVm.SelectedGeoObjectTyp = _editViewMapVm.GeoObjectTypes.First(got => got.GeoObjectType == GeoObjectType.Square);
 
-            SetCursor(CursorType.ctCreateTool);
+            SetCursor(CursorType.Sketch);
             // cmNone stops the map's own pan and zoom from taking mouse input, and the Send* flags
             // are needed for MapWinGIS to raise the events handled here.
             MapControl.Map.CursorMode = tkCursorMode.cmNone;
@@ -681,7 +681,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
                 RemoveElements();
 
-                SetCursor(CursorType.ctDefault);
+                SetCursor(CursorType.Default);
 
                 CommandState = CommandEnumState.Done;
                 MapControl.Refresh();
@@ -819,7 +819,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             CommandState = isDone != null && (bool)isDone ? CommandEnumState.Done : CommandEnumState.PreClick;
             _classDef = null;
             _subClassDef = null;
-            SetCursor(CursorType.ctDefault);
+            SetCursor(CursorType.Default);
             _targetLayer = null;
             _geoObject = null;
             _gridSize = 1.0;

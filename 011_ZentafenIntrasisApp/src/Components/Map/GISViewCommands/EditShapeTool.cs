@@ -260,7 +260,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
           }
         }
       }
-      SetCursor(CursorType.EditShapeFilled);
+      SetCursor(CursorType.EditTool);
       MapControl.Map.MapCursor = tkCursor.crsrMapDefault;
       MapControl.Map.CursorMode = tkCursorMode.cmSplitByPolyline;
       // Without these flags the control does not raise MouseDown and MouseUp, and the box

@@ -130,7 +130,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 			_featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Polygon);
 
 			Map.CursorMode = MapWinGIS.tkCursorMode.cmAddShape;
-			this.SetCursor(CursorType.Crosshair);
+			this.SetCursor(CursorType.Cross);
 			Map.SendMouseMove = true;
 			Map.SendMouseUp = true;
 			Map.MouseUpEvent += Map_MouseUpEvent;

@@ -150,7 +150,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 			_featureLayer = _mapViewModel.GetDrawLayer(DrawLayerType.Polygon);
 
 			Map.CursorMode = MapWinGIS.tkCursorMode.cmNone;
-			this.SetCursor(CursorType.Crosshair);
+			this.SetCursor(CursorType.Cross);
 			Map.SendMouseDown = true;
 			Map.SendMouseUp = true;
 			Map.SendMouseMove = true;

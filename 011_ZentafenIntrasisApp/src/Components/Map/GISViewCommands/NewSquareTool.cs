@@ -133,7 +133,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         {
             _targetLayer = _editViewMapVm.FindTargetLayer(GeoObjectType.Point);
             Map.CursorMode = MapWinGIS.tkCursorMode.cmNone;
-            base.SetCursor(CursorType.FreeCircle);
+            base.SetCursor(CursorType.Square);
             Map.SendMouseDown = true;
             Map.SendMouseUp = true;
             Map.MouseDownEvent += Map_MouseDownEvent;

@@ -277,7 +277,7 @@ public class SelectElementsTool : DrawToolBase
 #pragma warning restore CS0618 // Type or member is obsolete
                 // In NewSelection mode the previous selection on the base layer is dropped first;
                 // other modes add to or toggle it.
-                if (selectMode == MouseSelectMode.NewSelection)
+                if (selectMode == MouseSelectMode.SetSelected)
                 {
                     shp.SelectNone();
                 }
@@ -506,7 +506,7 @@ public class SelectElementsTool : DrawToolBase
         // Deactivate stops the events and unhooks the handlers but does not restore the cursor
         // mode.
         Map.CursorMode = tkCursorMode.cmNone;
-        base.SetCursor(CursorType.Selection);
+        base.SetCursor(CursorType.Arrow);
         base.Map.SendMouseDown = true;
         base.Map.SendMouseUp = true;
         base.Map.SendMouseMove = true;
