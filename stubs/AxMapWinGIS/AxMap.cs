@@ -266,6 +266,7 @@ namespace AxMapWinGIS
         public virtual void DrawLine(double x1, double y1, double x2, double y2, int pixelWidth, uint color) => Draw(-1, "line", x1, y1, x2, y2, pixelWidth, color);
         public virtual void DrawLineEx(int layerHandle, double x1, double y1, double x2, double y2, int pixelWidth, uint color) => Draw(layerHandle, "line", x1, y1, x2, y2, pixelWidth, color);
         public virtual void DrawCircleEx(int layerHandle, double x, double y, double pixelRadius, uint color, bool fill) => Draw(layerHandle, "circle", x, y, pixelRadius, color, fill);
+        public virtual void DrawCircleEx(int layerHandle, double x, double y, double pixelRadius, uint color, bool fill, byte alpha) => Draw(layerHandle, "circle", x, y, pixelRadius, color, fill, alpha);
         public virtual void DrawPolygonEx(int layerHandle, ref object xPoints, ref object yPoints, int numPoints, uint color, bool fill) => Draw(layerHandle, "polygon", xPoints, yPoints, numPoints, color, fill);
         public virtual void DrawPolygonEx(int layerHandle, ref object xPoints, ref object yPoints, int numPoints, uint color, bool fill, byte alpha) => Draw(layerHandle, "polygon", xPoints, yPoints, numPoints, color, fill, alpha);
         public virtual void DrawPointEx(int layerHandle, double x, double y, int pixelSize, uint color, byte alpha) => Draw(layerHandle, "point", x, y, pixelSize, color, alpha);

@@ -249,6 +249,8 @@ namespace MapWinGIS
 
         public ShapefileCategory get_ShapeCategory3(int ShapeIndex) => Categories.get_Item(get_ShapeCategory(ShapeIndex));
         public bool CacheExtents { get; set; }
+        /// <summary>The indices of the selected shapes, in order.</summary>
+        public int[] SelectionIndices => Enumerable.Range(0, Selected.Count).Where(i => Selected[i]).ToArray();
         public void ClearCachedGeometries() { }
         /// <summary>Nothing is drawn, so there is no drawing order to refresh.</summary>
         public void UpdateSortField() { }

@@ -1,3 +1,4 @@
+using System.IO;
 using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.LibSymbol.Symbol;

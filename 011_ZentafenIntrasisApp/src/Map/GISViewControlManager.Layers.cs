@@ -1,3 +1,4 @@
+using System.IO;
 using Zentafen.Map.Entities;
 using Zentafen.Map.Map;
 using Zentafen.Map.QGis;

@@ -404,7 +404,7 @@ public partial class GISViewControlManager
 		GISViewMapViewModel dataContext)
 	{
 		QGisProjectLayersMapLayer qgsLayer = new QGisProjectLayersMapLayer();
-		if ((dataContext?.DbSession?.ConnectionString != null) && featureLayer.IntrasisLayer)
+		if ((dataContext?.DbSession?.ConnectionString != null) && featureLayer.ZentafenLayer)
 			qgsLayer.SetMapLayer(featureLayer, dataContext.DbSession);
 		else
 			qgsLayer.SetMapLayer(featureLayer);
@@ -434,7 +434,7 @@ public partial class GISViewControlManager
 		bool toGdb = isGisViewExport;
 
 		if ((dataContext != null) && (dataContext.DbSession?.ConnectionString != null) &&
-		    featureLayer.IntrasisLayer) {
+		    featureLayer.ZentafenLayer) {
 			if (isGisViewExport) {
 				if (!LayerToGpkg(out path, isFirst, featureLayer, gisLayer, dataContext, 
 						out var dataSourceName, toGdb,true,filename))
@@ -516,7 +516,7 @@ public partial class GISViewControlManager
 		GISViewMapViewModel dataContext, string id)
 	{
 		QGisLayerTreeGroupLayerTreeLayer treeLayer = new QGisLayerTreeGroupLayerTreeLayer();
-		if ((dataContext.DbSession?.ConnectionString != null) && featureLayer.IntrasisLayer)
+		if ((dataContext.DbSession?.ConnectionString != null) && featureLayer.ZentafenLayer)
 			treeLayer.SetLayerTreeLayer(featureLayer, dataContext.DbSession, id);
 		else
 			treeLayer.SetLayerTreeLayer(featureLayer, dataContext.DbSession, id);
@@ -531,7 +531,7 @@ public partial class GISViewControlManager
 		GISViewMapViewModel dataContext, string id, GISLayer gisLayer)
 	{
 		QGisLayerTreeGroupLayerTreeLayer treeLayer = new QGisLayerTreeGroupLayerTreeLayer();
-		if ((dataContext.DbSession?.ConnectionString != null) && featureLayer.IntrasisLayer) {
+		if ((dataContext.DbSession?.ConnectionString != null) && featureLayer.ZentafenLayer) {
 			if(gisLayer.LayerDef.AsOtherDbLayer)
 				treeLayer.SetLayerTreeLayer(gisLayer.GISTable.Source.GisDb, gisLayer.LayerDef, featureLayer, id);
 			else

@@ -27,7 +27,7 @@ public static class MapToolExtensions
     /// <summary>
     /// This list does not overlap the sticky list. A tool may be in neither.
     /// </summary>
-    public static bool IsLayoutTool(MapTool mapTool)
+    public static bool IsLayoutTool(this MapTool mapTool)
     {
         switch (mapTool)
         {

@@ -94,6 +94,13 @@ namespace Zentafen.Map.Map
                 extents.set_ShapeSelected(i, keys.Contains(System.Convert.ToInt32(extents.get_CellValue(IdxKey, i) ?? -1)));
         }
 
+        /// <summary>The first layer of the tree (groups too) with that name.</summary>
+        public ILayer GetLayer(string name) => name == null ? null : GetAllLayers(true).FirstOrDefault(l => l.Name == name);
+
+        public void FlashInMap(List<NetTopologySuite.Geometries.Geometry> geometries, int times = 2) => Utils.MapUtils.FlashInMap(this, geometries, times);
+
+        public void FlashObjectInMap(IList<Zentafen.Db.Common.IObject> objects) => Utils.MapUtils.FlashObjectInMap(this, objects);
+
         /// <summary>The count of selected graphics in the draw layers (not the selection copies) and the layers holding them.</summary>
         public int SelectedGraphicsElementCount(out List<IFeatureLayer> layers)
         {

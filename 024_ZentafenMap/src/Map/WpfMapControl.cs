@@ -143,7 +143,7 @@ namespace Zentafen.Map.Map
         #region Layers
 
         /// <summary>Every layer of the tree, depth first in drawing order; group layers too when asked.</summary>
-        public List<ILayer> GetAllLayers(bool includeGroupLayers)
+        public List<ILayer> GetAllLayers(bool includeGroupLayers = false)
         {
             var result = new List<ILayer>();
             AddLayers(Layers, result, includeGroupLayers);

@@ -6,6 +6,7 @@ namespace MapWinGIS
     public enum FieldNameAdjustment
     {
         None = 0,     // no adjustments to field name will be done during export
-        Shapefile = 1   // names will be adjusted to conform dbf format (10 chars max long, unique, starting with letter)
+        Shapefile = 1,  // names will be adjusted to conform dbf format (10 chars max long, unique, starting with letter)
+        Truncate = Shapefile
     }
 }

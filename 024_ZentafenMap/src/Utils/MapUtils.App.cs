@@ -42,7 +42,7 @@ namespace Zentafen.Map.Utils
         }
 
         /// <summary>A layer of the project database's own classes.</summary>
-        public static bool IsIntrasisLayer(ILayer layer) => layer?.InternalLayerType == InternalLayerType.Intrasis;
+        public static bool IsIntrasisLayer(this ILayer layer) => layer?.InternalLayerType == InternalLayerType.Intrasis;
 
         /// <summary>An extension (".tif" or "tif") of a raster file GDAL reads.</summary>
         public static bool IsRasterExtension(string extension) =>
@@ -214,7 +214,7 @@ namespace Zentafen.Map.Utils
         }
 
         /// <summary>The class and subclass attribute keys of the layer's boolean columns, as ExportWizardViewModel reads them for a table.</summary>
-        public static List<string> GetBooleanColumns(IFeatureLayer layer) =>
+        public static List<string> GetBooleanColumns(this IFeatureLayer layer) =>
             layer.GetSourceColumns()?.Where(c => c.ColumnType == ColumnDataType.Boolean && (c.AttributeType == AttributeType.Class || c.AttributeType == AttributeType.SubClass))
                 .Select(c => c.AttributeType == AttributeType.Class ? TableFieldKeys.GetClassAttributeKey(c.MetaId) : TableFieldKeys.GetSubclassAttributeKey(c.MetaId))
                 .ToList() ?? new List<string>();

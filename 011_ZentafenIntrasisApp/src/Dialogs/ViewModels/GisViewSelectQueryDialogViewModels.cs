@@ -71,7 +71,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         {
             get
             {
-                return Layer is IFeatureLayer { IntrasisLayer: true };
+                return Layer is IFeatureLayer { ZentafenLayer: true };
             }
         }
 

@@ -319,7 +319,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 						_selectionList.AddShape(layerHandle, shapeIndex);
 						_flashShapes.Add(ft.Geometry);
 
-						AddFeature(layer, ft, layer.IntrasisLayer, idxPublicId, idxObjectId);
+						AddFeature(layer, ft, layer.ZentafenLayer, idxPublicId, idxObjectId);
 					}
 				}
 			}

@@ -194,7 +194,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 var rasterExtentLayer = new FeatureLayer(_mapControl, handle, InternalLayerType.RasterLayerExtents,
                     invisibleFillSymbol, GeoObjectType.Area, true, true);
 
-                rasterExtentLayer.IntrasisLayer = true;
+                rasterExtentLayer.ZentafenLayer = true;
                 rasterExtentLayer.Name = rasterExtentShapefile.Key;
                 rasterExtentLayer.Validate();
 
@@ -535,7 +535,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 var rasterExtentLayer = new FeatureLayer(_mapControl, handle, InternalLayerType.RasterLayerExtents,
                     invisibleFillSymbol, GeoObjectType.Area, null, null, false);
 
-                rasterExtentLayer.IntrasisLayer = true;
+                rasterExtentLayer.ZentafenLayer = true;
                 rasterExtentLayer.Name = rasterExtentShapefile.Key;
                 // Hidden from the table of contents, since this layer exists only so its table can
                 // enable or disable the raster layers.

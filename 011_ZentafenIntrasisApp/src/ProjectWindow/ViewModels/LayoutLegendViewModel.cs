@@ -458,7 +458,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         // other layer type passes false, so its entries never go into an empty
                         // legend by default.
                         var symbolInfosEx = GetSymbolInfoEx(featureLayer.Symbol.MakeSymbolInfos().ToList(), layer,
-                            featureLayer.IntrasisLayer);
+                            featureLayer.ZentafenLayer);
                         symbolInfosEx.ForEach(sie => { output.Add(new LayerContainer(layer, sie)); });
                         break;
                     }
@@ -614,7 +614,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             if (updatedLayer is IFeatureLayer featureLayer)
             {
                 symbolInfoExInLegend = GetSymbolInfoEx(featureLayer.Symbol.MakeSymbolInfos().ToList(),
-                    updatedLayer, featureLayer.IntrasisLayer).Select(sie => new LayerContainer(updatedLayer, sie)).ToList();
+                    updatedLayer, featureLayer.ZentafenLayer).Select(sie => new LayerContainer(updatedLayer, sie)).ToList();
             }
             else if (updatedLayer is IRasterLayer rasterLayer)
             {

@@ -1,3 +1,4 @@
+using MapWinGIS;
 using Zentafen.Db.Common;
 using Zentafen.Geometry;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;

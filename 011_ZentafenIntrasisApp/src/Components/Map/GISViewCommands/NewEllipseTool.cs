@@ -149,7 +149,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 return;
             }
             // Preview at alpha 128 with a 1 pixel black outline over a dark sea green fill.
-            DrawPolygon(_layerHandle, ellipse, fillColor: _fillColor, lineColor: _lineColor, lineWidth: _lineWidth, transparency: 128);
+            DrawPolygon(_layerHandle, ellipse, fillColor: _fillColor, lineColor: _lineColor, lineWidth: _lineWidth, alpha: 128);
         }
         private static Polygon? CreateEllipse(IPoint startPt, double x, double y)
         {

@@ -114,7 +114,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 PointD prevPoint = _points.Last();
                 // Only the newest segment is drawn; earlier segments stay on the same preview
                 // layer.
-                _ = Map.DrawLineEx(_layerHandle, prevPoint.X, prevPoint.Y, projMouseX, projMouseY, _lineWidth, _lineColor);
+                Map.DrawLineEx(_layerHandle, prevPoint.X, prevPoint.Y, projMouseX, projMouseY, _lineWidth, _lineColor);
                 _points.Add(new(projMouseX, projMouseY));
             }            
         }      

@@ -101,7 +101,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             Map.AfterDrawing -= Map_AfterDrawing;
 
             MapWinGIS.Labels labels = Map.get_DrawingLabels(_layerHandle);
-            MapWinGIS.Shapefile shapeFile = _labelExtentLayer.Shapefile;
+            MapWinGIS.Shapefile shapeFile = (MapWinGIS.Shapefile)_labelExtentLayer.Shapefile;
             // The extent layer holds one shape per label, in the same order. Only labels beyond
             // the current shape count still need an outline.
             if (shapeFile.NumShapes >= labels.Count)

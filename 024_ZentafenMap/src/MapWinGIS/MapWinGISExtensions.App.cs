@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using Zentafen.Map.Utils;
+
+namespace MapWinGIS
+{
+    /// <summary>Shapefile helpers the main program calls.</summary>
+    public static class MapWinGISAppExtensions
+    {
+        /// <summary>A copy of every shape with its field names adjusted and the listed boolean columns as Yes/No text.</summary>
+        public static IShapefile DeepCloneExt(this IShapefile sf, FieldNameAdjustment fieldNameAdjustment, List<string> booleanColumns) =>
+            sf.DeepClone(false, fieldNameAdjustment, booleanColumns);
+    }
+}
+
+namespace Zentafen.Map.Entities
+{
+    public static class GenericExtensions
+    {
+        /// <summary>The value moved linearly from the range fromLow..fromHigh to toLow..toHigh.</summary>
+        public static double Map(double value, double fromLow, double fromHigh, double toLow, double toHigh) =>
+            (value - fromLow) * (toHigh - toLow) / (fromHigh - fromLow) + toLow;
+    }
+}
+
+namespace Zentafen.Map.Utils
+{
+    public static partial class MapUtils
+    {
+        /// <summary>
+        /// Renames the shapefile's fields to what a dBase file takes (special characters and dots out,
+        /// 10 characters at most, unique); a renamed field keeps its former name as alias.
+        /// </summary>
+        public static void AdjustFieldNames(MapWinGIS.IShapefile shapefile)
+        {
+            var used = new HashSet<string>();
+            for (int i = 0; i < shapefile.NumFields; i++)
+            {
+                var field = shapefile.get_Field(i);
+                var name = field.Name.Trim().ReplaceSpecialChars().Replace(".", "").TrimName(used, 10);
+                used.Add(name);
+                if (name == field.Name) continue;
+                if (string.IsNullOrEmpty(field.Alias) || field.Alias == field.Name)
+                    field.Alias = field.Name;
+                field.Name = name;
+            }
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using MapWinGIS;
+using Zentafen.Db.Common;
+using Zentafen.Map.Map;
+using NtsGeometry = NetTopologySuite.Geometries.Geometry;
+
+namespace Zentafen.Map.Utils
+{
+    /// <summary>Flashing geometries in the map: drawn on a drawing layer of their own, then cleared, times over.</summary>
+    public static partial class MapUtils
+    {
+        /// <summary>Flashes the geometries times; with zoomTo the map first shows their extent.</summary>
+        public static void FlashInMap(WpfMapControl mapControl, List<NtsGeometry> geometries, int times = 2, bool zoomTo = false)
+        {
+            var map = mapControl?.Map;
+            var shapes = geometries?.Where(g => g != null && !g.IsEmpty).ToList();
+            if (map == null || shapes == null || shapes.Count == 0) return;
+            if (zoomTo)
+            {
+                var envelope = new NetTopologySuite.Geometries.Envelope();
+                shapes.ForEach(g => envelope.ExpandToInclude(g.EnvelopeInternal));
+                var extents = new ExtentsClass();
+                extents.SetBounds(envelope.MinX, envelope.MinY, 0, envelope.MaxX, envelope.MaxY, 0);
+                map.Extents = extents;
+            }
+            for (int i = 0; i < times; i++)
+            {
+                var handle = map.NewDrawing(tkDrawReferenceList.dlSpatiallyReferencedList);
+                foreach (var coordinates in shapes.SelectMany(g => Enumerable.Range(0, g.NumGeometries).Select(n => g.GetGeometryN(n).Coordinates)))
+                {
+                    if (coordinates.Length == 1)
+                        map.DrawPointEx(handle, coordinates[0].X, coordinates[0].Y, 10, 0x0000FF);
+                    for (int c = 1; c < coordinates.Length; c++)
+                        map.DrawLineEx(handle, coordinates[c - 1].X, coordinates[c - 1].Y, coordinates[c].X, coordinates[c].Y, 3, 0x0000FF);
+                }
+                map.Redraw();
+                map.ClearDrawing(handle);
+            }
+        }
+
+        /// <summary>Flashes the geometries of the objects' geo objects.</summary>
+        public static void FlashObjectInMap(WpfMapControl mapControl, IList<IObject> objects) =>
+            FlashInMap(mapControl, objects?.Where(o => o?.GeoObject != null).SelectMany(o => o.GeoObject).Select(g => g.Geometry).ToList());
+    }
+}
