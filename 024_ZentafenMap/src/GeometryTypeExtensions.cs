@@ -33,4 +33,28 @@ public static class GeometryTypeExtensions
     /// <summary>The shapefile type of the GeoObjectType's OGC geometry type.</summary>
     public static MapWinGIS.ShpfileType ToShpfileType(this GeoObjectType geoObjectType, bool haveZ = false, bool haveM = false) =>
         Zentafen.Geometry.MapWinGisGeomExtensions.ToShpfileType(geoObjectType.ToOgcGeometryType(), haveZ, haveM);
+
+    /// <summary>The drawing order of a geometry type: points (3) over lines (2) over polygons (1); 0 for the rest.</summary>
+    public static int GeometryTypeToOrderNo(this GeometryType geometryType) => geometryType switch
+    {
+        GeometryType.Point or GeometryType.MultiPoint => 3,
+        GeometryType.LineString or GeometryType.MultiLineString => 2,
+        GeometryType.Polygon or GeometryType.MultiPolygon => 1,
+        _ => 0,
+    };
+
+    /// <summary>Orders geometry types by their drawing order (GeometryTypeToOrderNo).</summary>
+    public static int Compare(this GeometryType geometryType, GeometryType other) =>
+        geometryType.GeometryTypeToOrderNo().CompareTo(other.GeometryTypeToOrderNo());
+
+    /// <summary>Compare the other way round: points first when sorting.</summary>
+    public static int CompareReverse(GeometryType geometryType, GeometryType other) => other.Compare(geometryType);
+
+    /// <summary>The single type of a multi line or multi polygon type; the others as they are.</summary>
+    public static GeometryType ToBaseType(this GeometryType geometryType) => geometryType switch
+    {
+        GeometryType.MultiLineString => GeometryType.LineString,
+        GeometryType.MultiPolygon => GeometryType.Polygon,
+        _ => geometryType,
+    };
 }

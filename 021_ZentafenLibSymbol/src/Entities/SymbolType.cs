@@ -10,4 +10,8 @@ public enum SymbolType
     SimpleFillSymbol,
     CharacterMarkerSymbol,
     GraduateSymbol,
+    // The names the layer properties use.
+    MarkerSymbol = SimpleMarkerSymbol,
+    LineSymbol = SimpleLineSymbol,
+    SimpleFill = SimpleFillSymbol,
 }

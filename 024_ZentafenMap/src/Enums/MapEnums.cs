@@ -204,6 +204,10 @@ public enum EditorBehavior
     VertexEditor = 0,
     PartEditor = 1,
     NotSet = 2,
+    // The names the edit view uses: editing vertices, adding parts, sketching a new feature.
+    editorEditVertices = VertexEditor,
+    editorAddVertices = PartEditor,
+    editorXModeCreateFeature = NotSet,
 }
 
 public enum EditorOverlay

@@ -21,3 +21,10 @@ public enum CreateFeatureMethod
     ModifyExistingMultipointShp,
     NoAreaFeature
 }
+
+public static class CreateFeatureMethodExtensions
+{
+    /// <summary>A method that makes a new feature of a new geo object (not an edit of one, nor a geometry attached to one).</summary>
+    public static bool IsNew(this CreateFeatureMethod method) =>
+        method is CreateFeatureMethod.New or CreateFeatureMethod.NewGps or CreateFeatureMethod.NoAreaFeature;
+}

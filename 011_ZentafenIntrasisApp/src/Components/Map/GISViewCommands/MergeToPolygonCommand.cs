@@ -166,14 +166,14 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                     {
                         // In the multipart case only multiPolygon is set and polygon stays null,
                         // unless the sort dialog below is accepted.
-                        multiPolygon = (MultiPolygon) new PolygonHullSimplifier(resultMultiPolygon, simplifyBoundary: true).GetResult();
+                        multiPolygon = (MultiPolygon) new PolygonHullSimplifier(resultMultiPolygon, isOuter: true).GetResult();
                     }
                     else
                     {
                         polygon = (NetTopologySuite.Geometries.Polygon)geometry;
                         // A simplifier can be used to isolated just the parts of a geometry that are 
                         // useful for determining the essential structure of the geometry.
-                        polygon = new PolygonHullSimplifier(polygon, simplifyBoundary: true).GetResult() as NetTopologySuite.Geometries.Polygon;
+                        polygon = new PolygonHullSimplifier(polygon, isOuter: true).GetResult() as NetTopologySuite.Geometries.Polygon;
 
                         // A single polygon is wrapped so that the part count check below treats
                         // both result types the same way.
@@ -218,7 +218,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                                 features, othersFeatures, mergeViewModel.FeatureListItems);
                             // A simplifier can be used to isolated just the parts of a geometry that are 
                             // useful for determining the essential structure of the geometry.
-                            polygon = new PolygonHullSimplifier(polygon, simplifyBoundary: true).GetResult() as NetTopologySuite.Geometries.Polygon;
+                            polygon = new PolygonHullSimplifier(polygon, isOuter: true).GetResult() as NetTopologySuite.Geometries.Polygon;
                         }
                     }
                 }
