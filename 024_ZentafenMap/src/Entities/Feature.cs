@@ -97,6 +97,19 @@ public class Feature : IFeature
 
     public IFeature Clone() => new Feature(FeatureLayer, _shapefile, null, Index);
 
+    public bool Selected => _shapefile.get_ShapeSelected(Index);
+
+    public ShapefileCategory Category => CategoryIndex >= 0 ? _shapefile.Categories.get_Item(CategoryIndex) : null;
+
+    public int CategoryIndex => _shapefile.get_ShapeCategory(Index);
+
+    public string GetCategoryInfo(out int categoryIndex)
+    {
+        categoryIndex = CategoryIndex;
+        var category = Category;
+        return category == null ? $"Shape {Index}: no category" : $"Shape {Index}: category {categoryIndex} \"{category.Name}\" {category.Expression}";
+    }
+
     public void DumpFeatureValues(string caption)
     {
         var sb = new StringBuilder($"{caption} Feature {Index}:");

@@ -15,4 +15,7 @@ public class LayerCollectionEventArgs : EventArgs
     public ILayer Layer { get; }
 
     public LayerCollection Collection { get; }
+
+    /// <summary>The collection as the table of contents observes it.</summary>
+    public LayerCollection ObservableCollection => Collection;
 }

@@ -36,5 +36,11 @@ namespace Zentafen.Map.Interfaces
 
         /// <summary>Writes the field values to the debug log.</summary>
         void DumpFeatureValues(string caption);
+        bool Selected { get; }
+        /// <summary>The shapefile category the shape is drawn with (null for none) and its index (-1).</summary>
+        ShapefileCategory Category { get; }
+        int CategoryIndex { get; }
+        /// <summary>A line telling the shape's category (index, name, expression); categoryIndex is its index or -1.</summary>
+        string GetCategoryInfo(out int categoryIndex);
     }
 }

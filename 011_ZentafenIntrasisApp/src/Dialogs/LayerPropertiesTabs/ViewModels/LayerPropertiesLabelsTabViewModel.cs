@@ -22,6 +22,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using Zentafen.Map.Enums;
+using Zentafen.Map.Utils;
 using Zentafen.LibSymbol.Utils;
 
 namespace Zentafen.IntrasisApp.Dialogs.LayerPropertiesTabs.ViewModels;
