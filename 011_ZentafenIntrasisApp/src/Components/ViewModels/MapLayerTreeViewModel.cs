@@ -165,7 +165,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
             {
                 var layerExtents = layer.Extents;
                 if (layerExtents == null || layerExtents.IsEmpty()) continue;
-                if (extents == null) extents = layerExtents;
+                if (extents == null) extents = layerExtents.Clone();
                 else extents.Union(layerExtents);
             }
             return extents ?? new ExtentsClass();

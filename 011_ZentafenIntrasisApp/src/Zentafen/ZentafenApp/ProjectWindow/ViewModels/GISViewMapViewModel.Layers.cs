@@ -40,7 +40,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         {
             if (layer == null) return;
             var key = new ComparableLayer(layer);
-            if (_slVisibilityChangedDelegates.ContainsKey(key)) return;
+            // ComparableLayer only tells equal from unequal, so the keys are searched one by one.
+            if (_slVisibilityChangedDelegates.Keys.Any(k => k.CompareTo(key) == 0)) return;
 
             VisibilityChangedDelegate handler = visible => GisViewContent.SignalLayerChanged(layer, new LayerChangedEventArg(visible));
             _slVisibilityChangedDelegates.Add(key, handler);
@@ -80,7 +81,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 dbSession ??= _dbSession;
                 var classDef = subClassDef.Class;
 
-                if (!gisDb.SubClassGeometries.TryGetValue(subClassDef.MetaId, out var geometryTypes))
+                if (!gisDb.SubClassGeometries.TryGetValue(subClassDef.MetaId, out var geometryTypes) && !gisDb.RasterSubClasses.Contains(subClassDef.MetaId))
                 {
                     DialogService.Instance.ShowMessageBox(this, string.Format(Strings.ThereIsNoGeoObjectsForClass_0_ToAddTo_a_GISView, subClassDef.Name),
                         Strings.Intrasis, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information);
@@ -94,7 +95,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 TrackVisibilityChanged(subFolder);
 
                 var dbaSession = DbaSession.GetDbaSession(dbSession.ConnectionString, dbSession.IdfFile.FileName);
-                foreach (var geomType in geometryTypes.OrderBy(g => g, Comparer<GeometryType>.Create(GeometryTypeExtensions.CompareReverse)))
+                foreach (var geomType in (geometryTypes ?? new List<GeometryType>()).OrderBy(g => g, Comparer<GeometryType>.Create(GeometryTypeExtensions.CompareReverse)))
                 {
                     var layerDef = new LayerDef(dbSession.IdfFile.FileName, groupName, classDef.MetaId, subClassDef.MetaId)
                     {
@@ -126,6 +127,32 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     subFolder.InsertLayerInGroup(mapLayer, false, GetNewLayersPosition(classDef, geomType));
                     TrackVisibilityChanged(mapLayer);
                     selectionLinkObject?.ConnectGisLayer(gisLayer);
+                }
+
+                // The rasters of the subclass's objects (saved in the site's Temp folder) go last in the group.
+                var rasterIds = dbSession.DbFacade.ListGeoObjectIdsWithRaster(classDef.MetaId, subClassDef.MetaId, objectIds, out string _);
+                if (rasterIds.Count == 0) return;
+                var rasterGroup = new GroupLayer(false) { Name = groupName + " " + Strings.Raster, Tag = "RasterGroup", Visible = true };
+                subFolder.InsertLayerInGroup(rasterGroup, false, subFolder.Count);
+                TrackVisibilityChanged(rasterGroup);
+                foreach (var rId in rasterIds)
+                {
+                    var rasterFile = GeoTiff.MakeFileName(Path.Combine(_dbSession.IdfFile.SitePath, "Temp"), rId.PublicId, rId.GeoObjectId);
+                    var rasterLayer = File.Exists(rasterFile) ? _mapControl.CreateLayerFromRasterfile(rasterFile, true, null, false) : null;
+                    if (rasterLayer == null) continue;
+
+                    var layerDef = new LayerDef(dbSession.IdfFile.FileName, groupName, classDef.MetaId, subClassDef.MetaId)
+                    {
+                        GeoObjectType = GeoObjectType.Raster,
+                        AsOtherDbLayer = !thisDb
+                    };
+                    var gisLayer = new GISLayer(GisLayerType.IntrasisGisRasterLayer, layerDef, rasterLayer, new GisSource(layerDef), dbaSession, _mapControl)
+                    {
+                        DisplayInLegend = false
+                    };
+                    GisViewContent.Layers.Add(gisLayer);
+                    rasterGroup.Add(rasterLayer);
+                    TrackVisibilityChanged(rasterLayer);
                 }
             }
             catch (System.Exception exc)
