@@ -74,6 +74,8 @@ using Zentafen.Common;
 using Zentafen.Map.Map;
 using MenuItem = Zentafen.UIBase.Menus.MenuItem;
 using MapSettings = Zentafen.Map.Map.MapSettings;
+using EventType = Zentafen.Db.Common.EventType;
+using LayoutContent = AvalonDock.Layout.LayoutContent;
 
 namespace Zentafen.IntrasisApp.ViewModels
 {
@@ -2036,7 +2038,7 @@ namespace Zentafen.IntrasisApp.ViewModels
 
         private void ConnectToDBAction(object param)
         {
-            var vm = new ConnectToDbViewModel(showOpenFileDialog: true);
+            var vm = new ConnectToDbViewModel(useDataAccess: true);
             DialogService.Instance.ShowDialog<ConnectToDbDialog>(this, vm);
             SetDBSession(vm.DbSession);
         }

@@ -172,6 +172,16 @@ namespace Zentafen.IntrasisApp.Components.Attributes
         }
 
         /// <summary>
+        /// The object browser's form: read-only attributes and tooltips are shown as the full form
+        /// shows them; with isNoTabStop (a read-only browser) the items are disabled, so focus
+        /// skips them.
+        /// </summary>
+        public static void AddAttributes(SessionBase dbSession, IObject obj, IEnumerable<IAttributeMember> orderedAttrMembers, IList<AttributeBaseItemViewModel> attributeItems, EventHandler selectionAlternativeChangedEventHandler, EventHandler<ControlAttributeEventArgs> controlAttributeChangedEventHandler, bool showReadOnly, bool isNoTabStop, bool showTooltip)
+        {
+            AddAttributes(dbSession, obj, orderedAttrMembers, attributeItems, selectionAlternativeChangedEventHandler, controlAttributeChangedEventHandler, null, false, isNoTabStop);
+        }
+
+        /// <summary>
         /// Enables or disables every dependent attribute listed by this item's definition,
         /// according to whether the controlling attribute has a value.
         /// </summary>

@@ -28,7 +28,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
         void EditTextAction(object o)
         {
             // The dialog does its own saving; abortChangeAndExit is passed as true.
-            var textVm = new TextEditDialogViewModel(_session, _object, _attributeDef, abortChangeAndExit: true);
+            var textVm = new TextEditDialogViewModel(_session, _object, _attributeDef, canEdit: true);
             DialogService.Instance.ShowDialog<TextEditDialog>(this, textVm);
 
             // After the dialog closes, Value is refreshed from GetPersistedValue.

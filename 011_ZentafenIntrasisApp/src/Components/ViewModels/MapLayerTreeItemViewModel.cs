@@ -56,7 +56,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
       Parent = parent;
       var isBackgroundLayer = false;
 
-      if      (nodeType == MapLayerTreeItemNodeType.ExternalLayersNode)
+      if      (nodeType == MapLayerTreeItemNodeType.DatabaseLayersNode)
       {
         Name          = Strings.DatabaseLayers;
         Icon          = ImageCacheMgr.GetImage("Database");

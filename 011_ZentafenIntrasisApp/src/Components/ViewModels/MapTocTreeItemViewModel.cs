@@ -48,7 +48,7 @@ public sealed class MapTocTreeItemViewModel : BaseViewModel
 
         var isBackgroundLayer = false;
 
-        if (nodeType == MapTocTreeItemNodeType.Root)
+        if (nodeType == MapTocTreeItemNodeType.DatabaseLayersNode)
         {
             Name = Strings.DatabaseLayers;
             Icon = ImageCacheMgr.GetImage("Database");

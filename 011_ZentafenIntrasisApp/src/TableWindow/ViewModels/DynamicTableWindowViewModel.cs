@@ -753,7 +753,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             // It is then added by the path form "file|layer".
             MapUtils.ExportTableToGpkg(table, table.TableName, fp, dbm, overWrite: File.Exists(fp) is false);
             var tbl = MapUtils.ToTable(table);
-            MapUtils.DumpFieldsEx(tbl);
+            MapUtils.DumpFieldsEx(tbl, "DynamicTableWindowViewModel");
             var dataInfo = new AddDataInfo(tbl, $"{fp}|{table.TableName}", vm.TableName);
             // The database view takes precedence when present; only otherwise is the GIS view
             // used, so one of the two must be set.
@@ -792,7 +792,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             // objects at once.
             if(firstvm is not null && firstvm.EditingViewModel is TextAttributeViewModel)
             {
-                var vm = new TextEditDialogViewModel(_dbSession, [.. selectedRows.Select(r => r.ZentafenObject)], _dbSession.DbFacade.Get<IAttributeDef>(attributeMetaId), usingBlobs: true);
+                var vm = new TextEditDialogViewModel(_dbSession, [.. selectedRows.Select(r => r.ZentafenObject)], _dbSession.DbFacade.Get<IAttributeDef>(attributeMetaId), canEdit: true);
                 DialogService.Instance.ShowDialog<TextEditDialog>(this, vm);
                 //Refresh updated values
                 foreach(var cell in cellVms)

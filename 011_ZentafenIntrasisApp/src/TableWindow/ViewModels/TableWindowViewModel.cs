@@ -756,7 +756,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             // The summary layer goes through the database view when there is one, otherwise
             // straight into the GIS view as GIS data.
             if (_databaseViewViewModel != null)
-                _databaseViewViewModel.AddToGisView(info);
+                _databaseViewViewModel.AddToGisView(info, GisViewContentType.Layer);
             else
                 _gisViewViewModel.Add(info, GisViewContentType.Layer);
         }
@@ -786,7 +786,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             var gisTable = Table as GISTable;
             if (gisTable == null) return;
 
-            var vm = new LinkDialogViewModel(gisTable, _gisViewContent);
+            var vm = new LinkDialogViewModel(gisTable, _gisViewContent, false);
             DialogService.Instance.ShowDialog<LinkDialog>(this, vm);
 
             OnPropertyChanged(JoinLinkTextProperty);

@@ -55,7 +55,7 @@ namespace Zentafen.Imaging
             System.Drawing.Color.FromArgb(dbColor & 0xFF, dbColor >> 8 & 0xFF, dbColor >> 16 & 0xFF);
 
         /// <summary>Dark when the perceived brightness (ITU-R BT.601 weights) is below half.</summary>
-        public static bool IsDarkColor(Color color) => 0.299 * color.R + 0.587 * color.G + 0.114 * color.B < 128;
+        public static bool IsDarkColor(this Color color) => 0.299 * color.R + 0.587 * color.G + 0.114 * color.B < 128;
 
         /// <summary>The next colour of a fixed-seed sequence, so the same run of calls gives the same colours.</summary>
         public static Color GetPseudoRandomColor()

@@ -45,5 +45,30 @@ namespace Zentafen.SystemUtils
             }
             return collection;
         }
+
+        /// <summary>
+        /// With ignoreDuplicates a repeated item is kept once; without it a repeated item throws.
+        /// </summary>
+        public static HashSet<T> ToHashSet<T>(this IEnumerable<T> source, bool ignoreDuplicates)
+        {
+            var set = new HashSet<T>();
+            foreach (var item in source)
+            {
+                if (!set.Add(item) && !ignoreDuplicates)
+                    throw new ArgumentException($"Duplicate item: {item}");
+            }
+            return set;
+        }
+
+        /// <summary>
+        /// The union of the sets, as a new set.
+        /// </summary>
+        public static HashSet<T> CombineToSingleHashSet<T>(this IEnumerable<HashSet<T>> sets)
+        {
+            var combined = new HashSet<T>();
+            foreach (var set in sets)
+                combined.UnionWith(set);
+            return combined;
+        }
     }
 }

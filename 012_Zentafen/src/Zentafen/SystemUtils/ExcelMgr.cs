@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using ClosedXML.Excel;
+using Zentafen.Db.Common;
+using Zentafen.Imaging;
 
 namespace Zentafen.SystemUtils
 {
@@ -78,6 +81,49 @@ namespace Zentafen.SystemUtils
                 }
             }
             ExeUtils.OpenFile(fileName);
+        }
+
+        /// <summary>
+        /// Writes the survey codes of the database's visible classes: per class its symbols (the
+        /// geometry code with the symbol code), then each subclass with its code. Options:
+        /// IncludeBaseGeoObjectRow adds a row per geometry type of the class before its symbols;
+        /// BgColorEntireClassBlock gives every row of a class the class colour, not only its first.
+        /// </summary>
+        public static void ExportSurveyCodesToExcel(IDbSession dbSession, string fileName, SortedList<string, bool> options)
+        {
+            bool includeBaseGeoObjectRow = options.TryGetValue("IncludeBaseGeoObjectRow", out var b) && b;
+            bool colorEntireBlock = options.TryGetValue("BgColorEntireClassBlock", out var c) && c;
+            using var workbook = new XLWorkbook();
+            var sheet = workbook.Worksheets.Add("Survey codes");
+            string[] header = { "Class", "Class code", "Subclass", "Subclass code", "Geometry", "Geometry code", "Symbol", "Symbol code" };
+            for (int i = 0; i < header.Length; i++)
+                sheet.Cell(1, i + 1).Value = header[i];
+            int row = 2;
+            foreach (var classDef in dbSession.DbFacade.LoadClassDefs().Where(cd => cd.ObjectDef.IsVisible).OrderBy(cd => cd.ObjectDef.Code).ThenBy(cd => cd.Name))
+            {
+                var rows = new List<string[]>();
+                foreach (var geoDef in includeBaseGeoObjectRow ? classDef.ObjectDef.GeoObjectDefs : new List<IGeoObjectDef>())
+                    rows.Add(new[] { "", "", "", "", geoDef.Definition?.Name ?? geoDef.Type, geoDef.Code, "", "" });
+                foreach (var symbolDef in classDef.SymbolDefs.OrderBy(sd => sd.CompositeCode))
+                    rows.Add(new[] { "", "", "", "", symbolDef.GeoDef?.Definition?.Name ?? symbolDef.GeoDef?.Type, symbolDef.GeoDef?.Code, symbolDef.Definition?.Name, symbolDef.CompositeCode });
+                foreach (var subClassDef in classDef.SubClassDefs.Where(sc => sc.ObjectDef.IsVisible).OrderBy(sc => sc.ObjectDef.Code))
+                    rows.Add(new[] { "", "", subClassDef.Name, subClassDef.ObjectDef.Code, "", "", "", "" });
+                if (rows.Count == 0)
+                    rows.Add(new string[header.Length]);
+                rows[0][0] = classDef.Name;
+                rows[0][1] = classDef.ObjectDef.Code;
+                var color = ImgUtils.DbColorToDrawingColor(classDef.ObjectDef.Color);
+                int first = row;
+                foreach (var values in rows)
+                {
+                    for (int i = 0; i < values.Length; i++)
+                        sheet.Cell(row, i + 1).Value = values[i];
+                    row++;
+                }
+                var block = colorEntireBlock ? sheet.Range(first, 1, row - 1, header.Length) : sheet.Range(first, 1, first, header.Length);
+                block.Style.Fill.BackgroundColor = XLColor.FromArgb(color.R, color.G, color.B);
+            }
+            workbook.SaveAs(fileName);
         }
     }
 }
