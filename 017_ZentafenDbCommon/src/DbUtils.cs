@@ -13,7 +13,7 @@ namespace Zentafen.Db.Common
   [SuppressMessage("ReSharper", "InconsistentNaming")]
   public static class DbUtils
   {
-    public static string DecodeRTF(IFreeText freeText, bool disposeConverter, bool removeLineBreaks, int limit = -1)
+    public static string DecodeRTF(this IFreeText freeText, bool disposeConverter, bool removeLineBreaks, int limit = -1)
     {
       // A null item decodes to an empty string.
       return freeText != null ? DecodeRTF(freeText.Text, disposeConverter, removeLineBreaks, limit) : string.Empty;

@@ -28,5 +28,8 @@ namespace Zentafen.Db.Common.DAO
         NoDirection = Any,
         ParentToChild = ParentChild, Down = ParentChild, IsParent = ParentChild,
         ChildToParent = ChildParent, Up = ChildParent, IsChild = ChildParent,
+        // The side whose text names the selection: Parent goes with ParentText, Child with ChildText.
+        Parent = ParentChild, parentType = ParentChild,
+        Child = ChildParent, childType = ChildParent,
     }
 }
