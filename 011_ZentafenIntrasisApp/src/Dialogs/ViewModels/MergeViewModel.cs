@@ -78,7 +78,6 @@ public class MergeViewModel : BaseDialogViewModel
 			// featureListStrings must hold at least one entry, or this index throws. Only the
 			// first feature string is tracked for flashing on the map.
 			FeatureSelectionStrings.Add(featureListStrings[0]);
-			ListBoxSelectedItems.SelectionChanged += ListBoxSelectedItems_SelectionChanged;
 			CancelCommand = new RelayCommand(CancelAction);
 			OkCommand = new RelayCommand(OkAction);
 			// Up is allowed only from index 1 upward, so Move never gets a negative target; -1 (no
@@ -149,7 +148,10 @@ public class MergeViewModel : BaseDialogViewModel
 			return -1;
 		}
 
-		private void ListBoxSelectedItems_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		/// <summary>
+		/// Called by MergeDialog when the selection of its feature list changes.
+		/// </summary>
+		internal void ListBoxSelectedItems_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			// The selection string is tab separated with the object id first, e.g. "42\tName"
 			// gives 42. A non-numeric first field makes Convert.ToInt32 throw.
