@@ -56,7 +56,7 @@ namespace Zentafen.Db.Common
         IList<IAttributeDef> GetBlobDefsForGenericStorage(IObject obj);
         IList<IAttribute> GetExistingBlobs(IObject obj, BLOBType blobType);
 
-        SortedSet<string> ListObjectNames(int? classMetaId, int? subClassMetaId);
+        SortedSet<string> ListObjectNames(int? classMetaId = null, int? subClassMetaId = null);
         IList<IAttribute> ListAttributesByAttributeDef(int metaId);
         SortedList<int, int> ListOriginIds();
         SortedList<int, DateTimeInfo> ListObjectCreateInfo(int? classId, bool fromGeoObjects);

@@ -15,4 +15,19 @@ public static class HashSetIntExtensions
 
 		return clone;
 	}
+
+	/// <summary>
+	/// Removes every value of <paramref name="values"/> from the set itself.
+	/// </summary>
+	public static void Remove(this HashSet<int> hashSet, HashSet<int> values) => hashSet.ExceptWith(values);
+
+	/// <summary>
+	/// A new set of the values both sets hold; neither set changes.
+	/// </summary>
+	public static HashSet<int> Intersect(this HashSet<int> hashSet, HashSet<int> values)
+	{
+		var result = hashSet.Clone();
+		result.IntersectWith(values);
+		return result;
+	}
 }

@@ -3,7 +3,7 @@ namespace Zentafen.DataAccess.Properties {
     /// <summary>
     ///   The SQL texts of the data access layer (Sql/*.sql, listed in Resources.resx).
     /// </summary>
-    internal class Resources {
+    public class Resources {
 
         private static global::System.Resources.ResourceManager resourceMan;
 
@@ -73,6 +73,8 @@ namespace Zentafen.DataAccess.Properties {
         internal static string Select_GeoObjectIdToObjectIdMappings => ResourceManager.GetString("Select_GeoObjectIdToObjectIdMappings", Culture);
 
         internal static string Select_LastEditObjectInfo => ResourceManager.GetString("Select_LastEditObjectInfo", Culture);
+
+        public static string Select_ObjectAttributes => ResourceManager.GetString("Select_ObjectAttributes", Culture);
 
         internal static string Select_ObjectsChildRelationCounts => ResourceManager.GetString("Select_ObjectsChildRelationCounts", Culture);
 

@@ -14,7 +14,7 @@ namespace Zentafen.Db.Common.DynamicCollection
         private readonly DynamicValueGetter _getter;
         private readonly bool _isReadOnly;
 
-        public DynamicPropertyDescriptor(string name, Type componentType, Type propertyType, DynamicValueGetter getter, bool isReadOnly)
+        public DynamicPropertyDescriptor(string name, Type componentType, Type propertyType, DynamicValueGetter getter, bool isReadOnly = true)
             : this(name, null, componentType, propertyType, getter, isReadOnly, ZentafenDataType.NotSet)
         {
         }

@@ -10,4 +10,5 @@ public enum ProgressType
     NoImage,
     // Names the callers use beyond the three above; shown without an image, like NoImage.
     Determinate, Indeterminate, Infinite, Percentage, Simple, Busy,
+    SingleProgressBar,
 }

@@ -18,6 +18,8 @@ using Strings = Zentafen.Translations.Strings;
 
 namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 {
+    // The field tree of the table properties, not the identify tree of this namespace.
+    using FieldTreeItemViewModel = Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels.TreeItemViewModel;
     /// <summary>
     /// Dialog state for building a chain of parent classes above the table's own objects. The chain
     /// is held as a single-rooted tree: the newest parent is always the root, and "Initial table
@@ -32,7 +34,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         /// moves between nodes. The selection count and the saved result are both read from this
         /// cache.
         /// </summary>
-        private readonly SortedList<string, ObservableCollection<TreeItemViewModel>>
+        private readonly SortedList<string, ObservableCollection<FieldTreeItemViewModel>>
             _slClassFieldsTree;
         [SuppressMessage("Style", "IDE0032:Use auto property", Justification = "<Pending>")]
         private List<RelationClassDefViewModel>? _parentClasses;
@@ -49,7 +51,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         [SuppressMessage("Style", "IDE0032:Use auto property", Justification = "<Pending>")]
         private ParentItemViewModel? _selectedParentTreeItem;
         [SuppressMessage("Style", "IDE0032:Use auto property", Justification = "<Pending>")]
-        private ObservableCollection<TreeItemViewModel>? _fieldsTree;
+        private ObservableCollection<FieldTreeItemViewModel>? _fieldsTree;
         [SuppressMessage("Style", "IDE0032:Use auto property", Justification = "<Pending>")]
         private bool _okButtonEnabled;
         [SuppressMessage("Style", "IDE0032:Use auto property", Justification = "<Pending>")]
@@ -72,8 +74,8 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             _splitterWidth = 380;
 
             ParentTreeItems = new ObservableCollection<ParentItemViewModel>();
-            _slClassFieldsTree = new SortedList<string, ObservableCollection<TreeItemViewModel>>();
-            FieldsTree = new ObservableCollection<TreeItemViewModel>();
+            _slClassFieldsTree = new SortedList<string, ObservableCollection<FieldTreeItemViewModel>>();
+            FieldsTree = new ObservableCollection<FieldTreeItemViewModel>();
             RelationTypes = new ObservableCollection<RelationViewModel>();
             Relations = new ObservableCollection<RelationViewModel>();
             _enableRelationSelection = true;
@@ -228,7 +230,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             }
         }
 
-        public ObservableCollection<TreeItemViewModel>? FieldsTree
+        public ObservableCollection<FieldTreeItemViewModel>? FieldsTree
         {
             get => _fieldsTree;
             set
@@ -383,7 +385,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         {
             // A fresh empty collection is assigned first, so the pane is blank for the initial
             // node or for no selection.
-            FieldsTree = new ObservableCollection<TreeItemViewModel>();
+            FieldsTree = new ObservableCollection<FieldTreeItemViewModel>();
             if (SelectedParentTreeItem == null || SelectedParentTreeItem == _initialTableObjectsNode)
             {
                 return;
@@ -391,7 +393,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 
             // A field tree is built only once per node Id. Later visits reuse the cached tree
             // along with its check marks.
-            if (!_slClassFieldsTree.TryGetValue(SelectedParentTreeItem.Id, out ObservableCollection<TreeItemViewModel>? treeNodes))
+            if (!_slClassFieldsTree.TryGetValue(SelectedParentTreeItem.Id, out ObservableCollection<FieldTreeItemViewModel>? treeNodes))
             {
                 treeNodes = BuildFieldTree(SelectedParentTreeItem);
                 _slClassFieldsTree.Add(SelectedParentTreeItem.Id, treeNodes);
@@ -400,10 +402,10 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             FieldsTree = treeNodes;
         }
 
-        private ObservableCollection<TreeItemViewModel> BuildFieldTree(ParentItemViewModel parentItemViewModel)
+        private ObservableCollection<FieldTreeItemViewModel> BuildFieldTree(ParentItemViewModel parentItemViewModel)
         {
-            var treeItemVMs = new ObservableCollection<TreeItemViewModel>();
-            TreeItemViewModel rootNode =
+            var treeItemVMs = new ObservableCollection<FieldTreeItemViewModel>();
+            FieldTreeItemViewModel rootNode =
                 PopulateRelationLinkNode(parentItemViewModel, _gisTable.TableFieldProperties);
             rootNode.IsExpanded = true;
 
@@ -414,7 +416,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 return treeItemVMs;
             }
 
-            foreach (TreeItemViewModel childItem in rootNode.Items!)
+            foreach (FieldTreeItemViewModel childItem in rootNode.Items!)
             {
                 // Each field row reports its check changes, so the total count and the OK button
                 // stay current.
@@ -441,10 +443,10 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         /// Recurses through the whole subtree. A checked parent and a checked child each count
         /// once.
         /// </summary>
-        private static int CountChecked(IList<TreeItemViewModel> fieldsTree)
+        private static int CountChecked(IList<FieldTreeItemViewModel> fieldsTree)
         {
             var count = 0;
-            foreach (TreeItemViewModel fieldNode in fieldsTree)
+            foreach (FieldTreeItemViewModel fieldNode in fieldsTree)
             {
                 if (fieldNode.IsChecked == true)
                 {
@@ -457,15 +459,15 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             return count;
         }
 
-        private static TreeItemViewModel PopulateRelationLinkNode(ParentItemViewModel parentItem,
+        private static FieldTreeItemViewModel PopulateRelationLinkNode(ParentItemViewModel parentItem,
             TableFieldProperties tableFieldProps)
         {
-            TreeItemViewModel? rootNode = null;
+            FieldTreeItemViewModel? rootNode = null;
             try
             {
                 // The label carries the child-side text of the first relation rule when there is
                 // one, e.g. "House (part of)".
-                rootNode = new TreeItemViewModel(parentItem.RelationRules.Count > 0 ? $"{parentItem.ClassDef.Name} ({parentItem.RelationRules.First().RelationDef.ChildText})" : parentItem.ClassDef.Name);
+                rootNode = new FieldTreeItemViewModel(parentItem.RelationRules.Count > 0 ? $"{parentItem.ClassDef.Name} ({parentItem.RelationRules.First().RelationDef.ChildText})" : parentItem.ClassDef.Name);
 
                 int parentClassMetaId = parentItem.ClassDef.MetaId;
                 // A node with no relation type uses 0 in the id, name and subclass keys.
@@ -501,9 +503,9 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 
                 // The three fixed columns (parent id, name, subclass) always come first, followed
                 // by one row per visible attribute.
-                rootNode.Items!.Add(new TreeItemViewModel(relIdField, false));
-                rootNode.Items.Add(new TreeItemViewModel(relNameField, false));
-                rootNode.Items.Add(new TreeItemViewModel(relSubClassField, false));
+                rootNode.Items!.Add(new FieldTreeItemViewModel(relIdField, false));
+                rootNode.Items.Add(new FieldTreeItemViewModel(relNameField, false));
+                rootNode.Items.Add(new FieldTreeItemViewModel(relSubClassField, false));
 
                 // Geometry and IdLabeled attributes are not offered as columns.
                 List<IAttributeMember> visibleAttributeMembers = parentItem.ClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Geometry && am.AttributeDef.ZentafenDataType != ZentafenDataType.IdLabeled).ToList();
@@ -526,14 +528,14 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                         attrField.Name = f.Name;
                     }
 
-                    rootNode.Items.Add(new TreeItemViewModel(attrField, false));
+                    rootNode.Items.Add(new FieldTreeItemViewModel(attrField, false));
                 }
 
                 // Check state comes from the saved settings. A field is checked only if it is
                 // stored and marked visible.
                 if (parentRelation != null)
                 {
-                    foreach (TreeItemViewModel item in rootNode.Items)
+                    foreach (FieldTreeItemViewModel item in rootNode.Items)
                     {
                         TableField? field = parentRelation.Fields.FirstOrDefault(f =>
                             f.Name == item.SourceTableField.Name);
@@ -564,11 +566,11 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                     initialClassDef, objectNode.RelationTypeDef);
 
                 if (_slClassFieldsTree.TryGetValue(objectNode.Id,
-                    out ObservableCollection<TreeItemViewModel>? treeItemViewModels))
+                    out ObservableCollection<FieldTreeItemViewModel>? treeItemViewModels))
                 {
                     // Only the top-level rows of the node's tree, under its single root, are
                     // turned into columns.
-                    foreach (TreeItemViewModel fieldNodeItem in treeItemViewModels[0].Items.Where(vm =>
+                    foreach (FieldTreeItemViewModel fieldNodeItem in treeItemViewModels[0].Items.Where(vm =>
                         vm.IsChecked == true))
                     {
                         // The field is cloned so that the alias and type changes below do not
@@ -688,7 +690,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 // the table's rows.
                 _currentClassDefs = _gisTable.Rows.UnwrappedItems
                     .Select(r => r.ZentafenObject?.Class!).Distinct().ToList();
-                FieldsTree = new ObservableCollection<TreeItemViewModel>();
+                FieldsTree = new ObservableCollection<FieldTreeItemViewModel>();
             }
 
             // Recounts the selection after cached trees have been removed.
@@ -721,7 +723,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             ParentTreeItems = new ObservableCollection<ParentItemViewModel> { _initialTableObjectsNode };
             _currentClassDefs = _gisTable.Rows.UnwrappedItems
                 .Select(r => r.ZentafenObject?.Class!).Distinct().ToList();
-            FieldsTree = new ObservableCollection<TreeItemViewModel>();
+            FieldsTree = new ObservableCollection<FieldTreeItemViewModel>();
 
             TreeItemVM_PropertyChanged(this, null);
 
@@ -814,7 +816,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             if (_initialTableObjectsNode == null)
             {
                 _initialTableObjectsNode =
-                    new ParentItemViewModel("Initial table objects", contextMenuBuilder: ContextMenuBuilder);
+                    new ParentItemViewModel("Initial table objects", null, ContextMenuBuilder);
                 _initialTableObjectsNode.PropertyChanged += ParentItemViewModel_PropertyChanged;
             }
 
@@ -878,18 +880,18 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 
                     childClassDef = relClassDef;
 
-                    ParentItemViewModel parentClassDef = ParentTreeItems!.First();
-                    parentItemViewModel.AddChild(parentClassDef);
+                    ParentItemViewModel previousRoot = ParentTreeItems!.First();
+                    parentItemViewModel.AddChild(previousRoot);
                     parentItemViewModel.IsExpanded = true;
 
                     ParentTreeItems =
                         new ObservableCollection<ParentItemViewModel> { parentItemViewModel };
 
-                    ObservableCollection<TreeItemViewModel> watchedFields = BuildFieldTree(parentItemViewModel);
+                    ObservableCollection<FieldTreeItemViewModel> watchedFields = BuildFieldTree(parentItemViewModel);
 
                     // Restores visibility by exact internal name, on top of the flags already set
                     // inside BuildFieldTree.
-                    foreach (TreeItemViewModel treeItem in watchedFields[0].Items!)
+                    foreach (FieldTreeItemViewModel treeItem in watchedFields[0].Items!)
                     {
                         TableField? field = parentRelation.Fields.FirstOrDefault(f =>
                             f.Name == treeItem.InternalName);

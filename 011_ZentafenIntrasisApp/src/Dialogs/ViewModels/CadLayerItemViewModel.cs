@@ -94,7 +94,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                     Icon = ImageCacheMgr.GetImage("CADFeatureClassPolygon16");
                     break;
 
-                case OgcGeometryType.MultiPatch:
+                case OgcGeometryType.PolyhedralSurface:
                     Icon = ImageCacheMgr.GetImage("CADFeatureClassMultiPatch16");
                     break;
 

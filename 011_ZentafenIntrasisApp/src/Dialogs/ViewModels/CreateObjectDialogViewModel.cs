@@ -767,7 +767,8 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             // Make sure  the new relations are possible without deleting attributes
             if (_relatedToItemViewModel != null)
             {
-                relationSelection = new RelationSelection(_relationRulesItemViewModel.RelationDefViewModel.RelationRule, _relationRulesItemViewModel.RelationDefViewModel.Value);
+                relationSelection = new RelationSelection(_relationRulesItemViewModel.RelationDefViewModel.RelationRule, _relationRulesItemViewModel.RelationDefViewModel.Value,
+                    _relationRulesItemViewModel.RelationDefViewModel.ShowParentText ? RelationDirection.Parent : RelationDirection.Child);
                 _relatedToItemViewModel.IsEnabled = true;
 
                 if (_relatedToItemViewModel.ObjectRelationType == RelationObjectSelectionType.SpecifiedId)

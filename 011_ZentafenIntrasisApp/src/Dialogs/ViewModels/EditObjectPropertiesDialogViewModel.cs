@@ -951,7 +951,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                     !AutoIdChecked ) );
             }
 
-            rels = GetRelations( _classDef );
+            var rels = GetRelations( _classDef );
             if ( _newObject )
             {
                 Properties.Add( new EditObjectPropertiesItemViewModel( EditObjectProperty.Relation, rels, true ) );
@@ -1340,6 +1340,15 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         private void OnCancel( object p )
         {
             DialogResult = false;
+        }
+
+        /// <summary>
+        /// Keeps the auto-id choice for the next new object of this run (see _autoIdSavedValue).
+        /// </summary>
+        private void OnOk( object p )
+        {
+            _autoIdSavedValue = AutoIdChecked;
+            DialogResult = true;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using NetTopologySuite.Geometries;
 using Zentafen.IntrasisApp.EditView.ViewModels;
 using Zentafen.Map.Map;
 using Zentafen.UIBase.Commands;
@@ -14,7 +13,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels;
 /// </summary>
 public class EditSketchPropertiesDialogViewModel : BaseDialogViewModel
 {
-    public EditSketchPropertiesDialogViewModel(WpfMapControl mapControl, EditViewMapViewModel editViewMapViewModel, Geometry geometry)
+    public EditSketchPropertiesDialogViewModel(WpfMapControl mapControl, EditViewMapViewModel editViewMapViewModel, NetTopologySuite.Geometries.Geometry geometry)
     {
         Vertices = geometry == null ? [] : geometry.Coordinates.Select((c, i) => new Vertex(i + 1, c.X, c.Y, c.Z)).ToList();
         OkCommand = new RelayCommand(_ => DialogResult = true);

@@ -127,7 +127,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 			// from the document dirty flag.
 			if (dlgModel.LayerPropertiesSymbolsTabViewModel.Dirty)
 			{
-				var layerChangedEventArg = new LayerChangedEventArg(ChangeType.LayerStyle);
+				var layerChangedEventArg = new LayerChangedEventArg(ChangeType.Renderer);
 				gisViewContent.SignalLayerChanged(layer, layerChangedEventArg);
 			}
 			return true;

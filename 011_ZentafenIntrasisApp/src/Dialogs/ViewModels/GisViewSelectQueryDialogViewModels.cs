@@ -480,9 +480,9 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         {
             var result = new StringBuilder();
 
-            // Only ExternalFieldFormat switches to aliases; every other format uses internal field
+            // Only ExternalFormat switches to aliases; every other format uses internal field
             // names.
-            bool useInternalFieldName = fieldFormat != FieldFormat.ExternalFieldFormat;
+            bool useInternalFieldName = fieldFormat != FieldFormat.ExternalFormat;
 
             if (AttributeItemViewModel != null && AttributeItemViewModel.BaseAttributeType.HasValue)
             {
@@ -712,6 +712,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 case QuoteMode.SquareBrackets:
                     return "[" + value + "]";
                 case QuoteMode.SquareBracketsAdvanced: 
+                case QuoteMode.SquareBracketsFolded:
                     return "[" + value + "]";
                 default:
                     return value;

@@ -171,7 +171,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 //Vector layers
                 ISymbol symbol = LayerPropertiesSymbolsTabViewModel.GetSymbol();
 
-                featureLayer.Transparency = Map.Entities.Layer.PercentToTransparency(LayerPropertiesSymbolsTabViewModel.Transparency);
+                featureLayer.Transparency = Zentafen.Map.Entities.Layer.PercentToTransparency(LayerPropertiesSymbolsTabViewModel.Transparency);
 
                 if (!this.LayerPropertiesGeneralTabViewModel.NameReadOnly)
                 {
@@ -243,7 +243,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 
                 //Transparency
                 float transparency = rasterLayer.Transparency;
-                rasterLayer.Transparency = Map.Entities.Layer.PercentToTransparency(LayerPropertiesSymbolsTabViewModel.Transparency);
+                rasterLayer.Transparency = Zentafen.Map.Entities.Layer.PercentToTransparency(LayerPropertiesSymbolsTabViewModel.Transparency);
                 // Only a transparency change above 0.001 marks raster layers dirty.
                 Dirty = Math.Abs(transparency - rasterLayer.Transparency) > 0.001;
             }

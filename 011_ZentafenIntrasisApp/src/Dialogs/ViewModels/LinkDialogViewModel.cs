@@ -107,9 +107,9 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 OnPropertyChanged(LinkedTableProperty);
                 var fieldDict = new Dictionary<string, string>();
                 // The value must not be null, because its rows are read without a check.
-                foreach (var field in _linkedTable.Rows.GetPropertyDescriptors())
+                foreach (var @field in _linkedTable.Rows.GetPropertyDescriptors())
                 {
-                    fieldDict.Add(field.Name, field.DisplayName);
+                    fieldDict.Add(@field.Name, @field.DisplayName);
                 }
                 LinkedFieldOptions = fieldDict;
                 LinkedField = LinkedFieldOptions.FirstOrDefault();

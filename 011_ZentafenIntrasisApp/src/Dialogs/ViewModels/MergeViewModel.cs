@@ -314,7 +314,7 @@ public class MoveGeoObjectToObjectViewModel : BaseDialogViewModel
 				_previousGeoRel = geoRel;
 				result = true;
 			} catch (Exception ex) {
-				ex.ToString().DebugLog();
+				Kernel32.DebugLog(ex.ToString());
 				throw;
 			}
 
@@ -527,9 +527,9 @@ public class NewTableDialogViewModel : BaseDialogViewModel
 		{
 			// The check for an existing name uses the cleaned name, since that is what gets
 			// written to the geodatabase.
-			var tableName = Map.Utils.MapUtils.CleanName(TableName, false);
+			var tableName = Zentafen.Map.Utils.MapUtils.CleanName(TableName, false);
 			var fileName = ZentafenOptions.GeoDatabaseFolder;
-			if (Map.Utils.MapUtils.NameExistInGdb(tableName, fileName)) {
+			if (Zentafen.Map.Utils.MapUtils.NameExistInGdb(tableName, fileName)) {
 				var msg = string.Format(Strings.TheName_0_AlreadyExistInTheGeodatabase, tableName);
 				DialogService.Instance.ShowMessageBox(this, msg, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Information);
 				return;
@@ -544,7 +544,7 @@ public class NewTableDialogViewModel : BaseDialogViewModel
 			// two pieces are joined with a pipe to form the data source key.
 			DialogResult = true;
 
-			var table = Map.Utils.MapUtils.CreateTableFromGdb(fileName, tableName);
+			var table = Zentafen.Map.Utils.MapUtils.CreateTableFromGdb(fileName, tableName);
 
 			_dbViewViewModel.AddToGisView(new ProjectWindow.ViewModels.AddDataInfo(table, fileName + "|" + tableName), GisViewContentType.Table);
 		}

@@ -9,6 +9,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         SingleQuote,
         DoubleQuotes,
         SquareBrackets,
-        SquareBracketsAdvanced
+        SquareBracketsAdvanced,
+        SquareBracketsFolded
     }
 }

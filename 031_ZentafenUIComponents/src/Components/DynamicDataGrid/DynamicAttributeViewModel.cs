@@ -192,9 +192,23 @@ namespace Zentafen.UIComponents.Components.DynamicDataGrid
         internal override object GetSingleValue() => Value;
     }
 
-    public class PathAttributeViewModel : StringAttributeViewModel
+    /// <summary>
+    /// A path value; not a StringAttributeViewModel, so the grids give it their path template.
+    /// </summary>
+    public class PathAttributeViewModel : DynamicEditAttributeBaseViewModel
     {
-        public PathAttributeViewModel(DynamicAttributeViewModel owner) : base(owner, false) { }
+        private string _value;
+
+        public PathAttributeViewModel(DynamicAttributeViewModel owner) : base(owner) { }
+
+        public string Value
+        {
+            get => _value;
+            set { _value = value; OnPropertyChanged(nameof(Value)); }
+        }
+
+        internal override void Load(object value) => Value = value?.ToString();
+        internal override object GetSingleValue() => Value;
     }
 
     public class BooleanAttributeViewModel : DynamicEditAttributeBaseViewModel

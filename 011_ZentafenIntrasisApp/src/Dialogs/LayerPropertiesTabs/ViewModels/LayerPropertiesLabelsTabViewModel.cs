@@ -738,8 +738,8 @@ public class LayerPropertiesLabelsTabViewModel : BaseViewModel
                 drawingLabel.Key = key;
                 var shape = label.get_MapExtents(inversePixelPerprojectionX).ToShape();
                 int shapeIdx = ftExtLayer.Shapefile.EditAddShape(shape);
-                ftExtLayer.Shapefile.EditCellValue(Map.Map.WpfMapControl.IdxCatId, shapeIdx, label.Category);
-                ftExtLayer.Shapefile.EditCellValue(Map.Map.WpfMapControl.IdxKey, shapeIdx, key);
+                ftExtLayer.Shapefile.EditCellValue(Zentafen.Map.Map.WpfMapControl.IdxCatId, shapeIdx, label.Category);
+                ftExtLayer.Shapefile.EditCellValue(Zentafen.Map.Map.WpfMapControl.IdxKey, shapeIdx, key);
                 if (index % perIndex == 0)
                 {
                     // The percentage comes from the label index, not the loop position, so it

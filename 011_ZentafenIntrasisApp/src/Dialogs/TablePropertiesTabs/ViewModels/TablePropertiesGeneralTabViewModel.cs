@@ -8,6 +8,7 @@ using System.Globalization;
 using Zentafen.Project.Tables;
 using Zentafen.Map.Utils;
 using System.Text;
+using Zentafen.Db.Common;
 
 // ReSharper disable once CheckNamespace
 namespace Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels
