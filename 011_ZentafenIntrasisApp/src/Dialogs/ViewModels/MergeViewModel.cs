@@ -78,7 +78,6 @@ public class MergeViewModel : BaseDialogViewModel
 			// featureListStrings must hold at least one entry, or this index throws. Only the
 			// first feature string is tracked for flashing on the map.
 			FeatureSelectionStrings.Add(featureListStrings[0]);
-			ListBoxSelectedItems.SelectionChanged += ListBoxSelectedItems_SelectionChanged;
 			CancelCommand = new RelayCommand(CancelAction);
 			OkCommand = new RelayCommand(OkAction);
 			// Up is allowed only from index 1 upward, so Move never gets a negative target; -1 (no
@@ -149,7 +148,10 @@ public class MergeViewModel : BaseDialogViewModel
 			return -1;
 		}
 
-		private void ListBoxSelectedItems_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		/// <summary>
+		/// Called by MergeDialog when the selection of its feature list changes.
+		/// </summary>
+		internal void ListBoxSelectedItems_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			// The selection string is tab separated with the object id first, e.g. "42\tName"
 			// gives 42. A non-numeric first field makes Convert.ToInt32 throw.
@@ -312,7 +314,7 @@ public class MoveGeoObjectToObjectViewModel : BaseDialogViewModel
 				_previousGeoRel = geoRel;
 				result = true;
 			} catch (Exception ex) {
-				ex.ToString().DebugLog();
+				Kernel32.DebugLog(ex.ToString());
 				throw;
 			}
 
@@ -525,9 +527,9 @@ public class NewTableDialogViewModel : BaseDialogViewModel
 		{
 			// The check for an existing name uses the cleaned name, since that is what gets
 			// written to the geodatabase.
-			var tableName = Map.Utils.MapUtils.CleanName(TableName, false);
+			var tableName = Zentafen.Map.Utils.MapUtils.CleanName(TableName, false);
 			var fileName = ZentafenOptions.GeoDatabaseFolder;
-			if (Map.Utils.MapUtils.NameExistInGdb(tableName, fileName)) {
+			if (Zentafen.Map.Utils.MapUtils.NameExistInGdb(tableName, fileName)) {
 				var msg = string.Format(Strings.TheName_0_AlreadyExistInTheGeodatabase, tableName);
 				DialogService.Instance.ShowMessageBox(this, msg, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Information);
 				return;
@@ -542,7 +544,7 @@ public class NewTableDialogViewModel : BaseDialogViewModel
 			// two pieces are joined with a pipe to form the data source key.
 			DialogResult = true;
 
-			var table = Map.Utils.MapUtils.CreateTableFromGdb(fileName, tableName);
+			var table = Zentafen.Map.Utils.MapUtils.CreateTableFromGdb(fileName, tableName);
 
 			_dbViewViewModel.AddToGisView(new ProjectWindow.ViewModels.AddDataInfo(table, fileName + "|" + tableName), GisViewContentType.Table);
 		}
