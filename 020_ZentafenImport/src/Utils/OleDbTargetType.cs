@@ -24,5 +24,9 @@ public enum OleDbTargetType
 	/// <summary>
 	/// Type of the excel
 	/// </summary>
-	Excel = 2
+	Excel = 2,
+	/// <summary>The wizards' names for the same targets</summary>
+	MDB = AccessMdb,
+	ACCDB = Accdb,
+	XLS = Excel
 }

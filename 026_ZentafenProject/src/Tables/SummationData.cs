@@ -3455,6 +3455,14 @@ namespace Zentafen.Project.Tables
         {
             return summationErrorsType != SummationErrorType.NoErrors;
         }
+
+        /// <summary>
+        /// The same for an entry of SummationErrors, which holds the error types as numbers.
+        /// </summary>
+        public static bool IsFatalError(int summationErrorsType)
+        {
+            return IsFatalError((SummationErrorType)summationErrorsType);
+        }
         #endregion
     }
 }

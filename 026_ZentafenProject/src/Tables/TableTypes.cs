@@ -163,7 +163,17 @@ public enum GeographicSummationType
     /// <summary>
     /// copy the original geoobject (don't destroy geoobject type)
     /// </summary>
-    GeoObject
+    GeoObject,
+    /// <summary>
+    /// a line representation (the summation wizard's; no summation makes it yet)
+    /// </summary>
+    Linear,
+    // The summation wizard's names for the same representations
+    Geoobject = GeoObject,
+    Point = PointCentroid,
+    Polygonal = Polygon,
+    Area = Polygon,
+    Line = Linear
 }
 /// <summary>
 /// How limit and bound field values are gathered.
@@ -181,7 +191,11 @@ public enum ValueHandlingType
     /// <summary>
     /// values from a single field is used to populate LimitFieldValues and BoundFieldValues
     /// </summary>
-    SingleField
+    SingleField,
+    /// <summary>
+    /// the summation wizard's name: one layer/table per filter value
+    /// </summary>
+    DivideEquallyOverObjects = SingleLayersTables
 };
 /// <summary>
 /// Kind of change raised when the current selection changes.
@@ -222,6 +236,7 @@ public enum SummationErrorType
 {
     NoErrors = -1,
     MulitpleRelationsOnSameLevel = 0,
+    SeveralChildrenWithTheSameLevelNoOnTheSameParentLevel = MulitpleRelationsOnSameLevel,
 }
 /// <summary>
 /// Values are given explicitly since they may be stored; keep existing numbers unchanged when
@@ -233,4 +248,15 @@ public enum SummationType
     InfoGroup = 1,
     NearestGeoObject = 2,
     PerCoordinate = 3,
+    /// <summary>
+    /// summation up the relation hierarchy (the summation wizard's; no summation makes it yet)
+    /// </summary>
+    SummationHierarchy = 4,
+    // The summation wizard's names for the same types
+    Query = NearestGeoObject,
+    Area = ClassSubclass,
+    CoordinateArea = PerCoordinate,
+    SummationObject = NearestGeoObject,
+    SummationUnit = ClassSubclass,
+    SummationCoordinateSquare = PerCoordinate,
 }

@@ -30,7 +30,7 @@ namespace Zentafen.UIBase.Components
 			CancelCommand=new RelayCommand (_ => DialogResult=false);
 		}
 
-		public string Title { get; }
+		public string Title { get; protected set; }
 
 		public ImageSource Image { get; }
 
@@ -95,7 +95,7 @@ namespace Zentafen.UIBase.Components
 				DialogService.Instance.ShowMessageBox (this, CancelConfirmationQuestion, Title, MessageBoxButton.YesNo, MessageBoxImage.Question)==MessageBoxResult.Yes;
 		}
 
-		private void NextAction (object parameter)
+		protected void NextAction (object parameter)
 		{
 			var next=GetNextStep ();
 			if (next!=null)

@@ -22,17 +22,16 @@ public class AddDataTemplateSelector : DataTemplateSelector
 
     public override DataTemplate? SelectTemplate(object? item, DependencyObject container)
     {
-        // Exact types are listed, not base types, so a subclass of one of these view models would
-        // match only if the switch reaches it first. Any other item falls back to the default
-        // selector, which returns null.
+        // The GeoPackage step derives from the geodatabase step, so it is tested first. Any other
+        // item falls back to the default selector, which returns null.
         return item switch
         {
             Step1ViewModel => Step1Template,
             Step2ViewModel => Step2Template,
             Step3aLayerViewModel => Step3LayerTemplate,
             Step3aTableViewModel => Step3TableTemplate,
-            Step3GdbLayersViewModel => Step3GdbLayersTemplate,
             Step3GeoPackageLayersViewModel => Step3GeoPackageLayersTemplate,
+            Step3GdbLayersViewModel => Step3GdbLayersTemplate,
             Step3WmsLayersViewModel => Step3WmsLayersTemplate,
             Step3AccessTablesViewModel => Step3AccessTablesTemplate,
             Step4ViewModel => Step4Template,

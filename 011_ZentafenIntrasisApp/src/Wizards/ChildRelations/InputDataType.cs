@@ -8,5 +8,7 @@ namespace Zentafen.IntrasisApp.Wizards.ChildRelations
         None = 0,
         TableLayer = 1,
         Object = 2,
+        Unselected = None,
+        CompleteTable = TableLayer,
     }
 }

@@ -192,7 +192,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
 
         if (_step2ViewModel != null)
         {
-          _step2ViewModel.ShowIntrasisDb = false; // Can only add file from this Database
+          _step2ViewModel.ShowZentafenDb = false; // Can only add file from this Database
           _step2ViewModel.AllowPreviousStep = false;
         }
       }
@@ -222,7 +222,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
           SelectedDataSourceDataType,
           allowRemote, 
           true);
-        _step2ViewModel.ShowIntrasisDb = false;
+        _step2ViewModel.ShowZentafenDb = false;
         _step2ViewModel.AllowPreviousStep = false;
         CurrentStep = _step2ViewModel;
       }
@@ -279,7 +279,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
           allowRemote, 
           true);
         CurrentStep = _step2ViewModel;
-        _step2ViewModel.ShowIntrasisDb = false;
+        _step2ViewModel.ShowZentafenDb = false;
         _step2ViewModel.AllowPreviousStep = false;
       }
       else if (target is ILayer layer)
@@ -297,7 +297,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
           allowRemote,
           true);
         CurrentStep = _step2ViewModel;
-        _step2ViewModel.ShowIntrasisDb = false; // Can only add file from this Layer
+        _step2ViewModel.ShowZentafenDb = false; // Can only add file from this Layer
         _step2ViewModel.AllowPreviousStep = false;
       }
       else if (target is GisView3DSceneViewModel gisView3DSceneViewModel)
@@ -308,7 +308,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
 
         if (_step2ViewModel != null)
         {
-          _step2ViewModel.ShowIntrasisDb = true;
+          _step2ViewModel.ShowZentafenDb = true;
           // WMS cannot be a source for a 3D scene.
           _step2ViewModel.WmsDataSourceIsEnabled = false;
           _step2ViewModel.AllowPreviousStep = false;
@@ -336,7 +336,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
           false, 
           true);
         CurrentStep = _step2ViewModel;
-        _step2ViewModel.ShowIntrasisDb = false; // Can only add file from this Layer
+        _step2ViewModel.ShowZentafenDb = false; // Can only add file from this Layer
         _step2ViewModel.AllowPreviousStep = false;
       }
       else if (addDataInfo != null)
@@ -1468,7 +1468,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
         return null;
 
       if (CurrentStep == _step2ViewModel)
-        return _step1ViewModel;
+        return _step2ViewModel.AllowPreviousStep ? _step1ViewModel : null;
 
       if (CurrentStep == _step3aLayerViewModel ||
           CurrentStep == _step3aTableViewModel ||

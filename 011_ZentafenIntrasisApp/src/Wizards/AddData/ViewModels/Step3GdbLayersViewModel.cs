@@ -38,6 +38,7 @@ namespace Zentafen.IntrasisApp.Wizards.AddData.ViewModels
             // The ".gpkg" check is case-sensitive, and any other path is treated as a GDB.
             var sourceType = path.EndsWith(".gpkg") ? SourceType.Gpkg : SourceType.Gdb;
             PopulateTreeView(sourceType, path);
+            Source = path;
         }
 
         public static string TreeItemsProperty { get { return "TreeItems"; } }

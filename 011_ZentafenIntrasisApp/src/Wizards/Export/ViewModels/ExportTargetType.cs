@@ -10,6 +10,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
         OtherGdb = 2,
         NewGdb = 3, 
         AddToGeoPackage = 4, 
-        NewFile = 5
+        NewFile = 5,
+        ExistingGeodatabase = OtherGdb
     }
 }

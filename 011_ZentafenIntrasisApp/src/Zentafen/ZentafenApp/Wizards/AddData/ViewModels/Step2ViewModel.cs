@@ -69,6 +69,11 @@ public class Step2ViewModel : WizardStepBaseViewModel
         }
     }
 
+    /// <summary>
+    /// False when the wizard starts at this step, so there is no step to go back to.
+    /// </summary>
+    public bool AllowPreviousStep { get; set; } = true;
+
     public bool WmsDataSourceIsEnabled { get; internal set; }
     
     public bool _3DDataSourceIsEnabled { get; internal set; }
