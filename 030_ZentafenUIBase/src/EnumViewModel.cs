@@ -5,7 +5,7 @@ namespace Zentafen.UIBase;
 /// </summary>
 public class EnumViewModel : BaseViewModel
 {
-	public EnumViewModel(string name, object value)
+	public EnumViewModel(string name, System.Enum value)
 	{
 		Name = name;
 		Value = value;
@@ -13,7 +13,7 @@ public class EnumViewModel : BaseViewModel
 
 	public string Name { get; }
 
-	public object Value { get; }
+	public System.Enum Value { get; }
 
 	public override string ToString() => Name;
 }

@@ -19,6 +19,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using Point = NetTopologySuite.Geometries.Point;
+using GeometryConverter = Zentafen.Geometry.GeometryConverter;
+using GISViewCommands = Zentafen.IntrasisApp.Components.Map.GISViewCommands;
 
 namespace Zentafen.IntrasisApp.EditView.ViewModels
 {
@@ -270,7 +272,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                 // instead.
                 if (!double.IsNaN(_rdTrans.NAP_height))
                 {
-                    Point point = new Point(_rdTrans.RD_y_lat, _rdTrans.RD_x_lon, _rdTrans.NAP_height)
+                    Point point = new Point(_rdTrans.RD_x_lon, _rdTrans.RD_y_lat, _rdTrans.NAP_height)
                     {
                         M = 515
                     };
@@ -543,9 +545,9 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             }
 
             int nodeType = curr.NodeTypeInt;
-            // This range check depends on the node types from PolygonNode to MultiPointNode being
+            // This range check depends on the node types from PointNode to PolygonNode being
             // contiguous in the enum.
-            if (nodeType >= (int)EditObjectTreeItemNodeType.PolygonNode && nodeType <= (int)EditObjectTreeItemNodeType.MultiPointNode)
+            if (nodeType >= (int)EditObjectTreeItemNodeType.PointNode && nodeType <= (int)EditObjectTreeItemNodeType.PolygonNode)
             {
                 GeoObjectType initialType = curr.GeoObject.Meta.GeoObjectType;
                 // The original type and coordinates are captured before the dialog opens, so the
