@@ -13,16 +13,6 @@ namespace MapWinGIS
     }
 }
 
-namespace Zentafen.Map.Entities
-{
-    public static class GenericExtensions
-    {
-        /// <summary>The value moved linearly from the range fromLow..fromHigh to toLow..toHigh.</summary>
-        public static double Map(double value, double fromLow, double fromHigh, double toLow, double toHigh) =>
-            (value - fromLow) * (toHigh - toLow) / (fromHigh - fromLow) + toLow;
-    }
-}
-
 namespace Zentafen.Map.Utils
 {
     public static partial class MapUtils
