@@ -1,4 +1,6 @@
+using System;
 using System.Windows;
+using Zentafen.IntrasisApp.Dialogs.ViewModels;
 
 namespace Zentafen.IntrasisApp.Dialogs
 {
@@ -11,5 +13,8 @@ namespace Zentafen.IntrasisApp.Dialogs
         {
             InitializeComponent();
         }
+
+        private void Window_Closed(object sender, EventArgs e) =>
+            (DataContext as GeoRefLinkTableViewModel)?.OnCloseHandler?.Invoke(this, e);
     }
 }

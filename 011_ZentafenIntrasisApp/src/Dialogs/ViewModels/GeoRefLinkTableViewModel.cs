@@ -103,6 +103,11 @@ public class GeoRefLinkTableViewModel : BaseDialogViewModel
     public ICommand RemoveCommand { get; }
 
     /// <summary>
+    /// Called by GeoRefLinkTableDialog once it is closed.
+    /// </summary>
+    public EventHandler OnCloseHandler { get; set; }
+
+    /// <summary>
     /// Creates the collection once and refreshes command states; the collection itself is never
     /// filled here.
     /// </summary>

@@ -23,6 +23,11 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         }
 
         public ICommand OkCommand { get; private set; }
+
+        /// <summary>
+        /// Called by the window once it is closed.
+        /// </summary>
+        public System.EventHandler OnCloseHandler { get; set; }
         
         public System.Windows.Data.ListCollectionView ImportData { get; private set; }
     }

@@ -38,7 +38,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             get { return "HasSelectedTable"; }
         }
 
-        public LinkDialogViewModel(GISTable gisTable, GisViewContent gisViewContent, bool fromPropertiesDialog)
+        public LinkDialogViewModel(GISTable gisTable, GisViewContent gisViewContent, bool fromPropertiesDialog = false)
         {
             _gisTable = gisTable;
             _gisViewContent = gisViewContent;

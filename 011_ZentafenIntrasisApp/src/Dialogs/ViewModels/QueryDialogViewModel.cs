@@ -26,7 +26,7 @@ using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Dialogs;
 using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIComponents.Dialogs;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Text;
 using MapWinGIS;
 using Zentafen.DataAccess.Entities;
