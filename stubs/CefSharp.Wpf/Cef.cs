@@ -49,6 +49,17 @@ namespace CefSharp.Wpf
 
     public class ChromiumWebBrowser : ContentControl
     {
+        /// <summary>The page the browser shows; nothing is loaded here.</summary>
+        public string Address { get; set; }
+
+        /// <summary>Calls a script function of the page; no page runs here.</summary>
+        public void ExecuteScriptAsync(string methodName, params object[] args)
+        {
+        }
+
+        public void ShowDevTools()
+        {
+        }
     }
 }
 

@@ -253,6 +253,41 @@ namespace MapWinGIS
         public void InsertBreak(GridColorBreak BrkInfo) => breaks.Add(BrkInfo);
         public void DeleteBreak(int Index) { if (Index >= 0 && Index < breaks.Count) breaks.RemoveAt(Index); }
         public void Clear() => breaks.Clear();
+        public void ApplyColoringType(ColoringType coloringType) => breaks.ForEach(b => b.ColoringType = coloringType);
+        public void ApplyGradientModel(GradientModel gradientModel) => breaks.ForEach(b => b.GradientModel = gradientModel);
+        /// <summary>
+        /// Colours the breaks from the scheme: graduated takes break i of n from position i/n (to
+        /// (i+1)/n within the category), random from random positions.
+        /// </summary>
+        public void ApplyColors(tkColorSchemeType type, ColorScheme colors, bool gradientWithinCategory)
+        {
+            var random = new System.Random();
+            for (var i = 0; i < breaks.Count; i++)
+            {
+                double low = (double)i / breaks.Count, high = (double)(i + 1) / breaks.Count;
+                if (type == tkColorSchemeType.ctSchemeRandom) { low = random.NextDouble(); high = random.NextDouble(); }
+                breaks[i].LowColor = ColorAt(colors, low);
+                breaks[i].HighColor = gradientWithinCategory ? ColorAt(colors, high) : breaks[i].LowColor;
+            }
+        }
+        private static uint ColorAt(ColorScheme colors, double position)
+        {
+            var n = colors.NumBreaks;
+            if (n == 0) return 0;
+            var j = 1;
+            while (j < n - 1 && colors.get_BreakValue(j) < position) j++;
+            if (n == 1 || position <= colors.get_BreakValue(0)) return colors.get_BreakColor(0);
+            if (position >= colors.get_BreakValue(n - 1)) return colors.get_BreakColor(n - 1);
+            double v0 = colors.get_BreakValue(j - 1), v1 = colors.get_BreakValue(j);
+            var t = v1 > v0 ? (position - v0) / (v1 - v0) : 0;
+            uint c0 = colors.get_BreakColor(j - 1), c1 = colors.get_BreakColor(j), result = 0;
+            for (var shift = 0; shift < 24; shift += 8)
+            {
+                double a = (c0 >> shift) & 0xFF, b = (c1 >> shift) & 0xFF;
+                result |= (uint)System.Math.Round(a + (b - a) * t) << shift;
+            }
+            return result;
+        }
     }
     public class GridColorScheme : IGridColorScheme { }
     public class GridColorSchemeClass : GridColorScheme { }

@@ -1,3 +1,4 @@
+using System.IO;
 using Zentafen.Db.Common.Data;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Project;
@@ -117,9 +118,9 @@ namespace Zentafen.IntrasisApp.Engine3D
                 return fileStream;
             }
 
-            // Wire style keeps the archived buffer as it is. Every other style rebuilds the header
+            // Textured style keeps the archived buffer as it is. Every other style rebuilds the header
             // so the renderer receives the style's stack type and a colour array.
-            if (SceneModel.ModelStyle != ModelStyle.Wire)
+            if (SceneModel.ModelStyle != ModelStyle.TexturedMesh)
             {
                 var reader = new ArrayBufferMeshDataAccess.ArrayBufferReader(fileStream);
                 var header = reader.ReadInt32();
@@ -132,17 +133,17 @@ namespace Zentafen.IntrasisApp.Engine3D
                 float[] colorArray = null;
                 switch (SceneModel.ModelStyle)
                 {
-                    case ModelStyle.Meta:
+                    case ModelStyle.ColorMesh:
 
-                        // Meta style requires ModelColor to be set, and Standard without a
-                        // ModelColor requires at least one material. Point style with no
+                        // ColorMesh requires ModelColor to be set, and Mesh without a
+                        // ModelColor requires at least one material. PointCloud with no
                         // single-point style leaves colorArray null.
                         colorArray = SceneModel.ModelColor.ToArray(false);
                         va2 = "sendToStack";
                         va3 = "meshColor";
                         break;
 
-                    case ModelStyle.Standard:
+                    case ModelStyle.Mesh:
                         if (SceneModel.ModelColor != null)
                             colorArray = SceneModel.ModelColor.ToArray(false);
                         else
@@ -159,7 +160,7 @@ namespace Zentafen.IntrasisApp.Engine3D
                         va3 = "wireframe";
                         break;
 
-                    case ModelStyle.Point:
+                    case ModelStyle.PointCloud:
                         if (SceneModel.LayerStyle is ISinglePointStyle pointStyle)
                             colorArray = pointStyle.Color.ToArray(false);
                         va2 = "sendToStack";
@@ -177,9 +178,9 @@ namespace Zentafen.IntrasisApp.Engine3D
                     writer.WriteString(va2);
                     writer.WriteString(va3);
                     writer.WriteString(va4);
-                    // Point style writes two zero counts in place of positions and indices, so the
+                    // PointCloud writes two zero counts in place of positions and indices, so the
                     // renderer gets no triangle geometry for it.
-                    if (SceneModel.ModelStyle != ModelStyle.Point)
+                    if (SceneModel.ModelStyle != ModelStyle.PointCloud)
                     {
                         writer.WriteArray(positionOffset);
                         writer.WriteArray(indices);
@@ -196,7 +197,7 @@ namespace Zentafen.IntrasisApp.Engine3D
 
                     switch (SceneModel.ModelStyle)
                     {
-                        case ModelStyle.Meta:
+                        case ModelStyle.ColorMesh:
                             writer.Write(vcpn * 3);
                             for (var i = 0; i < vcpn; i++)
                             {
@@ -204,8 +205,8 @@ namespace Zentafen.IntrasisApp.Engine3D
                             }
                             writer.Write(0);
                             break;
-                        case ModelStyle.Standard:
-                        case ModelStyle.Point:
+                        case ModelStyle.Mesh:
+                        case ModelStyle.PointCloud:
                             writer.Write(vcpn * 3);
                             for (var i = 0; i < vcpn; i++)
                             {

@@ -41,7 +41,12 @@ namespace Zentafen.Project.Scene
         /// <summary>
         /// Render as textured mesh
         /// </summary>
-        TexturedMesh
+        TexturedMesh,
+        /// <summary>
+        /// The names the layer properties dialog uses for the mesh and the coloured mesh.
+        /// </summary>
+        Wireframe = Mesh,
+        Both = ColorMesh
     };
 
     /// <summary>

@@ -142,7 +142,7 @@ public class GisViewSceneLayersViewModel : AnchorableViewModel, IDbSessionHolder
     #endregion
 
     public GisViewSceneLayersViewModel(GISViewViewModel gisViewViewModel, GisView3DSceneViewModel gisView3DSceneViewModel, ICommand openTableCommand)
-        : base(Strings.SceneLayers)
+        : base(Strings.SceneLayers, null)
     {
         _gisViewViewModel = gisViewViewModel;
         _gisView3DSceneViewModel = gisView3DSceneViewModel;
@@ -467,12 +467,12 @@ public class GisViewSceneLayersViewModel : AnchorableViewModel, IDbSessionHolder
                 items.Add(new MenuItemCommand(
                     Strings.SaveAsIntrasisTiledModel,
                     ImageCacheMgr.GetImage("Disk"),
-                    new RelayCommand(SaveToIntrasisTiledModelAction, _ => SelectedTreeItem?.SceneModel?.SourceType == ModelSourceType.LargeFootprint)));
+                    new RelayCommand(SaveToIntrasisTiledModelAction, _ => SelectedTreeItem?.SceneModel?.SourceType == ModelSourceType.TiledModel)));
 
                 items.Add(new MenuItemCommand(
                     Strings.SaveAsIntrasisObjectModel,
                     ImageCacheMgr.GetImage("Disk"),
-                    new RelayCommand(SaveToIntrasisObjectModelAction, _ => SelectedTreeItem?.SceneModel?.SourceType == ModelSourceType.Small)));
+                    new RelayCommand(SaveToIntrasisObjectModelAction, _ => SelectedTreeItem?.SceneModel?.SourceType == ModelSourceType.ObjFile)));
 
                 break;
         }

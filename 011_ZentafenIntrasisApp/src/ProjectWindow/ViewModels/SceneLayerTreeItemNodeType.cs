@@ -11,6 +11,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         Symbol,
         SymbolField, 
         Models,
-        Model, 
+        Model,
+        UniqueValue,
     }
 }

@@ -186,13 +186,13 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
          // false.
          switch (sceneModel.ModelStyle)
          {
-            case ModelStyle.Points :
+            case ModelStyle.PointCloud :
                _icon = ImageCacheMgr.GetImage("PointCloud");
                break;
             case ModelStyle.Mesh :
                _icon = ImageCacheMgr.GetImage("Mesh");
                break;
-            case ModelStyle.ColoredMesh:
+            case ModelStyle.ColorMesh:
                _icon = ImageCacheMgr.GetImage("ColorMesh");
                break;
             case ModelStyle.TexturedMesh:
@@ -388,13 +388,13 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             BitmapImage icon = null;
             switch (SceneModel.ModelStyle)
             {
-               case ModelStyle.Points:
+               case ModelStyle.PointCloud:
                   icon = ImageCacheMgr.GetImage("PointCloud");
                   break;
                case ModelStyle.Mesh:
                   icon = ImageCacheMgr.GetImage("Mesh");
                   break;
-               case ModelStyle.ColoredMesh:
+               case ModelStyle.ColorMesh:
                   icon = ImageCacheMgr.GetImage("ColorMesh");
                   break;
                case ModelStyle.TexturedMesh:

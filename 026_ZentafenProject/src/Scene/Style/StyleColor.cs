@@ -31,6 +31,9 @@ namespace Zentafen.Project.Scene.Style
 
         public Color Color => Color.FromArgb(Alpha, Red, Green, Blue);
 
+        /// <summary>As a database colour value (red in the low byte, then green, then blue).</summary>
+        public int Value => Red | Green << 8 | Blue << 16;
+
         public StyleColor Clone() => new StyleColor(Alpha, Red, Green, Blue);
 
         /// <summary>The components as 0..1 floats: red, green, blue and, when asked for, alpha.</summary>

@@ -13,6 +13,15 @@ namespace Zentafen.Project.Scene.Style
         Polygon,
         UniqueValue,
         GraduateColor,
-        GraduateSymbol
+        GraduateSymbol,
+        /// <summary>
+        /// The names the layer properties symbol tab uses: the other single styles (line and
+        /// polygon), unique values and the graduated colours and symbols.
+        /// </summary>
+        Simple = Polyline,
+        Generic = Polygon,
+        Unique = UniqueValue,
+        Colors = GraduateColor,
+        Symbols = GraduateSymbol
     }
 }

@@ -23,7 +23,7 @@ public partial class RasterRenderingDialog : Window
 
         // Seeds the picker from the swatch control's current colour, not from the view model
         // property.
-        ColorPickerViewModel colorPickerViewModel = new(_colorizeColor.Color, "Select colorize color");
+        ColorPickerViewModel colorPickerViewModel = new(_colorizeColor.Color, "Select colorize color", false);
         // The dialog service gets the view model as owner; only an explicit true result is written
         // back, so cancel or close leaves the colour unchanged.
         if (DialogService.Instance.ShowDialog<ColorPickerDialog>(rasterRenderingDialogViewModel, colorPickerViewModel) == true)
@@ -37,7 +37,7 @@ public partial class RasterRenderingDialog : Window
         if (DataContext is not RasterRenderingDialogViewModel rasterRenderingDialogViewModel)
             return;
 
-        ColorPickerViewModel colorPickerViewModel = new(_transparencyColor.Color, "Select Transparency Color");
+        ColorPickerViewModel colorPickerViewModel = new(_transparencyColor.Color, "Select Transparency Color", false);
         if (DialogService.Instance.ShowDialog<ColorPickerDialog>(rasterRenderingDialogViewModel, colorPickerViewModel) == true)
         {
             rasterRenderingDialogViewModel.TransparencyColor = colorPickerViewModel.SelectedColor;
@@ -52,7 +52,7 @@ public partial class RasterRenderingDialog : Window
         if (rasterRenderingDialogViewModel.SelectedColorRange == null)
             return;
 
-        ColorPickerViewModel colorPickerViewModel = new(rasterRenderingDialogViewModel.SelectedColorRange.Color, "Select color");
+        ColorPickerViewModel colorPickerViewModel = new(rasterRenderingDialogViewModel.SelectedColorRange.Color, "Select color", false);
         if (DialogService.Instance.ShowDialog<ColorPickerDialog>(rasterRenderingDialogViewModel, colorPickerViewModel) == true)
         {
             rasterRenderingDialogViewModel.SelectedColorRange.Color = colorPickerViewModel.SelectedColor;
@@ -67,7 +67,7 @@ public partial class RasterRenderingDialog : Window
             return;
        
         // Same flow as the first range colour, but reads and writes Color2 of the selected range.
-        ColorPickerViewModel colorPickerViewModel = new(rasterRenderingDialogViewModel.SelectedColorRange.Color2, "Select color2");
+        ColorPickerViewModel colorPickerViewModel = new(rasterRenderingDialogViewModel.SelectedColorRange.Color2, "Select color2", false);
         if (DialogService.Instance.ShowDialog<ColorPickerDialog>(rasterRenderingDialogViewModel, colorPickerViewModel) == true)
         {
             rasterRenderingDialogViewModel.SelectedColorRange.Color2 = colorPickerViewModel.SelectedColor;

@@ -166,13 +166,13 @@ namespace Zentafen.IntrasisApp.Dialogs.ModelPropertiesTabs.ViewModels {
                 return ModelStyle.PointCloud;
             }
             if (SelectedDisplayMode == Strings.Wireframe) {
-                return ModelStyle.Wireframe;
+                return ModelStyle.Mesh;
             }
             if (SelectedDisplayMode == Strings.Solid) {
-                return ModelStyle.Solid;
+                return ModelStyle.ColorMesh;
             }
             if (SelectedDisplayMode == Strings.Textured) {
-                return ModelStyle.Textured;
+                return ModelStyle.TexturedMesh;
             }
             throw new ApplicationException("Unsupported SelectedDisplayMode: " + SelectedDisplayMode);
         }
@@ -231,13 +231,13 @@ namespace Zentafen.IntrasisApp.Dialogs.ModelPropertiesTabs.ViewModels {
                     case ModelStyle.PointCloud:
                         SelectedDisplayMode = Strings.PointCloud;
                         break;
-                    case ModelStyle.Wireframe:
+                    case ModelStyle.Mesh:
                         SelectedDisplayMode = Strings.Wireframe;
                         break;
-                    case ModelStyle.Solid:
+                    case ModelStyle.ColorMesh:
                         SelectedDisplayMode = Strings.Solid;
                         break;
-                    case ModelStyle.Textured:
+                    case ModelStyle.TexturedMesh:
                         SelectedDisplayMode = Strings.Textured;
                         break;
                     default:

@@ -295,7 +295,7 @@ public class RasterRenderingDialogViewModel : BaseDialogViewModel
             if (_colorScheme != null)
             {
                 _colorScheme.ApplyGradientModel(SelectedGridGradient);
-                _colorScheme.ApplyColoringType(HillShade ? GridColoringType.HillShade : GridColoringType.Default);
+                _colorScheme.ApplyColoringType(HillShade ? GridColoringType.Hillshade : GridColoringType.Gradient);
             }
             return _colorScheme;
         }
@@ -389,9 +389,9 @@ public class RasterRenderingDialogViewModel : BaseDialogViewModel
         var coloringType = scheme?.ColoringType;
         var gradientWithinCategory = scheme?.ColorGradientWithinCategory ?? false;
 
-        // The gradient option is shown only for non-Schemes colouring that has a gradient within
+        // The gradient option is shown only for non-random colouring that has a gradient within
         // each category.
-        ShowGradient = scheme != null && coloringType != GridColoringType.Schemes && gradientWithinCategory;
+        ShowGradient = scheme != null && coloringType != GridColoringType.Random && gradientWithinCategory;
         ColorRanges = colorScheme != null
             ? BuildBreakList(colorScheme)
             : null;
@@ -798,7 +798,7 @@ public class RasterRenderingDialogViewModel : BaseDialogViewModel
     /// </summary>
     public List<EnumViewModel> GridGradients => _gridGradients ??=
     [
-        new EnumViewModel("Logorithmic", GridGradientModel.Logarithmic),
+        new EnumViewModel("Logorithmic", GridGradientModel.Logorithmic),
         new EnumViewModel("Linear", GridGradientModel.Linear),
         new EnumViewModel("Exponential", GridGradientModel.Exponential)
     ];
@@ -816,7 +816,7 @@ public class RasterRenderingDialogViewModel : BaseDialogViewModel
     public GridGradientModel SelectedGridGradient
     {
         // Logarithmic is used when no gradient is selected, while Init selects Linear explicitly.
-        get => SelectedGridGradientEnum?.Value is GridGradientModel tm ? tm : GridGradientModel.Logarithmic;
+        get => SelectedGridGradientEnum?.Value is GridGradientModel tm ? tm : GridGradientModel.Logorithmic;
         set => SelectedGridGradientEnum = GridGradients.FirstOrDefault(rm => (GridGradientModel)rm.Value == value);
     }
 
