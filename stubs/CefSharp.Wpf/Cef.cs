@@ -27,6 +27,16 @@ namespace CefSharp
 
     public abstract class CefSettingsBase
     {
+        public System.Collections.Generic.List<CefCustomScheme> CefCustomSchemes { get; } = new System.Collections.Generic.List<CefCustomScheme>();
+
+        public void RegisterScheme(CefCustomScheme scheme) => CefCustomSchemes.Add(scheme);
+    }
+
+    /// <summary>A URL scheme served by the program's own handler factory.</summary>
+    public class CefCustomScheme
+    {
+        public string SchemeName { get; set; }
+        public ISchemeHandlerFactory SchemeHandlerFactory { get; set; }
     }
 
     public static class AssemblyInfo

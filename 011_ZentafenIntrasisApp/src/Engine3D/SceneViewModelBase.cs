@@ -18,11 +18,13 @@ namespace Zentafen.IntrasisApp.Engine3D
         private bool _haveSelectedFeatures;
 
         protected SceneViewModelBase(ICommand closeCommand)
-            : base(Strings._3DScene, closeCommand, ImageCacheMgr.GetImage("3DScene"))
+            : base(Strings._3DScene, closeCommand, ImageCacheMgr.GetImage("Color3DCube16"))
         {
             Id = Guid.NewGuid();
             SceneToolsContainer = new SceneToolsContainer(this);
         }
+
+        public static string ActiveSceneToolProperty => nameof(ActiveSceneTool);
 
         public Guid Id { get; }
         public BoundApp BoundApp { get; private set; }
@@ -65,6 +67,7 @@ namespace Zentafen.IntrasisApp.Engine3D
         {
             ActiveSceneTool = sceneTool;
             Send("setTool", sceneTool.ToString());
+            OnPropertyChanged(ActiveSceneToolProperty);
         }
 
         public void ExecuteSceneAction(SceneAction sceneAction)
