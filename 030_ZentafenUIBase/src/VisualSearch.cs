@@ -18,7 +18,7 @@ public static class VisualSearch
 		return null;
 	}
 
-	public static T FindFirstParentWithModelOfType<T>(DependencyObject element) where T : class
+	public static T FindFirstParentWithModelOfType<T>(this DependencyObject element) where T : class
 	{
 		for (var current = element; current != null; current = GetParent(current))
 		{
@@ -31,12 +31,12 @@ public static class VisualSearch
 	/// <summary>
 	/// Breadth first, so the nearest descendant is found.
 	/// </summary>
-	public static T FindFirstChildOfType<T>(DependencyObject root) where T : DependencyObject
+	public static T FindFirstChildOfType<T>(this DependencyObject root) where T : DependencyObject
 	{
 		return (T)FindFirstChild(root, d => d is T);
 	}
 
-	public static FrameworkElement FindFirstChildWithModel(DependencyObject root, object model)
+	public static FrameworkElement FindFirstChildWithModel(this DependencyObject root, object model)
 	{
 		return (FrameworkElement)FindFirstChild(root, d => d is FrameworkElement fe && fe.DataContext == model && model != null);
 	}
@@ -44,7 +44,7 @@ public static class VisualSearch
 	/// <summary>
 	/// The first descendant of the type, depth first.
 	/// </summary>
-	public static T GetVisualChild<T>(DependencyObject parent) where T : Visual
+	public static T GetVisualChild<T>(this DependencyObject parent) where T : Visual
 	{
 		if (parent == null)
 			return null;

@@ -22,6 +22,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using Zentafen.Map.Enums;
+using Zentafen.Map.Utils;
 using Zentafen.LibSymbol.Utils;
 
 namespace Zentafen.IntrasisApp.Dialogs.LayerPropertiesTabs.ViewModels;
@@ -738,8 +739,8 @@ public class LayerPropertiesLabelsTabViewModel : BaseViewModel
                 drawingLabel.Key = key;
                 var shape = label.get_MapExtents(inversePixelPerprojectionX).ToShape();
                 int shapeIdx = ftExtLayer.Shapefile.EditAddShape(shape);
-                ftExtLayer.Shapefile.EditCellValue(Map.Map.WpfMapControl.IdxCatId, shapeIdx, label.Category);
-                ftExtLayer.Shapefile.EditCellValue(Map.Map.WpfMapControl.IdxKey, shapeIdx, key);
+                ftExtLayer.Shapefile.EditCellValue(Zentafen.Map.Map.WpfMapControl.IdxCatId, shapeIdx, label.Category);
+                ftExtLayer.Shapefile.EditCellValue(Zentafen.Map.Map.WpfMapControl.IdxKey, shapeIdx, key);
                 if (index % perIndex == 0)
                 {
                     // The percentage comes from the label index, not the loop position, so it
