@@ -192,9 +192,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
         private void AddSymbol(SvgGroupElement layerGroup, SymbolInfoEx symbolInfo,
             float lx, float ly)
         {
-            // Assumes every layer symbol is a SymbolInfo holding an ISingleSymbol;
+            // Assumes every layer symbol is a SymbolInfoViewModel holding an ISingleSymbol;
             // anything else throws an invalid cast.
-            var s = (ISingleSymbol)((SymbolInfo)symbolInfo).Symbol;
+            var s = (ISingleSymbol)((SymbolInfoViewModel)symbolInfo).Symbol;
 
             if (s is ICharacterMarkerSymbol)
             {
