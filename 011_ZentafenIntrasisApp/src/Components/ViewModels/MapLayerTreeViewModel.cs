@@ -83,7 +83,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
             _dbSession = dbSession;
             if (_treeItems.Count != 0) return;
 
-            _objectsNode = new MapLayerTreeItemViewModel(MapLayerTreeItemNodeType.ObjectsNode, true, null, null);
+            _objectsNode = new MapLayerTreeItemViewModel(MapLayerTreeItemNodeType.DatabaseLayersNode, true, null, null) { IsExpanded = true };
             _objectsNode.PropertyChanged += Node_PropertyChanged;
             _treeItems.Add(_objectsNode);
             _bgLayersNode = new MapLayerTreeItemViewModel(MapLayerTreeItemNodeType.BackgroundLayersNode, true, null, null);

@@ -108,7 +108,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
                 case ObjectTreeItemViewModel vmObjectTreeItem:
                     switch (vmObjectTreeItem.NodeType)
                     {
-                        case TreeItemNodeType.WorkspaceNode:
+                        case TreeItemNodeType.DatabaseNode:
                             AddDatabase();                                   
                             break;
                         case TreeItemNodeType.GroupNode:

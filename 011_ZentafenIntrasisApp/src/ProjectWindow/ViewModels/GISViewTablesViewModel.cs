@@ -193,8 +193,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     intrasisObjectIDs = [sourceClass.MetaId];
                     name = string.Format(Strings.Class_0, sourceClass.Name);
                 }
-                else if (objectNode != null && objectNode.NodeType == TreeItemNodeType.RootNode
-                    || mapLayerNode != null && mapLayerNode.NodeType == TreeItemNodeType.RootNode
+                else if (objectNode != null && objectNode.NodeType == TreeItemNodeType.DatabaseNode
+                    || mapLayerNode != null && mapLayerNode.NodeType == MapLayerTreeItemNodeType.DatabaseLayersNode
                     || objectNode != null && objectNode.NodeType == TreeItemNodeType.ObjectsNode)
                 {
                     gisObjectTableType = IntrasisObjectTableType.EntireDb;

@@ -1677,7 +1677,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             // and only when the data is not also a map layer item with a background layer. Any
             // other dragged type passes both tests and gets the Copy effect, so Drop must cope
             // with whatever data arrives.
-            if (dropInfo.Data is ObjectTreeItemViewModel { NodeType: not (TreeItemNodeType.ObjectNode or TreeItemNodeType.GroupSubNode or TreeItemNodeType.AttributeNode or TreeItemNodeType.StandaloneNode or TreeItemNodeType.RelationshipRowNode) } &&
+            if (dropInfo.Data is ObjectTreeItemViewModel { NodeType: not (TreeItemNodeType.ObjectNode or TreeItemNodeType.GroupNode) } &&
                 dropInfo.Data is not MapLayerTreeItemViewModel { BackgroundLayer: not null }) return;
 
             // Copy is required, not move.
