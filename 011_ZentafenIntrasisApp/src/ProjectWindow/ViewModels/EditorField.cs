@@ -28,11 +28,11 @@ public class EditorField
         {
             TableFieldDataType.Geometry => GISAttributeEditorViewModel.AttributeEditFieldType.Geometry,
             TableFieldDataType.Short => GISAttributeEditorViewModel.AttributeEditFieldType.Short,
-            TableFieldDataType.Integer => GISAttributeEditorViewModel.AttributeEditFieldType.Integer,
-            TableFieldDataType.Float => GISAttributeEditorViewModel.AttributeEditFieldType.Double,
+            TableFieldDataType.Int => GISAttributeEditorViewModel.AttributeEditFieldType.Integer,
+            TableFieldDataType.Single => GISAttributeEditorViewModel.AttributeEditFieldType.Double,
             TableFieldDataType.Double => GISAttributeEditorViewModel.AttributeEditFieldType.Double,
-            TableFieldDataType.Text => GISAttributeEditorViewModel.AttributeEditFieldType.String,
-            TableFieldDataType.Date => GISAttributeEditorViewModel.AttributeEditFieldType.Date,
+            TableFieldDataType.String => GISAttributeEditorViewModel.AttributeEditFieldType.String,
+            TableFieldDataType.DateTime => GISAttributeEditorViewModel.AttributeEditFieldType.Date,
             _ => throw new NotSupportedException($"GetFieldType() does not support DataType: {tableField.DataType}")
         };
     }

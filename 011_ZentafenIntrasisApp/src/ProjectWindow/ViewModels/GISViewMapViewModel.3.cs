@@ -292,7 +292,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         // among the existing selection layers.
                         while (usedNames.Contains(groupName))
                         {
-                            groupName = groupName == Strings.SelectionFolder ? Strings.SelectionFolder + " 2" : groupName.IncrementEndNumber();
+                            groupName = groupName == Strings.SelectionFolder ? Strings.SelectionFolder + " 2" : Zentafen.Db.Common.UtilFunctions.IncrementEndNumber(groupName);
                         }
                     }
 
@@ -387,7 +387,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             if (hideFolder)
                             {
                                 _selectionFolderGroup.InsertLayerInGroup(mapLayer, true, 0);
-                                gisSource = TableDataUtils.GetGisSource(dbaSession, IntrasisObjectTableType.ClassLayerSelected, string.Empty); // can change if LayerSmartTable was used
+                                gisSource = TableDataUtils.GetGisSource(dbaSession, IntrasisObjectTableType.Selection, string.Empty); // can change if LayerSmartTable was used
                             }
                             else if (groupName != null)
                             {
@@ -395,7 +395,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                                 // GetNewLayersPosition keeps vector layers ordered by geometry
                                 // type.
                                 subFolder.InsertLayerInGroup(mapLayer, false, position);
-                                gisSource = TableDataUtils.GetGisSource(dbaSession, IntrasisObjectTableType.GroupLayer, groupName); // can change if LayerSmartTable was used
+                                gisSource = TableDataUtils.GetGisSource(dbaSession, IntrasisObjectTableType.Group, groupName); // can change if LayerSmartTable was used
                                 // The group layer table source needs the class id to show this
                                 // class's attributes.
                                 gisSource.ClassId = classDef.MetaId;

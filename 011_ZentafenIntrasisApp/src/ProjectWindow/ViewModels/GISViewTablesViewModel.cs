@@ -167,7 +167,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 GISTable table = null;
                 string name = string.Empty;
                 List<int> intrasisObjectIDs = null;
-                IntrasisObjectTableType gisObjectTableType = IntrasisObjectTableType.EntireDb;
+                IntrasisObjectTableType gisObjectTableType = IntrasisObjectTableType.Root;
                 var obj = dataInfo.Parameter as IObject;
                 var dataTable = dataInfo.Parameter as DataTable;
                 var objectNode = dataInfo.Parameter as ObjectTreeItemViewModel;
@@ -197,7 +197,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     || mapLayerNode != null && mapLayerNode.NodeType == MapLayerTreeItemNodeType.DatabaseLayersNode
                     || objectNode != null && objectNode.NodeType == TreeItemNodeType.ObjectsNode)
                 {
-                    gisObjectTableType = IntrasisObjectTableType.EntireDb;
+                    gisObjectTableType = IntrasisObjectTableType.Root;
                     name = string.Format(Strings.RootOf_0, _dbSession.IdfFile.Name);
                 }
                 else if (objectNode != null && objectNode.NodeType == TreeItemNodeType.GroupNode)
@@ -378,7 +378,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     }
                     else
                     {
-                        gisObjectTableType = IntrasisObjectTableType.EntireDb;
+                        gisObjectTableType = IntrasisObjectTableType.Root;
                         name = string.Format(Strings.RootOf_0, addDataInfo.ExternalDbSession.IdfFile.Name);
                         table = new ZentafenGISTable(DynamicFactory.Instance, addDataInfo.ExternalDbSession, name, null, gisObjectTableType, externalSessionIsDifferent);
                         _gisViewContent.Tables.Add(table);
