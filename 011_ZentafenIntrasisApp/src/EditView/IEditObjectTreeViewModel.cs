@@ -28,9 +28,7 @@ namespace Zentafen.IntrasisApp.EditView
         /// Narrows the search to one geo object of the object.
         /// </summary>
         EditObjectTreeItemViewModel FindGeoObjectNode(int objectId, int geoObjectPublicId);
-        void UpdateGeoObjectGeometry(int geoObjectPublicId, IGeoObject geoObj);
         void UpdateGeoObjectGeometry(int geoObjectPublicId, MapWinGIS.IShape shape);
-        void DeleteGeoObject(object param);
         void RefreshGeoObjectsInTree();
     }
 }

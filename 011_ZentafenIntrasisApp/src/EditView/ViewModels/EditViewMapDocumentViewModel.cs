@@ -27,6 +27,7 @@ using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase;
 using Zentafen.UIBase.Dialogs.Service;
+using Service = Zentafen.UIBase.Dialogs.Service;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 using Object = Zentafen.DataAccess.Entities.Object;

@@ -773,7 +773,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         /// <summary>
         /// Create a new empty FeatureLayer and prepare it for editing
         /// </summary>
-        public ILayer CreateGeometryFeatureLayer(OgcGeometryType geometryType, GeoObjectType geoObjectType, bool importSymbolStyle)
+        public ILayer CreateGeometryFeatureLayer(OgcGeometryType geometryType, GeoObjectType geoObjectType, bool importSymbolStyle = false)
         {
             try
             {
@@ -1053,7 +1053,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         /// <summary>
         /// Add this layer for editing in the main Edit View map.
         /// </summary>
-        public void AddLayerForEditing(IFeatureLayer featureLayer, int? index)
+        public void AddLayerForEditing(IFeatureLayer featureLayer, int? index = null)
         {
             try
             {

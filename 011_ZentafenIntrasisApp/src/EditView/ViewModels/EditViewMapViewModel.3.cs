@@ -44,7 +44,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         /// missing or -1 index means "append". An index above the layer count also falls back to
         /// appending rather than failing.
         /// </summary>
-        public void AddLayer(ILayer layer, int? index)
+        public void AddLayer(ILayer layer, int? index = null)
         {
             if (_mapControl == null)
             {

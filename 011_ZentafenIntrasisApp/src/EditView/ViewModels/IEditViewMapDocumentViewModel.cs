@@ -40,7 +40,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
 
         void AddHistoricGeoObjectsForObject(IObject obj);
 
-        EditObjectTreeItemViewModel FindObjectNode(int? objectId, int? publicId = null);
+        EditObjectTreeItemViewModel FindObjectNode(int? objectId = null, int? publicId = null);
         List<EditObjectTreeItemViewModel> GetTargetItems();
         SortedList<GeoObjectType, ILayer> GetTargetLayers();
         void GeoObjectChanged(int geoObjectId);

@@ -88,6 +88,39 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             return _importObjectTreeViewModel.AddNewGeoObject(publicId, geoObject, geometry);
         }
 
+        public List<EditObjectTreeItemViewModel>? AddData(IObject obj)
+        {
+            return null;
+        }
+
+        public EditObjectTreeItemViewModel? AddFeatureLayer(IFeatureLayer featureLayer)
+        {
+            return null;
+        }
+
+        public void AddHistoricGeoObjectLayers(SortedList<GeoObjectType, ILayer> slHistGeoObjLayers, IGroupLayer grpLayer)
+        {
+
+        }
+
+        public void AddExternalLayer(ILayer layer)
+        {
+
+        }
+
+        public void AddHistoricGeoObjectsForObject(IObject obj)
+        {
+
+        }
+
+        /// <summary>
+        /// The wizard saves the imported data itself, so nothing is saved from here.
+        /// </summary>
+        public bool SaveObjects(SortedList<GeoObjectType, ILayer> slGeomTypeLayers, HashSet<IGeoObject> hsNewGeoObjects, HashSet<int> hsChangedGeoObjects, SortedList<int, List<IGeoObjectCache>> slGeoObjectCache)
+        {
+            return false;
+        }
+
         public void AddToToc(ILayer layer, GeoObjectType geometryType)
         {
             // Passes an empty sorted list, so the layer is added without any linked tree nodes.

@@ -118,6 +118,12 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
         }
 
         public int ObjectCount => 0;
+        /// <summary>
+        /// The import tree holds import objects, not database objects, so none are added here.
+        /// </summary>
+        public void AddObjectNode(IObject obj)
+        {
+        }
         public List<IObject> Objects => new List<IObject>();
         /// <summary>
         /// True when at least one node that would be imported is not a critical error. In document,
