@@ -18,7 +18,7 @@ public static class VisualSearch
 		return null;
 	}
 
-	public static T FindFirstParentWithModelOfType<T>(DependencyObject element) where T : class
+	public static T FindFirstParentWithModelOfType<T>(this DependencyObject element) where T : class
 	{
 		for (var current = element; current != null; current = GetParent(current))
 		{
@@ -44,7 +44,7 @@ public static class VisualSearch
 	/// <summary>
 	/// The first descendant of the type, depth first.
 	/// </summary>
-	public static T GetVisualChild<T>(DependencyObject parent) where T : Visual
+	public static T GetVisualChild<T>(this DependencyObject parent) where T : Visual
 	{
 		if (parent == null)
 			return null;

@@ -151,7 +151,7 @@ namespace Zentafen.Geometry
             } // eo switch
         }
 
-        public static Point MakeZMAware(Point point)
+        public static Point MakeZMAware(this Point point)
         {
             return GeometryFactory.Floating.CreatePoint(new NetTopologySuite.Geometries.CoordinateZM(point.Coordinate));
         }
@@ -328,6 +328,10 @@ namespace Zentafen.Geometry
             // and SRID.
             return geometry.Factory.CreateGeometryCollection(polygons);
         }
+
+        /// <summary>Same type, structure and coordinates, Z included (EqualsExact compares X and Y only).</summary>
+        public static bool GeometryEquals3D(this Geometry geometry, Geometry other) =>
+            other != null && geometry.EqualsExact(other) && System.Linq.Enumerable.SequenceEqual(System.Linq.Enumerable.Select(geometry.Coordinates, c => c.Z), System.Linq.Enumerable.Select(other.Coordinates, c => c.Z));
     }
 
 }

@@ -36,6 +36,7 @@ using NetTopologySuite.Geometries.Implementation;
 using Newtonsoft.Json;
 using Zentafen.Db.Common.DAO;
 using Object = Zentafen.DataAccess.Entities.Object;
+using EventType = Zentafen.Db.Common.EventType;
 
 
 namespace Zentafen.IntrasisApp.EditView.ViewModels;

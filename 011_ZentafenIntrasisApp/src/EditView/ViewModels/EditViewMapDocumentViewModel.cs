@@ -852,7 +852,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
       }
       ((FeatureLayer)featureLayer).Validate();
     }
-    EditViewMapViewModel.AddLayer(layer, insertAt: EditViewMapViewModel.LayerCount);
+    EditViewMapViewModel.AddLayer(layer, index: EditViewMapViewModel.LayerCount);
     EditViewTocViewModel.AddBackgroundLayer(bgLayer, layer, ogcGeometryType);
 
     // Hidden layers return an empty extent, so they do not widen the combined extent.
@@ -881,7 +881,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
       }
 
       _otherGeoObjectsGroupLayer = new Zentafen.Map.Entities.GroupLayer() { Name = Strings.Other };
-      EditViewMapViewModel.AddLayer(_otherGeoObjectsGroupLayer, insertAt: EditViewMapViewModel.LayerCount);
+      EditViewMapViewModel.AddLayer(_otherGeoObjectsGroupLayer, index: EditViewMapViewModel.LayerCount);
       var dbaSession = DataAccess.DbaSession.GetDbaSession(_dbSession.ConnectionString, _dbSession.IdfFile.FileName);
       foreach (var geomType in _gisDb.GeometryClasses.Keys)
       {
@@ -1137,7 +1137,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
     }
   }
 
-  internal void AddGeoObjectToCache(IObject obj, IGeoObject geoObject)
+  internal void AddGeoObjectToCache(IObject obj, IGeoObject geoObject = null)
   {
     if (!_slGeoObjectCache.ContainsKey(obj.PublicId))
     {

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using NetTopologySuite.Geometries;
 using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.Docking;
-using Zentafen.IntrasisApp.Engine3D;
 using Zentafen.IntrasisApp.Map;
 using Zentafen.Map;
 using Zentafen.Map.Interfaces;
@@ -63,7 +62,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
 
         public void SetMapControl(WpfMapControl mapControl) => _mapControl = mapControl;
 
-        public void SetBoundApp(BoundApp boundApp)
+        public void SetBoundApp(Engine3D.BoundApp boundApp)
         {
         }
 
@@ -73,7 +72,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         public void AddBackgroundLayer(BackgroundLayer bgLayer, ILayer layer, OgcGeometryType? geomType) =>
             AddLayerNode(_bgLayersNode, layer, NodeType(layer, geomType), bgLayer.Visible);
 
-        public EditObjectTreeItemViewModel AddNewGeoObject(int publicId, IGeoObject geoObject, Geometry geometry) =>
+        public EditObjectTreeItemViewModel AddNewGeoObject(int publicId, IGeoObject geoObject, NetTopologySuite.Geometries.Geometry geometry) =>
             _editObjectTreeViewModel.AddNewGeoObject(publicId, geoObject, geometry, null);
 
         public void AddOtherGeoObjectLayer(ILayer layer, OgcGeometryType geomType) =>
