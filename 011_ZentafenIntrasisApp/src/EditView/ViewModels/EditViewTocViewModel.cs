@@ -37,7 +37,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             _editObjectTreeViewModel = new EditObjectTreeViewModel(dbSession, this, showPropertiesCommand);
             _editObjectTreeViewModel.PropertyChanged += (s, e) =>
             {
-                if (e.PropertyName == EditObjectTreeViewModel.SelectedTreeItemProperty)
+                if (e.PropertyName == ViewModels.EditObjectTreeViewModel.SelectedTreeItemProperty)
                     OnPropertyChanged(SelectedTreeItemProperty);
             };
             _dbLayersNode = AddRoot(EditTocTreeItemNodeType.DatabaseLayersNode);
