@@ -62,6 +62,8 @@ namespace CefSharp.Wpf
         /// <summary>The page the browser shows; nothing is loaded here.</summary>
         public string Address { get; set; }
 
+        public IRequestHandler RequestHandler { get; set; }
+
         /// <summary>Calls a script function of the page; no page runs here.</summary>
         public void ExecuteScriptAsync(string methodName, params object[] args)
         {

@@ -49,6 +49,10 @@ namespace CefSharp
     {
     }
 
+    public interface IRequestHandler
+    {
+    }
+
     public interface ISchemeHandlerFactory
     {
         IResourceHandler Create(IBrowser browser, IFrame frame, string schemeName, IRequest request);
@@ -164,7 +168,7 @@ namespace CefSharp.Callback
 
 namespace CefSharp.Handler
 {
-    public class RequestHandler
+    public class RequestHandler : IRequestHandler
     {
         protected virtual IResourceRequestHandler GetResourceRequestHandler(IWebBrowser chromiumWebBrowser, IBrowser browser,
             IFrame frame, IRequest request, bool isNavigation, bool isDownload, string requestInitiator, ref bool disableDefaultHandling)

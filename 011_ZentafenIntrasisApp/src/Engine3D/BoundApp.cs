@@ -25,6 +25,7 @@ namespace Zentafen.IntrasisApp.Engine3D
             Owner = owner;
             Browser = browser;
             Srid = gisViewContent?.CoordinateSystemSrid ?? Srid;
+            browser.RequestHandler = new RequestHandlerExt();
             browser.Address = StartPage;
         }
 

@@ -102,10 +102,12 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             Send("updateLayer", new { layerId = sceneLayer.LayerId, visible = sceneLayer.Visible, pointSizeOnly = sceneLayer.PointCloudePointSizeOnly });
         }
 
-        /// <summary>Reloads a model whose style changed (the renderer takes the style with the files).</summary>
+        /// <summary>
+        /// Reloads a model whose style or colour changed (the renderer takes them with the files);
+        /// previousModelStyle is the style it had, null when unknown.
+        /// </summary>
         public void ModelStyleUpdated(SceneModel sceneModel, ModelStyle? previousModelStyle)
         {
-            if (previousModelStyle == sceneModel.ModelStyle) return;
             ElementsResourceHandler.RemoveModelLayer(sceneModel.LayerId);
             BoundApp?.Send(new JsonRemoveLayer(sceneModel.LayerId));
             LoadModel(sceneModel);
