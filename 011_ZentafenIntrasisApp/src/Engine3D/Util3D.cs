@@ -114,7 +114,8 @@ namespace Zentafen.IntrasisApp.Engine3D
                 var access = new ArrayBufferMeshDataAccess(ArrayBufferFormat.IomBlocks, sceneModel.ModelStyle.ToString())
                 {
                     TextureFileName = Path.GetFileName(sceneModel.GetTextureFileName()),
-                    layerId = sceneModel.LayerId
+                    layerId = sceneModel.LayerId,
+                    culling = sceneModel.LayerFaceCulling.ToText()
                 };
                 var count = 0;
                 ReadObjTriangles(objFileName, (p, t) =>
@@ -194,7 +195,7 @@ namespace Zentafen.IntrasisApp.Engine3D
                     if (part == null || partVertices == MaxPartVertices)
                     {
                         partVertices = 0;
-                        part = new JsonMeshLayer { layerId = model.LayerId, culling = model.LayerFaceCulling.ToString() };
+                        part = new JsonMeshLayer { layerId = model.LayerId, culling = model.LayerFaceCulling.ToText() };
                         parts.Add(part);
                         progressCallback?.Invoke(null, 0);
                     }

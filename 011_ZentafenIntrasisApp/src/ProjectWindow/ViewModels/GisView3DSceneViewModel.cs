@@ -93,7 +93,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 DialogService.Instance.ShowMessageBox(this, errorMessage, Title, MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
-            Send("loadModel", new { layerId = sceneModel.LayerId, sourceType = sceneModel.SourceType.ToString(), urls, visible = sceneModel.Visible });
+            Send("loadModel", new
+            {
+                layerId = sceneModel.LayerId, sourceType = sceneModel.SourceType.ToString(), urls, visible = sceneModel.Visible,
+                texture = System.IO.Path.GetFileName(sceneModel.GetTextureFileName())
+            });
         }
 
         public void LayerStyleUpdated(SceneLayer sceneLayer)
@@ -130,7 +134,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         public void SetPointCloudPointSize(float size) => Send("setPointSize", size);
 
-        public void SetLayerFaceCulling(int layerId, LayerFaceCulling layerFaceCulling) => Send("setCulling", new { layerId, culling = layerFaceCulling.ToString() });
+        public void SetLayerFaceCulling(int layerId, LayerFaceCulling layerFaceCulling) => Send("setCulling", new { layerId, culling = layerFaceCulling.ToText() });
 
         public void RemoveLayer(SceneLayer sceneLayer)
         {
