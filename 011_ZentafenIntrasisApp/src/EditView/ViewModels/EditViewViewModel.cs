@@ -34,11 +34,11 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             Anchorables = new ObservableCollection<object> { EditViewMapDocumentViewModel.EditViewTocViewModel };
             if (ZentafenOptions.Instance.Use3D)
             {
+                // The scene registers itself with the map document.
                 var scene = new EditViewSceneViewModel(dbSession, EditViewMapDocumentViewModel, closeCommand, browseObjectCommand, addToSelectionCommand);
-                EditViewMapDocumentViewModel.SetEditViewSceneViewModel(scene);
                 scene.PropertyChanged += (s, e) =>
                 {
-                    if (e.PropertyName == ActiveSceneToolProperty)
+                    if (e.PropertyName == Engine3D.SceneViewModelBase.ActiveSceneToolProperty)
                         OnPropertyChanged(ActiveSceneToolProperty);
                 };
                 Documents.Add(scene);
@@ -92,8 +92,9 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
 
         public void AddData(object param) => EditViewMapDocumentViewModel.AddData(param);
 
-        public void ShowSceneDevTools() => (ActiveContentViewModel as EditViewSceneViewModel)?.ShowSceneDevTools();
+        public void ShowSceneDevTools() => (ActiveContentViewModel as EditViewSceneViewModel)?.BoundApp?.Browser?.ShowDevTools();
 
-        public void Show3DGpuInfoAction() => (ActiveContentViewModel as EditViewSceneViewModel)?.Show3DGpuInfoAction();
+        /// <summary>Asks the active 3D scene to show its GPU information, as the GIS view's scene does.</summary>
+        public void Show3DGpuInfoAction() => (ActiveContentViewModel as EditViewSceneViewModel)?.BoundApp?.Send(new { eventType = "showGpuInfo", data = (object)null });
     }
 }
