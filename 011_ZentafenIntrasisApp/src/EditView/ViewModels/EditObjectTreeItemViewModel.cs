@@ -149,7 +149,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
 
         public EditObjectTreeItemViewModel(ISysDefs sysDefs, EditObjectTreeItemNodeType nodeType, string name, 
             EditObjectTreeItemViewModel parent, ContextMenuBuilder contextMenuBuilder, 
-            bool displayErrors, bool isEditable = true)
+            bool displayErrors = false, bool isEditable = true)
         {
             DisplayErrors = displayErrors;
             IsEditable = isEditable;
@@ -159,7 +159,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
 
         public EditObjectTreeItemViewModel(ISysDefs sysDefs, IImportFile file, string name, 
             EditObjectTreeItemViewModel parent, ContextMenuBuilder contextMenuBuilder, 
-            bool displayErrors, bool isEditable = true)
+            bool displayErrors = false, bool isEditable = true)
         {
             DisplayErrors = displayErrors;
             IsEditable = isEditable;

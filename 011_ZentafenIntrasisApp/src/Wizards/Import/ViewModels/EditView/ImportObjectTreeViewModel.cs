@@ -4,6 +4,7 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.DAO;
 using Zentafen.Geometry;
 using Zentafen.Imaging;
+using Zentafen.IntrasisApp.Dialogs;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.IntrasisApp.EditView;
 using Zentafen.IntrasisApp.EditView.ViewModels;
@@ -192,6 +193,47 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             }
 
             return node;
+        }
+
+        /// <summary>
+        /// A geo object drawn in the map for the import object with the given public id gets its
+        /// node, validated like the geo objects read from the file.
+        /// </summary>
+        public EditObjectTreeItemViewModel AddNewGeoObject(int publicId, IGeoObject geoObject, Geometry geometry)
+        {
+            var objectNode = FindObjectNode(null, publicId);
+            if (objectNode == null)
+                return null;
+            var geoObjNode = new EditObjectTreeItemViewModel(_dbSession.DbFacade.SysDefs, geoObject, geometry, objectNode, ContextMenuBuilder, true, true);
+            geoObjNode.PropertyChanged += Node_PropertyChanged;
+            objectNode.Children.Add(geoObjNode);
+            ValidateGeometry(geoObjNode);
+            if (geometry != null)
+                AddCoordinateNodes(geoObjNode, geometry.Coordinates);
+            GeoObjectTreeNodes.Add(geoObjNode);
+            return geoObjNode;
+        }
+
+        /// <summary>
+        /// The properties dialog of a node: a coordinate in the coordinate dialog; a document or
+        /// raster file, an import object or one of its geo objects in the object properties dialog.
+        /// After a change to an import object, the objects related to it are validated again.
+        /// </summary>
+        private void PropertiesAction(EditObjectTreeItemViewModel node)
+        {
+            var owner = _importEditViewTocViewModel.GetDialogBaseVm() ?? this;
+            if (node.NodeType == EditObjectTreeItemNodeType.CoordinateNode)
+            {
+                DialogService.Instance.ShowDialog<CoordinatePropertiesDialog>(owner, new CoordinatePropertiesViewModel(node.Coordinate));
+                return;
+            }
+            var viewModel = node.DocumentImportFile != null ? new EditObjectPropertiesDialogViewModel(_dbSession, node.DocumentImportFile, node.DocumentImportFile.CodedObject?.ExistingObject ?? false)
+                : node.RasterImportFile != null ? new EditObjectPropertiesDialogViewModel(_dbSession, node.RasterImportFile)
+                : node.ImportObject != null ? new EditObjectPropertiesDialogViewModel(_dbSession, node.ImportObject)
+                : node.Parent?.RasterImportFile != null ? new EditObjectPropertiesDialogViewModel(_dbSession, node.Parent.RasterImportFile, node.GeoObject)
+                : new EditObjectPropertiesDialogViewModel(_dbSession, node.Parent?.ImportObject, node.GeoObject);
+            if (DialogService.Instance.ShowDialog<EditObjectPropertiesDialog>(owner, viewModel) == true && node.ImportObject != null)
+                UpdateRelatedNodes(node);
         }
 
         public void OpenProperties(EditObjectTreeItemViewModel node)
