@@ -199,7 +199,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
         /// A geo object drawn in the map for the import object with the given public id gets its
         /// node, validated like the geo objects read from the file.
         /// </summary>
-        public EditObjectTreeItemViewModel AddNewGeoObject(int publicId, IGeoObject geoObject, Geometry geometry)
+        public EditObjectTreeItemViewModel AddNewGeoObject(int publicId, IGeoObject geoObject, NetTopologySuite.Geometries.Geometry geometry)
         {
             var objectNode = FindObjectNode(null, publicId);
             if (objectNode == null)
