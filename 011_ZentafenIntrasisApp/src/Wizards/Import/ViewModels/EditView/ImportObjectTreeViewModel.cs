@@ -369,7 +369,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                 _sessionNode.Children.Add(rasterItem);
                 // Each raster file gets a new geo object child. It is marked so that creating it
                 // does not save new objects through the dirty-state mechanism.
-                IGeoObject obj = _dbSession.DbFacade.DataDAO.CreateGeoObject(geoObj);
+                IGeoObject obj = _dbSession.DbFacade.DataDAO.CreateGeoObject(geoObj, null, null);
                 ((Zentafen.DataAccess.Entities.Object)obj.Object).SetDirtyStateDontSaveNewObjects();
                 var objNode = new EditObjectTreeItemViewModel(_dbSession.DbFacade.SysDefs, obj, null, rasterItem, ContextMenuBuilder, false);
                 objNode.PropertyChanged += Node_PropertyChanged;
