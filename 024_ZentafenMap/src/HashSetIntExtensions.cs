@@ -15,4 +15,13 @@ public static class HashSetIntExtensions
 
 		return clone;
 	}
+
+	/// <summary>One set holding the values of all the sets.</summary>
+	public static HashSet<int> CombineToSingleHashSet(this IEnumerable<HashSet<int>> hashSets)
+	{
+		var result = new HashSet<int>();
+		foreach (var hashSet in hashSets)
+			result.UnionWith(hashSet);
+		return result;
+	}
 }

@@ -229,6 +229,7 @@ namespace AxMapWinGIS
         public virtual PlacedLabels PlaceAllMapLabels(int layerHandle) => new PlacedLabels(Array.Empty<int>());
 
         public virtual void Redraw() { }
+        public virtual void Redraw2(tkRedrawType redrawType) { }
         public virtual void LockWindow(tkLockMode lockMode) { }
 
         /// <summary>Screen pixels map onto the extents as if the control were Width x Height pixels.</summary>

@@ -13,6 +13,15 @@ namespace MapWinGIS
     }
 }
 
+namespace MapWinGIS
+{
+    public static partial class MapWinGISExtensions
+    {
+        /// <summary>The rectangle of the extents as a polygon shape.</summary>
+        public static Shape ToShape(Extents extents) => extents.ToShape();
+    }
+}
+
 namespace Zentafen.Map.Entities
 {
     public static class GenericExtensions

@@ -17,7 +17,7 @@ using NtsPoint = NetTopologySuite.Geometries.Point;
 
 namespace MapWinGIS
 {
-   public static class MapWinGISExtensions
+   public static partial class MapWinGISExtensions
    {
 #region Constants
         public const Double DoubleTolerance = 1e-7;

@@ -20,6 +20,10 @@ public abstract class QGisAbstractLayer
     internal const string Checked = "Qt::Checked";
     internal const string Unchecked = "Qt::Unchecked";
 
+    /// <summary>The id of a tree layer (its maplayer's id); a group has none.</summary>
+    [XmlAttribute("id")]
+    public string Id { get; set; }
+
     [XmlAttribute("name")]
     public string Name { get; set; }
 
@@ -57,6 +61,10 @@ public class QGisLayerTreeGroup : QGisAbstractLayer
     public QGisCustomOrder CustomOrder { get; set; }
 
     public override bool Visible => checkedValue == Checked;
+
+    /// <summary>The group is this one or lies somewhere inside it.</summary>
+    public bool Contains(QGisLayerTreeGroup group) =>
+        group != null && (ReferenceEquals(group, this) || Layers.OfType<QGisLayerTreeGroup>().Any(g => g.Contains(group)));
 
     /// <summary>The tree layers of this group whose source is a WMS service.</summary>
     private IEnumerable<QGisLayerTreeGroupLayerTreeLayer> WmsLayers =>
@@ -105,9 +113,6 @@ public class QGisLayerTreeGroup : QGisAbstractLayer
 [XmlType("layer-tree-layer")]
 public class QGisLayerTreeGroupLayerTreeLayer : QGisAbstractLayer
 {
-    [XmlAttribute("id")]
-    public string Id { get; set; }
-
     [XmlAttribute("checked")]
     public string @checked { get; set; }
 

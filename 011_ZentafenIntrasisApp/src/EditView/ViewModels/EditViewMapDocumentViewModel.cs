@@ -10,6 +10,7 @@ using System.Windows.Input;
 using GongSolutions.Wpf.DragDrop;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
+using Zentafen.Geometry;
 using Zentafen.IntrasisApp.Components.ViewModels;
 using Zentafen.IntrasisApp.Docking;
 using Zentafen.Db.Common.DAO;

@@ -323,7 +323,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
             // otherwise the gpkg source derived from both.
             if (string.IsNullOrEmpty(addDataInfo.FileName))
             {
-                gisSource = new GisSource(QGisUtils.GetIntrasisGpkgSource(mapLayer.datasource), _dbSession);
+                gisSource = new GisSource(QGisUtils.GetZentafenGpkgSource(mapLayer.datasource), _dbSession);
             }
             else if (MapUtils.SourcePathExist(addDataInfo.FileName, null))
             {
@@ -335,7 +335,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
             }
             else
             {
-                gisSource = new GisSource(QGisUtils.GetIntrasisGpkgSource(mapLayer.datasource, addDataInfo.FileName), _dbSession);
+                gisSource = new GisSource(QGisUtils.GetZentafenGpkgSource(mapLayer.datasource, addDataInfo.FileName), _dbSession);
             }
 
             var GetBufferSW = Stopwatch.StartNew();

@@ -349,7 +349,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                 {
                     var layer = fileGroup.Layers.OfType<QGisLayerTreeGroupLayerTreeLayer>().FirstOrDefault();
                     var projLayer = layer != null
-                        ? layers.FirstOrDefault(lyr => (lyr.GISTable?.Source.Path == layer.Source && lyr.Name == layer.Name))
+                        ? layers.FirstOrDefault(lyr => (lyr.GISTable?.Source.Path == layer.source && lyr.Name == layer.Name))
                         : null;
                     if (projLayer != null)
                     {
