@@ -21,6 +21,8 @@ public static class ColorUtils
 
     public static int ColorToInt(Color color) => (int)color.ColorToUInt();
 
+    public static System.Windows.Media.Color ToColor(this Color color) => System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
+
     /// <summary>A colour on which light text reads better: its perceived brightness (ITU-R BT.601 weights) below the middle.</summary>
     public static bool IsDarkColor(this System.Windows.Media.Color color) => color.R * 0.299 + color.G * 0.587 + color.B * 0.114 < 128;
 

@@ -28,6 +28,7 @@ using Zentafen.UIComponents.Dialogs.Raster.ViewModels;
 using Zentafen.UIComponents.Dialogs.Styles.ViewModels;
 using Zentafen.UIComponents.Dialogs.Symbols;
 using Zentafen.UIComponents.Dialogs.Symbols.ViewModels;
+using SymbolType = Zentafen.LibSymbol.Entities.SymbolType;
 
 namespace Zentafen.IntrasisApp.Dialogs.LayerPropertiesTabs.ViewModels;
 
