@@ -61,7 +61,7 @@ public static partial class SymbolsUtils
     /// A QGIS label expression as a map-engine one: "field" becomes [field], 'text' becomes "text"
     /// and the concatenation || becomes +, e.g. "Name" || ' ' || "Id" gives [Name] + " " + [Id].
     /// </summary>
-    public static string ProcessFilter(string expression)
+    public static string ProcessFilter(this string expression)
     {
         if (expression == null) return null;
         var parts = ExpressionPart.Replace(expression, m => m.Groups[1].Success ? $"[{m.Groups[1].Value}]" : m.Groups[2].Success ? $"\"{m.Groups[2].Value}\"" : m.Value);

@@ -128,6 +128,9 @@ public static class QGisEnumUtils
         _ => geometry.NameToGeoObjectType(GeoObjectType.NotSet),
     };
 
+    /// <summary>The geometry attribute of a QGIS map layer as the (multi) geometry type a database layer holds.</summary>
+    public static GeometryType ToGeometryType(this string geometry) => geometry.ToGeoObjectType().ToGeometryType(true);
+
     public static string QGisLabelLayerType(this GeometryType geometryType) => geometryType switch
     {
         GeometryType.Point or GeometryType.MultiPoint => "PointGeometry",
