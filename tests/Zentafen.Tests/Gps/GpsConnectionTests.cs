@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Xunit;
 using Zentafen.SystemUtils;
 
@@ -50,6 +52,35 @@ namespace Zentafen.Tests.Gps
             Assert.InRange(rd.RD_x_lon, 155000 - 2, 155000 + 2);
             Assert.InRange(rd.RD_y_lat, 463000 - 2, 463000 + 2);
             Assert.True(double.IsNaN(rd.NAP_height));
+        }
+
+        [Fact]
+        public void TheGeoidGridGivesTheNapHeightAndAGridOfTheWrongSizeIsRefused()
+        {
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            try
+            {
+                // 481 x 301 points, latitude 50..56 by 0.0125 and longitude 2..8 by 0.02 degrees.
+                var points = Enumerable.Range(0, 481).SelectMany(i => Enumerable.Range(0, 301).Select(j => $"{50 + i * 0.0125:F4} {2 + j * 0.02:F2}"));
+                File.WriteAllLines(Path.Combine(dir, "rdcorr.txt"), new[] { "header" }.Concat(points.Select(p => p + " 0 0")));
+                File.WriteAllLines(Path.Combine(dir, "geoid.txt"), points.Select(p => p + " 43.25"));
+                File.WriteAllLines(Path.Combine(dir, "short.txt"), points.Take(10).Select(p => p + " 43.25"));
+                var rd = new ClsRDnapTrans();
+
+                Assert.True(rd.Load_grid_file(Path.Combine(dir, "rdcorr.txt"), 144781, 1));
+                Assert.True(rd.Load_grid_file(Path.Combine(dir, "geoid.txt"), 144781, 2));
+                Assert.False(rd.Load_grid_file(Path.Combine(dir, "short.txt"), 144781, 2));
+                rd.ETRS89_to_RD(52.1553755, 5.3879884, 43.4);
+
+                Assert.Equal(0.15, rd.NAP_height, 6);
+                Assert.InRange(rd.RD_x_lon, 155000 - 2, 155000 + 2);
+                rd.Rdnaptrans_clear();
+                Assert.True(double.IsNaN(rd.RD_x_lon));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
     }
 }
