@@ -30,4 +30,13 @@ public static class HashSetIntExtensions
 		result.IntersectWith(values);
 		return result;
 	}
+
+	/// <summary>One set holding the values of all the sets.</summary>
+	public static HashSet<int> CombineToSingleHashSet(this IEnumerable<HashSet<int>> hashSets)
+	{
+		var result = new HashSet<int>();
+		foreach (var hashSet in hashSets)
+			result.UnionWith(hashSet);
+		return result;
+	}
 }
