@@ -6,6 +6,10 @@ using System.Linq;
 using System.Text;
 using System.Windows.Media;
 using Zentafen.Db.Common.Data;
+using Zentafen.Db.Common.Entities;
+using Zentafen.Project.Scene.Style;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.IO;
 using Zentafen.Project;
 using Zentafen.Project.Scene;
 using Zentafen.SystemUtils;
@@ -165,8 +169,8 @@ namespace Zentafen.IntrasisApp.Engine3D
 
         /// <summary>
         /// Reads an .obj model into the renderer's mesh JSON, in the scene's value space and in
-        /// the model's style. A model larger than one part is given as a JsonMeshDataStream of
-        /// its parts. Null with errorMessage set when the file cannot be read.
+        /// the model's style, as a JsonMeshDataStream of its parts (one per 65535 vertices). Null
+        /// with errorMessage set when the file cannot be read.
         /// </summary>
         public static Stream[] ParseObjToStream(string objFileName, string textureFileName, ValueSpace3D valSpace,
             ref SceneModel sceneModel, out string errorMessage, ProgressCallback progressCallback)
@@ -230,12 +234,94 @@ namespace Zentafen.IntrasisApp.Engine3D
                 ModelStyle.TexturedMesh when textured => ("mesh", "sendToTextureStack"),
                 _ => ("meshColor", "sendToStack")
             };
-            if (parts.Count == 1)
+            return new Stream[] { ToJsonStream(parts, stackType, eventType) };
+        }
+
+        /// <summary>The JSON of mesh parts as one stream the resource handler serves as JSON.</summary>
+        private static JsonMeshDataStream ToJsonStream(IEnumerable<JsonMeshLayer> parts, string stackType, string eventType)
+        {
+            return new JsonMeshDataStream(parts.Select(p => ((MemoryStream)p.ToStreams(null, stackType, eventType)[0]).ToArray()).ToList());
+        }
+
+        /// <summary>
+        /// The renderer's mesh JSON of a layer, in the scene's value space and the colour of its
+        /// single style: points as a point stack, lines as a line stack (vertex pairs), polygons
+        /// triangulated as a coloured mesh. The geometries come from the layer's shapefile or
+        /// else from its database layer.
+        /// </summary>
+        public static Stream BuildLayerStream(SceneLayer sceneLayer, ValueSpace3D valSpace)
+        {
+            var color = (sceneLayer.LayerStyle as ISingleStyle)?.Color?.Color ?? Colors.Gray;
+            var mesh = new JsonMeshLayer { layerId = sceneLayer.LayerId, visible = sceneLayer.Visible };
+            var next = 0;
+            var stackType = "meshColor";
+            Point3Df To3D(Coordinate c) => valSpace.To3DSpace(c.X, c.Y, double.IsNaN(c.Z) ? 0 : c.Z);
+            foreach (var geometry in LayerGeometries(sceneLayer).Where(g => g != null))
             {
-                return parts[0].ToStreams(null, stackType, eventType);
+                switch (geometry.Dimension)
+                {
+                    case Dimension.Point:
+                        stackType = "point";
+                        foreach (var c in geometry.Coordinates)
+                        {
+                            mesh.AddPoint(To3D(c));
+                            mesh.SetColor(color, sceneLayer.Transparency, 1);
+                            mesh.AddVertexIndex(next++);
+                        }
+                        break;
+                    case Dimension.Curve:
+                        stackType = "line";
+                        for (var i = 0; i < geometry.NumGeometries; i++)
+                        {
+                            var line = geometry.GetGeometryN(i).Coordinates;
+                            for (var j = 0; j + 1 < line.Length; j++)
+                            {
+                                mesh.AddPoint(To3D(line[j]));
+                                mesh.AddPoint(To3D(line[j + 1]));
+                                mesh.SetColor(color, sceneLayer.Transparency, 2);
+                                mesh.AddVertexIndex(next++);
+                                mesh.AddVertexIndex(next++);
+                            }
+                        }
+                        break;
+                    default:
+                        var triangles = NetTopologySuite.Triangulate.Polygon.PolygonTriangulator.Triangulate(geometry);
+                        for (var i = 0; i < triangles.NumGeometries; i++)
+                        {
+                            var t = triangles.GetGeometryN(i).Coordinates;
+                            mesh.AddTriangle(To3D(t[0]), To3D(t[1]), To3D(t[2]), color, sceneLayer.Transparency, ref next);
+                        }
+                        break;
+                }
             }
-            var bytes = parts.Select(p => ((MemoryStream)p.ToStreams(null, stackType, eventType)[0]).ToArray()).ToList();
-            return new Stream[] { new JsonMeshDataStream(bytes) };
+            sceneLayer.Extent3D = mesh.GetExtent3D();
+            return ToJsonStream(new[] { mesh }, stackType, "sendToStack");
+        }
+
+        private static IEnumerable<NetTopologySuite.Geometries.Geometry> LayerGeometries(SceneLayer sceneLayer)
+        {
+            if (sceneLayer.Shapefile != null)
+            {
+                using var source = new ShapefileLayerSource(sceneLayer.Shapefile);
+                while (source.Read()) yield return source.GetGeometry();
+                yield break;
+            }
+            var reader = sceneLayer.GetDbLayerReader();
+            if (reader == null) yield break;
+            try
+            {
+                reader.ExecuteSql();
+                var wkbReader = new WKBReader();
+                while (reader.Read())
+                {
+                    var bytes = reader.GetBinaryGeom();
+                    yield return bytes == null ? null : wkbReader.Read(bytes);
+                }
+            }
+            finally
+            {
+                reader.Close();
+            }
         }
 
         /// <summary>The materials of the .mtl libraries an .obj file names.</summary>

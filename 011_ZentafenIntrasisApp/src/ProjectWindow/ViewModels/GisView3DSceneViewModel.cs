@@ -100,10 +100,13 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             });
         }
 
+        /// <summary>Sends the scene the layer's mesh, drawn in its current style, in place of the old one.</summary>
         public void LayerStyleUpdated(SceneLayer sceneLayer)
         {
             if (sceneLayer == null) return;
-            Send("updateLayer", new { layerId = sceneLayer.LayerId, visible = sceneLayer.Visible, pointSizeOnly = sceneLayer.PointCloudePointSizeOnly });
+            var stream = Util3D.BuildLayerStream(sceneLayer, BoundApp?.ValueSpace3D ?? new ValueSpace3D(null));
+            BoundApp?.Send(new JsonRemoveLayer(sceneLayer.LayerId));
+            Send("loadLayer", new { layerId = sceneLayer.LayerId, urls = new[] { ElementsResourceHandler.AddJsonData(stream) } });
         }
 
         /// <summary>
@@ -118,11 +121,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         }
 
         /// <summary>Shows a layer again after its data source was repaired.</summary>
-        public void ReloadExternalSceneLayer(SceneLayer sceneLayer)
-        {
-            BoundApp?.Send(new JsonRemoveLayer(sceneLayer.LayerId));
-            LayerStyleUpdated(sceneLayer);
-        }
+        public void ReloadExternalSceneLayer(SceneLayer sceneLayer) => LayerStyleUpdated(sceneLayer);
 
         public void UpdateLayerVisible(SceneLayer sceneLayer) => Send("setVisible", new { layerId = sceneLayer.LayerId, visible = sceneLayer.Visible });
 
