@@ -3313,7 +3313,7 @@ namespace Zentafen.IntrasisApp.ViewModels
 
         private void OpenTablePropertiesDialog(GISTable table)
         {
-            GisContentPropertiesHelper.OpenTablePropertiesDialog(table, this, _dbSession);
+            GisContentPropertiesHelper.OpenTablePropertiesDialog(table, this, _dbSession, null);
         }
 
         /// <summary>
