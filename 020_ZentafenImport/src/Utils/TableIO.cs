@@ -158,7 +158,7 @@ namespace Zentafen.Import.Utils
 			return table;
 		}
 
-		public static DataTable AccdbToDataTable(string path, string tableName, string password)
+		public static DataTable AccdbToDataTable(string path, string tableName, string password = null)
 		{
 			try
 			{
@@ -1434,7 +1434,7 @@ namespace Zentafen.Import.Utils
             }
         }
 
-        public static List<string> AccdbListTables(string path, string password)
+        public static List<string> AccdbListTables(string path, string password = null)
 		{
 			// Create connection string
 			string connectionString;

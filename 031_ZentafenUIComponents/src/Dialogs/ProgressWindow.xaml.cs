@@ -9,5 +9,5 @@ public enum ProgressType
     Digger,
     NoImage,
     // Names the callers use beyond the three above; shown without an image, like NoImage.
-    Determinate, Indeterminate, Infinite, Percentage, Simple, Busy,
+    Determinate, Indeterminate, Infinite, Percentage, Simple, Busy, Modal,
 }

@@ -47,6 +47,22 @@ public class DialogService : Zentafen.SystemUtils.IMessageService
 			: MessageBox.Show(messageBoxText, caption, button, icon);
 	}
 
+	/// <summary>
+	/// A message with one button of the given text (the framework box names its buttons itself);
+	/// OK when the button is clicked. The icon is not shown.
+	/// </summary>
+	public MessageBoxResult ShowMessageBox(BaseViewModel owner, string messageBoxText, string caption, string buttonText, MessageBoxImage icon)
+	{
+		var window = new Window { Title = caption, SizeToContent = SizeToContent.WidthAndHeight, ResizeMode = ResizeMode.NoResize, WindowStartupLocation = WindowStartupLocation.CenterOwner, Owner = FindOwnerWindow(owner) };
+		var button = new System.Windows.Controls.Button { Content = buttonText, IsDefault = true, IsCancel = true, MinWidth = 75, Margin = new Thickness(10), HorizontalAlignment = HorizontalAlignment.Right };
+		button.Click += (_, _) => window.DialogResult = true;
+		var panel = new System.Windows.Controls.StackPanel();
+		panel.Children.Add(new System.Windows.Controls.TextBlock { Text = messageBoxText, TextWrapping = TextWrapping.Wrap, MaxWidth = 400, Margin = new Thickness(10) });
+		panel.Children.Add(button);
+		window.Content = panel;
+		return window.ShowDialog() == true ? MessageBoxResult.OK : MessageBoxResult.None;
+	}
+
 	public MessageBoxResult ShowMessageBox(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon)
 	{
 		return ShowMessageBox(null, messageBoxText, caption, button, icon);

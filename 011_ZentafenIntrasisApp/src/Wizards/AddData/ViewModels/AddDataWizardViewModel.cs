@@ -1073,7 +1073,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
       if (_step3aLayerViewModel != null)
       {
         var item = _step3aLayerViewModel.GetSelection();
-        _step4ViewModel = new Step4ViewModel(item, _step1ViewModel.InputDataType, _gisView3DSceneViewModel != null);
+        _step4ViewModel = new Step4ViewModel(item, _step1ViewModel.InputDataType, _gisView3DSceneViewModel != null, RepairMode);
         return _step4ViewModel;
       }
 
@@ -1454,7 +1454,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
       if (CurrentStep == _step3WmsLayersViewModel)
       {
         _step4ViewModel = new Step4ViewModel(_step3WmsLayersViewModel.GetLayersInformation(), 
-          AddDataInputDataType.Layer, _gisView3DSceneViewModel != null);
+          AddDataInputDataType.Layer, _gisView3DSceneViewModel != null, RepairMode);
         return _step4ViewModel;
 
       }

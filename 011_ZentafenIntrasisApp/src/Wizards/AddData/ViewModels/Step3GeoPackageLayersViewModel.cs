@@ -10,8 +10,8 @@ namespace Zentafen.IntrasisApp.Wizards.AddData.ViewModels
     /// </summary>
     public class Step3GeoPackageLayersViewModel : Step3GdbLayersViewModel
     {
-        public Step3GeoPackageLayersViewModel(string path, IDbSession dbSession, AddDataTargetType targetType, bool repairMode, ILayer layerToRepair, MapLayerTreeItemViewModel bgLayerNode)
-            : base(path, dbSession, targetType, repairMode, layerToRepair, bgLayerNode)
+        public Step3GeoPackageLayersViewModel(string path, IDbSession dbSession, AddDataTargetType targetType, bool repairMode, ILayer layerToRepair, MapLayerTreeItemViewModel bgLayerNode, bool forLayer = true)
+            : base(path, dbSession, targetType, repairMode, layerToRepair, bgLayerNode, forLayer)
         {
         }
     }

@@ -470,13 +470,13 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
 
             var boolCols = new List<string>();
 
-            foreach (var col in tableSource.GetSourceColumns().Where(col => col.ColumnType == ColumnDataType.BOOLEAN))
+            foreach (var col in tableSource.GetSourceColumns().Where(col => col.ColumnType == ColumnDataType.Boolean))
             {
                 // Boolean columns are returned under their class or subclass attribute key.
                 // Boolean columns of any other attribute type are left out.
-                if (col.AttributeType == AttributeType.ClassAttribute)
+                if (col.AttributeType == AttributeType.Class)
                     boolCols.Add(TableFieldKeys.GetClassAttributeKey(col.MetaId));
-                else if (col.AttributeType == AttributeType.SubclassAttribute)
+                else if (col.AttributeType == AttributeType.SubClass)
                     boolCols.Add(TableFieldKeys.GetSubclassAttributeKey(col.MetaId));
             }
 
@@ -497,7 +497,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                 var booleanColumnNames = MapUtils.GetBooleanColumns(fl1);
 
                 // Create a transferrable Shapefile from the existing Shapefile
-                IShapefile newShapefile = fl1.Shapefile.DeepCloneExt(FieldNameAdjustment.Truncate, booleanColumnNames);
+                IShapefile newShapefile = fl1.Shapefile.DeepCloneExt(FieldNameAdjustment.Shapefile, booleanColumnNames);
 
                 if (_exportData.OnlySelected)
                 {

@@ -139,7 +139,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                         {
                             // A file geodatabase is a folder and needs no file name; any other
                             // type is written as "<Name>.mdb" inside vm.Path.
-                            if (vm.GeoDatabaseType == Map.GeoDatabaseType.File)
+                            if (vm.GeoDatabaseType == Zentafen.Map.GeoDatabaseType.FileGeoDatabase)
                             {
                                 _exportData.FileType = FileType.GDB;
                                 _exportData.Directory = vm.FullPath;

@@ -13,7 +13,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
         private readonly bool _isMandatory;
         private Field _selectedField;
 
-        public ConnectionItemViewModel(string name, IList<Field> fields, bool isMandatory)
+        public ConnectionItemViewModel(string name, IList<Field> fields, bool isMandatory = false)
         {
             _isMandatory = isMandatory;
             Name = name;
@@ -69,7 +69,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
         /// <summary>
         /// The attribute's NotNull flag decides whether a selection is mandatory.
         /// </summary>
-        public AttributeConnectionItemViewModel(IAttributeMember attributeMember, IList<Field> fields, bool isClassAttribute)
+        public AttributeConnectionItemViewModel(IAttributeMember attributeMember, IList<Field> fields, bool isClassAttribute = false)
             : base(attributeMember.AttributeDef.Label, fields, attributeMember.AttributeDef.NotNull)
         {
             IsClassAttribute = isClassAttribute;

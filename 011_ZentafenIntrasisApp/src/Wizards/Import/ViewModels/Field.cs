@@ -11,10 +11,10 @@ public class Field
     {
     }
 
-    public Field(string name, bool isEmpty)
+    public Field(string name, bool isNone)
     {
         Name = name;
-        _isEmpty = isEmpty;
+        _isEmpty = isNone;
     }
 
     public string Name { get; }

@@ -12,6 +12,7 @@ using Zentafen.Import.FileImport;
 using Zentafen.IntrasisApp.Components.Attributes;
 using Zentafen.IntrasisApp.Wizards.Import.Dialogs;
 using Zentafen.Map.Utils;
+using Zentafen.SystemUtils;
 using Zentafen.Translations;
 using Zentafen.UIBase.Commands;
 using Zentafen.UIBase.Components;

@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Input;
 using Zentafen.Common;
+using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.Project.Tables;
