@@ -437,7 +437,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                         GeoObjectType = geometryType.ToGeoObjectType()
                     };
 
-                    var layerSource = remoteSession.CreateIntrasisLayerSource(layerDef, remoteSession.IdfFile.FileName, _gisDb.Srid, geometryType);
+                    var layerSource = IntrasisLayerSource.CreateIntrasisLayerSource(remoteSession, layerDef, remoteSession.IdfFile.FileName, _gisDb.Srid, geometryType);
 
                     // Keeps the layer from altering object ids, so existing objects keep their own
                     // ids in the map.
