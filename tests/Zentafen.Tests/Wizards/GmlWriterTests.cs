@@ -56,7 +56,7 @@ namespace Zentafen.Tests.Wizards
                 Assert.Equal("text of 100", features[0].Element(ogr + "note").Value);
                 Assert.Equal("true", features[0].Element(ogr + "found").Value);
                 Assert.Equal("true", (string)features[1].Element(ogr + "name").Attribute(XNamespace.Get("http://www.w3.org/2001/XMLSchema-instance") + "nil"));
-                Assert.Equal("30,40", features[1].Descendants(gml + "coordinates").Single().Value.Trim());
+                Assert.Equal("30 40", string.Join(" ", features[1].Descendants(gml + "coord").Single().Elements().Select(e => e.Value)));
                 Assert.Equal("20,10 40,30", doc.Root.Element(gml + "boundedBy").Descendants(gml + "coordinates").Single().Value);
             }
             finally
