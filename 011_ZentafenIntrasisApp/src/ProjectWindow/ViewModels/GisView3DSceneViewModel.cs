@@ -93,7 +93,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 DialogService.Instance.ShowMessageBox(this, errorMessage, Title, MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
-            Send("loadModel", new { layerId = sceneModel.LayerId, sourceType = sceneModel.SourceType.ToString(), urls, visible = sceneModel.Visible });
+            Send("loadModel", new
+            {
+                layerId = sceneModel.LayerId, sourceType = sceneModel.SourceType.ToString(), urls, visible = sceneModel.Visible,
+                texture = System.IO.Path.GetFileName(sceneModel.GetTextureFileName())
+            });
         }
 
         public void LayerStyleUpdated(SceneLayer sceneLayer)
@@ -102,10 +106,12 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             Send("updateLayer", new { layerId = sceneLayer.LayerId, visible = sceneLayer.Visible, pointSizeOnly = sceneLayer.PointCloudePointSizeOnly });
         }
 
-        /// <summary>Reloads a model whose style changed (the renderer takes the style with the files).</summary>
+        /// <summary>
+        /// Reloads a model whose style or colour changed (the renderer takes them with the files);
+        /// previousModelStyle is the style it had, null when unknown.
+        /// </summary>
         public void ModelStyleUpdated(SceneModel sceneModel, ModelStyle? previousModelStyle)
         {
-            if (previousModelStyle == sceneModel.ModelStyle) return;
             ElementsResourceHandler.RemoveModelLayer(sceneModel.LayerId);
             BoundApp?.Send(new JsonRemoveLayer(sceneModel.LayerId));
             LoadModel(sceneModel);
@@ -128,7 +134,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         public void SetPointCloudPointSize(float size) => Send("setPointSize", size);
 
-        public void SetLayerFaceCulling(int layerId, LayerFaceCulling layerFaceCulling) => Send("setCulling", new { layerId, culling = layerFaceCulling.ToString() });
+        public void SetLayerFaceCulling(int layerId, LayerFaceCulling layerFaceCulling) => Send("setCulling", new { layerId, culling = layerFaceCulling.ToText() });
 
         public void RemoveLayer(SceneLayer sceneLayer)
         {
