@@ -81,7 +81,11 @@ public enum TableType
     ChildRelationTable,
     NorthEastLayerTable,
     SceneTable,
-    ExternalSceneTable
+    ExternalSceneTable,
+    /// <summary>
+    /// a system table shown without its properties dialog
+    /// </summary>
+    SystemNoEdit
 };
 /// <summary>
 /// Select how internal tables will be created.
@@ -133,7 +137,9 @@ public enum IntrasisObjectTableType
     /// <summary>
     /// SummationTable
     /// </summary>
-    Summation
+    Summation,
+    // The main window's names for the database tables above
+    DbRoot = Root, DbWithZ = Class, DbSubClass = SubClass, DbGroup = Group, DbSelection = Selection
 };
 /// <summary>
 /// Internal table type
@@ -221,7 +227,9 @@ public enum SelectionChange
     /// <summary>
     /// no longer used - use a query instead
     /// </summary>
-    SelectAll
+    SelectAll,
+    // The main window's and table windows' names for the changes above
+    Add = Added, Remove = Removed, Deselect = Removed, AddRemove = Removed, Clear = ClearAll
 }
 
 /// <summary>
