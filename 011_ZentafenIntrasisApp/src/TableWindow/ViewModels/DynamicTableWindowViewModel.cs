@@ -630,7 +630,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             SelectedRows.Clear();
 
             if(intrasisIds.Any())
-                Table.SignalSelectionChanged(intrasisIds, SelectionChange.AddRemove);
+                Table.SignalSelectionChanged(intrasisIds, SelectionChange.AddRemove, false);
         }
 
         private void OpenLinkedTableAction(object param)
