@@ -59,16 +59,5 @@ namespace Zentafen.SystemUtils
             }
             return set;
         }
-
-        /// <summary>
-        /// The union of the sets, as a new set.
-        /// </summary>
-        public static HashSet<T> CombineToSingleHashSet<T>(this IEnumerable<HashSet<T>> sets)
-        {
-            var combined = new HashSet<T>();
-            foreach (var set in sets)
-                combined.UnionWith(set);
-            return combined;
-        }
     }
 }

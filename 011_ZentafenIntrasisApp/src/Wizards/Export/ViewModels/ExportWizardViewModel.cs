@@ -497,7 +497,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                 var booleanColumnNames = MapUtils.GetBooleanColumns(fl1);
 
                 // Create a transferrable Shapefile from the existing Shapefile
-                IShapefile newShapefile = fl1.Shapefile.DeepCloneExt(FieldNameAdjustment.Truncate, booleanColumnNames);
+                IShapefile newShapefile = fl1.Shapefile.DeepCloneExt(FieldNameAdjustment.Shapefile, booleanColumnNames);
 
                 if (_exportData.OnlySelected)
                 {
