@@ -19,6 +19,20 @@ namespace MapWinGIS
     {
         /// <summary>The rectangle of the extents as a polygon shape.</summary>
         public static Shape ToShape(Extents extents) => extents.ToShape();
+
+        /// <summary>The PublicIds of the selected features of the map's layers that have a PublicId field.</summary>
+        public static List<int> GetSelectedFeatures(this AxMapWinGIS.AxMap map)
+        {
+            var result = new List<int>();
+            for (int pos = 0; pos < map.NumLayers; pos++)
+            {
+                var sf = map.get_Shapefile(map.get_LayerHandle(pos));
+                int field = sf?.NumSelected > 0 ? sf.get_FieldIndexByName("PublicId") : -1;
+                if (field >= 0)
+                    result.AddRange(sf.GetSelected(field));
+            }
+            return result;
+        }
     }
 }
 
