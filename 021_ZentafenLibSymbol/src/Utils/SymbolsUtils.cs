@@ -119,6 +119,9 @@ public static partial class SymbolsUtils
         };
     }
 
+    public static ISymbol MakeMarkerSymbol(MediaColor color, PointSymbolStyle style, double size) =>
+        new SimpleMarkerSymbol((float)size, color, style);
+
     public static ISymbol MakeLineSymbol(int rgbColor, short style, double width)
     {
         return new SimpleLineSymbol(width, FromDbColor(rgbColor), (LineSymbolStyle)style);

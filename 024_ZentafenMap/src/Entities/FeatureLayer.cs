@@ -605,7 +605,7 @@ public class FeatureLayer : IFeatureLayer
     /// <summary>
     /// Returnerar antalet features som uppfyller villkoret.
     /// </summary>
-    public int FeatureCount(string expression)
+    public int FeatureCount(string expression = "")
     {
         IShapefile? shapefile = Shapefile;
         // Returns -1 when there is no shapefile, which distinguishes it from zero matches.

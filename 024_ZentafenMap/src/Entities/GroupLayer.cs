@@ -290,7 +290,7 @@ namespace Zentafen.Map.Entities
         return ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer).Count < index + 1 ? (ILayer) null : ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer)[index];
     }
 
-    public void InsertLayerInGroup(ILayer layer, bool autoArrange, int position)
+    public void InsertLayerInGroup(ILayer layer, bool autoArrange = true, int position = -1)
     {
       // With autoArrange the layer is appended and only a group child gets its parent set.
       if (autoArrange)

@@ -189,11 +189,11 @@ namespace Zentafen.Map.Interfaces
 		/// FeatureCount also takes an expression; keep both reading it the same way so a count
 		/// matches what the cursor yields.
 		/// </summary>
-		IFeatureCursor Search(string expression);
+		IFeatureCursor Search(string expression = "");
 
 		IFeature GetFeature(int shapeIndex);
 
-		int FeatureCount(string expression);
+		int FeatureCount(string expression = "");
 
 		int FindField(string fieldName);
 

@@ -59,7 +59,7 @@ namespace Zentafen.Map.Interfaces
 		/// <summary>
 		///  This method supports DragAndDrop=>MapTree=>WpfMapTreeControl<see cref="DropSurfaceRect"/>
 		/// </summary>
-		void InsertLayerInGroup(ILayer layer, bool autoArrange, int position);
+		void InsertLayerInGroup(ILayer layer, bool autoArrange = true, int position = -1);
 
 		/// <summary>
 		/// This method supports DragAndDrop=>MapTree=>WpfMapTreeControl<see cref="DropSurfaceRect"/>

@@ -99,6 +99,9 @@ namespace Zentafen.Map.Map
 
         public void FlashInMap(List<NetTopologySuite.Geometries.Geometry> geometries, int times = 2) => Utils.MapUtils.FlashInMap(this, geometries, times);
 
+        /// <summary>Flashes the geometries times, each shown delay milliseconds (drawn in the map's own flash style).</summary>
+        public void FlashInMap(List<NetTopologySuite.Geometries.Geometry> geometries, LibSymbol.Symbol.ISymbol symbol, int times, int delay) => Utils.MapUtils.FlashInMap(this, geometries, times, false, delay);
+
         public void FlashObjectInMap(IList<Zentafen.Db.Common.IObject> objects) => Utils.MapUtils.FlashObjectInMap(this, objects);
 
         /// <summary>The count of selected graphics in the draw layers (not the selection copies) and the layers holding them.</summary>

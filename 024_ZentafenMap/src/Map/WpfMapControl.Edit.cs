@@ -33,11 +33,9 @@ namespace Zentafen.Map.Map
         }
 
         /// <summary>Unselects every feature; with redraw the map is drawn again.</summary>
-        public void ClearSelectedFeatures(bool redraw)
-        {
-            ClearSelection();
-            if (redraw) Refresh();
-        }
+        public void ClearSelectedFeatures(bool redraw) => ClearSelection(redraw);
+
+        public void DeleteLayer(int layerHandle) => RemoveLayer(layerHandle);
 
         /// <summary>x, y lies within the mouse tolerance of a vertex of the shape under edit.</summary>
         public bool IsOnVertexOfEditObject(double x, double y)

@@ -434,9 +434,10 @@ namespace Zentafen.Map.Map
 
         public bool HaveSelectedFeatures => FeatureSelectionCount() > 0;
 
-        public void ClearSelection()
+        public void ClearSelection(bool redraw = false)
         {
             foreach (var sf in Shapefiles()) sf.SelectNone();
+            if (redraw) Refresh();
         }
 
         #endregion

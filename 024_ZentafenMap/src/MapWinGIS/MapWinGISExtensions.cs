@@ -675,7 +675,7 @@ namespace MapWinGIS
         /// they are added to the whole width: 10 with dx 2 becomes 12, 1 on each side. The center
         /// and Z are kept in both cases.
         /// </summary>
-        public static void Expand(this Extents ext, double dx, double dy, Boolean asRatio) {
+        public static void Expand(this Extents ext, double dx, double dy, Boolean asRatio = true) {
             if (asRatio) {
                 var zMin = ext.zMin;
                 var zMax = ext.zMax;

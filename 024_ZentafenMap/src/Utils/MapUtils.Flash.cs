@@ -11,7 +11,7 @@ namespace Zentafen.Map.Utils
     public static partial class MapUtils
     {
         /// <summary>Flashes the geometries times; with zoomTo the map first shows their extent.</summary>
-        public static void FlashInMap(WpfMapControl mapControl, List<NtsGeometry> geometries, int times = 2, bool zoomTo = false)
+        public static void FlashInMap(WpfMapControl mapControl, List<NtsGeometry> geometries, int times = 2, bool zoomTo = false, int delay = 0)
         {
             var map = mapControl?.Map;
             var shapes = geometries?.Where(g => g != null && !g.IsEmpty).ToList();
@@ -35,6 +35,7 @@ namespace Zentafen.Map.Utils
                         map.DrawLineEx(handle, coordinates[c - 1].X, coordinates[c - 1].Y, coordinates[c].X, coordinates[c].Y, 3, 0x0000FF);
                 }
                 map.Redraw();
+                if (delay > 0) System.Threading.Thread.Sleep(delay);
                 map.ClearDrawing(handle);
             }
         }

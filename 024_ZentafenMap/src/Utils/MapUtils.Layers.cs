@@ -41,6 +41,19 @@ namespace Zentafen.Map.Utils
         public static void SetSelectionColor(IShapefile shp, System.Windows.Media.Color color) => SetSelectionColor(shp, color.ColorToUInt());
 
         /// <summary>
+        /// Gives every feature layer of the map the selection colour; with useNotSelColor selected shapes
+        /// are drawn in that colour rather than with their own drawing options.
+        /// </summary>
+        public static void SetSelectionColor(Map.WpfMapControl mapControl, System.Windows.Media.Color color, bool useNotSelColor)
+        {
+            foreach (var layer in mapControl.GetAllLayers().OfType<Interfaces.IFeatureLayer>().Where(l => l.Shapefile != null))
+            {
+                SetSelectionColor(layer.Shapefile, color);
+                if (useNotSelColor) layer.Shapefile.SelectionAppearance = tkSelectionAppearance.saSelectionColor;
+            }
+        }
+
+        /// <summary>
         /// Columns of a layer's fields. The leading core fields are root columns, renamed with the
         /// special char; the rest are matched to the class attributes, then the subclass
         /// attributes, by label and named by their attribute keys. findFields and findAliasFields
