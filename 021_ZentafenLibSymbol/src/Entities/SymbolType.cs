@@ -10,8 +10,4 @@ public enum SymbolType
     SimpleFillSymbol,
     CharacterMarkerSymbol,
     GraduateSymbol,
-    // The names the layer properties use.
-    MarkerSymbol = SimpleMarkerSymbol,
-    LineSymbol = SimpleLineSymbol,
-    SimpleFill = SimpleFillSymbol,
 }
