@@ -686,7 +686,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 CommandState = CommandEnumState.Done;
                 MapControl.Refresh();
 
-                ProgressDialogManager.ShowProgress(_editViewMapVm, Strings.CreatingSquaresForGrids, Strings.Intrasis, ProgressType.BusyIndicatorBlocker);
+                ProgressDialogManager.ShowProgress(_editViewMapVm, Strings.CreatingSquaresForGrids, Strings.Intrasis, ProgressType.Busy);
 
                 IFeatureLayer layer = _editViewMapVm.FindTargetLayer(GeoObjectType.Square);
                 //If the user has cancelled the operation after this dialog is closed - do not complete. 
