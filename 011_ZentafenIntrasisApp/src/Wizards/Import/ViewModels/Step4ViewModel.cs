@@ -452,7 +452,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                     // tools.
                     layer.Selectable = false;
 
-                    _existingObjectsLayer.InsertLayerInGroup(layer, true);
+                    _existingObjectsLayer.InsertLayerInGroup(layer, true, 0);
 
                     _editViewTocViewModel.AddExistingGeoObjectsLayer(layer);
                 }
