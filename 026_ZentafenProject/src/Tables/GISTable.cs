@@ -2401,5 +2401,10 @@ namespace Zentafen.Project.Tables
         }
 
         #endregion
+    
+        /// <summary>
+        /// The program's name for HasZentafenIdColumn: the table has a column with the object ids.
+        /// </summary>
+        public bool HasExternalIntrasisIdColumn => HasZentafenIdColumn;
     }
 }

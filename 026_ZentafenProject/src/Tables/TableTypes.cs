@@ -34,7 +34,18 @@ public enum TableFieldDataType
     /// <summary>
     /// date + time data type
     /// </summary>
-    DateTime
+    DateTime,
+    /// <summary>
+    /// 64 bit integer data type (the program's; no table field is made with it yet)
+    /// </summary>
+    Int64,
+    // The program's names for the same types
+    Integer = Int,
+    Int32 = Int,
+    DbInt = Int,
+    Float = Single,
+    Text = String,
+    Date = DateTime
 }
 /// <summary>
 /// GisLayerType values are used to select the backgound color in the SimpleForm class
@@ -81,7 +92,10 @@ public enum TableType
     ChildRelationTable,
     NorthEastLayerTable,
     SceneTable,
-    ExternalSceneTable
+    ExternalSceneTable,
+    // The program's table kinds that no table reports yet
+    Shapefile,
+    SystemNoEdit
 };
 /// <summary>
 /// Select how internal tables will be created.
@@ -133,7 +147,16 @@ public enum IntrasisObjectTableType
     /// <summary>
     /// SummationTable
     /// </summary>
-    Summation
+    Summation,
+    // The program's names for the same tables
+    DbRoot = Root,
+    EntireDb = Root,
+    DbWithZ = Class,
+    DbSubClass = SubClass,
+    DbGroup = Group,
+    GroupLayer = Group,
+    DbSelection = Selection,
+    ClassLayerSelected = Selection
 };
 /// <summary>
 /// Internal table type
@@ -221,7 +244,24 @@ public enum SelectionChange
     /// <summary>
     /// no longer used - use a query instead
     /// </summary>
-    SelectAll
+    SelectAll,
+    /// <summary>
+    /// the selection was rebuilt (the program's; no table handles it)
+    /// </summary>
+    Updated,
+    /// <summary>
+    /// the selection given by public ids only (the program's; no table handles it)
+    /// </summary>
+    PublicIdOnly,
+    /// <summary>
+    /// rows were both added and removed (the program's; no table handles it)
+    /// </summary>
+    AddRemove,
+    // The program's names for the same changes
+    Add = Added,
+    Remove = Removed,
+    Deselect = Removed,
+    Clear = ClearAll
 }
 
 /// <summary>
