@@ -34,7 +34,18 @@ public enum TableFieldDataType
     /// <summary>
     /// date + time data type
     /// </summary>
-    DateTime
+    DateTime,
+    /// <summary>
+    /// 64 bit integer data type (the program's; no table field is made with it yet)
+    /// </summary>
+    Int64,
+    // The program's names for the same types
+    Integer = Int,
+    Int32 = Int,
+    DbInt = Int,
+    Float = Single,
+    Text = String,
+    Date = DateTime
 }
 /// <summary>
 /// GisLayerType values are used to select the backgound color in the SimpleForm class
@@ -82,6 +93,8 @@ public enum TableType
     NorthEastLayerTable,
     SceneTable,
     ExternalSceneTable,
+    // The program's table kinds that no table reports yet
+    Shapefile,
     /// <summary>
     /// a system table shown without its properties dialog
     /// </summary>
@@ -138,8 +151,15 @@ public enum IntrasisObjectTableType
     /// SummationTable
     /// </summary>
     Summation,
-    // The main window's names for the database tables above
-    DbRoot = Root, DbWithZ = Class, DbSubClass = SubClass, DbGroup = Group, DbSelection = Selection
+    // The program's names for the same tables
+    DbRoot = Root,
+    EntireDb = Root,
+    DbWithZ = Class,
+    DbSubClass = SubClass,
+    DbGroup = Group,
+    GroupLayer = Group,
+    DbSelection = Selection,
+    ClassLayerSelected = Selection
 };
 /// <summary>
 /// Internal table type
@@ -228,8 +248,20 @@ public enum SelectionChange
     /// no longer used - use a query instead
     /// </summary>
     SelectAll,
-    // The main window's and table windows' names for the changes above
-    Add = Added, Remove = Removed, Deselect = Removed, AddRemove = Removed, Clear = ClearAll
+    /// <summary>
+    /// the selection was rebuilt (the program's; no table handles it)
+    /// </summary>
+    Updated,
+    /// <summary>
+    /// the selection given by public ids only (the program's; no table handles it)
+    /// </summary>
+    PublicIdOnly,
+    // The program's names for the same changes
+    Add = Added,
+    Remove = Removed,
+    Deselect = Removed,
+    AddRemove = Removed,
+    Clear = ClearAll
 }
 
 /// <summary>
