@@ -227,7 +227,8 @@ namespace MapWinGIS
         public tkGridRendering DrawingMethod { get; set; }
         public GridColorScheme CustomColorScheme { get; set; }
         public GridColorScheme ImageColorScheme { get; set; }
-        public PredefinedColorScheme ActiveColorScheme { get; set; }
+        /// <summary>The grid colour scheme the image is drawn with: the custom one (null when none is set).</summary>
+        public GridColorScheme ActiveColorScheme => CustomColorScheme;
         public tkInterpolationMode UpsamplingMode { get; set; }
         public tkInterpolationMode DownsamplingMode { get; set; }
         public uint TransparencyColor { get; set; }

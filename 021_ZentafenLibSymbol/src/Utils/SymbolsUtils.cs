@@ -122,6 +122,10 @@ public static partial class SymbolsUtils
     public static ISymbol MakeMarkerSymbol(MediaColor color, PointSymbolStyle style, double size) =>
         new SimpleMarkerSymbol((float)size, color, style);
 
+    /// <summary>A point marker of one glyph of font, in the order of the symbol's constructor: size, glyph index, Unicode value (which wins when drawn).</summary>
+    public static ISymbol MakeCharacterMarkerSymbol(int rgbColor, string font, double size, int characterIndex, int unicodeValue) =>
+        new CharacterMarkerSymbol((float)size, FromDbColor(rgbColor), font, characterIndex, unicodeValue, GeoObjectType.Point);
+
     public static ISymbol MakeLineSymbol(int rgbColor, short style, double width)
     {
         return new SimpleLineSymbol(width, FromDbColor(rgbColor), (LineSymbolStyle)style);

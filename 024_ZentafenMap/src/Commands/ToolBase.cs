@@ -49,6 +49,7 @@ public class ToolBase
     {
         System.Windows.Forms.Cursor? cursor = null;
         var mapCursorType = tkCursor.crsrMapDefault;
+        MapControl.MapCursor = cursorType;
 
         switch (cursorType)
         {

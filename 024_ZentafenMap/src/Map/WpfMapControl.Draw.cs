@@ -102,6 +102,10 @@ namespace Zentafen.Map.Map
         /// <summary>Flashes the geometries times, each shown delay milliseconds (drawn in the map's own flash style).</summary>
         public void FlashInMap(List<NetTopologySuite.Geometries.Geometry> geometries, LibSymbol.Symbol.ISymbol symbol, int times, int delay) => Utils.MapUtils.FlashInMap(this, geometries, times, false, delay);
 
+        /// <summary>Flashes the geometries times, each shown delay milliseconds, in color: lines lineWidth, points pointSize pixels.</summary>
+        public void FlashInMap(List<NetTopologySuite.Geometries.Geometry> geometries, System.Windows.Media.Color color, float lineWidth, float pointSize, int times, int delay) =>
+            Utils.MapUtils.FlashInMap(this, geometries, times, false, delay, Utils.ColorUtils.ColorToUInt(color), lineWidth, pointSize);
+
         public void FlashObjectInMap(IList<Zentafen.Db.Common.IObject> objects) => Utils.MapUtils.FlashObjectInMap(this, objects);
 
         /// <summary>The count of selected graphics in the draw layers (not the selection copies) and the layers holding them.</summary>

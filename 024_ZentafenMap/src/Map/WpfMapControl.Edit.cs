@@ -27,6 +27,7 @@ namespace Zentafen.Map.Map
         {
             SetMapTool((Commands.ToolBase)null);
             SketchGeoObjectType = geoObjectType;
+            MapCursor = Commands.CursorType.Sketch;
             if (Map == null) return;
             Map.ShapeEditor.Clear();
             Map.CursorMode = tkCursorMode.cmAddShape;

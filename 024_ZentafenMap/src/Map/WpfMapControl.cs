@@ -64,11 +64,8 @@ namespace Zentafen.Map.Map
 
         public tkUnitsOfMeasure MapUnits => Map?.MapUnits ?? tkUnitsOfMeasure.umMeters;
 
-        public tkCursor MapCursor
-        {
-            get => Map?.MapCursor ?? tkCursor.crsrMapDefault;
-            set { if (Map != null) Map.MapCursor = value; }
-        }
+        /// <summary>The cursor the current tool set (Sketch while sketching a new feature); Default after a tool change.</summary>
+        public Commands.CursorType MapCursor { get; set; }
 
         #endregion
 
@@ -321,6 +318,7 @@ namespace Zentafen.Map.Map
         {
             CurrentTool?.Deactivate();
             CurrentTool = tool;
+            MapCursor = Commands.CursorType.Default;
             tool?.Activate();
         }
 

@@ -10,8 +10,10 @@ namespace Zentafen.Map.Utils
     /// <summary>Flashing geometries in the map: drawn on a drawing layer of their own, then cleared, times over.</summary>
     public static partial class MapUtils
     {
-        /// <summary>Flashes the geometries times; with zoomTo the map first shows their extent.</summary>
-        public static void FlashInMap(WpfMapControl mapControl, List<NtsGeometry> geometries, int times = 2, bool zoomTo = false, int delay = 0)
+        /// <summary>Flashes the geometries times; with zoomTo the map first shows their extent. Points are drawn
+        /// pointSize pixels, lines lineWidth pixels wide, in color (a MapWinGIS BGR colour; red by default).</summary>
+        public static void FlashInMap(WpfMapControl mapControl, List<NtsGeometry> geometries, int times = 2, bool zoomTo = false, int delay = 0,
+            uint color = 0x0000FF, float lineWidth = 3, float pointSize = 10)
         {
             var map = mapControl?.Map;
             var shapes = geometries?.Where(g => g != null && !g.IsEmpty).ToList();
@@ -30,9 +32,9 @@ namespace Zentafen.Map.Utils
                 foreach (var coordinates in shapes.SelectMany(g => Enumerable.Range(0, g.NumGeometries).Select(n => g.GetGeometryN(n).Coordinates)))
                 {
                     if (coordinates.Length == 1)
-                        map.DrawPointEx(handle, coordinates[0].X, coordinates[0].Y, 10, 0x0000FF);
+                        map.DrawPointEx(handle, coordinates[0].X, coordinates[0].Y, (int)pointSize, color);
                     for (int c = 1; c < coordinates.Length; c++)
-                        map.DrawLineEx(handle, coordinates[c - 1].X, coordinates[c - 1].Y, coordinates[c].X, coordinates[c].Y, 3, 0x0000FF);
+                        map.DrawLineEx(handle, coordinates[c - 1].X, coordinates[c - 1].Y, coordinates[c].X, coordinates[c].Y, (int)lineWidth, color);
                 }
                 map.Redraw();
                 if (delay > 0) System.Threading.Thread.Sleep(delay);

@@ -437,12 +437,12 @@ public partial class EditViewMapViewModel : BaseViewModel, IMapViewModel
     internal string CurrentTask
     {
         get {
-            if ( MapControl.MapCursor == MapCursor.NewFeatureCursor )
+            if ( MapControl.MapCursor == Zentafen.Map.Commands.CursorType.Sketch )
             {
                 return "CreateNewFeatureTask";
             }
 
-            if ( MapControl.MapCursor == MapCursor.ModifyFeatureCursor )
+            if ( MapControl.MapCursor == Zentafen.Map.Commands.CursorType.EditTool )
             {
                 return "ModifyFeatureTask";
             }

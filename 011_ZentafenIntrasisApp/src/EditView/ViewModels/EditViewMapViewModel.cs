@@ -411,7 +411,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                 if (!_targetUpdateFromEditEvent)
                 {
                     _targetLayer = FindTargetLayer(_selectedGeoObjectTyp.GeoObjectType);
-                    if (_mapControl.MapCursor == MapCursor.NewSquare && _selectedGeoObjectTyp.GeoObjectType == GeoObjectType.Square)
+                    if (_mapControl.MapCursor == Zentafen.Map.Commands.CursorType.Square && _selectedGeoObjectTyp.GeoObjectType == GeoObjectType.Square)
                     {
                         NewSquareAction(null);
                     }

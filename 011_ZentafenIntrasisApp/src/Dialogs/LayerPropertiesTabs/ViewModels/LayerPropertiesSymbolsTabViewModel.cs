@@ -447,7 +447,7 @@ public class LayerPropertiesSymbolsTabViewModel : BaseViewModel
                     _fillSymbolDialogViewModel.DialogResult = null;
                     // The fill dialog always reopens on the simple-fill type, even when it is
                     // being reused.
-                    _fillSymbolDialogViewModel.SelectedSymbolType = SymbolType.SimpleFill;
+                    _fillSymbolDialogViewModel.SelectedSymbolType = SymbolType.SimpleFillSymbol;
                     var res3 = DialogService.Instance.ShowDialog<FillSymbolDialog>(this, _fillSymbolDialogViewModel);
                     if (res3 == true)
                     {
@@ -618,22 +618,22 @@ public class LayerPropertiesSymbolsTabViewModel : BaseViewModel
             {
                 case GeoObjectType.Point:
                 case GeoObjectType.MultiPoint:
-                    return SymbolType.MarkerSymbol;
+                    return SymbolType.SimpleMarkerSymbol;
                 case GeoObjectType.Line:
-                    return SymbolType.LineSymbol;
+                    return SymbolType.SimpleLineSymbol;
                 case GeoObjectType.Polygon:
                 case GeoObjectType.MultiPolygon:
-                    return SymbolType.SimpleFill;
+                    return SymbolType.SimpleFillSymbol;
             }
 
             // Unlisted geometry types are treated as markers.
-            return SymbolType.MarkerSymbol;
+            return SymbolType.SimpleMarkerSymbol;
         }
 
         if (_layer is IRasterLayer)
-            return SymbolType.SimpleFill;
+            return SymbolType.SimpleFillSymbol;
 
-        return SymbolType.MarkerSymbol;
+        return SymbolType.SimpleMarkerSymbol;
     }
 
     private void Init()
@@ -703,7 +703,7 @@ public class LayerPropertiesSymbolsTabViewModel : BaseViewModel
                     // colours.
                     switch (symbolType)
                     {
-                        case SymbolType.MarkerSymbol:
+                        case SymbolType.SimpleMarkerSymbol:
                         {
                             var first = classBreaksSymbol.GetSymbol(0) as IMarkerSymbol;
                             IMarkerSymbol? last = classBreaksSymbol.BreakCount > 2 ? classBreaksSymbol.GetSymbol(1) as IMarkerSymbol : null;
@@ -716,8 +716,8 @@ public class LayerPropertiesSymbolsTabViewModel : BaseViewModel
                                 _selectedDisplayMode = Strings.GraduateColors;
                             break;
                         }
-                        case SymbolType.LineSymbol:
-                        case SymbolType.SimpleFill:
+                        case SymbolType.SimpleLineSymbol:
+                        case SymbolType.SimpleFillSymbol:
                             GraduateColorsEnabled = true;
                             GraduateSymbolsEnabled = false;
                             // For line and fill layers the second break is cast directly, so a
