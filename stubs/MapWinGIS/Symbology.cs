@@ -96,6 +96,8 @@ namespace MapWinGIS
         public double y { get; set; }
         public double Rotation { get; set; }
         public int Category { get; set; } = -1;
+        public double OffsetX { get; set; }
+        public double OffsetY { get; set; }
         public bool Visible { get; set; } = true;
         public bool Selected { get; set; }
         public string Key { get; set; } = "";
@@ -189,8 +191,8 @@ namespace MapWinGIS
         public LabelCategory AddCategory(string Name) { var c = new LabelCategory { Name = Name }; categories.Add(c); return c; }
         public void ClearCategories() => categories.Clear();
 
-        public void AddLabel(string Text, double x, double y, double Rotation = 0, int Category = -1) =>
-            labels.Add(new List<Label> { new Label { Text = Text, x = x, y = y, Rotation = Rotation, Category = Category } });
+        public void AddLabel(string Text, double x, double y, double Rotation = 0, int Category = -1, double offsetX = 0, double offsetY = 0) =>
+            labels.Add(new List<Label> { new Label { Text = Text, x = x, y = y, Rotation = Rotation, Category = Category, OffsetX = offsetX, OffsetY = offsetY } });
 
         public bool RemoveLabel(int Index)
         {

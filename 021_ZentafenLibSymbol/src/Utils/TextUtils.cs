@@ -39,7 +39,7 @@ namespace Zentafen.LibSymbol.Utils
 			return new Size(width, height);
 		}
 
-		public static FontWeight ToFontWeight(string fontWeightText)
+		public static FontWeight ToFontWeight(this string fontWeightText)
 		{
 			var fontWeightConverter = new FontWeightConverter();
 			var obj = fontWeightConverter.ConvertFromString(fontWeightText);
@@ -60,7 +60,7 @@ namespace Zentafen.LibSymbol.Utils
 			return FontWeights.Bold;
 		}
 
-		public static FontStyle ToFontStyle(string fontStyleText)
+		public static FontStyle ToFontStyle(this string fontStyleText)
 		{
 			var fontStyleConverter = new FontStyleConverter();
 			var obj = fontStyleConverter.ConvertFromString(fontStyleText);

@@ -20,7 +20,7 @@ namespace Zentafen.Map.Map
         /// Opens a raster file as a layer on the map; adds it to the group, or to the top level of
         /// the tree when asked. A file that does not open gives an invalid layer keeping its name.
         /// </summary>
-        public IRasterLayer CreateLayerFromRasterfile(string fileName, bool visible, IGroupLayer groupLayer = null, bool addToLayers = true)
+        public IRasterLayer CreateLayerFromRasterfile(string fileName, bool visible = true, IGroupLayer groupLayer = null, bool addToLayers = true)
         {
             var image = new ImageClass();
             if (Map == null || !image.Open(fileName))

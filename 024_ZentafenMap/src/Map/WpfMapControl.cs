@@ -62,7 +62,11 @@ namespace Zentafen.Map.Map
             set { if (Map != null) Map.CurrentScale = value; }
         }
 
-        public tkUnitsOfMeasure MapUnits => Map?.MapUnits ?? tkUnitsOfMeasure.umMeters;
+        public tkUnitsOfMeasure MapUnits
+        {
+            get => Map?.MapUnits ?? tkUnitsOfMeasure.umMeters;
+            set { if (Map != null) Map.MapUnits = value; }
+        }
 
         /// <summary>The cursor the current tool set (Sketch while sketching a new feature); Default after a tool change.</summary>
         public Commands.CursorType MapCursor { get; set; }

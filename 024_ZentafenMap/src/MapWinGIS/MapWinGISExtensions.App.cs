@@ -10,6 +10,14 @@ namespace MapWinGIS
         /// <summary>A copy of every shape with its field names adjusted and the listed boolean columns as Yes/No text.</summary>
         public static IShapefile DeepCloneExt(this IShapefile sf, FieldNameAdjustment fieldNameAdjustment, List<string> booleanColumns) =>
             sf.DeepClone(false, fieldNameAdjustment, booleanColumns);
+
+        /// <summary>A copy holding only the shapes at the indices (with their attributes); sf's selection becomes those shapes.</summary>
+        public static IShapefile SelectShapes(this IShapefile sf, int[] shapeIndices)
+        {
+            sf.SelectNone();
+            foreach (var index in shapeIndices) sf.set_ShapeSelected(index, true);
+            return sf.DeepClone(true);
+        }
     }
 }
 

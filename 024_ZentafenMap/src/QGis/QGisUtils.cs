@@ -230,6 +230,18 @@ namespace Zentafen.Map.QGis
             return dataSource.Contains('\\') || dataSource.Contains('/') || (includeCurrentFolder && dataSource.Length > 3);
         }
 
+        /// <summary>
+        /// The data source of a qlr layer made relative to sitePath: a path that is not rooted is taken
+        /// from the qlr file's folder; a gpkg layer part after '|' is kept.
+        /// </summary>
+        public static string UpdateRelativePath(this string dataSource, string sitePath, string qlrFileName)
+        {
+            var parts = dataSource.Split('|', 2);
+            var fullPath = Path.IsPathRooted(parts[0]) ? parts[0] : Path.Combine(Path.GetDirectoryName(qlrFileName) ?? "", parts[0]);
+            var relativePath = Path.GetRelativePath(sitePath, fullPath);
+            return parts.Length == 2 ? relativePath + "|" + parts[1] : relativePath;
+        }
+
         public static string GetRelativeFolder(string dataSource)
         {
             // The '/' separator is checked first. A path that mixes both separators is cut at its

@@ -42,6 +42,22 @@ namespace Zentafen.Map.Utils
             }
         }
 
+        /// <summary>Flashes the shapes of the map's layers whose PublicId is the table row's oid.</summary>
+        public static void FlashInMap(WpfMapControl mapControl, int tableRowOid)
+        {
+            var map = mapControl?.Map;
+            var geometries = new List<NtsGeometry>();
+            for (int pos = 0; map != null && pos < map.NumLayers; pos++)
+            {
+                var sf = map.get_Shapefile(map.get_LayerHandle(pos));
+                int field = sf?.get_FieldIndexByName("PublicId") ?? -1;
+                for (int i = 0; field >= 0 && i < sf.NumShapes; i++)
+                    if (System.Convert.ToInt32(sf.get_CellValue(field, i) ?? -1) == tableRowOid)
+                        geometries.Add(Zentafen.Geometry.MapWinGisGeomExtensions.ToGeometry(sf.get_Shape(i)));
+            }
+            FlashInMap(mapControl, geometries);
+        }
+
         /// <summary>Flashes the geometries of the objects' geo objects.</summary>
         public static void FlashObjectInMap(WpfMapControl mapControl, IList<IObject> objects) =>
             FlashInMap(mapControl, objects?.Where(o => o?.GeoObject != null).SelectMany(o => o.GeoObject).Select(g => g.Geometry).ToList());

@@ -74,6 +74,23 @@ namespace Zentafen.Map.Utils
             _ => null,
         };
 
+        /// <summary>
+        /// The data source of a layer in two parts that the callers join again: a GeoPackage source as
+        /// file and table, a labels layer as its data source and its name (the label class), any other
+        /// as folder and file name; null for both when the layer has no source.
+        /// </summary>
+        public static string GetDataSourcePathFromLayer(ILayer layer, out string layerName)
+        {
+            if (layer is ILabelsLayer labelsLayer)
+            {
+                layerName = labelsLayer.Name;
+                return labelsLayer.GetDataSource();
+            }
+            var path = GetDataSourcePathFromLayer(layer);
+            layerName = path == null ? null : IsGpkgPath(path) ? GetGeoPackageTableName(path) : Path.GetFileName(path);
+            return path == null ? null : IsGpkgPath(path) ? GetGeoPackageDbPath(path) : Path.GetDirectoryName(path);
+        }
+
         /// <summary>A path that opens as a layer (a shapefile, a GML file or an OGR layer), not as a plain table.</summary>
         public static bool IsLayerSource(string path) => IsShapefileLayerSource(path) || IsGmlFile(path) || IsOgrLayerSource(path);
 

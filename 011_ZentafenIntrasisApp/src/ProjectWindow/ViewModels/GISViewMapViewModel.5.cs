@@ -227,7 +227,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         {
                             // GML and GeoPackage sources are opened as OGR buffers; labels may
                             // overlap because collision mode allows collisions.
-                            MapWinGIS.Shapefile magObject = MapUtils.OpenFilename(mapLayer.datasource, out _, false).GetBuffer();
+                            MapWinGIS.Shapefile magObject = (MapUtils.OpenFilename(mapLayer.datasource, out _, false) as MapWinGIS.IOgrLayer)?.GetBuffer();
                             magObject.CollisionMode = MapWinGIS.tkCollisionMode.AllowCollisions;
                             mapLayerCreated = new FeatureLayer(
                                 magObject,

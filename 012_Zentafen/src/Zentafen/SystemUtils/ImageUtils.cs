@@ -32,5 +32,16 @@ namespace Zentafen.SystemUtils
             using var stream = File.Create(fileName);
             encoder.Save(stream);
         }
+
+        /// <summary>A GDI+ bitmap of the image (through a PNG in memory, alpha kept).</summary>
+        public static System.Drawing.Bitmap ToBitmap(this BitmapSource source)
+        {
+            var encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(source));
+            using var stream = new MemoryStream();
+            encoder.Save(stream);
+            using var image = new System.Drawing.Bitmap(stream);
+            return new System.Drawing.Bitmap(image);
+        }
     }
 }
