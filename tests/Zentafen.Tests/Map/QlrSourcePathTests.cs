@@ -1,0 +1,15 @@
+using Xunit;
+using Zentafen.Map.QGis;
+
+namespace Zentafen.Tests.Map
+{
+    public class QlrSourcePathTests
+    {
+        [Theory]
+        // an absolute source keeps its GeoPackage layer part; a bare name is taken from the qlr file's folder
+        [InlineData("/site/data/roads.gpkg|roads", "/elsewhere/layers.qlr", "data/roads.gpkg|roads")]
+        [InlineData("roads.shp", "/site/qlr/layers.qlr", "qlr/roads.shp")]
+        public void QlrSourcesBecomeRelativeToTheSite(string dataSource, string qlrFile, string expected) =>
+            Assert.Equal(expected, dataSource.UpdateRelativePath("/site", qlrFile));
+    }
+}
