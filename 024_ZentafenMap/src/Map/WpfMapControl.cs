@@ -62,13 +62,14 @@ namespace Zentafen.Map.Map
             set { if (Map != null) Map.CurrentScale = value; }
         }
 
-        public tkUnitsOfMeasure MapUnits => Map?.MapUnits ?? tkUnitsOfMeasure.umMeters;
-
-        public tkCursor MapCursor
+        public tkUnitsOfMeasure MapUnits
         {
-            get => Map?.MapCursor ?? tkCursor.crsrMapDefault;
-            set { if (Map != null) Map.MapCursor = value; }
+            get => Map?.MapUnits ?? tkUnitsOfMeasure.umMeters;
+            set { if (Map != null) Map.MapUnits = value; }
         }
+
+        /// <summary>The cursor the current tool set (Sketch while sketching a new feature); Default after a tool change.</summary>
+        public Commands.CursorType MapCursor { get; set; }
 
         #endregion
 
@@ -321,6 +322,7 @@ namespace Zentafen.Map.Map
         {
             CurrentTool?.Deactivate();
             CurrentTool = tool;
+            MapCursor = Commands.CursorType.Default;
             tool?.Activate();
         }
 
