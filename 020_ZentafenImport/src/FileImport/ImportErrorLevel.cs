@@ -18,5 +18,10 @@ public enum ImportErrorLevel
 	/// <summary>
 	/// Error
 	/// </summary>
-	Error = 2
+	Error = 2,
+
+	/// <summary>
+	/// The import program's name for Error: the object cannot be imported
+	/// </summary>
+	CriticalError = Error
 };
