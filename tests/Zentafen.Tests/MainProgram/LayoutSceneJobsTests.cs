@@ -1,0 +1,110 @@
+using System.IO;
+using System.Runtime.CompilerServices;
+using CefSharp;
+using ICSharpCode.SharpZipLib.Zip;
+using Xunit;
+using Zentafen.IntrasisApp.Engine3D;
+using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
+using Zentafen.Map.Entities;
+using Zentafen.Project;
+using Zentafen.Project.Scene;
+
+namespace Zentafen.Tests.MainProgram
+{
+    /// <summary>
+    /// The 3D scene's object models of 011 (job 21). The layout's template, SVG and PDF export
+    /// (job 22) and the graph's SVG export (job 23) are WPF-bound all the way down: 026's
+    /// TextElement holds System.Windows alignments, the exports read LayoutViewModel and the graph
+    /// System.Windows.Point.
+    /// </summary>
+    public sealed class LayoutSceneJobsTests : IDisposable
+    {
+        private readonly string _dir = Directory.CreateTempSubdirectory("zentafen-layout-").FullName;
+
+        public void Dispose() => Directory.Delete(_dir, true);
+
+        /// <summary>
+        /// The scene layers' "save as Intrasis object model": the model's info from
+        /// GisView3DSceneViewModel.CreateIomInfo, the .iom from Util3D.BuildIntrasisObjectModel; then
+        /// the scene loads it (ElementsResourceHandler.LoadIntrasisObjectModel) and serves its mesh
+        /// to the browser, the positions as floats in the scene's value space.
+        /// </summary>
+        [Fact]
+        public void ObjectModel_SavedAsIom_IsLoadedAndServedToTheScene()
+        {
+            var (iom, _) = SaveIom();
+            var sceneModel = Util3D.MakeSceneModelFromIom(iom);
+
+            var urls = ElementsResourceHandler.LoadIntrasisObjectModel(ref sceneModel, new ValueSpace3D(null), out var error);
+
+            Assert.Equal("", error);
+            Assert.Equal($"iom_layer_{sceneModel.LayerId}/arraybuffer_0.bin", Assert.Single(urls));
+            var served = Request(urls[0]);
+            long meshLength;
+            using (var zip = new ZipFile(iom))
+                meshLength = zip.GetEntry("arraybuffer_0.bin").Size;
+            var positions = new BinaryReader(new MemoryStream(served[(int)meshLength..]));
+            Assert.Equal(18, positions.ReadInt32());
+            var values = Enumerable.Range(0, 18).Select(_ => positions.ReadSingle()).ToArray();
+            Assert.Equal(new float[] { 100, 200, 3, 110, 200, 3, 110, 210, 4 }, values[..9]);
+            Assert.Equal(new float[] { 100, 200, 3, 110, 210, 4, 100, 210, 4 }, values[9..]);
+        }
+
+        [Fact]
+        public void ObjectModel_OfATransformingScene_IsRejectedByAPlainScene()
+        {
+            var (iom, _) = SaveIom(new ValueSpace3D(new Envelope3D(0, 1000, 0, 1000)));
+            var sceneModel = Util3D.MakeSceneModelFromIom(iom);
+
+            Assert.Null(ElementsResourceHandler.LoadIntrasisObjectModel(ref sceneModel, new ValueSpace3D(null), out var error));
+            Assert.Contains("not compatible", error);
+        }
+
+        /// <summary>A square of two triangles as .obj, saved as .iom the way the scene layers' view model does.</summary>
+        private (string iom, SceneModel model) SaveIom(ValueSpace3D? valueSpace = null)
+        {
+            string obj = Path.Combine(_dir, "square.obj");
+            File.WriteAllLines(obj, ["v 100 200 3", "v 110 200 3", "v 110 210 4", "v 100 210 4", "f 1 2 3 4"]);
+            var model = Util3D.MakeSceneModelFromObj(obj);
+            model.Extent3D = new Extent3D(100, 110, 200, 210, 3, 4);
+            IomInfo info;
+            try
+            {
+                var scene = (GisView3DSceneViewModel)RuntimeHelpers.GetUninitializedObject(typeof(GisView3DSceneViewModel));
+                info = scene.CreateIomInfo(model);
+            }
+            catch (Exception e) when (e is TypeLoadException or FileNotFoundException)
+            {
+                throw new Exception("CreateIomInfo is WPF-bound: " + e.Message);
+            }
+            if (valueSpace != null)
+                valueSpace.InitIomInfo(ref info);
+            string iom = Path.Combine(_dir, "square.iom");
+            Assert.Equal(iom, Util3D.BuildIntrasisObjectModel(null, obj, iom, info, model));
+            return (iom, model);
+        }
+
+        /// <summary>One browser request to the scene's resource handler; the bytes it serves.</summary>
+        private static byte[] Request(string url)
+        {
+            var handler = new ElementsResourceHandler();
+            var callback = new Callback();
+            handler.ProcessRequestAsync(new Req { Url = "http://elements/" + url }, callback);
+            Assert.True(callback.Done.Wait(10000) && callback.Continued);
+            var bytes = new MemoryStream();
+            handler.Stream.CopyTo(bytes);
+            return bytes.ToArray();
+        }
+
+        private sealed class Req : IRequest { public string Url { get; set; } = ""; }
+
+        private sealed class Callback : ICallback
+        {
+            public readonly ManualResetEventSlim Done = new();
+            public bool Continued;
+            public void Continue() { Continued = true; Done.Set(); }
+            public void Cancel() => Done.Set();
+            public void Dispose() { }
+        }
+    }
+}
