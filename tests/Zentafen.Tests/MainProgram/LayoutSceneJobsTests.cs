@@ -2,7 +2,9 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using CefSharp;
 using ICSharpCode.SharpZipLib.Zip;
+using Npgsql;
 using Xunit;
+using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.Engine3D;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.Map.Entities;
@@ -17,9 +19,13 @@ namespace Zentafen.Tests.MainProgram
     /// TextElement holds System.Windows alignments, the exports read LayoutViewModel and the graph
     /// System.Windows.Point.
     /// </summary>
-    public sealed class LayoutSceneJobsTests : IDisposable
+    [Collection("postgres")]
+    public sealed class LayoutSceneJobsTests : IDisposable, IClassFixture<Zentafen.Tests.DataAccess.DataAccessSite>
     {
         private readonly string _dir = Directory.CreateTempSubdirectory("zentafen-layout-").FullName;
+        private readonly Zentafen.Tests.DataAccess.DataAccessSite _site;
+
+        public LayoutSceneJobsTests(Zentafen.Tests.DataAccess.DataAccessSite site) => _site = site;
 
         public void Dispose() => Directory.Delete(_dir, true);
 
@@ -58,6 +64,31 @@ namespace Zentafen.Tests.MainProgram
 
             Assert.Null(ElementsResourceHandler.LoadIntrasisObjectModel(ref sceneModel, new ValueSpace3D(null), out var error));
             Assert.Contains("not compatible", error);
+        }
+
+        /// <summary>
+        /// The thumbnails of a class (ThumbnailViewModel's loader, job 24): the class's objects, the
+        /// thumbnail attribute of each and its image bytes; an object without one gets no tile.
+        /// </summary>
+        [Fact]
+        public void Thumbnails_OfAClass_GiveEachObjectWithAnImageItsBytes()
+        {
+            using (var c = _site.Server.Open(_site.Name))
+                new NpgsqlCommand(@"INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES (9995, 1, 'Thumbnail');
+INSERT INTO ""AttributeDef"" (""MetaId"", ""Label"", ""DataType"") VALUES (9995, 'Thumbnail', 'Binary');
+INSERT INTO ""SysDefs"" VALUES (9995, 9995);
+INSERT INTO ""Object"" (""ObjectId"", ""ClassId"", ""PublicId"", ""Name"", ""SiteId"") VALUES (50, 10, 50, 'Pot', 1), (51, 10, 51, 'Sherd', 1);
+INSERT INTO ""Attribute"" VALUES (60, 50, 9995, NULL);
+INSERT INTO ""BinaryAttributeValue"" VALUES (60, 'image/png', NULL, true, '\x89504e47')", c).ExecuteNonQuery();
+            var facade = _site.Open("anna", "secret").DbFacade;
+
+            var objects = facade.ListObjectsByClass(10).OrderBy(o => o.PublicId).ToList();
+            var thumbnails = facade.ListThumbnailAttributeInfos(facade.SysDefs.GetMetaId(SystemDefinitions.AttributeThumbnailMetaId));
+
+            Assert.Equal(new[] { 50, 51 }, objects.Select(o => o.PublicId));
+            Assert.Equal(new[] { 60, 1 }, thumbnails[50]);
+            Assert.False(thumbnails.ContainsKey(51));
+            Assert.Equal(new byte[] { 0x89, 0x50, 0x4e, 0x47 }, facade.GetBinaryValue(thumbnails[50][0]));
         }
 
         /// <summary>A square of two triangles as .obj, saved as .iom the way the scene layers' view model does.</summary>
