@@ -14,7 +14,7 @@ using Zentafen.Project.Scene;
 namespace Zentafen.Tests.MainProgram
 {
     /// <summary>
-    /// The 3D scene's object models of 011 (job 21). The layout's template, SVG and PDF export
+    /// The 3D scene's object models of 011 (job 21) and the thumbnails' data (job 24). The layout's template, SVG and PDF export
     /// (job 22) and the graph's SVG export (job 23) are WPF-bound all the way down: 026's
     /// TextElement holds System.Windows alignments, the exports read LayoutViewModel and the graph
     /// System.Windows.Point.
