@@ -26,9 +26,6 @@ namespace Zentafen.Tests.UIComponents
         public void BackupZip_OfASite_PassesTheRestoreChecksAndUnpacksIntoANewSiteFolder()
         {
             var idf = IdfFile.Load(_site.Idf.FileName);
-            // The .idf carries the library's assembly version, 1.0 in this build (no version is
-            // set), which the restore rejects; a release carries 4.x.
-            idf.Version = new Version(4, 0, 0, 1);
             string sitePath = idf.SitePath + Path.DirectorySeparatorChar;
             File.WriteAllText(Path.Combine(sitePath, "Import", "find.txt"), "find");
             File.WriteAllText(Path.Combine(sitePath, "System", "Backup", idf.Database + ".zip.backup"), "dump");
