@@ -86,7 +86,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
     /// </summary>
     private void SetTextBoxMaskType(IAttributeDef attributeDef)
     {
-      if ((attributeDef.ZentafenDataType == ZentafenDataType.Text) ||
+      if ((attributeDef.ZentafenDataType == ZentafenDataType.String) || (attributeDef.ZentafenDataType == ZentafenDataType.Text) ||
               (attributeDef.ZentafenDataType == ZentafenDataType.MultiLine) ||
               (attributeDef.ZentafenDataType == ZentafenDataType.StringList) ||
               (attributeDef.ZentafenDataType == ZentafenDataType.Path))
@@ -189,7 +189,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
         {
 					// The data type decides how the text is converted before saving; types not
 					// listed here save nothing but still commit.
-					if (_attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Text ||
+					if (_attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.String || _attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Text ||
             _attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.MultiLine ||
             _attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.StringList ||
             _attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Path)

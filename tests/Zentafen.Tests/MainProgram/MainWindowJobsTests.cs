@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Xunit;
+using Zentafen.DataAccess;
+using Zentafen.Db.Common;
+using Zentafen.IntrasisApp.Components.Attributes;
+using Zentafen.IntrasisApp.Dialogs.ViewModels;
+using Zentafen.Map;
+using Zentafen.Map.Entities;
+using Zentafen.Project;
+using Zentafen.Project.Tables;
+using Zentafen.Tests.DataAccess;
+using Zentafen.UIComponents;
+using Zentafen.UIComponents.Components.DynamicDataGrid;
+
+namespace Zentafen.Tests.MainProgram
+{
+    /// <summary>
+    /// Jobs of the main window (011) on a site database, through the library calls and the 011
+    /// view models its commands create, where those load without WPF.
+    /// </summary>
+    [Collection("postgres")]
+    public class MainWindowJobsTests : IClassFixture<DataAccessSite>
+    {
+        private readonly DataAccessSite _site;
+
+        public MainWindowJobsTests(DataAccessSite site)
+        {
+            _site = site;
+        }
+
+        /// <summary>As ProcessInputArguments does for a .idf given with user and password.</summary>
+        private SessionBase LoginFromArguments(string idfPath, string user, string password)
+        {
+            DbaSession.CloseAllSessions();
+            IdfFile idf = IdfFile.Load(idfPath);
+            SessionBase session = DbSessionFactory.GetInstance(true).CreateNewSession(null, idf);
+            return session != null && session.ZentafenLogin(user, password) ? session : null;
+        }
+
+        [Fact]
+        public void Start_IdfArgument_LogsInOnlyWithTheRightPassword()
+        {
+            Assert.Null(LoginFromArguments(_site.Idf.FileName, "anna", "wrong"));
+            var session = LoginFromArguments(_site.Idf.FileName, "anna", "secret");
+            Assert.IsType<DbaSession>(session);
+            Assert.Equal(SessionState.LoggedIn, session.SessionState);
+        }
+
+        [Fact]
+        public void CreateObject_AsTheCreateDialog_SavesObjectValueAndEvent()
+        {
+            var session = LoginFromArguments(_site.Idf.FileName, "anna", "secret");
+            var dao = session.DbFacade.DataDAO;
+            var find = dao.CreateObject(session.DbFacade.Get<IClassDef>(10), null, true, true);
+            dao.SetCounterValuesForObject(find);
+            var material = AttributeItems(session, find).OfType<StringAttributeItemViewModel>().Single(i => i.AttributeDef.MetaId == 11);
+            material.Value = "antler";
+            material.SetAttributeObject(find, true);
+
+            // TrySaveCurrentObjects: one serializable transaction.
+            var transaction = session.DbFacade.BeginTransaction(IsolationLevel.Serializable);
+            session.DbFacade.SaveNewEntity(find, false);
+            transaction.Commit();
+
+            var reread = (Zentafen.DataAccess.Entities.Object)_site.Open().DbFacade.GetObjectByPublicId(find.PublicId);
+            Assert.Equal("antler", reread.GetStringAttributeValue(11, false));
+        }
+
+        /// <summary>The attribute items the object browser's attribute tab (and the create dialog) lists.</summary>
+        private static List<AttributeBaseItemViewModel> AttributeItems(SessionBase session, IObject obj)
+        {
+            var items = new List<AttributeBaseItemViewModel>();
+            AttributeUtils.AddAttributes(session, obj, obj.Class.ObjectDef.AttributeMembers.OrderBy(m => m.AttributeOrder), items, null, null, true, false, true);
+            return items;
+        }
+
+        [Fact]
+        public void ObjectBrowser_EditedStringAndDecimalAttributes_AreSaved()
+        {
+            var session = LoginFromArguments(_site.Idf.FileName, "anna", "secret");
+            var find = DataAccessTests.MakeFind((DbaSession)session, "bone");
+            var items = AttributeItems(session, find).OfType<StringAttributeItemViewModel>().ToList();
+            foreach (var (metaId, value) in new[] { (11, "ivory"), (12, 4.25.ToString()) })
+            {
+                var item = items.Single(i => i.AttributeDef.MetaId == metaId);
+                item.BeginEdit();
+                item.Value = value;
+                item.EndEdit();
+            }
+
+            var reread = (Zentafen.DataAccess.Entities.Object)_site.Open().DbFacade.GetObjectByPublicId(find.PublicId);
+            Assert.Equal("ivory", reread.GetStringAttributeValue(11, false));
+            Assert.Equal(4.25, reread.GetDecimalAttributeValue(12, false));
+        }
+
+        [Fact]
+        public void ClassTable_HoldsTheClassObjects_ColumnStatisticsOverAColumn()
+        {
+            var session = LoginFromArguments(_site.Idf.FileName, "anna", "secret");
+            int publicId = DataAccessTests.MakeFind((DbaSession)session, "tin").PublicId;
+            // IntrasisDBTable.ReloadSource for a class table (DbWithZ) of OpenTableViewWindow.
+            var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
+            string sql = TableDataUtils.GetTableSQL(gisDb, new GisSource(session.DbFacade.Get<IClassDef>(10)), IntrasisObjectTableType.DbWithZ, false, false, out _, out _);
+            var rows = gisDb.FetchDataTable(sql).Rows.Cast<DataRow>().ToList();
+            var row = rows.Single(r => Convert.ToInt32(r[TableFieldKeys.PublicId]) == publicId);
+            Assert.Equal("tin", row["Material"]);
+
+            // ShowColumnStatistics: the column's non-blank cells as text, parsed as double.
+            var weights = rows.Select(r => r["Weight"]).Where(v => v != DBNull.Value).Select(v => double.Parse(v.ToString())).ToList();
+            var stats = new ColumnStatisticsDialogViewModel(weights);
+            Assert.Equal(weights.Count.ToString("N0"), stats.Count);
+            Assert.Equal((2.5 * weights.Count).ToString(System.Globalization.CultureInfo.InvariantCulture), stats.Sum);
+            Assert.Equal(0.0.ToString("N2"), stats.StandardDeviation);
+        }
+
+        [Fact]
+        public void Project_WithDatabase_SavedAndOpenedAgain_LogsInToItsDatabase()
+        {
+            var session = LoginFromArguments(_site.Idf.FileName, "anna", "secret");
+            string dir = Directory.CreateTempSubdirectory("zentafen-mw-").FullName;
+            try
+            {
+                string first = Path.Combine(dir, "New.ipf");
+                File.WriteAllText(first, "<IntrasisProject xmlns=\"http://www.zalmerex.se/Intrasis\"><GISViewContents /></IntrasisProject>");
+                var project = ZentafenProject.Load(first, true);
+                project.Initialize(DynamicFactory.Instance, session);
+                string file = Path.Combine(dir, "Site.ipf");
+                Assert.True(project.SaveAs(session, file));
+
+                var loaded = ZentafenProject.Load(file, true);
+                Assert.Equal(_site.Idf.FileName, loaded.DatabaseViewContent.IdfFile.FileName);
+                Assert.NotNull(LoginFromArguments(loaded.DatabaseViewContent.IdfFileName, "bo", "pw"));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
