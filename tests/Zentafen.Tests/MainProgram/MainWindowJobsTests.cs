@@ -102,19 +102,17 @@ namespace Zentafen.Tests.MainProgram
         {
             var session = LoginFromArguments(_site.Idf.FileName, "anna", "secret");
             int publicId = DataAccessTests.MakeFind((DbaSession)session, "tin").PublicId;
-            // IntrasisDBTable.ReloadSource for a class table (DbWithZ) of OpenTableViewWindow.
+            // The query of a class table (DbWithZ, OpenTableViewWindow), as IntrasisDBTable.ReloadTableFromSource runs it.
             var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
             string sql = TableDataUtils.GetTableSQL(gisDb, new GisSource(session.DbFacade.Get<IClassDef>(10)), IntrasisObjectTableType.DbWithZ, false, false, out _, out _);
             var rows = gisDb.FetchDataTable(sql).Rows.Cast<DataRow>().ToList();
-            var row = rows.Single(r => Convert.ToInt32(r[TableFieldKeys.PublicId]) == publicId);
+            var row = rows.Single(r => Convert.ToInt32(r["PublicId"]) == publicId);
             Assert.Equal("tin", row["Material"]);
 
-            // ShowColumnStatistics: the column's non-blank cells as text, parsed as double.
-            var weights = rows.Select(r => r["Weight"]).Where(v => v != DBNull.Value).Select(v => double.Parse(v.ToString())).ToList();
+            // ShowColumnStatistics over the selected rows (here the tin finds): non-blank cells as text, parsed as double.
+            var weights = rows.Where(r => (r["Material"] as string) == "tin").Select(r => double.Parse(r["Weight"].ToString())).ToList();
             var stats = new ColumnStatisticsDialogViewModel(weights);
-            Assert.Equal(weights.Count.ToString("N0"), stats.Count);
-            Assert.Equal((2.5 * weights.Count).ToString(System.Globalization.CultureInfo.InvariantCulture), stats.Sum);
-            Assert.Equal(0.0.ToString("N2"), stats.StandardDeviation);
+            Assert.Equal(("1", "2.5", 2.5.ToString("N2")), (stats.Count, stats.Sum, stats.Mean));
         }
 
         [Fact]
