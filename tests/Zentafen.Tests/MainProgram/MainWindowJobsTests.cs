@@ -6,6 +6,7 @@ using System.Linq;
 using Xunit;
 using Zentafen.DataAccess;
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.DAO;
 using Zentafen.IntrasisApp.Components.Attributes;
 using Zentafen.IntrasisApp.Dialogs.ViewModels;
 using Zentafen.Map;
@@ -55,6 +56,7 @@ namespace Zentafen.Tests.MainProgram
         {
             var session = LoginFromArguments(_site.Idf.FileName, "anna", "secret");
             var dao = session.DbFacade.DataDAO;
+            dao.StartNewSession(DataSessionType.CreateObject, "Create object");
             var find = dao.CreateObject(session.DbFacade.Get<IClassDef>(10), null, true, true);
             dao.SetCounterValuesForObject(find);
             var material = AttributeItems(session, find).OfType<StringAttributeItemViewModel>().Single(i => i.AttributeDef.MetaId == 11);
@@ -65,9 +67,11 @@ namespace Zentafen.Tests.MainProgram
             var transaction = session.DbFacade.BeginTransaction(IsolationLevel.Serializable);
             session.DbFacade.SaveNewEntity(find, false);
             transaction.Commit();
+            dao.EndCurrentSession();
 
-            var reread = (Zentafen.DataAccess.Entities.Object)_site.Open().DbFacade.GetObjectByPublicId(find.PublicId);
-            Assert.Equal("antler", reread.GetStringAttributeValue(11, false));
+            var facade = (DbaFacade)_site.Open().DbFacade;
+            Assert.Equal("antler", ((Zentafen.DataAccess.Entities.Object)facade.GetObjectByPublicId(find.PublicId)).GetStringAttributeValue(11, false));
+            Assert.Equal(2, facade.ListObjectCreateInfo(10, false)[find.PublicId].UserId);
         }
 
         /// <summary>The attribute items the object browser's attribute tab (and the create dialog) lists.</summary>
