@@ -94,7 +94,7 @@ namespace Zentafen.Map.Entities
             Attributes = new List<Zentafen.Db.Common.Entities.AttributeDef>();
             SubClsAttributes = new List<Zentafen.Db.Common.Entities.AttributeDef>();
 
-            if (this.LayerDef.SpecialLayerQuery == SpecialLayerQuery.Default)
+            if (this.LayerDef.SpecialLayerQuery == SpecialLayerQuery.Default || this.LayerDef.SpecialLayerQuery == SpecialLayerQuery.LayerDefBased)
             {
                 if (!this.LayerDef.HistoricGeoObjects)
                 {

@@ -1,0 +1,71 @@
+using Npgsql;
+using Xunit;
+using Zentafen.Db.Common;
+using Zentafen.Db.Common.Entities;
+using Zentafen.IntrasisApp.Map;
+using Zentafen.LibSymbol.Utils;
+using Zentafen.Map;
+using Zentafen.Map.Entities;
+using Zentafen.Tests.DataAccess;
+
+namespace Zentafen.Tests.MainProgram
+{
+    /// <summary>
+    /// The GIS view jobs of 011 through the classes its (WPF) view models create, from a site
+    /// database made by the data-access code.
+    /// </summary>
+    [Collection("postgres")]
+    public class GisJobsTests : IClassFixture<DataAccessSite>
+    {
+        private readonly DataAccessSite _site;
+
+        public GisJobsTests(DataAccessSite site)
+        {
+            _site = site;
+            // Class Find (10) with a point find (symbol 1) and a polygon find (symbol 2).
+            using var c = site.Server.Open(site.Name);
+            new NpgsqlCommand(@"
+INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES (40, 1, 'Area'), (60, 1, 'Stone'), (61, 1, 'Pit') ON CONFLICT DO NOTHING;
+INSERT INTO ""GeoObjectDef"" VALUES (40, 'A', 'Polygon', true) ON CONFLICT DO NOTHING;
+INSERT INTO ""SymbolDef"" (""SymbolId"", ""MetaId"", ""ClassId"", ""GeoDefId"", ""SymbolSize"", ""SymbolIndex"", ""Color"", ""Type"")
+ VALUES (1, 60, 10, 39, 5, 0, 255, 'SimpleMarkerSymbol'), (2, 61, 10, 40, 1, 0, 65280, 'SimpleFillSymbol') ON CONFLICT DO NOTHING;
+INSERT INTO ""Object"" VALUES (1001, 10, NULL, 'Stone find', 500, 1, NULL), (1002, 10, NULL, 'Pit find', 501, 1, NULL),
+ (1003, 23, NULL, NULL, 502, 1, NULL), (1004, 23, NULL, NULL, 503, 1, NULL) ON CONFLICT DO NOTHING;
+INSERT INTO ""GeoObject"" VALUES (1003, 39, 1, 'POINT(10 20)', NULL), (1004, 40, 2, 'POLYGON((0 0, 4 0, 4 4, 0 0))', NULL) ON CONFLICT DO NOTHING;
+INSERT INTO ""GeoRel"" SELECT 1001, 1003 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRel"" WHERE ""ObjectId"" = 1001);
+INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRel"" WHERE ""ObjectId"" = 1002);", c).ExecuteNonQuery();
+        }
+
+        [Fact]
+        public void ClassAddedToAGisView_GivesOneLayerPerGeometryType_WithTheClassSymbols()
+        {
+            // Job 15: AddClassAsLayer: one LayerDef per geometry type of the class, an
+            // IntrasisLayerSource, its symbols; AsMapLayer hands DbLayer's SQL to the map engine.
+            var session = _site.Open("anna", "secret");
+            var gisDb = GisDb.GetGisDbForConnectionString(session.IdfFile.BuildConnectionString());
+            var classDef = session.DbFacade.Get<IClassDef>(10);
+            var layers = new Dictionary<GeometryType, (string name, List<int> ids, List<string> symbols)>();
+            foreach (var geomType in gisDb.ClassGeometries[10])
+            {
+                var layerDef = new LayerDef(session.IdfFile.FileName, "Class Find", 10, GeometryType.Undefined, SpecialLayerQuery.Default)
+                    { GeometryType = geomType, GeoObjectType = geomType.ToGeoObjectType(), SpecialLayerQuery = SpecialLayerQuery.LayerDefBased };
+                var source = IntrasisLayerSource.CreateIntrasisLayerSource(session, layerDef, session.IdfFile.FileName, gisDb.Srid, geomType);
+                var dbLayer = new DbLayer(gisDb, source.LayerDef, geomType, false);
+                var ids = new List<int>();
+                using (var c = _site.Server.Open(_site.Name))
+                using (var reader = new NpgsqlCommand(dbLayer.LayerDef.Sql, c).ExecuteReader())
+                    while (reader.Read())
+                        ids.Add(reader.GetInt32(reader.GetOrdinal("PublicId")));
+                var symbol = SymbolsUtils.MakeUniqueValueSymbol(new List<IClassDef> { classDef }, gisDb.GetSymbolsForClasses(new List<int> { 10 }, geomType), geomType);
+                layers[geomType] = (dbLayer.Name, ids, symbol.ValueStyles.Select(v => v.Value + " " + v.Label).ToList());
+            }
+
+            Assert.Equal(new[] { GeometryType.Point, GeometryType.Polygon }, layers.Keys.OrderBy(g => g));
+            Assert.Equal(new[] { 500 }, layers[GeometryType.Point].ids);
+            Assert.Equal(new[] { 501 }, layers[GeometryType.Polygon].ids);
+            Assert.StartsWith("Class Find (", layers[GeometryType.Point].name);
+            Assert.Equal(new[] { "1 Find (Stone)" }, layers[GeometryType.Point].symbols);
+            Assert.Equal(new[] { "2 Find (Pit)" }, layers[GeometryType.Polygon].symbols);
+        }
+    }
+}
