@@ -308,7 +308,8 @@ namespace Zentafen.Map.Utils
 
         /// <summary>
         /// One polygon of the features' lines joined in the order of sortedItems ("index\t..."), each line
-        /// turned so it starts at the end nearer to where the previous one ended; sourceFeature becomes
+        /// turned so it starts at the end nearer to where the previous one ended (the first line turned
+        /// to end nearer to the second); sourceFeature becomes
         /// the first of them and leaves othersFeatures.
         /// </summary>
         public static Polygon BuildPolygonWithSortedLines(IShapefile shapefile, ref IFeature sourceFeature, List<IFeature> features, List<IFeature> othersFeatures, IList<string> sortedItems)
@@ -317,11 +318,14 @@ namespace Zentafen.Map.Utils
             sourceFeature = sorted.FirstOrDefault();
             othersFeatures.Remove(sourceFeature);
             var coordinates = new List<Coordinate>();
+            int lines = 0;
             foreach (var feature in sorted)
             {
                 foreach (var line in Enumerable.Range(0, feature.Geometry.NumGeometries).Select(feature.Geometry.GetGeometryN).OfType<LineString>())
                 {
                     var points = line.Coordinates.ToList();
+                    if (lines++ == 1 && coordinates.Count > 0 && Math.Min(coordinates[0].Distance(points[0]), coordinates[0].Distance(points[^1])) < Math.Min(coordinates[^1].Distance(points[0]), coordinates[^1].Distance(points[^1])))
+                        coordinates.Reverse();
                     if (coordinates.Count > 0 && coordinates[^1].Distance(points[^1]) < coordinates[^1].Distance(points[0]))
                         points.Reverse();
                     if (coordinates.Count > 0 && coordinates[^1].Equals2D(points[0]))

@@ -1,11 +1,15 @@
+using MapWinGIS;
 using Npgsql;
 using Xunit;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
+using Zentafen.Geometry;
 using Zentafen.IntrasisApp.Map;
 using Zentafen.LibSymbol.Utils;
 using Zentafen.Map;
 using Zentafen.Map.Entities;
+using Zentafen.Map.Interfaces;
+using Zentafen.Map.Utils;
 using Zentafen.Tests.DataAccess;
 
 namespace Zentafen.Tests.MainProgram
@@ -66,6 +70,34 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
             Assert.StartsWith("Class Find (", layers[GeometryType.Point].name);
             Assert.Equal(new[] { "1 Find (Stone)" }, layers[GeometryType.Point].symbols);
             Assert.Equal(new[] { "2 Find (Pit)" }, layers[GeometryType.Polygon].symbols);
+        }
+
+        [Fact]
+        public void EditViewMergeToPolygon_JoinsTheSelectedLinesIntoOnePolygonFromTheChosenSource()
+        {
+            // Job 19 (merge): MergeToPolygonCommand clones the selected line features and builds the
+            // polygon with MapUtils, unsorted first and in the order the user sorted them after.
+            var shapefile = new ShapefileClass();
+            shapefile.CreateNew("", ShpfileType.SHP_POLYLINE);
+            foreach (var line in new[] { "LINESTRING(0 0, 10 0)", "LINESTRING(10 10, 0 0)", "LINESTRING(10 0, 10 10)" })
+            {
+                var shape = new ShapeClass();
+                Assert.True(shape.ImportFromGeometry(new NetTopologySuite.IO.WKTReader().Read(line), true, true));
+                shapefile.EditAddShape(shape);
+            }
+            var features = Enumerable.Range(0, 3).Select(i => (IFeature)new Feature(null, shapefile, null, i)).ToList();
+            var others = features.ToList();
+            IFeature source = null;
+
+            var merged = MapUtils.BuildPolygonWithLines(shapefile, ref source, features, others, new[] { "1\t501" });
+            Assert.Equal(50, Assert.IsType<NetTopologySuite.Geometries.Polygon>(merged).Area, 9);
+            Assert.Equal(1, source.Index);
+            Assert.DoesNotContain(source, others);
+
+            var sorted = MapUtils.BuildPolygonWithSortedLines(shapefile, ref source, features, features.ToList(), new[] { "2\t", "0\t", "1\t" });
+            Assert.Equal(2, source.Index);
+            Assert.Equal(50, sorted.Area, 9);
+            Assert.True(sorted.IsValid, sorted.ToString());
         }
     }
 }
