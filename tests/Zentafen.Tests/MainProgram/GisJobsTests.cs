@@ -99,5 +99,22 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
             Assert.Equal(50, sorted.Area, 9);
             Assert.True(sorted.IsValid, sorted.ToString());
         }
+
+        [Fact]
+        public void EditViewGridTool_CoversTheTurnedPolygonWithSquaresAtItsHeight_ClippedToTheGeoObject()
+        {
+            // Job 19 (grid and square tool): CreateGridAndSquareTool stores the squares of MapUtils'
+            // grid over its polygon, turned by the preview angle and clipped to the geo object.
+            var reader = new NetTopologySuite.IO.WKTReader();
+            var polygon = (NetTopologySuite.Geometries.Polygon)reader.Read("POLYGON((0 0, 0 2, 4 2, 4 0, 0 0))");
+
+            var squares = MapUtils.CreateGridAndSquare(null, 7, 1, polygon, null, 90);
+            Assert.Equal(8, squares.Count);
+            Assert.Equal(8, NetTopologySuite.Operation.Union.CascadedPolygonUnion.Union(squares.ToArray()).Intersection(polygon).Area, 6);
+            Assert.All(squares, q => Assert.Equal(7, q.Coordinate.Z));
+
+            Assert.Equal(2, MapUtils.CreateGridAndSquare(null, 7, 1, polygon, reader.Read("POLYGON((0.2 0.2, 0.2 0.8, 1.8 0.8, 1.8 0.2, 0.2 0.2))"), 0).Count);
+            Assert.Null(MapUtils.CreateGridAndSquare(null, 7, 0, polygon, null, 0));
+        }
     }
 }
