@@ -19,6 +19,7 @@ namespace Zentafen.IntrasisApp
     {
         protected override void OnStartup(StartupEventArgs e)
         {
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             // WPF formats bindings as en-US unless the element language is set to the current
             // culture.
             FrameworkElement.LanguageProperty.OverrideMetadata(typeof(FrameworkElement), new FrameworkPropertyMetadata(XmlLanguage.GetLanguage(CultureInfo.CurrentCulture.IetfLanguageTag)));
