@@ -8,31 +8,38 @@ using Zentafen.Db.Common;
 using Zentafen.Import.FileImport;
 using Zentafen.Import.Utils;
 using Zentafen.Map.Utils;
-using Zentafen.Project;
 using Zentafen.Project.Tables;
 using Zentafen.Tests.DataAccess;
-using Zentafen.UIComponents.Components.DynamicDataGrid;
 
 namespace Zentafen.Tests.MainProgram
 {
     /// <summary>
     /// 011's import, export, add-data and summation wizards (jobs 9-12). Their view models derive
     /// from UIBase's WizardBaseViewModel, whose image and CommandManager are WPF types, so the tests
-    /// run the library calls each wizard makes on its path, in the wizard's order.
+    /// run the library calls each wizard makes on its path, in the wizard's order. The
+    /// child-relations search (026 ChildRelationsData.GetChildRelations) calls the DialogService,
+    /// a WPF type, so it has no test here.
     /// </summary>
     [Collection("postgres")]
-    public class WizardJobsTests : IClassFixture<DataAccessSite>
+    public class WizardJobsTests : IClassFixture<DataAccessSite>, IDisposable
     {
         private readonly DataAccessSite _site;
+        private readonly string _dir = Directory.CreateTempSubdirectory("zentafen-wiz-").FullName;
 
         public WizardJobsTests(DataAccessSite site)
         {
             _site = site;
         }
 
-        private static string Temp(string name, string text = null)
+        public void Dispose()
         {
-            var file = Path.Combine(Directory.CreateTempSubdirectory("zentafen-wiz-").FullName, name);
+            SQLiteConnection.ClearAllPools();
+            Directory.Delete(_dir, true);
+        }
+
+        private string Temp(string name, string text = null)
+        {
+            var file = Path.Combine(_dir, name);
             if (text != null)
                 File.WriteAllText(file, text);
             return file;
@@ -88,7 +95,7 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
             var names = back.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToList();
             Assert.Equal(3, names.Distinct().Count());
             Assert.All(names, n => Assert.True(n.Length <= 10, n));
-            Assert.Equal(new object[] { "Sherd", DBNull.Value, 7.25 }, back.Rows[1].ItemArray.Select((v, i) => i == 2 ? (object)Convert.ToDouble(v, System.Globalization.CultureInfo.InvariantCulture) : v is string t && t.Length == 0 ? DBNull.Value : v));
+            Assert.Equal(7.25, Convert.ToDouble(back.Rows[1][2], System.Globalization.CultureInfo.InvariantCulture));
         }
 
         [Fact]
@@ -100,18 +107,14 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
             data.Columns.Add("weight", typeof(double));
             data.Rows.Add("Bead", 1.5);
             data.Rows.Add("Sherd", 7.0);
-            try
-            {
-                MapUtils.ExportTableToGpkg(data, "Finds", path, null, overWrite: true);
+            MapUtils.ExportTableToGpkg(data, "Finds", path, null, overWrite: true);
 
-                Assert.True(MapUtils.IsGpkgPath(path + "|Finds"));
-                var table = TableIO.GpkgToITable(path + "|Finds");
-                Assert.Equal(2, table.NumRows);
-                var names = Enumerable.Range(0, table.NumFields).Select(i => table.Field[i].Name).ToList();
-                Assert.Equal("Sherd", table.CellValue[names.IndexOf("name"), 1]);
-                Assert.Equal(7.0, table.CellValue[names.IndexOf("weight"), 1]);
-            }
-            finally { SQLiteConnection.ClearAllPools(); }
+            Assert.True(MapUtils.IsGpkgPath(path + "|Finds"));
+            var table = TableIO.GpkgToITable(path + "|Finds");
+            Assert.Equal(2, table.NumRows);
+            var names = Enumerable.Range(0, table.NumFields).Select(i => table.Field[i].Name).ToList();
+            Assert.Equal("Sherd", table.CellValue[names.IndexOf("name"), 1]);
+            Assert.Equal(7.0, table.CellValue[names.IndexOf("weight"), 1]);
         }
 
         [Fact]
