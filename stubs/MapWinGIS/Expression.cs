@@ -1,6 +1,7 @@
 // Stand-in for the MapWinGIS engine's expression (an ActiveX control no registry serves): an
-// expression over a table's fields as the code builds them (ProcessFilter): [Field], "text",
-// numbers, + (adds numbers, joins text otherwise), -, *, /, unary minus and parentheses.
+// expression over a table's fields as the code builds them (ProcessFilter, where clauses): [Field]
+// or a bare field name, "text" or 'text', numbers, + (adds numbers, joins text otherwise), -, *, /,
+// unary minus, parentheses, the comparisons = <> != < > <= >= and AND, OR, NOT.
 using System;
 using System.Globalization;
 
@@ -23,7 +24,7 @@ namespace MapWinGIS
             pos = 0;
             try
             {
-                compiled = Sum();
+                compiled = Or();
                 Skip();
                 if (pos < text.Length) throw new FormatException($"Unexpected '{text[pos]}' at {pos}");
                 LastErrorMessage = "";
@@ -38,7 +39,7 @@ namespace MapWinGIS
             result = null;
             if (compiled == null) return false;
             try { result = compiled(rowIndex); return true; }
-            catch (Exception e) when (e is FormatException or InvalidCastException) { LastErrorMessage = e.Message; return false; }
+            catch (Exception e) when (e is FormatException or InvalidCastException or NullReferenceException) { LastErrorMessage = e.Message; return false; }
         }
 
         private void Skip() { while (pos < text.Length && char.IsWhiteSpace(text[pos])) pos++; }
@@ -50,6 +51,60 @@ namespace MapWinGIS
             pos++;
             return true;
         }
+
+        private bool TakeWord(string word)
+        {
+            Skip();
+            if (string.Compare(text, pos, word, 0, word.Length, StringComparison.OrdinalIgnoreCase) != 0) return false;
+            int end = pos + word.Length;
+            if (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_')) return false;
+            pos = end;
+            return true;
+        }
+
+        private Func<int, object> Or()
+        {
+            var left = And();
+            while (TakeWord("OR")) { var l = left; var r = And(); left = row => (bool)l(row) || (bool)r(row); }
+            return left;
+        }
+
+        private Func<int, object> And()
+        {
+            var left = Not();
+            while (TakeWord("AND")) { var l = left; var r = Not(); left = row => (bool)l(row) && (bool)r(row); }
+            return left;
+        }
+
+        private Func<int, object> Not()
+        {
+            if (!TakeWord("NOT")) return Comparison();
+            var operand = Not();
+            return row => !(bool)operand(row);
+        }
+
+        private Func<int, object> Comparison()
+        {
+            var left = Sum();
+            Skip();
+            foreach (var op in new[] { "<=", ">=", "<>", "!=", "=", "<", ">" })
+            {
+                if (string.CompareOrdinal(text, pos, op, 0, op.Length) != 0) continue;
+                pos += op.Length;
+                var l = left;
+                var r = Sum();
+                return row =>
+                {
+                    int c = Compare(l(row), r(row));
+                    return op switch { "<=" => c <= 0, ">=" => c >= 0, "<>" or "!=" => c != 0, "=" => c == 0, "<" => c < 0, _ => c > 0 };
+                };
+            }
+            return left;
+        }
+
+        private static int Compare(object a, object b) =>
+            a is double x && b is double y ? x.CompareTo(y)
+            : string.Compare(Convert.ToString(a, CultureInfo.InvariantCulture), Convert.ToString(b, CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
 
         private Func<int, object> Sum()
         {
@@ -86,27 +141,37 @@ namespace MapWinGIS
         {
             if (Take('('))
             {
-                var inner = Sum();
+                var inner = Or();
                 if (!Take(')')) throw new FormatException($"')' expected at {pos}");
                 return inner;
             }
-            if (Take('[') || Take('"'))
+            if (Take('[') || Take('"') || Take('\''))
             {
-                var close = text[pos - 1] == '[' ? ']' : '"';
+                var close = text[pos - 1] == '[' ? ']' : text[pos - 1];
                 var end = text.IndexOf(close, pos);
                 if (end < 0) throw new FormatException($"'{close}' expected after {pos}");
                 var word = text.Substring(pos, end - pos);
                 pos = end + 1;
-                if (close == '"') return _ => word;
-                var field = table?.get_FieldIndexByName(word) ?? -1;
-                if (field < 0) throw new FormatException($"Unknown field [{word}]");
-                return row => Cell(table.get_CellValue(field, row));
+                if (close != ']') return _ => word;
+                return Field(word);
             }
             var start = pos;
+            if (start < text.Length && (char.IsLetter(text[start]) || text[start] == '_'))
+            {
+                while (pos < text.Length && (char.IsLetterOrDigit(text[pos]) || text[pos] == '_')) pos++;
+                return Field(text.Substring(start, pos - start));
+            }
             while (pos < text.Length && (char.IsDigit(text[pos]) || text[pos] == '.')) pos++;
             if (!double.TryParse(text.AsSpan(start, pos - start), NumberStyles.Float, CultureInfo.InvariantCulture, out var number))
                 throw new FormatException($"Value expected at {start}");
             return _ => number;
+        }
+
+        private Func<int, object> Field(string name)
+        {
+            var field = table?.get_FieldIndexByName(name) ?? -1;
+            if (field < 0) throw new FormatException($"Unknown field [{name}]");
+            return row => Cell(table.get_CellValue(field, row));
         }
 
         private static object Cell(object value) => value is null or string or DBNull ? value as string ?? "" : (object)Convert.ToDouble(value, CultureInfo.InvariantCulture);

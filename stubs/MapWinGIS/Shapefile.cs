@@ -259,21 +259,22 @@ namespace MapWinGIS
         public Shapefile Reproject(GeoProjection newProjection, ref int reprojectedCount)
         {
             var copy = Clone();
-            copy.GeoProjection = newProjection;
-            reprojectedCount = copy.NumShapes;
-            return copy;
-        }
-
-        public Shapefile Clone()
-        {
-            var copy = new ShapefileClass();
-            copy.CreateNew("", ShapefileType);
-            foreach (var f in Table.Fields) copy.Table.Fields.Add(f.Clone());
             for (int i = 0; i < Shapes.Count; i++)
             {
                 copy.AddShape(Shapes[i].Clone());
                 for (int f = 0; f < NumFields; f++) copy.EditCellValue(f, i, get_CellValue(f, i));
             }
+            copy.GeoProjection = newProjection;
+            reprojectedCount = copy.NumShapes;
+            return copy;
+        }
+
+        /// <summary>A new shapefile of the same type, fields and projection, without shapes.</summary>
+        public Shapefile Clone()
+        {
+            var copy = new ShapefileClass();
+            copy.CreateNew("", ShapefileType);
+            foreach (var f in Table.Fields) copy.Table.Fields.Add(f.Clone());
             copy.GeoProjection = GeoProjection;
             return copy;
         }

@@ -203,10 +203,36 @@ namespace MapWinGIS
             return Math.Sqrt(values.Sum(v => (v - mean) * (v - mean)) / values.Count);
         }
 
-        public bool ParseExpression(string expression, ref string errorString) { errorString = ""; return true; }
-        public bool Query(string expression, ref object result, ref string errorString) { result = Array.Empty<int>(); errorString = ""; return true; }
+        public bool ParseExpression(string expression, ref string errorString)
+        {
+            var parsed = new ExpressionClass();
+            bool ok = parsed.ParseForTable(expression, this);
+            errorString = parsed.LastErrorMessage;
+            return ok;
+        }
+
+        /// <summary>The indices of the rows for which the expression is true (an int[]); false when it does not parse.</summary>
+        public bool Query(string expression, ref object result, ref string errorString)
+        {
+            var parsed = new ExpressionClass();
+            result = null;
+            if (!parsed.ParseForTable(expression, this)) { errorString = parsed.LastErrorMessage; return false; }
+            var rows = new List<int>();
+            for (int i = 0; i < NumRows; i++)
+                if (parsed.CalculateForTableRow2(i, out var value) && value is true) rows.Add(i);
+            result = rows.ToArray();
+            errorString = "";
+            return true;
+        }
         public bool TestExpression(string expression, tkValueType returnType, ref string errorString) { errorString = ""; return true; }
-        public bool Calculate(string expression, int rowIndex, out object result, out string errorString) { result = null; errorString = ""; return true; }
+        public bool Calculate(string expression, int rowIndex, out object result, out string errorString)
+        {
+            var parsed = new ExpressionClass();
+            result = null;
+            bool ok = parsed.ParseForTable(expression, this) && parsed.CalculateForTableRow2(rowIndex, out result);
+            errorString = parsed.LastErrorMessage;
+            return ok;
+        }
 
         public bool Join(Table table2, string field1, string field2) => true;
         public bool Join2(Table table2, string field1, string field2, string filenameToReopen, string joinOptions) => true;

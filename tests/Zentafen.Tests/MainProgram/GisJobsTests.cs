@@ -116,5 +116,30 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
             Assert.Equal(2, MapUtils.CreateGridAndSquare(null, 7, 1, polygon, reader.Read("POLYGON((0.2 0.2, 0.2 0.8, 1.8 0.8, 1.8 0.2, 0.2 0.2))"), 0).Count);
             Assert.Null(MapUtils.CreateGridAndSquare(null, 7, 0, polygon, null, 0));
         }
+
+        [Fact]
+        public void SelectionByAttribute_CopiesOnlyTheShapesTheWhereClauseMatches()
+        {
+            // Jobs 7 and 18 (query a layer): the where clause goes through the layer's table query,
+            // and the matching shapes are copied with their attributes (DeepClone with an expression).
+            var shapefile = new ShapefileClass();
+            shapefile.CreateNew("", ShpfileType.SHP_POINT);
+            shapefile.EditAddField("Name", FieldType.STRING_FIELD, 0, 20);
+            shapefile.EditAddField("Weight", FieldType.DOUBLE_FIELD, 2, 10);
+            foreach (var (name, weight, x) in new[] { ("Pit", 1.0, 0), ("Stone", 7.5, 1), ("Sherd", 2.0, 2) })
+            {
+                var shape = new ShapeClass();
+                Assert.True(shape.ImportFromGeometry(new NetTopologySuite.IO.WKTReader().Read($"POINT({x} 0)"), false, false));
+                int index = shapefile.EditAddShape(shape);
+                shapefile.EditCellValue(0, index, name);
+                shapefile.EditCellValue(1, index, weight);
+            }
+
+            var selected = shapefile.DeepClone("Name = 'Pit' OR [Weight] > 5", null);
+
+            Assert.Equal(2, selected.NumShapes);
+            Assert.Equal(new[] { "Pit", "Stone" }, Enumerable.Range(0, 2).Select(i => (string)selected.get_CellValue(0, i)));
+            Assert.Equal(0, shapefile.FeatureCount("NOT [Weight] < 100"));
+        }
     }
 }

@@ -116,34 +116,5 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
             Assert.Equal("Sherd", table.CellValue[names.IndexOf("name"), 1]);
             Assert.Equal(7.0, table.CellValue[names.IndexOf("weight"), 1]);
         }
-
-        [Fact]
-        public void SummationWizard_Step9GeneratesOneRowPerGroupAndGeometryType()
-        {
-            var created = DataAccessTests.MakeFind(_site.Open("anna", "secret"), "silver");
-            var values = new DataTable("Weights");
-            values.Columns.Add("IntrasisId", typeof(int));
-            values.Columns.Add("Weight", typeof(double));
-            values.Rows.Add(created.PublicId, 4.0);
-            values.Rows.Add(created.Children.Single().Child.PublicId, 3.0);
-            var session = _site.Open();
-            var facade = (DbaFacade)session.DbFacade;
-            var sum = new SummationData(null)
-            {
-                FileData = values,
-                IdxIntrasisId = 0,
-                RelationType = facade.Get<IRelationTypeDef>(20),
-                FilterAttribute = new FilterAttribute { Values = new List<string>() },
-                AdditionalFilterAttributes = new List<FilterAttribute>(),
-                NumericalAttributes = new List<DefViewModel> { new DefViewModel(values.Columns[1], 1) },
-                SummationType = SummationType.NearestGeoObject,
-                SummationClasses = new List<IClassDef> { facade.Get<IClassDef>(10) },
-                SummationSubClasses = new List<ISubClassDef>(),
-            };
-            sum.RunObjectFilter(session, null);
-            sum.PerformSummation(session);
-
-            Assert.Equal(1, sum.GenerateRowValues());
-        }
     }
 }

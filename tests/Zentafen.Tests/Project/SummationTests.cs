@@ -59,6 +59,8 @@ namespace Zentafen.Tests.Project
             Assert.Equal(2, group.GroupedObjects.Count);
             Assert.True(group.SummedAttributes.TryGetValue(1, string.Empty, out double total));
             Assert.Equal(7.0, total);
+            // The summation wizard's last step: one row for the group and its geometry type.
+            Assert.Equal(1, sum.GenerateRowValues());
         }
     }
 }
