@@ -1,4 +1,4 @@
-// Stand-in for Xceed.Wpf.Toolkit (Extended WPF Toolkit): RichTextBox, RtfFormatter, ColorPicker
+// Stand-in for Xceed.Wpf.Toolkit (Extended WPF Toolkit): RichTextBox (with its RTF Text), RtfFormatter, ColorPicker
 // and the version marker type, with the members the code calls.
 using System.IO;
 using System.Text;
@@ -12,14 +12,58 @@ using System.Windows.Media;
 
 namespace Xceed.Wpf.Toolkit
 {
-    /// <summary>The toolkit's rich text box: a WPF RichTextBox.</summary>
+    /// <summary>
+    /// The toolkit's rich text box: a WPF RichTextBox whose Text (RTF, two-way by default) loads
+    /// the document when set and follows it as the user types.
+    /// </summary>
     public class RichTextBox : System.Windows.Controls.RichTextBox
     {
+        public static readonly DependencyProperty TextProperty = DependencyProperty.Register(
+            nameof(Text), typeof(string), typeof(RichTextBox),
+            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                OnTextPropertyChanged, null, true, System.Windows.Data.UpdateSourceTrigger.LostFocus));
+
+        private bool _preventDocumentUpdate;
+        private bool _preventTextUpdate;
+
+        public string Text
+        {
+            get => (string)GetValue(TextProperty);
+            set => SetValue(TextProperty, value);
+        }
+
+        private static void OnTextPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var box = (RichTextBox)d;
+            if (box._preventDocumentUpdate)
+                return;
+            box._preventTextUpdate = true;
+            new RtfFormatter().SetText(box.Document, (string)e.NewValue);
+            box._preventTextUpdate = false;
+        }
+
+        protected override void OnTextChanged(TextChangedEventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (_preventTextUpdate)
+                return;
+            _preventDocumentUpdate = true;
+            SetCurrentValue(TextProperty, new RtfFormatter().GetText(Document));
+            _preventDocumentUpdate = false;
+        }
     }
 
-    /// <summary>Loads RTF text into a flow document; empty text clears it.</summary>
+    /// <summary>Loads RTF text into a flow document (empty text clears it) and writes it back as RTF.</summary>
     public class RtfFormatter
     {
+        public string GetText(FlowDocument document)
+        {
+            var range = new TextRange(document.ContentStart, document.ContentEnd);
+            using var stream = new MemoryStream();
+            range.Save(stream, DataFormats.Rtf);
+            return Encoding.ASCII.GetString(stream.ToArray());
+        }
+
         public void SetText(FlowDocument document, string text)
         {
             if (string.IsNullOrEmpty(text))

@@ -1219,6 +1219,7 @@ namespace Zentafen.IntrasisApp.ViewModels
                 if (_findDialogViewModel != null && _findDialogViewModel.DialogResult == null)
                 {
                     _findDialogViewModel.DialogResult = false;
+                    _findDialogViewModel = null;
                 }
             }
 
@@ -2333,8 +2334,18 @@ namespace Zentafen.IntrasisApp.ViewModels
             }
         }
 
+        /// <summary>
+        /// A layout is printed as its page; a map (GIS view, edit view, database view) as the
+        /// visual that shows it.
+        /// </summary>
         private void PrintMap(BaseViewModel mapViewModel)
         {
+            if (mapViewModel is LayoutViewModel layoutViewModel)
+            {
+                PrintLayout(layoutViewModel, false);
+                return;
+            }
+            PrintUIComponent(mapViewModel, false);
         }
 
         /// <summary>

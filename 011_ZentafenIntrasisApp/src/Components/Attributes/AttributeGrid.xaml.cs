@@ -387,6 +387,17 @@ public partial class AttributeGrid : DataGrid
 		}
 	}
 
+	/// <summary>
+	/// A PasswordBox does not bind its password, so it is handed to the row's view model here.
+	/// </summary>
+	private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+	{
+		if (((FrameworkElement)sender).DataContext is StringAttributeItemViewModel item)
+		{
+			item.Value = ((PasswordBox)sender).Password;
+		}
+	}
+
 	private void Selector_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
 	{
 		if (((FrameworkElement)sender).DataContext is AlternativeStringAttributeItemViewModel)

@@ -124,6 +124,7 @@ public class SummarizeTableViewModel : BaseDialogViewModel
             this._selectedGroupByColumn = value;
 
             OnPropertyChanged(SelectedGroupByColumnProperty);
+            OnPropertyChanged(nameof(TableName));
         }
     }
 
@@ -137,6 +138,7 @@ public class SummarizeTableViewModel : BaseDialogViewModel
             this._selectedSummationColumn = value;
 
             OnPropertyChanged(SelectedSummationColumnProperty);
+            OnPropertyChanged(nameof(TableName));
         }
     }
 

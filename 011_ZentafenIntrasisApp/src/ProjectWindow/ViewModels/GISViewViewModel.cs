@@ -232,7 +232,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             if (open == null)
             {
                 open = new TableWindowViewModel(DbSession, table, true, _closeTableCommand, _addToSelectionCommand,
-                    _browseObjectCommand, _queryDialogCommand, null, new RelayCommand(p => OpenTableWindow(p as GISTable)),
+                    _browseObjectCommand, _queryDialogCommand,
+                    t => GisContentPropertiesHelper.OpenPropertiesDialog(t, DbSession, GisViewContent, this, MapControl, GisView3DSceneViewModel),
+                    new RelayCommand(p => OpenTableWindow(p as GISTable)),
                     new RelayCommand(GISViewMapViewModel.FlashInMap), _printPreviewCommand, GisViewContent, this,
                     GetDatabaseViewViewModel());
                 Documents.Add(open);

@@ -98,7 +98,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             _gisViewViewModel = gisViewViewModel;
             _databaseViewViewModel = databaseViewViewModel ?? _gisViewViewModel?.GetDatabaseViewViewModel();
 
-            var isPropertiesEnabled = Table.Type != TableType.ZentafenGISTable;
+            var isPropertiesEnabled = Table is GISTable && Table.Type != TableType.ZentafenGISTable;
 
             // if there's an IntrasisId property, sort on that by default
             var intrasisIdProp = Table.Rows.GetPropertyDescriptors()

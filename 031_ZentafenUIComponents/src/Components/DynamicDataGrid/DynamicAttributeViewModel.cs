@@ -253,7 +253,7 @@ namespace Zentafen.UIComponents.Components.DynamicDataGrid
         public TextAttributeViewModel(DynamicAttributeViewModel owner) : base(owner, false) { }
     }
 
-    public class AlternativeValueViewModel : NotifyPropertyChangedBase
+    public class AlternativeValueViewModel : NotifyPropertyChangedBase, Zentafen.UIBase.Components.CheckComboBox.ICheckComboBoxItem
     {
         private bool _isChecked;
 

@@ -30,6 +30,8 @@ public class DynamicDataGrid : DataGrid
         Language = XmlLanguage.GetLanguage(System.Threading.Thread.CurrentThread.CurrentCulture.Name);
         CanSelectMultipleItems = true;
         CurrentSortDescription = [];
+        // The cell template selectors PropertyDescriptorBoundColumn looks up.
+        Resources.MergedDictionaries.Add(new DynamicDataGridResources());
 
         BeginningEdit += DynamicDataGrid_BeginningEdit;
         CellEditEnding += OnCellEditEnding;
