@@ -57,7 +57,11 @@ namespace Zentafen.Tests.MainProgram
             var session = LoginFromArguments(_site.Idf.FileName, "anna", "secret");
             var dao = session.DbFacade.DataDAO;
             dao.StartNewSession(DataSessionType.CreateObject, "Create object");
-            var find = dao.CreateObject(session.DbFacade.Get<IClassDef>(10), null, true, true);
+            // The dialog's class row offers the classes the user may create; the object is made of the chosen one.
+            var classItem = new ClassItemViewModel(session, "Create");
+            Assert.DoesNotContain("Site", classItem.ClassDefValues.Select(c => c.Value));
+            classItem.ClassDefViewModel = classItem.ClassDefValues.Single(c => c.Value == "Find");
+            var find = dao.CreateObject(classItem.ClassDefViewModel.ClassDef, null, true, true);
             dao.SetCounterValuesForObject(find);
             var material = AttributeItems(session, find).OfType<StringAttributeItemViewModel>().Single(i => i.AttributeDef.MetaId == 11);
             material.Value = "antler";
