@@ -61,10 +61,21 @@ namespace Zentafen.Db.Common
         public static int DefaultUpperLimit => 200000;
 
         /// <summary>
-        /// Created lazily on first use from the session connection, so it is not built unless a
-        /// meta id lookup is needed.
+        /// Created and loaded lazily on first use from the session connection, so it is not built
+        /// unless a meta id lookup is needed.
         /// </summary>
-        internal ISysDefs SysDefs => _sysDefs ?? (_sysDefs = Zentafen.Db.Common.SysDefs.CreateSysDefs(Session.Connection as NpgsqlConnection));
+        internal ISysDefs SysDefs
+        {
+            get
+            {
+                if (_sysDefs == null)
+                {
+                    _sysDefs = Zentafen.Db.Common.SysDefs.CreateSysDefs(Session.Connection as NpgsqlConnection);
+                    _sysDefs.Load();
+                }
+                return _sysDefs;
+            }
+        }
 
         /// <summary>
         /// Gets the next free PublicId.

@@ -116,7 +116,7 @@ public partial class DbaFacade : IDbFacade
     {
         // The two-argument overload is called, so attributes with values are loaded. Returns the
         // object with the lowest ObjectId of that class, or null when the class has none.
-        return ListObjects(SystemDefinitions.ClassSystemMetaId, true).Values.FirstOrDefault();
+        return ListObjects(this.SysDefs.GetMetaId(SystemDefinitions.ClassSystemMetaId), true).Values.FirstOrDefault();
     }
 
     /// <summary>

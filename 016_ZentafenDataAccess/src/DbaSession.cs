@@ -228,7 +228,7 @@ namespace Zentafen.DataAccess
             if (string.IsNullOrWhiteSpace(username) && string.IsNullOrWhiteSpace(password)) {
                 dbUser = new Entities.DbaUser();
             } else {
-                Entities.AlternativeDef alt = _dbFacade.Get<Entities.AlternativeDef>(SystemDefinitions.AlternativeAdminMetaId);
+                Entities.AlternativeDef alt = _dbFacade.Get<Entities.AlternativeDef>(_dbFacade.SysDefs.GetMetaId(SystemDefinitions.AlternativeAdminMetaId));
                 Entities.Object[] staffs = _dbFacade.ListObjectsByClass(_staffClassId).ToArray();
                 // The first staff object that matches wins. Later objects with the same username
                 // are never checked.

@@ -372,7 +372,7 @@ namespace Zentafen.UIComponents.Dialogs
 
                     // add restoreStep Save IDF
                     idfFile.Username = "zentafen";
-                    idfFile.Password = "<db-password>";
+                    idfFile.Password = ZentafenDatabaseUser.Password;
 
                     idfFile.Server = server == "localhost" ? Functions.GetLocalComputerName() : server;
                     step = new RestoreStep(RestoreSteps.SaveIdfFile, targetDir.FullName);

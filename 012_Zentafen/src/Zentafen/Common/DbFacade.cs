@@ -1206,7 +1206,7 @@ namespace Zentafen.Common
 
 		public Object GetSystemObject()
 		{
-			var q = ListEntitiesWithQuery<Object>("FROM Object o WHERE ClassId = " + SystemDefinitions.ClassSystemMetaId, 1);
+			var q = ListEntitiesWithQuery<Object>("FROM Object o WHERE ClassId = " + SysDefs.GetMetaId(SystemDefinitions.ClassSystemMetaId), 1);
 			return q.FirstOrDefault();
 		}
 
