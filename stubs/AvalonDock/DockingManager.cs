@@ -69,6 +69,25 @@ namespace AvalonDock
         {
             base.OnSelectionChanged(e);
             ActiveContent = SelectedItem;
+            RealizeActiveContent();
+        }
+
+        // As AvalonDock does when a document is made active, its view is built and loaded at once,
+        // so the code that made it active finds the view's controls (a GIS view's map) in place.
+        // A manager that is not loaded yet is realized when it loads; one whose selection changes
+        // within a layout pass (dispatcher processing suspended) is realized by that pass.
+        private void RealizeActiveContent()
+        {
+            if (!IsLoaded || SelectedItem == null)
+                return;
+            try
+            {
+                UpdateLayout();
+                Dispatcher.Invoke(() => { }, System.Windows.Threading.DispatcherPriority.Loaded);
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
     }
 

@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using Zentafen.Map.Interfaces;
 using System.Linq;
 using Zentafen.Map.Entities;
+using Zentafen.Import.Utils;
+using Zentafen.Project.Tables;
 
 namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 {
@@ -38,6 +40,41 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             ContentType = contentType;
             ExtraParameter = extraParameter;
         }
+
+        /// <summary>
+        /// The data info for content handed to a GIS view. An AddDataInfo names its kind by the
+        /// properties set: one of a database (its session) is the parameter itself; one that
+        /// carries a table, a summary table, a layer, an OGR or WMS layer or a WMS source hands
+        /// that on as the parameter and goes along as the extra parameter, and one of a file alone
+        /// has no parameter, so its file is opened. A table file's path is read into a table, with
+        /// the path as the extra parameter.
+        /// </summary>
+        public static AddToGisViewDataInfo FromContent(object content, GisViewContentType contentType)
+        {
+            switch (content)
+            {
+                case AddDataInfo { ExternalDbSession: null } info:
+                    return new AddToGisViewDataInfo(info.Table ?? info.SummarizeTable ?? info.Layer ?? info.OgrLayer ?? info.WmsLayer ?? (object)info.WmsSource,
+                        contentType, info);
+                case string tablePath:
+                    return new AddToGisViewDataInfo(TableIO.FileToITable(tablePath), contentType, tablePath);
+                default:
+                    return new AddToGisViewDataInfo(content, contentType);
+            }
+        }
+
+        /// <summary>
+        /// Whether the view's table list takes the content: a table, or content asked for as table.
+        /// </summary>
+        public bool ForTables => ContentType is GisViewContentType.Table or GisViewContentType.TableAndLayer || IsTable;
+
+        /// <summary>
+        /// Whether the view's map takes the content: all but tables and content asked for as table
+        /// only.
+        /// </summary>
+        public bool ForMap => ContentType != GisViewContentType.Table && !IsTable;
+
+        private bool IsTable => Parameter is ITable or System.Data.DataTable or GISTable;
 
         /// <summary>
         /// Returns true only when ExtraParameter is an AddDataInfo carrying a QGIS layer tree group

@@ -29,7 +29,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
     /// One open GIS view: its map, its table windows and 3D scene as inner documents, and its
     /// table of contents, tables and selectable layers as panes around them.
     /// </summary>
-    public class GISViewViewModel : DocumentViewModel, IDbSessionHolder
+    public class GISViewViewModel : DocumentViewModel, IDbSessionHolder, IMapViewModel
     {
         private readonly ProjectWindowViewModel _projectWindowViewModel;
         private readonly ICommand _browseObjectCommand;
@@ -181,11 +181,30 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         }
         #endregion
 
+        #region IMapViewModel: the view's map
+        public double MapScale => GISViewMapViewModel.MapScale;
+        public Engine3D.SceneToolsContainer SceneToolsContainer => GISViewMapViewModel.SceneToolsContainer;
+        public IList<IGroupLayer> SelectableRasterGroupLayers => GISViewMapViewModel.SelectableRasterGroupLayers;
+        IDbSession IMapViewModel.DbSession => DbSession;
+        public void ClearSelectedFeatures() => GISViewMapViewModel.ClearSelectedFeatures();
+        public void LayerRemoved(ILayer layer) => GISViewMapViewModel.LayerRemoved(layer);
+        public void RefreshMap() => GISViewMapViewModel.RefreshMap();
+        public IFeatureLayer GetDrawLayer(Zentafen.Map.Enums.DrawLayerType drawLayerType) => GISViewMapViewModel.GetDrawLayer(drawLayerType);
+        public void DeleteButtonClick() => GISViewMapViewModel.DeleteButtonClick();
+        #endregion
+
         #region Content actions
-        /// <summary>Adds objects, tables, layers or files to the map of this view.</summary>
+        /// <summary>
+        /// Adds objects, tables, layers or files to this view: tables go to its table list, the
+        /// rest to its map, and content asked for as table and layer to both.
+        /// </summary>
         public void Add(object parameter, GisViewContentType contentType)
         {
-            GISViewMapViewModel.Add(new AddToGisViewDataInfo(parameter, contentType));
+            var dataInfo = AddToGisViewDataInfo.FromContent(parameter, contentType);
+            if (dataInfo.ForTables)
+                GISViewTablesViewModel.Add(dataInfo);
+            if (dataInfo.ForMap)
+                GISViewMapViewModel.Add(dataInfo);
         }
 
         public void AddToEditView(object parameter)
