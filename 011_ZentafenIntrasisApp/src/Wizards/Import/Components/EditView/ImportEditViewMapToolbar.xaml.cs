@@ -5,8 +5,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.Components.EditView
     public partial class ImportEditViewMapToolbar : ToolBarTray
     {
         /// <summary>
-        /// Tray with no toolbars of its own; InitializeComponent loads the XAML markup, which
-        /// declares no children.
+        /// The map tools of the import wizard's edit view, bound to its map view model.
         /// </summary>
         public ImportEditViewMapToolbar() {
             InitializeComponent();
