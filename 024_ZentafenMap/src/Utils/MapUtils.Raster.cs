@@ -13,12 +13,20 @@ namespace Zentafen.Map.Utils
         /// </summary>
         public static void FixRasterGeoreference(string path)
         {
-            var ext = Path.GetExtension(path);
-            if (ext.Length < 3 || !File.Exists(path + ".aux.xml"))
+            if (Path.GetExtension(path).Length < 3 || !File.Exists(path + ".aux.xml"))
                 return;
-            var worldExtensions = new[] { $".{ext[1]}{ext[^1]}w", ext + "w", ".wld" };
-            if (worldExtensions.Any(w => File.Exists(Path.ChangeExtension(path, w))))
+            if (WorldFileNames(path).Any(File.Exists))
                 File.Delete(path + ".aux.xml");
         }
+
+        /// <summary>The world files a raster may have beside it: for site.tif site.tfw, site.tifw, site.wld.</summary>
+        public static string[] WorldFileNames(string path)
+        {
+            var ext = Path.GetExtension(path);
+            return new[] { $".{ext[1]}{ext[^1]}w", ext + "w", ".wld" }.Select(w => Path.ChangeExtension(path, w)).ToArray();
+        }
+
+        /// <summary>The raster's world file: the one beside it, else the first its extension names.</summary>
+        public static string WorldFileName(string path) => WorldFileNames(path).FirstOrDefault(File.Exists) ?? WorldFileNames(path)[0];
     }
 }

@@ -601,6 +601,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 							new MenuItemCommand(Strings.CopyLayer, new RelayCommand(CopyLayerAction, _ => SelectedTreeItem?.Layer != null), false),
 							new MenuItemCommand(Strings.LayerProperties, new RelayCommand(LayerPropertiesAction, _ => SelectedTreeItem?.Layer != null), false),
 							new MenuItemCommand(Strings.RepairDataSource, new RelayCommand(RepairDataSourceAction, _ => SelectedTreeItem?.Layer != null && !SelectedTreeItem?.Layer.Valid == true), false),
+							new MenuItemCommand(Strings.GeoreferenceRasterLayer, new RelayCommand(GeoreferenceRasterLayerAction, _ => SelectedTreeItem?.Layer is IRasterLayer), false),
 							new MenuItemSeparator(),
 							new MenuItemCommand(Strings.RemoveLayer, ImageCacheMgr.GetImage("Delete"),new RelayCommand(RemoveLayerAction))
 						};
@@ -973,8 +974,14 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 				GISViewViewModel.GISViewTablesViewModel.AddToEditViewCommand.Execute(table);
 		}
 
+		/// <summary>
+		/// The raster joins the map's georeferencing, which starts and shows its toolbar.
+		/// </summary>
 		private void GeoreferenceRasterLayerAction(object param)
 		{
+			var geoReference = GISViewViewModel.GISViewMapViewModel.GeoReferenceViewModel;
+			geoReference.AddLayer((IRasterLayer)SelectedTreeItem.Layer);
+			geoReference.IsActive = true;
 		}
 
 		private void QueryAction(object param)

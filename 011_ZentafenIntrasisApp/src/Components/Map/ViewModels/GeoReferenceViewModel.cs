@@ -1,3 +1,4 @@
+using Zentafen.Map.Entities;
 using Zentafen.Map.Interfaces;
 using Zentafen.Map.Map;
 using Zentafen.Map.Utils;
@@ -200,7 +201,11 @@ namespace Zentafen.IntrasisApp.Components.Map.ViewModels
                 };
 
                 #region _TransformationMenu
+                // The polynomials a world file can hold: order 0 shifts the raster, order 1 is the
+                // affine fit.
                 var transformationSubMenu = new MenuItemCommand(Zentafen.Translations.Strings.Transformation);
+                transformationSubMenu.Children.Add(new MenuItemCommand(Zentafen.Translations.Strings.EsriGeoTransPolyOrder0, new RelayCommand(_ => GeoTransPolyTypeAction(0)), TransformationType == 0));
+                transformationSubMenu.Children.Add(new MenuItemCommand(Zentafen.Translations.Strings.EsriGeoTransPolyOrder1, new RelayCommand(_ => GeoTransPolyTypeAction(1)), TransformationType == 1));
                 geoReferencingToolsMenu.Add(transformationSubMenu);
                 #endregion
 
@@ -221,7 +226,27 @@ namespace Zentafen.IntrasisApp.Components.Map.ViewModels
             set
             {
                 _selectedGeoReferenceTool = value;
+                // The map's own tools are put aside, so its clicks and drags go to this tool.
+                _mapControl?.SetMapTool(Zentafen.Map.Commands.MapTool.None);
                 OnPropertyChanged(SelectedGeoReferenceToolProperty);
+            }
+        }
+
+        private int _transformationType = 1;
+        /// <summary>
+        /// The order of the polynomial that lays the raster on its links: 0 shifts it, 1 is the
+        /// affine fit.
+        /// </summary>
+        public int TransformationType
+        {
+            get
+            {
+                return _transformationType;
+            }
+            set
+            {
+                _transformationType = value;
+                OnPropertyChanged(TransformationTypeProperty);
             }
         }
 
@@ -253,7 +278,11 @@ namespace Zentafen.IntrasisApp.Components.Map.ViewModels
 
         private void UpdateGeoReferencingAction(object? param)
         {
-            _ = SelectedGeoReferenceRasterFile!.RasterLayer.Image;
+            // The raster's place is written to its world file, which places it from now on.
+            var rasterFile = SelectedGeoReferenceRasterFile!.FullFileName!;
+            rasterFile = rasterFile.Split('|')[0];
+            SelectedGeoReferenceRasterFile.WorldFile.Write(MapUtils.WorldFileName(rasterFile));
+            MapUtils.FixRasterGeoreference(rasterFile);
 
             // This gives the raster the map's spatial reference and then leaves georeferencing
             // mode, which also hides the toolbar unless it is always visible.
@@ -267,9 +296,13 @@ namespace Zentafen.IntrasisApp.Components.Map.ViewModels
             // Errors are logged and swallowed, so this menu action never throws into the UI.
             try
             {
-                var extent = _mapControl.Extent;
-
-                _ = SelectedGeoReferenceRasterFile!.RasterLayer.Image;
+                // The raster is laid north up in the middle of the map's view, as large as fits.
+                var extent = _mapControl.Extents;
+                var image = SelectedGeoReferenceRasterFile!.RasterLayer.Image;
+                var pixelSize = Math.Min(extent.Width / image.Width, extent.Height / image.Height);
+                var center = extent.Center;
+                SelectedGeoReferenceRasterFile.Place(new WorldFile(pixelSize, 0, 0, -pixelSize,
+                    center.x - pixelSize * (image.Width - 1) / 2, center.y + pixelSize * (image.Height - 1) / 2));
 
                 _mapControl.Refresh();
             }
@@ -305,6 +338,16 @@ namespace Zentafen.IntrasisApp.Components.Map.ViewModels
                     return;
                 }
 
+                // The active links lay the raster by the chosen transformation; too few of them
+                // leave it where it is.
+                var worldFile = WorldFile.FromControlPoints(
+                    GeoReferenceLinks.Where(l => l.IsActive).Select(l => (l.SourcePoint.X, l.SourcePoint.Y, l.TargetPoint.X, l.TargetPoint.Y)).ToList(),
+                    TransformationType, SelectedGeoReferenceRasterFile.WorldFile);
+                if (worldFile != null)
+                {
+                    SelectedGeoReferenceRasterFile.Place(worldFile);
+                }
+
                 _mapControl.Refresh();
             }
             catch (Exception e)
@@ -313,13 +356,26 @@ namespace Zentafen.IntrasisApp.Components.Map.ViewModels
             }
         }
 
+        /// <summary>
+        /// The selected raster goes back to where it lay when georeferencing started, without its
+        /// links.
+        /// </summary>
         public void Reset()
         {
+            GeoReferenceLinks.Clear();
+            ToolStatus = "";
+            if (SelectedGeoReferenceRasterFile == null)
+            {
+                return;
+            }
 
+            SelectedGeoReferenceRasterFile.Place(SelectedGeoReferenceRasterFile.OriginalWorldFile);
+            _mapControl?.Refresh();
         }
 
         private void AddControlPointsAction(object? param)
         {
+            SelectedGeoReferenceTool = GeoReferenceTool.AddControlPoints;
         }
 
         private void ViewLinkTableAction(object? param)
@@ -362,6 +418,8 @@ namespace Zentafen.IntrasisApp.Components.Map.ViewModels
 
         private void GeoTransPolyTypeAction(object? param)
         {
+            TransformationType = (int)param!;
+            UpdateLinksTransformation();
         }
 
         private void GeoReferenceLinks_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
