@@ -35,8 +35,11 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
     public IRasterLayer RasterLayer {  get; set; } 
 
+    // The tool works while georeferencing its raster, and only while the map has no tool of its
+    // own (choosing a georeferencing tool puts the map's aside), so a pan does not also move it.
     private GeoReferenceRasterFileViewModel RasterFile =>
       _geoRefViewModel.IsActive && RasterLayer != null && _geoRefViewModel.SelectedGeoReferenceRasterFile?.RasterLayer == RasterLayer
+        && _mapControl.Map.CursorMode == tkCursorMode.cmNone
         ? _geoRefViewModel.SelectedGeoReferenceRasterFile
         : null;
 
