@@ -1,6 +1,7 @@
 // Stand-in for AvalonDock's DockingManager, its layout model (AvalonDock.Layout), the floating window
 // controls and layout items (AvalonDock.Controls) and the VS2010 theme (AvalonDock.Themes): documents
-// and tool panes are shown as the tabs of one TabControl; nothing floats.
+// and tool panes are shown as the tabs of one TabControl, each with its own view kept while it is
+// open; nothing floats.
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
@@ -26,7 +27,7 @@ namespace AvalonDock
         public static readonly DependencyProperty DocumentsSourceProperty = DependencyProperty.Register(nameof(DocumentsSource), typeof(IEnumerable), typeof(DockingManager), new PropertyMetadata(null, OnSourceChanged));
         public static readonly DependencyProperty AnchorablesSourceProperty = DependencyProperty.Register(nameof(AnchorablesSource), typeof(IEnumerable), typeof(DockingManager), new PropertyMetadata(null, OnSourceChanged));
         public static readonly DependencyProperty ActiveContentProperty = DependencyProperty.Register(nameof(ActiveContent), typeof(object), typeof(DockingManager), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DockingManager)d).SelectedItem = e.NewValue));
-        public static readonly DependencyProperty LayoutItemTemplateSelectorProperty = DependencyProperty.Register(nameof(LayoutItemTemplateSelector), typeof(DataTemplateSelector), typeof(DockingManager), new PropertyMetadata(null, (d, e) => ((DockingManager)d).ContentTemplateSelector = (DataTemplateSelector)e.NewValue));
+        public static readonly DependencyProperty LayoutItemTemplateSelectorProperty = DependencyProperty.Register(nameof(LayoutItemTemplateSelector), typeof(DataTemplateSelector), typeof(DockingManager));
         public static readonly DependencyProperty LayoutItemContainerStyleSelectorProperty = DependencyProperty.Register(nameof(LayoutItemContainerStyleSelector), typeof(StyleSelector), typeof(DockingManager), new PropertyMetadata(null, (d, e) => ((DockingManager)d).ItemContainerStyleSelector = (StyleSelector)e.NewValue));
 
         public IEnumerable DocumentsSource { get => (IEnumerable)GetValue(DocumentsSourceProperty); set => SetValue(DocumentsSourceProperty, value); }
@@ -55,7 +56,8 @@ namespace AvalonDock
         protected override bool IsItemItsOwnContainerOverride(object item) => item is LayoutItem;
 
         // As in AvalonDock, a layout item's Model is the view model and the item is its own data
-        // context, so container styles bind to Model.*.
+        // context, so container styles bind to Model.*. Its view is built once from the template
+        // selector and kept with the item, so a view that is shown again is the same view.
         protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
         {
             base.PrepareContainerForItemOverride(element, item);
@@ -63,6 +65,11 @@ namespace AvalonDock
             layoutItem.Model = item;
             layoutItem.DataContext = layoutItem;
             layoutItem.SetBinding(HeaderedContentControl.HeaderProperty, new Binding(nameof(LayoutItem.Title)) { Source = layoutItem });
+            if (LayoutItemTemplateSelector?.SelectTemplate(item, layoutItem)?.LoadContent() is FrameworkElement view)
+            {
+                view.DataContext = item;
+                layoutItem.Content = view;
+            }
         }
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
