@@ -5,6 +5,7 @@ using Zentafen.Db.Common.Entities;
 using Zentafen.Tests.DataCore;
 using Zentafen.Tests.NHibernate;
 using Zentafen.UIComponents;
+using Zentafen.UIComponents.Dialogs;
 
 namespace Zentafen.Tests.Infrastructure
 {
@@ -58,22 +59,19 @@ namespace Zentafen.Tests.Infrastructure
         }
 
         [Fact]
-        public void NewSite_FromShippedTemplate_HasSiteSystemObjectAndAdministrator()
+        public void NewSite_AsNewDatabaseShowsIt_PropertiesHoldTheSiteAndSystemSettings()
         {
+            // The administrator's session CreateNewDatabase hands back, and the properties dialog
+            // CreateNewDatabaseViewModel then opens on it.
             var session = DbSessionFactory.GetInstance(false).CreateNewSession(new Messages(), IdfFile.Load(_site.Idf.FileName));
-            try
-            {
-                Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));
-                Assert.True(session.DbUser.IsAdmin);
-                var facade = session.DbFacade;
-                Assert.Equal("New site", facade.GetSiteObject().Name);
-                Assert.Equal(_site.Name, facade.GetSiteObject().GetStringAttributeValue(SystemDefinitions.AttributeSiteIdMetaId, true));
-                Assert.Equal(PublicIdManager.DefaultUpperLimit, facade.GetSystemObject().GetIntAttributeValue(SystemDefinitions.AttributeReservedIdMetaId, true));
-            }
-            finally
-            {
-                session.Close();
-            }
+            Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));
+            var properties = new DatabasePropertiesViewModel(session);
+            session.Close();
+
+            Assert.False(properties.IsReadOnly);
+            Assert.Equal(("New site", _site.Name), (properties.Name, properties.SiteId));
+            Assert.Equal((PublicIdManager.DefaultLowerLimit, PublicIdManager.DefaultUpperLimit, 0.03, 0.05),
+                (properties.LowIdLimit, properties.HighIdLimit, properties.RMSErrorLimit, properties.InvalidRMSErrorLimit));
             // The template's definitions are not at their system ids.
             using var c = _site.Server.Open(_site.Name);
             Assert.Equal(0L, new NpgsqlCommand("SELECT count(*) FROM \"SysDefs\" WHERE \"SystemId\" = \"MetaId\"", c).ExecuteScalar());

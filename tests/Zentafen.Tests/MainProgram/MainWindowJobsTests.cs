@@ -14,6 +14,7 @@ using Zentafen.Map.Entities;
 using Zentafen.Project;
 using Zentafen.Project.Tables;
 using Zentafen.Tests.DataAccess;
+using Zentafen.Tests.Infrastructure;
 using Zentafen.UIComponents;
 using Zentafen.UIComponents.Components.DynamicDataGrid;
 
@@ -34,21 +35,12 @@ namespace Zentafen.Tests.MainProgram
         }
 
         /// <summary>As ProcessInputArguments does for a .idf given with user and password.</summary>
-        private SessionBase LoginFromArguments(string idfPath, string user, string password)
+        internal static SessionBase LoginFromArguments(string idfPath, string user, string password)
         {
             DbaSession.CloseAllSessions();
             IdfFile idf = IdfFile.Load(idfPath);
             SessionBase session = DbSessionFactory.GetInstance(true).CreateNewSession(null, idf);
             return session != null && session.ZentafenLogin(user, password) ? session : null;
-        }
-
-        [Fact]
-        public void Start_IdfArgument_LogsInOnlyWithTheRightPassword()
-        {
-            Assert.Null(LoginFromArguments(_site.Idf.FileName, "anna", "wrong"));
-            var session = LoginFromArguments(_site.Idf.FileName, "anna", "secret");
-            Assert.IsType<DbaSession>(session);
-            Assert.Equal(SessionState.LoggedIn, session.SessionState);
         }
 
         [Fact]
@@ -141,6 +133,28 @@ namespace Zentafen.Tests.MainProgram
             {
                 Directory.Delete(dir, true);
             }
+        }
+    }
+
+    /// <summary>The main window's start on a site made as 003 makes one, from the shipped template.</summary>
+    [Collection("postgres")]
+    public class MainWindowStartTests : IClassFixture<TemplateSite>
+    {
+        private readonly TemplateSite _site;
+
+        public MainWindowStartTests(TemplateSite site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void Start_IdfArgument_LogsInOnlyWithTheRightPassword()
+        {
+            Assert.Null(MainWindowJobsTests.LoginFromArguments(_site.Idf.FileName, _site.UserName, "wrong"));
+            var session = MainWindowJobsTests.LoginFromArguments(_site.Idf.FileName, _site.UserName, _site.Password);
+            Assert.IsType<DbaSession>(session);
+            Assert.Equal(SessionState.LoggedIn, session.SessionState);
+            Assert.Equal(ZentafenUserType.Admin, session.DbUser.UserType);
         }
     }
 }
