@@ -155,6 +155,8 @@ namespace Zentafen.Tests.MainProgram
             Assert.IsType<DbaSession>(session);
             Assert.Equal(SessionState.LoggedIn, session.SessionState);
             Assert.Equal(ZentafenUserType.Admin, session.DbUser.UserType);
+            // HasDbCoordinateSystem, which the import and edit commands ask: a new site has none yet.
+            Assert.Equal(0, session.DbFacade.GetSystemObject().GetIntAttributeValue(SystemDefinitions.AttributeCoordinateSystemMetaId, true));
         }
     }
 }
