@@ -68,7 +68,9 @@ namespace Zentafen.Tests.UIComponents
             var idf = IdfFile.Load(site.Idf.FileName);
             string sitePath = idf.SitePath + Path.DirectorySeparatorChar;
             File.WriteAllText(Path.Combine(sitePath, "Import", "find.txt"), "find");
-            string pgBin = DbManagerBase.GetLocalPgBinDir(new DbManager(site.Server.ConnectionString).GetPostgreSQLVersion());
+            var dbm = new DbManager(site.Server.ConnectionString);
+            string pgBin = DbManagerBase.GetLocalPgBinDir(dbm.GetPostgreSQLVersion());
+            dbm.Close();
 
             // BackUp: the public tables dumped with the .idf's account into System/Backup, then the zip:
             // the selected folders, System/Backup, the .idf last, the comment.
