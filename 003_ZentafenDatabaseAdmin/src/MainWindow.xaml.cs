@@ -1,6 +1,9 @@
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 using Zentafen.DatabaseAdmin.ViewModels;
+using Zentafen.UIBase;
 
 namespace Zentafen.DatabaseAdmin
 {
@@ -13,6 +16,18 @@ namespace Zentafen.DatabaseAdmin
 		public MainWindow()
 		{
 			InitializeComponent();
+		}
+
+		// The tree's menu commands act on the selected node, so a right click selects its node
+		// before the menu opens.
+		private void TreeViewItem_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
+		{
+			var item = VisualSearch.FindFirstParentOfType<TreeViewItem>(e.OriginalSource as DependencyObject);
+			if (item == null)
+				return;
+			item.IsSelected = true;
+			item.Focus();
+			e.Handled = true;
 		}
 
 		private void Window_Closing(object sender, CancelEventArgs e)

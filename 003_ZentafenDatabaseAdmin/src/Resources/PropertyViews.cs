@@ -12,16 +12,14 @@ namespace Zentafen.DatabaseAdmin.Resources
 
 	public static class PropertyViews_AttributeConnections
 	{
-		public static string HeaderType => "Type";
-		public static string HeaderConnection => "Connection";
-		public static string HeaderFilterAttribute => "Filter attribute";
+		public static string HeaderClass => "Class";
+		public static string HeaderSubclass => "Subclass";
 	}
 
 	public static class PropertyViews_AttributeOrder
 	{
 		public static string HeaderId => "Id";
 		public static string HeaderName => "Name";
-		public static string HeaderSoftness => "Softness";
 	}
 
 	public static class PropertyViews_ChangeClassOrder

@@ -1,12 +1,14 @@
+using System.Windows.Media;
 using Zentafen.Common;
 using Zentafen.DbModel.Entities;
+using Zentafen.Imaging;
 using Zentafen.UIBase;
 
 namespace Zentafen.DatabaseAdmin.ViewModels
 {
 	/// <summary>
-	/// The Colour page of a class or subclass: the colour of its object definition. The page's
-	/// fields are not bound, so nothing is changed here and Save has nothing to write.
+	/// The Colour page of a class or subclass: the colour of its object definition, shown read-only,
+	/// so nothing is changed here and Save has nothing to write.
 	/// </summary>
 	internal class ColourViewModel : BaseViewModel, IValueModifierExectuor
 	{
@@ -20,7 +22,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 
 		public ObjectDef ObjectDef { get; }
 
-		public int Color => ObjectDef?.Color ?? 0;
+		public Color Color => (ObjectDef?.Color ?? 0).DbColorToColor();
 
 		public bool IsValid() => true;
 

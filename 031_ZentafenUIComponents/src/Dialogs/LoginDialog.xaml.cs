@@ -1,5 +1,6 @@
 namespace Zentafen.UIComponents.Dialogs {
     using System.Windows;
+    using System.Windows.Controls;
 
     /// <summary>
     /// LoginDialog
@@ -11,6 +12,11 @@ namespace Zentafen.UIComponents.Dialogs {
         /// </summary>
         public LoginDialog() {
             InitializeComponent();
+        }
+
+        // A PasswordBox does not bind its password, so it is handed to the view model here.
+        private void PasswordBox_OnPasswordChanged(object sender, RoutedEventArgs e) {
+            ((LoginViewModel)DataContext).PassWord = ((PasswordBox)sender).Password;
         }
     }
 }
