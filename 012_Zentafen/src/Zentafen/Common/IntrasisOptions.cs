@@ -184,11 +184,12 @@ namespace Zentafen.Common
             get
             {
                 var baseKey = Registry.LocalMachine.OpenSubKey(BaseKeyString);
-                // Falls back to the database path constant, not a separate install default.
+                // With no installation registered, the program's own folder is the install folder
+                // (the build places the tools the programs start there).
                 return baseKey == null
-                    ? DefaultDefaultDatabasePath
+                    ? AppContext.BaseDirectory
                     : Environment.ExpandEnvironmentVariables(baseKey.GetValue("Install_Dir")?.ToString() ??
-                                                             DefaultDefaultDatabasePath);
+                                                             AppContext.BaseDirectory);
             }
         }
 
