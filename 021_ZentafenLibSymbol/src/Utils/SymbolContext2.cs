@@ -1,11 +1,12 @@
 namespace Zentafen.LibSymbol.Utils;
 
 /// <summary>
-/// Has the same members as SymbolContext but is a distinct type.
+/// Where SymbolUtilsOff's previews are shown: SymbolContext's first members and the layer list.
 /// </summary>
 public enum SymbolContext2
 {
     ContentTreeItemPreview,
     UniqueValueList,
     SymbolPreview,
+    LayerListSymbol,
 }

@@ -550,3 +550,14 @@ public enum SelectionOperation
     Exclude,
     Invert,
 }
+
+/// <summary>The level of a log entry (ILogEntry.Level), one for each writing method of ILoggingService.</summary>
+public enum LogLevel
+{
+    Trace,
+    Debug,
+    Info,
+    Warn,
+    Error,
+    Fatal,
+}
