@@ -156,7 +156,7 @@ public class LicenseClientServices
 		else
 		{
 			Kernel32.DebugLog("Using single license.");
-			if (!CheckSingleProcessInstance("Intrasis"))
+			if (!CheckSingleProcessInstance("Zentafen"))
 			{
 				return InstallValidation.AllInstancesTaken;
 			}

@@ -147,5 +147,43 @@ namespace Zentafen.Tests.Licence
                 Environment.SetEnvironmentVariable("ZENTAFEN_LICENSE_SERVICE_URL", null);
             }
         }
+
+        /// <summary>
+        /// The single-licence check looks for the main program under the name the build gives it
+        /// (011 builds Zentafen.exe). Here a process of that name runs as another user: the check's
+        /// lookup finds it, and its owner lookup (WMI, Windows only) cannot show it to be ours, so
+        /// the check refuses the second seat.
+        /// </summary>
+        [Fact]
+        public void SingleLicence_FindsTheMainProgramRunByAnotherUser()
+        {
+            const string mainProgram = "Zentafen";
+            Assert.Equal(mainProgram, typeof(Zentafen.IntrasisApp.Components.Attributes.AttributeBaseItemViewModel).Assembly.GetName().Name);
+            var dir = Directory.CreateTempSubdirectory("zentafen-licence-");
+            dir.UnixFileMode |= UnixFileMode.GroupExecute | UnixFileMode.OtherExecute;
+            string program = Path.Combine(dir.FullName, mainProgram);
+            File.Copy("/bin/sleep", program);
+            using var other = System.Diagnostics.Process.Start("runuser", new[] { "-u", "nobody", "--", program, "60" });
+            try
+            {
+                static string Uid(string pid) => File.ReadAllLines($"/proc/{pid}/status").First(l => l.StartsWith("Uid:")).Split('\t')[1];
+                System.Diagnostics.Process found = null;
+                for (int i = 0; i < 100 && found == null; i++)
+                {
+                    Thread.Sleep(50);
+                    found = System.Diagnostics.Process.GetProcessesByName(mainProgram).FirstOrDefault(p => Uid(p.Id.ToString()) != Uid("self"));
+                }
+                Assert.NotNull(found);
+
+                var ownerLookup = typeof(LicenseClientServices).Assembly.GetType("Zentafen.LicenseEngine.ProcessInfo").GetMethod("ExGetProcessInfoByPID");
+                Assert.False((bool)ownerLookup.Invoke(null, new object[] { found.Id, null }));
+            }
+            finally
+            {
+                other.Kill(true);
+                other.WaitForExit();
+                dir.Delete(true);
+            }
+        }
     }
 }
