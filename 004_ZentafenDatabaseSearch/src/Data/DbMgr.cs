@@ -4,7 +4,6 @@ using Zentafen.Db.Common.Data;
 using Zentafen.Map;
 using Zentafen.SystemUtils;
 using Zentafen.UIBase;
-using Zentafen.UIBase.Dialogs.Service;
 
 using Npgsql;
 using NpgsqlTypes;
@@ -333,6 +332,8 @@ public class DbMgr : DbManagerBase
     public void MakeInitialDbMgr()
     {
         _initialDbMgr = this;
+        // The database this connection is on: the window searches it when it lists no database.
+        PgDatabase = ListAllDatabases().GetValueOrDefault(Database);
     }
 
     public static void AssignWorkerThread(int managedThreadId)
@@ -589,7 +590,9 @@ public class DbMgr : DbManagerBase
 
             Log($"UpdateSql(db: {_connection.Database}, ProcessID: {_connection.ProcessID}, ConnectionState: {_connection.State})");
 
-            var dbaSession = Zentafen.DataAccess.DbaSession.CreateGuestSession(DialogService.Instance, _connection);
+            // Runs on a worker of the pool, which cannot show the window's message boxes; a database
+            // the session refuses is left out of the search.
+            var dbaSession = Zentafen.DataAccess.DbaSession.CreateGuestSession(new BasicMessageService(), _connection);
             if (dbaSession == null)
             {
                 return null;

@@ -5,6 +5,7 @@ using Zentafen.DatabaseSearch.Data;
 using Zentafen.Db.Common;
 using Zentafen.Map;
 using Zentafen.UIBase;
+using Zentafen.UIBase.Components.CheckComboBox;
 
 namespace Zentafen.DatabaseSearch.ViewModels;
 
@@ -126,9 +127,10 @@ public class ClassAttributeSearchViewModel : BaseViewModel
         public override string ToString() => SubClassDef.Name;
     }
 
-    public class AttributeItem(IAttributeDef attributeDef)
+    public class AttributeItem(IAttributeDef attributeDef) : ICheckComboBoxItem
     {
         public IAttributeDef AttributeDef { get; } = attributeDef;
+        public string Value => AttributeDef.Label;
         public bool IsChecked { get; set; }
         public override string ToString() => AttributeDef.Label;
     }

@@ -14,6 +14,8 @@ using Zentafen.UIBase.Dialogs.Service;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.FolderBrowse;
 using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.OpenFile;
+using Zentafen.UIBase.Dialogs.Service.FrameworkDialogs.SaveFile;
+using Zentafen.Import.Utils;
 using Zentafen.UIComponents.Dialogs;
 using System;
 using System.Collections.Generic;
@@ -53,19 +55,12 @@ namespace Zentafen.DatabaseSearch.ViewModels
 		private string _searchQuery;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private Queue<DataTable> _dtResults;
+		private int _selectedTabIndex;
 
 		private DataTable _searchResult;
 		private DbMgr _dbMgr;
-		private int _dbQueryCount;
+		private readonly DbSearch _search;
 
-		private IClassDef _classDef;
-		private ISubClassDef _subClassDef;
-		private List<QueryAttributeDef> _attributes;
-		private SortedList<int, int> _slMaxLengths;
-		private SortedList<string, string> _slErrors;
-
-		private SortedList<string, int> _slDatabaseSrid;
 		private readonly AutoResetEvent _searchDoneEvent;
 		private bool _queryIsRunning;
 		private bool _geometrySearchResult;
@@ -83,7 +78,7 @@ namespace Zentafen.DatabaseSearch.ViewModels
 			_connectionInfo = "";
 			SearchQuery = DbMgr.SELECT_USERS_SQL;
 			SelectedTabIndex = 1;
-			_dtResults = new Queue<DataTable>();
+			_search = new DbSearch();
 			_searchResult = null;
 			_threadPool = new DbThreadPool(30, 30);
 			_searchDoneEvent = new AutoResetEvent(false);
@@ -103,7 +98,7 @@ namespace Zentafen.DatabaseSearch.ViewModels
 															&& !string.IsNullOrWhiteSpace(SearchQuery)
 															&& SearchQuery.Length > 20)
 														|| (SelectedTabIndex == 1 && DbTreeViewModel.DatabaseCount > 0)));
-			SaveCommand = new RelayCommand(SaveAction);
+			SaveCommand = new RelayCommand(SaveAction, _ => SearchResult?.Rows?.Count > 0);
 			ExportToExcelCommand = new RelayCommand(ExportToExcelAction, _ => SearchResult?.Rows?.Count > 0);
 			ExportToGeodatabaseCommand = new RelayCommand(ExportToGeodatabaseAction, _ => GeometrySearchResult && SearchResult?.Rows?.Count > 0);
 			ListUsersCommand = new RelayCommand(ListUsersAction);
@@ -133,6 +128,7 @@ namespace Zentafen.DatabaseSearch.ViewModels
 		public static string SearchResultProperty { get { return "SearchResult"; } }
 		public static string GeometrySearchResultProperty { get { return "GeometrySearchResult"; } }
 		public static string QueryIsRunningProperty { get { return "QueryIsRunning"; } }
+		public static string SelectedTabIndexProperty { get { return "SelectedTabIndex"; } }
 
 		public static bool IsDebugBuild
 		{
@@ -239,8 +235,12 @@ namespace Zentafen.DatabaseSearch.ViewModels
 
 		public int SelectedTabIndex
 		{
-			get;
-			set;
+			get => _selectedTabIndex;
+			set
+			{
+				_selectedTabIndex = value;
+				OnPropertyChanged(SelectedTabIndexProperty);
+			}
 		}
 		public DbTreeViewModel DbTreeViewModel { get; }
 
@@ -358,14 +358,8 @@ namespace Zentafen.DatabaseSearch.ViewModels
 				QueryIsRunning = true;
 				GeometrySearchResult = false;
 				var geometry = ClassAttributeSearchViewModel.GeometrySearch;
-				if (SelectedTabIndex == 1)
-				{
-					SearchQuery = ClassAttributeSearchViewModel.BuildSqlQueryForExpressions(out _attributes, geometry);
-					_classDef = ClassAttributeSearchViewModel.SelectedClass?.ClassDef;
-					_subClassDef = ClassAttributeSearchViewModel.SelectedSubClass?.SubClassDef;
-				}
+				SearchQuery = _search.SetQuery(SearchQuery, SelectedTabIndex == 1 ? ClassAttributeSearchViewModel : null, geometry);
 
-				_slDatabaseSrid = new SortedList<string, int>();
 				List<PgDatabase> databases;
 				if (DbTreeViewModel.DatabaseCount == 0)
 				{
@@ -382,31 +376,23 @@ namespace Zentafen.DatabaseSearch.ViewModels
 					return;
 
 				Mouse.OverrideCursor = Cursors.Wait;
-				SearchResult = new DataTable();
-				_dtResults = new Queue<DataTable>();
 
 				ThreadPool.SetMaxThreads(40, 40);
 				StatusBarText = string.Format(Strings.RunningQueryAgainst_0_Databases, databases.Count);
-				_dbQueryCount = 0;
 				start = Kernel32.GetTickCount();
-				_slMaxLengths = new SortedList<int, int>();
-				_slErrors = new SortedList<string, string>();
-				foreach (var db in databases)
-				{
-					Interlocked.Increment(ref _dbQueryCount);
-					_threadPool.Run(() => QueryDb(db));
-				}
-				lastCount = _dbQueryCount;
+				_search.Start(_threadPool, databases, () => Application.Current.Dispatcher?.Invoke(AddQueuedRows));
+				SearchResult = _search.SearchResult;
+				lastCount = _search.QueryCount;
 				TaskUtils.WaitWithPumping(Task.Factory.StartNew(() =>
 				{
-					while (_dbQueryCount > 0)
+					while (_search.QueryCount > 0)
 					{
 						Thread.Sleep(10);
-						if (lastCount != _dbQueryCount)
+						if (lastCount != _search.QueryCount)
 						{
-							StatusBarText = string.Format(Strings.RunningQueryAgainst_0_Databases_1_Left, databases.Count, _dbQueryCount);
+							StatusBarText = string.Format(Strings.RunningQueryAgainst_0_Databases_1_Left, databases.Count, _search.QueryCount);
 						}
-						lastCount = _dbQueryCount;
+						lastCount = _search.QueryCount;
 					}
 					var seconds = (Kernel32.GetTickCount() - start) / 1000.0;
 					StatusBarText = string.Format(Strings._0_rowsIn_1_seconds, _searchResult.Rows.Count, seconds.ToString("0.0"));
@@ -415,6 +401,10 @@ namespace Zentafen.DatabaseSearch.ViewModels
 				}));
 
 				GeometrySearchResult = _searchResult.Rows.Count > 0 && geometry;
+				if (_search.Errors.Count > 0)
+				{
+					DialogService.Instance.ShowMessageBox(this, _search.ErrorText(), Title, MessageBoxButton.OK, MessageBoxImage.Error);
+				}
 			}
 			catch (Exception ex)
 			{
@@ -426,8 +416,21 @@ namespace Zentafen.DatabaseSearch.ViewModels
 			}
 		}
 
-		public static void SaveAction(object param)
+		public void SaveAction(object param)
 		{
+			var model = new SaveFileDialogViewModel();
+			var filterBuilder = new FileDialogFilterBuilder();
+			filterBuilder.Add(@"Text (Tab delimited)", ".txt");
+			filterBuilder.Add(@"Excel", ".xlsx");
+			model.Filter = filterBuilder.GetFilter(AllOptions.Disabled);
+			model.DefaultExt = filterBuilder.GetDefaultExt();
+			model.Title = Strings.Save;
+			if (DialogService.Instance.ShowSaveFileDialog(this, model) != true)
+			{
+				return;
+			}
+			TableIO.DataTableToFile(SearchResult, model.FileName);
+			StatusBarText = $"{SearchResult.Rows.Count} rows saved to {model.FileName}";
 		}
 
 		private void ExportToExcelAction(object param)
@@ -453,7 +456,7 @@ namespace Zentafen.DatabaseSearch.ViewModels
 			{
 				return;
 			}
-			var status = GeomUtils.ExportToGeoDatabases(this, SearchResult, model.SelectedPath, _slDatabaseSrid, _slMaxLengths);
+			var status = GeomUtils.ExportToGeoDatabases(this, SearchResult, model.SelectedPath, _search.DatabaseSrid, _search.MaxLengths);
 			if (status != null)
 			{
 				StatusBarText = status;
@@ -461,128 +464,32 @@ namespace Zentafen.DatabaseSearch.ViewModels
 		}
 		private void ListUsersAction(object param)
 		{
+			SelectedTabIndex = 0;
 			SearchQuery = DbMgr.SELECT_USERS_SQL;
 		}
 
 		private void ValidateGeometryAction(object param)
 		{
+			SelectedTabIndex = 0;
 			SearchQuery = Resources.Select_Invalid_Geometries;
 		}
 
 		private void ValidateClassSymbolsAction(object param)
 		{
+			SelectedTabIndex = 0;
 			SearchQuery = Resources.Select_Invalid_Class_Symbols;
 		}
 
 		private void ListZentafenDatabasesAction(object param)
 		{
+			SelectedTabIndex = 0;
 			SearchQuery = DbManagerBase.SELECT_VALID_ZENTAFEN;
-		}
-
-		private void QueryDb(object param)
-		{
-			if (!(param is PgDatabase db))
-			{
-				return;
-			}
-
-			var dbMgr = DbMgr.GetDbMgr(Environment.CurrentManagedThreadId);
-			if (dbMgr == null)
-			{
-				Kernel32.DebugLog("Failed to find DbMgr for ThreadId: {0}", Environment.CurrentManagedThreadId);
-				return;
-			}
-			if (DbMgr.ThreadCheckEnabled && dbMgr.OwnerThreadId != Environment.CurrentManagedThreadId)
-			{
-				Kernel32.DebugLog("Thread mismatch!");
-			}
-
-			if (dbMgr.Database != db.Name)
-			{
-				dbMgr.Database = db.Name;
-			}
-			var sql = dbMgr.UpdateSql(SearchQuery, _classDef, _subClassDef, _attributes, out var srid);
-			if (sql == null)
-			{
-				Interlocked.Decrement(ref _dbQueryCount);
-				return;
-			}
-			lock (_slDatabaseSrid)
-			{
-				_slDatabaseSrid.Add(db.Name, srid);
-			}
-			var dt = dbMgr.Execute(out var slLengths, out var error, db, sql, db.Name);
-			if (dt != null)
-			{
-				if (dt.Rows.Count > 0)
-				{
-					lock (_dtResults)
-					{
-						_dtResults.Enqueue(dt);
-					}
-					Application.Current.Dispatcher?.Invoke(AddQueuedRows);
-				}
-				lock (_slMaxLengths)
-				{
-					foreach (var key in slLengths.Keys)
-					{
-						if (!_slMaxLengths.ContainsKey(key))
-						{
-							_slMaxLengths.Add(key, slLengths[key]);
-						}
-						else if (_slMaxLengths[key] < slLengths[key])
-						{
-							_slMaxLengths[key] = slLengths[key];
-						}
-					}
-				}
-			}
-			if (error != null)
-			{
-				lock (_slErrors)
-				{
-					_slErrors.Add(db.Name, error);
-				}
-			}
-
-			Interlocked.Decrement(ref _dbQueryCount);
-		}
-
-		private int GetResultCount()
-		{
-			lock (_dtResults)
-			{
-				return _dtResults.Count;
-			}
 		}
 
 		private void AddQueuedRows()
 		{
-			var rowsChanged = false;
-			while (GetResultCount() > 0)
-			{
-				DataTable dt;
-				lock (_dtResults)
-				{
-					dt = _dtResults.Dequeue();
-				}
-				if (_searchResult.Rows.Count == 0)
-				{
-					_searchResult = dt;
-					rowsChanged = true;
-				}
-				else
-				{
-					if (dt.Rows.Count > 0)
-						rowsChanged = true;
-					foreach (DataRow dr in dt.Rows)
-					{
-						_searchResult.ImportRow(dr);
-					}
-				}
-			}
-			if (rowsChanged) 
-				OnPropertyChanged(SearchResultProperty);
+			if (_search.AddQueuedRows())
+				SearchResult = _search.SearchResult;
 		}
 
 		private static void ClearConnectionsAction(object param)

@@ -40,9 +40,11 @@ namespace Zentafen.Tests.DatabaseSearch
         /// Logged in to the server as ConnectToServerDialogViewModel does, with a pool of worker
         /// connections cloned from it.
         /// </summary>
-        public DbMgr Connect()
+        public DbMgr Connect() => Connect(Server);
+
+        public static DbMgr Connect(PostgresFixture server)
         {
-            var b = Server.Builder;
+            var b = server.Builder;
             b.Database = "postgres";
             b.PersistSecurityInfo = true;
             b.Pooling = false;
@@ -99,14 +101,16 @@ namespace Zentafen.Tests.DatabaseSearch
             var databases = dbMgr.ListZentafenDatabases();
             var sites = _sites.Names.Select(n => databases[n]).ToList();
 
-            var geometries = dbMgr.MulitDbExecute(pool, sites, Resources.Select_Invalid_Geometries, "{0}", null);
-            var bad = Assert.Single(geometries.Rows.Cast<System.Data.DataRow>());
+            // As the window runs a preset: its SQL on the SQL tab, searched like any query.
+            var search = new DbSearch();
+            search.SetQuery(Resources.Select_Invalid_Geometries, null, false);
+            var bad = Assert.Single(WindowSearchTests.Run(search, pool, sites).Rows.Cast<System.Data.DataRow>());
             Assert.Equal(_sites.Names[0], bad["Database"]);
             Assert.Equal(2, bad["ObjectId"]);
             Assert.Contains("Self-intersection", (string)bad["Reason"]);
 
-            var symbols = dbMgr.MulitDbExecute(pool, sites, Resources.Select_Invalid_Class_Symbols, "{0}", null);
-            Assert.Equal(5, Assert.Single(symbols.Rows.Cast<System.Data.DataRow>())["SymbolId"]);
+            search.SetQuery(Resources.Select_Invalid_Class_Symbols, null, false);
+            Assert.Equal(5, Assert.Single(WindowSearchTests.Run(search, pool, sites).Rows.Cast<System.Data.DataRow>())["SymbolId"]);
             dbMgr.Close();
         }
 
