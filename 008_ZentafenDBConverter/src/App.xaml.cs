@@ -29,10 +29,9 @@ namespace Zentafen.DBConverter
             }
 
             ShutdownMode = ShutdownMode.OnLastWindowClose;
-            var window = new MainWindow();
-            window.DataContext = new MainWindowViewModel();
-            DialogService.Instance.Register(window);
-            window.Show();
+            // The dialog service closes the wizard when Cancel or the final Convert sets its
+            // DialogResult; the window asks before a cancel.
+            DialogService.Instance.Show<MainWindow>(null, new MainWindowViewModel());
         }
     }
 }

@@ -1,4 +1,6 @@
+using System.ComponentModel;
 using System.Windows;
+using Zentafen.UIBase.Components;
 
 namespace Zentafen.DBConverter
 {
@@ -10,6 +12,13 @@ namespace Zentafen.DBConverter
         public MainWindow()
         {
             InitializeComponent();
+        }
+
+        private void Wizard_Closing(object sender, CancelEventArgs e)
+        {
+            // Without a data context the window closes with no confirmation.
+            if (DataContext != null && !((WizardBaseViewModel)DataContext).ConfirmExitWizardAndCleanUp())
+                e.Cancel = true;
         }
     }
 }

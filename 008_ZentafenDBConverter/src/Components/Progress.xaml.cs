@@ -10,8 +10,7 @@ namespace Zentafen.DBConverter.Components
     {
         public Progress()
         {
-            // InitializeComponent loads Progress.xaml; the layout is only an empty Grid, so
-            // nothing is shown yet.
+            // InitializeComponent loads Progress.xaml: the log of the conversion.
             InitializeComponent();
         }
     }

@@ -11,8 +11,7 @@ namespace Zentafen.DBConverter.Components
     {
         public Step1()
         {
-            // InitializeComponent builds the Step1 page from its XAML, which holds only an empty
-            // Grid.
+            // InitializeComponent builds the Step1 page from its XAML.
             InitializeComponent();
         }
     }

@@ -11,9 +11,17 @@ namespace Zentafen.DBConverter.Components
     {
         public Step3()
         {
-            // InitializeComponent builds the Step3 page from its XAML, which holds only an empty
-            // Grid.
+            // InitializeComponent builds the Step3 page from its XAML.
             InitializeComponent();
+        }
+
+        // A PasswordBox does not bind, so its text is handed to the step here.
+        private void Password_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is Zentafen.DBConverter.ViewModels.Step3ViewModel viewModel)
+            {
+                viewModel.Password = _password.Password;
+            }
         }
     }
 }
