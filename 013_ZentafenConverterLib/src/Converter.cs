@@ -239,9 +239,10 @@ namespace Zentafen.Converter.Lib
 				_dbMgr.ExecuteNonQuery("INSERT INTO \"VersionReference\" (\"Name\", \"Description\", \"Type\") VALUES('Metadata created by administrator', 'Metadata created by administrator', null);");
 				int nAdministratorMetadataVersionRefId = Convert.ToInt32(_dbMgr.ExecuteScalar("SELECT MAX(\"VersionReferenceId\") FROM \"VersionReference\";"));
 				int nDefSymMetaId = BuilSymbolDefinitions(_dbMgr, _sqlDbMgr, defVersionRefId);
-				int verticalSrid = VerticalSrid;
-				// With no vertical SRID given, one is searched for by the site's coordinate system
+				// The geometries take the coordinate system chosen (the height system is only stored
+				// on the site). With none given, one is searched for by the site's coordinate system
 				// name. A site with no name falls back to 3021.
+				int verticalSrid = HorizontalSrid;
 				if (verticalSrid == 0)
 				{
 					//In early versions of Intrasis many sites had the Geodetic coordinatesystem set, even if they had Planmetic(Flatt), which RT90 is.
@@ -442,6 +443,11 @@ namespace Zentafen.Converter.Lib
 				try
 				{
 					_dbMgr.SurrogateKeyAsPrimary();
+					// The member rows came with their ids: the sequences SurrogateKeyAsPrimary made
+					// go on after them, as for a new database.
+					_dbMgr.UpdateCounters(new SortedList<string, int> {
+						{ "attributememberid_seq", _dbMgr.GetCounterStartValue("AttributeMember", "AttributeMemberId") },
+						{ "alternativememberid_seq", _dbMgr.GetCounterStartValue("AlternativeMember", "AlternativeMemberId") } });
 				}
 				catch (NpgsqlException ex)
 				{
@@ -527,6 +533,8 @@ namespace Zentafen.Converter.Lib
 				session.DbFacade.ClearCache();
 				session.Close(true);
 				session = DbSession.OpenIdfFileForDbInitialization(idfFile);
+				// The new session reads the system definitions UpdateSystDefs stored.
+				session.DbFacade.SysDefs.Load();
 
 				AddImportFileClass(session, defVersionRefId);
 				AddThumbnailAttribute(session, defVersionRefId);

@@ -12,7 +12,7 @@ namespace Zentafen.DBConverter.ViewModels
 
     /// <summary>
     /// The fourth step: the coordinate and height systems of the new site. Choosing none is
-    /// allowed (the SRIDs then stay zero and the converter guesses the height system).
+    /// allowed (the SRIDs then stay zero and the converter guesses the coordinate system from the old site).
     /// </summary>
     public class Step4ViewModel : WizardStepBaseViewModel
     {

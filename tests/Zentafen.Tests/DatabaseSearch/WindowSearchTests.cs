@@ -125,20 +125,21 @@ namespace Zentafen.Tests.DatabaseSearch
             var role = "zt_srch_" + Guid.NewGuid().ToString("N").Substring(0, 8);
             using (var c = _sites.Server.Open())
                 new NpgsqlCommand($"CREATE ROLE {role} LOGIN PASSWORD 'secret'", c).ExecuteNonQuery();
-            var builder = _sites.Server.Builder;
-            (builder.Database, builder.Username, builder.Password, builder.Pooling, builder.PersistSecurityInfo) = ("postgres", role, "secret", false, true);
-            var refused = new DbMgr(builder.ConnectionString, true);
-            refused.MakeInitialDbMgr();
-            using (var c = _sites.Server.Open())
-                new NpgsqlCommand($"ALTER ROLE {role} NOLOGIN", c).ExecuteNonQuery();
+            DbMgr refused = null;
             try
             {
+                var builder = _sites.Server.Builder;
+                (builder.Database, builder.Username, builder.Password, builder.Pooling, builder.PersistSecurityInfo) = ("postgres", role, "secret", false, true);
+                refused = new DbMgr(builder.ConnectionString, true);
+                refused.MakeInitialDbMgr();
+                using (var c = _sites.Server.Open())
+                    new NpgsqlCommand($"ALTER ROLE {role} NOLOGIN", c).ExecuteNonQuery();
                 using var pool = new DbThreadPool(1, 1);
                 Assert.Empty(Run(search, pool, new List<PgDatabase> { refused.PgDatabase }).Rows);
             }
             finally
             {
-                refused.Close();
+                refused?.Close();
                 DbMgr.ClearConnections();
                 using var c = _sites.Server.Open();
                 new NpgsqlCommand($"DROP ROLE {role}", c).ExecuteNonQuery();
