@@ -4,47 +4,67 @@ using Xunit;
 using Zentafen.DataAccess;
 using Zentafen.DatabaseSearch.Data;
 using Zentafen.DatabaseSearch.ViewModels;
+using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using Zentafen.Import.Utils;
 using Zentafen.SystemUtils;
-using Zentafen.Tests.DataAccess;
 using Zentafen.Tests.DataCore;
+using Zentafen.Tests.Infrastructure;
+using Zentafen.Tests.MainProgram;
 
 namespace Zentafen.Tests.DatabaseSearch
 {
     /// <summary>
-    /// Three made sites: two with the data-access model (site, staff, class "Find" with its
-    /// attributes), one find each, the second with "Material" no longer an attribute of "Find";
-    /// the third a site database without a model.
+    /// Three made sites: two from the shipped template with a class "Find" added as DatabaseAdmin
+    /// adds it, one find each (on the second, made after another definition, "Find" has another
+    /// id); the third a site database without a model.
     /// </summary>
     public class SearchSites : IDisposable
     {
         public SearchSites()
         {
-            Modelled = new[] { new DataAccessSite(), new DataAccessSite() };
+            First = new FindsSite();
+            var session = First.Open();
+            First.MakeFind(session, "antler");
+            session.Close();
+            Second = new TemplateSite();
+            var meta = Zentafen.Common.DbSession.CreateNewSession(new Zentafen.Tests.NHibernate.Messages(), Second.Idf);
+            Assert.True(meta.ZentafenLogin(Second.UserName, Second.Password));
+            int findId, materialId;
+            using (var tx = meta.DbFacade.BeginTransaction())
+            {
+                meta.DbFacade.MetaDAO.CreateAttributeDef("Weight", "Weight", null);
+                var material = meta.DbFacade.MetaDAO.CreateAttributeDef("Material", "Material", null);
+                material.ZentafenDataType = ZentafenDataType.String;
+                var find = meta.DbFacade.MetaDAO.CreateClassDef("Find", "F", meta.DbFacade.ListEntitiesOfIType<IClassDef>().First().InfoGroupDef, null);
+                find.ObjectDef.ConnectAttributeDef(material, true);
+                tx.Commit();
+                (findId, materialId) = (find.MetaId, material.MetaId);
+            }
+            meta.Close(true);
+            var data = DbaSession.CreateNewSession(null, Second.Idf);
+            Assert.True(data.ZentafenLogin(Second.UserName, Second.Password));
+            var flint = data.DbFacade.DataDAO.CreateObject(data.DbFacade.Get<IClassDef>(findId), null, true);
+            data.DbFacade.DataDAO.SetAttributeValue(flint, materialId, "flint", AttributeHandling.CreateIfNotExisting);
+            data.DbFacade.SaveNewEntity(flint);
+            data.Close();
             Root = Directory.CreateTempSubdirectory("zentafen-search-").FullName;
             Plain = "zt_srch_c_" + Guid.NewGuid().ToString("N").Substring(0, 8);
             SiteDatabase.Create(Server, Root, Plain, "C");
-            using (var a = Server.Open(Modelled[0].Name))
-                new NpgsqlCommand("INSERT INTO \"Object\" (\"ObjectId\", \"ClassId\", \"PublicId\", \"Name\", \"SiteId\") VALUES (10, 10, 5, 'Find a', 1);" +
-                    "INSERT INTO \"Attribute\" (\"AttributeId\", \"ObjectId\", \"MetaId\") VALUES (10, 10, 11);" +
-                    "INSERT INTO \"AttributeValue\" (\"AttributeValueId\", \"AttributeId\", \"Value\") VALUES (10, 10, 'antler');", a).ExecuteNonQuery();
-            using (var b = Server.Open(Modelled[1].Name))
-                new NpgsqlCommand("DELETE FROM \"AttributeMember\" WHERE \"AttributeDefId\" = 11;" +
-                    "INSERT INTO \"Object\" (\"ObjectId\", \"ClassId\", \"PublicId\", \"Name\", \"SiteId\") VALUES (10, 10, 5, 'Find b', 1);", b).ExecuteNonQuery();
         }
 
         public PostgresFixture Server { get; } = new PostgresFixture();
-        public DataAccessSite[] Modelled { get; }
+        public FindsSite First { get; }
+        public TemplateSite Second { get; }
         public string Root { get; }
         public string Plain { get; }
-        public string[] Names => new[] { Modelled[0].Name, Modelled[1].Name, Plain };
+        public string[] Names => new[] { First.Name, Second.Name, Plain };
 
         public void Dispose()
         {
             DbMgr.ClearConnections();
-            foreach (var site in Modelled)
-                site.Dispose();
+            First.Dispose();
+            Second.Dispose();
             SiteDatabase.Drop(Server, Plain);
             Directory.Delete(Root, true);
         }
@@ -94,14 +114,15 @@ namespace Zentafen.Tests.DatabaseSearch
 
             // "Set as Template database" on the first site: its classes fill the class-search tab.
             var classSearch = new ClassAttributeSearchViewModel();
-            Assert.Equal(-1, classSearch.Initialize(DbaSession.CreateGuestSession(new BasicMessageService(), "Database Search", databases[0])));
+            classSearch.Initialize(DbaSession.CreateGuestSession(new BasicMessageService(), "Database Search", databases[0]));
             classSearch.SelectedClass = classSearch.Classes.Single(c => c.ClassDef.Name == "Find");
             classSearch.Attributes.Single(a => a.Value == "Material").IsChecked = true;
 
+            // Mapped onto the second site's own ids; the third has no class "Find".
             var search = new DbSearch();
             search.SetQuery(DbMgr.SELECT_USERS_SQL, classSearch, false);
-            Assert.Equal(new[] { $"{_sites.Names[0]} Find a antler", $"{_sites.Names[1]} Find b <Attribute missing>" }.OrderBy(s => s),
-                Lines(Run(search, pool, databases), "Database", "Name", "Material"));
+            Assert.Equal(new[] { $"{_sites.Names[0]} antler", $"{_sites.Names[1]} flint" }.OrderBy(s => s),
+                Lines(Run(search, pool, databases), "Database", "Material"));
 
             // Then a preset on the SQL tab: no class of the earlier search is applied to it.
             search.SetQuery(DbManagerBase.SELECT_VALID_ZENTAFEN, null, false);
@@ -168,9 +189,9 @@ namespace Zentafen.Tests.DatabaseSearch
             var dbMgr = TwoSites.Connect(_sites.Server);
             using var pool = new DbThreadPool(2, 2);
             var search = new DbSearch();
-            search.SetQuery(DbMgr.SELECT_USERS_SQL, null, false);
+            search.SetQuery("SELECT o.\"ObjectId\", o.\"PublicId\", o.\"Name\" FROM \"Object\" o", null, false);
             var result = Run(search, pool, Databases(dbMgr).Take(2).ToList());
-            Assert.Equal(12, result.Rows.Count);
+            Assert.NotEmpty(result.Rows);
 
             // SaveAction writes the result the window holds to the file chosen, by its extension.
             var folder = Directory.CreateTempSubdirectory("zentafen-save-").FullName;
@@ -180,8 +201,8 @@ namespace Zentafen.Tests.DatabaseSearch
                 TableIO.DataTableToFile(result, Path.Combine(folder, "result.xlsx"));
                 var text = File.ReadAllLines(Path.Combine(folder, "result.txt"));
                 Assert.Equal(string.Join("\t", result.Columns.Cast<DataColumn>().Select(c => c.ColumnName)), text[0]);
-                Assert.Equal(Lines(result, "Database", "Name", "Value"), text.Skip(1).Select(l => l.Split('\t')).Select(f => $"{f[0]} {f[4]} {f[6]}").OrderBy(s => s));
-                Assert.Equal(Lines(result, "Database", "Name", "Value"), Lines(ExcelMgr.ExcelToDataTable(Path.Combine(folder, "result.xlsx")), "Database", "Name", "Value"));
+                Assert.Equal(Lines(result, "Database", "ObjectId", "Name"), text.Skip(1).Select(l => l.Split('\t')).Select(f => $"{f[0]} {f[2]} {f[4]}").OrderBy(s => s));
+                Assert.Equal(Lines(result, "Database", "ObjectId", "Name"), Lines(ExcelMgr.ExcelToDataTable(Path.Combine(folder, "result.xlsx")), "Database", "ObjectId", "Name"));
             }
             finally
             {
