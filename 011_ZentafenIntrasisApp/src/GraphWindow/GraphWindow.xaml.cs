@@ -556,7 +556,7 @@ namespace Zentafen.IntrasisApp.GraphWindow
             {
                 var resourceInfo =
                     Application.GetResourceStream(
-                        new Uri("pack://application:,,,/ZALMEREX.Intrasis.SharedResources;component/Cursors/" + filename));
+                        new Uri("pack://application:,,,/Zentafen.SharedResources;component/Cursors/" + filename));
                 if (resourceInfo == null)
                 {
                     _zoomAndPanControl.Cursor = null;

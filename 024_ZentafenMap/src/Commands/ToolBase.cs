@@ -63,16 +63,16 @@ public class ToolBase
                 mapCursorType = tkCursor.crsrIBeam;
                 break;
             case CursorType.EditTool:
-                cursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/EditTool.cur");
+                cursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/EditTool.cur");
                 break;
             case CursorType.Sketch:
-                cursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/SketchCursor.cur");
+                cursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/SketchCursor.cur");
                 break;
             case CursorType.Square:
-                cursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/SquareCursor.cur");
+                cursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/SquareCursor.cur");
                 break;
             case CursorType.Rotate:
-                cursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/RotateCursor32.cur");
+                cursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/RotateCursor32.cur");
                 break;
             case CursorType.Default:
                 //Handled by default

@@ -118,27 +118,27 @@ public class MapToolsContainer {
     /// after that.
     /// </summary>
     internal Cursor PanCursor { get {
-            _panCursor ??= ImageUtils.LoadCursorFromResource(@"pack://application:,,,/Intrasis.SharedResources;component/Cursors/pan.cur");
+            _panCursor ??= ImageUtils.LoadCursorFromResource(@"pack://application:,,,/Zentafen.SharedResources;component/Cursors/pan.cur");
             return _panCursor;
         } 
     }
 
     internal Cursor IdentifyCursor { get {
-            _identifyCursor ??= ImageUtils.LoadCursorFromResource(@"pack://application:,,,/Intrasis.SharedResources;component/Cursors/IntrasisIdentifyCursor_32bit.cur");
+            _identifyCursor ??= ImageUtils.LoadCursorFromResource(@"pack://application:,,,/Zentafen.SharedResources;component/Cursors/IdentifyCursor_32bit.cur");
             return _identifyCursor;
         }
     }
 
     internal Cursor ZoomInCursor { 
         get {
-            _zoomInCursor ??= ImageUtils.LoadCursorFromResource(@"pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomIn.cur");
+            _zoomInCursor ??= ImageUtils.LoadCursorFromResource(@"pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomIn.cur");
             return _zoomInCursor;
         }
     }
 
     internal Cursor ZoomOutCursor {
         get {
-            _zoomOutCursor ??= ImageUtils.LoadCursorFromResource(@"pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomOut.cur");
+            _zoomOutCursor ??= ImageUtils.LoadCursorFromResource(@"pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomOut.cur");
             return _zoomOutCursor;
         }
     }

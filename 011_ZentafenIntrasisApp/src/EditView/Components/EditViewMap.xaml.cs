@@ -67,10 +67,10 @@ public partial class EditViewMap : UserControl
         if (MapControl.InitializationDone)
             return;
      
-        var panCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/pan.cur");
-        var identifyCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/IntrasisIdentifyCursor_32bit.cur");
-        var zoomInCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomIn.cur");
-        var zoomOutCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomOut.cur");
+        var panCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/pan.cur");
+        var identifyCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/IdentifyCursor_32bit.cur");
+        var zoomInCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomIn.cur");
+        var zoomOutCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomOut.cur");
 
         // The Cef message loop is started before the map is initialized; the map control is only
         // initialized after this call returns.

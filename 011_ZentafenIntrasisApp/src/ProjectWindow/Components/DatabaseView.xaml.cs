@@ -36,10 +36,10 @@ public partial class DatabaseView : UserControl
 			}
 
 			// Map Cursors
-			var cursorPan = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/pan.cur");
-			var cursorIdentify = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/IntrasisIdentifyCursor_32bit.cur");
-			var cursorZoomIn = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomIn.cur");
-			var cursorZoomOut = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomOut.cur");
+			var cursorPan = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/pan.cur");
+			var cursorIdentify = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/IdentifyCursor_32bit.cur");
+			var cursorZoomIn = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomIn.cur");
+			var cursorZoomOut = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomOut.cur");
 
 			_map.Initialize(_dbViewId, cursorPan, cursorIdentify, cursorZoomIn, cursorZoomOut);
 			Kernel32.DebugLog($"DatabaseView() Map.Initialize() Key: {_map.Map.Key}");

@@ -36,10 +36,10 @@ public partial class GISViewMap : UserControl
 			if (!_map.InitializationDone)
 			{
 				// Map Cursors
-				var cursorPan = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/pan.cur");
-				var cursorIdentify = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/IntrasisIdentifyCursor_32bit.cur");
-				var cursorZoomIn = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomIn.cur");
-				var cursorZoomOut = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomOut.cur");
+				var cursorPan = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/pan.cur");
+				var cursorIdentify = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/IdentifyCursor_32bit.cur");
+				var cursorZoomIn = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomIn.cur");
+				var cursorZoomOut = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomOut.cur");
 
 
 				CefSharp.Cef.RunMessageLoop();

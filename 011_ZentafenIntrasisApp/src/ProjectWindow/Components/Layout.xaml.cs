@@ -109,16 +109,16 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
         {
             Canvas = FindName("LayoutCanvas") as Canvas;
 
-            SysForms.Cursor zoominCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomIn.cur");
+            SysForms.Cursor zoominCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomIn.cur");
             _zoomInCursor = ImageUtils.ToWpfCursor(zoominCursor);
 
-            SysForms.Cursor panCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/pan.cur");
+            SysForms.Cursor panCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/pan.cur");
             _panCursor = ImageUtils.ToWpfCursor(panCursor);
 
-            SysForms.Cursor panDownCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/pan_down.cur");
+            SysForms.Cursor panDownCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/pan_down.cur");
             _panDownCursor = ImageUtils.ToWpfCursor(panDownCursor);
 
-            SysForms.Cursor rotateCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/RotateCursor32.cur");
+            SysForms.Cursor rotateCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/RotateCursor32.cur");
             _rotateCursor = ImageUtils.ToWpfCursor(rotateCursor);
 
             _crossCursor = Cursors.Cross;

@@ -74,13 +74,13 @@ public partial class LayoutMapControl : UserControl
 		_mapZoomOutCommand = new LayoutMapZoomCommand(DataContext as LayoutMapControlViewModel, MapTool.ZoomOut);
 		_mapPanCommand = new LayoutMapPanCommand(DataContext as LayoutMapControlViewModel);
 
-		var panCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/pan.cur");
+		var panCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/pan.cur");
 		_panCursor = ImageUtils.ToWpfCursor(panCursor);
 
-		var zoomInCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomIn.cur");
+		var zoomInCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomIn.cur");
 		_zoomInCursor = ImageUtils.ToWpfCursor(zoomInCursor);
 
-		var zoomOutCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Intrasis.SharedResources;component/Cursors/zoomOut.cur");
+		var zoomOutCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomOut.cur");
 		_zoomOutCursor = ImageUtils.ToWpfCursor(zoomOutCursor);
 
 		// SetControl and the first resize run after the cursors exist, so the view model can
