@@ -1,23 +1,27 @@
 // Stand-in for the AxMapWinGIS ActiveX wrapper class AxMap (generated for the MapWinGIS map
-// control, which no registry serves). It holds layers, extents, cursor mode and drawings as the
-// code sets them and raises the control's events through 001's multicaster when the code calls the
-// matching members; it draws nothing.
+// control, which no registry serves): a plain Windows Forms control, made without the ActiveX
+// control. It holds layers, extents, cursor mode and drawings as the code sets them, and its own
+// mouse input does what the map control does in each cursor mode (zoom, pan, select, identify,
+// measure, digitize and edit shapes), raising the control's events through 001's multicaster with
+// pixel coordinates, which its PixelToProj converts. It draws nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using MapWinGIS;
 
 namespace AxMapWinGIS
 {
-    public partial class AxMap : System.Windows.Forms.AxHost
+    public partial class AxMap : System.Windows.Forms.Control
     {
         private readonly AxMapEventMulticaster eventMulticaster;
 
-        public AxMap() : base("54f4c2f7-ed40-43b7-9d6f-e45965df7f95")
+        public AxMap()
         {
             eventMulticaster = new AxMapEventMulticaster(this);
-            ShapeEditor.Shapefiles = get_Shapefile;
+            ShapeEditor.Shapefiles = UndoList.Shapefiles = get_Shapefile;
             ShapeEditor.AfterEdit = eventMulticaster.AfterShapeEdit;
+            ShapeEditor.UndoList = UndoList;
             UndoList.Changed = eventMulticaster.UndoListChanged;
         }
 
@@ -40,8 +44,32 @@ namespace AxMapWinGIS
         private Extents extents = new ExtentsClass();
 
         public virtual tkCursorMode CursorMode { get; set; }
-        public virtual tkCursor MapCursor { get; set; }
-        public virtual int UDCursorHandle { get; set; }
+        private tkCursor mapCursor;
+        private int udCursorHandle;
+
+        /// <summary>The cursor shown over the map; crsrUserDefined shows the cursor of UDCursorHandle.</summary>
+        public virtual tkCursor MapCursor { get => mapCursor; set { mapCursor = value; ShowCursor(); } }
+        public virtual int UDCursorHandle { get => udCursorHandle; set { udCursorHandle = value; ShowCursor(); } }
+
+        private void ShowCursor() => Cursor = mapCursor switch
+        {
+            tkCursor.crsrUserDefined when udCursorHandle != 0 => new Cursor((IntPtr)udCursorHandle),
+            tkCursor.crsrAppStarting => Cursors.AppStarting,
+            tkCursor.crsrArrow => Cursors.Arrow,
+            tkCursor.crsrCross => Cursors.Cross,
+            tkCursor.crsrHelp => Cursors.Help,
+            tkCursor.crsrIBeam => Cursors.IBeam,
+            tkCursor.crsrNo => Cursors.No,
+            tkCursor.crsrSizeAll => Cursors.SizeAll,
+            tkCursor.crsrSizeNESW => Cursors.SizeNESW,
+            tkCursor.crsrSizeNS => Cursors.SizeNS,
+            tkCursor.crsrSizeNWSE => Cursors.SizeNWSE,
+            tkCursor.crsrSizeWE => Cursors.SizeWE,
+            tkCursor.crsrUpArrow => Cursors.UpArrow,
+            tkCursor.crsrWait => Cursors.WaitCursor,
+            _ => Cursors.Default
+        };
+
         public virtual bool SendMouseDown { get; set; }
         public virtual bool SendMouseUp { get; set; }
         public virtual bool SendMouseMove { get; set; }
@@ -159,7 +187,13 @@ namespace AxMapWinGIS
         private LayerEntry Layer(int layerHandle) => layers.TryGetValue(layerHandle, out var entry) ? entry : null;
 
         public virtual object get_GetObject(int layerHandle) => Layer(layerHandle)?.Object;
-        public virtual Shapefile get_Shapefile(int layerHandle) => Layer(layerHandle)?.Object as Shapefile;
+        /// <summary>The layer's shapefile; for an OGR layer its buffer.</summary>
+        public virtual Shapefile get_Shapefile(int layerHandle) => Layer(layerHandle)?.Object switch
+        {
+            Shapefile sf => sf,
+            OgrLayer ogr => ogr.GetBuffer(),
+            _ => null
+        };
         public virtual MapWinGIS.Image get_Image(int layerHandle) => Layer(layerHandle)?.Object as MapWinGIS.Image;
         public virtual OgrLayer get_OgrLayer(int layerHandle) => Layer(layerHandle)?.Object as OgrLayer;
         public virtual WmsLayer get_WmsLayer(int layerHandle) => Layer(layerHandle)?.Object as WmsLayer;

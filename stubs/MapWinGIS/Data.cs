@@ -1,7 +1,8 @@
 // Stand-in for the MapWinGIS engine (an ActiveX control no registry serves): projections, OGR and
-// WMS layers, images and raster bands, global settings, utilities, the shape editor and the map's
-// helper objects; projections transform points through ProjNet. They keep what the code puts in and give it back. With no GDAL/OGR here, opening
-// a raster or an OGR source does nothing and reports no error; nothing is drawn.
+// WMS layers, images and raster bands, global settings, utilities, the shape editor, undo list and
+// measuring of the map; projections transform points through ProjNet. They keep what the code puts
+// in and give it back. OGR layers read PostgreSQL queries and GeoPackage tables (Ogr.cs); with no
+// GDAL here, opening a raster does nothing and reports no error; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +20,7 @@ namespace MapWinGIS
         public string Name { get; private set; } = "";
         public string ProjectionName => Name;
         public bool IsEmpty => epsg == 0 && string.IsNullOrEmpty(wkt);
-        public bool ImportFromEPSG(int projCode) { epsg = projCode; wkt = ""; Name = "EPSG:" + projCode; return true; }
+        public bool ImportFromEPSG(int projCode) { epsg = projCode; wkt = EpsgWkt(projCode) ?? ""; Name = wkt.Length > 0 ? wkt.Split('"')[1] : "EPSG:" + projCode; return true; }
         public bool ImportFromWKT(string proj) { wkt = proj ?? ""; epsg = 0; Name = wkt.Split('"').ElementAtOrDefault(1) ?? ""; return true; }
         public bool ImportFromProj4(string proj) => ImportFromWKT(proj);
         public bool ImportFromAutoDetect(string proj) => ImportFromWKT(proj);
@@ -30,21 +31,48 @@ namespace MapWinGIS
         public GeoProjection Clone() { var p = new GeoProjectionClass(); p.epsg = epsg; p.wkt = wkt; p.Name = Name; p.Key = Key; return p; }
         public bool get_IsSame(GeoProjection proj) => proj != null && proj.epsg == epsg && proj.wkt == wkt;
 
-        // The coordinate system behind the projection, through ProjNet: from the WKT, or for an EPSG
-        // code from the systems ProjNet knows by itself (WGS 84, Web Mercator, UTM on WGS 84).
+        // The coordinate system behind the projection, through ProjNet, from its WKT.
         private CoordinateSystem ToCoordinateSystem()
         {
-            if (wkt.Length > 0)
+            if (wkt.Length == 0) return null;
+            try { return new CoordinateSystemFactory().CreateFromWkt(wkt); }
+            catch (Exception) { return null; }
+        }
+
+        // The WKT of a system the code names by its EPSG code: those ProjNet knows by itself (WGS 84,
+        // Web Mercator, UTM on WGS 84), SWEREF99 (4619) with SWEREF99 TM (3006) and its local zones
+        // (3007-3018), RT90 2.5 gon V (3021) and ETRS89 (4258) with its UTM zones (25828-25838);
+        // null for any other code.
+        private static string EpsgWkt(int code)
+        {
+            if (code == 4326) return GeographicCoordinateSystem.WGS84.WKT;
+            if (code == 3857 || code == 900913) return ProjectedCoordinateSystem.WebMercator.WKT;
+            if (code > 32600 && code <= 32660) return ProjectedCoordinateSystem.WGS84_UTM(code - 32600, true).WKT;
+            if (code > 32700 && code <= 32760) return ProjectedCoordinateSystem.WGS84_UTM(code - 32700, false).WKT;
+            const string grs80 = "SPHEROID[\"GRS 1980\",6378137,298.257222101]";
+            string sweref99 = Geographic("SWEREF99", 4619, grs80, "0,0,0,0,0,0,0");
+            string etrs89 = Geographic("ETRS89", 4258, grs80, "0,0,0,0,0,0,0");
+            if (code == 4619) return sweref99;
+            if (code == 4258) return etrs89;
+            if (code == 3006) return TransverseMercator("SWEREF99 TM", code, sweref99, 15, 0.9996, 500000);
+            if (code >= 3007 && code <= 3018)
             {
-                try { return new CoordinateSystemFactory().CreateFromWkt(wkt); }
-                catch (Exception) { return null; }
+                double meridian = new[] { 12, 13.5, 15, 16.5, 18, 14.25, 15.75, 17.25, 18.75, 20.25, 21.75, 23.25 }[code - 3007];
+                return TransverseMercator($"SWEREF99 {(int)meridian:00} {(int)(meridian % 1 * 60):00}", code, sweref99, meridian, 1, 150000);
             }
-            if (epsg == 4326) return GeographicCoordinateSystem.WGS84;
-            if (epsg == 3857 || epsg == 900913) return ProjectedCoordinateSystem.WebMercator;
-            if (epsg > 32600 && epsg <= 32660) return ProjectedCoordinateSystem.WGS84_UTM(epsg - 32600, true);
-            if (epsg > 32700 && epsg <= 32760) return ProjectedCoordinateSystem.WGS84_UTM(epsg - 32700, false);
+            if (code == 3021)
+                return TransverseMercator("RT90 2.5 gon V", code, Geographic("RT90", 4124, "SPHEROID[\"Bessel 1841\",6377397.155,299.1528128]",
+                    "414.1,41.3,603.1,-0.855,2.141,-7.023,0"), 15.808277777777775, 1, 1500000);
+            if (code >= 25828 && code <= 25838)
+                return TransverseMercator($"ETRS89 / UTM zone {code - 25800}N", code, etrs89, (code - 25800) * 6 - 183, 0.9996, 500000);
             return null;
         }
+
+        private static string Geographic(string name, int code, string spheroid, string toWgs84) =>
+            $"GEOGCS[\"{name}\",DATUM[\"{name}\",{spheroid},TOWGS84[{toWgs84}]],PRIMEM[\"Greenwich\",0],UNIT[\"degree\",0.0174532925199433],AUTHORITY[\"EPSG\",\"{code}\"]]";
+
+        private static string TransverseMercator(string name, int code, string geographic, double centralMeridian, double scale, double falseEasting) =>
+            FormattableString.Invariant($"PROJCS[\"{name}\",{geographic},PROJECTION[\"Transverse_Mercator\"],PARAMETER[\"latitude_of_origin\",0],PARAMETER[\"central_meridian\",{centralMeridian}],PARAMETER[\"scale_factor\",{scale}],PARAMETER[\"false_easting\",{falseEasting}],PARAMETER[\"false_northing\",0],UNIT[\"metre\",1],AUTHORITY[\"EPSG\",\"{code}\"]]");
 
         public bool IsGeographic => ToCoordinateSystem() is GeographicCoordinateSystem;
 
@@ -86,21 +114,22 @@ namespace MapWinGIS
     public class GeoProjection : IGeoProjection { }
     public class GeoProjectionClass : GeoProjection { }
 
-    public class IOgrDatasource
+    /// <summary>A data source as OGR opens it; here a GeoPackage, whose feature and attribute tables are its layers (Ogr.cs).</summary>
+    public partial class IOgrDatasource
     {
-        public string GdalLastErrorMsg => "";
-        public int LayerCount => 0;
-        public bool Open(string connectionString) => true;
-        public void Close() { }
-        public OgrLayer GetLayer(int index, bool forUpdate = false) => null;
-        public OgrLayer GetLayer2(int index, bool forUpdate, bool newConnection) => null;
-        public OgrLayer GetLayerByName(string layerName, bool forUpdate = false) => null;
-        public string GetLayerName(int layerIndex) => "";
+        public string GdalLastErrorMsg { get; private set; } = "";
+        public int LayerCount => layerNames.Count;
+        public bool Open(string connectionString) => OpenGeoPackage(connectionString);
+        public void Close() { path = null; layerNames.Clear(); }
+        public OgrLayer GetLayer(int index, bool forUpdate = false) => GetLayerByName(GetLayerName(index), forUpdate);
+        public OgrLayer GetLayer2(int index, bool forUpdate, bool newConnection) => GetLayer(index, forUpdate);
+        public OgrLayer GetLayerByName(string layerName, bool forUpdate = false) => OpenLayer(layerName);
+        public string GetLayerName(int layerIndex) => layerIndex >= 0 && layerIndex < layerNames.Count ? layerNames[layerIndex] : "";
     }
     public class OgrDatasource : IOgrDatasource { }
     public class OgrDatasourceClass : OgrDatasource { }
 
-    public class IOgrLayer
+    public partial class IOgrLayer
     {
         private Shapefile buffer = new ShapefileClass();
         public string Key { get; set; } = "";
@@ -114,11 +143,11 @@ namespace MapWinGIS
         public GeoProjection GeoProjection { get; set; } = new GeoProjectionClass();
         public Shapefile GetBuffer() => buffer;
         public bool get_Extents(out Extents layerExtents, bool forceLoading = false) { layerExtents = buffer.Extents; return true; }
-        public bool ReloadFromSource() => true;
+        public bool ReloadFromSource() => Load(source);
         private string connectionString = "";
-        public string GdalLastErrorMsg => "";
-        /// <summary>No database is opened here: the layer keeps the connection and takes the query as its name; its buffer stays empty.</summary>
-        public bool OpenFromQuery(string connectionString, string sql) { this.connectionString = connectionString ?? ""; Name = sql ?? ""; return true; }
+        public string GdalLastErrorMsg { get; private set; } = "";
+        /// <summary>Runs the query on the PostgreSQL database of the connection and keeps its rows as shapes and table rows (Ogr.cs); the query is the layer's name.</summary>
+        public bool OpenFromQuery(string connectionString, string sql) { this.connectionString = connectionString ?? ""; Name = sql ?? ""; return Load(() => ReadQuery(this.connectionString, Name)); }
         public string GetConnectionString() => connectionString;
         public string GetSourceQuery() => Name;
         public void Close() => buffer = new ShapefileClass();
@@ -338,7 +367,10 @@ namespace MapWinGIS
         public bool TestBingApiKey(string key) => false;
     }
 
-    /// <summary>The editor keeps the shape being edited; no vertex is digitized on a screen.</summary>
+    /// <summary>
+    /// The editor keeps the shape being edited, or the new shape whose vertices the map digitizes;
+    /// saving puts it into its layer and records the change in the map's undo list.
+    /// </summary>
     public class IShapeEditor
     {
         public bool AllowSaveInvalidGeometry { get; set; }
@@ -358,6 +390,7 @@ namespace MapWinGIS
         public double SnapTolerance { get; set; }
         internal Func<int, Shapefile> Shapefiles;
         internal Action<tkUndoOperation, int, int> AfterEdit;
+        internal UndoList UndoList;
 
         public bool StartEdit(int layerHandle, int shapeIndex)
         {
@@ -369,40 +402,116 @@ namespace MapWinGIS
             return true;
         }
 
+        /// <summary>Adds a digitized vertex; the first one starts a new shape of the type for the layer.</summary>
+        internal void AddVertex(int layerHandle, ShpfileType shapeType, double x, double y)
+        {
+            if (RawData == null)
+            {
+                LayerHandle = layerHandle; ShapeIndex = -1;
+                RawData = new ShapeClass();
+                RawData.Create(shapeType);
+                EditorState = tkEditorState.esDigitize;
+            }
+            RawData.AddPoint(x, y);
+            HasChanges = true;
+        }
+
+        /// <summary>Puts the edited shape back into its layer, or adds the new one, and records it in the undo list.</summary>
         public bool SaveChanges()
         {
             var sf = Shapefiles?.Invoke(LayerHandle);
             if (sf == null || RawData == null) return false;
-            bool ok = sf.EditUpdateShape(ShapeIndex, RawData);
             int layerHandle = LayerHandle, shapeIndex = ShapeIndex;
+            var operation = shapeIndex < 0 ? tkUndoOperation.uoAddShape : tkUndoOperation.uoEditShape;
+            bool ok;
+            if (shapeIndex < 0)
+            {
+                shapeIndex = sf.EditAddShape(RawData);
+                ok = shapeIndex >= 0 && (UndoList?.Add(operation, layerHandle, shapeIndex) ?? true);
+            }
+            else
+            {
+                UndoList?.Add(operation, layerHandle, shapeIndex);
+                ok = sf.EditUpdateShape(shapeIndex, RawData);
+            }
             Clear();
-            if (ok) AfterEdit?.Invoke(tkUndoOperation.uoEditShape, layerHandle, shapeIndex);
+            if (ok) AfterEdit?.Invoke(operation, layerHandle, shapeIndex);
             return ok;
         }
 
         public void Clear() { RawData = null; LayerHandle = ShapeIndex = -1; EditorState = tkEditorState.esNone; HasChanges = false; }
-        public bool UndoPoint() => false;
+
+        /// <summary>Removes the last digitized vertex of a new shape.</summary>
+        public bool UndoPoint() => IsDigitizing && RawData?.NumPoints > 0 && RawData.DeletePoint(RawData.NumPoints - 1);
     }
     public class ShapeEditor : IShapeEditor { }
 
+    /// <summary>
+    /// The map's undo list: an edited or removed shape is kept as it was when the operation is
+    /// added (before the change), an added shape by its index (after adding it). Undo puts the
+    /// kept state back and keeps the one it replaces for Redo.
+    /// </summary>
     public class UndoList
     {
-        private readonly List<(tkUndoOperation op, int layer, int shape)> undo = new List<(tkUndoOperation, int, int)>();
+        private sealed class Entry
+        {
+            public tkUndoOperation Operation;
+            public int LayerHandle, ShapeIndex;
+            public Shape Shape;
+            public object[] Values;
+        }
+
+        private readonly List<Entry> undo = new List<Entry>();
         private int position;
         internal Action Changed;
+        internal Func<int, Shapefile> Shapefiles;
         public int UndoCount => position;
         public int RedoCount => undo.Count - position;
+
         public bool Add(tkUndoOperation operation, int layerHandle, int shapeIndex)
         {
+            var sf = Shapefiles?.Invoke(layerHandle);
+            var shape = sf?.get_Shape(shapeIndex);
+            if (shape == null) return false;
             undo.RemoveRange(position, undo.Count - position);
-            undo.Add((operation, layerHandle, shapeIndex));
+            undo.Add(new Entry { Operation = operation, LayerHandle = layerHandle, ShapeIndex = shapeIndex, Shape = shape.Clone(), Values = Values(sf, shapeIndex) });
             position++;
             Changed?.Invoke();
             return true;
         }
-        public bool Undo(bool zoomToShape = true) { if (position == 0) return false; position--; Changed?.Invoke(); return true; }
-        public bool Redo(bool zoomToShape = true) { if (position == undo.Count) return false; position++; Changed?.Invoke(); return true; }
+
+        public bool Undo(bool zoomToShape = true) { if (position == 0) return false; Apply(undo[--position], true); Changed?.Invoke(); return true; }
+        public bool Redo(bool zoomToShape = true) { if (position == undo.Count) return false; Apply(undo[position++], false); Changed?.Invoke(); return true; }
         public void Clear() { undo.Clear(); position = 0; Changed?.Invoke(); }
+
+        private static object[] Values(Shapefile sf, int shapeIndex) => Enumerable.Range(0, sf.NumFields).Select(f => sf.get_CellValue(f, shapeIndex)).ToArray();
+
+        // Undoing an add removes the shape and redoing puts it back; a removal the other way
+        // round; any other operation swaps the kept shape with the one in the shapefile.
+        private void Apply(Entry entry, bool undoing)
+        {
+            var sf = Shapefiles?.Invoke(entry.LayerHandle);
+            if (sf == null) return;
+            if (entry.Operation is tkUndoOperation.uoAddShape or tkUndoOperation.uoRemoveShape)
+            {
+                if ((entry.Operation == tkUndoOperation.uoAddShape) == undoing)
+                {
+                    entry.Shape = sf.get_Shape(entry.ShapeIndex).Clone();
+                    entry.Values = Values(sf, entry.ShapeIndex);
+                    sf.EditDeleteShape(entry.ShapeIndex);
+                }
+                else
+                {
+                    int index = entry.ShapeIndex;
+                    sf.EditInsertShape(entry.Shape.Clone(), ref index);
+                    for (int f = 0; f < entry.Values.Length; f++) sf.EditCellValue(f, index, entry.Values[f]);
+                }
+                return;
+            }
+            var current = sf.get_Shape(entry.ShapeIndex);
+            sf.EditUpdateShape(entry.ShapeIndex, entry.Shape);
+            entry.Shape = current;
+        }
     }
 
     public class Identifier
@@ -412,8 +521,10 @@ namespace MapWinGIS
         public uint OutlineColor { get; set; }
     }
 
+    /// <summary>The points measured on the map, with the length along them and the area they enclose, in map units.</summary>
     public class Measuring
     {
+        private readonly List<(double x, double y)> points = new List<(double, double)>();
         public tkAngleFormat AngleFormat { get; set; }
         public int AnglePrecision { get; set; }
         public int AreaPrecision { get; set; }
@@ -427,9 +538,20 @@ namespace MapWinGIS
         public bool ShowTotalLength { get; set; }
         public tkUndoShortcut UndoButton { get; set; }
         public short FillTransparency { get; set; }
-        public double Length => 0;
-        public double Area => 0;
-        public bool IsStopped => true;
-        public void Clear() { }
+        public int PointCount => points.Count;
+        public double Length => Enumerable.Range(1, Math.Max(points.Count - 1, 0)).Sum(i => Math.Sqrt(Math.Pow(points[i].x - points[i - 1].x, 2) + Math.Pow(points[i].y - points[i - 1].y, 2)));
+        public double Area => points.Count < 3 ? 0 : Math.Abs(Enumerable.Range(0, points.Count).Sum(i => points[i].x * points[(i + 1) % points.Count].y - points[(i + 1) % points.Count].x * points[i].y)) / 2;
+        public bool IsStopped { get; private set; } = true;
+
+        /// <summary>Adds a measured point; after a finished measuring a new one starts.</summary>
+        public bool AddPoint(double xProj, double yProj)
+        {
+            if (IsStopped) { points.Clear(); IsStopped = false; }
+            points.Add((xProj, yProj));
+            return true;
+        }
+
+        public void FinishMeasuring() => IsStopped = true;
+        public void Clear() { points.Clear(); IsStopped = true; }
     }
 }

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using NetTopologySuite.Features;
 using NetTopologySuite.IO.Esri;
+using NetTopologySuite.IO.Esri.Shapefiles.Writers;
 
 namespace MapWinGIS
 {
@@ -105,20 +106,26 @@ namespace MapWinGIS
                     shp.FromNts(feature.Geometry);
                     AddShape(shp);
                 }
-                ShapefileType = Shapes.FirstOrDefault()?.ShapeType ?? ShpfileType.SHP_NULLSHAPE;
+                ShapefileType = Shapes.FirstOrDefault()?.ShapeType ?? (ShpfileType)NetTopologySuite.IO.Esri.Shapefile.GetShapeType(ShapefileName);
                 SourceType = tkShapefileSourceType.sstDiskBased;
                 return true;
             }
             catch (Exception) { LastErrorCode = 1; return false; }
         }
 
-        /// <summary>Writes the shapes and their table through NetTopologySuite.IO.Esri.Shapefile.</summary>
+        /// <summary>
+        /// Writes the shapes and their table through NetTopologySuite.IO.Esri.Shapefile; with no
+        /// shapes, the header of the shapefile's type and its table's fields.
+        /// </summary>
         public bool SaveAs(string ShapefileName, ICallback cBack = null)
         {
             try
             {
                 var features = Shapes.Select((s, i) => (IFeature)new Feature(s.ToNts(), new AttributesTable(Table.RowValues(i))));
-                NetTopologySuite.IO.Esri.Shapefile.WriteAllFeatures(features, ShapefileName);
+                if (Shapes.Count > 0)
+                    NetTopologySuite.IO.Esri.Shapefile.WriteAllFeatures(features, ShapefileName);
+                else
+                    NetTopologySuite.IO.Esri.Shapefile.OpenWrite(ShapefileName, new ShapefileWriterOptions((ShapeType)ShapefileType, Table.ToDbfFields().ToArray())).Dispose();
                 Filename = ShapefileName;
                 return true;
             }
@@ -255,17 +262,33 @@ namespace MapWinGIS
         /// <summary>Nothing is drawn, so there is no drawing order to refresh.</summary>
         public void UpdateSortField() { }
 
-        /// <summary>No reprojection engine here: gives a copy with the target projection.</summary>
+        /// <summary>
+        /// A copy with every point transformed from this shapefile's projection to the new one
+        /// (through GeoProjection.Transform); reprojectedCount counts the shapes whose points all
+        /// transformed. Null when there is no transformation between the two.
+        /// </summary>
         public Shapefile Reproject(GeoProjection newProjection, ref int reprojectedCount)
         {
+            reprojectedCount = 0;
+            var transform = GeoProjection.Clone();
+            if (!transform.StartTransform(newProjection)) return null;
             var copy = Clone();
             for (int i = 0; i < Shapes.Count; i++)
             {
-                copy.AddShape(Shapes[i].Clone());
+                var shape = Shapes[i].Clone();
+                bool transformed = true;
+                foreach (var p in shape.Points)
+                {
+                    double x = p.x, y = p.y;
+                    transformed &= transform.Transform(ref x, ref y);
+                    p.x = x; p.y = y;
+                }
+                if (transformed) reprojectedCount++;
+                copy.AddShape(shape);
                 for (int f = 0; f < NumFields; f++) copy.EditCellValue(f, i, get_CellValue(f, i));
             }
+            transform.StopTransform();
             copy.GeoProjection = newProjection;
-            reprojectedCount = copy.NumShapes;
             return copy;
         }
 

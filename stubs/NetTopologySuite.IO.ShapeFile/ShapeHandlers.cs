@@ -48,7 +48,10 @@ namespace NetTopologySuite.IO
             using (writer) writer.Write(geometry);
         }
 
-        /// <summary>Reads a record body through a one-record .shp built around it.</summary>
+        /// <summary>
+        /// Reads a record body through a one-record .shp built around it; a polygon record with
+        /// one shell is a Polygon (the reader gives every polygon record as a MultiPolygon).
+        /// </summary>
         public static Geometry Read(byte[] body, GeometryFactory factory)
         {
             var type = (ShapeType)BitConverter.ToInt32(body, 0);
@@ -66,7 +69,8 @@ namespace NetTopologySuite.IO
             w.Write(body);
             ms.Position = 0;
             using var reader = Shp.OpenRead(ms, new ShapefileReaderOptions { Factory = factory });
-            return reader.Read() ? reader.Geometry : null;
+            if (!reader.Read()) return null;
+            return reader.Geometry is MultiPolygon { NumGeometries: 1 } polygons ? polygons.GetGeometryN(0) : reader.Geometry;
         }
 
         /// <summary>Reads the rest of a record whose type word has been read already.</summary>

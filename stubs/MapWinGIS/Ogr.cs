@@ -1,0 +1,181 @@
+// Stand-in for the MapWinGIS engine's OGR layers and data sources (GDAL/OGR, which no registry
+// serves): a layer reads the rows of a PostgreSQL query (Npgsql with NetTopologySuite) or of a
+// GeoPackage table (System.Data.SQLite) into its buffer, the geometry column as shapes and the
+// other columns as the table's fields. Nothing is written back to the source; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Data.SQLite;
+using System.Globalization;
+using System.Linq;
+using NetTopologySuite.IO;
+using Npgsql;
+using Geometry = NetTopologySuite.Geometries.Geometry;
+
+namespace MapWinGIS
+{
+    public partial class IOgrDatasource
+    {
+        private string path;
+        private readonly List<string> layerNames = new List<string>();
+
+        internal static SQLiteConnection ConnectGeoPackage(string path) =>
+            new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = path, ReadOnly = true, FailIfMissing = true }.ConnectionString).OpenAndReturn();
+
+        /// <summary>Lists the feature and attribute tables of the GeoPackage; false when it is none.</summary>
+        private bool OpenGeoPackage(string path)
+        {
+            Close();
+            try
+            {
+                using var connection = ConnectGeoPackage(path);
+                using var command = new SQLiteCommand("SELECT table_name FROM gpkg_contents WHERE data_type IN ('features', 'attributes') ORDER BY rowid", connection);
+                using var reader = command.ExecuteReader();
+                while (reader.Read()) layerNames.Add(reader.GetString(0));
+                this.path = path;
+                GdalLastErrorMsg = "";
+                return true;
+            }
+            catch (Exception ex) { GdalLastErrorMsg = ex.Message; return false; }
+        }
+
+        private OgrLayer OpenLayer(string layerName)
+        {
+            var name = layerNames.FirstOrDefault(n => string.Equals(n, layerName, StringComparison.OrdinalIgnoreCase));
+            if (name == null) return null;
+            var layer = new OgrLayerClass { Name = name };
+            if (layer.OpenGeoPackageTable(path, name)) return layer;
+            GdalLastErrorMsg = layer.GdalLastErrorMsg;
+            return null;
+        }
+    }
+
+    public partial class IOgrLayer
+    {
+        private Func<Shapefile> source;
+
+        private bool Load(Func<Shapefile> read)
+        {
+            if (read == null) return false;
+            source = read;
+            try { buffer = read(); }
+            catch (Exception ex) { GdalLastErrorMsg = ex.Message; return false; }
+            ActiveShapeType = buffer.ShapefileType;
+            GeoProjection = buffer.GeoProjection;
+            GdalLastErrorMsg = "";
+            return true;
+        }
+
+        internal bool OpenGeoPackageTable(string path, string table)
+        {
+            connectionString = path ?? "";
+            return Load(() => ReadGeoPackageTable(path, table));
+        }
+
+        // GDAL's "PG:host=h port=5432 dbname=d user=u password=p" as Npgsql takes it.
+        private static string ToNpgsql(string connectionString)
+        {
+            var names = new Dictionary<string, string> { ["dbname"] = "Database", ["user"] = "Username" };
+            var builder = new NpgsqlConnectionStringBuilder();
+            var text = connectionString.StartsWith("PG:", StringComparison.OrdinalIgnoreCase) ? connectionString.Substring(3) : connectionString;
+            foreach (var pair in text.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('=', 2)))
+                builder[names.GetValueOrDefault(pair[0], pair[0])] = pair.Length > 1 ? pair[1] : "";
+            return builder.ConnectionString;
+        }
+
+        private static Shapefile ReadQuery(string connectionString, string sql)
+        {
+            var dataSourceBuilder = new NpgsqlDataSourceBuilder(ToNpgsql(connectionString));
+            dataSourceBuilder.UseNetTopologySuite();
+            using var dataSource = dataSourceBuilder.Build();
+            using var connection = dataSource.OpenConnection();
+            using var command = new NpgsqlCommand(sql, connection);
+            using var reader = command.ExecuteReader();
+            int geometryColumn = Enumerable.Range(0, reader.FieldCount).FirstOrDefault(c => typeof(Geometry).IsAssignableFrom(reader.GetFieldType(c)), -1);
+            var sf = ReadRows(reader, geometryColumn, value => (Geometry)value, _ => true, out int srid);
+            if (srid > 0) sf.GeoProjection.ImportFromEPSG(srid);
+            return sf;
+        }
+
+        private static Shapefile ReadGeoPackageTable(string path, string table)
+        {
+            using var connection = IOgrDatasource.ConnectGeoPackage(path);
+            string geometryColumn = null;
+            int srsId = 0;
+            using (var command = new SQLiteCommand("SELECT column_name, srs_id FROM gpkg_geometry_columns WHERE table_name = @table", connection))
+            {
+                command.Parameters.AddWithValue("@table", table);
+                using var columns = command.ExecuteReader();
+                if (columns.Read()) { geometryColumn = columns.GetString(0); srsId = Convert.ToInt32(columns.GetValue(1)); }
+            }
+            var quoted = "\"" + table.Replace("\"", "\"\"") + "\"";
+            var keys = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            using (var command = new SQLiteCommand($"PRAGMA table_info({quoted})", connection))
+            using (var info = command.ExecuteReader())
+                while (info.Read())
+                    if (Convert.ToInt32(info["pk"]) > 0) keys.Add((string)info["name"]);
+            using var select = new SQLiteCommand($"SELECT * FROM {quoted}", connection);
+            using var reader = select.ExecuteReader();
+            var geoReader = new GeoPackageGeoReader();
+            var sf = ReadRows(reader, geometryColumn == null ? -1 : reader.GetOrdinal(geometryColumn), value => geoReader.Read((byte[])value),
+                c => !keys.Contains(reader.GetName(c)), out _);
+            if (srsId > 0) sf.GeoProjection.ImportFromEPSG(srsId);
+            return sf;
+        }
+
+        // The rows of the reader as a shapefile: the geometry column (turned into geometries by
+        // toGeometry) as shapes, the other columns it takes as fields; srid is the first geometry's.
+        private static Shapefile ReadRows(DbDataReader reader, int geometryColumn, Func<object, Geometry> toGeometry, Func<int, bool> isField, out int srid)
+        {
+            var columns = Enumerable.Range(0, reader.FieldCount).Where(c => c != geometryColumn && isField(c)).ToList();
+            var types = columns.Select(c => ToFieldType(reader.GetFieldType(c))).ToList();
+            var rows = new List<(Shape shape, object[] values)>();
+            srid = 0;
+            while (reader.Read())
+            {
+                var shape = new ShapeClass();
+                shape.Create(ShpfileType.SHP_NULLSHAPE);
+                if (geometryColumn >= 0 && !reader.IsDBNull(geometryColumn))
+                {
+                    var geometry = toGeometry(reader.GetValue(geometryColumn));
+                    if (srid == 0) srid = geometry.SRID;
+                    shape.FromNts(geometry);
+                }
+                rows.Add((shape, columns.Select((c, i) => reader.IsDBNull(c) ? null : ToFieldValue(reader.GetValue(c), types[i])).ToArray()));
+            }
+            var sf = new ShapefileClass();
+            sf.CreateNew("", rows.Select(r => r.shape.ShapeType).FirstOrDefault(t => t != ShpfileType.SHP_NULLSHAPE));
+            for (int i = 0; i < columns.Count; i++)
+                sf.EditAddField(reader.GetName(columns[i]), types[i], types[i] == FieldType.DOUBLE_FIELD ? 15 : 0, types[i] switch
+                {
+                    FieldType.STRING_FIELD => 254,
+                    FieldType.DOUBLE_FIELD => 24,
+                    _ => 10
+                });
+            foreach (var (shape, values) in rows)
+            {
+                int index = sf.EditAddShape(shape);
+                for (int f = 0; f < values.Length; f++) sf.EditCellValue(f, index, values[f]);
+            }
+            sf.StopEditingShapes();
+            return sf;
+        }
+
+        private static FieldType ToFieldType(Type type) => Type.GetTypeCode(type) switch
+        {
+            TypeCode.Byte or TypeCode.SByte or TypeCode.Int16 or TypeCode.UInt16 or TypeCode.Int32 or TypeCode.UInt32 or TypeCode.Int64 or TypeCode.UInt64 => FieldType.INTEGER_FIELD,
+            TypeCode.Single or TypeCode.Double or TypeCode.Decimal => FieldType.DOUBLE_FIELD,
+            TypeCode.Boolean => FieldType.BOOLEAN_FIELD,
+            TypeCode.DateTime => FieldType.DATE_FIELD,
+            _ => FieldType.STRING_FIELD
+        };
+
+        private static object ToFieldValue(object value, FieldType type) => type switch
+        {
+            FieldType.INTEGER_FIELD => Convert.ToInt64(value) is var n && n >= int.MinValue && n <= int.MaxValue ? (object)(int)n : Convert.ToDouble(value),
+            FieldType.DOUBLE_FIELD => Convert.ToDouble(value),
+            FieldType.STRING_FIELD => value as string ?? Convert.ToString(value, CultureInfo.InvariantCulture),
+            _ => value
+        };
+    }
+}
