@@ -147,7 +147,7 @@ namespace MapWinGIS
         private string connectionString = "";
         public string GdalLastErrorMsg { get; private set; } = "";
         /// <summary>Runs the query on the PostgreSQL database of the connection and keeps its rows as shapes and table rows (Ogr.cs); the query is the layer's name.</summary>
-        public bool OpenFromQuery(string connectionString, string sql) { this.connectionString = connectionString ?? ""; Name = sql ?? ""; return Load(() => ReadQuery(this.connectionString, Name)); }
+        public bool OpenFromQuery(string connectionString, string sql) { this.connectionString = connectionString ?? ""; Name = sql ?? ""; return Load(() => ReadQuery(connectionString ?? "", sql ?? "")); }
         public string GetConnectionString() => connectionString;
         public string GetSourceQuery() => Name;
         public void Close() => buffer = new ShapefileClass();
@@ -427,7 +427,8 @@ namespace MapWinGIS
             if (shapeIndex < 0)
             {
                 shapeIndex = sf.EditAddShape(RawData);
-                ok = shapeIndex >= 0 && (UndoList?.Add(operation, layerHandle, shapeIndex) ?? true);
+                ok = shapeIndex >= 0;
+                if (ok) UndoList?.Add(operation, layerHandle, shapeIndex);
             }
             else
             {
