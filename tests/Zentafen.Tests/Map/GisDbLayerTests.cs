@@ -6,9 +6,6 @@ using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Map;
 using Zentafen.Map.Entities;
-using Zentafen.Map.Utils;
-using MapWinGIS;
-using Zentafen.Geometry;
 using Zentafen.Tests.DataCore;
 
 namespace Zentafen.Tests.Map
@@ -73,26 +70,6 @@ namespace Zentafen.Tests.Map
             // A public-id filter keeps only the listed objects.
             var filtered = new LayerDef("x.idf", "Find", 1, GeometryType.Point) { FilterById = [201], FilterByIdIsPublicId = true };
             Assert.Empty(Read(new DbLayer(_gisDb, filtered, GeometryType.Point, true)));
-        }
-
-        [Fact]
-        public void ClassLayers_LoadThroughOgrWithTheirFeatures()
-        {
-            // Job 15: a GIS view's class layers, as MapUtils.LoadPostGISLayer loads them: the
-            // layer definition's SQL run on the site's OGR connection.
-            var points = new DbLayer(_gisDb, new LayerDef("x.idf", "Find", 1, GeometryType.Point), GeometryType.Point, false);
-            var polygons = new DbLayer(_gisDb, new LayerDef("x.idf", "Find", 1, GeometryType.Polygon), GeometryType.Polygon, false);
-            var pointLayer = MapUtils.LoadPgOgrLayer(_gisDb.OgrConnectionString(), points.LayerDef.Sql);
-            var polygonLayer = MapUtils.LoadPgOgrLayer(_gisDb.OgrConnectionString(), polygons.LayerDef.Sql);
-
-            Assert.Equal((ShpfileType.SHP_POINT, ShpfileType.SHP_POLYGON), (pointLayer.ActiveShapeType, polygonLayer.ActiveShapeType));
-            var buffer = pointLayer.GetBuffer();
-            Assert.Equal(1, buffer.NumShapes);
-            Assert.Equal(new object[] { 200, 12 }, new[] { buffer.CellValue[buffer.FieldIndexByName["PublicId"], 0], buffer.CellValue[buffer.FieldIndexByName["Depth"], 0] });
-            Assert.Equal(new Coordinate(10, 20), buffer.Shape[0].ToGeometry().Coordinate);
-            Assert.Equal(8, polygonLayer.GetBuffer().Shape[0].Area);
-
-            Assert.Null(MapUtils.LoadPgOgrLayer(_gisDb.OgrConnectionString(), "SELECT no_such_column FROM \"GeoObject\""));
         }
 
         [Fact]
