@@ -56,14 +56,15 @@ public class UniqueValueSymbolViewModel : SymbolBaseViewModel
     }
 
     /// <summary>
-    /// This overload starts with no symbol and never sets the double click command, so it stays
-    /// null.
+    /// This overload starts with no symbol.
     /// </summary>
     public UniqueValueSymbolViewModel(IDbFacade dbFacade, ILayerDataSource layerDataSource)
         : base()
     {
         _dbFacade = dbFacade;
         SetLayerSource(layerDataSource);
+
+        ValueSymbolItemDoubleClickCommand = new RelayCommand(ValueSymbolItemDoubleClickAction);
 
         CreateSymbolsCommand = new RelayCommand(
             CreateSymbolsAction,
