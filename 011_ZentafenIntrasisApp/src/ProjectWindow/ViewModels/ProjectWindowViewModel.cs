@@ -570,7 +570,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     items.Add(new MenuItemCommand(
                         Strings.Properties,
                         ImageCacheMgr.GetImage("Properties"),
-                        new RelayCommand(OpenDatabaseProperties))
+                        OpenDbPropertiesCommand)
                     );
                     break;
 
