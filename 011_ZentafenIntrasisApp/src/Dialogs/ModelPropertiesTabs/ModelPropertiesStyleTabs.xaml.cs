@@ -6,7 +6,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ModelPropertiesTabs
     {
         public ModelPropertiesStyleTabs()
         {
-            // Loads this control's markup, which declares no children, so the control stays empty.
+            // Loads the markup-defined layout.
             InitializeComponent();
         }
     }
