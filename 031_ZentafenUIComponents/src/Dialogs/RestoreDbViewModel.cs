@@ -375,6 +375,7 @@ namespace Zentafen.UIComponents.Dialogs
                     idfFile.Password = ZentafenDatabaseUser.Password;
 
                     idfFile.Server = server == "localhost" ? Functions.GetLocalComputerName() : server;
+                    idfFile.Port = Convert.ToInt32(port);
                     step = new RestoreStep(RestoreSteps.SaveIdfFile, targetDir.FullName);
                     idfFile.Save(targetDir.FullName);
                     restoreSteps.Add(step);

@@ -89,6 +89,9 @@ namespace Zentafen.Tests.UIComponents
             foreach (var folder in new DirectoryInfo(sitePath).GetDirectories().Select(d => new FolderViewModel(d, null)).Where(f => f.Name != "System" && f.IsSelected))
                 zip.AddFolderAndContent(Path.Combine(sitePath, folder.Name), folder.Name);
             zip.AddFolderAndContent(Path.Combine(sitePath, "System/Backup"), "System/Backup");
+            // A backup made on a server at another port: the restored site's .idf takes the port restored to.
+            idf.Port = server.Port + 1;
+            idf.Save(sitePath);
             zip.Add(sitePath + idf.Database + ".idf");
             zip.SetComment("Zentafen " + idf.Version.Major + "." + idf.Version.Minor + "." + idf.Version.Revision + "\r\nServer: localhost\r\nDatabase: " + idf.Database + "\r\n");
             zip.CommitUpdate();
@@ -110,6 +113,7 @@ namespace Zentafen.Tests.UIComponents
                 restored.Username = "zentafen";
                 restored.Password = ZentafenDatabaseUser.Password;
                 restored.Server = Functions.GetLocalComputerName();
+                restored.Port = server.Port;
                 restored.Save(targetDir.FullName);
                 foreach (var entry in backup.Entries().Where(e => e != idfEntry).ToList())
                     entry.Extract(Functions.CleanFileName(entry.Name, '/'), backup, targetDir.FullName);
