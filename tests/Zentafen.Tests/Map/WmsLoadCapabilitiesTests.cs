@@ -34,7 +34,7 @@ namespace Zentafen.Tests.Map
 
             var url = prefix + "wms";
             var caps = MapUtils.LoadWmsCapabilities(ref url, "anna", "secret");
-            server.Wait();
+            Assert.True(server.Wait(TimeSpan.FromSeconds(60)));
 
             Assert.Equal("?REQUEST=GetCapabilities&SERVICE=WMS", query);
             Assert.Equal("anna", user);
