@@ -45,13 +45,16 @@ namespace Zentafen.IntrasisApp
         private static string Arg(StartupEventArgs e, int index) => e.Args.Length > index ? e.Args[index] : null;
 
         /// <summary>
-        /// Sets up the browser of the 3D scenes once, on the UI thread, before the first one is made.
+        /// Sets up the browser of the 3D scenes once, on the UI thread, before the first one is made;
+        /// the "elements" scheme serves the scenes' pages and data.
         /// </summary>
         public static void Initialize3D(Dispatcher dispatcher)
         {
             if (!Cef.IsInitialized)
             {
-                dispatcher.Invoke(() => Cef.Initialize(new CefSettings()));
+                var settings = new CefSettings();
+                settings.RegisterScheme(new CefCustomScheme { SchemeName = Engine3D.ElementsSchemeHandlerFactory.SchemeName, SchemeHandlerFactory = new Engine3D.ElementsSchemeHandlerFactory() });
+                dispatcher.Invoke(() => Cef.Initialize(settings));
             }
         }
     }

@@ -305,6 +305,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         private void InitializeProperties()
         {
             this.Layers = new ObservableCollection<LayerContainer>();
+            this.AvailableLayers = new ObservableCollection<LayerContainer>();
             // These defaults hold until the properties dialog or a saved layout changes them.
             this.Title = "Teckenförklaring";
             this.MarginTitle = new Thickness(0, 0, 0, 2);

@@ -64,6 +64,10 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             MapToolsContainer = new MapToolsContainer(browseObjectCommand, this);
             LayoutToolbarViewModel = new LayoutToolbarViewModel(this);
             DrawShapeViewModel = new DrawShapeViewModel(this);
+            // The drawing tools only record themselves for a layout: the page shows its drawing
+            // surface while one of them is chosen.
+            MapToolsContainer.MapToolChanged += (_, tool) =>
+                DrawShapeViewModel.DrawShapeIsVisible = tool is >= Zentafen.Map.Commands.MapTool.NewMarker and <= Zentafen.Map.Commands.MapTool.NewText;
             RotateElementTool = new RotateElementTool(this);
             LayoutElements = new ObservableCollection<BaseLayoutElementModel>();
             LayoutElements.CollectionChanged += (_, _) => SetLayoutDirty();
@@ -77,6 +81,33 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     MousePosition = new Point((position.X - CanvasPosXCurrent) / Scale, (position.Y - CanvasPosYCurrent) / Scale);
                 }
             });
+
+            // The page's context menu inserts its elements where it was opened; the scale bar and
+            // the scale text follow the map frame's scale.
+            InsertLegendCommand = new RelayCommand(_ =>
+            {
+                var legend = new LayoutLegendViewModel(this, LayoutToolbarViewModel);
+                legend.LoadAllLayers();
+                Insert(legend);
+            });
+            InsertNorthArrowCommand = new RelayCommand(_ =>
+            {
+                var northArrow = new NorthArrowViewModel(this, LayoutToolbarViewModel);
+                Insert(northArrow, northArrow.OutlineWidth, northArrow.OutlineHeight);
+            });
+            InsertScaleBarCommand = new RelayCommand(_ =>
+            {
+                var scalebar = new ScalebarViewModel(this, LayoutToolbarViewModel);
+                scalebar.RefreshScaleBar(0, 0);
+                Insert(scalebar, scalebar.ImageWidth, scalebar.ImageHeight);
+            }, _ => LayoutMapControlViewModel != null);
+            InsertScaleTextCommand = new RelayCommand(_ =>
+            {
+                var scale = new LayoutScaleViewModel(this, LayoutToolbarViewModel);
+                scale.SetScale();
+                Insert(scale);
+            }, _ => LayoutMapControlViewModel != null);
+            InsertTextElementCommand = new RelayCommand(_ => DrawShapeViewModel.AddText(ContextMenuPosition));
         }
 
         #region Content
@@ -104,6 +135,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         public PrintTicket CurrentPrintTicket { get; set; }
         public NetTopologySuite.Geometries.Envelope PrintableBounds { get; set; }
         public Point ContextMenuPosition { get; set; }
+        public ICommand InsertLegendCommand { get; }
+        public ICommand InsertNorthArrowCommand { get; }
+        public ICommand InsertScaleBarCommand { get; }
+        public ICommand InsertScaleTextCommand { get; }
+        public ICommand InsertTextElementCommand { get; }
         public bool ContextMenuWasOpen { get; set; }
         public bool MouseRightButtonIsDown { get; set; }
         public Point MousePosition { get; private set; }
@@ -262,6 +298,20 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             {
                 LayoutElements.Add(element);
             }
+        }
+
+        /// <summary>
+        /// Places a new element where the context menu was opened; one given no size takes the
+        /// size its view measures.
+        /// </summary>
+        private void Insert(ResizeChildControlsViewModel element, double width = 0, double height = 0)
+        {
+            element.Location.Value = ContextMenuPosition;
+            if (width > 0)
+            {
+                element.Initialize(width, height);
+            }
+            LayoutElements.Add(element);
         }
 
         /// <summary>Fills the legends with the layers of the GIS view.</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
@@ -151,12 +152,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
 
         private void AddText(SvgGroupElement svgGroup, ScalebarViewModel vm, DrawingGroup dg)
         {
-            string str = "";
-            // Only the last glyph run's characters survive; earlier children are overwritten.
-            foreach (Drawing drawing in dg.Children)
-            {
-               str = new string(((GlyphRunDrawing)drawing).GlyphRun.Characters.ToArray());
-            }
+            // The label's text drawn into a drawing group comes as glyph runs nested in groups.
+            var str = string.Concat(GlyphRuns(dg).SelectMany(run => run.GlyphRun.Characters));
 
             var textElement = new SvgTextElement(
                 str,
@@ -173,5 +170,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
             };
             svgGroup.AddChild(textElement);
         }
+
+        private static IEnumerable<GlyphRunDrawing> GlyphRuns(DrawingGroup group) =>
+            group.Children.SelectMany(d => d is DrawingGroup g ? GlyphRuns(g) : d is GlyphRunDrawing run ? [run] : []);
     }
 }
