@@ -2966,7 +2966,7 @@ namespace Zentafen.IntrasisApp.ViewModels
 
         public void ExecuteSceneAction(SceneAction sceneAction)
         {
-            ActiveMapViewModel?.SceneToolsContainer?.Execute(sceneAction);
+            ActiveSceneToolsContainer?.Execute(sceneAction);
         }
 
         private void ToggleViewModeAction(object param)
@@ -2976,14 +2976,14 @@ namespace Zentafen.IntrasisApp.ViewModels
 
         private void SetSceneViewMode(SceneViewMode sceneViewMode)
         {
-            ActiveMapViewModel?.SceneToolsContainer?.SetSceneViewMode(sceneViewMode);
+            ActiveSceneToolsContainer?.SetSceneViewMode(sceneViewMode);
             OnPropertyChanged(ViewModeTextProperty);
             OnPropertyChanged(SceneViewModeProperty);
         }
 
         private void SetPredefinedViewAction(Predefined3DView predefinedView)
         {
-            ActiveMapViewModel?.SceneToolsContainer?.SetPredefinedView(predefinedView);
+            ActiveSceneToolsContainer?.SetPredefinedView(predefinedView);
         }
 
         private void SelectFeaturesAction(object param)

@@ -70,6 +70,28 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 GISViewTocViewModel, GISViewTablesViewModel, GisViewSelectableLayersViewModel
             };
             ActiveContentViewModel = GISViewMapViewModel;
+
+            // With 3D licensed and switched on, the view shows its scene beside the map, and the
+            // scene's layers and models in a pane.
+            if (Use3D)
+            {
+                GisView3DSceneViewModel = new GisView3DSceneViewModel(gisViewContent, null);
+                GisViewSceneLayersViewModel = new GisViewSceneLayersViewModel(this, GisView3DSceneViewModel,
+                    new RelayCommand(p => OpenTableWindow(p as GISTable)));
+                Documents.Add(GisView3DSceneViewModel);
+                Anchorables.Add(GisViewSceneLayersViewModel);
+                // Layers and models the scene takes later are shown in its pane as well.
+                gisViewContent.SceneContent.Layers.CollectionChanged += (_, e) =>
+                {
+                    if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
+                        foreach (var sceneLayer in e.NewItems.OfType<SceneLayer>()) GisViewSceneLayersViewModel.AddLayerOrUpdate(sceneLayer);
+                };
+                gisViewContent.SceneContent.Models.CollectionChanged += (_, e) =>
+                {
+                    if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
+                        foreach (var sceneModel in e.NewItems.OfType<SceneModel>()) GisViewSceneLayersViewModel.AddModel(sceneModel);
+                };
+            }
         }
 
         #region Content
@@ -132,6 +154,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         {
             DbSession = dbSession;
             GISViewMapViewModel.SetDbSession(dbSession);
+            GisViewSceneLayersViewModel?.SetDbSession(dbSession);
             OnPropertyChanged(nameof(DbSession));
         }
 
