@@ -14,10 +14,12 @@ using Zentafen.Project.Scene;
 namespace Zentafen.Tests.MainProgram
 {
     /// <summary>
-    /// The 3D scene's object models of 011 (job 21) and the thumbnails' data (job 24). The layout's template, SVG and PDF export
-    /// (job 22) and the graph's SVG export (job 23) are WPF-bound all the way down: 026's
-    /// TextElement holds System.Windows alignments, the exports read LayoutViewModel and the graph
-    /// System.Windows.Point.
+    /// The 3D scene's object models of 011 (job 21), the layout's shipped north arrow (job 22) and
+    /// the thumbnails' data (job 24). The rest of the layout and the graph (jobs 22, 23) is
+    /// WPF-bound all the way down: 026's LayoutElements cannot be serialized, not even empty, as its
+    /// legend, text and scale text hold System.Windows alignments; every layout element view model
+    /// and LayoutViewModel, which the SVG and PDF exports read, are WPF view models, and so is the
+    /// graph's; the GIS view's scene is made by GISViewViewModel and served through App.
     /// </summary>
     [Collection("postgres")]
     public sealed class LayoutSceneJobsTests : IDisposable, IClassFixture<Zentafen.Tests.DataAccess.DataAccessSite>
@@ -89,6 +91,26 @@ INSERT INTO ""BinaryAttributeValue"" VALUES (60, 'image/png', NULL, true, '\x895
             Assert.Equal(new[] { 60, 1 }, thumbnails[50]);
             Assert.False(thumbnails.ContainsKey(51));
             Assert.Equal(new byte[] { 0x89, 0x50, 0x4e, 0x47 }, facade.GetBinaryValue(thumbnails[50][0]));
+        }
+
+        /// <summary>
+        /// The layout's default north arrow ships in the build's NorthArrows folder, where the
+        /// layout lists its arrows, and the SVG export embeds it as the arrow's group: the file's
+        /// root style (without which the export leaves the group empty) and its path.
+        /// </summary>
+        [Fact]
+        public void NorthArrow_ShippedWithTheProgram_IsEmbeddedInTheSvgExport()
+        {
+            var root = new SvgNet.Elements.SvgSvgElement(new SvgNet.Types.SvgLength(96), new SvgNet.Types.SvgLength(96));
+            var group = new SvgNet.Elements.SvgGroupElement("NorthArrow1");
+            root.AddChild(group);
+
+            Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg.NorthArrow.EmbedInNorthArrowGroupElement(group,
+                Path.Combine(AppContext.BaseDirectory, "NorthArrows", "North_Arrow_Ark.svg"));
+
+            var written = System.Xml.Linq.XDocument.Parse(root.WriteSVGString(false)).Descendants().Single(e => e.Name.LocalName == "g");
+            Assert.Equal("fill:#000000;stroke:none", (string?)written.Attribute("style"));
+            Assert.StartsWith("M", ((string?)Assert.Single(written.Elements()).Attribute("d"))?.Trim());
         }
 
         /// <summary>A square of two triangles as .obj, saved as .iom the way the scene layers' view model does.</summary>
