@@ -277,9 +277,15 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 PaperHeight = imported.Layout.PaperHeight;
             }
 
+            // The scale bar and the scale text follow the map frame from their start, so the new map
+            // frame is on the page before they are made.
             var elements = new List<BaseLayoutElementModel>();
+            LayoutElements.Clear();
             if (imported.LayoutMapControl != null)
+            {
                 elements.Add(new LayoutMapControlProject().ToViewModel(imported.LayoutMapControl, this));
+                LayoutElements.Add(elements[0]);
+            }
             elements.AddRange(imported.LayoutLegends.Select(e => new LayoutLegendProject().ToViewModel(e, this)));
             elements.AddRange(imported.NorthArrows.Select(e => new NorthArrowProject().ToViewModel(e, this)));
             elements.AddRange(imported.Scalebars.Select(e => new ScalebarProject().ToViewModel(e, this)));
