@@ -88,6 +88,10 @@ public class LayoutToolbarViewModel : BaseViewModel
             }
         });
 
+        // The page's own tools: pan the page, select and move its elements.
+        PanToolCommand = new RelayCommand(_ => CurrentMapTool = MapTool.Pan);
+        SelectElementsCommand = new RelayCommand(_ => CurrentMapTool = MapTool.SelectElements);
+
         SaveLayoutTemplateCommand = new RelayCommand(_ =>
         {
             LayoutTemplateHandler.SaveTemplate(_layoutVm, true);
