@@ -64,13 +64,12 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             MapToolsContainer = new MapToolsContainer(browseObjectCommand, this);
             LayoutToolbarViewModel = new LayoutToolbarViewModel(this);
             DrawShapeViewModel = new DrawShapeViewModel(this);
-            // The drawing and element tools only record themselves for a layout: the page shows its
-            // drawing surface while a drawing tool is chosen, and its elements are selected or
-            // turned by the page's own tool.
+            // The drawing and rotate tools only record themselves for a layout: the page shows its
+            // drawing surface while a drawing tool is chosen, and turns its elements by its own tool.
             MapToolsContainer.MapToolChanged += (_, tool) =>
             {
                 DrawShapeViewModel.DrawShapeIsVisible = tool is >= Zentafen.Map.Commands.MapTool.NewMarker and <= Zentafen.Map.Commands.MapTool.NewText;
-                if (tool is Zentafen.Map.Commands.MapTool.SelectElements or Zentafen.Map.Commands.MapTool.RotateElement)
+                if (tool == Zentafen.Map.Commands.MapTool.RotateElement)
                 {
                     LayoutToolbarViewModel.CurrentMapTool = tool;
                 }
