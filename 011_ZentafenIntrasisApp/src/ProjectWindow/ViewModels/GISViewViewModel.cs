@@ -206,7 +206,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         #region IMapViewModel: the view's map
         public double MapScale => GISViewMapViewModel.MapScale;
-        public Engine3D.SceneToolsContainer SceneToolsContainer => GISViewMapViewModel.SceneToolsContainer;
+        /// <summary>The scene's tools while the view's 3D scene is the active document.</summary>
+        public Engine3D.SceneToolsContainer SceneToolsContainer => (ActiveContentViewModel as GisView3DSceneViewModel)?.SceneToolsContainer;
         public IList<IGroupLayer> SelectableRasterGroupLayers => GISViewMapViewModel.SelectableRasterGroupLayers;
         IDbSession IMapViewModel.DbSession => DbSession;
         public void ClearSelectedFeatures() => GISViewMapViewModel.ClearSelectedFeatures();
