@@ -64,6 +64,16 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             MapToolsContainer = new MapToolsContainer(browseObjectCommand, this);
             LayoutToolbarViewModel = new LayoutToolbarViewModel(this);
             DrawShapeViewModel = new DrawShapeViewModel(this);
+            // The drawing and rotate tools only record themselves for a layout: the page shows its
+            // drawing surface while a drawing tool is chosen, and turns its elements by its own tool.
+            MapToolsContainer.MapToolChanged += (_, tool) =>
+            {
+                DrawShapeViewModel.DrawShapeIsVisible = tool is >= Zentafen.Map.Commands.MapTool.NewMarker and <= Zentafen.Map.Commands.MapTool.NewText;
+                if (tool == Zentafen.Map.Commands.MapTool.RotateElement)
+                {
+                    LayoutToolbarViewModel.CurrentMapTool = tool;
+                }
+            };
             RotateElementTool = new RotateElementTool(this);
             LayoutElements = new ObservableCollection<BaseLayoutElementModel>();
             LayoutElements.CollectionChanged += (_, _) => SetLayoutDirty();
@@ -77,6 +87,33 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     MousePosition = new Point((position.X - CanvasPosXCurrent) / Scale, (position.Y - CanvasPosYCurrent) / Scale);
                 }
             });
+
+            // The page's context menu inserts its elements where it was opened; the scale bar and
+            // the scale text follow the map frame's scale.
+            InsertLegendCommand = new RelayCommand(_ =>
+            {
+                var legend = new LayoutLegendViewModel(this, LayoutToolbarViewModel);
+                legend.LoadAllLayers();
+                Insert(legend);
+            });
+            InsertNorthArrowCommand = new RelayCommand(_ =>
+            {
+                var northArrow = new NorthArrowViewModel(this, LayoutToolbarViewModel);
+                Insert(northArrow, northArrow.OutlineWidth, northArrow.OutlineHeight);
+            });
+            InsertScaleBarCommand = new RelayCommand(_ =>
+            {
+                var scalebar = new ScalebarViewModel(this, LayoutToolbarViewModel);
+                scalebar.RefreshScaleBar(0, 0);
+                Insert(scalebar, scalebar.ImageWidth, scalebar.ImageHeight);
+            }, _ => LayoutMapControlViewModel != null);
+            InsertScaleTextCommand = new RelayCommand(_ =>
+            {
+                var scale = new LayoutScaleViewModel(this, LayoutToolbarViewModel);
+                scale.SetScale();
+                Insert(scale);
+            }, _ => LayoutMapControlViewModel != null);
+            InsertTextElementCommand = new RelayCommand(_ => DrawShapeViewModel.AddText(ContextMenuPosition));
         }
 
         #region Content
@@ -104,6 +141,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         public PrintTicket CurrentPrintTicket { get; set; }
         public NetTopologySuite.Geometries.Envelope PrintableBounds { get; set; }
         public Point ContextMenuPosition { get; set; }
+        public ICommand InsertLegendCommand { get; }
+        public ICommand InsertNorthArrowCommand { get; }
+        public ICommand InsertScaleBarCommand { get; }
+        public ICommand InsertScaleTextCommand { get; }
+        public ICommand InsertTextElementCommand { get; }
         public bool ContextMenuWasOpen { get; set; }
         public bool MouseRightButtonIsDown { get; set; }
         public Point MousePosition { get; private set; }
@@ -241,9 +283,15 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 PaperHeight = imported.Layout.PaperHeight;
             }
 
+            // The scale bar and the scale text follow the map frame from their start, so the new map
+            // frame is on the page before they are made.
             var elements = new List<BaseLayoutElementModel>();
+            LayoutElements.Clear();
             if (imported.LayoutMapControl != null)
+            {
                 elements.Add(new LayoutMapControlProject().ToViewModel(imported.LayoutMapControl, this));
+                LayoutElements.Add(elements[0]);
+            }
             elements.AddRange(imported.LayoutLegends.Select(e => new LayoutLegendProject().ToViewModel(e, this)));
             elements.AddRange(imported.NorthArrows.Select(e => new NorthArrowProject().ToViewModel(e, this)));
             elements.AddRange(imported.Scalebars.Select(e => new ScalebarProject().ToViewModel(e, this)));
@@ -262,6 +310,20 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             {
                 LayoutElements.Add(element);
             }
+        }
+
+        /// <summary>
+        /// Places a new element where the context menu was opened; one given no size takes the
+        /// size its view measures.
+        /// </summary>
+        private void Insert(ResizeChildControlsViewModel element, double width = 0, double height = 0)
+        {
+            element.Location.Value = ContextMenuPosition;
+            if (width > 0)
+            {
+                element.Initialize(width, height);
+            }
+            LayoutElements.Add(element);
         }
 
         /// <summary>Fills the legends with the layers of the GIS view.</summary>
