@@ -1005,9 +1005,9 @@ namespace Zentafen.IntrasisApp.ViewModels
             set
             {
                 _viewModeChecked = value;
-                if (ActiveMapViewModel?.SceneToolsContainer != null)
+                if (ActiveSceneToolsContainer != null)
                 {
-                    ActiveMapViewModel.SceneToolsContainer.ViewModeChecked = _viewModeChecked;
+                    ActiveSceneToolsContainer.ViewModeChecked = _viewModeChecked;
                 }
                 OnPropertyChanged(ViewModeCheckedProperty);
             }
@@ -1026,7 +1026,7 @@ namespace Zentafen.IntrasisApp.ViewModels
         {
             get
             {
-                var sceneViewMode = ActiveMapViewModel?.SceneToolsContainer?.GetSceneViewMode();
+                var sceneViewMode = ActiveSceneToolsContainer?.GetSceneViewMode();
                 return sceneViewMode.GetValueOrDefault();
             }
 
