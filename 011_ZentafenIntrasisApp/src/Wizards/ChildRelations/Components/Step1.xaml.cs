@@ -13,7 +13,6 @@ namespace Zentafen.IntrasisApp.Wizards.ChildRelations.Components
         /// </summary>
         public Step1()
         {
-            // Must run before any named element such as _objectRadio is accessed.
             InitializeComponent();
         }
     }

@@ -257,14 +257,14 @@ public class ChildRelationsWizardViewModel : WizardBaseViewModel
     }
 
     /// <summary>
-    /// Layers are added to the GIS view only when the search returned results; the wizard still
-    /// finishes when there are none.
+    /// The layers and the result table (made in step 3) are added to the GIS view only when the
+    /// search returned results; the wizard still finishes when there are none.
     /// </summary>
     protected override bool Finish()
     {
         if (_childRelationsData.GetChildRelations().Count > 0)
         {
-            _databaseViewViewModel.AddToGisView(this, GisViewContentType.Layer, null);
+            _databaseViewViewModel.AddToGisView(this, ChildRelationsTable != null ? GisViewContentType.TableAndLayer : GisViewContentType.Layer, null);
         }
         return base.Finish();
     }
