@@ -954,8 +954,52 @@ namespace Zentafen.Import.Utils
 			return inString.Replace("'", "''");
 		}
 
+		/// <summary>
+		/// Save a DataTable as the table dt.TableName of the file geodatabase at path (a folder),
+		/// through OGR: the rows are written as a shapefile without shapes. String fields are as
+		/// wide as their longest value (at least their set length when preserveFieldLengths).
+		/// </summary>
 		public static void DataTableToGdb(DataTable dt, string path, bool preserveFieldLengths = false)
 		{
+			CorrectMaxLengthForDataTable(dt, preserveFieldLengths);
+			IShapefile shapefile = new ShapefileClass();
+			shapefile.CreateNew("", ShpfileType.SHP_NULLSHAPE);
+			shapefile.StartEditingShapes();
+			foreach (DataColumn column in dt.Columns)
+			{
+				var fieldType = column.DataType.ToFieldType();
+				shapefile.EditAddField(column.ColumnName, fieldType, fieldType == FieldType.DOUBLE_FIELD ? 10 : 0, fieldType == FieldType.STRING_FIELD ? column.MaxLength : 20);
+			}
+			foreach (DataRow row in dt.Rows)
+			{
+				var shape = new ShapeClass();
+				shape.Create(ShpfileType.SHP_NULLSHAPE);
+				int shapeIndex = shapefile.EditAddShape(shape);
+				for (int i = 0; i < dt.Columns.Count; i++)
+				{
+					shapefile.EditCellValue(i, shapeIndex, row[i] == DBNull.Value ? null : row[i]);
+				}
+			}
+			shapefile.StopEditingShapes();
+
+			var datasource = new OgrDatasourceClass();
+			try
+			{
+				if (!datasource.Open2(path, true) ||
+					!datasource.ImportShapefile((Shapefile)shapefile, dt.TableName, "", tkShapeValidationMode.NoValidation))
+				{
+					Kernel32.DebugLog("DataTableToGdb(\"{0}\") failed: {1}", path, datasource.GdalLastErrorMsg);
+				}
+			}
+			catch (Exception ex)
+			{
+				Kernel32.DebugLog(ex.ToString());
+			}
+			finally
+			{
+				datasource.Close();
+				shapefile.Close();
+			}
 		}
 
 		/// <summary>

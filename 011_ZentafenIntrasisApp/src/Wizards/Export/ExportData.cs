@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
+using Zentafen.Geometry;
+using Zentafen.Map.Enums;
 
 namespace Zentafen.IntrasisApp.Wizards.Export
 {
@@ -53,10 +56,29 @@ namespace Zentafen.IntrasisApp.Wizards.Export
         }
 
         /// <summary>
-        /// Always returns -1 here, whatever map control or flag is passed.
+        /// The count of the graphics drawn in the map (only the selected ones when asked).
         /// </summary>
         public static int CountGraphicElements(global::Zentafen.Map.Map.WpfMapControl mapControl, bool onlySelected) {
-            return -1;
+            return GetGraphicElements(mapControl, onlySelected).Sum(kvp => kvp.Value.Count);
+        }
+
+        /// <summary>
+        /// The graphics drawn in the map's point, line and polygon draw layers, by graphics type
+        /// (only the selected ones when asked).
+        /// </summary>
+        public static Dictionary<GraphicsType, List<NetTopologySuite.Geometries.Geometry>> GetGraphicElements(global::Zentafen.Map.Map.WpfMapControl mapControl, bool onlySelected) {
+            var drawLayerTypes = new Dictionary<GraphicsType, DrawLayerType> {
+                { GraphicsType.Point, DrawLayerType.Point },
+                { GraphicsType.Line, DrawLayerType.Polyline },
+                { GraphicsType.Boundary, DrawLayerType.Polygon }
+            };
+            return drawLayerTypes.ToDictionary(p => p.Key, p => {
+                var sf = mapControl.GetDrawLayer(p.Value)?.Shapefile;
+                return Enumerable.Range(0, sf?.NumShapes ?? 0)
+                    .Where(i => !onlySelected || sf.get_ShapeSelected(i))
+                    .Select(i => sf.get_Shape(i).ToGeometry())
+                    .ToList();
+            });
         }
     }
 }

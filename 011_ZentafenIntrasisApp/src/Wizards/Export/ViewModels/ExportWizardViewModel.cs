@@ -22,6 +22,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Zentafen.Db.Common;
+using Zentafen.Geometry;
 using Zentafen.Import.Utils;
 using Zentafen.Map.Map;
 using MapWinGIS;
@@ -211,6 +212,9 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                 // Graphics go through step 2. Layers and tables skip it and go straight to step 3.
                 if (_step1ViewModel.ExportType.Equals(ExportType.Graphics))
                 {
+                    // The graphics drawn in the map, only the selected ones when so chosen in step 1
+                    _exportData.ExportGraphics = ExportData.GetGraphicElements(_exportData.MapControl, _exportData.OnlySelected);
+
                     // Sets the graphics type for the export data
                     if (_exportData.ExportGraphics.FirstOrDefault(kvp => kvp.Key == GraphicsType.Point).Value.Any())
                     {
@@ -352,6 +356,53 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
         /// </summary>
         private void ExportGraphics()
         {
+            try
+            {
+                // The graphics of the chosen type as a shapefile in the map's projection, with an
+                // Id field numbering them.
+                var shapes = _exportData.ExportGraphics[_exportData.GraphicsType].Select(geometry => geometry.ToShape()).ToList();
+                if (shapes.Count == 0)
+                    return;
+                IShapefile shapefile = new ShapefileClass();
+                shapefile.CreateNew("", shapes[0].ShapeType);
+                shapefile.GeoProjection = _exportData.MapControl.GeoProjection ?? shapefile.GeoProjection;
+                shapefile.StartEditingShapes();
+                shapefile.EditAddField("Id", FieldType.INTEGER_FIELD, 0, 10);
+                foreach (var shape in shapes)
+                {
+                    int shapeIndex = shapefile.EditAddShape(shape);
+                    shapefile.EditCellValue(0, shapeIndex, shapeIndex + 1);
+                }
+                shapefile.StopEditingShapes();
+
+                FileName = Path.Combine(_exportData.Directory, _exportData.TargetFileName);
+                if (_exportData.FileType == FileType.GML)
+                {
+                    var srid = _exportData.MapControl.Projection?.GetEpsgCode() ?? -1;
+                    var writer = new GmlWriter(WmsBoundingBoxOrderMgr.GetWmsBoundingBoxOrder(srid));
+                    if (!writer.Write(shapefile, false, null, FileName, _exportData.TargetName, srid, new List<string>()))
+                    {
+                        Kernel32.DebugLog("Failed to export graphics to GML file!");
+                    }
+                }
+                else
+                {
+                    // Written as LayerToShp writes a layer, with the encoding in the cfg-file.
+                    MapUtils.DeleteShapefilesIfExist(FileName);
+                    Kernel32.DebugLog("ExportGraphics() shapefile.Dump(): " + shapefile.Dump(FileName, MapCallback.Instance));
+                    File.WriteAllText(Path.ChangeExtension(FileName, ".cfg"), "UTF-8");
+                }
+                shapefile.Close();
+
+                if (_exportData.AddToActiveView)
+                {
+                    _gv.Add(new AddDataInfo(FileName), GisViewContentType.Layer);
+                }
+            }
+            catch (Exception e)
+            {
+                Kernel32.DebugLog(e.ToString());
+            }
         }
 
         /// <summary>
@@ -409,7 +460,13 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                 if (fileNameSuffix != null)
                     FileName += "|" + fileNameSuffix;
 
-                _gv.Add(FileName, GisViewContentType.Table);
+                // The written file is read back as a table, as the GeoPackage and geodatabase
+                // exports hand theirs to the view; a file that cannot be read is not added.
+                var table = TableIO.FileToITable(FileName);
+                if (table != null)
+                {
+                    _gv.Add(new AddDataInfo(table, FileName), GisViewContentType.Table);
+                }
             }
         }
 
@@ -812,6 +869,48 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
             var table = ((IFeatureLayer)_exportData.ExportLayer).Table;
 
             var outputColumns = new Dictionary<string, string>();
+            var datasource = new OgrDatasourceClass();
+            try
+            {
+                var featureLayer = (IFeatureLayer)_exportData.ExportLayer;
+
+                // Each column is written under its cleaned alias, as the shapefile export names
+                // them.
+                for (int i = 0; i < table.NumFields; i++)
+                {
+                    outputColumns[table.Field[i].Name] = MapUtils.CleanName(table.Field[i].Alias, false);
+                }
+
+                IShapefile newShapefile = featureLayer.Shapefile.DeepCloneExt(FieldNameAdjustment.None, MapUtils.GetBooleanColumns(featureLayer));
+                if (_exportData.OnlySelected)
+                {
+                    newShapefile.SelectAll();
+                    newShapefile = newShapefile.SelectShapes(((MapWinGIS.IShapefile?)featureLayer.Shapefile).SelectionIndices);
+                }
+                for (int i = 0; i < newShapefile.NumFields; i++)
+                {
+                    var field = newShapefile.get_Field(i);
+                    if (outputColumns.TryGetValue(field.Name, out var outputName))
+                        field.Name = outputName;
+                }
+
+                // The layer is written through OGR into the geodatabase folder (or Access file);
+                // an existing layer of that name is overwritten when the user agreed to it.
+                if (!datasource.Open2(path, true) ||
+                    !datasource.ImportShapefile((Shapefile)newShapefile, _exportData.TargetName, deleteTargetIfExist ? "OVERWRITE=YES" : "", tkShapeValidationMode.NoValidation))
+                {
+                    Kernel32.DebugLog("LayerToGdb(\"{0}\", access: {1}) failed: {2}", path, toAccess, datasource.GdalLastErrorMsg);
+                }
+                newShapefile.Close();
+            }
+            catch (Exception ex)
+            {
+                Kernel32.DebugLog(ex.ToString());
+            }
+            finally
+            {
+                datasource.Close();
+            }
         }
 
         /// <summary>
