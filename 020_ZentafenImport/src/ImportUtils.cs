@@ -1,4 +1,5 @@
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.DAO;
 using Zentafen.Geometry;
 using Zentafen.Import.FileImport;
 using Zentafen.Map;
@@ -975,6 +976,181 @@ namespace Zentafen.Import
             {
                 errorMsg += string.Format(Strings.AttributeValue_0_IsNotAValidAlternativeForAttribute_1_, value, classMember.AttributeDef.Label) + "\n";
             }
+        }
+
+        /// <summary>
+        /// Checks each row of the object file against the file's class and subclass: the rows
+        /// without errors go to ValidDataTable, the others to ErrorDataTable with their errors in
+        /// the column ErrorsInImportFile. When updating, a row's id must name an existing object
+        /// of the file's class.
+        /// </summary>
+        public static void ValidateObjectFile(IDbSession dbSession, IObjectImportFile importFile, bool updateOnly)
+        {
+            var mapping = importFile.ObjectFileMapping;
+            importFile.ValidDataTable = importFile.ImportedDataTable.Clone();
+            importFile.ErrorDataTable = importFile.ImportedDataTable.Clone();
+            importFile.ErrorDataTable.Columns.Add(Strings.ErrorsInImportFile, typeof(string));
+            foreach (DataRow row in importFile.ImportedDataTable.Rows)
+            {
+                var errorMsg = string.Empty;
+                IObject obj = null;
+                if (updateOnly)
+                {
+                    obj = int.TryParse(row[mapping.IdField].ToString(), out var publicId) ? dbSession.DbFacade.GetObjectByPublicId(publicId) : null;
+                    if (obj == null)
+                        errorMsg += string.Format(Strings.ObjectWithIdDoesNotExist, row[mapping.IdField]) + "\n";
+                    else if (obj.ClassId != importFile.Class.MetaId)
+                        errorMsg += string.Format(Strings.ExistingObjectWithId_0_IsNotOfClass_1, publicId, importFile.Class.Name) + "\n";
+                }
+                ValidateAttributes(obj, row, mapping, importFile.Class, importFile.SubClass, out var attributeErrors);
+                errorMsg += attributeErrors;
+                if (errorMsg.Length == 0)
+                {
+                    importFile.ValidDataTable.ImportRow(row);
+                }
+                else
+                {
+                    importFile.ErrorDataTable.Rows.Add(row.ItemArray)[Strings.ErrorsInImportFile] = errorMsg.TrimEnd('\n');
+                }
+            }
+        }
+
+        /// <summary>
+        /// The object a valid row of an object file gives: when updating, the existing object its id
+        /// names, else a new object of the file's class and subclass (or the subclass the row's
+        /// designator names or codes). Its name and mapped attributes are set from the row, and it
+        /// is related to the row's relation object (the relation added to relations, to be saved
+        /// with the object).
+        /// </summary>
+        public static IObject ObjectFromRow(IDbSession dbSession, IObjectImportFile importFile, DataRow row, bool updateOnly, ICollection<IObjectRel> relations)
+        {
+            var mapping = importFile.ObjectFileMapping;
+            var dataDao = dbSession.DbFacade.DataDAO;
+            IObject obj;
+            if (updateOnly)
+            {
+                obj = dbSession.DbFacade.GetObjectByPublicId(int.Parse(row[mapping.IdField].ToString(), CultureInfo.InvariantCulture));
+            }
+            else
+            {
+                var subClass = importFile.SubClass;
+                if (!string.IsNullOrEmpty(mapping.DesignatorField))
+                {
+                    var designator = row[mapping.DesignatorField].ToString();
+                    subClass = importFile.Class.SubClassDefs.FirstOrDefault(sc => sc.Name == designator || sc.ObjectDef.Code == designator);
+                }
+                obj = dataDao.CreateObject(importFile.Class, subClass, true);
+            }
+
+            if (!string.IsNullOrEmpty(mapping.NameField))
+                obj.Name = row[mapping.NameField].ToString();
+
+            foreach (var attributeMapping in mapping.ClassAttributeFieldMappings.Concat(mapping.SubClassAttributeFieldMappings))
+            {
+                var value = row[attributeMapping.Value.Item2];
+                if (value.ToString() == "")
+                    continue;
+                var attribute = obj.GetAttribute(attributeMapping.Key);
+                if (value is DateTime date)
+                    dataDao.SetAttributeValue(attribute, (DateTime?)date, AttributeHandling.OverwriteFirst);
+                else
+                    dataDao.SetAttributeValueFromString(attribute, value.ToString(), false);
+            }
+
+            if (mapping.RelationSelection != null && !string.IsNullOrEmpty(mapping.RelationObjectField) &&
+                int.TryParse(row[mapping.RelationObjectField].ToString(), out var relationObjectId))
+            {
+                AddRelation(relations, dataDao.CreateObjectRelation(obj, dbSession.DbFacade.GetObjectByPublicId(relationObjectId), mapping.RelationSelection, Strings.ImportWizard));
+            }
+            return obj;
+        }
+
+        /// <summary>
+        /// The object a document file is imported to: when connecting to existing objects, the
+        /// object its name codes, else a new object of the file's class (with the coded id when its
+        /// name gives one). The document goes into the object's BLOB attribute when it is stored in
+        /// the database (its file name as reference), else its folder is set as the object's path;
+        /// the file name is set, and the object is related to the file's relation object (the
+        /// relation added to relations).
+        /// </summary>
+        public static IObject ObjectFromDocument(IDbSession dbSession, DocumentImportFile documentFile, bool updateOnly, ICollection<IObjectRel> relations)
+        {
+            var facade = dbSession.DbFacade;
+            var dataDao = facade.DataDAO;
+            var fileName = Path.GetFileName(documentFile.FullPath);
+            IObject obj;
+            if (updateOnly)
+            {
+                obj = documentFile.CodedObject.Object;
+            }
+            else
+            {
+                obj = documentFile.CodedObject.PublicId == -1
+                    ? dataDao.CreateObject(documentFile.Class, documentFile.SubClass, true)
+                    : dataDao.CreateObject(documentFile.Class, documentFile.SubClass, documentFile.CodedObject.PublicId, true);
+                obj.Name = fileName.TrimFileName(dataDao.ObjectNameMaxLength, true);
+            }
+
+            // Only attributes of the object's class or subclass are set.
+            var members = obj.Class.ObjectDef.AttributeMembers.Concat(obj.SubClass?.ObjectDef.AttributeMembers ?? new List<IAttributeMember>()).ToList();
+            void SetText(int metaId, string value)
+            {
+                if (members.Any(am => am.AttributeDef.MetaId == metaId))
+                    dataDao.SetAttributeValue(obj.GetAttribute(metaId), value, AttributeHandling.OverwriteFirst);
+            }
+
+            if (documentFile.StoreDocumentInDatabase)
+            {
+                var thumbnailMetaId = facade.SysDefs.GetMetaId(SystemDefinitions.AttributeThumbnailMetaId);
+                var blobMember = members.FirstOrDefault(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB && am.AttributeDef.MetaId != thumbnailMetaId);
+                if (blobMember != null)
+                    dataDao.SetAttributeValue(obj.GetAttribute(blobMember.AttributeDef.MetaId), File.ReadAllBytes(documentFile.FullPath), fileName, AttributeHandling.OverwriteFirst);
+            }
+            else
+            {
+                SetText(facade.SysDefs.GetMetaId(SystemDefinitions.AttributePathMetaId), Path.GetDirectoryName(documentFile.FullPath));
+            }
+            SetText(facade.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId), fileName);
+
+            if (documentFile.RelationSelection != null)
+                AddRelation(relations, dataDao.CreateObjectRelation(obj, documentFile.RelationObject, documentFile.RelationSelection, Strings.ImportWizard));
+            return obj;
+        }
+
+        /// <summary>
+        /// The object a raster file is imported to: the existing object its name codes, else a new
+        /// object of the file's class. The raster geo object made for the file in the wizard's
+        /// editing step is kept out of saving, so a new one with its definition and symbol is given
+        /// the raster (PostGIS raster WKB) and attached to the object, which is related to the
+        /// file's relation object (the relation added to relations).
+        /// </summary>
+        public static IObject ObjectFromRaster(IDbSession dbSession, IRasterImportFile rasterFile, IGeoObject rasterGeoObject, byte[] rasterWkb, ICollection<IObjectRel> relations)
+        {
+            var dataDao = dbSession.DbFacade.DataDAO;
+            var obj = rasterFile.CodedObject?.Object;
+            if (obj == null)
+            {
+                obj = dataDao.CreateObject(rasterFile.Class, rasterFile.SubClass, true);
+                obj.Name = Path.GetFileName(rasterFile.FullPath).TrimFileName(dataDao.ObjectNameMaxLength, true);
+            }
+
+            var geoObject = dataDao.CreateGeoObject(rasterGeoObject.Meta, rasterGeoObject.Symbol, null);
+            geoObject.Raster = new Raster(rasterWkb);
+            dataDao.AddGeoObject(geoObject, obj);
+
+            if (rasterFile.RelationSelection != null)
+                AddRelation(relations, dataDao.CreateObjectRelation(obj, rasterFile.RelationObject, rasterFile.RelationSelection, Strings.ImportWizard));
+            return obj;
+        }
+
+        /// <summary>
+        /// A relation of an object not saved yet is not kept in the object's relation lists, so it is
+        /// saved from the list it is added to (none is made for a rule that does not fit).
+        /// </summary>
+        public static void AddRelation(ICollection<IObjectRel> relations, IObjectRel relation)
+        {
+            if (relation != null)
+                relations.Add(relation);
         }
 
         public static List<Geometry> ConvertGeometry(Geometry oldGeom, IGeoObjectDef def)

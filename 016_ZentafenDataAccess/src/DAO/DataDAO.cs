@@ -1226,6 +1226,7 @@ namespace Zentafen.DataAccess.DAO
                 // A binary attribute must already have a value slot, because First() throws on an
                 // empty list.
                 var attrVal = attrImpl.BinaryAttributeValues.First();
+                attrVal.Value = blob;
                 attrVal.Reference = reference;
                 attrVal.MimeType = mimeType;
                 // Edit events are made only for stored objects while a user is known.

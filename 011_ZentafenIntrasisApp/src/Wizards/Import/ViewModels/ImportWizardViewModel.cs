@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Input;
 using Zentafen.DataAccess;
 using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
+using Zentafen.Import;
 using Zentafen.Import.FileImport;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.SystemUtils;
@@ -79,6 +82,9 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                     _step3ViewModel = new Step3ViewModel(_importData);
                     return _step3ViewModel;
                 }
+                // A shapefile survey shows its rows in step 4's table, checked as an object file's are.
+                if (_importData.ImportFiles[0] is ShpImportFile shpFile)
+                    ImportUtils.ValidateObjectFile(_dbSession, shpFile, _importData.UpdateOnly);
                 _step4ViewModel = new Step4ViewModel(_dbSession, _importData, this, _step1ViewModel.BrowseCommand, _addToSelectionCommand);
                 return _step4ViewModel;
             }
@@ -86,6 +92,8 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
             if (CurrentStep == _step3ViewModel)
             {
                 _step3ViewModel.CloseImportSource();
+                // The rows are checked against the class with the mapping just made.
+                ImportUtils.ValidateObjectFile(_dbSession, (IObjectImportFile)_importData.ImportFiles[0], _importData.UpdateOnly);
                 _step4ObjectViewModel = new Step4ObjectViewModel(_dbSession, _importData);
                 return _step4ObjectViewModel;
             }
@@ -111,17 +119,30 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
         }
 
         /// <summary>
-        /// Saves the imported objects that have no errors with the import file object, then writes
-        /// the error log of the import.
+        /// Saves the imported objects that have no errors with the import file object (made in an
+        /// import session, so the new objects carry it as their origin) and its relations, then
+        /// writes the error log of the import.
         /// </summary>
         protected override bool Finish()
         {
+            var dataDao = _dbSession.DbFacade.DataDAO;
             try
             {
-                var objects = GetObjectsToSave();
+                dataDao.StartImportSession(_importData.ImportFileObject);
+                var relations = new List<IObjectRel>();
+                var objects = GetObjectsToSave(relations);
+                foreach (var relation in _importData.ImportFileRelations)
+                {
+                    foreach (var relatedObject in relation.Value)
+                        ImportUtils.AddRelation(relations, dataDao.CreateObjectRelation(_importData.ImportFileObject, relatedObject, relation.Key, Strings.ImportWizard));
+                }
                 if (_importData.ImportFileObject != null && objects.Count > 0)
+                {
+                    // Step 2 made it as a template; saved, it takes a public id of its own.
+                    dataDao.CreateObjectFromTemplate(_importData.ImportFileObject);
                     objects.Insert(0, _importData.ImportFileObject);
-                var entities = objects.OfType<Base>().Distinct().ToList();
+                }
+                var entities = objects.OfType<Base>().Concat(relations.OfType<Base>()).Distinct().ToList();
                 if (entities.Count > 0)
                     ((DbaFacade)_dbSession.DbFacade).SaveOrUpdate(entities);
                 _step5ViewModel?.WriteErrorsToFile();
@@ -131,15 +152,20 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                 Kernel32.DebugLog(ex.ToString());
                 return false;
             }
+            finally
+            {
+                dataDao.EndCurrentSession();
+            }
             _databaseViewViewModel?.RefreshMap();
             return true;
         }
 
         /// <summary>
-        /// The objects of the files that passed: the coded objects of a survey file, and the object
-        /// of each document or raster file.
+        /// The objects of the files that passed: the coded objects of a survey file, the object of
+        /// each valid row of an object file, and the object each document or raster file is
+        /// imported to (as step 5 lists them); the relations made for them are added to relations.
         /// </summary>
-        internal List<IObject> GetObjectsToSave()
+        internal List<IObject> GetObjectsToSave(ICollection<IObjectRel> relations)
         {
             var objects = new List<IObject>();
             foreach (var importFile in _importData.ImportFiles)
@@ -151,15 +177,33 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                             .Where(o => o?.Object != null && !surveyFile.ErrorList.ObjectHasErrors(o))
                             .Select(o => o.Object));
                         break;
-                    case DocumentImportFile documentFile when HasNoFileErrors(documentFile) && documentFile.CodedObject?.Object != null:
-                        objects.Add(documentFile.CodedObject.Object);
+                    case IObjectImportFile objectFile:
+                        objects.AddRange(objectFile.ValidDataTable.Rows.Cast<DataRow>()
+                            .Select(row => ImportUtils.ObjectFromRow(_dbSession, objectFile, row, _importData.UpdateOnly, relations)));
                         break;
-                    case IRasterImportFile rasterFile when HasNoFileErrors(rasterFile) && rasterFile.CodedObject?.Object != null:
-                        objects.Add(rasterFile.CodedObject.Object);
+                    case DocumentImportFile documentFile when HasNoFileErrors(documentFile) && (!_importData.UpdateOnly || !documentFile.CodedObject.Errors.ContainsErrors):
+                        objects.Add(ImportUtils.ObjectFromDocument(_dbSession, documentFile, _importData.UpdateOnly, relations));
+                        break;
+                    case IRasterImportFile rasterFile when HasNoFileErrors(rasterFile):
+                        // The raster geo object made for the file in step 4 is its node's child.
+                        var rasterNode = _step4ViewModel.ImportEditViewTocViewModel.ImportObjectTreeViewModel.RasterTreeNodes.First(node => node.RasterImportFile == rasterFile);
+                        var wkb = ImportUtils.RasterFileToWkbBytes(rasterFile.CoordinateSystem?.Srid, rasterFile.FullPath, WorldFile(rasterFile.FullPath));
+                        objects.Add(ImportUtils.ObjectFromRaster(_dbSession, rasterFile, rasterNode.Children[0].GeoObject, wkb, relations));
                         break;
                 }
             }
             return objects;
+        }
+
+        /// <summary>
+        /// The world file beside a raster (".tif" has ".tfw", ".jpg" ".jgw", ".png" ".pgw"); null
+        /// when there is none.
+        /// </summary>
+        private static string WorldFile(string rasterFile)
+        {
+            var extension = Path.GetExtension(rasterFile);
+            var worldFile = Path.ChangeExtension(rasterFile, $"{extension[1]}{extension[^1]}w");
+            return File.Exists(worldFile) ? worldFile : null;
         }
 
         private static bool HasNoFileErrors(IImportFile importFile)
