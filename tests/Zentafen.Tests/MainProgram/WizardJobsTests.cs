@@ -9,7 +9,10 @@ using Zentafen.Db.Common.DAO;
 using Zentafen.Import;
 using Zentafen.Import.FileImport;
 using Zentafen.Import.Utils;
+using Zentafen.Map;
 using Zentafen.Map.Utils;
+using MapWinGIS;
+using NetTopologySuite.Geometries;
 using Zentafen.Project.Tables;
 using Zentafen.SystemUtils;
 using Zentafen.Tests.DataAccess;
@@ -273,6 +276,54 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
             Assert.Equal(3, names.Distinct().Count());
             Assert.All(names, n => Assert.True(n.Length <= 10, n));
             Assert.Equal(7.25, Convert.ToDouble(back.Rows[1][2], System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void ExportWizard_AClassTableToTextAndTheClassLayerToAShapefileReadBack()
+        {
+            var session = _site.Open("anna", "secret");
+            var find = DataAccessTests.MakeFind(session, "tin");
+
+            // The class table's rows as the table window loads them; the table export to TXT, read
+            // back as the add-data wizard reads a text table.
+            var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
+            var table = gisDb.FetchDataTable(TableDataUtils.GetTableSQL(gisDb, new GisSource(session.DbFacade.Get<IClassDef>(10)),
+                IntrasisObjectTableType.DbWithZ, false, false, out _, out _));
+            var txt = Temp("finds.txt");
+            TableIO.DataTableToTxt(table, txt);
+            var text = TableIO.ConvertITableToDataTable(TableIO.TxtToITable(txt), "finds");
+            var row = text.Rows.Cast<DataRow>().Single(r => r["PublicId"].ToString() == find.PublicId.ToString());
+            Assert.Equal(("tin", table.Rows.Count), (row["Material"], text.Rows.Count));
+
+            // The class layer (its point, a text field named by the layer and shown as Material),
+            // written as LayerToShp writes it: a copy, fields named after their cleaned aliases and
+            // given a width, dumped.
+            IShapefile layer = new ShapefileClass();
+            layer.CreateNew("", ShpfileType.SHP_POINT);
+            layer.StartEditingShapes();
+            int field = layer.EditAddField("C11", FieldType.STRING_FIELD, 0, 0);
+            layer.get_Field(field).Alias = "Material";
+            int shape = layer.EditAddShape(((Zentafen.DataAccess.Entities.Object)find).GeoRels.Single().GeoObject.Geometry.ToShape());
+            layer.EditCellValue(field, shape, "tin");
+            var copy = layer.DeepCloneExt(FieldNameAdjustment.Shapefile, new List<string>());
+            for (int i = 0; i < copy.NumFields; i++)
+            {
+                var f = copy.get_Field(i);
+                int width = f.Width, precision = f.Precision;
+                f.Name = MapUtils.CleanName(f.Alias, false);
+                if (f.Width <= 0)
+                {
+                    TableDataUtils.GetDefaultFieldConfig(f.Type, ref width, ref precision);
+                    (f.Width, f.Precision) = (width, precision);
+                }
+            }
+            var shp = Temp("finds.shp");
+            MapUtils.DeleteShapefilesIfExist(shp);
+            Assert.True(copy.Dump(shp, null));
+
+            var read = MapUtils.OpenShapefile(shp, out _);
+            Assert.Equal((1, "Material", "tin"), (read.NumShapes, read.get_Field(0).Name, read.get_CellValue(0, 0)));
+            Assert.Equal((100.0, 200.0), (read.get_Shape(0).get_Point(0).x, read.get_Shape(0).get_Point(0).y));
         }
 
         [Fact]
