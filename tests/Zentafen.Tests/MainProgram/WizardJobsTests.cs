@@ -16,6 +16,7 @@ using NetTopologySuite.Geometries;
 using Zentafen.Project.Tables;
 using Zentafen.SystemUtils;
 using Zentafen.Tests.DataAccess;
+using Zentafen.Tests.Infrastructure;
 using Zentafen.Translations;
 
 namespace Zentafen.Tests.MainProgram
@@ -25,17 +26,20 @@ namespace Zentafen.Tests.MainProgram
     /// from UIBase's WizardBaseViewModel, whose image and CommandManager are WPF types, so the tests
     /// run the library calls each wizard makes on its path, in the wizard's order. The
     /// child-relations search (026 ChildRelationsData.GetChildRelations) calls the DialogService,
-    /// a WPF type, so it has no test here.
+    /// a WPF type, so it has no test here. The import and export tests use a site made from the
+    /// shipped template (TemplateSite) with a class of finds added.
     /// </summary>
     [Collection("postgres")]
-    public class WizardJobsTests : IClassFixture<DataAccessSite>, IDisposable
+    public class WizardJobsTests : IClassFixture<DataAccessSite>, IClassFixture<TemplateSite>, IDisposable
     {
         private readonly DataAccessSite _site;
+        private readonly TemplateSite _template;
         private readonly string _dir = Directory.CreateTempSubdirectory("zentafen-wiz-").FullName;
 
-        public WizardJobsTests(DataAccessSite site)
+        public WizardJobsTests(DataAccessSite site, TemplateSite template)
         {
             _site = site;
+            _template = template;
         }
 
         public void Dispose()
@@ -53,32 +57,76 @@ namespace Zentafen.Tests.MainProgram
         }
 
         /// <summary>
-        /// What the import needs in the site's model, added once: the ImportFile class's subclasses
-        /// for object, raster and document files, the file name, path and document (BLOB)
-        /// attributes of the find class, a raster geo object it may have, and a relation of an
-        /// import file to a find.
+        /// A class of finds on the site made from the shipped template, added once: material (text)
+        /// and weight (decimal) attributes, the ImportFile class's file name, path and file (BLOB)
+        /// attributes, the template's point and raster geo objects, and a relation of an import file
+        /// to a find. (018's MetaDAO.CreateClassDef, which 003's meta model editor calls, gives a new
+        /// object definition without a member list, on which connecting an attribute fails, so the
+        /// rows are written as the fixtures write theirs.) Written before the data layer's model
+        /// cache of the site is filled, which it keeps for every later session.
         /// </summary>
-        private void ImportModel()
+        private DbaSession OpenTemplateWithFindClass(out IClassDef findClass)
         {
-            using var c = _site.Server.Open(_site.Name);
-            if ((long)new NpgsqlCommand(@"SELECT count(*) FROM ""SysDefs"" WHERE ""MetaId"" = 9994", c).ExecuteScalar() > 0)
-                return;
-            new NpgsqlCommand(@"INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES (9992, 1, 'Object'), (9993, 1, 'Raster'),
- (9994, 1, 'Document'), (148, 1, 'FileName'), (2569, 1, 'Path'), (60, 1, 'File'), (61, 1, 'Raster image');
-INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9992, 'O'), (9993, 'R'), (9994, 'D');
-INSERT INTO ""SubClassDef"" VALUES (9992, 9990), (9993, 9990), (9994, 9990);
-INSERT INTO ""AttributeDef"" (""MetaId"", ""Label"", ""DataType"") VALUES (148, 'FileName', 'String'), (2569, 'Path', 'Path'), (60, 'File', 'BLOB');
-INSERT INTO ""AttributeMember"" (""AttributeMemberId"", ""ObjectDefId"", ""AttributeDefId"", ""AttributeOrder"") VALUES (20, 10, 148, 7), (21, 10, 2569, 8), (22, 10, 60, 9);
-INSERT INTO ""GeoObjectDef"" VALUES (61, 'R', 'Raster', true); INSERT INTO ""GeoObjectRule"" VALUES (61, 10);
-INSERT INTO ""RelationRule"" VALUES (21, 9990, 10, true, NULL);
-INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 148), (2569, 2569), (60, 60), (61, 61);", c).ExecuteNonQuery();
+            using (var c = _template.Server.Open(_template.Name))
+            {
+                if ((long)new NpgsqlCommand(@"SELECT count(*) FROM ""Definition"" WHERE ""MetaId"" = 30001", c).ExecuteScalar() == 0)
+                {
+                    var command = new NpgsqlCommand(@"INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES
+ (30001, 1, 'Find'), (30002, 1, 'Material'), (30003, 1, 'Weight'), (30004, 1, 'Documentation'), (30005, 1, 'documents');
+INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (30001, 'F');
+INSERT INTO ""ClassDef"" (""MetaId"", ""InfoGroupDefId"") VALUES (30001, (SELECT min(""MetaId"") FROM ""InfoGroupDef""));
+INSERT INTO ""AttributeDef"" (""MetaId"", ""Label"", ""DataType"") VALUES (30002, 'Material', 'String'), (30003, 'Weight', 'Decimal');
+INSERT INTO ""AttributeMember"" (""AttributeMemberId"", ""ObjectDefId"", ""AttributeDefId"", ""AttributeOrder"") VALUES
+ (30001, 30001, 30002, 0), (30002, 30001, 30003, 1), (30003, 30001, @fileName, 2), (30004, 30001, @path, 3), (30005, 30001, @file, 4);
+INSERT INTO ""GeoObjectRule"" VALUES (@point, 30001), (@raster, 30001);
+INSERT INTO ""RelationTypeDef"" VALUES (30004, 'Documentation');
+INSERT INTO ""RelationDef"" VALUES (30005, 'documents', 'is documented by', false, 30004);
+INSERT INTO ""RelationRule"" VALUES (30005, @importFile, 30001, true, NULL);", c);
+                    // The template's meta ids of the system definitions the class uses.
+                    foreach (var (name, systemId) in new[] { ("fileName", SystemDefinitions.AttributeFileNameMetaId), ("path", SystemDefinitions.AttributePathMetaId),
+                                 ("file", SystemDefinitions.AttributeFileMetaId), ("point", SystemDefinitions.GeoObjectDefPointMetaId),
+                                 ("raster", SystemDefinitions.GeoObjectDefRasterMetaId), ("importFile", SystemDefinitions.ClassImportFileMetaId) })
+                        command.Parameters.AddWithValue(name, (int)new NpgsqlCommand($@"SELECT ""MetaId"" FROM ""SysDefs"" WHERE ""SystemId"" = {systemId}", c).ExecuteScalar());
+                    command.ExecuteNonQuery();
+                }
+            }
+            var session = OpenTemplate();
+            findClass = session.DbFacade.Get<IClassDef>(30001);
+            return session;
+        }
+
+        /// <summary>A session on the template site, logged in as its administrator.</summary>
+        private DbaSession OpenTemplate()
+        {
+            DbaSession.CloseAllSessions();
+            var session = DbaSession.CreateNewSession(null, IdfFile.Load(_template.Idf.FileName));
+            Assert.True(session.ZentafenLogin(_template.UserName, _template.Password));
+            return session;
+        }
+
+        private static int AttributeMetaId(IClassDef classDef, string label) =>
+            classDef.ObjectDef.AttributeMembers.Single(am => am.AttributeDef.Label == label).AttributeDef.MetaId;
+
+        /// <summary>A find of the material with a point, saved as the object browser saves a new object.</summary>
+        private static IObject NewFind(DbaSession session, IClassDef findClass, string material)
+        {
+            var facade = (DbaFacade)session.DbFacade;
+            var find = facade.DataDAO.CreateObject(findClass, null, true);
+            find.Name = "Find " + material;
+            facade.DataDAO.SetAttributeValue(find, AttributeMetaId(findClass, "Material"), material, AttributeHandling.CreateIfNotExisting);
+            facade.SaveNewEntity(find);
+            var point = facade.DataDAO.CreateGeoObject(facade.Get<IGeoObjectDef>(facade.SysDefs.GetMetaId(SystemDefinitions.GeoObjectDefPointMetaId)), null, null);
+            point.Geometry = new NetTopologySuite.Geometries.Point(100, 200) { SRID = 3006 };
+            facade.DataDAO.AddGeoObject(point, find);
+            facade.SaveNewEntity(point);
+            return find;
         }
 
         /// <summary>Step 2's import file object: the ImportFile class with the subclass of the file type.</summary>
-        private static IObject ImportFileObject(DbaFacade facade, int subClassMetaId, string name)
+        private static IObject ImportFileObject(DbaFacade facade, int subClassSystemId, string name)
         {
-            var importFileObject = facade.DataDAO.CreateTemplateObject(facade.Get<IClassDef>(SystemDefinitions.ClassImportFileMetaId),
-                facade.Get<ISubClassDef>(subClassMetaId), true, false);
+            var importFileObject = facade.DataDAO.CreateTemplateObject(facade.Get<IClassDef>(facade.SysDefs.GetMetaId(SystemDefinitions.ClassImportFileMetaId)),
+                facade.Get<ISubClassDef>(facade.SysDefs.GetMetaId(subClassSystemId)), true, false);
             importFileObject.Name = name;
             return importFileObject;
         }
@@ -104,7 +152,10 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
         [Fact]
         public void ImportWizard_ASurveyFileGivesNoObjects_ACodedDocumentSavesItsImportFileObject()
         {
-            ImportModel();
+            // The ImportFile class's subclass for document files.
+            using (var c = _site.Server.Open(_site.Name))
+                new NpgsqlCommand(@"INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES (9994, 1, 'Document');
+INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO ""SubClassDef"" VALUES (9994, 9990); INSERT INTO ""SysDefs"" VALUES (9994, 9994);", c).ExecuteNonQuery();
             var session = _site.Open("anna", "secret");
             var facade = (DbaFacade)session.DbFacade;
             var find = DataAccessTests.MakeFind(session, "jet");
@@ -133,8 +184,8 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
         [Fact]
         public void ImportWizard_AnObjectFileSavesItsValidRows_TheOtherRowsAreListedWithTheirErrors()
         {
-            ImportModel();
-            var session = _site.Open("anna", "secret");
+            var session = OpenTemplateWithFindClass(out var findClass);
+            int material = AttributeMetaId(findClass, "Material"), weight = AttributeMetaId(findClass, "Weight");
             var facade = (DbaFacade)session.DbFacade;
             var data = new DataTable("Finds");
             data.Columns.Add("Name", typeof(string));
@@ -149,11 +200,11 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
 
             // Step 1 reads the dBase file (the workbook and text readers are Windows' own), step 2
             // chooses the class, step 3 maps the columns; leaving step 3 checks the rows.
-            var file = new DbfImportFile(session, path) { Class = facade.Get<IClassDef>(10) };
+            var file = new DbfImportFile(session, path) { Class = findClass };
             var importFileObject = ImportFileObject(facade, SystemDefinitions.SubClassObjectMetaId, "finds.dbf");
             file.ObjectFileMapping.NameField = "Name";
-            file.ObjectFileMapping.ClassAttributeFieldMappings.Add(11, Tuple.Create("Material", "Material"));
-            file.ObjectFileMapping.ClassAttributeFieldMappings.Add(12, Tuple.Create("Weight", "Weight"));
+            file.ObjectFileMapping.ClassAttributeFieldMappings.Add(material, Tuple.Create("Material", "Material"));
+            file.ObjectFileMapping.ClassAttributeFieldMappings.Add(weight, Tuple.Create("Weight", "Weight"));
             ImportUtils.ValidateObjectFile(session, file, false);
             Assert.Equal(new[] { "Bead", "Nail" }, file.ValidDataTable.Rows.Cast<DataRow>().Select(r => r["Name"]));
             var error = file.ErrorDataTable.Rows.Cast<DataRow>().Single();
@@ -162,21 +213,20 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
             var objects = new List<IObject>();
             Finish(facade, importFileObject, relations => objects = file.ValidDataTable.Rows.Cast<DataRow>().Select(row => ImportUtils.ObjectFromRow(session, file, row, false, relations)).ToList());
 
-            var back = _site.Open().DbFacade;
+            var back = OpenTemplate().DbFacade;
             var bead = (Zentafen.DataAccess.Entities.Object)back.GetObjectByPublicId(objects[0].PublicId);
             var nail = (Zentafen.DataAccess.Entities.Object)back.GetObjectByPublicId(objects[1].PublicId);
-            Assert.Equal(("Bead", 10, "glass", 1.5), (bead.Name, bead.ClassId, bead.GetStringAttributeValue(11, false), bead.GetDecimalAttributeValue(12, false)));
-            Assert.Equal(("Nail", "iron", (double?)null), (nail.Name, nail.GetStringAttributeValue(11, false), nail.GetDecimalAttributeValue(12, true)));
+            Assert.Equal(("Bead", findClass.MetaId, "glass", 1.5), (bead.Name, bead.ClassId, bead.GetStringAttributeValue(material, false), bead.GetDecimalAttributeValue(weight, false)));
+            Assert.Equal(("Nail", "iron", (double?)null), (nail.Name, nail.GetStringAttributeValue(material, false), nail.GetDecimalAttributeValue(weight, true)));
             Assert.Equal(importFileObject.ObjectId, bead.Origin);
         }
 
         [Fact]
         public void ImportWizard_ADocumentStoredInTheDatabaseMakesANewObjectWithItsContent_TheImportFileIsRelated()
         {
-            ImportModel();
-            var session = _site.Open("anna", "secret");
+            var session = OpenTemplateWithFindClass(out var findClass);
             var facade = (DbaFacade)session.DbFacade;
-            var find = DataAccessTests.MakeFind(session, "amber");
+            var find = NewFind(session, findClass, "amber");
             var path = Temp("photo.png", "a photo of the trench");
 
             // Step 1: the document file as its constructor leaves one whose name holds no code (its
@@ -186,10 +236,10 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
             var documentFile = (DocumentImportFile)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(DocumentImportFile));
             documentFile.FullPath = path;
             documentFile.CodedObject = new ZentafenCodedObject(session, -1, false);
-            documentFile.Class = facade.Get<IClassDef>(10);
+            documentFile.Class = findClass;
             documentFile.StoreDocumentInDatabase = true;
             var importFileObject = ImportFileObject(facade, SystemDefinitions.SubClassDocumentMetaId, "photo.png");
-            var rule = facade.Get<IClassDef>(10).RelationRulesByChild.Single(r => r.ParentId == SystemDefinitions.ClassImportFileMetaId);
+            var rule = findClass.RelationRulesByChild.Single();
             var importFileRelations = new Dictionary<RelationSelection, IList<IObject>> { { new RelationSelection(rule, rule.RelationDef.ParentText, RelationDirection.ParentChild), new List<IObject> { find } } };
 
             IObject document = null;
@@ -202,9 +252,10 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
                 return new List<IObject> { document };
             });
 
-            var back = _site.Open().DbFacade;
+            var back = OpenTemplate().DbFacade;
             var saved = (Zentafen.DataAccess.Entities.Object)back.GetObjectByPublicId(document.PublicId);
-            Assert.Equal(("photo.png", "photo.png", importFileObject.ObjectId), (saved.Name, saved.GetStringAttributeValue(148, false), saved.Origin));
+            Assert.Equal(("photo.png", "photo.png", importFileObject.ObjectId),
+                (saved.Name, saved.GetStringAttributeValue(back.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId), false), saved.Origin));
             var blob = back.GetExistingBlobs(saved, BLOBType.Image).Single();
             Assert.Equal(("photo.png", "image/png"), (blob.BinaryAttributeValues[0].Reference, blob.BinaryAttributeValues[0].MimeType));
             Assert.Equal(File.ReadAllBytes(path), back.GetBinaryValue(blob.AttributeId));
@@ -220,8 +271,7 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
         [Fact]
         public void ImportWizard_ARasterIsAttachedToANewObjectAsItsRasterGeoObject()
         {
-            ImportModel();
-            var session = _site.Open("anna", "secret");
+            var session = OpenTemplateWithFindClass(out var findClass);
             var facade = (DbaFacade)session.DbFacade;
             string tif = Temp("plan.tif"), tfw = Temp("plan.tfw", "0.5\n0\n0\n-0.5\n150200.25\n6500100.75\n");
             using (var t = BitMiracle.LibTiff.Classic.Tiff.Open(tif, "w"))
@@ -236,7 +286,7 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
             }
 
             // Steps 1-2: the raster and its class; step 4 makes its raster geo object, kept out of saving.
-            var rasterFile = new TifFile(session, tif) { Class = facade.Get<IClassDef>(10) };
+            var rasterFile = new TifFile(session, tif) { Class = findClass };
             var importFileObject = ImportFileObject(facade, SystemDefinitions.SubClassRasterMetaId, "plan.tif");
             var stepFourGeoObject = facade.DataDAO.CreateGeoObject(rasterFile.GeoObjectDef, null, null);
             ((Zentafen.DataAccess.Entities.Object)stepFourGeoObject.Object).SetDirtyStateDontSaveNewObjects();
@@ -250,10 +300,10 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
                 return new List<IObject> { owner };
             });
 
-            var saved = (Zentafen.DataAccess.Entities.Object)_site.Open().DbFacade.GetObjectByPublicId(owner.PublicId);
+            var saved = (Zentafen.DataAccess.Entities.Object)OpenTemplate().DbFacade.GetObjectByPublicId(owner.PublicId);
             Assert.Equal(("plan.tif", importFileObject.ObjectId), (saved.Name, saved.Origin));
             var geoObject = saved.GeoRels.Single().GeoObject;
-            Assert.Equal((61, 3006, 4, 2), (geoObject.MetaId, geoObject.Raster.Header.Srid, (int)geoObject.Raster.Header.Width, (int)geoObject.Raster.Header.Height));
+            Assert.Equal((rasterFile.GeoObjectDef.MetaId, 3006, 4, 2), (geoObject.MetaId, geoObject.Raster.Header.Srid, (int)geoObject.Raster.Header.Width, (int)geoObject.Raster.Header.Height));
         }
 
         [Fact]
@@ -281,13 +331,13 @@ INSERT INTO ""SysDefs"" VALUES (9992, 9992), (9993, 9993), (9994, 9994), (148, 1
         [Fact]
         public void ExportWizard_AClassTableToTextAndTheClassLayerToAShapefileReadBack()
         {
-            var session = _site.Open("anna", "secret");
-            var find = DataAccessTests.MakeFind(session, "tin");
+            var session = OpenTemplateWithFindClass(out var findClass);
+            var find = NewFind(session, findClass, "tin");
 
             // The class table's rows as the table window loads them; the table export to TXT, read
             // back as the add-data wizard reads a text table.
             var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
-            var table = gisDb.FetchDataTable(TableDataUtils.GetTableSQL(gisDb, new GisSource(session.DbFacade.Get<IClassDef>(10)),
+            var table = gisDb.FetchDataTable(TableDataUtils.GetTableSQL(gisDb, new GisSource(findClass),
                 IntrasisObjectTableType.DbWithZ, false, false, out _, out _));
             var txt = Temp("finds.txt");
             TableIO.DataTableToTxt(table, txt);
