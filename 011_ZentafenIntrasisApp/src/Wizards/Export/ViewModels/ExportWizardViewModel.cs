@@ -460,13 +460,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                 if (fileNameSuffix != null)
                     FileName += "|" + fileNameSuffix;
 
-                // The written file is read back as a table, as the GeoPackage and geodatabase
-                // exports hand theirs to the view; a file that cannot be read is not added.
-                var table = TableIO.FileToITable(FileName);
-                if (table != null)
-                {
-                    _gv.Add(new AddDataInfo(table, FileName), GisViewContentType.Table);
-                }
+                _gv.Add(FileName, GisViewContentType.Table);
             }
         }
 
