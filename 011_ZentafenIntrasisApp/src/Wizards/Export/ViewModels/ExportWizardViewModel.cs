@@ -22,7 +22,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Zentafen.Db.Common;
-using Zentafen.Geometry;
 using Zentafen.Import.Utils;
 using Zentafen.Map.Map;
 using MapWinGIS;
