@@ -5,11 +5,19 @@ using Xunit;
 using Zentafen.DataAccess;
 using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
+using Zentafen.Db.Common.DAO;
+using Zentafen.Import;
 using Zentafen.Import.FileImport;
 using Zentafen.Import.Utils;
+using Zentafen.Map;
 using Zentafen.Map.Utils;
+using MapWinGIS;
+using NetTopologySuite.Geometries;
 using Zentafen.Project.Tables;
+using Zentafen.SystemUtils;
 using Zentafen.Tests.DataAccess;
+using Zentafen.Tests.Infrastructure;
+using Zentafen.Translations;
 
 namespace Zentafen.Tests.MainProgram
 {
@@ -18,17 +26,20 @@ namespace Zentafen.Tests.MainProgram
     /// from UIBase's WizardBaseViewModel, whose image and CommandManager are WPF types, so the tests
     /// run the library calls each wizard makes on its path, in the wizard's order. The
     /// child-relations search (026 ChildRelationsData.GetChildRelations) calls the DialogService,
-    /// a WPF type, so it has no test here.
+    /// a WPF type, so it has no test here. The import and export tests use a site made from the
+    /// shipped template (TemplateSite) with a class of finds added.
     /// </summary>
     [Collection("postgres")]
-    public class WizardJobsTests : IClassFixture<DataAccessSite>, IDisposable
+    public class WizardJobsTests : IClassFixture<DataAccessSite>, IClassFixture<TemplateSite>, IDisposable
     {
         private readonly DataAccessSite _site;
+        private readonly TemplateSite _template;
         private readonly string _dir = Directory.CreateTempSubdirectory("zentafen-wiz-").FullName;
 
-        public WizardJobsTests(DataAccessSite site)
+        public WizardJobsTests(DataAccessSite site, TemplateSite template)
         {
             _site = site;
+            _template = template;
         }
 
         public void Dispose()
@@ -43,6 +54,99 @@ namespace Zentafen.Tests.MainProgram
             if (text != null)
                 File.WriteAllText(file, text);
             return file;
+        }
+
+        /// <summary>
+        /// A class of finds on the site made from the shipped template, added once: material (text)
+        /// and weight (decimal) attributes, the ImportFile class's file name, path and file (BLOB)
+        /// attributes, the template's point and raster geo objects, and a relation of an import file
+        /// to a find. (018's MetaDAO.CreateClassDef, which 003's meta model editor calls, gives a new
+        /// object definition without a member list, on which connecting an attribute fails, so the
+        /// rows are written as the fixtures write theirs.) Written before the data layer's model
+        /// cache of the site is filled, which it keeps for every later session.
+        /// </summary>
+        private DbaSession OpenTemplateWithFindClass(out IClassDef findClass)
+        {
+            using (var c = _template.Server.Open(_template.Name))
+            {
+                if ((long)new NpgsqlCommand(@"SELECT count(*) FROM ""Definition"" WHERE ""MetaId"" = 30001", c).ExecuteScalar() == 0)
+                {
+                    var command = new NpgsqlCommand(@"INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES
+ (30001, 1, 'Find'), (30002, 1, 'Material'), (30003, 1, 'Weight'), (30004, 1, 'Documentation'), (30005, 1, 'documents');
+INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (30001, 'F');
+INSERT INTO ""ClassDef"" (""MetaId"", ""InfoGroupDefId"") VALUES (30001, (SELECT min(""MetaId"") FROM ""InfoGroupDef""));
+INSERT INTO ""AttributeDef"" (""MetaId"", ""Label"", ""DataType"") VALUES (30002, 'Material', 'String'), (30003, 'Weight', 'Decimal');
+INSERT INTO ""AttributeMember"" (""AttributeMemberId"", ""ObjectDefId"", ""AttributeDefId"", ""AttributeOrder"") VALUES
+ (30001, 30001, 30002, 0), (30002, 30001, 30003, 1), (30003, 30001, @fileName, 2), (30004, 30001, @path, 3), (30005, 30001, @file, 4);
+INSERT INTO ""GeoObjectRule"" VALUES (@point, 30001), (@raster, 30001);
+INSERT INTO ""RelationTypeDef"" VALUES (30004, 'Documentation');
+INSERT INTO ""RelationDef"" VALUES (30005, 'documents', 'is documented by', false, 30004);
+INSERT INTO ""RelationRule"" VALUES (30005, @importFile, 30001, true, NULL);", c);
+                    // The template's meta ids of the system definitions the class uses.
+                    foreach (var (name, systemId) in new[] { ("fileName", SystemDefinitions.AttributeFileNameMetaId), ("path", SystemDefinitions.AttributePathMetaId),
+                                 ("file", SystemDefinitions.AttributeFileMetaId), ("point", SystemDefinitions.GeoObjectDefPointMetaId),
+                                 ("raster", SystemDefinitions.GeoObjectDefRasterMetaId), ("importFile", SystemDefinitions.ClassImportFileMetaId) })
+                        command.Parameters.AddWithValue(name, (int)new NpgsqlCommand($@"SELECT ""MetaId"" FROM ""SysDefs"" WHERE ""SystemId"" = {systemId}", c).ExecuteScalar());
+                    command.ExecuteNonQuery();
+                }
+            }
+            var session = OpenTemplate();
+            findClass = session.DbFacade.Get<IClassDef>(30001);
+            return session;
+        }
+
+        /// <summary>A session on the template site, logged in as its administrator.</summary>
+        private DbaSession OpenTemplate()
+        {
+            DbaSession.CloseAllSessions();
+            var session = DbaSession.CreateNewSession(null, IdfFile.Load(_template.Idf.FileName));
+            Assert.True(session.ZentafenLogin(_template.UserName, _template.Password));
+            return session;
+        }
+
+        private static int AttributeMetaId(IClassDef classDef, string label) =>
+            classDef.ObjectDef.AttributeMembers.Single(am => am.AttributeDef.Label == label).AttributeDef.MetaId;
+
+        /// <summary>A find of the material with a point, saved as the object browser saves a new object.</summary>
+        private static IObject NewFind(DbaSession session, IClassDef findClass, string material)
+        {
+            var facade = (DbaFacade)session.DbFacade;
+            var find = facade.DataDAO.CreateObject(findClass, null, true);
+            find.Name = "Find " + material;
+            facade.DataDAO.SetAttributeValue(find, AttributeMetaId(findClass, "Material"), material, AttributeHandling.CreateIfNotExisting);
+            facade.SaveNewEntity(find);
+            var point = facade.DataDAO.CreateGeoObject(facade.Get<IGeoObjectDef>(facade.SysDefs.GetMetaId(SystemDefinitions.GeoObjectDefPointMetaId)), null, null);
+            point.Geometry = new NetTopologySuite.Geometries.Point(100, 200) { SRID = 3006 };
+            facade.DataDAO.AddGeoObject(point, find);
+            facade.SaveNewEntity(point);
+            return find;
+        }
+
+        /// <summary>Step 2's import file object: the ImportFile class with the subclass of the file type.</summary>
+        private static IObject ImportFileObject(DbaFacade facade, int subClassSystemId, string name)
+        {
+            var importFileObject = facade.DataDAO.CreateTemplateObject(facade.Get<IClassDef>(facade.SysDefs.GetMetaId(SystemDefinitions.ClassImportFileMetaId)),
+                facade.Get<ISubClassDef>(facade.SysDefs.GetMetaId(subClassSystemId)), true, false);
+            importFileObject.Name = name;
+            return importFileObject;
+        }
+
+        /// <summary>The wizard's Finish: the objects made in an import session (their origin the import file object) are saved with it.</summary>
+        private static void Finish(DbaFacade facade, IObject importFileObject, Func<List<IObjectRel>, List<IObject>> objectsToSave)
+        {
+            facade.DataDAO.StartImportSession(importFileObject);
+            try
+            {
+                var relations = new List<IObjectRel>();
+                var objects = new List<IObject>(objectsToSave(relations));
+                facade.DataDAO.CreateObjectFromTemplate(importFileObject);
+                objects.Insert(0, importFileObject);
+                facade.SaveOrUpdate(objects.OfType<Base>().Concat(relations.OfType<Base>()).Distinct().ToList());
+            }
+            finally
+            {
+                facade.DataDAO.EndCurrentSession();
+            }
         }
 
         [Fact]
@@ -70,10 +174,136 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
             var importFileObject = facade.DataDAO.CreateTemplateObject(facade.Get<IClassDef>(facade.SysDefs.GetMetaId(SystemDefinitions.ClassImportFileMetaId)),
                 facade.Get<ISubClassDef>(facade.SysDefs.GetMetaId(SystemDefinitions.SubClassDocumentMetaId)), true, false);
             importFileObject.Name = $"F{find.PublicId}.pdf";
+            facade.DataDAO.CreateObjectFromTemplate(importFileObject);
             facade.SaveOrUpdate(new List<IObject> { importFileObject, coded.Object }.OfType<Base>().Distinct().ToList());
 
             var saved = _site.Open().DbFacade.GetObjectByPublicId(importFileObject.PublicId);
             Assert.Equal((9990, 9994, $"F{find.PublicId}.pdf"), (saved.ClassId, saved.SubClassId, saved.Name));
+        }
+
+        [Fact]
+        public void ImportWizard_AnObjectFileSavesItsValidRows_TheOtherRowsAreListedWithTheirErrors()
+        {
+            var session = OpenTemplateWithFindClass(out var findClass);
+            int material = AttributeMetaId(findClass, "Material"), weight = AttributeMetaId(findClass, "Weight");
+            var facade = (DbaFacade)session.DbFacade;
+            var data = new DataTable("Finds");
+            data.Columns.Add("Name", typeof(string));
+            data.Columns.Add("Material", typeof(string));
+            data.Columns.Add("Weight", typeof(string));
+            data.Rows.Add("Bead", "glass", "1.5");
+            data.Rows.Add("Sherd", "clay", "heavy");
+            data.Rows.Add("Nail", "iron", "");
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            var path = Temp("finds.dbf");
+            TableIO.DataTableToDbf(data, path);
+
+            // Step 1 reads the dBase file (the workbook and text readers are Windows' own), step 2
+            // chooses the class, step 3 maps the columns; leaving step 3 checks the rows.
+            var file = new DbfImportFile(session, path) { Class = findClass };
+            var importFileObject = ImportFileObject(facade, SystemDefinitions.SubClassObjectMetaId, "finds.dbf");
+            file.ObjectFileMapping.NameField = "Name";
+            file.ObjectFileMapping.ClassAttributeFieldMappings.Add(material, Tuple.Create("Material", "Material"));
+            file.ObjectFileMapping.ClassAttributeFieldMappings.Add(weight, Tuple.Create("Weight", "Weight"));
+            ImportUtils.ValidateObjectFile(session, file, false);
+            Assert.Equal(new[] { "Bead", "Nail" }, file.ValidDataTable.Rows.Cast<DataRow>().Select(r => r["Name"]));
+            var error = file.ErrorDataTable.Rows.Cast<DataRow>().Single();
+            Assert.Equal(("Sherd", string.Format(Strings.IncorrectDataType_0_ForValue_1_, ZentafenDataType.Decimal, "heavy")), (error["Name"], error[Strings.ErrorsInImportFile]));
+
+            var objects = new List<IObject>();
+            Finish(facade, importFileObject, relations => objects = file.ValidDataTable.Rows.Cast<DataRow>().Select(row => ImportUtils.ObjectFromRow(session, file, row, false, relations)).ToList());
+
+            var back = OpenTemplate().DbFacade;
+            var bead = (Zentafen.DataAccess.Entities.Object)back.GetObjectByPublicId(objects[0].PublicId);
+            var nail = (Zentafen.DataAccess.Entities.Object)back.GetObjectByPublicId(objects[1].PublicId);
+            Assert.Equal(("Bead", findClass.MetaId, "glass", 1.5), (bead.Name, bead.ClassId, bead.GetStringAttributeValue(material, false), bead.GetDecimalAttributeValue(weight, false)));
+            Assert.Equal(("Nail", "iron", (double?)null), (nail.Name, nail.GetStringAttributeValue(material, false), nail.GetDecimalAttributeValue(weight, true)));
+            Assert.Equal(importFileObject.ObjectId, bead.Origin);
+        }
+
+        [Fact]
+        public void ImportWizard_ADocumentStoredInTheDatabaseMakesANewObjectWithItsContent_TheImportFileIsRelated()
+        {
+            var session = OpenTemplateWithFindClass(out var findClass);
+            var facade = (DbaFacade)session.DbFacade;
+            var find = NewFind(session, findClass, "amber");
+            var path = Temp("photo.png", "a photo of the trench");
+
+            // Step 1: the document file as its constructor leaves one whose name holds no code (its
+            // image check is WPF's, its file types come from the Windows registry). Step 2: new
+            // objects of the find class, the document stored in the database, the import file
+            // related to the find (the relation dialog's choice).
+            var documentFile = (DocumentImportFile)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(DocumentImportFile));
+            documentFile.FullPath = path;
+            documentFile.CodedObject = new ZentafenCodedObject(session, -1, false);
+            documentFile.Class = findClass;
+            documentFile.StoreDocumentInDatabase = true;
+            var importFileObject = ImportFileObject(facade, SystemDefinitions.SubClassDocumentMetaId, "photo.png");
+            var rule = findClass.RelationRulesByChild.Single();
+            var importFileRelations = new Dictionary<RelationSelection, IList<IObject>> { { new RelationSelection(rule, rule.RelationDef.ParentText, RelationDirection.ParentChild), new List<IObject> { find } } };
+
+            IObject document = null;
+            Finish(facade, importFileObject, relations =>
+            {
+                document = ImportUtils.ObjectFromDocument(session, documentFile, false, relations);
+                foreach (var relation in importFileRelations)
+                    foreach (var relatedObject in relation.Value)
+                        ImportUtils.AddRelation(relations, facade.DataDAO.CreateObjectRelation(importFileObject, relatedObject, relation.Key, Strings.ImportWizard));
+                return new List<IObject> { document };
+            });
+
+            var back = OpenTemplate().DbFacade;
+            var saved = (Zentafen.DataAccess.Entities.Object)back.GetObjectByPublicId(document.PublicId);
+            Assert.Equal(("photo.png", "photo.png", importFileObject.ObjectId),
+                (saved.Name, saved.GetStringAttributeValue(back.SysDefs.GetMetaId(SystemDefinitions.AttributeFileNameMetaId), false), saved.Origin));
+            var blob = back.GetExistingBlobs(saved, BLOBType.Image).Single();
+            Assert.Equal(("photo.png", "image/png"), (blob.BinaryAttributeValues[0].Reference, blob.BinaryAttributeValues[0].MimeType));
+            Assert.Equal(File.ReadAllBytes(path), back.GetBinaryValue(blob.AttributeId));
+            Assert.Equal(find.PublicId, back.GetObjectByPublicId(importFileObject.PublicId).Children.Single().Child.PublicId);
+        }
+
+        /// <summary>TifImportFile without its image check, which is WPF's.</summary>
+        private sealed class TifFile : RasterImportFile
+        {
+            public TifFile(IDbSession dbSession, string fullPath) : base(dbSession, fullPath) { }
+        }
+
+        [Fact]
+        public void ImportWizard_ARasterIsAttachedToANewObjectAsItsRasterGeoObject()
+        {
+            var session = OpenTemplateWithFindClass(out var findClass);
+            var facade = (DbaFacade)session.DbFacade;
+            string tif = Temp("plan.tif"), tfw = Temp("plan.tfw", "0.5\n0\n0\n-0.5\n150200.25\n6500100.75\n");
+            using (var t = BitMiracle.LibTiff.Classic.Tiff.Open(tif, "w"))
+            {
+                t.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH, 4);
+                t.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH, 2);
+                t.SetField(BitMiracle.LibTiff.Classic.TiffTag.SAMPLESPERPIXEL, 1);
+                t.SetField(BitMiracle.LibTiff.Classic.TiffTag.BITSPERSAMPLE, 8);
+                t.SetField(BitMiracle.LibTiff.Classic.TiffTag.PHOTOMETRIC, BitMiracle.LibTiff.Classic.Photometric.MINISBLACK);
+                t.WriteScanline(new byte[] { 10, 20, 30, 40 }, 0);
+                t.WriteScanline(new byte[] { 50, 60, 70, 80 }, 1);
+            }
+
+            // Steps 1-2: the raster and its class; step 4 makes its raster geo object, kept out of saving.
+            var rasterFile = new TifFile(session, tif) { Class = findClass };
+            var importFileObject = ImportFileObject(facade, SystemDefinitions.SubClassRasterMetaId, "plan.tif");
+            var stepFourGeoObject = facade.DataDAO.CreateGeoObject(rasterFile.GeoObjectDef, null, null);
+            ((Zentafen.DataAccess.Entities.Object)stepFourGeoObject.Object).SetDirtyStateDontSaveNewObjects();
+
+            // Finish: the raster as PostGIS raster WKB, from 033's converter (which
+            // ImportUtils.RasterFileToWkbBytes starts from the program's GDAL_bin folder).
+            IObject owner = null;
+            Finish(facade, importFileObject, relations =>
+            {
+                owner = ImportUtils.ObjectFromRaster(session, rasterFile, stepFourGeoObject, new Zentafen.RasterLib.RasterConverter().ConvertToWkb(3006, tif, tfw), relations);
+                return new List<IObject> { owner };
+            });
+
+            var saved = (Zentafen.DataAccess.Entities.Object)OpenTemplate().DbFacade.GetObjectByPublicId(owner.PublicId);
+            Assert.Equal(("plan.tif", importFileObject.ObjectId), (saved.Name, saved.Origin));
+            var geoObject = saved.GeoRels.Single().GeoObject;
+            Assert.Equal((rasterFile.GeoObjectDef.MetaId, 3006, 4, 2), (geoObject.MetaId, geoObject.Raster.Header.Srid, (int)geoObject.Raster.Header.Width, (int)geoObject.Raster.Header.Height));
         }
 
         [Fact]
@@ -96,6 +326,54 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
             Assert.Equal(3, names.Distinct().Count());
             Assert.All(names, n => Assert.True(n.Length <= 10, n));
             Assert.Equal(7.25, Convert.ToDouble(back.Rows[1][2], System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void ExportWizard_AClassTableToTextAndTheClassLayerToAShapefileReadBack()
+        {
+            var session = OpenTemplateWithFindClass(out var findClass);
+            var find = NewFind(session, findClass, "tin");
+
+            // The class table's rows as the table window loads them; the table export to TXT, read
+            // back as the add-data wizard reads a text table.
+            var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
+            var table = gisDb.FetchDataTable(TableDataUtils.GetTableSQL(gisDb, new GisSource(findClass),
+                IntrasisObjectTableType.DbWithZ, false, false, out _, out _));
+            var txt = Temp("finds.txt");
+            TableIO.DataTableToTxt(table, txt);
+            var text = TableIO.ConvertITableToDataTable(TableIO.TxtToITable(txt), "finds");
+            var row = text.Rows.Cast<DataRow>().Single(r => r["PublicId"].ToString() == find.PublicId.ToString());
+            Assert.Equal(("tin", table.Rows.Count), (row["Material"], text.Rows.Count));
+
+            // The class layer (its point, a text field named by the layer and shown as Material),
+            // written as LayerToShp writes it: a copy, fields named after their cleaned aliases and
+            // given a width, dumped.
+            IShapefile layer = new ShapefileClass();
+            layer.CreateNew("", ShpfileType.SHP_POINT);
+            layer.StartEditingShapes();
+            int field = layer.EditAddField("C11", FieldType.STRING_FIELD, 0, 0);
+            layer.get_Field(field).Alias = "Material";
+            int shape = layer.EditAddShape(((Zentafen.DataAccess.Entities.Object)find).GeoRels.Single().GeoObject.Geometry.ToShape());
+            layer.EditCellValue(field, shape, "tin");
+            var copy = layer.DeepCloneExt(FieldNameAdjustment.Shapefile, new List<string>());
+            for (int i = 0; i < copy.NumFields; i++)
+            {
+                var f = copy.get_Field(i);
+                int width = f.Width, precision = f.Precision;
+                f.Name = MapUtils.CleanName(f.Alias, false);
+                if (f.Width <= 0)
+                {
+                    TableDataUtils.GetDefaultFieldConfig(f.Type, ref width, ref precision);
+                    (f.Width, f.Precision) = (width, precision);
+                }
+            }
+            var shp = Temp("finds.shp");
+            MapUtils.DeleteShapefilesIfExist(shp);
+            Assert.True(copy.Dump(shp, null));
+
+            var read = MapUtils.OpenShapefile(shp, out _);
+            Assert.Equal((1, "Material", "tin"), (read.NumShapes, read.get_Field(0).Name, read.get_CellValue(0, 0)));
+            Assert.Equal((100.0, 200.0), (read.get_Shape(0).get_Point(0).x, read.get_Shape(0).get_Point(0).y));
         }
 
         [Fact]
