@@ -109,7 +109,7 @@ namespace Zentafen.DataAccess
         public string ConnectionString { get; private set; }
 
         /// <summary>
-        /// False after Close or Clear, until Init is called again.
+        /// False after Close, until Init is called again.
         /// </summary>
         public bool InitDone => ConnectionString != null;
 
@@ -155,13 +155,12 @@ namespace Zentafen.DataAccess
         }
 
         /// <summary>
-        /// Drops the loaded collections so that each one is read again on next use, and marks the
-        /// cache as not initialised. The facade is kept.
+        /// Drops the loaded collections so that each one is read again on next use. The facade and
+        /// the connection string are kept, so Close still finds the cache's key.
         /// </summary>
         public void Clear()
         {
             Clear_Internal();
-            ConnectionString = null;
         }
 
         /// <summary>

@@ -162,5 +162,25 @@ namespace Zentafen.Tests.MainProgram
             // HasDbCoordinateSystem, which the import and edit commands ask: a new site has none yet.
             Assert.Equal(0, session.DbFacade.GetSystemObject().GetIntAttributeValue(SystemDefinitions.AttributeCoordinateSystemMetaId, true));
         }
+
+        [Fact]
+        public void Database_LogOffLogInRefreshThenDisconnectAndConnect_TheNewSessionLogsIn()
+        {
+            var session = MainWindowJobsTests.LoginFromArguments(_site.Idf.FileName, _site.UserName, _site.Password);
+            session.SetAsMainSession();
+            // Log off and Log in (LoginViewModel) on the same session; F5 (UpdateAction) clears the caches.
+            Assert.True(session.ZentafenGuestLogin());
+            Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));
+            DbaSession.ClearAllCaches();
+            session.DbFacade.ClearCache();
+            Assert.Equal("New site", session.DbFacade.GetSiteObject().Name);
+
+            // Disconnect closes the session; Connect (ConnectToDbViewModel) makes a new one.
+            session.Close(true);
+            var again = DbSessionFactory.GetInstance(true).CreateNewSession(null, IdfFile.Load(_site.Idf.FileName));
+            Assert.True(again.ZentafenLogin(_site.UserName, _site.Password));
+            Assert.Equal("New site", again.DbFacade.GetSiteObject().Name);
+            DbaSession.CloseAllSessions();
+        }
     }
 }
