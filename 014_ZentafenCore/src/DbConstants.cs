@@ -41,7 +41,7 @@ namespace Zentafen.Db.Common
         Path,
         // Other names callers use for the stored kinds above.
         None = NotSet, Undefined = NotSet, Unspecified = NotSet, Unknown = NotSet, unknown = NotSet, Empty = NotSet,
-        Binary = BLOB, BinaryData = BLOB, Blob = BLOB, ZentafenBLOB = BLOB, Image = BLOB, IMAGE = BLOB, Media = BLOB,
+        Binary = BLOB, BinaryData = BLOB, Blob = BLOB, ZentafenBLOB = BLOB, Image = BLOB, IMAGE = BLOB, Media = BLOB, IdpBlobInt = BLOB,
         Bool = Boolean, BOOLEAN = Boolean, BooleanType = Boolean, ZentafenBool = Boolean,
         DateTime = Date, DATETIME = Date, DateTimeType = Date, date = Date, ZentafenDate = Date,
         Double = Decimal, DoublePrecision = Decimal, DoubleType = Decimal, Float = Decimal, REAL = Decimal, REALNUMBER = Decimal,
@@ -57,7 +57,7 @@ namespace Zentafen.Db.Common
         ZentafenSelection, SelectOne = ZentafenSelection, Selection = ZentafenSelection, list_single_select = ZentafenSelection,
         AlfaNumSelection, Alternative, AttributeDefId, AttributeValueId, CLASS, CLASSREF, Character, ClassId, ColorOverride,
         Container, Enum, EnumMultiple, Enumerated, Enumeration, GEO, Geometry, HTMLString, IDT_MEASUREMENT, INDEX, Id, IdLabeled,
-        IdpBlobInt, IsLink, KnownCharacters, Link, List, ListType, MEASUREDVALUE, MultiLine, MultiLineStringType, MultipleList,
+        IsLink, KnownCharacters, Link, List, ListType, MEASUREDVALUE, MultiLine, MultiLineStringType, MultipleList,
         Nokey, Number, Numerical, ObjectData, ObjectRel, PositiveInteger, Relation, RichField, SelectionRel, StringArray,
         StringList, SystemGenerated, TextAbove, TextRoundUp, TextTimeStamp, TextUTMInsp, Timestamp, Value, WritingSystem,
         ZentafenIdReference, ZentafenObjectLink, multi_language, Picture, LongString, Long, LongType, BigInt, SingleType, CharacterVarying

@@ -16,11 +16,11 @@ namespace Zentafen.Db.Common
     #region Constructor
 
     /// <summary>
-    /// Reads the fixed 61-byte header from a 66-byte window; arrays shorter than 66 bytes throw.
+    /// Reads the fixed 61-byte header at the start of the raster.
     /// </summary>
     public RasterHeader(byte[] bytes)
     {
-      var ms = new MemoryStream(bytes, 0, 66);
+      var ms = new MemoryStream(bytes, 0, 61);
       var br = new BinaryReader(ms);
       // BinaryReader always reads little-endian; the endian flag is stored but does not change how
       // the rest is read.

@@ -60,10 +60,9 @@ namespace Zentafen.Tests.MainProgram
         /// A class of finds on the site made from the shipped template, added once: material (text)
         /// and weight (decimal) attributes, the ImportFile class's file name, path and file (BLOB)
         /// attributes, the template's point and raster geo objects, and a relation of an import file
-        /// to a find. (018's MetaDAO.CreateClassDef, which 003's meta model editor calls, gives a new
-        /// object definition without a member list, on which connecting an attribute fails, so the
-        /// rows are written as the fixtures write theirs.) Written before the data layer's model
-        /// cache of the site is filled, which it keeps for every later session.
+        /// to a find, written as the fixtures write their rows (003's meta model editor makes a class
+        /// and its attributes through 018's MetaDAO, DatabaseAdminTests). Written before the data
+        /// layer's model cache of the site is filled, which it keeps for every later session.
         /// </summary>
         private DbaSession OpenTemplateWithFindClass(out IClassDef findClass)
         {
@@ -233,6 +232,8 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
             // image check is WPF's, its file types come from the Windows registry). Step 2: new
             // objects of the find class, the document stored in the database, the import file
             // related to the find (the relation dialog's choice).
+            // Step 2 offers a document the creatable classes that can store it (Step2ViewModel).
+            Assert.Contains(findClass.MetaId, facade.ListCreatableClasses(session.DbUser, true).Where(cd => cd.CanSaveBlobs).Select(cd => cd.MetaId));
             var documentFile = (DocumentImportFile)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(DocumentImportFile));
             documentFile.FullPath = path;
             documentFile.CodedObject = new ZentafenCodedObject(session, -1, false);
@@ -276,13 +277,13 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
             string tif = Temp("plan.tif"), tfw = Temp("plan.tfw", "0.5\n0\n0\n-0.5\n150200.25\n6500100.75\n");
             using (var t = BitMiracle.LibTiff.Classic.Tiff.Open(tif, "w"))
             {
-                t.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH, 4);
-                t.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH, 2);
+                // The smallest raster: one pixel of one 8-bit band (64 bytes of raster WKB).
+                t.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH, 1);
+                t.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH, 1);
                 t.SetField(BitMiracle.LibTiff.Classic.TiffTag.SAMPLESPERPIXEL, 1);
                 t.SetField(BitMiracle.LibTiff.Classic.TiffTag.BITSPERSAMPLE, 8);
                 t.SetField(BitMiracle.LibTiff.Classic.TiffTag.PHOTOMETRIC, BitMiracle.LibTiff.Classic.Photometric.MINISBLACK);
-                t.WriteScanline(new byte[] { 10, 20, 30, 40 }, 0);
-                t.WriteScanline(new byte[] { 50, 60, 70, 80 }, 1);
+                t.WriteScanline(new byte[] { 10 }, 0);
             }
 
             // Steps 1-2: the raster and its class; step 4 makes its raster geo object, kept out of saving.
@@ -303,7 +304,7 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
             var saved = (Zentafen.DataAccess.Entities.Object)OpenTemplate().DbFacade.GetObjectByPublicId(owner.PublicId);
             Assert.Equal(("plan.tif", importFileObject.ObjectId), (saved.Name, saved.Origin));
             var geoObject = saved.GeoRels.Single().GeoObject;
-            Assert.Equal((rasterFile.GeoObjectDef.MetaId, 3006, 4, 2), (geoObject.MetaId, geoObject.Raster.Header.Srid, (int)geoObject.Raster.Header.Width, (int)geoObject.Raster.Header.Height));
+            Assert.Equal((rasterFile.GeoObjectDef.MetaId, 3006, 1, 1), (geoObject.MetaId, geoObject.Raster.Header.Srid, (int)geoObject.Raster.Header.Width, (int)geoObject.Raster.Header.Height));
         }
 
         [Fact]
