@@ -583,7 +583,6 @@ namespace Zentafen.DbRestore
 					}
 				}
 
-				Environment.SetEnvironmentVariable("PGPASSWORD", string.Empty);
 				dbMgr.Database = database;
 				dbMgr.UpdateDatabaseModel(idfFile, out string strErr, true);
 			}

@@ -32,6 +32,7 @@ namespace Zentafen.Tests.ConsoleTools
         {
             SiteDatabase.Drop(_server, _name);
             SiteDatabase.Drop(_server, _name + "_r");
+            SiteDatabase.Drop(_server, _name + "_f");
             Directory.Delete(_root, true);
         }
 
@@ -71,14 +72,10 @@ namespace Zentafen.Tests.ConsoleTools
             Assert.Equal(expected, Run(DbDelete, args));
         }
 
-        [Fact]
-        public void DbRestore_SingleDumpZip_IsRestoredUnderTheNameInItsComment()
+        /// <summary>The dump the backup (BackUpDbViewModel) makes of the site: the public tables but PostGIS's own.</summary>
+        private string Dump()
         {
-            CreateSite();
             string dump = Path.Combine(_root, "site.backup");
-            using (var c = _server.Open(_name))
-                new NpgsqlCommand("INSERT INTO \"Definition\" (\"MetaId\", \"Name\") VALUES (1, 'Find')", c).ExecuteNonQuery();
-            // The dump the backup (BackUpDbViewModel) makes: the public tables but PostGIS's own.
             var dbm = new DbManager(_server.ConnectionString);
             string pgBin = DbManager.GetLocalPgBinDir(dbm.GetPostgreSQLVersion());
             dbm.Close();
@@ -86,15 +83,28 @@ namespace Zentafen.Tests.ConsoleTools
                 "-T", "public.\"geometry_columns\"", "-T", "public.\"spatial_ref_sys\"", "-h", "localhost", "-p", _port, "-U", _user, "-F", "c", "-b", "-f", dump, _name } };
             pgDump.Environment["PGPASSWORD"] = _password;
             Process.Start(pgDump).WaitForExit();
+            return dump;
+        }
+
+        private static string Zip(string file, string comment, params (string File, string Entry)[] entries)
+        {
+            using var zip = ZipFile.Create(file);
+            zip.BeginUpdate();
+            foreach (var (path, entry) in entries)
+                zip.Add(path, entry);
+            zip.SetComment(comment);
+            zip.CommitUpdate();
+            return file;
+        }
+
+        [Fact]
+        public void DbRestore_SingleDumpZip_IsRestoredUnderTheNameInItsComment()
+        {
+            CreateSite();
+            using (var c = _server.Open(_name))
+                new NpgsqlCommand("INSERT INTO \"Definition\" (\"MetaId\", \"Name\") VALUES (1, 'Find')", c).ExecuteNonQuery();
             // The form db_restore reads: one entry, the database name in the comment.
-            string zipFile = Path.Combine(_root, _name + "_r.zip");
-            using (var zip = ZipFile.Create(zipFile))
-            {
-                zip.BeginUpdate();
-                zip.Add(dump, "site.backup");
-                zip.SetComment(_name + "_r, using default tablespace");
-                zip.CommitUpdate();
-            }
+            string zipFile = Zip(Path.Combine(_root, _name + "_r.zip"), _name + "_r, using default tablespace", (Dump(), "site.backup"));
 
             Assert.Equal(0, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, zipFile));
 
@@ -102,6 +112,25 @@ namespace Zentafen.Tests.ConsoleTools
             Assert.Equal(3L, Scalar(_name + "_r", "SELECT count(DISTINCT proname) FROM pg_proc WHERE proname IN ('convert_rtf', 'make_raster', 'reservepublicid')"));
             // A database of that name exists now, so a second run skips it.
             Assert.Equal(0, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, zipFile));
+        }
+
+        [Fact]
+        public void DbRestore_AFolderWithAFullBackupBeforeASingleDump_RestoresBothWithThePasswordGiven()
+        {
+            var idf = IdfFile.Load(CreateSite());
+            string dump = Dump(), folder = Directory.CreateDirectory(Path.Combine(_root, "backups")).FullName;
+            // A full backup as BackUpDbViewModel zips it: the site's .idf at the top, the dump in System/Backup.
+            idf.Database = _name + "_f";
+            idf.Save(_root);
+            string full = Zip(Path.Combine(folder, "full.zip"), "Zentafen 4.0.0\r\n", (idf.FileName, _name + "_f.idf"), (dump, $"System/Backup/{_name}_f.backup"));
+            string single = Zip(Path.Combine(folder, "single.zip"), _name + "_r, using default tablespace", (dump, "site.backup"));
+            // db_restore takes the files in the order the file system lists them: the full backup first.
+            for (int i = 0; Directory.GetFiles(folder)[0] != full; i++)
+                File.Move(single, single = Path.Combine(folder, $"single{i}.zip"));
+
+            Assert.Equal(0, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, folder));
+
+            Assert.Equal(2L, Scalar("postgres", $"SELECT count(*) FROM pg_database WHERE datname IN ('{_name}_f', '{_name}_r')"));
         }
 
         [Theory]
