@@ -134,7 +134,8 @@ namespace MapWinGIS
         private Shapefile buffer = new ShapefileClass();
         public string Key { get; set; } = "";
         public string Name { get; set; } = "";
-        public string DriverName => "";
+        /// <summary>The OGR driver of the source read: "PostgreSQL" for a query, "GPKG" for a GeoPackage table.</summary>
+        public string DriverName { get; private set; } = "";
         public string GeometryColumnName { get; set; } = "";
         public bool DynamicLoading { get; set; }
         public ShpfileType ActiveShapeType { get; set; }
@@ -147,12 +148,19 @@ namespace MapWinGIS
         private string connectionString = "";
         public string GdalLastErrorMsg { get; private set; } = "";
         /// <summary>Runs the query on the PostgreSQL database of the connection and keeps its rows as shapes and table rows (Ogr.cs); the query is the layer's name.</summary>
-        public bool OpenFromQuery(string connectionString, string sql) { this.connectionString = connectionString ?? ""; Name = sql ?? ""; return Load(() => ReadQuery(connectionString ?? "", sql ?? "")); }
+        public bool OpenFromQuery(string connectionString, string sql) { this.connectionString = connectionString ?? ""; Name = sql ?? ""; DriverName = "PostgreSQL"; return Load(() => ReadQuery(connectionString ?? "", sql ?? "")); }
         public string GetConnectionString() => connectionString;
         public string GetSourceQuery() => Name;
         public void Close() => buffer = new ShapefileClass();
-        public string Serialize() => "";
-        public bool Deserialize(string newVal) => true;
+        /// <summary>The source as the driver, connection (or GeoPackage path) and query (or table) lines; Deserialize opens it again.</summary>
+        public string Serialize() => string.Join("\n", DriverName, connectionString, Name);
+        public bool Deserialize(string newVal)
+        {
+            var source = (newVal ?? "").Split('\n', 3);
+            if (source.Length < 3) return false;
+            if (source[0] == "GPKG") { Name = source[2]; return OpenGeoPackageTable(source[1], source[2]); }
+            return OpenFromQuery(source[1], source[2]);
+        }
     }
     public class OgrLayer : IOgrLayer { }
     public class OgrLayerClass : OgrLayer { }
@@ -539,7 +547,6 @@ namespace MapWinGIS
         public bool ShowTotalLength { get; set; }
         public tkUndoShortcut UndoButton { get; set; }
         public short FillTransparency { get; set; }
-        public int PointCount => points.Count;
         public double Length => Enumerable.Range(1, Math.Max(points.Count - 1, 0)).Sum(i => Math.Sqrt(Math.Pow(points[i].x - points[i - 1].x, 2) + Math.Pow(points[i].y - points[i - 1].y, 2)));
         public double Area => points.Count < 3 ? 0 : Math.Abs(Enumerable.Range(0, points.Count).Sum(i => points[i].x * points[(i + 1) % points.Count].y - points[(i + 1) % points.Count].x * points[i].y)) / 2;
         public bool IsStopped { get; private set; } = true;

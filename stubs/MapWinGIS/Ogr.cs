@@ -69,6 +69,7 @@ namespace MapWinGIS
         internal bool OpenGeoPackageTable(string path, string table)
         {
             connectionString = path ?? "";
+            DriverName = "GPKG";
             return Load(() => ReadGeoPackageTable(path, table));
         }
 

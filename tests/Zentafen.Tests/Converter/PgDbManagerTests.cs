@@ -162,7 +162,7 @@ INSERT INTO ""GeoRel"" (""ObjectId"", ""GeoObjectId"") VALUES (5, 6);";
                 var transaction = dbMgr.BeginTransaction();
                 dbMgr.ExecuteNonQuery(OldSite);
                 transaction.Commit();
-                dbMgr.ExecuteNonQuery("INSERT INTO \"VersionReference\" (\"Name\", \"Description\", \"Type\") VALUES('Intrasis 3.0', 'Intrasis 3.0', null);");
+                dbMgr.ExecuteNonQuery("INSERT INTO \"VersionReference\" (\"Name\", \"Description\", \"Type\") VALUES('Converted', 'Converted', null);");
                 int defVersionRefId = Convert.ToInt32(dbMgr.ExecuteScalar("SELECT MAX(\"VersionReferenceId\") FROM \"VersionReference\";"));
                 // ConvertDb keeps the relation types and the version reference of the copied rows.
                 typeof(Zentafen.Converter.Lib.Converter).GetField("_slRelationTypes", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(converter, relationTypes);

@@ -73,6 +73,8 @@ namespace Zentafen.Tests.Map
             Assert.Equal(new Coordinate(674000.5, 6580000.25), buffer.Shape[0].ToGeometry().Coordinate);
             Assert.Equal(40, walls.GetBuffer().Shape[0].Area);
             Assert.Equal((tkUnitsOfMeasure.umMeters, "SWEREF99 TM"), (pits.GeoProjection.LinearUnits, pits.GeoProjection.Name));
+            // A database layer is read again from its query when a GIS view is cloned.
+            Assert.Equal("Pit 1", pits.Clone().GetBuffer().CellValue[buffer.FieldIndexByName["Name"], 0]);
 
             Assert.Null(MapUtils.LoadPgOgrLayer(gisDb.OgrConnectionString(), "SELECT no_such_column FROM \"GeoObject\""));
         }

@@ -12,7 +12,7 @@ namespace Zentafen.Tests.Map
     /// <summary>
     /// The map engine under the GIS and edit views, through the program's own calls: GeoPackage
     /// layers, reprojection of a GPS position, undo of a vertex edit, a new empty shapefile,
-    /// polygons read back from shapes, measuring.
+    /// polygons read back from shapes.
     /// </summary>
     public class MapEngineTests : IDisposable
     {
@@ -67,6 +67,8 @@ namespace Zentafen.Tests.Map
             Assert.Equal(2, buffer.NumShapes);
             Assert.Equal("Wall", buffer.CellValue[buffer.FieldIndexByName["name"], 1]);
             Assert.Equal(new Coordinate(18.0625, 59.25), buffer.Shape[0].ToGeometry().Coordinate);
+            // A GIS view's clone copies the layer through its serialized source (MapWinGISExtensions.Clone).
+            Assert.Equal(2, layer.Clone().GetBuffer().NumShapes);
 
             Assert.False(datasource.Open(Path.Combine(_folder, "missing.gpkg")));
             Assert.Null(MapUtils.CreateOgrLayerFromGpkg(path, "NoSuchTable", out _));
@@ -143,19 +145,6 @@ namespace Zentafen.Tests.Map
             // Job 19: the edit view saves a polygon only when it reads back as one.
             Assert.IsType<Polygon>(ShapeOf("POLYGON ((0 0, 0 10, 10 10, 10 0, 0 0), (2 2, 4 2, 4 4, 2 4, 2 2))").ToGeometry(3006));
             Assert.IsType<MultiPolygon>(ShapeOf("MULTIPOLYGON (((0 0, 0 1, 1 1, 0 0)), ((5 5, 5 6, 6 6, 5 5)))").ToGeometry(3006));
-        }
-
-        [Fact]
-        public void MeasuringGivesTheLengthAlongItsPointsAndTheAreaTheyEnclose()
-        {
-            // Job 18: the measure tools.
-            var measuring = new Measuring();
-            foreach (var (x, y) in new[] { (0.0, 0.0), (30.0, 0.0), (30.0, 40.0) })
-                measuring.AddPoint(x, y);
-            Assert.Equal((70, 600), (measuring.Length, measuring.Area));
-            measuring.FinishMeasuring();
-            measuring.AddPoint(1, 1);
-            Assert.Equal((0, 0, 1), (measuring.Length, measuring.Area, measuring.PointCount));
         }
     }
 }

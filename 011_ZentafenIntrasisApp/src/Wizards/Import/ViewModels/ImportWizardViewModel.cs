@@ -9,6 +9,7 @@ using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
 using Zentafen.Import;
 using Zentafen.Import.FileImport;
+using Zentafen.Map.Utils;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.SystemUtils;
 using Zentafen.Translations;
@@ -187,23 +188,12 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                     case IRasterImportFile rasterFile when HasNoFileErrors(rasterFile):
                         // The raster geo object made for the file in step 4 is its node's child.
                         var rasterNode = _step4ViewModel.ImportEditViewTocViewModel.ImportObjectTreeViewModel.RasterTreeNodes.First(node => node.RasterImportFile == rasterFile);
-                        var wkb = ImportUtils.RasterFileToWkbBytes(rasterFile.CoordinateSystem?.Srid, rasterFile.FullPath, WorldFile(rasterFile.FullPath));
+                        var wkb = ImportUtils.RasterFileToWkbBytes(rasterFile.CoordinateSystem?.Srid, rasterFile.FullPath, MapUtils.WorldFileNames(rasterFile.FullPath).FirstOrDefault(File.Exists));
                         objects.Add(ImportUtils.ObjectFromRaster(_dbSession, rasterFile, rasterNode.Children[0].GeoObject, wkb, relations));
                         break;
                 }
             }
             return objects;
-        }
-
-        /// <summary>
-        /// The world file beside a raster (".tif" has ".tfw", ".jpg" ".jgw", ".png" ".pgw"); null
-        /// when there is none.
-        /// </summary>
-        private static string WorldFile(string rasterFile)
-        {
-            var extension = Path.GetExtension(rasterFile);
-            var worldFile = Path.ChangeExtension(rasterFile, $"{extension[1]}{extension[^1]}w");
-            return File.Exists(worldFile) ? worldFile : null;
         }
 
         private static bool HasNoFileErrors(IImportFile importFile)
