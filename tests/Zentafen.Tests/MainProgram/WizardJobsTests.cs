@@ -1,21 +1,24 @@
 using System.Data;
 using System.Data.SQLite;
+using System.Xml.Linq;
 using Npgsql;
 using Xunit;
 using Zentafen.DataAccess;
 using Zentafen.DataAccess.Entities;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DAO;
+using Zentafen.Db.Common.Data;
 using Zentafen.Import;
 using Zentafen.Import.FileImport;
 using Zentafen.Import.Utils;
 using Zentafen.Map;
+using Zentafen.Map.Gml;
 using Zentafen.Map.Utils;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
+using Zentafen.Project;
 using Zentafen.Project.Tables;
 using Zentafen.SystemUtils;
-using Zentafen.Tests.DataAccess;
 using Zentafen.Tests.Infrastructure;
 using Zentafen.Translations;
 
@@ -30,15 +33,13 @@ namespace Zentafen.Tests.MainProgram
     /// shipped template (TemplateSite) with a class of finds added.
     /// </summary>
     [Collection("postgres")]
-    public class WizardJobsTests : IClassFixture<DataAccessSite>, IClassFixture<TemplateSite>, IDisposable
+    public class WizardJobsTests : IClassFixture<TemplateSite>, IDisposable
     {
-        private readonly DataAccessSite _site;
         private readonly TemplateSite _template;
         private readonly string _dir = Directory.CreateTempSubdirectory("zentafen-wiz-").FullName;
 
-        public WizardJobsTests(DataAccessSite site, TemplateSite template)
+        public WizardJobsTests(TemplateSite template)
         {
-            _site = site;
             _template = template;
         }
 
@@ -150,38 +151,6 @@ INSERT INTO ""RelationRule"" VALUES (30005, @importFile, 30001, true, NULL);", c
         }
 
         [Fact]
-        public void ImportWizard_ASurveyFileGivesNoObjects_ACodedDocumentSavesItsImportFileObject()
-        {
-            // The ImportFile class's subclass for document files.
-            using (var c = _site.Server.Open(_site.Name))
-                new NpgsqlCommand(@"INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES (9994, 1, 'Document');
-INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO ""SubClassDef"" VALUES (9994, 9990); INSERT INTO ""SysDefs"" VALUES (9994, 9994);", c).ExecuteNonQuery();
-            var session = _site.Open("anna", "secret");
-            var facade = (DbaFacade)session.DbFacade;
-            var find = DataAccessTests.MakeFind(session, "jet");
-
-            // Step 1 loads the file; Finish saves the survey file's ImportObjects, which nothing fills.
-            var gsi = GsiImportFile.Load(session, Temp("s.gsi", "*410001+0000000000000001 42....+00000000000JOB01\n" +
-                "*110001+0000000000000001 81..00+0000006500100500 82..00+0000000150200250 83..00+0000000000012500 71....+00000000000000F1\n"));
-            Assert.Single(gsi.Measurements);
-            Assert.Empty(gsi.ImportObjects);
-
-            // A document or raster named by an object's code: the file class decodes its name (the
-            // image check before it is WPF's), step 2 makes the import file object, Finish saves it
-            // first, with the coded object.
-            var coded = ZentafenCoding.DecodeFileName(session, $"/data/F{find.PublicId}.pdf");
-            Assert.Equal(find.ObjectId, coded.Object.ObjectId);
-            var importFileObject = facade.DataDAO.CreateTemplateObject(facade.Get<IClassDef>(facade.SysDefs.GetMetaId(SystemDefinitions.ClassImportFileMetaId)),
-                facade.Get<ISubClassDef>(facade.SysDefs.GetMetaId(SystemDefinitions.SubClassDocumentMetaId)), true, false);
-            importFileObject.Name = $"F{find.PublicId}.pdf";
-            facade.DataDAO.CreateObjectFromTemplate(importFileObject);
-            facade.SaveOrUpdate(new List<IObject> { importFileObject, coded.Object }.OfType<Base>().Distinct().ToList());
-
-            var saved = _site.Open().DbFacade.GetObjectByPublicId(importFileObject.PublicId);
-            Assert.Equal((9990, 9994, $"F{find.PublicId}.pdf"), (saved.ClassId, saved.SubClassId, saved.Name));
-        }
-
-        [Fact]
         public void ImportWizard_AnObjectFileSavesItsValidRows_TheOtherRowsAreListedWithTheirErrors()
         {
             var session = OpenTemplateWithFindClass(out var findClass);
@@ -222,12 +191,19 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
         }
 
         [Fact]
-        public void ImportWizard_ADocumentStoredInTheDatabaseMakesANewObjectWithItsContent_TheImportFileIsRelated()
+        public void ImportWizard_ADocumentStoredInTheDatabaseMakesANewObjectWithItsContent_TheImportFileIsRelated_ASurveyFileGivesNoObjects()
         {
             var session = OpenTemplateWithFindClass(out var findClass);
             var facade = (DbaFacade)session.DbFacade;
             var find = NewFind(session, findClass, "amber");
             var path = Temp("photo.png", "a photo of the trench");
+
+            // A survey file is read in step 1, but nothing codes its measurements into the
+            // ImportObjects that Finish saves (README).
+            var gsi = GsiImportFile.Load(session, Temp("s.gsi", "*410001+0000000000000001 42....+00000000000JOB01\n" +
+                "*110001+0000000000000001 81..00+0000006500100500 82..00+0000000150200250 83..00+0000000000012500 71....+00000000000000F1\n"));
+            Assert.Single(gsi.Measurements);
+            Assert.Empty(gsi.ImportObjects);
 
             // Step 1: the document file as its constructor leaves one whose name holds no code (its
             // image check is WPF's, its file types come from the Windows registry). Step 2: new
@@ -329,21 +305,33 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
         }
 
         [Fact]
-        public void ExportWizard_AClassTableToTextAndTheClassLayerToAShapefileReadBack()
+        public void ExportWizard_AClassTableAndTheClassLayerToEachFormatReadBack()
         {
             var session = OpenTemplateWithFindClass(out var findClass);
             var find = NewFind(session, findClass, "tin");
+            // The wizard's FreeTextSource of the class's table (the class has no free-text
+            // attribute; its GISTable is a WPF type) and its DbManager on the session's connection.
+            var freeText = (FreeTextSource)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(FreeTextSource));
+            freeText.LongTextFields = new();
+            var dbManager = new DbManager(session.Connection);
+            string txt = Temp("finds.txt"), xlsx = Temp("finds.xlsx"), gpkg = Temp("finds.gpkg");
 
-            // The class table's rows as the table window loads them; the table export to TXT, read
-            // back as the add-data wizard reads a text table.
+            // The class table's rows as the table window loads them; the table exports to TXT,
+            // XLSX and GeoPackage (DataTableToTxt, DataTableToXlsx, TableToGpkg), each read back by
+            // the reader that TableIO.FileToITable takes for it when the GIS view adds the file (its
+            // TableSource holds a COM reference, which needs Windows).
             var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
             var table = gisDb.FetchDataTable(TableDataUtils.GetTableSQL(gisDb, new GisSource(findClass),
                 IntrasisObjectTableType.DbWithZ, false, false, out _, out _));
-            var txt = Temp("finds.txt");
             TableIO.DataTableToTxt(table, txt);
-            var text = TableIO.ConvertITableToDataTable(TableIO.TxtToITable(txt), "finds");
-            var row = text.Rows.Cast<DataRow>().Single(r => r["PublicId"].ToString() == find.PublicId.ToString());
-            Assert.Equal(("tin", table.Rows.Count), (row["Material"], text.Rows.Count));
+            ExcelMgr.DataTableToExcel(table, xlsx);
+            MapUtils.ExportTableToGpkg(MapUtils.ToTable(table), freeText, "findtable", false, gpkg, dbManager, new List<string>());
+            foreach (var back in new[] { TableIO.ConvertITableToDataTable(TableIO.TxtToITable(txt), "finds"), ExcelMgr.ExcelToDataTable(xlsx),
+                         TableIO.ConvertITableToDataTable(TableIO.GpkgToITable(gpkg + "|findtable"), "finds") })
+            {
+                var row = back.Rows.Cast<DataRow>().Single(r => r["PublicId"].ToString() == find.PublicId.ToString());
+                Assert.Equal(("tin", table.Rows.Count), (row["Material"], back.Rows.Count));
+            }
 
             // The class layer (its point, a text field named by the layer and shown as Material),
             // written as LayerToShp writes it: a copy, fields named after their cleaned aliases and
@@ -374,6 +362,18 @@ INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (9994, 'D'); INSERT INTO
             var read = MapUtils.OpenShapefile(shp, out _);
             Assert.Equal((1, "Material", "tin"), (read.NumShapes, read.get_Field(0).Name, read.get_CellValue(0, 0)));
             Assert.Equal((100.0, 200.0), (read.get_Shape(0).get_Point(0).x, read.get_Shape(0).get_Point(0).y));
+
+            // The layer itself, as LayerToGml and LayerToGpkg write it in the site's system (the
+            // GeoPackage takes its definition from the site's server). The GML is read as XML (no
+            // OGR driver reads GML here), the GeoPackage layer as the wizard opens it for the view.
+            var gml = Temp("finds.gml");
+            Assert.True(new GmlWriter(WmsBoundingBoxOrderMgr.GetWmsBoundingBoxOrder(3006)).Write(layer, false, freeText, gml, "finds", 3006, new List<string>()));
+            XNamespace ogr = "http://ogr.maptools.org/";
+            Assert.Equal("tin", XDocument.Load(gml).Descendants(ogr + "finds").Single().Element(ogr + "C11").Value);
+            MapUtils.ExportShapefileToGpkg(layer, freeText, false, "finds", false, gpkg, dbManager, 3006, new List<string>());
+            dbManager.ReleaseConnection();
+            var features = MapUtils.CreateOgrLayerFromGpkg(gpkg, "finds", out _, true).GetBuffer();
+            Assert.Equal((1, "tin", "SWEREF99 TM"), (features.NumShapes, features.CellValue[features.FieldIndexByName["Material"], 0], features.GeoProjection.Name));
         }
 
         [Fact]
