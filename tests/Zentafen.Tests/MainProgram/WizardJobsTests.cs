@@ -210,6 +210,8 @@ INSERT INTO ""RelationRule"" VALUES (30005, @importFile, 30001, true, NULL);", c
             // related to the find (the relation dialog's choice).
             // Step 2 offers a document the creatable classes that can store it (Step2ViewModel).
             Assert.Contains(findClass.MetaId, facade.ListCreatableClasses(session.DbUser, true).Where(cd => cd.CanSaveBlobs).Select(cd => cd.MetaId));
+            // A document named by an object's code is decoded to that object (DocumentImportFile's constructor).
+            Assert.Equal(find.ObjectId, ZentafenCoding.DecodeFileName(session, $"/data/F{find.PublicId}.pdf").Object.ObjectId);
             var documentFile = (DocumentImportFile)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(DocumentImportFile));
             documentFile.FullPath = path;
             documentFile.CodedObject = new ZentafenCodedObject(session, -1, false);
