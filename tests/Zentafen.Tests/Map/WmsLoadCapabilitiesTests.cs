@@ -20,9 +20,12 @@ namespace Zentafen.Tests.Map
             listener.Prefixes.Add(prefix);
             listener.Start();
             string query = null, user = null;
-            var server = Task.Run(() =>
+            // GetContextAsync, not GetContext: the listener answers the client's first request (no
+            // credentials yet) with a 401 itself, and a GetContext whose wait begins during that answer
+            // waits on a handle that is never set (seen on a loaded machine).
+            var server = Task.Run(async () =>
             {
-                var ctx = listener.GetContext();
+                var ctx = await listener.GetContextAsync();
                 query = ctx.Request.Url.Query;
                 user = (ctx.User?.Identity as HttpListenerBasicIdentity)?.Name;
                 var body = Encoding.UTF8.GetBytes($@"<WMS_Capabilities version=""1.3.0""><Capability><Request><GetMap><Format>image/png</Format>
