@@ -395,6 +395,7 @@ namespace Zentafen.DbRestore
 				if (!String.IsNullOrEmpty(error))
 				{
 					dbErrors[backupFileName] = error;
+					dbMgr.Close();
 					try
 					{
 						CleanUp(deleteDb, hostName, postgresUser, postgresPwd, databaseName, tablespaceLocation, restoreFile);
@@ -409,7 +410,6 @@ namespace Zentafen.DbRestore
 					{
 						File.Delete(backupFileName);
 					}
-					dbMgr.Close();
 					return;
 				}
 			}
@@ -616,7 +616,7 @@ namespace Zentafen.DbRestore
 		{
 			if (deleteDb)
 			{
-				DbSession.DeleteDatabaseAndFiles(new NpgsqlConnectionStringBuilder() { Host = postgresConnectServer, Username = postgresUser, Password = postgresPwd, Port = 5432, PersistSecurityInfo = true }.ConnectionString,
+				new DbManager(new NpgsqlConnectionStringBuilder() { Host = postgresConnectServer, Username = postgresUser, Password = postgresPwd, Port = 5432, PersistSecurityInfo = true }.ConnectionString).DeleteDatabaseAndFiles(
 					databaseName, tableSpaceLocation, false, out bool deleteDbSuccess, out bool deleteFilesSuccess, out string strErr);
 			}
 			if(File.Exists(extractedFileName))

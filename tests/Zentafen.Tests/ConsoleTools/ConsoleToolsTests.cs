@@ -115,6 +115,18 @@ namespace Zentafen.Tests.ConsoleTools
         }
 
         [Fact]
+        public void DbRestore_SingleDumpThatPgRestoreRefuses_LeavesNoDatabase()
+        {
+            string notADump = Path.Combine(_root, "site.backup");
+            File.WriteAllText(notADump, "not a dump");
+            string zipFile = Zip(Path.Combine(_root, _name + "_r.zip"), _name + "_r, using default tablespace", (notADump, "site.backup"));
+
+            Assert.Equal(-4, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, zipFile));
+
+            Assert.Equal(0L, Scalar("postgres", $"SELECT count(*) FROM pg_database WHERE datname = '{_name}_r'"));
+        }
+
+        [Fact]
         public void DbRestore_AFolderWithAFullBackupBeforeASingleDump_RestoresBothWithThePasswordGiven()
         {
             var idf = IdfFile.Load(CreateSite());
