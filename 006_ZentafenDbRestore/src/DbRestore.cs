@@ -488,6 +488,7 @@ namespace Zentafen.DbRestore
 			idfFile.Username = "zentafen";
 			idfFile.Password = "<password>";
 			idfFile.Server = hostName == "localhost" ? Functions.GetLocalComputerName() : hostName;
+			idfFile.Port = 5432;
 
 			idfFile.Save(targetFolder.FullName);
 

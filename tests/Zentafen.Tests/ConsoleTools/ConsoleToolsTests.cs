@@ -132,7 +132,8 @@ namespace Zentafen.Tests.ConsoleTools
             var idf = IdfFile.Load(CreateSite());
             string dump = Dump(), folder = Directory.CreateDirectory(Path.Combine(_root, "backups")).FullName;
             // A full backup as BackUpDbViewModel zips it: the site's .idf at the top, the dump in System/Backup.
-            idf.Database = _name + "_f";
+            // Taken from a site on another port: the restored .idf points at the port it is restored to.
+            (idf.Database, idf.Port) = (_name + "_f", 5433);
             idf.Save(_root);
             string full = Zip(Path.Combine(folder, "full.zip"), "Zentafen 4.0.0\r\n", (idf.FileName, _name + "_f.idf"), (dump, $"System/Backup/{_name}_f.backup"));
             string single = Zip(Path.Combine(folder, "single.zip"), _name + "_r, using default tablespace", (dump, "site.backup"));
@@ -143,6 +144,7 @@ namespace Zentafen.Tests.ConsoleTools
             Assert.Equal(0, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, folder));
 
             Assert.Equal(2L, Scalar("postgres", $"SELECT count(*) FROM pg_database WHERE datname IN ('{_name}_f', '{_name}_r')"));
+            Assert.Equal(5432, IdfFile.Load(Path.Combine(_root, _name + "_f", _name + "_f.idf")).Port);
         }
 
         [Theory]
