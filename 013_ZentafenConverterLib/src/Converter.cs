@@ -3013,6 +3013,7 @@ namespace Zentafen.Converter.Lib
 			}
 			if (_logger != null)
 			{
+				_logTextCache = _logger.GetText();
 				_logger.Close(false);
 				_logger = null;
 			}
@@ -3020,7 +3021,7 @@ namespace Zentafen.Converter.Lib
 
 		public string GetLogText()
 		{
-			// Throws once the logger is closed unless CacheLogText was called first.
+			// Close keeps the text, so it can still be read after the run.
 			return _logTextCache ?? _logger.GetText();
 		}
 

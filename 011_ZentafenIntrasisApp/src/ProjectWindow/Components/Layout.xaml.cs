@@ -103,6 +103,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
 
             // Set map to map composer
             _vm.SetGisMap();
+
+            // Fill the legends from the map, as a loaded template does
+            _vm.LoadAllLegends();
         }
 
         private void Initialize()

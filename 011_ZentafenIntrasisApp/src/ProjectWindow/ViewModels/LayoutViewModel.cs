@@ -326,13 +326,14 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             LayoutElements.Add(element);
         }
 
-        /// <summary>Fills the legends with the layers of the GIS view.</summary>
+        /// <summary>Fills the legends with the layers of the GIS view and stores them.</summary>
         public void LoadAllLegends()
         {
             foreach (var legend in LayoutElements.OfType<LayoutLegendViewModel>())
             {
                 legend.LoadAllLayers();
             }
+            SetLayoutDirty();
         }
 
         /// <summary>Gives the map frame the map of the GIS view to render.</summary>

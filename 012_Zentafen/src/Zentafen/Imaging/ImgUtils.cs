@@ -81,18 +81,9 @@ namespace Zentafen.Imaging
             return ImageFromByteArray(stream.ToArray());
         }
 
-        /// <summary>An image file decoded to the given size.</summary>
-        public static BitmapImage ToBitmapImage(string fileName, int width, int height)
-        {
-            var image = new BitmapImage();
-            image.BeginInit();
-            image.CacheOption = BitmapCacheOption.OnLoad;
-            image.DecodePixelWidth = width;
-            image.DecodePixelHeight = height;
-            image.UriSource = new Uri(fileName, UriKind.RelativeOrAbsolute);
-            image.EndInit();
-            return image;
-        }
+        /// <summary>An SVG file rendered to an image of the given size.</summary>
+        public static BitmapImage ToBitmapImage(string fileName, int width, int height) =>
+            ToBitmapImage(Svg.SvgDocument.Open(fileName).Draw(width, height));
 
         /// <summary>Decodes an image held in memory (PNG, JPEG, ...); null for no data.</summary>
         public static BitmapImage ImageFromByteArray(byte[] data)
