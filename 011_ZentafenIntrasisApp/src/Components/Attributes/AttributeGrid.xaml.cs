@@ -398,6 +398,35 @@ public partial class AttributeGrid : DataGrid
 		}
 	}
 
+	/// <summary>
+	/// A Number or Decimal row (its TextBoxMaskType) takes typed or pasted text only when the box's
+	/// new text still reads as its number, by the data layer's checks (016 AttributeExtensions), so
+	/// letters never reach CommitValue; other rows take any text.
+	/// </summary>
+	private void MaskedTextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
+	{
+		e.Handled = !IsAllowedByMask((TextBox)sender, e.Text);
+	}
+
+	private void MaskedTextBox_Pasting(object sender, DataObjectPastingEventArgs e)
+	{
+		if (!IsAllowedByMask((TextBox)sender, e.DataObject.GetData(DataFormats.UnicodeText) as string))
+		{
+			e.CancelCommand();
+		}
+	}
+
+	private static bool IsAllowedByMask(TextBox box, string input)
+	{
+		var text = box.Text.Remove(box.SelectionStart, box.SelectionLength).Insert(box.SelectionStart, input ?? string.Empty);
+		return (box.DataContext as StringAttributeItemViewModel)?.TextBoxMaskType switch
+		{
+			TextBoxMaskType.Number => Zentafen.DataAccess.Entities.AttributeExtensions.TryStringToInt(text),
+			TextBoxMaskType.Decimal => Zentafen.DataAccess.Entities.AttributeExtensions.TryStringToDecimal(text),
+			_ => true
+		};
+	}
+
 	private void Selector_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
 	{
 		if (((FrameworkElement)sender).DataContext is AlternativeStringAttributeItemViewModel)
