@@ -233,9 +233,6 @@ public class BackUpDbViewModel : BaseDialogViewModel
             {
                 string folderPath = Path.Combine(sitePath, folderViewModel.Name);
                 zipFile.AddFolderAndContent(folderPath, folderViewModel.Name);
-                // Whole selected folders are added first, then entries under child folders the
-                // user deselected are removed again.
-                ProcessSubDir(zipFile, folderViewModel, string.Empty);
             }
 
             string backupFolderPath = Path.Combine(sitePath, "System/Backup");
@@ -247,8 +244,14 @@ public class BackUpDbViewModel : BaseDialogViewModel
                                "\r\nDatabase: " + database +
                                "\r\nUser: " + username +
                                "\r\nPassword: " + password + "\r\n");
-            // Nothing is written to the archive until CommitUpdate, so the deletions made by
-            // ProcessSubDir take effect together with the additions.
+            zipFile.CommitUpdate();
+            // Whole selected folders are added first, then entries under child folders the user
+            // deselected are removed again, in a second update: an update lists only committed entries.
+            zipFile.BeginUpdate(new DiskArchiveStorage(zipFile), new DynamicDiskDataSourceEx());
+            foreach (var folderViewModel in selectedFolders)
+            {
+                ProcessSubDir(zipFile, folderViewModel, string.Empty);
+            }
             zipFile.CommitUpdate();
             zipFile.Close();
             ProgressDialogManager.CloseProgress();
