@@ -3,7 +3,8 @@
 // coordinates, and does what its cursor mode asks: zoom in (a click or a box) and out, pan,
 // select shapes (SelectBoxFinal, SelectionChanged), identify them (IdentifiedShapes,
 // ShapeIdentified), measure, digitize a new shape (ChooseLayer, BeforeVertexDigitized,
-// VertexAdded) and move the vertices of the shape under edit (BeforeShapeEdit). The wheel zooms.
+// VertexAdded) and move the vertices of the shape under edit (BeforeShapeEdit; also in the edit
+// tool's cmSplitByPolyline). The wheel zooms.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,7 +53,7 @@ namespace AxMapWinGIS
             if (SendMouseDown) eventMulticaster.MouseDown(ButtonCode(e.Button), ShiftCode(), e.X, e.Y);
             if (e.Button != MouseButtons.Left) return;
             pressedAt = e.Location;
-            if (CursorMode == tkCursorMode.cmEditShape) StartShapeEdit(ToProj(e.Location));
+            if (CursorMode is tkCursorMode.cmEditShape or tkCursorMode.cmSplitByPolyline) StartShapeEdit(ToProj(e.Location));
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
@@ -65,7 +66,7 @@ namespace AxMapWinGIS
                 var box = System.Drawing.Rectangle.FromLTRB(Math.Min(start.X, e.X), Math.Min(start.Y, e.Y), Math.Max(start.X, e.X), Math.Max(start.Y, e.Y));
                 eventMulticaster.SelectBoxDrag(box.Left, box.Right, box.Bottom, box.Top);
             }
-            else if (CursorMode == tkCursorMode.cmEditShape && draggedVertex >= 0 && ShapeEditor.RawData is { } shape)
+            else if (CursorMode is tkCursorMode.cmEditShape or tkCursorMode.cmSplitByPolyline && draggedVertex >= 0 && ShapeEditor.RawData is { } shape)
             {
                 var (x, y) = ToProj(e.Location);
                 // The vertex moves together with the point closing its ring.
@@ -226,9 +227,9 @@ namespace AxMapWinGIS
         }
 
         /// <summary>
-        /// A press on a vertex of the shape under edit starts moving it; a press on another shape
-        /// of an editable layer starts editing that one, unless the handler of BeforeShapeEdit
-        /// cancels.
+        /// A press on a vertex of the shape under edit starts moving it; in cmEditShape a press on
+        /// another shape of an editable layer starts editing that one, unless the handler of
+        /// BeforeShapeEdit cancels.
         /// </summary>
         private void StartShapeEdit((double x, double y) at)
         {
@@ -245,6 +246,8 @@ namespace AxMapWinGIS
                 }
                 if (shape.ToNts().Distance(new NtsPoint(at.x, at.y)) <= Tolerance) return;
             }
+            // The edit tool's mode (cmSplitByPolyline) picks the shape to edit itself.
+            if (CursorMode != tkCursorMode.cmEditShape) return;
             foreach (var (handle, sf) in VisibleShapefiles().Where(l => l.sf.InteractiveEditing).ToList())
             {
                 int index = ShapesAt(sf, at.x, at.y).DefaultIfEmpty(-1).First();

@@ -3,7 +3,8 @@
 // control. It holds layers, extents, cursor mode and drawings as the code sets them, and its own
 // mouse input does what the map control does in each cursor mode (zoom, pan, select, identify,
 // measure, digitize and edit shapes), raising the control's events through 001's multicaster with
-// pixel coordinates, which its PixelToProj converts. It draws nothing.
+// pixel coordinates, which its PixelToProj converts. It draws nothing; a redraw raises BeforeDrawing
+// and AfterDrawing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +23,7 @@ namespace AxMapWinGIS
             ShapeEditor.Shapefiles = UndoList.Shapefiles = get_Shapefile;
             ShapeEditor.AfterEdit = eventMulticaster.AfterShapeEdit;
             ShapeEditor.UndoList = UndoList;
+            UndoList.ShapeEditor = ShapeEditor;
             UndoList.Changed = eventMulticaster.UndoListChanged;
         }
 
@@ -262,8 +264,15 @@ namespace AxMapWinGIS
         /// <summary>Nothing is drawn, so no label is placed.</summary>
         public virtual PlacedLabels PlaceAllMapLabels(int layerHandle) => new PlacedLabels(Array.Empty<int>());
 
-        public virtual void Redraw() { }
-        public virtual void Redraw2(tkRedrawType redrawType) { }
+        /// <summary>Nothing is drawn; each redraw raises BeforeDrawing and AfterDrawing over the control's area.</summary>
+        public virtual void Redraw()
+        {
+            var handled = tkMwBoolean.blnFalse;
+            eventMulticaster.BeforeDrawing(0, 0, Width, 0, Height, ref handled);
+            eventMulticaster.AfterDrawing(0, 0, Width, 0, Height, ref handled);
+        }
+
+        public virtual void Redraw2(tkRedrawType redrawType) => Redraw();
         public virtual void LockWindow(tkLockMode lockMode) { }
 
         /// <summary>Screen pixels map onto the extents as if the control were Width x Height pixels.</summary>

@@ -421,6 +421,10 @@ namespace MapWinGIS
                 EditorState = tkEditorState.esDigitize;
             }
             RawData.AddPoint(x, y);
+            // A polygon's ring stays closed: its first vertex is added twice, a later one goes before the closing point.
+            var points = RawData.Points;
+            if (IsRing && points.Count == 1) RawData.AddPoint(x, y);
+            else if (IsRing) (points[^2], points[^1]) = (points[^1], points[^2]);
             HasChanges = true;
         }
 
@@ -450,8 +454,10 @@ namespace MapWinGIS
 
         public void Clear() { RawData = null; LayerHandle = ShapeIndex = -1; EditorState = tkEditorState.esNone; HasChanges = false; }
 
-        /// <summary>Removes the last digitized vertex of a new shape.</summary>
-        public bool UndoPoint() => IsDigitizing && RawData?.NumPoints > 0 && RawData.DeletePoint(RawData.NumPoints - 1);
+        /// <summary>Removes the last digitized vertex of a new shape (of a polygon the one before the point closing its ring; the first one with it).</summary>
+        public bool UndoPoint() => IsDigitizing && RawData?.NumPoints > 0 && (IsRing && RawData.NumPoints <= 2 ? RawData.Create(RawData.ShapeType) : RawData.DeletePoint(RawData.NumPoints - (IsRing ? 2 : 1)));
+
+        private bool IsRing => RawData?.ShapeType is ShpfileType.SHP_POLYGON or ShpfileType.SHP_POLYGONZ or ShpfileType.SHP_POLYGONM;
     }
     public class ShapeEditor : IShapeEditor { }
 
@@ -474,6 +480,7 @@ namespace MapWinGIS
         private int position;
         internal Action Changed;
         internal Func<int, Shapefile> Shapefiles;
+        internal IShapeEditor ShapeEditor;
         public int UndoCount => position;
         public int RedoCount => undo.Count - position;
 
@@ -489,7 +496,8 @@ namespace MapWinGIS
             return true;
         }
 
-        public bool Undo(bool zoomToShape = true) { if (position == 0) return false; Apply(undo[--position], true); Changed?.Invoke(); return true; }
+        /// <summary>While a shape is digitized, takes back its last vertex; else undoes the last operation.</summary>
+        public bool Undo(bool zoomToShape = true) { if (ShapeEditor?.UndoPoint() == true) return true; if (position == 0) return false; Apply(undo[--position], true); Changed?.Invoke(); return true; }
         public bool Redo(bool zoomToShape = true) { if (position == undo.Count) return false; Apply(undo[position++], false); Changed?.Invoke(); return true; }
         public void Clear() { undo.Clear(); position = 0; Changed?.Invoke(); }
 

@@ -722,10 +722,25 @@ public class MapToolsContainer {
         }
     }
 
+    /// <summary>Inverts the selection of every selectable layer.</summary>
     public void SwitchSelection() {
+        foreach (var layer in MapUtils.ListAllFeatureLayers(_mapControl).Where(l => l.Selectable)) {
+            layer.UpdateSelection(Enumerable.Range(0, layer.Shapefile.NumShapes), Zentafen.Map.Enums.SelectionOperation.Invert);
+            _mapControl.SendSelectionChanged(layer);
+        }
+        _mapControl.Refresh();
     }
 
+    /// <summary>Selects the shapes of the selectable layers that the selected graphics touch (the others are unselected).</summary>
     public void SelectByGraphics() {
+        if (_mapControl.SelectedGraphicsElementCount(out var graphics) == 0) return;
+        foreach (var layer in MapUtils.ListAllFeatureLayers(_mapControl).Where(l => l.Selectable)) {
+            var result = new object();
+            layer.Shapefile.SelectNone();
+            foreach (var graphic in graphics) layer.Shapefile.SelectByShapefile(graphic.Shapefile, tkSpatialRelation.srIntersects, true, ref result);
+            _mapControl.SendSelectionChanged(layer);
+        }
+        _mapControl.Refresh();
     }
 
     /// <summary>

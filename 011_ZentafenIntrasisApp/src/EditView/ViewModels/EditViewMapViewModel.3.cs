@@ -332,13 +332,16 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             string targetLayerName;
             switch (geoObjectType)
             {
+                // 3D points and lines are held in the Points and Polylines layers.
                 case GeoObjectType.Point:
+                case GeoObjectType.Point3D:
                     targetLayerName = TargetLayerNamePoint;
                     break;
                 case GeoObjectType.MultiPoint:
                     targetLayerName = TargetLayerNameMultipoint;
                     break;
                 case GeoObjectType.Polyline:
+                case GeoObjectType.Line3D:
                     targetLayerName = TargetLayerNamePolyline;
                     break;
                 case GeoObjectType.Polygon:

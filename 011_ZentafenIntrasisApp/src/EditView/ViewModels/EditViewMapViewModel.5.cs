@@ -591,7 +591,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             var feat = fl.GetFeature(index);
 
             // https://mapwindow.org/phpbb/viewtopic.php?f=18&t=11288&p=48100&hilit=ComUsageReport#p48100
-            Marshal.ReleaseComObject(shape);
+            shape.ReleaseComObject();
             shape = geom.ToShape() as Shape;
 
             feat.Shape = shape;

@@ -49,11 +49,10 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 GeoObjectType.Polygon,
                 GeoObjectType.Polyline,
                 GeoObjectType.Multipoint,
-                GeoObjectType.Point,
-                GeoObjectType.Text
+                GeoObjectType.Point
             };
 
-            // Selections are counted across all five layer types. targetLayer ends as the last
+            // Selections are counted across all four layer types. targetLayer ends as the last
             // layer with exactly one selected shape. Cloning goes ahead only when the total is 1,
             // so that layer holds the only selection.
             foreach (var geoObjectType in enabledLayerTypes)
