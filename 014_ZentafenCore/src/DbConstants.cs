@@ -45,7 +45,7 @@ namespace Zentafen.Db.Common
         Bool = Boolean, BOOLEAN = Boolean, BooleanType = Boolean, ZentafenBool = Boolean,
         DateTime = Date, DATETIME = Date, DateTimeType = Date, date = Date, ZentafenDate = Date,
         Double = Decimal, DoublePrecision = Decimal, DoubleType = Decimal, Float = Decimal, REAL = Decimal, REALNUMBER = Decimal,
-        Real = Decimal, Numeric = Decimal, decimal_number = Decimal, ZentafenDecimal = Decimal,
+        Real = Decimal, Numeric = Decimal, Number = Decimal, decimal_number = Decimal, ZentafenDecimal = Decimal,
         Int = Integer, INTEGER = Integer, Int32 = Integer, IntegerType = Integer,
         whole_number = Integer, ZentafenInt = Integer,
         Encrypted = Password,
@@ -58,7 +58,7 @@ namespace Zentafen.Db.Common
         AlfaNumSelection, Alternative, AttributeDefId, AttributeValueId, CLASS, CLASSREF, Character, ClassId, ColorOverride,
         Container, Enum, EnumMultiple, Enumerated, Enumeration, GEO, Geometry, HTMLString, IDT_MEASUREMENT, INDEX, Id, IdLabeled,
         IsLink, KnownCharacters, Link, List, ListType, MEASUREDVALUE, MultiLine, MultiLineStringType, MultipleList,
-        Nokey, Number, Numerical, ObjectData, ObjectRel, PositiveInteger, Relation, RichField, SelectionRel, StringArray,
+        Nokey, Numerical, ObjectData, ObjectRel, PositiveInteger, Relation, RichField, SelectionRel, StringArray,
         StringList, SystemGenerated, TextAbove, TextRoundUp, TextTimeStamp, TextUTMInsp, Timestamp, Value, WritingSystem,
         ZentafenIdReference, ZentafenObjectLink, multi_language, Picture, LongString, Long, LongType, BigInt, SingleType, CharacterVarying
     }

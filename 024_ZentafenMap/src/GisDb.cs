@@ -68,6 +68,7 @@ namespace Zentafen.Map
             // Open must run before SysDefs and the loads, because they all use Connection.
             Open();
             _sysDefs = SysDefs.CreateSysDefs(Connection);
+            _sysDefs.Load();
             Kernel32.DebugLog("GisDb(conString) DbName: {0}, ProcessID: {1}", Connection.Database, Connection.ProcessID);
             LoadGeometryTypes(true);
             LoadRasterClassSubClasses();
@@ -90,6 +91,7 @@ namespace Zentafen.Map
             Open();
 
             _sysDefs = SysDefs.CreateSysDefs(Connection);
+            _sysDefs.Load();
 
             LoadGeometryTypes(true);
             LoadRasterClassSubClasses();

@@ -1,14 +1,20 @@
 // Stand-in for the MapWinGIS engine's OGR layers and data sources (GDAL/OGR, which no registry
-// serves): a layer reads the rows of a PostgreSQL query (Npgsql with NetTopologySuite) or of a
-// GeoPackage table (System.Data.SQLite) into its buffer, the geometry column as shapes and the
-// other columns as the table's fields. Nothing is written back to the source; nothing is drawn.
+// serves): a layer reads the rows of a PostgreSQL query (Npgsql with NetTopologySuite), of a
+// GeoPackage table (System.Data.SQLite) or the features of a GML file (NetTopologySuite's GML
+// reader) into its buffer, the geometry column as shapes and the other columns as the table's
+// fields. Nothing is written back to the source; nothing is drawn.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.Common;
 using System.Data.SQLite;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using NetTopologySuite.IO;
+using NetTopologySuite.IO.GML2;
 using Npgsql;
 using Geometry = NetTopologySuite.Geometries.Geometry;
 
@@ -54,16 +60,27 @@ namespace MapWinGIS
     {
         private Func<Shapefile> source;
 
+        public int LastErrorCode { get; private set; }
+
         private bool Load(Func<Shapefile> read)
         {
             if (read == null) return false;
             source = read;
             try { buffer = read(); }
-            catch (Exception ex) { GdalLastErrorMsg = ex.Message; return false; }
+            catch (Exception ex) { GdalLastErrorMsg = ex.Message; LastErrorCode = 1; return false; }
             ActiveShapeType = buffer.ShapefileType;
             GeoProjection = buffer.GeoProjection;
             GdalLastErrorMsg = "";
+            LastErrorCode = 0;
             return true;
+        }
+
+        /// <summary>Opens a GML file (OGR's GML driver) as the layer named by its features.</summary>
+        public bool OpenFromFile(string filename, bool forUpdate)
+        {
+            connectionString = filename ?? "";
+            DriverName = "GML";
+            return Load(() => ReadGml(connectionString));
         }
 
         internal bool OpenGeoPackageTable(string path, string table)
@@ -121,6 +138,40 @@ namespace MapWinGIS
             var sf = ReadRows(reader, geometryColumn == null ? -1 : reader.GetOrdinal(geometryColumn), value => geoReader.Read((byte[])value),
                 c => !keys.Contains(reader.GetName(c)), out _);
             if (srsId > 0) sf.GeoProjection.ImportFromEPSG(srsId);
+            return sf;
+        }
+
+        // The children of the featureMembers: the element holding a GML geometry as the shape, the
+        // other child elements as fields, integer or real when all their values read so; the srid
+        // is the first srsName's EPSG code.
+        private Shapefile ReadGml(string filename)
+        {
+            XNamespace gml = "http://www.opengis.net/gml";
+            var doc = XDocument.Load(filename);
+            var features = doc.Descendants(gml + "featureMember").SelectMany(m => m.Elements()).ToList();
+            Name = features.Select(f => f.Name.LocalName).FirstOrDefault() ?? Path.GetFileNameWithoutExtension(filename);
+            bool IsGeometry(XElement e) => e.Elements().Any(g => g.Name.Namespace == gml);
+            var names = features.SelectMany(f => f.Elements().Where(e => !IsGeometry(e)).Select(e => e.Name.LocalName)).Distinct().ToList();
+            var table = new DataTable();
+            table.Columns.Add("geometry", typeof(object));
+            foreach (var name in names)
+            {
+                var values = features.Select(f => f.Element(f.Name.Namespace + name)?.Value).Where(v => !string.IsNullOrEmpty(v)).ToList();
+                table.Columns.Add(name, values.Count == 0 ? typeof(string)
+                    : values.All(v => long.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out _)) ? typeof(long)
+                    : values.All(v => double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out _)) ? typeof(double) : typeof(string));
+            }
+            var reader = new GMLReader();
+            foreach (var feature in features)
+            {
+                var geometry = feature.Elements().FirstOrDefault(IsGeometry);
+                table.Rows.Add(new object[] { geometry == null ? DBNull.Value : reader.Read(geometry.Elements().First(g => g.Name.Namespace == gml).CreateReader()) }
+                    .Concat(names.Select((name, i) => feature.Element(feature.Name.Namespace + name)?.Value is { Length: > 0 } v
+                        ? Convert.ChangeType(v, table.Columns[i + 1].DataType, CultureInfo.InvariantCulture) : DBNull.Value)).ToArray());
+            }
+            var sf = ReadRows(table.CreateDataReader(), 0, value => (Geometry)value, _ => true, out _);
+            var srsName = doc.Descendants().Attributes("srsName").Select(a => Regex.Match(a.Value, @"(\d+)$")).FirstOrDefault(m => m.Success);
+            if (srsName != null) sf.GeoProjection.ImportFromEPSG(int.Parse(srsName.Value, CultureInfo.InvariantCulture));
             return sf;
         }
 

@@ -963,7 +963,7 @@ public class FeatureLayer : IFeatureLayer
             _shapefile = null;
         }
         if (_ogrLayer != null)
-            Marshal.ReleaseComObject(_ogrLayer);
+            _ogrLayer.ReleaseComObject();
         _ogrLayer = null;
         _symbol = null;
         _columns = null;

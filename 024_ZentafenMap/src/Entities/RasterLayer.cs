@@ -458,12 +458,12 @@ public class RasterLayer : IRasterLayer, ILayer, IDynamicVisibility, IPositioned
                 Map?.RemoveLayer(LayerHandle);
                 if (Image?.GeoProjection != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Image.GeoProjection);
+                    Image.GeoProjection.ReleaseComObject();
                 }
                 if (Image != null)
                 {
                     Image?.Close();
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Image);
+                    Image.ReleaseComObject();
                 }
             }
             else

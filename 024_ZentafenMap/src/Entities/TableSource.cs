@@ -35,7 +35,7 @@ namespace Zentafen.Map.Entities
                 Kernel32.DebugLog("TableSource.Table is null");
             }
 
-            if (Shapefile == null)
+            if (Shapefile == null || !Marshal.IsComObject(Shapefile))
             {
                 return;
             }
@@ -60,7 +60,7 @@ namespace Zentafen.Map.Entities
                 Kernel32.DebugLog("TableSource.Table is null");
             }
 
-            if (OgrLayer == null)
+            if (OgrLayer == null || !Marshal.IsComObject(OgrLayer))
             {
                 return;
             }
@@ -82,7 +82,7 @@ namespace Zentafen.Map.Entities
                 Kernel32.DebugLog("TableSource.Table is null");
             }
 
-            if (Table == null)
+            if (Table == null || !Marshal.IsComObject(Table))
             {
                 return;
             }
@@ -102,7 +102,7 @@ namespace Zentafen.Map.Entities
                 Kernel32.DebugLog("TableSource.Table is null");
             }
 
-            if (Table == null)
+            if (Table == null || !Marshal.IsComObject(Table))
             {
                 return;
             }
@@ -430,6 +430,11 @@ namespace Zentafen.Map.Entities
             }
 
             _ogrDatasource = ogrDatasource;
+            if (!Marshal.IsComObject(ogrDatasource))
+            {
+                return;
+            }
+
             _pUnkOgrDatasource = Marshal.GetComInterfaceForObject(ogrDatasource, typeof(IOgrDatasource));
             Marshal.AddRef(_pUnkOgrDatasource);
         }

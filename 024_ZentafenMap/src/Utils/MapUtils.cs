@@ -228,7 +228,8 @@ namespace Zentafen.Map.Utils
         }
 
         /// <summary>
-        /// Opens a shapefile or an image by its extension; null and the error code when it fails.
+        /// Opens a shapefile, a GML file (as an OGR layer) or an image by its extension; null and the
+        /// error code when it fails.
         /// </summary>
         public static object OpenFilename(string path, out int errorCode, bool reportError = true)
         {
@@ -245,6 +246,12 @@ namespace Zentafen.Map.Utils
                 var shapefile = new ShapefileClass();
                 errorCode = shapefile.Open(path) ? 0 : shapefile.LastErrorCode;
                 return errorCode == 0 ? shapefile : null;
+            }
+            if (IsGmlFile(path))
+            {
+                var ogrLayer = new OgrLayerClass();
+                errorCode = ogrLayer.OpenFromFile(path, false) ? 0 : ogrLayer.LastErrorCode;
+                return errorCode == 0 ? ogrLayer : null;
             }
             var image = new ImageClass();
             errorCode = image.Open(path) ? 0 : image.LastErrorCode;

@@ -1556,7 +1556,7 @@ namespace Zentafen.Project.Tables
                         GisTableData.PublicIdJoinTable.EditDeleteField(index, MapCallback.Instance);
                         // The COM field object is released at once and a collection is forced, so
                         // deleted MapWinGIS fields do not keep native resources alive.
-                        Marshal.FinalReleaseComObject(fld);
+                        fld.ReleaseComObject();
                     }
                     GC.Collect();
                 }

@@ -203,7 +203,7 @@ public class GISTableData
 
     /// <summary>
     /// TableSource instances are excluded here and only have their reference cleared. Any other
-    /// join or master table gets FinalReleaseComObject, so no other holder of that COM object may
+    /// join or master table has its COM object released, so no other holder of that COM object may
     /// use it after this call.
     /// </summary>
     public void ReleaseTables()
@@ -211,21 +211,21 @@ public class GISTableData
         Table = null;
         if (PublicIdJoinTable != null && PublicIdJoinTable is not TableSource)
         {
-            Marshal.FinalReleaseComObject(PublicIdJoinTable);
+            PublicIdJoinTable.ReleaseComObject();
         }
 
         PublicIdJoinTable = null;
 
         if (GeoObjectIdJoinTable != null && GeoObjectIdJoinTable is not TableSource)
         {
-            Marshal.FinalReleaseComObject(GeoObjectIdJoinTable);
+            GeoObjectIdJoinTable.ReleaseComObject();
         }
 
         GeoObjectIdJoinTable = null;
 
         if (MasterTable != null && MasterTable is not TableSource)
         {
-            Marshal.FinalReleaseComObject(MasterTable);
+            MasterTable.ReleaseComObject();
         }
 
         MasterTable = null;

@@ -1,0 +1,170 @@
+using System.Data;
+using MapWinGIS;
+using NetTopologySuite.Geometries;
+using Xunit;
+using Zentafen.Db.Common;
+using Zentafen.Db.Common.Entities;
+using Zentafen.Geometry;
+using Zentafen.IntrasisApp.Dialogs.ViewModels;
+using Zentafen.Map;
+using Zentafen.Map.Entities;
+using Zentafen.Map.Gml;
+using Zentafen.Map.Utils;
+using Zentafen.Project.Tables;
+using Zentafen.Tests.Infrastructure;
+using Zentafen.Tests.NHibernate;
+using Zentafen.UIComponents;
+using Zentafen.UIComponents.Dialogs;
+using NtsPoint = NetTopologySuite.Geometries.Point;
+
+namespace Zentafen.Tests.Map
+{
+    /// <summary>
+    /// GIS tables built through TableSource, the site's coordinate system and decimal attributes on
+    /// a site made from the shipped template (the GIS table classes hold WPF types, so their
+    /// reloads run here through the calls they make); a GML file added as a layer.
+    /// </summary>
+    /// <summary>A site from the shipped template whose coordinate system is set to SWEREF 99 TM in its properties dialog (job 24).</summary>
+    public class SwerefSite : TemplateSite
+    {
+        public SwerefSite()
+        {
+            var session = DbSessionFactory.GetInstance(false).CreateNewSession(new Messages(), IdfFile.Load(Idf.FileName));
+            Assert.True(session.ZentafenLogin(UserName, Password));
+            var properties = new DatabasePropertiesViewModel(session);
+            properties.SelectedCoordinateSystem = properties.CoordinateSystems.Single(s => s.Srid == 3006);
+            properties.Save();
+            session.Close();
+        }
+    }
+
+    [Collection("postgres")]
+    public class TableSourceSridTests : IClassFixture<SwerefSite>
+    {
+        private readonly TemplateSite _site;
+
+        public TableSourceSridTests(SwerefSite site)
+        {
+            _site = site;
+        }
+
+        private IDbSession Open()
+        {
+            var session = DbSessionFactory.GetInstance(false).CreateNewSession(new Messages(), IdfFile.Load(_site.Idf.FileName));
+            Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));
+            return session;
+        }
+
+        /// <summary>A point class (as 003 adds one) with a decimal attribute Depth, and one find with its point per depth.</summary>
+        private static (int classId, int depthId) AddClass(IDbSession session, string name, params double[] depths)
+        {
+            var facade = session.DbFacade;
+            using var transaction = facade.BeginTransaction();
+            var group = facade.Get<IClassDef>(facade.SysDefs.GetMetaId(SystemDefinitions.ClassSiteMetaId)).InfoGroupDef;
+            var point = facade.Get<IGeoObjectDef>(facade.SysDefs.GetMetaId(SystemDefinitions.GeoObjectDefPointMetaId));
+            var classDef = facade.MetaDAO.CreateClassDef(name, name.Substring(0, 2), group, null);
+            facade.MetaDAO.ConnectGeoObjectDef(classDef.ObjectDef, point);
+            var depth = facade.MetaDAO.CreateAttributeDef("Depth", "Depth", null);
+            depth.ZentafenDataType = ZentafenDataType.Decimal;
+            classDef.ObjectDef.ConnectAttributeDef(depth, true);
+            for (int i = 0; i < depths.Length; i++)
+            {
+                var find = facade.DataDAO.CreateObject(classDef, null, true, true);
+                find.Name = $"{name} {i + 1}";
+                facade.DataDAO.SetAttributeValue(find, depth.MetaId, (double?)depths[i], AttributeHandling.CreateIfNotExisting);
+                var geoObject = facade.DataDAO.CreateGeoObject(point, classDef.SymbolDefs.First(), null);
+                geoObject.Geometry = new NtsPoint(674000 + i, 6580000) { SRID = 3006 };
+                facade.SaveNewEntity(find);
+                facade.SaveNewEntity(geoObject);
+                facade.DataDAO.AddGeoObject(geoObject, find);
+            }
+            transaction.Commit();
+            return (classDef.MetaId, depth.MetaId);
+        }
+
+        [Fact]
+        public void ClassLayerAttributeTable_IsBuiltThroughTableSource()
+        {
+            var session = Open();
+            var (pit, _) = AddClass(session, "Pit", 0.5, 2);
+            var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
+
+            // As IntrasisGISLayerTable.ReloadSource builds a class layer's table.
+            var source = new GisSource(new LayerDef(_site.Idf.FileName, "Pit", pit, GeometryType.Point)) { ClassId = pit };
+            var sql = TableDataUtils.GetTableSQL(gisDb, source, IntrasisObjectTableType.Class, true, false, out _, out _);
+            using var table = new TableSource(MapUtils.LoadPgOgrLayer(session.OgrConnectionString(), sql));
+            session.Close();
+
+            Assert.Equal((2, 2), (table.Shapefile.NumShapes, table.Table.NumRows));
+            Assert.Equal("Pit 2", table.Table.get_CellValue(table.Table.FindField("Name"), 1));
+        }
+
+        [Fact]
+        public void DatabaseViewMap_TakesTheSitesCoordinateSystem()
+        {
+            var session = Open();
+            var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
+            session.Close();
+
+            // As DatabaseViewViewModel.SetMapControl sets its map's spatial reference.
+            Assert.Equal(3006, MapUtils.GetSpatialReference(gisDb.Srid).GetEpsgCode());
+        }
+
+        [Fact]
+        public void DecimalColumn_IsReadAsNumbersAndSummed()
+        {
+            var session = Open();
+            var (sherd, depth) = AddClass(session, "Sherd", 0.25, 1.5, 3);
+            var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
+
+            // As IntrasisDBTable loads a class table: each row's cell, as its TableRow reads it
+            // (GetValue<double?> casts the cell; TableRow is a WPF type here), summed as the
+            // column statistics do.
+            var sql = TableDataUtils.GetTableSQL(gisDb, new GisSource { ClassId = sherd }, IntrasisObjectTableType.Class, false, false, out var attributes, out var subClassAttributes);
+            using var table = TableDataUtils.SqlQueryToTable(sql, TableTarget.InMemoryWorkspace, attributes, subClassAttributes, gisDb);
+            session.Close();
+            var memTable = (MemTable)table.Table;
+            int column = memTable.GetFieldIndex(TableFieldKeys.GetClassAttributeKey(depth), true);
+            var values = memTable.DataTable.Rows.OfType<DataRow>().Select((row, i) => (double?)new FeatureRow(row, i).GetValue(column)).ToList();
+
+            Assert.Equal("4.75", new ColumnStatisticsDialogViewModel(values.Select(v => v.Value).ToList()).Sum);
+        }
+
+        [Fact]
+        public void GmlFile_OpensAsAnOgrLayerWithItsShapesAndRows()
+        {
+            var path = Path.Combine(Path.GetTempPath(), $"zentafen-{Guid.NewGuid():N}.gml");
+            try
+            {
+                // The export wizard's GML of two points.
+                var finds = new ShapefileClass();
+                finds.CreateNew("", ShpfileType.SHP_POINT);
+                finds.EditAddField("Name", FieldType.STRING_FIELD, 0, 20);
+                finds.EditAddField("Depth", FieldType.DOUBLE_FIELD, 2, 10);
+                foreach (var (name, depth, wkt) in new[] { ("A", 0.5, "POINT (10 20)"), ("B", 1.25, "POINT (30 40)") })
+                {
+                    var shape = new ShapeClass();
+                    shape.ImportFromWKT(wkt);
+                    int i = finds.EditAddShape(shape);
+                    finds.EditCellValue(0, i, name);
+                    finds.EditCellValue(1, i, depth);
+                }
+                Assert.True(new GmlWriter(tkWmsBoundingBoxOrder.bbo_XY).Write(finds, false, null, path, "Finds", 3006, new List<string>()));
+
+                // As the GIS view takes a project's GML layer (GISViewMapViewModel.5) and the
+                // add-data wizard a GML for a scene: the OGR layer's buffer (the FeatureLayer made
+                // of it draws with GDI+, which is not here).
+                var buffer = (MapUtils.OpenFilename(path, out int error, false) as IOgrLayer)?.GetBuffer();
+
+                Assert.Equal((0, ShpfileType.SHP_POINT, 2), (error, buffer.ShapefileType, buffer.NumShapes));
+                Assert.Equal(("B", 1.25), (buffer.CellValue[buffer.FieldIndexByName["Name"], 1], buffer.CellValue[buffer.FieldIndexByName["Depth"], 1]));
+                Assert.Equal(new Coordinate(30, 40), buffer.Shape[1].ToGeometry().Coordinate);
+                Assert.Equal("SWEREF99 TM", buffer.GeoProjection.Name);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
