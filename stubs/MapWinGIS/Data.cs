@@ -2,7 +2,7 @@
 // WMS layers, images and raster bands, global settings, utilities, the shape editor, undo list and
 // measuring of the map; projections transform points through ProjNet. They keep what the code puts
 // in and give it back. OGR layers read PostgreSQL queries and GeoPackage tables (Ogr.cs); with no
-// GDAL here, opening a raster does nothing and reports no error; nothing is drawn.
+// GDAL here, opening a raster reads only its size and the place its world file gives; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -286,7 +286,36 @@ namespace MapWinGIS
             // A raster with a world file takes its projection from the .prj beside it, as GDAL does.
             var prj = Path.ChangeExtension(Filename, ".prj");
             if (File.Exists(prj)) GeoProjection.ImportFromWKT(File.ReadAllText(prj));
+            (Width, Height) = ReadSize(Filename);
+            // Its extents are the box round the outer corners of its pixels as the world file beside
+            // it (.tfw, .tifw, .wld; lines A, D, B, E, C, F) places them.
+            var ext = Path.GetExtension(Filename);
+            var worldFile = ext.Length < 3 ? null : new[] { $".{ext[1]}{ext[^1]}w", ext + "w", ".wld" }.Select(w => Path.ChangeExtension(Filename, w)).FirstOrDefault(File.Exists);
+            if (worldFile != null)
+            {
+                var w = File.ReadAllLines(worldFile).Where(l => !string.IsNullOrWhiteSpace(l)).Select(l => double.Parse(l, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                var corners = new[] { (-0.5, -0.5), (Width - 0.5, -0.5), (-0.5, Height - 0.5), (Width - 0.5, Height - 0.5) }
+                    .Select(p => (x: w[0] * p.Item1 + w[2] * p.Item2 + w[4], y: w[1] * p.Item1 + w[3] * p.Item2 + w[5])).ToList();
+                Extents.SetBounds(corners.Min(p => p.x), corners.Min(p => p.y), 0, corners.Max(p => p.x), corners.Max(p => p.y), 0);
+            }
             return true;
+        }
+
+        /// <summary>The raster's columns and rows from its header: a TIFF through LibTiff, the others through StbImageSharp; 0 when neither reads it.</summary>
+        private static (int, int) ReadSize(string file)
+        {
+            try
+            {
+                if (Path.GetExtension(file).StartsWith(".tif", StringComparison.OrdinalIgnoreCase))
+                {
+                    using var tif = BitMiracle.LibTiff.Classic.Tiff.Open(file, "r");
+                    return (tif.GetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH)[0].ToInt(), tif.GetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH)[0].ToInt());
+                }
+                using var stream = File.OpenRead(file);
+                var info = StbImageSharp.ImageInfo.FromStream(stream);
+                return (info?.Width ?? 0, info?.Height ?? 0);
+            }
+            catch (Exception) { return (0, 0); }
         }
         public bool Close() => true;
         public GdalRasterBand get_Band(int bandIndex) => null;

@@ -114,18 +114,16 @@ namespace MapWinGIS
         }
 
         /// <summary>
-        /// Writes the shapes and their table through NetTopologySuite.IO.Esri.Shapefile; with no
-        /// shapes, the header of the shapefile's type and its table's fields.
+        /// Writes the shapes and their table through NetTopologySuite.IO.Esri.Shapefile, as the
+        /// shapefile's type and its table's fields (a column empty in every row keeps its type).
         /// </summary>
         public bool SaveAs(string ShapefileName, ICallback cBack = null)
         {
             try
             {
                 var features = Shapes.Select((s, i) => (IFeature)new Feature(s.ToNts(), new AttributesTable(Table.RowValues(i))));
-                if (Shapes.Count > 0)
-                    NetTopologySuite.IO.Esri.Shapefile.WriteAllFeatures(features, ShapefileName);
-                else
-                    NetTopologySuite.IO.Esri.Shapefile.OpenWrite(ShapefileName, new ShapefileWriterOptions((ShapeType)ShapefileType, Table.ToDbfFields().ToArray())).Dispose();
+                using (var writer = NetTopologySuite.IO.Esri.Shapefile.OpenWrite(ShapefileName, new ShapefileWriterOptions((ShapeType)ShapefileType, Table.ToDbfFields().ToArray())))
+                    writer.Write(features);
                 Filename = ShapefileName;
                 return true;
             }
@@ -216,23 +214,26 @@ namespace MapWinGIS
             return hits.Length > 0;
         }
 
-        /// <summary>Indices of the shapes that stand in the given relation to the shape.</summary>
-        public bool GetRelatedShapes2(IShape referenceShape, tkSpatialRelation Relation, ref object ResultArray)
+        /// <summary>Indices of the shapes that the reference shape stands in the given relation to (the reference within a shape for srWithin, as the engine tests).</summary>
+        public bool GetRelatedShapes2(IShape referenceShape, tkSpatialRelation Relation, ref object ResultArray) => RelatedShapes(referenceShape, Relation, false, ref ResultArray);
+
+        /// <summary>With shapeFirst, the other way round: the shapes that stand in the relation to the reference shape, as SelectByShapefile selects.</summary>
+        private bool RelatedShapes(IShape referenceShape, tkSpatialRelation Relation, bool shapeFirst, ref object ResultArray)
         {
-            var g = referenceShape.ToNts();
+            var reference = referenceShape.ToNts();
             var hits = Enumerable.Range(0, Shapes.Count).Where(i =>
             {
-                var s = Shapes[i].ToNts();
+                var (a, b) = shapeFirst ? (Shapes[i].ToNts(), reference) : (reference, Shapes[i].ToNts());
                 return Relation switch
                 {
-                    tkSpatialRelation.srContains => s.Contains(g),
-                    tkSpatialRelation.srCrosses => s.Crosses(g),
-                    tkSpatialRelation.srDisjoint => s.Disjoint(g),
-                    tkSpatialRelation.srEquals => s.EqualsTopologically(g),
-                    tkSpatialRelation.srOverlaps => s.Overlaps(g),
-                    tkSpatialRelation.srTouches => s.Touches(g),
-                    tkSpatialRelation.srWithin => s.Within(g),
-                    _ => s.Intersects(g)
+                    tkSpatialRelation.srContains => a.Contains(b),
+                    tkSpatialRelation.srCrosses => a.Crosses(b),
+                    tkSpatialRelation.srDisjoint => a.Disjoint(b),
+                    tkSpatialRelation.srEquals => a.EqualsTopologically(b),
+                    tkSpatialRelation.srOverlaps => a.Overlaps(b),
+                    tkSpatialRelation.srTouches => a.Touches(b),
+                    tkSpatialRelation.srWithin => a.Within(b),
+                    _ => a.Intersects(b)
                 };
             }).ToArray();
             ResultArray = hits;
@@ -247,7 +248,7 @@ namespace MapWinGIS
             {
                 if (SelectedOnly && !sf.get_ShapeSelected(i)) continue;
                 object found = null;
-                if (GetRelatedShapes2(sf.get_Shape(i), Relation, ref found)) hits.UnionWith((int[])found);
+                if (RelatedShapes(sf.get_Shape(i), Relation, true, ref found)) hits.UnionWith((int[])found);
             }
             foreach (var index in hits) set_ShapeSelected(index, true);
             Result = hits.ToArray();
