@@ -152,13 +152,14 @@ namespace MapWinGIS
         public string GetConnectionString() => connectionString;
         public string GetSourceQuery() => Name;
         public void Close() => buffer = new ShapefileClass();
-        /// <summary>The source as the driver, connection (or GeoPackage path) and query (or table) lines; Deserialize opens it again.</summary>
+        /// <summary>The source as the driver, connection (or GeoPackage or GML path) and query (or table) lines; Deserialize opens it again.</summary>
         public string Serialize() => string.Join("\n", DriverName, connectionString, Name);
         public bool Deserialize(string newVal)
         {
             var source = (newVal ?? "").Split('\n', 3);
             if (source.Length < 3) return false;
             if (source[0] == "GPKG") { Name = source[2]; return OpenGeoPackageTable(source[1], source[2]); }
+            if (source[0] == "GML") return OpenFromFile(source[1], false);
             return OpenFromQuery(source[1], source[2]);
         }
     }

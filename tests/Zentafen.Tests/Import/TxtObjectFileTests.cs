@@ -15,8 +15,7 @@ namespace Zentafen.Tests.Import
     /// <summary>
     /// The object-file side of the import wizard: a tab-separated text file read as
     /// TxtImportFile reads it, its columns mapped to the attributes of a class of a site database,
-    /// each row checked. TableIO.FileToDataTable wraps the table in a TableSource, which pins a
-    /// COM reference (Windows only), so the test reads it through the two calls around that.
+    /// each row checked, read through the two calls TableIO.FileToDataTable makes around its TableSource.
     /// </summary>
     [Collection("postgres")]
     public class TxtObjectFileTests : IClassFixture<ModelDatabase>

@@ -321,8 +321,7 @@ INSERT INTO ""RelationRule"" VALUES (30005, @importFile, 30001, true, NULL);", c
 
             // The class table's rows as the table window loads them; the table exports to TXT,
             // XLSX and GeoPackage (DataTableToTxt, DataTableToXlsx, TableToGpkg), each read back by
-            // the reader that TableIO.FileToITable takes for it when the GIS view adds the file (its
-            // TableSource holds a COM reference, which needs Windows).
+            // the reader that TableIO.FileToITable takes for it when the GIS view adds the file.
             var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
             var table = gisDb.FetchDataTable(TableDataUtils.GetTableSQL(gisDb, new GisSource(findClass),
                 IntrasisObjectTableType.DbWithZ, false, false, out _, out _));

@@ -222,7 +222,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
                             }
 
                             object layer = MapUtils.OpenFilename(fileName, out _);
-                            // Raster is tested first, then shapefile, then GeoPackage. A file of
+                            // Raster is tested first, then shapefile, GML, then GeoPackage. A file of
                             // any other kind opens but is not added.
                             if (MapUtils.IsRasterFile(fileName))
                             {
@@ -233,6 +233,10 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
                                 if (MapUtils.IsShapefilePath(fileName))
                                 {
                                     AddExternalLayer(layer as IShapefile, addDataInfo);
+                                }
+                                else if (MapUtils.IsGmlFile(fileName))
+                                {
+                                    AddExternalLayer((layer as IOgrLayer)?.GetBuffer(), addDataInfo);
                                 }
                                 else if (MapUtils.IsGpkgPath(fileName))
                                 {
