@@ -47,8 +47,9 @@ namespace Zentafen.DataAccess
                     foreach (Entities.Base entObject in objects)
                     {
                         // Each entity adds itself and the related objects it reaches into
-                        // tempObjectsAltered.
-                        entObject.ExtractBaseObjects(ref tempObjectsAltered);
+                        // tempObjectsAltered; an unchanged one is walked too, so its changed
+                        // attribute values are written.
+                        Base.ExtractBaseObjects(ref tempObjectsAltered, entObject, entObject.DirtyState == DirtyState.Unchanged);
                     }
 
                     // Growth of the list means related objects were reached that the caller did

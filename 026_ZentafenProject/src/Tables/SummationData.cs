@@ -987,12 +987,12 @@ namespace Zentafen.Project.Tables
                 }
 
                 ObjectSummations = new List<ObjectSummationData>();
-                // SummationClasses and SummationSubClasses must be loaded here. An empty set is
-                // passed as is, and the searches read an empty class set as "no class matches".
+                // SummationClasses and SummationSubClasses must be loaded here. An empty choice
+                // gives null, which the searches read as "no restriction".
                 HashSet<int> hsClassIds = SummationClasses
-                    .Select(cd => cd.MetaId).ToHashSet(); // classId count should be a small list...
+                    .Select(cd => cd.MetaId).ToHashSet(true); // classId count should be a small list...
                 HashSet<int> hsSubClassIds = SummationSubClasses
-                    .Select(scd => scd.MetaId).ToHashSet(); // subClassId count should be a small list...
+                    .Select(scd => scd.MetaId).ToHashSet(true); // subClassId count should be a small list...
                 int? relationDefId = relationDef?.MetaId;
                 int i = 0;
                 int updateInterval = CalculateUpdateInterval(FilteredObjects.Count);
@@ -1580,7 +1580,7 @@ namespace Zentafen.Project.Tables
             SetCurrentStep(Strings.AttributeSummations);
 
             HashSet<int> hsIntrasisIds =
-                ObjectSummations.Select(objSum => objSum.ChildId).Distinct().ToHashSet();
+                ObjectSummations.Select(objSum => objSum.ChildId).Distinct().ToHashSet(false);
             List<DataRow> dataRows = new List<DataRow>();
             foreach (DataRow dataRow in this.FileData.Rows)
             {
@@ -2169,7 +2169,7 @@ namespace Zentafen.Project.Tables
                         if (sumGroup != null && sumGroup.SummedAttributes.ContainsKey(attrDefMetaId))
                         {
                             HashSet<string> hsFltAttrValues = filterAttributeValue != null
-                                ? filterAttributeValue.Split('|').ToHashSet()
+                                ? filterAttributeValue.Split('|').ToHashSet(false)
                                 : new HashSet<string>();
                             // Columns follow the order of FilterAttribute.Values. Only values that
                             // appear in the '|' separated input get a column.
@@ -2368,7 +2368,7 @@ namespace Zentafen.Project.Tables
                             if (group.SummedAttributes.ContainsKey(attrDefMetaId))
                             {
                                 HashSet<string> hsFltAttrValues = filterAttributeValue != null
-                                    ? filterAttributeValue.Split('|').ToHashSet()
+                                    ? filterAttributeValue.Split('|').ToHashSet(false)
                                     : new HashSet<string>();
                                 foreach (string fltAtrValue in FilterAttribute.Values.Where(aValue => hsFltAttrValues.Contains(aValue)))
                                 {
@@ -2673,7 +2673,7 @@ namespace Zentafen.Project.Tables
                             if (sg != null && sg.SummedAttributes.ContainsKey(attrDefMetaId))
                             {
                                 HashSet<string> hsFltAttrValues = filterAttributeValue != null
-                                    ? filterAttributeValue.Split('|').ToHashSet()
+                                    ? filterAttributeValue.Split('|').ToHashSet(false)
                                     : new HashSet<string>();
                                 foreach (string fltAtrValue in FilterAttribute.Values.Where(aValue => hsFltAttrValues.Contains(aValue)))
                                 {
@@ -2942,7 +2942,7 @@ namespace Zentafen.Project.Tables
                                 if (sg.SummedAttributes.ContainsKey(attrDefMetaId))
                                 {
                                     HashSet<string> hsFltAttrValues = filterAttributeValue != null
-                                        ? filterAttributeValue.Split('|').ToHashSet()
+                                        ? filterAttributeValue.Split('|').ToHashSet(false)
                                         : new HashSet<string>();
                                     foreach (string fltAtrValue in FilterAttribute.Values.Where(aValue => hsFltAttrValues.Contains(aValue)))
                                     {

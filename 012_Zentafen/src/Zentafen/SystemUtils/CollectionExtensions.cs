@@ -47,17 +47,13 @@ namespace Zentafen.SystemUtils
         }
 
         /// <summary>
-        /// With ignoreDuplicates a repeated item is kept once; without it a repeated item throws.
+        /// A repeated item is kept once; with nullIfEmpty an empty source gives null (read by the
+        /// searches as "no restriction").
         /// </summary>
-        public static HashSet<T> ToHashSet<T>(this IEnumerable<T> source, bool ignoreDuplicates)
+        public static HashSet<T> ToHashSet<T>(this IEnumerable<T> source, bool nullIfEmpty)
         {
-            var set = new HashSet<T>();
-            foreach (var item in source)
-            {
-                if (!set.Add(item) && !ignoreDuplicates)
-                    throw new ArgumentException($"Duplicate item: {item}");
-            }
-            return set;
+            var set = new HashSet<T>(source);
+            return nullIfEmpty && set.Count == 0 ? null : set;
         }
     }
 }

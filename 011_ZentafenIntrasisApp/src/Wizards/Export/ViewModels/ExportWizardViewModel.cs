@@ -725,9 +725,13 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
 
             TableIO.DataTableToGdb(dt, path, preserveFieldLengths);
 
-            if (_exportData.AddToActiveView)
+            // The table is added only when it can be reopened from the geodatabase, as in
+            // LayerToGeodatabase; otherwise nothing was written, and the user is told.
+            MapWinGIS.ITable gdbTable = MapUtils.CreateTableFromGdb(path, _exportData.TargetName);
+            if (gdbTable == null)
+                DialogService.Instance.ShowMessageBox(this, string.Format(Translations.Strings.TheFile_0_CouldNotBeReadOrIsEmpty, path + "|" + _exportData.TargetName), Translations.Strings.ExportToGeodatabase, MessageBoxButton.OK, MessageBoxImage.Error);
+            else if (_exportData.AddToActiveView)
             {
-                MapWinGIS.ITable gdbTable = MapUtils.CreateTableFromGdb(path, _exportData.TargetName);
                 _gv.Add(new AddDataInfo(gdbTable, path + "|" + _exportData.TargetName), GisViewContentType.Table);
             }
         }

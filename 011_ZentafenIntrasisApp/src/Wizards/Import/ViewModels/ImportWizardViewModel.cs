@@ -188,7 +188,9 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                     case IRasterImportFile rasterFile when HasNoFileErrors(rasterFile):
                         // The raster geo object made for the file in step 4 is its node's child.
                         var rasterNode = _step4ViewModel.ImportEditViewTocViewModel.ImportObjectTreeViewModel.RasterTreeNodes.First(node => node.RasterImportFile == rasterFile);
-                        var wkb = ImportUtils.RasterFileToWkbBytes(rasterFile.CoordinateSystem?.Srid, rasterFile.FullPath, MapUtils.WorldFileNames(rasterFile.FullPath).FirstOrDefault(File.Exists));
+                        // A raster without a system of its own (no .prj) takes the one chosen in step 2.
+                        var srid = rasterFile.CoordinateSystem?.Srid ?? _importData.ImportFileObject?.GetIntAttributeValue(_dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributeCoordinateSystemMetaId));
+                        var wkb = ImportUtils.RasterFileToWkbBytes(srid, rasterFile.FullPath, MapUtils.WorldFileNames(rasterFile.FullPath).FirstOrDefault(File.Exists));
                         objects.Add(ImportUtils.ObjectFromRaster(_dbSession, rasterFile, rasterNode.Children[0].GeoObject, wkb, relations));
                         break;
                 }
