@@ -511,7 +511,8 @@ namespace MapWinGIS
         internal Action Changed;
         internal Func<int, Shapefile> Shapefiles;
         internal IShapeEditor ShapeEditor;
-        public int UndoCount => position;
+        /// <summary>The operations to undo, and while a shape is digitized its vertices (Undo takes those back first).</summary>
+        public int UndoCount => position + (ShapeEditor?.IsDigitizing == true ? ShapeEditor.RawData?.NumPoints ?? 0 : 0);
         public int RedoCount => undo.Count - position;
 
         public bool Add(tkUndoOperation operation, int layerHandle, int shapeIndex)
