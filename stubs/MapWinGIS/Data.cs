@@ -238,7 +238,7 @@ namespace MapWinGIS
         public string get_ErrorMsg(int ErrorCode) => ErrorCode == 0 ? "No Error" : "Error " + ErrorCode;
         public int Width { get; set; }
         public int Height { get; set; }
-        public int NoBands => 0;
+        public int NoBands { get; private set; }
         public bool IsRgb => false;
         public bool HasColorTable => false;
         public Extents Extents { get; set; } = new ExtentsClass();
@@ -287,7 +287,7 @@ namespace MapWinGIS
             // A raster with a world file takes its projection from the .prj beside it, as GDAL does.
             var prj = Path.ChangeExtension(Filename, ".prj");
             if (File.Exists(prj)) GeoProjection.ImportFromWKT(File.ReadAllText(prj));
-            (Width, Height) = ReadSize(Filename);
+            (Width, Height, NoBands) = ReadHeader(Filename);
             // Its extents are the box round the outer corners of its pixels as the world file beside
             // it (.tfw, .tifw, .wld; lines A, D, B, E, C, F) places them.
             var ext = Path.GetExtension(Filename);
@@ -302,24 +302,26 @@ namespace MapWinGIS
             return true;
         }
 
-        /// <summary>The raster's columns and rows from its header: a TIFF through LibTiff, the others through StbImageSharp; 0 when neither reads it.</summary>
-        private static (int, int) ReadSize(string file)
+        /// <summary>The raster's columns, rows and bands from its header: a TIFF through LibTiff, the others through StbImageSharp; 0 when neither reads it.</summary>
+        private static (int, int, int) ReadHeader(string file)
         {
             try
             {
                 if (Path.GetExtension(file).StartsWith(".tif", StringComparison.OrdinalIgnoreCase))
                 {
                     using var tif = BitMiracle.LibTiff.Classic.Tiff.Open(file, "r");
-                    return (tif.GetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH)[0].ToInt(), tif.GetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH)[0].ToInt());
+                    return (tif.GetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH)[0].ToInt(), tif.GetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH)[0].ToInt(), tif.GetFieldDefaulted(BitMiracle.LibTiff.Classic.TiffTag.SAMPLESPERPIXEL)[0].ToInt());
                 }
                 using var stream = File.OpenRead(file);
                 var info = StbImageSharp.ImageInfo.FromStream(stream);
-                return (info?.Width ?? 0, info?.Height ?? 0);
+                return (info?.Width ?? 0, info?.Height ?? 0, (int)(info?.ColorComponents ?? 0));
             }
-            catch (Exception) { return (0, 0); }
+            catch (Exception) { return (0, 0, 0); }
         }
         public bool Close() => true;
-        public GdalRasterBand get_Band(int bandIndex) => null;
+        /// <summary>Each band of the image (1 to NoBands), kept with what is set on it; its pixels are not read.</summary>
+        public GdalRasterBand get_Band(int bandIndex) => bandIndex < 1 || bandIndex > NoBands ? null : bands.TryGetValue(bandIndex, out var band) ? band : bands[bandIndex] = new GdalRasterBand();
+        private readonly Dictionary<int, GdalRasterBand> bands = new Dictionary<int, GdalRasterBand>();
         public bool SetBandMinMax(int bandIndex, double min, double max) { bandMinMax[bandIndex] = (min, max); return true; }
         public double get_BandMinimum(int bandIndex) => bandMinMax.TryGetValue(bandIndex, out var v) ? v.min : 0;
         public double get_BandMaximum(int bandIndex) => bandMinMax.TryGetValue(bandIndex, out var v) ? v.max : 0;
