@@ -205,7 +205,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
               // Cancel saving if null is not allowed.
               if (intValue == null && _attributeDef.NotNull == true)
                 {
-                  // Returning here leaves the open transaction neither committed nor rolled back.
+                  transaction?.Rollback();
                   return false;
                 }
 
@@ -219,6 +219,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
               // Cancel saving if null is not allowed.
               if (doubleValue == null && _attributeDef.NotNull)
               {
+                transaction?.Rollback();
                 return false;
               }
 
