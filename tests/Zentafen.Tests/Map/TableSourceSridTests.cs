@@ -19,11 +19,6 @@ using NtsPoint = NetTopologySuite.Geometries.Point;
 
 namespace Zentafen.Tests.Map
 {
-    /// <summary>
-    /// GIS tables built through TableSource, the site's coordinate system and decimal attributes on
-    /// a site made from the shipped template (the GIS table classes hold WPF types, so their
-    /// reloads run here through the calls they make); a GML file added as a layer.
-    /// </summary>
     /// <summary>A site from the shipped template whose coordinate system is set to SWEREF 99 TM in its properties dialog (job 24).</summary>
     public class SwerefSite : TemplateSite
     {
@@ -38,6 +33,11 @@ namespace Zentafen.Tests.Map
         }
     }
 
+    /// <summary>
+    /// GIS tables built through TableSource, the site's coordinate system and decimal attributes on
+    /// a site made from the shipped template (the GIS table classes hold WPF types, so their
+    /// reloads run here through the calls they make); a GML file added as a layer.
+    /// </summary>
     [Collection("postgres")]
     public class TableSourceSridTests : IClassFixture<SwerefSite>
     {

@@ -400,8 +400,9 @@ public partial class AttributeGrid : DataGrid
 
 	/// <summary>
 	/// A Number or Decimal row (its TextBoxMaskType) takes typed or pasted text only when the box's
-	/// new text still reads as its number, by the data layer's checks (016 AttributeExtensions), so
-	/// letters never reach CommitValue; other rows take any text.
+	/// new text still reads as its number (or is the '-' a negative one starts with), by the data
+	/// layer's checks (016 AttributeExtensions), so letters never reach CommitValue; other rows take
+	/// any text.
 	/// </summary>
 	private void MaskedTextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
 	{
@@ -419,7 +420,7 @@ public partial class AttributeGrid : DataGrid
 	private static bool IsAllowedByMask(TextBox box, string input)
 	{
 		var text = box.Text.Remove(box.SelectionStart, box.SelectionLength).Insert(box.SelectionStart, input ?? string.Empty);
-		return (box.DataContext as StringAttributeItemViewModel)?.TextBoxMaskType switch
+		return text == "-" || (box.DataContext as StringAttributeItemViewModel)?.TextBoxMaskType switch
 		{
 			TextBoxMaskType.Number => Zentafen.DataAccess.Entities.AttributeExtensions.TryStringToInt(text),
 			TextBoxMaskType.Decimal => Zentafen.DataAccess.Entities.AttributeExtensions.TryStringToDecimal(text),
