@@ -1,7 +1,7 @@
 // Stand-in for the MapWinGIS engine (an ActiveX control no registry serves): projections, OGR and
 // WMS layers, images and raster bands, global settings, utilities, the shape editor, undo list and
 // measuring of the map; projections transform points through ProjNet. They keep what the code puts
-// in and give it back. OGR layers read PostgreSQL queries and GeoPackage tables (Ogr.cs); with no
+// in and give it back. OGR layers read PostgreSQL queries, GeoPackage tables and GML files (Ogr.cs); with no
 // GDAL here, opening a raster reads only its size and the place its world file gives; nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -114,12 +114,12 @@ namespace MapWinGIS
     public class GeoProjection : IGeoProjection { }
     public class GeoProjectionClass : GeoProjection { }
 
-    /// <summary>A data source as OGR opens it; here a GeoPackage, whose feature and attribute tables are its layers (Ogr.cs).</summary>
+    /// <summary>A data source as OGR opens it; here a GeoPackage, whose feature and attribute tables are its layers, or a GML file, whose features are its one layer (Ogr.cs).</summary>
     public partial class IOgrDatasource
     {
         public string GdalLastErrorMsg { get; private set; } = "";
         public int LayerCount => layerNames.Count;
-        public bool Open(string connectionString) => OpenGeoPackage(connectionString);
+        public bool Open(string connectionString) => IsGml(connectionString) ? OpenGml(connectionString) : OpenGeoPackage(connectionString);
         public void Close() { path = null; layerNames.Clear(); }
         public OgrLayer GetLayer(int index, bool forUpdate = false) => GetLayerByName(GetLayerName(index), forUpdate);
         public OgrLayer GetLayer2(int index, bool forUpdate, bool newConnection) => GetLayer(index, forUpdate);

@@ -45,12 +45,26 @@ namespace MapWinGIS
             catch (Exception ex) { GdalLastErrorMsg = ex.Message; return false; }
         }
 
+        private static bool IsGml(string path) => path?.EndsWith(".gml", StringComparison.OrdinalIgnoreCase) == true;
+
+        /// <summary>Reads the GML file's features as its one layer; false when it is none.</summary>
+        private bool OpenGml(string path)
+        {
+            Close();
+            var layer = new OgrLayerClass();
+            if (!layer.OpenFromFile(path, false)) { GdalLastErrorMsg = layer.GdalLastErrorMsg; return false; }
+            layerNames.Add(layer.Name);
+            this.path = path;
+            GdalLastErrorMsg = "";
+            return true;
+        }
+
         private OgrLayer OpenLayer(string layerName)
         {
             var name = layerNames.FirstOrDefault(n => string.Equals(n, layerName, StringComparison.OrdinalIgnoreCase));
             if (name == null) return null;
             var layer = new OgrLayerClass { Name = name };
-            if (layer.OpenGeoPackageTable(path, name)) return layer;
+            if (IsGml(path) ? layer.OpenFromFile(path, false) : layer.OpenGeoPackageTable(path, name)) return layer;
             GdalLastErrorMsg = layer.GdalLastErrorMsg;
             return null;
         }

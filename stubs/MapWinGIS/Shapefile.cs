@@ -217,7 +217,7 @@ namespace MapWinGIS
         /// <summary>Indices of the shapes that the reference shape stands in the given relation to (the reference within a shape for srWithin, as the engine tests).</summary>
         public bool GetRelatedShapes2(IShape referenceShape, tkSpatialRelation Relation, ref object ResultArray) => RelatedShapes(referenceShape, Relation, false, ref ResultArray);
 
-        /// <summary>With shapeFirst, the other way round: the shapes that stand in the relation to the reference shape, as SelectByShapefile selects.</summary>
+        /// <summary>With shapeFirst, the other way round: the shapes that stand in the relation to the reference shape, as SelectByShapefile finds them.</summary>
         private bool RelatedShapes(IShape referenceShape, tkSpatialRelation Relation, bool shapeFirst, ref object ResultArray)
         {
             var reference = referenceShape.ToNts();
@@ -240,7 +240,7 @@ namespace MapWinGIS
             return hits.Length > 0;
         }
 
-        /// <summary>Selects the shapes standing in the relation to any shape of sf (its selected ones with SelectedOnly); Result the indices.</summary>
+        /// <summary>The shapes standing in the relation to any shape of sf (its selected ones with SelectedOnly) as Result's indices; the caller selects them.</summary>
         public bool SelectByShapefile(IShapefile sf, tkSpatialRelation Relation, bool SelectedOnly, ref object Result, ICallback cBack = null)
         {
             var hits = new SortedSet<int>();
@@ -250,7 +250,6 @@ namespace MapWinGIS
                 object found = null;
                 if (RelatedShapes(sf.get_Shape(i), Relation, true, ref found)) hits.UnionWith((int[])found);
             }
-            foreach (var index in hits) set_ShapeSelected(index, true);
             Result = hits.ToArray();
             return hits.Count > 0;
         }

@@ -737,7 +737,9 @@ public class MapToolsContainer {
         foreach (var layer in MapUtils.ListAllFeatureLayers(_mapControl).Where(l => l.Selectable)) {
             var result = new object();
             layer.Shapefile.SelectNone();
-            foreach (var graphic in graphics) layer.Shapefile.SelectByShapefile(graphic.Shapefile, tkSpatialRelation.srIntersects, true, ref result);
+            foreach (var graphic in graphics)
+                if (layer.Shapefile.SelectByShapefile(graphic.Shapefile, tkSpatialRelation.srIntersects, true, ref result) && result is int[] hits)
+                    layer.UpdateSelection(hits, Zentafen.Map.Enums.SelectionOperation.Add);
             _mapControl.SendSelectionChanged(layer);
         }
         _mapControl.Refresh();

@@ -59,8 +59,9 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
       var selectedFeatures = new List<IFeature>();
       var layerTypes = new List<GeoObjectType>
         {
-          GeoObjectType.Point, GeoObjectType.Point3D,
-          GeoObjectType.Line, GeoObjectType.Line3D,
+          // 3D points and lines are in the Points and Polylines layers, so each layer is asked once.
+          GeoObjectType.Point,
+          GeoObjectType.Line,
           GeoObjectType.Area,
         };
       foreach (var type in layerTypes)
