@@ -151,19 +151,19 @@ public enum GeoObjectType
     // Other names callers use for the types above; GeoObjectDef."Type" holds ToName()'s "Line"
     // and "Boundary", which Enum.Parse must read back as Polyline and Polygon.
     Unknown = NotSet, Undefined = NotSet, UNDEFINED = NotSet, None = NotSet, Null = NotSet, Unspecified = NotSet,
-    MultiPoint = Multipoint, GeoObjectPoint = Multipoint,
-    TargetPoint = Point, gXPoint = Point, Marker = Point, Node = Point,
+    MultiPoint = Multipoint, GeoObjectPoint = Multipoint, Station = Multipoint,
+    TargetPoint = Point, Entrance = Point, gXPoint = Point, Marker = Point, Node = Point,
     Boundary = Polygon, Area = Polygon, GeoArea = Polygon, GeoObjectPolygon = Polygon, PolygonType = Polygon,
     BoundedArea = Polygon, Surface = Polygon, Region = Polygon,
-    Line = Polyline, LineString = Polyline, Lines = Polyline, GeoObjectLine = Polyline, PolylineType = Polyline, Arc = Polyline,
-    Rectangle = Square, ShockWave = Square,
+    Line = Polyline, LineString = Polyline, Lines = Polyline, GeoObjectLine = Polyline, PolylineType = Polyline, Arc = Polyline, Border = Polyline,
+    Rectangle = Square, ShockWave = Square, Crevice = Square,
     GeoObjectRaster = Raster, RasterImage = Raster,
     MultiLineString = MultiLine,
     // Types without a counterpart above (appended, so those keep their values).
     MultiPolygon = 7, MultiArea = MultiPolygon,
-    PointCloud, Text, Altitude, Annotation, AreaSymbol, Bb, Bbb, Border, Character, Chart_Image, ClassDef, Color, Crevice,
-    Entrance, Label, Line3D, LineOrMulti, MapGrid, Mesh, Other, Overlay, Pattern, Point3D, PointOrMulti, PolygonOrMulti,
-    RasterExtent, Spr, Station, Symbol, Truss, gXPointZ
+    PointCloud, Text, Altitude, Annotation, AreaSymbol, Bb, Bbb, Character, Chart_Image, ClassDef, Color,
+    Label, Line3D, LineOrMulti, MapGrid, Mesh, Other, Overlay, Pattern, Point3D, PointOrMulti, PolygonOrMulti,
+    RasterExtent, Spr, Symbol, Truss, gXPointZ
 }
 
 

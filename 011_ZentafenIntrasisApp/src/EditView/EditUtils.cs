@@ -93,16 +93,16 @@ namespace Zentafen.IntrasisApp.EditView
 
             IFeature sourceFeature = currFeature;
 
-            // Layer names are the lowercase type name plus "s", e.g. "Multipoint" belongs in
-            // "multipoints".
-            if (geoType.ToLower() + "s" != layerName.ToLower())
+            // The stored type name ("Line", "Boundary", ...) names the edit layer its type belongs in.
+            var typeLayerName = GeoObjectTypeToEditLayerName(Enum.Parse<GeoObjectType>(geoType, true));
+            if (typeLayerName.ToLower() != layerName.ToLower())
             {
                 //In Editor point, multipoint and square are grouped in "Point" type.
                 //When user only modifies point symbol or its associated properties,
                 //there is no Geometry transform. In such case, we need to check if user
                 //is modifying the symbol of a multipoint. If it is a multipoint, we need to
                 //save geometry seperately.
-                layer = mapControl.GetLayer(geoType.ToLower() + "s") as IFeatureLayer;
+                layer = mapControl.GetLayer(typeLayerName) as IFeatureLayer;
                 if (layer == null)
                     throw new ApplicationException("Failed to cast ILayer to IFeatureLayer!");
                 currFeature = layer.Shapefile.CreateFeature();

@@ -332,7 +332,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             string targetLayerName;
             switch (geoObjectType)
             {
-                // 3D points and lines are held in the Points and Polylines layers.
+                // 3D points and lines, and multipolygons, are held in the Points, Polylines and Polygons layers.
                 case GeoObjectType.Point:
                 case GeoObjectType.Point3D:
                     targetLayerName = TargetLayerNamePoint;
@@ -345,6 +345,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                     targetLayerName = TargetLayerNamePolyline;
                     break;
                 case GeoObjectType.Polygon:
+                case GeoObjectType.MultiPolygon:
                     targetLayerName = TargetLayerNamePolygon;
                     break;
                 case GeoObjectType.Square:
