@@ -1819,7 +1819,8 @@ namespace Zentafen.Converter.Lib
 								{
 									geoType = GeoObjectType.Multipoint;
 								}
-								return geoType.ToString();
+								// Stored by its storage name (ToName), which the enum's other names would not give.
+								return geoType.ToName();
 							}
 							else if (col.ColumnName == "IsVisible")
 							{
