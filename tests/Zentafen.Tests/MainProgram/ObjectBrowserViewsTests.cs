@@ -61,48 +61,61 @@ namespace Zentafen.Tests.MainProgram
             _site = site;
         }
 
-        /// <summary>What the grid's String template lets a row take, as AttributeGrid.IsAllowedByMask decides it.</summary>
-        private static bool Takes(StringAttributeItemViewModel row, string text) => row.TextBoxMaskType switch
-        {
-            TextBoxMaskType.Number => AttributeExtensions.TryStringToInt(text),
-            TextBoxMaskType.Decimal => AttributeExtensions.TryStringToDecimal(text),
-            _ => true
-        };
-
-        [Fact]
-        public void AttributeGrid_NumberRowsRefuseLetters_WhatTheyTakeIsSavedEditAfterEdit()
+        /// <summary>A new Find object and the Count and Weight rows the attribute tab lists for it (AttributeUtils.AddAttributes).</summary>
+        private (Object find, StringAttributeItemViewModel count, StringAttributeItemViewModel weight) NewFindRows()
         {
             DbaSession.CloseAllSessions();
             var session = DbaSession.CreateNewSession(null, _site.Idf);
             Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));
-            var find = session.DbFacade.DataDAO.CreateObject(session.DbFacade.Get<IClassDef>(_site.FindId), null, true);
+            var find = (Object)session.DbFacade.DataDAO.CreateObject(session.DbFacade.Get<IClassDef>(_site.FindId), null, true);
             session.DbFacade.SaveNewEntity(find);
-
-            // The rows the attribute tab lists for the object (AttributeUtils.AddAttributes).
             var items = new List<AttributeBaseItemViewModel>();
             AttributeUtils.AddAttributes(session, find, find.Class.ObjectDef.AttributeMembers.OrderBy(m => m.AttributeOrder), items, null, null, true, false, true);
             var rows = items.OfType<StringAttributeItemViewModel>().ToList();
-            var count = rows.Single(r => r.AttributeDef.MetaId == _site.CountId);
-            var weight = rows.Single(r => r.AttributeDef.MetaId == _site.WeightId);
-            Assert.Equal((TextBoxMaskType.Number, TextBoxMaskType.Decimal), (count.TextBoxMaskType, weight.TextBoxMaskType));
-            Assert.False(Takes(count, "12a"));
-            Assert.False(Takes(weight, "heavy"));
+            return (find, rows.Single(r => r.AttributeDef.MetaId == _site.CountId), rows.Single(r => r.AttributeDef.MetaId == _site.WeightId));
+        }
 
-            // What the rows take is saved by the grid's row commit (EndEdit), the mandatory Weight
-            // first: its attribute transaction is closed, so the next edit goes through too.
-            foreach (var (row, text) in new[] { (weight, 2.5.ToString()), (count, "12") })
+        /// <summary>Edits the rows as the grid's row commit does (EndEdit), then reads the object back in a new session.</summary>
+        private Object EditAndReread(Object find, params (StringAttributeItemViewModel row, string text)[] edits)
+        {
+            foreach (var (row, text) in edits)
             {
-                Assert.True(Takes(row, text));
                 row.BeginEdit();
                 row.Value = text;
                 row.EndEdit();
             }
-
             DbaSession.CloseAllSessions();
             var reread = DbaSession.CreateNewSession(null, _site.Idf);
             Assert.True(reread.ZentafenLogin(_site.UserName, _site.Password));
-            var stored = (Object)reread.DbFacade.GetObjectByPublicId(find.PublicId);
+            return (Object)reread.DbFacade.GetObjectByPublicId(find.PublicId);
+        }
+
+        [Fact]
+        public void AttributeGrid_NumberRowsRefuseLetters_WhatTheyTakeIsSavedEditAfterEdit()
+        {
+            var (find, count, weight) = NewFindRows();
+            // The rows carry the masks the grid's String template checks typed text against
+            // (016's TryStringToInt/TryStringToDecimal), which refuse letters.
+            Assert.Equal((TextBoxMaskType.Number, TextBoxMaskType.Decimal), (count.TextBoxMaskType, weight.TextBoxMaskType));
+            Assert.False(AttributeExtensions.TryStringToInt("12a"));
+            Assert.False(AttributeExtensions.TryStringToDecimal("heavy"));
+
+            // The mandatory Weight first: its attribute transaction is closed, so the next edit goes through too.
+            var stored = EditAndReread(find, (weight, 2.5.ToString()), (count, "12"));
             Assert.Equal((12, 2.5), (stored.GetIntAttributeValue(_site.CountId, false), stored.GetDecimalAttributeValue(_site.WeightId, false)));
+        }
+
+        [Fact]
+        public void AttributeGrid_ABlankMandatoryWeightIsRefusedAndTheNextEditIsSaved()
+        {
+            var (find, count, weight) = NewFindRows();
+            // A space passes the Decimal mask (blank reads as "no value") and the row's empty
+            // check, but parses to no number: the mandatory row refuses it and closes its
+            // attribute transaction, so the Count edit after it is saved.
+            Assert.True(AttributeExtensions.TryStringToDecimal(" "));
+            var stored = EditAndReread(find, (weight, " "), (count, "12"));
+            Assert.True(string.IsNullOrEmpty(weight.Value));
+            Assert.Equal(12, stored.GetIntAttributeValue(_site.CountId, false));
         }
     }
 }

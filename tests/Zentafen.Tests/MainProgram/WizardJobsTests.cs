@@ -123,7 +123,7 @@ INSERT INTO ""RelationRule"" VALUES (30005, @importFile, 30001, true, NULL);", c
         }
 
         /// <summary>Step 2's import file object: the ImportFile class with the subclass of the file type.</summary>
-        private static IObject ImportFileObject(DbaFacade facade, int subClassSystemId, string name)
+        internal static IObject ImportFileObject(DbaFacade facade, int subClassSystemId, string name)
         {
             var importFileObject = facade.DataDAO.CreateTemplateObject(facade.Get<IClassDef>(facade.SysDefs.GetMetaId(SystemDefinitions.ClassImportFileMetaId)),
                 facade.Get<ISubClassDef>(facade.SysDefs.GetMetaId(subClassSystemId)), true, false);
@@ -132,7 +132,7 @@ INSERT INTO ""RelationRule"" VALUES (30005, @importFile, 30001, true, NULL);", c
         }
 
         /// <summary>The wizard's Finish: the objects made in an import session (their origin the import file object) are saved with it.</summary>
-        private static void Finish(DbaFacade facade, IObject importFileObject, Func<List<IObjectRel>, List<IObject>> objectsToSave)
+        internal static void Finish(DbaFacade facade, IObject importFileObject, Func<List<IObjectRel>, List<IObject>> objectsToSave)
         {
             facade.DataDAO.StartImportSession(importFileObject);
             try
