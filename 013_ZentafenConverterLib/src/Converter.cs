@@ -1819,8 +1819,7 @@ namespace Zentafen.Converter.Lib
 								{
 									geoType = GeoObjectType.Multipoint;
 								}
-								// Stored by its storage name (ToName), which the enum's other names would not give.
-								return geoType.ToName();
+								return geoType.ToString();
 							}
 							else if (col.ColumnName == "IsVisible")
 							{
@@ -2470,7 +2469,7 @@ namespace Zentafen.Converter.Lib
 				subClassImportFileSession.ObjectDef.Definition.Description = "Session ImportFile Class";
 
 				var attrSurveyDate = metaDAO.CreateAttributeDef(SystemDefinitions.AttributeSurveyDate, SystemDefinitions.AttributeSurveyDate, versionReference) as AttributeDef;
-				attrSurveyDate.ZentafenDataType = ZentafenDataType.DateTime;
+				attrSurveyDate.ZentafenDataType = ZentafenDataType.Date;
 				attrSurveyDate.FreeValueAllowed = true;
 				attrSurveyDate.MultipleAllowed = false;
 				attrSurveyDate.Label = Strings.SurveyDate;
@@ -2482,7 +2481,7 @@ namespace Zentafen.Converter.Lib
 
 
 				var attrSurveyTime = metaDAO.CreateAttributeDef(SystemDefinitions.AttributeSurveyTime, SystemDefinitions.AttributeSurveyTime, versionReference) as AttributeDef;
-				attrSurveyTime.ZentafenDataType = ZentafenDataType.VarChar;
+				attrSurveyTime.ZentafenDataType = ZentafenDataType.String;
 				attrSurveyTime.FreeValueAllowed = true;
 				attrSurveyTime.MultipleAllowed = false;
 				attrSurveyTime.Label = Strings.SurveyTime;
@@ -2508,7 +2507,7 @@ namespace Zentafen.Converter.Lib
 				subClassImportFileRaster.ObjectDef.ConnectAttributeDef(attrCoordSystem, true);
 
 				var attrFileCreator = metaDAO.CreateAttributeDef(SystemDefinitions.AttributeFileCreator, SystemDefinitions.AttributeFileCreator, versionReference) as AttributeDef;
-				attrFileCreator.ZentafenDataType = ZentafenDataType.VarChar;
+				attrFileCreator.ZentafenDataType = ZentafenDataType.String;
 				attrFileCreator.FreeValueAllowed = true;
 				attrFileCreator.Label = "File creator";
 				attrFileCreator.Length = 100;
@@ -2558,7 +2557,7 @@ namespace Zentafen.Converter.Lib
 
 				transaction = session.DbFacade.BeginTransaction(IsolationLevel.ReadCommitted);
 				AttributeDef attrThumbnail = metaDAO.CreateAttributeDef(SystemDefinitions.AttributeThumbnail, SystemDefinitions.AttributeThumbnail, versionReference) as AttributeDef;
-				attrThumbnail.ZentafenDataType = ZentafenDataType.Binary;
+				attrThumbnail.ZentafenDataType = ZentafenDataType.BLOB;
 				attrThumbnail.FreeValueAllowed = true;
 				attrThumbnail.NotNull = false;
 				attrThumbnail.Definition.IsSystemDefinition = true;

@@ -200,7 +200,7 @@ namespace Zentafen.Converter.Lib
             {
                 while (reader.Read())
                 {
-                    var type = GeoObjectTypeExtensions.NameToGeoObjectType(reader.GetString(1), GeoObjectType.NotSet);
+                    var type = Enum.TryParse(reader.GetString(1), out GeoObjectType parsed) ? parsed : GeoObjectType.NotSet;
                     if (type != GeoObjectType.NotSet && !slGeoObjectDefToMetaId.ContainsKey(type))
                     {
                         slGeoObjectDefToMetaId.Add(type, reader.GetInt32(0));

@@ -125,11 +125,6 @@ public enum FillSymbolStyle
     Cross = 6,  //esriSFSCross	6	
     DiagonalCross = 7,  //esriSFSDiagonalCross	7	
 
-    // Other names callers use for the styles above.
-    Unknown = NotSet, UNK = NotSet,
-    Default = Solid,
-    NULL = Hollow, NoFill = Hollow, Empty = Hollow, None = Hollow, Transparent = Hollow,
-    FDiagonal = ForwardDiagonal, BDiagonal = BackwardDiagonal, FillStyleCross = Cross, DiagCross = DiagonalCross,
 }
 
 /// <summary>
@@ -148,19 +143,8 @@ public enum GeoObjectType
     Square = 4,
     Raster = 5,
     MultiLine = 6,
-    // Other names callers use for the types above; GeoObjectDef."Type" holds ToName()'s "Line"
-    // and "Boundary", which Enum.Parse must read back as Polyline and Polygon.
-    Unknown = NotSet, Undefined = NotSet, UNDEFINED = NotSet, None = NotSet, Null = NotSet, Unspecified = NotSet,
-    MultiPoint = Multipoint, GeoObjectPoint = Multipoint, Station = Multipoint,
-    TargetPoint = Point, Entrance = Point, gXPoint = Point, Marker = Point, Node = Point,
-    Boundary = Polygon, Area = Polygon, GeoArea = Polygon, GeoObjectPolygon = Polygon, PolygonType = Polygon,
-    BoundedArea = Polygon, Surface = Polygon, Region = Polygon,
-    Line = Polyline, LineString = Polyline, Lines = Polyline, GeoObjectLine = Polyline, PolylineType = Polyline, Arc = Polyline, Border = Polyline,
-    Rectangle = Square, ShockWave = Square, Crevice = Square,
-    GeoObjectRaster = Raster, RasterImage = Raster,
-    MultiLineString = MultiLine,
     // Types without a counterpart above (appended, so those keep their values).
-    MultiPolygon = 7, MultiArea = MultiPolygon,
+    MultiPolygon = 7,
     PointCloud, Text, Altitude, Annotation, AreaSymbol, Bb, Bbb, Character, Chart_Image, ClassDef, Color,
     Label, Line3D, LineOrMulti, MapGrid, Mesh, Other, Overlay, Pattern, Point3D, PointOrMulti, PolygonOrMulti,
     RasterExtent, Spr, Symbol, Truss, gXPointZ

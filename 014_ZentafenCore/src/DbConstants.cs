@@ -26,8 +26,7 @@ namespace Zentafen.Db.Common
 	/// </summary>
 	public enum ZentafenDataType
     {
-        // Stored by name ("DataType" column); StoredName() gives the name to write, as aliases
-        // share a value and ToString() may return any of them.
+        // Stored by name ("DataType" column).
         NotSet,
         BLOB,
         Boolean,
@@ -39,22 +38,8 @@ namespace Zentafen.Db.Common
         String,
         Text,
         Path,
-        // Other names callers use for the stored kinds above.
-        None = NotSet, Undefined = NotSet, Unspecified = NotSet, Unknown = NotSet, unknown = NotSet, Empty = NotSet,
-        Binary = BLOB, BinaryData = BLOB, Blob = BLOB, ZentafenBLOB = BLOB, Image = BLOB, IMAGE = BLOB, Media = BLOB, IdpBlobInt = BLOB,
-        Bool = Boolean, BOOLEAN = Boolean, BooleanType = Boolean, ZentafenBool = Boolean,
-        DateTime = Date, DATETIME = Date, DateTimeType = Date, date = Date, ZentafenDate = Date,
-        Double = Decimal, DoublePrecision = Decimal, DoubleType = Decimal, Float = Decimal, REAL = Decimal, REALNUMBER = Decimal,
-        Real = Decimal, Numeric = Decimal, Number = Decimal, decimal_number = Decimal, ZentafenDecimal = Decimal,
-        Int = Integer, INTEGER = Integer, Int32 = Integer, IntegerType = Integer,
-        whole_number = Integer, ZentafenInt = Integer,
-        Encrypted = Password,
-        StringType = String, VarChar = String, ShortText = String, ZentafenText255 = String,
-        TEXT = Text, LongText = Text, StringLong = Text, Memo = Text, TextMemo = Text, RichText = Text,
-        FreeText = Text, FREETEXT = Text, ZentafenText = Text,
-        FilePath = Path, File = Path, ZentafenFile = Path,
         // Kinds without a stored counterpart (appended, so the stored values keep theirs).
-        ZentafenSelection, SelectOne = ZentafenSelection, Selection = ZentafenSelection, list_single_select = ZentafenSelection,
+        ZentafenSelection,
         AlfaNumSelection, Alternative, AttributeDefId, AttributeValueId, CLASS, CLASSREF, Character, ClassId, ColorOverride,
         Container, Enum, EnumMultiple, Enumerated, Enumeration, GEO, Geometry, HTMLString, IDT_MEASUREMENT, INDEX, Id, IdLabeled,
         IsLink, KnownCharacters, Link, List, ListType, MEASUREDVALUE, MultiLine, MultiLineStringType, MultipleList,

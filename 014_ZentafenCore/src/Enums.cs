@@ -58,8 +58,7 @@ namespace Zentafen.Db.Common
         Plus = 6,
         Arrow = 7,
         Line = 8,
-        // Other names callers use: two for styles above, the rest appended.
-        PointStyleCircle = Circle, KreuzDiagonl = X,
+        // Styles appended for callers.
         Character = 9, Currentposition, Default, Dot, EmptySquare, File, FillCircle, Folder, SmoothCircle, Star
     }
 

@@ -54,13 +54,6 @@ namespace Zentafen.Db.Common
         Dotted,
         DashDot,
         DashDotDot,
-        // Other names callers use for the styles above.
-        Unknown = NotSet, UNKNOWN = NotSet,
-        SIMPLE_LINE = Solid, Soild = Solid, kLineStyleSolid = Solid,
-        DASH_LINE = Dashed, Dash = Dashed, Strich = Dashed,
-        DOT_LINE = Dotted, Dot = Dotted, Punkt = Dotted,
-        DASH_DOT_LINE = DashDot, Strichpunkt = DashDot,
-        DASH_DOT_DOT_LINE = DashDotDot, Strichpunktpunkt = DashDotDot,
         None = DashDotDot + 1,
     }
 }

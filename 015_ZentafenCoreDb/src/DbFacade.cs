@@ -652,10 +652,10 @@ public class DbFacade : IDbFacade
     {
       // Blob defs come from both class and subclass, with Union removing defs present in both. The
       // thumbnail def is always excluded.
-      var ret = obj.Class.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.Blob).Select(am => am.AttributeDef).ToList();
+      var ret = obj.Class.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB).Select(am => am.AttributeDef).ToList();
       if (obj.SubClass != null)
       {
-        var subClassBlobDefs = obj.SubClass.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.Blob).Select(am => am.AttributeDef).ToList();
+        var subClassBlobDefs = obj.SubClass.ObjectDef.AttributeMembers.Where(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB).Select(am => am.AttributeDef).ToList();
         ret = ret.Union(subClassBlobDefs).ToList();
       }
       int thumbnailMetaId = SysDefs.GetMetaId(SystemDefinitions.AttributeThumbnailMetaId);
@@ -665,7 +665,7 @@ public class DbFacade : IDbFacade
 
     public IList<IAttribute> GetExistingBlobs(IObject obj, BLOBType blobType)
     {
-      List<IAttribute> blobAttributes = (from a in obj.Attributes where a.AttributeDef.ZentafenDataType == ZentafenDataType.Blob select a).ToList();
+      List<IAttribute> blobAttributes = (from a in obj.Attributes where a.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB select a).ToList();
       // None returns every blob attribute, including the thumbnail. Image and Other require a
       // stored non-null value and sort by its MIME type. Any other value returns all non-thumbnail
       // blobs, stored or not.
@@ -1105,10 +1105,10 @@ public class DbFacade : IDbFacade
             // multi forms. Types not listed here add no geometry condition.
             geoCond = " AND ST_GeometryType(go.the_geom) like '%ST_Point%'";
             break;
-          case GeoObjectType.MultiPoint:
+          case GeoObjectType.Multipoint:
             geoCond = " AND ST_GeometryType(go.the_geom) like '%ST_MultiPoint%'";
             break;
-          case GeoObjectType.Line:
+          case GeoObjectType.Polyline:
             geoCond = " AND ST_GeometryType(go.the_geom) like '%Line%'";
             break;
           case GeoObjectType.Polygon:
@@ -1156,10 +1156,10 @@ public class DbFacade : IDbFacade
           case GeoObjectType.Point:
             geoCond = " AND ST_GeometryType(go.the_geom) like '%ST_Point%'";
             break;
-          case GeoObjectType.MultiPoint:
+          case GeoObjectType.Multipoint:
             geoCond = " AND ST_GeometryType(go.the_geom) like '%ST_MultiPoint%'";
             break;
-          case GeoObjectType.Line:
+          case GeoObjectType.Polyline:
             geoCond = " AND ST_GeometryType(go.the_geom) like '%Line%'";
             break;
           case GeoObjectType.Polygon:

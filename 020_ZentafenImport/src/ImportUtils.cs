@@ -901,7 +901,7 @@ namespace Zentafen.Import
                 }
                 // Values already typed as DateTime for a date attribute are skipped, since their
                 // string form may not match the accepted text formats.
-                if (classMember != null && classMember.AttributeDef?.ZentafenDataType == ZentafenDataType.DateTime && value is DateTime)
+                if (classMember != null && classMember.AttributeDef?.ZentafenDataType == ZentafenDataType.Date && value is DateTime)
                 {
                     //no need for validation when value is datetime
                     continue;
@@ -940,11 +940,11 @@ namespace Zentafen.Import
 
             // StringLong values are limited to 32758 characters and IsLink values to 5; other
             // types use the attribute's own Length when set.
-            if ((attrType == ZentafenDataType.StringLong && value.Length > 32758) || (attrType == ZentafenDataType.IsLink && value.Length > 5))
+            if ((attrType == ZentafenDataType.Text && value.Length > 32758) || (attrType == ZentafenDataType.IsLink && value.Length > 5))
             {
                 errorMsg += string.Format(Strings.AttributeValue_0_TooLongForAttribute_1_, value, classMember.AttributeDef.Label) + "\n";
             }
-            else if (!(attrType == ZentafenDataType.IsLink || attrType == ZentafenDataType.StringLong) && classMember.AttributeDef.Length != null && classMember.AttributeDef.Length < value.Length)
+            else if (!(attrType == ZentafenDataType.IsLink || attrType == ZentafenDataType.Text) && classMember.AttributeDef.Length != null && classMember.AttributeDef.Length < value.Length)
             {
                 errorMsg += string.Format(Strings.AttributeValue_0_TooLongForAttribute_1_, value, classMember.AttributeDef.Label) + "\n";
             }
@@ -952,7 +952,7 @@ namespace Zentafen.Import
 
             // Only selection and numerical attributes are checked against alternatives; all others
             // stop after type and length checks.
-            if (attrType != ZentafenDataType.AlfaNumSelection && attrType != ZentafenDataType.Selection &&
+            if (attrType != ZentafenDataType.AlfaNumSelection && attrType != ZentafenDataType.ZentafenSelection &&
                 attrType != ZentafenDataType.Numerical)
             {
                 return;

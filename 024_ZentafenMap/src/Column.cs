@@ -288,7 +288,7 @@ namespace Zentafen.Map
 			{
 				case ZentafenDataType.CharacterVarying:
 				case ZentafenDataType.Text:
-				case ZentafenDataType.VarChar:
+				case ZentafenDataType.String:
 					return ColumnDataType.String;
 
 				case ZentafenDataType.Boolean:
@@ -296,11 +296,11 @@ namespace Zentafen.Map
 
 				// BigInt is narrowed to Int32, so values beyond the int range will not fit a field
 				// built from this column.
-				case ZentafenDataType.Int:
+				case ZentafenDataType.Integer:
 				case ZentafenDataType.BigInt:
 					return ColumnDataType.Int32;
 
-				case ZentafenDataType.DoublePrecision:
+				case ZentafenDataType.Decimal:
 					return ColumnDataType.Double;
 
 				case ZentafenDataType.Timestamp:

@@ -665,7 +665,7 @@ namespace Zentafen.Map
 							                i, "NULL", label);
 					                }
 					                break;
-				                case ZentafenDataType.Number:
+				                case ZentafenDataType.Decimal:
 					                // An empty value becomes NULL before the cast, and a decimal
 					                // comma becomes a point. For example, "2,5" gives 2.5.
 					                sbSql.AppendFormat(",\r\nReplace(nullif(av{0}.\"Value\", ''), ',', '.')::float8 as \"{1}\"", i, label);
@@ -675,7 +675,7 @@ namespace Zentafen.Map
 					                // value, including a missing one, shows the localized No text.
 					                sbSql.Append($",\r\nCASE WHEN Lower(nullif(av{i}.\"Value\", '')) IN ('true', 'yes', '-1') THEN '{Strings.Yes}' ELSE '{Strings.No}' END as \"{label}\"");
 					                break;
-				                case ZentafenDataType.RichText:
+				                case ZentafenDataType.Text:
 					                // Reads from the FreeText join aliased ft{i}, which is created
 					                // only for non-multiple RichText attributes.
 					                sbSql.Append($",\r\nCast(convert_rtf(ft{i}.\"Text\", {250}) as varchar) as \"{label}\"");
@@ -695,7 +695,7 @@ namespace Zentafen.Map
 	                {
 						sbSqlJoins.AppendFormat("\r\nLEFT OUTER JOIN (SELECT a.\"ObjectId\", string_agg(av.\"Value\", ' | ') as value FROM \"AttributeValue\" av join \"Attribute\" a on a.\"MetaId\" = {0} and a.\"AttributeId\" = av.\"AttributeId\" and av.\"Value\" <> '' GROUP BY a.\"ObjectId\") av{1} ON av{1}.\"ObjectId\" = o.\"ObjectId\"", attrDef.MetaId, i);
 	                }
-					else if(attrDef.ZentafenDataType != ZentafenDataType.RichText)
+					else if(attrDef.ZentafenDataType != ZentafenDataType.Text)
 					{
 						// Both joins are LEFT so objects lacking the attribute still appear, with
 						// NULL in its column.
@@ -808,13 +808,13 @@ namespace Zentafen.Map
 									// empty or missing value gives NULL.
 									sbSql.Append($",\r\nnullif(av{i}.\"Value\", '')::integer as \"{label}\"");
 									break;
-								case ZentafenDataType.Number:
+								case ZentafenDataType.Decimal:
 									sbSql.Append($",\r\nReplace(nullif(av{i}.\"Value\", ''), ',', '.')::float8 as \"{label}\"");
 									break;
 								case ZentafenDataType.Boolean:
 									sbSql.Append($",\r\nCASE WHEN Lower(nullif(av{i}.\"Value\", '')) IN ('true', 'yes', '-1') THEN '{Strings.Yes}' ELSE '{Strings.No}' END as \"{label}\"");
 									break;
-								case ZentafenDataType.RichText:
+								case ZentafenDataType.Text:
 									sbSql.Append($",\r\nCast(convert_rtf(ft{i}.\"Text\", {250}) as varchar) as \"{label}\"");
 									break;
 								default:
@@ -832,7 +832,7 @@ namespace Zentafen.Map
 					{
 						sbSqlJoins.AppendFormat("\r\nLEFT OUTER JOIN (SELECT a.\"ObjectId\", string_agg(av.\"Value\", ' | ') as value FROM \"AttributeValue\" av join \"Attribute\" a on a.\"MetaId\" = {0} and a.\"AttributeId\" = av.\"AttributeId\" and av.\"Value\" <> '' GROUP BY a.\"ObjectId\") av{1} ON av{1}.\"ObjectId\" = o.\"ObjectId\"", attrDef.MetaId, i);
 					}
-					else if (attrDef.ZentafenDataType != ZentafenDataType.RichText)
+					else if (attrDef.ZentafenDataType != ZentafenDataType.Text)
 					{
 						sbSqlJoins.AppendFormat("\r\nLEFT OUTER JOIN \"Attribute\" a{0} ON o.\"ObjectId\" = a{0}.\"ObjectId\" AND a{0}.\"MetaId\" = {1} LEFT JOIN \"AttributeValue\" av{0} ON a{0}.\"AttributeId\" = av{0}.\"AttributeId\"", i, attrDef.MetaId);
 					}
@@ -919,7 +919,7 @@ namespace Zentafen.Map
             {
                 case GeoObjectType.PointOrMulti:
                     return "upper(geometrytype(the_geom)) IN ('POINT')";
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
 					return "upper(geometrytype(the_geom)) IN ('MULTIPOINT')";
                 case GeoObjectType.LineOrMulti:
 					return "upper(geometrytype(the_geom)) IN ('LINESTRING','MULTILINESTRING')";
@@ -951,7 +951,7 @@ namespace Zentafen.Map
                 case GeoObjectType.PointOrMulti:
 					name = baseName + " (Point)";
                     return baseSql + " AND upper(geometrytype(\"" + geometryColumn + "\")) IN ('POINT')" + SelectOrderBy;
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
 		            name = baseName + " (Multipoint)";
                     return baseSql + " AND upper(geometrytype(\"" + geometryColumn + "\")) IN ('MULTIPOINT')" + SelectOrderBy;
                 case GeoObjectType.LineOrMulti:
@@ -987,7 +987,7 @@ namespace Zentafen.Map
                 case GeoObjectType.PointOrMulti:
 					name = baseName + " (Point)";
                     return baseSql + $" AND upper(geometrytype(\"{geometryColumn}\")) IN ('POINT') AND o.\"ClassId\" = {classId}" + SelectOrderBy;
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
 		            name = baseName + " (Multipoint)";
                     return baseSql + $" AND upper(geometrytype(\"{geometryColumn}\")) IN ('MULTIPOINT') AND o.\"ClassId\" = {classId}" + SelectOrderBy;
                 case GeoObjectType.LineOrMulti:
@@ -1158,7 +1158,7 @@ namespace Zentafen.Map
                                     // A list attribute with no length gets 0.
                                     col.Length = attrDef.Length ?? 0;
                                 }
-                                else if(attrDef.ZentafenDataType == ZentafenDataType.RichText)
+                                else if(attrDef.ZentafenDataType == ZentafenDataType.Text)
                                 {
                                     // Rich text keeps a length over 50. Otherwise, including a
                                     // null length, it becomes 5000.
@@ -1185,7 +1185,7 @@ namespace Zentafen.Map
 	                                {
 		                                col.Length = attrDef.Length ?? 0;
 	                                }
-	                                else if (attrDef.ZentafenDataType == ZentafenDataType.RichText)
+	                                else if (attrDef.ZentafenDataType == ZentafenDataType.Text)
 	                                {
 		                                col.Length = attrDef.Length > 50 ? attrDef.Length : 5000;
 	                                }

@@ -39,7 +39,7 @@ namespace Zentafen.Project
                 if (TableFieldKeys.IsClassAttributeKey(fld.Name, out metaId))
                 {
                     IAttributeMember am = gisTable.ClassDef.ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDef.MetaId == metaId);
-                    if (am?.AttributeDef.ZentafenDataType == ZentafenDataType.FreeText)
+                    if (am?.AttributeDef.ZentafenDataType == ZentafenDataType.Text)
                         LongTextFields.Add(fld);
                 }
 
@@ -50,7 +50,7 @@ namespace Zentafen.Project
                     if (TableFieldKeys.IsSubClassAttributeKey(fld.Name, out subClassMetaId))
                     {
                         IAttributeMember am = gisTable.SubClassDef.ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDef.MetaId == subClassMetaId);
-                        if (am?.AttributeDef.ZentafenDataType == ZentafenDataType.FreeText)
+                        if (am?.AttributeDef.ZentafenDataType == ZentafenDataType.Text)
                             LongTextFields.Add(fld);
                     }
                 }
@@ -63,7 +63,7 @@ namespace Zentafen.Project
                     // fetched from the database, matching on AttributeDefId rather than the
                     // table's own class.
                     IAttributeMember am = GisTable.DbSession.DbFacade.Get<IClassDef>(relClassMetaId).ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDefId == attributeDefMetaId);
-                    if (am?.AttributeDef?.ZentafenDataType == ZentafenDataType.FreeText)
+                    if (am?.AttributeDef?.ZentafenDataType == ZentafenDataType.Text)
                         LongTextFields.Add(fld);
                 }
             }
@@ -129,7 +129,7 @@ namespace Zentafen.Project
                         if (TableFieldKeys.IsRelClassAttributeKey(shpFld.Name, out idFieldMetaId, out relClassMetaId, out attributeDefMetaId))
                         {
                             IAttributeMember am = GisTable.DbSession.DbFacade.Get<IClassDef>(relClassMetaId).ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDefId == attributeDefMetaId);
-                            if (am?.AttributeDef?.ZentafenDataType == ZentafenDataType.FreeText)
+                            if (am?.AttributeDef?.ZentafenDataType == ZentafenDataType.Text)
                             {
                                 // For related-class columns the stored id is the attribute
                                 // definition id parsed from the column name.
@@ -182,7 +182,7 @@ namespace Zentafen.Project
                         if (TableFieldKeys.IsRelClassAttributeKey(shpFld.Name, out idFieldMetaId, out relClassMetaId, out attributeDefMetaId))
                         {
                             IAttributeMember am = GisTable.DbSession.DbFacade.Get<IClassDef>(relClassMetaId).ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDefId == attributeDefMetaId);
-                            if (am?.AttributeDef?.ZentafenDataType == ZentafenDataType.FreeText)
+                            if (am?.AttributeDef?.ZentafenDataType == ZentafenDataType.Text)
                             {
                                 _srcFieldIdxToMetaId.Add(i, attributeDefMetaId);
 

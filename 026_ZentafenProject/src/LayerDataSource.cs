@@ -121,10 +121,10 @@ namespace Zentafen.Project
                 case GeoObjectType.Point:
                     SymbolType = SymbolType.SimpleMarkerSymbol;
                     break;
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     SymbolType = SymbolType.SimpleLineSymbol;
                     break;
-                case GeoObjectType.Area:
+                case GeoObjectType.Polygon:
                 case GeoObjectType.Color:
                     SymbolType = SymbolType.SimpleFillSymbol;
                     break;

@@ -72,10 +72,10 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                 // decimals, Int allows integers, and every other type falls back to free text.
                 switch (AlternativeDef.AttributeDef.ZentafenDataType)
                 {
-                    case Zentafen.Db.Common.ZentafenDataType.Double:
+                    case Zentafen.Db.Common.ZentafenDataType.Decimal:
                         TextBoxMaskType = TextBoxMaskType.Decimal;
                         break;
-                    case Zentafen.Db.Common.ZentafenDataType.Int:
+                    case Zentafen.Db.Common.ZentafenDataType.Integer:
                         TextBoxMaskType = TextBoxMaskType.Integer;
                         break;
                     default:

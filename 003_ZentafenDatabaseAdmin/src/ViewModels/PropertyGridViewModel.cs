@@ -711,7 +711,7 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
             dataTypes.Add(dataType.PublicName());
 
             if (dataType == ZentafenDataType.Boolean ||
-                dataType == ZentafenDataType.Double ||
+                dataType == ZentafenDataType.Decimal ||
                 dataType == ZentafenDataType.Integer)
             {
                 dataTypes.Add(Strings.StringPublicName);
@@ -728,8 +728,9 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
             // In all other cases we allow all datatypes to be chosen
             foreach (ZentafenDataType typ in Enum.GetValues(typeof(ZentafenDataType)))
             {
-                // Unspecified and non-public types are never offered.
-                if (typ.IsPublic() && typ != ZentafenDataType.Unspecified)
+                // NotSet, non-public types and the kinds appended after Path (none is stored) are
+                // never offered.
+                if (typ.IsPublic() && typ != ZentafenDataType.NotSet && typ <= ZentafenDataType.Path)
                 {
                     dataTypes.Add(typ.PublicName());
                 }
@@ -1004,7 +1005,7 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
         {
             // These types can never have a default, so any non-empty default is rejected.
             case ZentafenDataType.Enumerated:
-            case ZentafenDataType.File:
+            case ZentafenDataType.Path:
             case ZentafenDataType.Geometry:
             case ZentafenDataType.BLOB:
             case ZentafenDataType.Counter:
@@ -1022,7 +1023,7 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
                 }
 
                 break;
-            case ZentafenDataType.Double:
+            case ZentafenDataType.Decimal:
                 try
                 {
                     defaultValueProp.Value.StringToDecimal();
@@ -1078,7 +1079,7 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
 
         // Set default length for file values
         if (string.IsNullOrWhiteSpace(lengthItem.Value) &&
-            newDataType == ZentafenDataType.File)
+            newDataType == ZentafenDataType.Path)
         {
             // Same rule for files, with 8.
             lengthItem.Value = "8";
@@ -1162,7 +1163,7 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
 
                 // New geo objects are created with type Unspecified; the read-only Type row is
                 // applied right after.
-                geoObjectDef = this.DbFacade.MetaDAO.CreateGeoObjectDef(objectDefName, code, GeoObjectType.Unspecified, versionRef) as GeoObjectDef;
+                geoObjectDef = this.DbFacade.MetaDAO.CreateGeoObjectDef(objectDefName, code, GeoObjectType.NotSet, versionRef) as GeoObjectDef;
             }
             else
             {

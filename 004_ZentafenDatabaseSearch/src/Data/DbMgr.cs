@@ -639,21 +639,21 @@ public class DbMgr : DbManagerBase
                         // Insert suitable NULL result, depending on datatype
                         switch (qAttrDef.AttributeDef.ZentafenDataType)
                         {
-                            case ZentafenDataType.BooleanType:
+                            case ZentafenDataType.Boolean:
                                 searchQuery = searchQuery.Replace(qAttrDef.ValueExp, "NULL::boolean");
                                 break;
-                            case ZentafenDataType.DateTimeType:
+                            case ZentafenDataType.Date:
                                 searchQuery = searchQuery.Replace(qAttrDef.ValueExp, "NULL");
                                 break;
-                            case ZentafenDataType.DoubleType:
+                            case ZentafenDataType.Decimal:
                                 searchQuery = searchQuery.Replace(qAttrDef.ValueExp, "NULL::numeric");
                                 break;
                             case ZentafenDataType.LongType:
-                            case ZentafenDataType.IntegerType:
+                            case ZentafenDataType.Integer:
                                 searchQuery = searchQuery.Replace(qAttrDef.ValueExp, "NULL::integer");
                                 break;
                             case ZentafenDataType.SingleType:
-                            case ZentafenDataType.StringType:
+                            case ZentafenDataType.String:
                             case ZentafenDataType.MultiLineStringType:
                                 searchQuery = searchQuery.Replace(qAttrDef.ValueExp, "'<Attribute missing>'");
                                 break;

@@ -31,7 +31,7 @@ namespace Zentafen.IntrasisApp.EditView
                     return EditViewMapViewModel.TargetLayerNamePoint;
                 case GeoObjectType.Multipoint:
                     return EditViewMapViewModel.TargetLayerNameMultipoint;
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     return EditViewMapViewModel.TargetLayerNamePolyline;
                 case GeoObjectType.Polygon:
                     return EditViewMapViewModel.TargetLayerNamePolygon;
@@ -93,7 +93,7 @@ namespace Zentafen.IntrasisApp.EditView
 
             IFeature sourceFeature = currFeature;
 
-            // The stored type name ("Line", "Boundary", ...) names the edit layer its type belongs in.
+            // The stored type name gives the edit layer its type belongs in.
             var typeLayerName = GeoObjectTypeToEditLayerName(Enum.Parse<GeoObjectType>(geoType, true));
             if (typeLayerName.ToLower() != layerName.ToLower())
             {

@@ -48,7 +48,7 @@ namespace Zentafen.IntrasisApp.Map
             // Keeps a Surface layer definition when the geometry is Polygon; any other pairing
             // overwrites GeoObjectType from geomType. This mutates the passed LayerDef, which the
             // caller may share.
-            if (LayerDef.GeoObjectType != GeoObjectType.Surface || geomType != DME.GeometryType.Polygon)
+            if (LayerDef.GeoObjectType != GeoObjectType.Polygon || geomType != DME.GeometryType.Polygon)
             {
                 LayerDef.GeoObjectType = geomType.ToGeoObjectType();
             }
@@ -66,7 +66,7 @@ namespace Zentafen.IntrasisApp.Map
 
             // Same rule as the other constructor, applied to the LayerDef taken from
             // gisTable.Source, so that table's definition is changed in place.
-            if (LayerDef.GeoObjectType != GeoObjectType.Surface || geomType != DME.GeometryType.Polygon)
+            if (LayerDef.GeoObjectType != GeoObjectType.Polygon || geomType != DME.GeometryType.Polygon)
             {
                 LayerDef.GeoObjectType = geomType.ToGeoObjectType();
             }

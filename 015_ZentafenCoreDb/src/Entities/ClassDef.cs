@@ -48,7 +48,7 @@ public class ClassDef : IClassDef, IComparable
 		{
 			// Reading this loads the ObjectDef, every AttributeMember and each member's
 			// AttributeDef. An unparsable DataType throws here.
-			return this.ObjectDef.AttributeMembers.FirstOrDefault((AttributeMember am) => am.AttributeDef.ZentafenDataType == ZentafenDataType.Blob) != null;
+			return this.ObjectDef.AttributeMembers.FirstOrDefault((AttributeMember am) => am.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB) != null;
 		}
 	}
 

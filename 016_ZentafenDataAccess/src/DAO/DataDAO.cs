@@ -1366,7 +1366,7 @@ namespace Zentafen.DataAccess.DAO
                 // skipped without error.
                 case ZentafenDataType.BLOB:
                 case ZentafenDataType.Counter:
-                case ZentafenDataType.Empty:
+                case ZentafenDataType.NotSet:
                 case ZentafenDataType.Text:
                     {
                         throw new NotSupportedException( "Trying to import Attribute of wrong datatype." );

@@ -136,7 +136,7 @@ namespace Zentafen.DataAccess.Entities
                         if (FreeTexts.Count == 0 || FreeTexts.All(f => string.IsNullOrEmpty(f.Text)))
                             return false;
                         break;
-                    case ZentafenDataType.File:
+                    case ZentafenDataType.Path:
                     case ZentafenDataType.Enum:
                     case ZentafenDataType.EnumMultiple:
                     case ZentafenDataType.Boolean:

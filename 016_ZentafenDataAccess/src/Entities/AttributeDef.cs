@@ -48,7 +48,7 @@ namespace Zentafen.DataAccess.Entities
             NotNull = true;
             // DataType holds the enum member name, so the ZentafenDataType property can parse it
             // back with Enum.Parse.
-            DataType = ZentafenDataType.TEXT.ToString();
+            DataType = ZentafenDataType.Text.ToString();
         }
 
         DbCache _DbCache;

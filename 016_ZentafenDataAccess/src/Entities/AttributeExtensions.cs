@@ -181,7 +181,7 @@ namespace Zentafen.DataAccess.Entities
                     return (T) (object) StringToInt(value);
                 case Db.Common.ZentafenDataType.Link:
                 case Db.Common.ZentafenDataType.EnumMultiple:
-                case Db.Common.ZentafenDataType.File:
+                case Db.Common.ZentafenDataType.Path:
                     if (typeof(T) != typeof(string)) throw new ArgumentException("DataType mismatch.");
                     return (T) (object) value;
                 default:
@@ -212,7 +212,7 @@ namespace Zentafen.DataAccess.Entities
                     return TryStringToDecimal(value);
                 case Db.Common.ZentafenDataType.Date:
                     return TryStringToDate(value);
-                case Db.Common.ZentafenDataType.File:
+                case Db.Common.ZentafenDataType.Path:
                     return Db.Common.UtilFunctions.IsPathValid(value);
                 default:
                     return false;

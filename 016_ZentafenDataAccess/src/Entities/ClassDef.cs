@@ -449,7 +449,7 @@ namespace Zentafen.DataAccess.Entities
 
         #endregion
 
-        public bool CanSaveBlobs => ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.IdpBlobInt) != null;
+        public bool CanSaveBlobs => ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB) != null;
 
         IInfoGroupDef IClassDef.InfoGroupDef => InfoGroupDef;
 

@@ -490,7 +490,7 @@ namespace Zentafen.DataAccess.Entities
                         }
 
                         break;
-                    case ZentafenDataType.FreeText:
+                    case ZentafenDataType.Text:
                         FreeText freeTextValue = new(DbFacade)
                         {
                             Attribute = attribute

@@ -1022,7 +1022,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
     private bool CreateDeleteAttributeEvent(IAttribute attribute, bool fromSubClassChange)
     {
         string description = null;
-        if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Binary)
+        if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB)
         {
             var attrObj = attribute.BinaryAttributeValues.FirstOrDefault();
             if (fromSubClassChange)
@@ -1034,7 +1034,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
                 description = string.Format(Strings._0_Removed_BinaryValue, attribute.Label);
             }
         }
-        else if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.LongText)
+        else if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Text)
         {
             var attrObj = attribute.FreeTexts.FirstOrDefault();
             if (attrObj != null && !string.IsNullOrWhiteSpace(attrObj.Text))
@@ -1152,7 +1152,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
     public void SetAttributeValue(IAttribute attribute, byte[] blob, string reference, string mimeType, AttributeHandling handling)
     {
         var attr = (Entities.Attribute)attribute;
-        if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Binary)
+        if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB)
         {
             var binAttrVal = attr.BinaryAttributeValues.First();
             binAttrVal.Reference = reference;
@@ -1228,8 +1228,8 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
         var attribute = (Entities.Attribute)attr;
         switch (attribute.AttributeDef.ZentafenDataType)
         {
-            case ZentafenDataType.Encrypted:
-            case ZentafenDataType.ShortText:
+            case ZentafenDataType.Password:
+            case ZentafenDataType.String:
             case ZentafenDataType.Path:
                 var attrVal = attribute.AttributeValues.First();
                 var oldValue = attrVal.Value;
@@ -1240,7 +1240,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
                         attribute, oldValue);
                 }
                 break;
-            case ZentafenDataType.LongText:
+            case ZentafenDataType.Text:
                 var freeText = attribute.FreeTexts.First();
                 freeText.Text = value;
                 if (attribute.Object.ObjectId > 0 && _currentUser != null)
@@ -1271,10 +1271,10 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
         {
             switch (attribute.AttributeDef.ZentafenDataType)
             {
-                case ZentafenDataType.Binary:
+                case ZentafenDataType.BLOB:
                 case ZentafenDataType.Character:
                 case ZentafenDataType.Counter:
-                case ZentafenDataType.LongText:
+                case ZentafenDataType.Text:
                     throw new NotSupportedException("Trying to import Attribute of wrong datatype.");
 
                 case ZentafenDataType.Boolean:
@@ -1298,8 +1298,8 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
                     SetAttributeValue(attribute, intVal, AttributeHandling.CreateIfNotPresent);
                     break;
 
-                case ZentafenDataType.Encrypted:
-                case ZentafenDataType.ShortText:
+                case ZentafenDataType.Password:
+                case ZentafenDataType.String:
                     SetAttributeValue(attribute, stringValue, AttributeHandling.CreateIfNotPresent);
                     break;
                 case ZentafenDataType.Path:
@@ -1473,7 +1473,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
     public void SetAttributeValues(IAttribute attr, IEnumerable<string> values, AttributeHandling handling)
     {
         var attribute = (Entities.Attribute)attr;
-        if (attribute.AttributeDef.ZentafenDataType != ZentafenDataType.ShortText)
+        if (attribute.AttributeDef.ZentafenDataType != ZentafenDataType.String)
         {
             if (handling == AttributeHandling.ThrowIfNotPresent)
                 throw new InvalidOperationException("Trying to set Attribute value of wrong dataType.");
@@ -1534,12 +1534,12 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
     private void DeleteAttribute(IObject obj, IAttribute attr)
     {
         var attribute = (Entities.Attribute)attr;
-        if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.LongText)
+        if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Text)
         {
             if (attribute.FreeTexts != null && attribute.FreeTexts.Count > 0)
                 _NHSession.Delete(attr.FreeTexts[0]);
         }
-        else if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Binary)
+        else if (attribute.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB)
         {
             if (attribute.BinaryAttributeValues != null && attribute.BinaryAttributeValues.Count > 0)
                 _NHSession.Delete(attribute.BinaryAttributeValues[0]);
@@ -1725,14 +1725,14 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
             {
                 switch (attributeMember.AttributeDef.ZentafenDataType)
                 {
-                    case ZentafenDataType.Binary:
+                    case ZentafenDataType.BLOB:
                         var newBinaryAttributeValue = new Entities.BinaryAttributeValue
                         {
                             Attribute = entityNewAttribute
                         };
                         entityNewAttribute.BinaryAttributeValues.Add(newBinaryAttributeValue);
                         break;
-                    case ZentafenDataType.LongText:
+                    case ZentafenDataType.Text:
                         var newFreeText = new Entities.FreeText
                         {
                             Text = attributeMember.DefaultValue == null ? string.Empty : attributeMember.DefaultValue.CodeRTF(true),

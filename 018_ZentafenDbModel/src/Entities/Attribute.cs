@@ -19,15 +19,15 @@ namespace Zentafen.DbModel.Entities
 			{
 				switch( AttributeDef.ZentafenDataType )
 				{
-					case ZentafenDataType.Binary:
+					case ZentafenDataType.BLOB:
 						return !BinaryAttributeValues.Any() || BinaryAttributeValues[0].HasValue;
-					case ZentafenDataType.FreeText:
+					case ZentafenDataType.Text:
 						return !FreeTexts.Any() || string.IsNullOrEmpty( FreeTexts[0].Text );
 					case ZentafenDataType.Alternative:
 					case ZentafenDataType.Boolean:
 					case ZentafenDataType.Date:
 					case ZentafenDataType.List:
-					case ZentafenDataType.Numeric:
+					case ZentafenDataType.Decimal:
 					case ZentafenDataType.Picture:
 					case ZentafenDataType.WritingSystem:
 						return !AttributeValues.Any() || string.IsNullOrEmpty( AttributeValues[0].Value );

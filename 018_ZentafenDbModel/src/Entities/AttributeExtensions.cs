@@ -51,8 +51,8 @@ public static class AttributeExtensions
     Db.Common.ZentafenDataType dataType = attribute.AttributeDef.ZentafenDataType;
     switch (dataType)
     {
-      case Db.Common.ZentafenDataType.ZentafenDecimal:
-      case Db.Common.ZentafenDataType.ZentafenInt:
+      case Db.Common.ZentafenDataType.Decimal:
+      case Db.Common.ZentafenDataType.Integer:
       case Db.Common.ZentafenDataType.ZentafenSelection:
         break;
       default:
@@ -65,7 +65,7 @@ public static class AttributeExtensions
       string value = attributeValue.Value;
       switch (dataType)
       {
-        case Db.Common.ZentafenDataType.ZentafenDecimal:
+        case Db.Common.ZentafenDataType.Decimal:
           // Numeric values can also be read as raw strings; any other T throws on the first value,
           // so an empty list returns without a check.
           if (typeof(T) == typeof(string))
@@ -83,7 +83,7 @@ public static class AttributeExtensions
 
           break;
 
-        case Db.Common.ZentafenDataType.ZentafenInt:
+        case Db.Common.ZentafenDataType.Integer:
           if (typeof(T) == typeof(string))
           {
             values.Add((T)(object)value);
@@ -119,12 +119,12 @@ public static class AttributeExtensions
     bool throwIfNull = !allowNull;
     Db.Common.ZentafenDataType dataType = attribute.AttributeDef.ZentafenDataType;
 
-    if (dataType == Db.Common.ZentafenDataType.ZentafenBLOB)
+    if (dataType == Db.Common.ZentafenDataType.BLOB)
       throw new NotSupportedException("Reading BLOB value with GetValue<T>(..) is not supported!");
 
     // Text values are read from FreeTexts, not AttributeValues; only the first FreeText counts and
     // any others are ignored.
-    if (dataType == Db.Common.ZentafenDataType.ZentafenText)
+    if (dataType == Db.Common.ZentafenDataType.Text)
     {
       if (typeof(T) != typeof(string))
         throw new ArgumentException("DataType mismatch.");
@@ -168,26 +168,26 @@ public static class AttributeExtensions
 
     switch (dataType)
     {
-      case Db.Common.ZentafenDataType.ZentafenBool:
+      case Db.Common.ZentafenDataType.Boolean:
         if (typeof(T) != typeof(bool?))
           throw new ArgumentException("DataType mismatch.");
         return (T)(object)StringToBool(value);
 
-      case Db.Common.ZentafenDataType.ZentafenDate:
+      case Db.Common.ZentafenDataType.Date:
         if (typeof(T) != typeof(DateTime?))
           throw new ArgumentException("DataType mismatch.");
         return (T)(object)StringToDate(value);
 
-      case Db.Common.ZentafenDataType.ZentafenDecimal:
+      case Db.Common.ZentafenDataType.Decimal:
         if (typeof(T) == typeof(string))
           return (T)(object)value;
         else if (typeof(T) != typeof(double?))
           throw new ArgumentException("DataType mismatch.");
         return (T)(object)StringToDecimal(value);
 
-      case Db.Common.ZentafenDataType.ZentafenFile:
+      case Db.Common.ZentafenDataType.Path:
       // File values are read like Int values and convert with the same int parsing.
-      case Db.Common.ZentafenDataType.ZentafenInt:
+      case Db.Common.ZentafenDataType.Integer:
         if (typeof(T) == typeof(string))
           return (T)(object)value;
         else if (typeof(T) != typeof(int?))
@@ -196,7 +196,7 @@ public static class AttributeExtensions
 
       case Db.Common.ZentafenDataType.ZentafenObjectLink:
       case Db.Common.ZentafenDataType.ZentafenSelection:
-      case Db.Common.ZentafenDataType.ZentafenText255:
+      case Db.Common.ZentafenDataType.String:
         if (typeof(T) != typeof(string))
           throw new ArgumentException("DataType mismatch.");
         return (T)(object)value;
@@ -214,27 +214,27 @@ public static class AttributeExtensions
     {
       case Db.Common.ZentafenDataType.ZentafenSelection:
       case Db.Common.ZentafenDataType.ZentafenObjectLink:
-      case Db.Common.ZentafenDataType.ZentafenText:
+      case Db.Common.ZentafenDataType.Text:
         // everything is allowed
         return true;
 
-      case Db.Common.ZentafenDataType.ZentafenBool:
+      case Db.Common.ZentafenDataType.Boolean:
         return TryStringToBool(value);
 
-      case Db.Common.ZentafenDataType.ZentafenInt:
+      case Db.Common.ZentafenDataType.Integer:
         return TryStringToInt(value);
 
-      case Db.Common.ZentafenDataType.ZentafenDecimal:
+      case Db.Common.ZentafenDataType.Decimal:
         return TryStringToDecimal(value);
 
-      case Db.Common.ZentafenDataType.ZentafenDate:
+      case Db.Common.ZentafenDataType.Date:
         return TryStringToDate(value);
 
-      case Db.Common.ZentafenDataType.ZentafenBLOB:
-      case Db.Common.ZentafenDataType.ZentafenFile:
+      case Db.Common.ZentafenDataType.BLOB:
+      case Db.Common.ZentafenDataType.Path:
         return false;
 
-      case Db.Common.ZentafenDataType.ZentafenText255:
+      case Db.Common.ZentafenDataType.String:
         return Db.Common.UtilFunctions.IsPathValid(value);
       default:
         return false;

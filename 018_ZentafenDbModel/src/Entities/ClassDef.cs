@@ -31,7 +31,7 @@ namespace Zentafen.DbModel.Entities {
 
     public virtual bool CanSaveBlobs {
       get {
-        AttributeMember aM = ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.BinaryData);
+        AttributeMember aM = ObjectDef.AttributeMembers.FirstOrDefault(am => am.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB);
         return aM != null;
       }
     }

@@ -239,7 +239,7 @@ namespace Zentafen.DbModel.Entities {
         Label = am.AttributeDef.Label
       };
       switch (am.AttributeDef.ZentafenDataType) {
-        case ZentafenDataType.Binary: {
+        case ZentafenDataType.BLOB: {
           var value = new BinaryAttributeValue();
           value.Attribute = attribute;
           //Make sure that only one value is added
@@ -250,7 +250,7 @@ namespace Zentafen.DbModel.Entities {
             attribute.BinaryAttributeValues[0] = value;
           break;
         }
-        case ZentafenDataType.FreeText: {
+        case ZentafenDataType.Text: {
           var value = new FreeText();
           value.Attribute = attribute;
           //Make sure that only one value is added

@@ -268,7 +268,7 @@ namespace Zentafen.LibSymbol.Utils
 			switch (fillSymbol.FillStyle)
 			{
 				case FillSymbolStyle.Solid:
-				case FillSymbolStyle.None:
+				case FillSymbolStyle.Hollow:
 					gisFillStyle = tkFillType.ftStandard;
 					break;
 				case FillSymbolStyle.Horizontal:
@@ -371,9 +371,9 @@ namespace Zentafen.LibSymbol.Utils
 				case GeoObjectType.Point:
 				case GeoObjectType.Label:
 					return new SimpleMarkerSymbol(8f, color, PointSymbolStyle.Circle);
-				case GeoObjectType.Line:
-					return new SimpleLineSymbol(2d, color, LineSymbolStyle.Soild);
-				case GeoObjectType.Area:
+				case GeoObjectType.Polyline:
+					return new SimpleLineSymbol(2d, color, LineSymbolStyle.Solid);
+				case GeoObjectType.Polygon:
 				case GeoObjectType.Text:
 					return new SimpleFillSymbol(1f, new SysMedia.Color?(SysMedia.Colors.Black), new SysMedia.Color?(color), FillSymbolStyle.Solid);
 				default:
@@ -568,10 +568,10 @@ namespace Zentafen.LibSymbol.Utils
 				var pen = new Pen(solidColorBrush, simpleLineSymbol.Width);
 				switch (simpleLineSymbol.LineStyle)
 				{
-					case LineSymbolStyle.Soild:
+					case LineSymbolStyle.Solid:
 						DrawingGuidedLine(dc, pen, new Point(2, centerY), new Point(renderTargetBitmap.Width - 2, centerY));
 						break;
-					case LineSymbolStyle.Dash:
+					case LineSymbolStyle.Dashed:
 						// Dash is 30 on and 10 off. The pattern starts 2 pixels in and may run
 						// past the right edge, where it is clipped.
 						for (double x = 2; x < renderTargetBitmap.Width; x += 40)
@@ -579,7 +579,7 @@ namespace Zentafen.LibSymbol.Utils
 							DrawingGuidedLine(dc, pen, new Point(x, centerY), new Point(x + 30, centerY));
 						}
 						break;
-					case LineSymbolStyle.Dot:
+					case LineSymbolStyle.Dotted:
 						for (double x = 2; x < renderTargetBitmap.Width; x += 10)
 						{
 							DrawingGuidedLine(dc, pen, new Point(x, centerY), new Point(x + 5, centerY));

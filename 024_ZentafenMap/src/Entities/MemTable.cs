@@ -159,11 +159,11 @@ namespace Zentafen.Map.Entities
                     Type pdType;
                     // Real, integer and date-time attributes map to nullable types. Every other
                     // attribute type is edited as a string.
-                    if (attributeDef.ZentafenDataType == ZentafenDataType.REALNUMBER)
+                    if (attributeDef.ZentafenDataType == ZentafenDataType.Decimal)
                         pdType = typeof(double?);
-                    else if (attributeDef.ZentafenDataType == ZentafenDataType.INTEGER)
+                    else if (attributeDef.ZentafenDataType == ZentafenDataType.Integer)
                         pdType = typeof(int?);
-                    else if (attributeDef.ZentafenDataType == ZentafenDataType.DATETIME)
+                    else if (attributeDef.ZentafenDataType == ZentafenDataType.Date)
                         pdType = typeof(DateTime?);
                     else
                         pdType = typeof(string);

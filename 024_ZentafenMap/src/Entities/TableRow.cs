@@ -103,7 +103,7 @@ namespace Zentafen.Map.Entities
             return Functions.MaskAsPassword(raw);
         }
 
-        public T GetValue<T>(int key, ZentafenDataType zentafenDataType = ZentafenDataType.unknown)
+        public T GetValue<T>(int key, ZentafenDataType zentafenDataType = ZentafenDataType.NotSet)
         {
             // The null-conditional makes this false when SourceRow is null, so only a present row
             // with no fields is logged.
@@ -218,7 +218,7 @@ namespace Zentafen.Map.Entities
                     // When the object holds no stored attribute the definition is loaded by
                     // metaId, so a view model can still be built for an empty value.
                     var defintion = attribute == null ? DbSession.DbFacade.Get<IAttributeDef>(metaId) : attribute.AttributeDef;
-                    if (defintion.ZentafenDataType == ZentafenDataType.decimal_number)
+                    if (defintion.ZentafenDataType == ZentafenDataType.Decimal)
                     {
                         // Each getter reads the map field at index when called, so the view model
                         // shows the current field value, not a copy taken here.
@@ -226,19 +226,19 @@ namespace Zentafen.Map.Entities
                           (o, dt) => GetValue<double?>(index),
                         ZentafenObject, defintion, attribute, false);
                     }
-                    else if (defintion.ZentafenDataType == ZentafenDataType.whole_number)
+                    else if (defintion.ZentafenDataType == ZentafenDataType.Integer)
                     {
                         result = DynamicFactory.CreateDynamicAttributeViewModel(DbSession as SessionBase,
                           (o, dt) => GetValue<int?>(index),
                         ZentafenObject, defintion, attribute, false);
                     }
-                    else if (defintion.ZentafenDataType == ZentafenDataType.date)
+                    else if (defintion.ZentafenDataType == ZentafenDataType.Date)
                     {
                         result = DynamicFactory.CreateDynamicAttributeViewModel(DbSession as SessionBase,
                           (o, dt) => GetValue<DateTime?>(index),
                         ZentafenObject, defintion, attribute, false);
                     }
-                    else if (defintion.ZentafenDataType == ZentafenDataType.list_single_select)
+                    else if (defintion.ZentafenDataType == ZentafenDataType.ZentafenSelection)
                     {
                         result = DynamicFactory.CreateDynamicAttributeViewModel(DbSession as SessionBase,
                           (o, dt) => StringLimitConverter.Instance.Convert(GetValue<string>(index), null, 40, null),
@@ -306,25 +306,25 @@ namespace Zentafen.Map.Entities
                                     // metaId.
                                     relationDef = attribute == null ? DbSession.DbFacade.Get<IAttributeDef>(metaId) : attribute.AttributeDef;
                                 }
-                                if (relationDef.ZentafenDataType == ZentafenDataType.decimal_number)
+                                if (relationDef.ZentafenDataType == ZentafenDataType.Decimal)
                                 {
                                     result = DynamicFactory.CreateDynamicAttributeViewModel(DbSession as SessionBase,
                                       (o, dt) => GetValue<double?>(index),
                                     firstRelationObject, relationDef, attribute, false);
                                 }
-                                else if (relationDef.ZentafenDataType == ZentafenDataType.whole_number)
+                                else if (relationDef.ZentafenDataType == ZentafenDataType.Integer)
                                 {
                                     result = DynamicFactory.CreateDynamicAttributeViewModel(DbSession as SessionBase,
                                       (o, dt) => GetValue<int?>(index),
                                     firstRelationObject, relationDef, attribute, false);
                                 }
-                                else if (relationDef.ZentafenDataType == ZentafenDataType.date)
+                                else if (relationDef.ZentafenDataType == ZentafenDataType.Date)
                                 {
                                     result = DynamicFactory.CreateDynamicAttributeViewModel(DbSession as SessionBase,
                                       (o, dt) => GetValue<DateTime?>(index),
                                     firstRelationObject, relationDef, attribute, false);
                                 }
-                                else if (relationDef.ZentafenDataType == ZentafenDataType.list_single_select)
+                                else if (relationDef.ZentafenDataType == ZentafenDataType.ZentafenSelection)
                                 {
                                     result = DynamicFactory.CreateDynamicAttributeViewModel(DbSession as SessionBase,
                                       (o, dt) => StringLimitConverter.Instance.Convert(GetValue<string>(index), null, 40, null),

@@ -191,12 +191,12 @@ public class QGisOption
         var options = new List<QGisOptionOption>();
 
         // Geometry types that match none of these branches leave an empty option array.
-        if (geoObjectType is GeoObjectType.Polygon or GeoObjectType.Rectangle)
+        if (geoObjectType is GeoObjectType.Polygon or GeoObjectType.Square)
         {
             // These defaults are fixed strings, not taken from a symbol, and they use the "point"
             // unit instead of MM or Pixel.
             options.Add(new QGisOptionOption("QString", "color", "0,0,0,0"));
-            options.Add(new QGisOptionOption("QString", "style", QGisEnumUtils.ToQGisFillStyle(FillSymbolStyle.Unknown)));
+            options.Add(new QGisOptionOption("QString", "style", QGisEnumUtils.ToQGisFillStyle(FillSymbolStyle.NotSet)));
             options.Add(new QGisOptionOption("QString", "outline_width", "1"));
             options.Add(new QGisOptionOption("QString", "outline_width_unit", "point"));
             options.Add(new QGisOptionOption("QString", "outline_style", "no"));
@@ -204,7 +204,7 @@ public class QGisOption
         else if (geoObjectType == GeoObjectType.Polyline)
         {
             options.Add(new QGisOptionOption("QString", "line_color", "0,0,0,0"));
-            options.Add(new QGisOptionOption("QString", "line_style", QGisEnumUtils.GetQGisLineStyle(LineSymbolStyle.Unknown)));
+            options.Add(new QGisOptionOption("QString", "line_style", QGisEnumUtils.GetQGisLineStyle(LineSymbolStyle.NotSet)));
             options.Add(new QGisOptionOption("QString", "line_width", "0"));
             options.Add(new QGisOptionOption("QString", "line_width_unit", "point"));
             options.Add(new QGisOptionOption("QString", "offset", "0"));

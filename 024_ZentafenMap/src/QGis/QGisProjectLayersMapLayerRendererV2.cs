@@ -307,7 +307,7 @@ namespace Zentafen.Map.QGis
 
                     // Line layers keep their color under "line_color", while other layers use
                     // "color".
-                    string colorAttributeName = featureLayer.GeoObjectType == GeoObjectType.Line ? "line_color" : "color";
+                    string colorAttributeName = featureLayer.GeoObjectType == GeoObjectType.Polyline ? "line_color" : "color";
 
                     // Only the first and last break colors become the ramp endpoints; with one
                     // break only color1 is written.
@@ -929,7 +929,7 @@ namespace Zentafen.Map.QGis
                         QGisEnumUtils.ToFillSymbolStyle(symbolLayerOptions.FirstOrDefault(x => x.Name == "style")?.Value);
                     // A fully transparent fill color turns the style into Transparent, whatever
                     // style was requested.
-                    if (sfClr.Alpha == 0) fillSymbolStyle = FillSymbolStyle.Transparent;
+                    if (sfClr.Alpha == 0) fillSymbolStyle = FillSymbolStyle.Hollow;
                     string outlinecolor = symbolLayerOptions.FirstOrDefault(x => x.Name == "outline_color")?.Value;
                     // Without an outline_color option the outline stays black, but with width 0.
                     SymbolColor symbcolor = new SymbolColor(System.Drawing.Color.Black);
@@ -1092,7 +1092,7 @@ namespace Zentafen.Map.QGis
 
         private static IMultiLayerLineSymbol MakeMultiLayerLineSymbol(QGisProjectLayersMapLayerRendererV2Symbol rendererV2Symbol, string geometry)
         {
-            MultiLayerLineSymbol mls = new MultiLayerLineSymbol(GeoObjectType.Line);
+            MultiLayerLineSymbol mls = new MultiLayerLineSymbol(GeoObjectType.Polyline);
 
             // Only enabled layers are used. MarkerLine sub-layers are logged and skipped, and
             // other classes are ignored silently.
@@ -1252,16 +1252,16 @@ namespace Zentafen.Map.QGis
         {
             switch (customDash)
             {
-                case "0.8;0.6": return LineSymbolStyle.Dash;
-                case "1.2;0.7": return LineSymbolStyle.Dash;
-                case "1.4;0.8": return LineSymbolStyle.Dash;
-                case "1.5;0.6": return LineSymbolStyle.Dash;
+                case "0.8;0.6": return LineSymbolStyle.Dashed;
+                case "1.2;0.7": return LineSymbolStyle.Dashed;
+                case "1.4;0.8": return LineSymbolStyle.Dashed;
+                case "1.5;0.6": return LineSymbolStyle.Dashed;
                 case "2;1": return LineSymbolStyle.DashDot;
-                case "3;2": return LineSymbolStyle.Dash;
-                case "3.5;3.5": return LineSymbolStyle.Dash;
-                case "4;1": return LineSymbolStyle.Dash;
-                case "4;3": return LineSymbolStyle.Dash;
-                case "5;2": return LineSymbolStyle.Dash;
+                case "3;2": return LineSymbolStyle.Dashed;
+                case "3.5;3.5": return LineSymbolStyle.Dashed;
+                case "4;1": return LineSymbolStyle.Dashed;
+                case "4;3": return LineSymbolStyle.Dashed;
+                case "5;2": return LineSymbolStyle.Dashed;
                 case "5;3": return LineSymbolStyle.DashDot;
                 case "6;3": return LineSymbolStyle.DashDot;
                 case "6;5": return LineSymbolStyle.DashDot;

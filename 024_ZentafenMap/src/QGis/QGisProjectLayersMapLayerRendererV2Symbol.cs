@@ -261,7 +261,7 @@ public class QGisProjectLayersMapLayerRendererV2Symbol
           var type = geoObjectType switch
           {
                GeoObjectType.Point or GeoObjectType.Character => "marker",
-               GeoObjectType.Line => "line",
+               GeoObjectType.Polyline => "line",
                GeoObjectType.Polygon or GeoObjectType.Overlay => "fill",
                _ => Type,
           };
@@ -288,7 +288,7 @@ public class QGisProjectLayersMapLayerRendererV2Symbol
                this.Alpha = "1";
                this.Name = "defaultSymbol";
           }
-          else if (geoObjectType == GeoObjectType.Line)
+          else if (geoObjectType == GeoObjectType.Polyline)
           {
                this.Type = "line";
                this.Alpha = "1";

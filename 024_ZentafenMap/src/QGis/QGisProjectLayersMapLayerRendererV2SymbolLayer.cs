@@ -206,7 +206,7 @@ public class QGisProjectLayersMapLayerRendererV2SymbolLayer
           this._class = geoObjectType switch
           {
                GeoObjectType.Polygon or GeoObjectType.Overlay => "SimpleFill",
-               GeoObjectType.Line => "SimpleLine",
+               GeoObjectType.Polyline => "SimpleLine",
                _ => "SimpleMarker",
           };
 
@@ -274,7 +274,7 @@ public class QGisProjectLayersMapLayerRendererV2SymbolLayer
 
                     if (rendererType.ToLower() == "categorizedsymbol")
                     {
-                         intrasisSymbol = new ClassBreaksSymbol(attributeField, attributeField, LibSymbolType.Line, geometry.NameToGeoObjectType(GeoObjectType.Line));
+                         intrasisSymbol = new ClassBreaksSymbol(attributeField, attributeField, LibSymbolType.Line, geometry.NameToGeoObjectType(GeoObjectType.Polyline));
                     }
                     else
                     {

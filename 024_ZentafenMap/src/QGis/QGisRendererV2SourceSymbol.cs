@@ -42,7 +42,7 @@ public class QGisRendererV2SourceSymbol
                symbol.Alpha = "1";
                symbol.Name = "defaultSymbol";
           }
-          else if (geoObjectType == GeoObjectType.Line)
+          else if (geoObjectType == GeoObjectType.Polyline)
           {
                symbol.Type = "line";
                symbol.Alpha = "1";

@@ -661,7 +661,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                 // this list.
                 outAttributes = classAttributes;
 
-                foreach (var aDef in classAttributes.Where(aDef => aDef.ZentafenDataType != ZentafenDataType.IMAGE))
+                foreach (var aDef in classAttributes.Where(aDef => aDef.ZentafenDataType != ZentafenDataType.BLOB))
                 {
                     // Labels are written as quoted identifiers, so any embedded double quote is
                     // doubled.
@@ -702,20 +702,20 @@ namespace Zentafen.Map.PgGis.Lib.Off
 
                                     break;
 
-                                case ZentafenDataType.REAL:
+                                case ZentafenDataType.Decimal:
                                     // Empty strings become NULL before the cast, and decimal
                                     // commas become dots. For example, '3,5' becomes 3.5.
                                     sb.AppendFormat(",\r\nReplace(nullif(av{0}.\"Value\", ''), ',', '.')::float8 as \"{1}\"", i, label);
                                     break;
 
-                                case ZentafenDataType.BOOLEAN:
+                                case ZentafenDataType.Boolean:
                                     // An empty value becomes NULL through nullif, and NULL IN
                                     // (...) gives NULL, not false. Comparison is case-insensitive:
                                     // 'TRUE', 'Yes' and '-1' are all true.
                                     sb.Append($",\r\nLower(nullif(av{i}.\"Value\", '')) IN ('true', 'yes', '-1') as \"{label}\"");
                                     break;
 
-                                case ZentafenDataType.FREETEXT:
+                                case ZentafenDataType.Text:
                                     // RTF free text is converted by convert_rtf with the argument
                                     // 250, and the alias ft{i} comes from the FreeText join below.
                                     // convert_rtf is a database function this SQL relies on.
@@ -740,7 +740,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                         // become 'A | B'.
                         sbJoin.AppendFormat("\r\nLEFT OUTER JOIN (SELECT a.\"ObjectId\", string_agg(av.\"Value\", ' | ') as value FROM \"AttributeValue\" av join \"Attribute\" a on a.\"MetaId\" = {0} and a.\"AttributeId\" = av.\"AttributeId\" and av.\"Value\" <> '' GROUP BY a.\"ObjectId\") av{1} ON av{1}.\"ObjectId\" = o.\"ObjectId\"", aDef.MetaId, i);
                     }
-                    else if (aDef.ZentafenDataType != ZentafenDataType.FREETEXT)
+                    else if (aDef.ZentafenDataType != ZentafenDataType.Text)
                     {
                         // Both joins are LEFT so that objects without the attribute are kept with
                         // NULL. With more than one value per attribute, the object would appear on
@@ -862,7 +862,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                 // visible here. A class and subclass attribute with the same label give two
                 // columns with the same name. ReadResultColumns then binds the first to the class
                 // and the second to the subclass.
-                foreach (var aDef in classAttributes.Union(subClassAttributes).Where(aDef => aDef.ZentafenDataType != ZentafenDataType.IMAGE).ToList())
+                foreach (var aDef in classAttributes.Union(subClassAttributes).Where(aDef => aDef.ZentafenDataType != ZentafenDataType.BLOB).ToList())
                 {
                     string label = EscapeIdentifier(aDef.Label);
 
@@ -884,15 +884,15 @@ namespace Zentafen.Map.PgGis.Lib.Off
                                     sb.AppendFormat(",\r\nnullif(av{0}.\"Value\", '')::integer as \"{1}\"", i, label);
                                     break;
 
-                                case ZentafenDataType.REAL:
+                                case ZentafenDataType.Decimal:
                                     sb.AppendFormat(",\r\nReplace(nullif(av{0}.\"Value\", ''), ',', '.')::float8 as \"{1}\"", i, label);
                                     break;
 
-                                case ZentafenDataType.BOOLEAN:
+                                case ZentafenDataType.Boolean:
                                     sb.Append($",\r\nLower(nullif(av{i}.\"Value\", '')) IN ('true', 'yes', '-1') as \"{label}\"");
                                     break;
 
-                                case ZentafenDataType.FREETEXT:
+                                case ZentafenDataType.Text:
                                     sb.Append($",\r\nCast(convert_rtf(ft{i}.\"Text\", 250) as varchar) as \"{label}\"");
                                     break;
 
@@ -911,7 +911,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                     {
                         sbJoin.AppendFormat("\r\nLEFT OUTER JOIN (SELECT a.\"ObjectId\", string_agg(av.\"Value\", ' | ') as value FROM \"AttributeValue\" av join \"Attribute\" a on a.\"MetaId\" = {0} and a.\"AttributeId\" = av.\"AttributeId\" and av.\"Value\" <> '' GROUP BY a.\"ObjectId\") av{1} ON av{1}.\"ObjectId\" = o.\"ObjectId\"", aDef.MetaId, i);
                     }
-                    else if (aDef.ZentafenDataType != ZentafenDataType.FREETEXT)
+                    else if (aDef.ZentafenDataType != ZentafenDataType.Text)
                     {
                         sbJoin.AppendFormat("\r\nLEFT OUTER JOIN \"Attribute\" a{0} ON o.\"ObjectId\" = a{0}.\"ObjectId\" AND a{0}.\"MetaId\" = {1} LEFT JOIN \"AttributeValue\" av{0} ON a{0}.\"AttributeId\" = av{0}.\"AttributeId\"", i, aDef.MetaId);
                     }
@@ -1015,16 +1015,16 @@ namespace Zentafen.Map.PgGis.Lib.Off
                 case GeoObjectType.Point:
                     sqlWhere = "upper(geometrytype(the_geom)) IN ('POINT')";
                     break;
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
                     sqlWhere = "upper(geometrytype(the_geom)) IN ('MULTIPOINT')";
                     break;
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     sqlWhere = "upper(geometrytype(the_geom)) IN ('LINESTRING','MULTILINESTRING')";
                     break;
                 case GeoObjectType.Polygon:
                     sqlWhere = "upper(geometrytype(the_geom)) IN ('POLYGON','MULTIPOLYGON')";
                     break;
-                case GeoObjectType.Rectangle:
+                case GeoObjectType.Square:
                     // Rectangles are not recognised by geometry type but by the GeoObjectDef with
                     // Code '5'.
                     sqlWhere = "go.\"MetaId\" = (SELECT \"MetaId\" FROM \"GeoObjectDef\" WHERE \"Code\" = '5')";
@@ -1057,11 +1057,11 @@ namespace Zentafen.Map.PgGis.Lib.Off
                     // object, then by geometry PublicId, so the output is stable.
                     sqlSelect += " AND upper(geometrytype(\"" + EscapeIdentifier(geometryColumn) + "\")) IN ('POINT')" + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";
                     break;
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
                     name = baseName + " (Multipoint)";
                     sqlSelect += " AND upper(geometrytype(\"" + EscapeIdentifier(geometryColumn) + "\")) IN ('MULTIPOINT')" + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";
                     break;
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     name = baseName + " (Polyline)";
                     sqlSelect += " AND upper(geometrytype(\"" + EscapeIdentifier(geometryColumn) + "\")) IN ('LINESTRING','MULTILINESTRING')" + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";
                     break;
@@ -1069,7 +1069,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                     name = baseName + " (Polygon)";
                     sqlSelect += " AND upper(geometrytype(\"" + EscapeIdentifier(geometryColumn) + "\")) IN ('POLYGON','MULTIPOLYGON')" + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";
                     break;
-                case GeoObjectType.Rectangle:
+                case GeoObjectType.Square:
                     name = baseName + " (Square)";
                     // Here, unlike the other kinds, rows with a null geometry are excluded
                     // explicitly.
@@ -1094,11 +1094,11 @@ namespace Zentafen.Map.PgGis.Lib.Off
                     name = baseName + " (Point)";
                     sqlSelect += $" AND upper(geometrytype(\"{EscapeIdentifier(geometryColumn)}\")) IN ('POINT') AND o.\"ClassId\" = {classDef.MetaId}" + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";
                     break;
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
                     name = baseName + " (Multipoint)";
                     sqlSelect += $" AND upper(geometrytype(\"{EscapeIdentifier(geometryColumn)}\")) IN ('MULTIPOINT') AND o.\"ClassId\" = {classDef.MetaId}" + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";
                     break;
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     name = baseName + " (Polyline)";
                     sqlSelect += $" AND upper(geometrytype(\"{EscapeIdentifier(geometryColumn)}\")) IN ('LINESTRING','MULTILINESTRING') AND o.\"ClassId\" = {classDef.MetaId}" + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";
                     break;
@@ -1106,7 +1106,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                     name = baseName + " (Polygon)";
                     sqlSelect += $" AND upper(geometrytype(\"{EscapeIdentifier(geometryColumn)}\")) IN ('POLYGON','MULTIPOLYGON') AND o.\"ClassId\" = {classDef.MetaId}" + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";
                     break;
-                case GeoObjectType.Rectangle:
+                case GeoObjectType.Square:
                     name = baseName + " (Square)";
                     sqlSelect += $" AND go.\"MetaId\" = (SELECT \"MetaId\" FROM \"GeoObjectDef\" WHERE \"Code\" = '5') AND the_geom IS NOT NULL AND o.\"ClassId\" = {classDef.MetaId}" + " ORDER BY o.\"PublicId\" ASC, goo.\"PublicId\"";
                     break;
@@ -1328,7 +1328,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                                 var dataType = aDef.ZentafenDataType;
                                 if (dataType == ZentafenDataType.GEO || dataType == ZentafenDataType.CLASSREF)
                                     col.Length = aDef.Length.GetValueOrDefault();
-                                else if (aDef.ZentafenDataType == ZentafenDataType.FREETEXT)
+                                else if (aDef.ZentafenDataType == ZentafenDataType.Text)
                                     col.Length = aDef.Length > 50 ? aDef.Length : 5000;
                             }
 
@@ -1353,7 +1353,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                                     var dataType = aDef.ZentafenDataType;
                                     if (dataType == ZentafenDataType.GEO || dataType == ZentafenDataType.CLASSREF)
                                         col.Length = aDef.Length.GetValueOrDefault();
-                                    else if (aDef.ZentafenDataType == ZentafenDataType.FREETEXT)
+                                    else if (aDef.ZentafenDataType == ZentafenDataType.Text)
                                         col.Length = aDef.Length > 50 ? aDef.Length : 5000;
                                 }
 

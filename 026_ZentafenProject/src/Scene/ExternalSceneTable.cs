@@ -256,7 +256,7 @@ public class ExternalSceneTable : BaseSceneTable
         }
     }
 
-    internal override DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string @alias, string name, int index, bool isPwd = false, ZentafenDataType intrasisDataType = ZentafenDataType.Unknown) 
+    internal override DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string @alias, string name, int index, bool isPwd = false, ZentafenDataType intrasisDataType = ZentafenDataType.NotSet) 
     {
         if (_dynamicFactory is not null)
         {

@@ -303,7 +303,7 @@ namespace Zentafen.Project.Scene
         internal IOgrLayer OgrLayer { get; }
 
 
-        public GeoObjectType GeoObjectType => LayerDef?.GeoObjectType ?? GeoObjectType.None;
+        public GeoObjectType GeoObjectType => LayerDef?.GeoObjectType ?? GeoObjectType.NotSet;
 
 
         /// <summary>

@@ -328,9 +328,9 @@ namespace Zentafen.Project.Scene
                             query = historicQuerySql + " WHERE upper(geometrytype(\"the_geom\")) IN ('POINT')" + " ORDER BY o.\"PublicId\" ASC";
                         else if (Source.LayerDef.GeoObjectType == GeoObjectType.AreaSymbol)
                             query = historicQuerySql + " WHERE upper(geometrytype(\"the_geom\")) IN ('MULTIPOINT')" + " ORDER BY o.\"PublicId\" ASC";
-                        else if (Source.LayerDef.GeoObjectType == GeoObjectType.LineString)
+                        else if (Source.LayerDef.GeoObjectType == GeoObjectType.Polyline)
                             query = historicQuerySql + " WHERE upper(geometrytype(\"the_geom\")) IN ('LINESTRING','MULTILINESTRING')" + " ORDER BY o.\"PublicId\" ASC";
-                        else if (Source.LayerDef.GeoObjectType is GeoObjectType.Area or GeoObjectType.BoundedArea)
+                        else if (Source.LayerDef.GeoObjectType is GeoObjectType.Polygon or GeoObjectType.Polygon)
                             query = historicQuerySql + " WHERE upper(geometrytype(\"the_geom\")) IN ('POLYGON','MULTIPOLYGON')" + " ORDER BY o.\"PublicId\" ASC";
                     }
                     // Historic and current queries are run with no attribute definitions, so only

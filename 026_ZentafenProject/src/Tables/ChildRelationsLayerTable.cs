@@ -28,7 +28,7 @@ namespace Zentafen.Project.Tables
         IList<RelationData> _relations;
 
         [XmlIgnore]
-        private GeoObjectType _geoObjectType = GeoObjectType.Undefined;
+        private GeoObjectType _geoObjectType = GeoObjectType.NotSet;
 
         public ChildRelationsLayerTable()
         {
@@ -73,7 +73,7 @@ namespace Zentafen.Project.Tables
         public override TableSource ReloadSource(bool forceInMemory)
         {
             var rows = new List<TableRow>();
-            if (ChildRelationsData == null || GeoObjectType == GeoObjectType.Undefined)
+            if (ChildRelationsData == null || GeoObjectType == GeoObjectType.NotSet)
             {
                 // Without input data or a chosen geometry type no table can be built, so null is
                 // returned instead of an empty source.
@@ -134,7 +134,7 @@ namespace Zentafen.Project.Tables
             if (ClassDef != null)
             {
                 // varje classDef har sin egen uppsättning attributvärden
-                foreach (var attributeMember in ClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Nokey && am.AttributeDef.ZentafenDataType != ZentafenDataType.Memo))
+                foreach (var attributeMember in ClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Nokey && am.AttributeDef.ZentafenDataType != ZentafenDataType.Text))
                 {
                     var metaid = attributeMember.AttributeDef.MetaId;
                     var fieldType = attributeMember.AttributeDef.ZentafenDataType.FromIntrasisDataType();
@@ -150,7 +150,7 @@ namespace Zentafen.Project.Tables
 
                 if (SubClassDef != null)
                 {
-                    foreach (var attributeMember in SubClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Nokey && am.AttributeDef.ZentafenDataType != ZentafenDataType.Memo))
+                    foreach (var attributeMember in SubClassDef.ObjectDef.AttributeMembers.Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Nokey && am.AttributeDef.ZentafenDataType != ZentafenDataType.Text))
                     {
                         var metaid = attributeMember.AttributeDef.MetaId;
                         var fieldType = attributeMember.AttributeDef.ZentafenDataType.FromIntrasisDataType();

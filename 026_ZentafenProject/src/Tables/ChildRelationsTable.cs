@@ -48,7 +48,7 @@ namespace Zentafen.Project.Tables
 				dynamicFactory,
 				dbSession,
 				Strings.ChildRelationsWizard,
-				new GisSource(childRelationsData, dbSession, GeoObjectType.Unknown),
+				new GisSource(childRelationsData, dbSession, GeoObjectType.NotSet),
 				IntrasisObjectTableType.ChildRel)
 		{
 			// ChildRelationsData is read from Source, so it is usable only after the base

@@ -69,7 +69,7 @@ namespace Zentafen.Project.Tables
                 // Unknown object type.
                 Source.LayerDef.GeometryType = orgShapefile.ShapefileType.ToGeoObjectType().ToGeometryType(true);
 
-                Source.LayerDef.GeoObjectType = Source.LayerDef.GeometryType != GeometryType.NotSet ? Source.LayerDef.GeometryType.ToGeoObjectType() : GeoObjectType.Unknown;
+                Source.LayerDef.GeoObjectType = Source.LayerDef.GeometryType != GeometryType.NotSet ? Source.LayerDef.GeometryType.ToGeoObjectType() : GeoObjectType.NotSet;
             }
 
 			GisTableData.MapControl = mapControl;
@@ -190,11 +190,11 @@ namespace Zentafen.Project.Tables
                         // -1 when no table is loaded or the name is not found.
                         var idx = GetFieldIndex(field.Name);
                         Type theType;
-                        if (attributeDef.ZentafenDataType == ZentafenDataType.Double)
+                        if (attributeDef.ZentafenDataType == ZentafenDataType.Decimal)
                         {
                             theType = typeof(double?);
                         }
-                        else if (attributeDef.ZentafenDataType == ZentafenDataType.Int)
+                        else if (attributeDef.ZentafenDataType == ZentafenDataType.Integer)
                         {
                             theType = typeof(int?);
                         }

@@ -454,7 +454,7 @@ namespace Zentafen.Project.Tables
 				Source.LayerDef = new LayerDef(dbPath, TableName, SpecialLayerQuery.ExternalLayer);
 				Source.LayerDef.GeometryType = featureLayer.GeometryType;
 				// GeometryType None maps to GeoObjectType Unknown.
-				Source.LayerDef.GeoObjectType = Source.LayerDef.GeometryType != Db.Common.Entities.GeometryType.None ? Source.LayerDef.GeometryType.ToGeoObjectType() : GeoObjectType.Unknown;
+				Source.LayerDef.GeoObjectType = Source.LayerDef.GeometryType != Db.Common.Entities.GeometryType.None ? Source.LayerDef.GeometryType.ToGeoObjectType() : GeoObjectType.NotSet;
 
 				// An existing unique id on the layer is kept.
 				if (string.IsNullOrWhiteSpace(featureLayer.UniqueId))

@@ -1181,22 +1181,22 @@ namespace Zentafen.Project.Tables
 
             switch (attributeDef.ZentafenDataType)
             {
-                case ZentafenDataType.Int:
+                case ZentafenDataType.Integer:
                 case ZentafenDataType.Counter:
                     return GetDynamicPropertyDescriptor<int?>(label, indexer, -1);
-                case ZentafenDataType.Float:
+                case ZentafenDataType.Decimal:
                     return GetDynamicPropertyDescriptor<double?>(label, indexer, -1);
-                case ZentafenDataType.DateTime:
+                case ZentafenDataType.Date:
                     p = GetDynamicPropertyDescriptor<DateTime?>(label, indexer, -1);
                     p.StringFormat = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
                     return p;
                 case ZentafenDataType.String:
                     return GetDynamicPropertyDescriptor<string>(label, indexer, -1);
-                case ZentafenDataType.SelectOne:
+                case ZentafenDataType.ZentafenSelection:
                     return GetDynamicPropertyDescriptor<string>(label, indexer, -1, false, attributeDef.ZentafenDataType);
-                case ZentafenDataType.Binary:
+                case ZentafenDataType.BLOB:
                     return GetDynamicPropertyDescriptor<string>(label, indexer, -1, true);
-                case ZentafenDataType.FreeText:
+                case ZentafenDataType.Text:
                     if (_dynamicFactory != null)
                     {
                         int index = GetFieldIndex(indexer);

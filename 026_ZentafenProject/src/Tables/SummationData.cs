@@ -508,11 +508,11 @@ namespace Zentafen.Project.Tables
                 }
             }
 
-            GeoObjectType geoObjType = GeoObjectType.Unknown;
+            GeoObjectType geoObjType = GeoObjectType.NotSet;
             foreach (IObject parentObj in parentObjs)
             {
                 IGeoObject geoObj = null;
-                geoObjType = GeoObjectType.Unknown;
+                geoObjType = GeoObjectType.NotSet;
 
                 if (slObjSumLookup.TryGetValue(parentObj.ObjectId, out lObjSumData))
                 {
@@ -592,13 +592,13 @@ namespace Zentafen.Project.Tables
                     }
                 }
 
-                if (geoObjType != GeoObjectType.Unknown && !geoObjTypes.Contains(geoObjType))
+                if (geoObjType != GeoObjectType.NotSet && !geoObjTypes.Contains(geoObjType))
                     geoObjTypes.Add(geoObjType);
             }
 
             // Adds the type from the final iteration when the loop ended through break, since the
             // in-loop add is skipped then.
-            if (geoObjType != GeoObjectType.Unknown && !geoObjTypes.Contains(geoObjType))
+            if (geoObjType != GeoObjectType.NotSet && !geoObjTypes.Contains(geoObjType))
                 geoObjTypes.Add(geoObjType);
 
             geoObjTypes.Sort(GeoObjectTypeExtensions.CompareReverse);
@@ -732,7 +732,7 @@ namespace Zentafen.Project.Tables
                                 {
                                     case ZentafenDataType.String:
                                     case ZentafenDataType.Text:
-                                    case ZentafenDataType.DateTime:
+                                    case ZentafenDataType.Date:
                                         // Only string, text and date values are quoted. Numbers
                                         // and booleans are inserted as written.
                                         addAttr = true;
@@ -852,7 +852,7 @@ namespace Zentafen.Project.Tables
                                         sbSelect.Append($", BooleanAttributeValues[{objAttrDefM.AttributeDef.MetaId}] as {selectAsName}");
                                         break;
 
-                                    case ZentafenDataType.DateTime:
+                                    case ZentafenDataType.Date:
                                         sbSelect.Append($", DateTimeAttributeValues[{objAttrDefM.AttributeDef.MetaId}] as {selectAsName}");
                                         break;
 
@@ -1969,13 +1969,13 @@ namespace Zentafen.Project.Tables
                             {
                                 geoObjType = GeoObjectType.Polygon;
                             }
-                            else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.Line))
+                            else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.Polyline))
                             {
-                                geoObjType = GeoObjectType.Line;
+                                geoObjType = GeoObjectType.Polyline;
                             }
-                            else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.None))
+                            else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.NotSet))
                             {
-                                geoObjType = GeoObjectType.None;
+                                geoObjType = GeoObjectType.NotSet;
                             }
                             else
                             {
@@ -2087,7 +2087,7 @@ namespace Zentafen.Project.Tables
                         keyValuePairs.Add(nv.Name, nv.Value);
                     }
 
-                    GeoObjectType targetGeoObjectType = GeoObjectType.Unknown;
+                    GeoObjectType targetGeoObjectType = GeoObjectType.NotSet;
                     if (geoObjects.Count > 1)
                     {
                         // This counter is incremented on each refresh, so it grows when rows are
@@ -2398,7 +2398,7 @@ namespace Zentafen.Project.Tables
                     keyValuePairs.Add(Strings.Easting, meanX);
                     keyValuePairs.Add(Strings.Northing, meanY);
 
-                    GeoObjectType targetGeoObjectType = GeoObjectType.Unknown;
+                    GeoObjectType targetGeoObjectType = GeoObjectType.NotSet;
                     // A positive size gives the square polygon, or its centre for Point. A zero
                     // size has no square to draw, so the square's point or a sample geometry from
                     // the parents is used.
@@ -2513,7 +2513,7 @@ namespace Zentafen.Project.Tables
                 foreach (IObject obj in parentObjs)
                 {
                     List<IGeoObject> geoObjects = null;
-                    GeoObjectType targetGeoObjectType = GeoObjectType.Unknown;
+                    GeoObjectType targetGeoObjectType = GeoObjectType.NotSet;
                     if (slObjSumLookup.TryGetValue(obj.ObjectId, out List<ObjectSummationData> objSumDatas))
                     {
                         geoObjects = objSumDatas[0].Parent.GeoRels.Count > 0
@@ -2535,13 +2535,13 @@ namespace Zentafen.Project.Tables
                         {
                             geoObjType = GeoObjectType.Polygon;
                         }
-                        else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.Line))
+                        else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.Polyline))
                         {
-                            geoObjType = GeoObjectType.Line;
+                            geoObjType = GeoObjectType.Polyline;
                         }
-                        else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.None))
+                        else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.NotSet))
                         {
-                            geoObjType = GeoObjectType.None;
+                            geoObjType = GeoObjectType.NotSet;
                         }
                         else
                         {
@@ -2778,7 +2778,7 @@ namespace Zentafen.Project.Tables
                 foreach (IObject obj in parentObjs)
                 {
                     List<IGeoObject> geoObjects = null;
-                    GeoObjectType targetGeoObjectType = GeoObjectType.Unknown;
+                    GeoObjectType targetGeoObjectType = GeoObjectType.NotSet;
                     if (slObjSumLookup.TryGetValue(obj.ObjectId, out List<ObjectSummationData> objSumDatas))
                     {
                         geoObjects = objSumDatas[0].Parent.GeoRels.Count > 0
@@ -2800,13 +2800,13 @@ namespace Zentafen.Project.Tables
                         {
                             geoObjType = GeoObjectType.Polygon;
                         }
-                        else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.Line))
+                        else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.Polyline))
                         {
-                            geoObjType = GeoObjectType.Line;
+                            geoObjType = GeoObjectType.Polyline;
                         }
-                        else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.None))
+                        else if (geoObjects.Any(go => go.Meta.GeoObjectType == GeoObjectType.NotSet))
                         {
-                            geoObjType = GeoObjectType.None;
+                            geoObjType = GeoObjectType.NotSet;
                         }
                         else
                         {

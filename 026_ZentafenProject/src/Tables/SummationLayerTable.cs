@@ -68,7 +68,7 @@ public class SummationLayerTable : ZentafenDataTable
     /// </summary>
     internal IShapefile? Shapefile { get; set; }
 
-    [XmlIgnore] private GeoObjectType geoObjectType = GeoObjectType.Undefined;
+    [XmlIgnore] private GeoObjectType geoObjectType = GeoObjectType.NotSet;
 
     [DataMember]
     public string LayerName { get; set; }
@@ -127,7 +127,7 @@ public class SummationLayerTable : ZentafenDataTable
             }
 
             // Without a geometry type no shapefile type can be derived, so nothing is built.
-            if (GeoObjectType == GeoObjectType.Undefined)
+            if (GeoObjectType == GeoObjectType.NotSet)
             {
                 return null;
             }
@@ -383,7 +383,7 @@ public class SummationLayerTable : ZentafenDataTable
 
             // Lines get size 2.0 and all other geometry types get 4.0. This is used only by the
             // fallback symbol.
-            double symbolSize = GisTableData.FeatureLayer.GeoObjectType == GeoObjectType.Lines ? 2.0 : 4.0;
+            double symbolSize = GisTableData.FeatureLayer.GeoObjectType == GeoObjectType.Polyline ? 2.0 : 4.0;
 
             // The class-break symbol is rebuilt only for a new layer, on an explicit refresh, or
             // while the layer still has an Intrasis symbol. Otherwise the symbol already on the

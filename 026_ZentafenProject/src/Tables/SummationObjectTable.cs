@@ -473,7 +473,7 @@ namespace Zentafen.Project.Tables
                                 break;
                             case TableFieldDataType.String:
                                 var strValue = objAttr.GetStringValue();
-                                if (objAttr.AttributeDef.ZentafenDataType == ZentafenDataType.RichText)
+                                if (objAttr.AttributeDef.ZentafenDataType == ZentafenDataType.Text)
                                 {
                                     // Rich text is reduced to plain text before it is stored in
                                     // the string column.

@@ -59,7 +59,7 @@ namespace Zentafen.Project.Tables
         /// early.
         /// </summary>
         public SummationTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string tableName, SummationData summationData, string filterAttributeValue) :
-            base(dynamicFactory, dbSession, tableName, new GisSource(summationData, dbSession, GeoObjectType.Unknown), IntrasisObjectTableType.Summation)
+            base(dynamicFactory, dbSession, tableName, new GisSource(summationData, dbSession, GeoObjectType.NotSet), IntrasisObjectTableType.Summation)
         {
             SummationData.LoadEntities(dbSession);
             FilterAttributeValue = filterAttributeValue;

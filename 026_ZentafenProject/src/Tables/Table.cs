@@ -180,7 +180,7 @@ namespace Zentafen.Project.Tables
             foreach (var pd in _rows.DynamicCollection.GetPropertyDescriptors())
             {
                 var dyntype = pd as DynamicPropertyDescriptor;
-                colInfos.Add(new FieldInfo(pd.DisplayName, pd.Name, dyntype?.DynamicAttributeType ?? pd.PropertyType, dyntype?.ZentafenDataType ?? ZentafenDataType.None));
+                colInfos.Add(new FieldInfo(pd.DisplayName, pd.Name, dyntype?.DynamicAttributeType ?? pd.PropertyType, dyntype?.ZentafenDataType ?? ZentafenDataType.NotSet));
             }
             return colInfos;
         }
@@ -388,15 +388,15 @@ namespace Zentafen.Project.Tables
         }
 
         /// <summary>
-        /// Password fields read through GetPwdValue and always carry ZentafenDataType.None,
+        /// Password fields read through GetPwdValue and always carry ZentafenDataType.NotSet,
         /// whatever type was passed.
         /// </summary>
-        internal virtual DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string alias, string name, int index, bool isPwd = false, ZentafenDataType intrasisDataType = ZentafenDataType.None)
+        internal virtual DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string alias, string name, int index, bool isPwd = false, ZentafenDataType intrasisDataType = ZentafenDataType.NotSet)
         {
             if (isPwd)
             {
                 return new DynamicPropertyDescriptor(name, alias, typeof(TableRow), typeof(T),
-                    (x, _) => ((TableRow)x).GetPwdValue(index), true, ZentafenDataType.None);
+                    (x, _) => ((TableRow)x).GetPwdValue(index), true, ZentafenDataType.NotSet);
             }
             return new DynamicPropertyDescriptor(name, alias, typeof(TableRow), typeof(T),
                     (x, _) => ((TableRow)x).GetValue<T>(index, intrasisDataType), true, intrasisDataType);
@@ -432,7 +432,7 @@ namespace Zentafen.Project.Tables
         /// Gets the dynamic property field.
         /// </summary>
         /// <returns></returns>
-        internal DynamicPropertyDescriptor GetDynamicPropertyDescriptor<T>(string alias, string name, int length = -1, bool isPwd = false, ZentafenDataType intrasisDataType = ZentafenDataType.None)
+        internal DynamicPropertyDescriptor GetDynamicPropertyDescriptor<T>(string alias, string name, int length = -1, bool isPwd = false, ZentafenDataType intrasisDataType = ZentafenDataType.NotSet)
         {
             // A blank alias falls back to the field name, so the grid header is never empty.
             if (string.IsNullOrWhiteSpace(alias)) alias = name;
@@ -533,7 +533,7 @@ namespace Zentafen.Project.Tables
         public bool Numerical => IsNumerical(Type);
         public ZentafenDataType ZentafenDataType { get; }
 
-        public FieldInfo(string name, string internalName, Type type, ZentafenDataType intrasisDataType = ZentafenDataType.None)
+        public FieldInfo(string name, string internalName, Type type, ZentafenDataType intrasisDataType = ZentafenDataType.NotSet)
         {
             this.Name = name;
             this.InternalName = internalName;
@@ -664,11 +664,11 @@ namespace Zentafen.Project.Tables
                     return TableFieldDataType.Geometry;
                 case ZentafenDataType.String:
                     return TableFieldDataType.String;
-                case ZentafenDataType.Int:
+                case ZentafenDataType.Integer:
                     return TableFieldDataType.Int;
-                case ZentafenDataType.DateTime:
+                case ZentafenDataType.Date:
                     return TableFieldDataType.DateTime;
-                case ZentafenDataType.Double:
+                case ZentafenDataType.Decimal:
                     return TableFieldDataType.Double;
                 // These text kinds are stored as integers or strings, not as text blocks.
                 case ZentafenDataType.TextAbove:

@@ -171,14 +171,14 @@ namespace Zentafen.Project.Tables
             IAttributeDef attrDef = session.DbFacade.Get<IAttributeDef>(metaId);
             switch (attrDef.ZentafenDataType)
             {
-               case ZentafenDataType.Int:
-               case ZentafenDataType.Double:
+               case ZentafenDataType.Integer:
+               case ZentafenDataType.Decimal:
                case ZentafenDataType.ListType:
                   // From the SqlQueryToTable method:
                   // This should imply that we don't add the int to ids where the value == -1, as those could be foreignkeys.
                   // I don't know if all ints are to be added or only listtype? Unsure how int list should be handled
                   return -1;
-               case ZentafenDataType.DateTime:
+               case ZentafenDataType.Date:
                   return null;
                default:
                   return "-1";
@@ -199,17 +199,17 @@ namespace Zentafen.Project.Tables
             {
                switch (attribute.AttributeDef.ZentafenDataType)
                {
-                  case ZentafenDataType.Bool:
+                  case ZentafenDataType.Boolean:
                      var flagValue = attribute.GetBoolValue();
                      return flagValue == null ? string.Empty : (flagValue.Value ? translations.Strings.Yes : translations.Strings.No);
-                  case ZentafenDataType.Int:
+                  case ZentafenDataType.Integer:
                   case ZentafenDataType.ListType:
                      return attribute.GetIntValue();
-                  case ZentafenDataType.Double:
+                  case ZentafenDataType.Decimal:
                      return attribute.GetDecimalValue();
-                  case ZentafenDataType.DateTime:
+                  case ZentafenDataType.Date:
                      return attribute.GetDateTimeValue();
-                  case ZentafenDataType.FreeText:
+                  case ZentafenDataType.Text:
                      // Only the first free text is used, decoded from RTF and capped at 250.
                      return DbUtils.DecodeRTF(attribute.FreeTexts.FirstOrDefault(), false, true, 250);
                   default:
@@ -2056,18 +2056,18 @@ namespace Zentafen.Project.Tables
       {
          switch (dataType)
          {
-            case ZentafenDataType.Bool:
+            case ZentafenDataType.Boolean:
                return TableFieldDataType.String;
-            case ZentafenDataType.Int:
+            case ZentafenDataType.Integer:
             case ZentafenDataType.ListType:
                return TableFieldDataType.Int;
-            case ZentafenDataType.DateTime:
+            case ZentafenDataType.Date:
                return TableFieldDataType.DateTime;
-            case ZentafenDataType.Double:
+            case ZentafenDataType.Decimal:
                return TableFieldDataType.Double;
             case ZentafenDataType.ObjectRel:
                return TableFieldDataType.String;
-            case ZentafenDataType.FreeText:
+            case ZentafenDataType.Text:
                return TableFieldDataType.String;
             case ZentafenDataType.SelectionRel:
                return TableFieldDataType.String;

@@ -111,7 +111,7 @@ namespace Zentafen.Project.Tables
                         // with such an attribute's key still matches the class-attribute key
                         // pattern below, finds nothing in the map and is ignored rather than
                         // treated as external.
-                        if (attDef.IsVisible && attDef.AttributeDef.ZentafenDataType != ZentafenDataType.Binary)
+                        if (attDef.IsVisible && attDef.AttributeDef.ZentafenDataType != ZentafenDataType.BLOB)
                         {
                             var id = attDef.AttributeDef.MetaId;
                             var tableDataType = attDef.AttributeDef.ZentafenDataType.FromIntrasisDataType();
@@ -122,7 +122,7 @@ namespace Zentafen.Project.Tables
                     {
                         foreach (var attDef in subClassDef.ObjectDef.AttributeMembers)
                         {
-                            if (attDef.IsVisible && attDef.AttributeDef.ZentafenDataType != ZentafenDataType.Binary)
+                            if (attDef.IsVisible && attDef.AttributeDef.ZentafenDataType != ZentafenDataType.BLOB)
                             {
                                 var id = attDef.AttributeDef.MetaId;
                                 var tableDataType = attDef.AttributeDef.ZentafenDataType.FromIntrasisDataType();

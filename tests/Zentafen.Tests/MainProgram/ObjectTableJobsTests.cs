@@ -35,7 +35,7 @@ namespace Zentafen.Tests.MainProgram
                 material.ZentafenDataType = ZentafenDataType.String;
                 find.ObjectDef.ConnectAttributeDef(material, true);
                 var notes = meta.CreateAttributeDef("Notes", "Notes", null);
-                notes.ZentafenDataType = ZentafenDataType.FreeText;
+                notes.ZentafenDataType = ZentafenDataType.Text;
                 find.ObjectDef.ConnectAttributeDef(notes, true);
                 var partOf = meta.CreateRelationDef(meta.CreateRelationTypeDef("Stratigraphy", "Strat", null), "Part of", "is part of", "has part", null);
                 meta.CreateRelationRule(partOf, find, find);

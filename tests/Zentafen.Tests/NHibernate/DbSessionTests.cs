@@ -48,7 +48,7 @@ namespace Zentafen.Tests.NHibernate
                 foreach (var (systemId, name) in new[] { (50, "Username"), (51, "Password"), (52, "UserGroup") })
                 {
                     var attr = meta.CreateAttributeDef(name, name, null);
-                    attr.ZentafenDataType = ZentafenDataType.ShortText;
+                    attr.ZentafenDataType = ZentafenDataType.String;
                     if (systemId == 52)
                     {
                         sysDefs.Add(158, meta.CreateAlternativeDef(attr, "User", "User", null).MetaId);
@@ -58,7 +58,7 @@ namespace Zentafen.Tests.NHibernate
                     sysDefs.Add(systemId, attr.MetaId);
                 }
                 Material = meta.CreateAttributeDef("Material", "Material", null);
-                Material.ZentafenDataType = ZentafenDataType.ShortText;
+                Material.ZentafenDataType = ZentafenDataType.String;
                 Find.ObjectDef.ConnectAttributeDef(Material, true);
                 Point = meta.CreateGeoObjectDef("Point", "P", GeoObjectType.Point, null);
                 meta.ConnectGeoObjectDef(Find.ObjectDef, Point);

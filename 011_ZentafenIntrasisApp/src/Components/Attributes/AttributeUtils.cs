@@ -75,7 +75,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
                         break;
 
                     case ZentafenDataType.Enumeration:
-                    case ZentafenDataType.Real:
+                    case ZentafenDataType.Decimal:
                     case ZentafenDataType.Integer:
 
                         //If coordinate system attribute, special case handling. i.e. we do not want to show all coordinate system alternatives (default setting),
@@ -128,7 +128,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
                         }
                         break;
 
-                    case ZentafenDataType.FilePath:
+                    case ZentafenDataType.Path:
 
                         
                         itemVm = new PathAttributeItemViewModel(dbSession, obj, attributeMember, attribute);

@@ -93,11 +93,11 @@ namespace Zentafen.IntrasisApp.Components.Attributes
       {
         TextBoxMaskType = TextBoxMaskType.Text;
       }
-      else if (attributeDef.ZentafenDataType == ZentafenDataType.Int)
+      else if (attributeDef.ZentafenDataType == ZentafenDataType.Integer)
       {
         TextBoxMaskType = TextBoxMaskType.Number;
       }
-      else if (attributeDef.ZentafenDataType == ZentafenDataType.Double)
+      else if (attributeDef.ZentafenDataType == ZentafenDataType.Decimal)
       {
         TextBoxMaskType = TextBoxMaskType.Decimal;
       }
@@ -144,7 +144,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
     {
       if (_attribute != null)
       {
-        if (_attributeDef.ZentafenDataType == ZentafenDataType.Double)
+        if (_attributeDef.ZentafenDataType == ZentafenDataType.Decimal)
         {
           var value = _attribute.GetDecimalValue(true);
           // Uses the current culture format, so the text shown matches what StringToDecimal must
@@ -197,7 +197,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
               _session.DbFacade.DataDAO.SetAttributeValue(
                   _object, _attributeDef.MetaId, newValue, AttributeHandling.Attribute);
             }
-            else if (_attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Int)
+            else if (_attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Integer)
             {
               // Text that does not parse becomes null, which clears the value unless the attribute
               // is mandatory.
@@ -212,7 +212,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
               _session.DbFacade.DataDAO.SetAttributeValue(
                     _object, _attributeDef.MetaId, intValue, AttributeHandling.Attribute);
             }
-            else if (_attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Double)
+            else if (_attributeDef.ZentafenDataType == Db.Common.ZentafenDataType.Decimal)
             {
               var doubleValue = newValue.StringToDecimal();
 

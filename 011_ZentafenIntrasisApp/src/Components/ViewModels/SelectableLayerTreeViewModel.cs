@@ -142,7 +142,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
                         multipointNode.PropertyChanged += Node_PropertyChanged;
                         clsDefNode.SortedInsertChildNode(multipointNode);
                         break;
-                    case GeoObjectType.Line:
+                    case GeoObjectType.Polyline:
                         SelectableLayerTreeItemViewModel lineNode = new SelectableLayerTreeItemViewModel(SelectableLayerTreeItemNodeType.LineNode, layerFeature, isChecked, clsDefNode, ContextMenuBuilder);
                         lineNode.PropertyChanged += Node_PropertyChanged;
                         clsDefNode.SortedInsertChildNode(lineNode);
@@ -562,7 +562,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
                 multipointNode.PropertyChanged += Node_PropertyChanged;
                 clsDefNode.Children.Add(multipointNode);
             }
-            if (geoObjTypes.ContainsKey(GeoObjectType.Line))
+            if (geoObjTypes.ContainsKey(GeoObjectType.Polyline))
             {
                 SelectableLayerTreeItemViewModel lineNode = new SelectableLayerTreeItemViewModel(SelectableLayerTreeItemNodeType.LineNode, true, ContextMenuBuilder);
                 lineNode.PropertyChanged += Node_PropertyChanged;

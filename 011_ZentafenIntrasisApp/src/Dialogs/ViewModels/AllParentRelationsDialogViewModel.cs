@@ -520,7 +520,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                     var attrField = new TableField(attributeMember.AttributeDef.Label, key,
                         tableFieldDataType)
                     {
-                        IsLongText = attributeMember.AttributeDef.ZentafenDataType == ZentafenDataType.LongText
+                        IsLongText = attributeMember.AttributeDef.ZentafenDataType == ZentafenDataType.Text
                     };
                     f = parentRelation?.Fields.FirstOrDefault(f => f.Name.StartsWith(key));
                     if (f != null)

@@ -273,7 +273,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             foreach (IAttributeMember item3 in enumerable)
             {
                 ZentafenDataType intrasisDataType = item3.AttributeDef.ZentafenDataType;
-                if (ZentafenDataType.Image != intrasisDataType && ZentafenDataType.Geometry != intrasisDataType && item3.IsVisible)
+                if (ZentafenDataType.BLOB != intrasisDataType && ZentafenDataType.Geometry != intrasisDataType && item3.IsVisible)
                 {
                     IAttribute attribute = rowObject.GetAttribute(item3.AttributeDef.MetaId, AttributeHandling.Active);
                     try
@@ -429,7 +429,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             {
                 IAttributeDef attributeDef = subAttributeMember.AttributeDef;
                 ZentafenDataType intrasisDataType = attributeDef.ZentafenDataType;
-                if (ZentafenDataType.Image != intrasisDataType && ZentafenDataType.Geometry != intrasisDataType && subAttributeMember.IsVisible)
+                if (ZentafenDataType.BLOB != intrasisDataType && ZentafenDataType.Geometry != intrasisDataType && subAttributeMember.IsVisible)
                 {
                     bool flag = true;
                     foreach (IObject includedObject in includedObjects)
@@ -485,7 +485,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             {
                 IAttributeDef attributeDef = item.AttributeDef;
                 ZentafenDataType intrasisDataType = attributeDef.ZentafenDataType;
-                if (ZentafenDataType.Image != intrasisDataType && ZentafenDataType.Geometry != intrasisDataType)
+                if (ZentafenDataType.BLOB != intrasisDataType && ZentafenDataType.Geometry != intrasisDataType)
                 {
                     IAttributeMember attributeMember = includedObjects.First().Class.ObjectDef.AttributeMembers.FirstOrDefault((IAttributeMember a) => a.AttributeDef.MetaId == attributeDef.MetaId);
                     if (attributeMember != null && attributeMember.IsVisible)

@@ -1423,7 +1423,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                     }
                     break;
                 }
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                 {
                     // A line can be offered as a polygon only when the polygon built from it is
                     // non-empty and valid. A line that gives no usable polygon turns this type

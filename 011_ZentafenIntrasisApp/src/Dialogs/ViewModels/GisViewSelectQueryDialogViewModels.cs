@@ -280,7 +280,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         public FieldItemViewModel(string name)
         {
             _name = name;
-            ZentafenDataType = ZentafenDataType.Undefined;
+            ZentafenDataType = ZentafenDataType.NotSet;
         }
 
         public FieldItemViewModel(string name, string internalName, Type type, ZentafenDataType intrasisDataType)
@@ -336,7 +336,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             // but Name below reads the alias from Field.
             _name = field.Name == TableFieldKeys.PublicId ? field.Alias : field.Name;
 
-            ZentafenDataType = ZentafenDataType.Undefined;
+            ZentafenDataType = ZentafenDataType.NotSet;
         }
 
         public IField Field { get; }

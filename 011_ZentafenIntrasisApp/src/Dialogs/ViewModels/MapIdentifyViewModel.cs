@@ -617,7 +617,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 			StringBuilder sb = new StringBuilder();
 			switch (featureLayer.GeoObjectType)
 			{
-				case GeoObjectType.gXPoint:
+				case GeoObjectType.Point:
 				case GeoObjectType.gXPointZ:
 					sb.AppendLine($"PointSize: {opts.PointSize} PointType: {opts.PointType} PointShape: {opts.PointShape} PointRotation: {opts.PointRotation} " +
 						$"PointSidesCount: {opts.PointSidesCount} PointSidesRatio: {opts.PointSidesRatio}");

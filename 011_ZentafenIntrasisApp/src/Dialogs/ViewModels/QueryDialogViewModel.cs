@@ -1528,19 +1528,19 @@ public class QueryDialogViewModel : BaseDialogViewModel
 							break;
 
 						case ZentafenDataType.ClassId:
-						case ZentafenDataType.Int:
+						case ZentafenDataType.Integer:
 							sbSelectQuery.AppendFormat(", IntAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 							break;
 
-						case ZentafenDataType.Bool:
+						case ZentafenDataType.Boolean:
 							sbSelectQuery.AppendFormat(", BooleanAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 							break;
 
-						case ZentafenDataType.DateTime:
+						case ZentafenDataType.Date:
 							sbSelectQuery.AppendFormat(", DateTimeAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 							break;
 
-						case ZentafenDataType.Double:
+						case ZentafenDataType.Decimal:
 							sbSelectQuery.AppendFormat(", DecimalAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 							break;
 
@@ -1641,19 +1641,19 @@ public class QueryDialogViewModel : BaseDialogViewModel
 								break;
 
 							case ZentafenDataType.ClassId:
-							case ZentafenDataType.Int:
+							case ZentafenDataType.Integer:
 								sbSelectQuery.AppendFormat(", IntAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 								break;
 
-							case ZentafenDataType.Bool:
+							case ZentafenDataType.Boolean:
 								sbSelectQuery.AppendFormat(", BooleanAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 								break;
 
-							case ZentafenDataType.DateTime:
+							case ZentafenDataType.Date:
 								sbSelectQuery.AppendFormat(", DateTimeAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 								break;
 
-							case ZentafenDataType.Double:
+							case ZentafenDataType.Decimal:
 								sbSelectQuery.AppendFormat(", DecimalAttributeValues[{0}] as {1}", attribMember.AttributeDef.MetaId, attrName);
 								break;
 
@@ -2055,7 +2055,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 		if (SelectedClass?.ClassDef != null)
 		{
 			foreach (IAttributeMember attrMember in SelectedClass.ClassDef.ObjectDef.AttributeMembers
-				         .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Media && am.AttributeDef.ZentafenDataType != ZentafenDataType.AttributeValueId)
+				         .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.BLOB && am.AttributeDef.ZentafenDataType != ZentafenDataType.AttributeValueId)
 				         .OrderBy(am => am.AttributeDef.Label))
 			{
 				Attributes.Add(new AttributeItemViewModel(attrMember.AttributeDef));
@@ -2065,7 +2065,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 		if (SelectedSubClass?.SubClassDef != null)
 		{
 			foreach (IAttributeMember attrMember in SelectedSubClass.SubClassDef.ObjectDef.AttributeMembers
-				         .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Media && am.AttributeDef.ZentafenDataType != ZentafenDataType.AttributeValueId)
+				         .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.BLOB && am.AttributeDef.ZentafenDataType != ZentafenDataType.AttributeValueId)
 				         .OrderBy(am => am.AttributeDef.Label))
 			{
 				Attributes.Add(new AttributeItemViewModel(attrMember.AttributeDef));
@@ -2125,7 +2125,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 					if (TableFieldKeys.IsClassAttributeKey(field.Name, out int attributeDefId) || TableFieldKeys.IsSubClassAttributeKey(field.Name, out attributeDefId))
 					{
 						IAttributeDef attributeDef = _dbSession.DbFacade.Get<IAttributeDef>(attributeDefId);
-						if (attributeDef != null && attributeDef.ZentafenDataType == ZentafenDataType.Media)
+						if (attributeDef != null && attributeDef.ZentafenDataType == ZentafenDataType.BLOB)
 						{
 							continue;
 						}
@@ -2161,7 +2161,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 				if (TableFieldKeys.IsClassAttributeKey(fieldInfo.InternalName, out int attributeDefId) || TableFieldKeys.IsSubClassAttributeKey(fieldInfo.InternalName, out attributeDefId))
 				{
 					IAttributeDef attributeDef = _dbSession.DbFacade.Get<IAttributeDef>(attributeDefId);
-					if (attributeDef != null && attributeDef.ZentafenDataType == ZentafenDataType.Media)
+					if (attributeDef != null && attributeDef.ZentafenDataType == ZentafenDataType.BLOB)
 					{
 						continue;
 					}
@@ -2215,7 +2215,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 							{
 								if (attrib.AttributeValues is { Count: > 0 })
 								{
-									if (SelectedAttributeItem.AttributeDef.ZentafenDataType == ZentafenDataType.Bool)
+									if (SelectedAttributeItem.AttributeDef.ZentafenDataType == ZentafenDataType.Boolean)
 									{
 										bool? value = attrib.AttributeValues[0].Value.StringToBool();
 										ssValues.Add(value.BoolToString());
@@ -2243,7 +2243,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 									}
 								}
 							}
-							else if (SelectedAttributeItem.AttributeDef.ZentafenDataType == ZentafenDataType.Bool)
+							else if (SelectedAttributeItem.AttributeDef.ZentafenDataType == ZentafenDataType.Boolean)
 							{
 								foreach (IAttribute attrib in attrList)
 								{
@@ -2269,11 +2269,11 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						switch (SelectedAttributeItem.AttributeDef.ZentafenDataType)
 						{
 							case ZentafenDataType.ClassId:
-							case ZentafenDataType.Int:
+							case ZentafenDataType.Integer:
 								valuesCol = IntToOrderedCollection(ssValues);
 								break;
 
-							case ZentafenDataType.Double:
+							case ZentafenDataType.Decimal:
 								valuesCol = DoubleToOrderedCollection(ssValues);
 								break;
 
@@ -2485,11 +2485,11 @@ public class QueryDialogViewModel : BaseDialogViewModel
 						if (SelectedField.InternalName == TableFieldKeys.ObjectId || SelectedField.InternalName == TableFieldKeys.PublicId || SelectedField.InternalName == TableFieldKeys.ClassId || SelectedField.InternalName == TableFieldKeys.SymbolId ||
 						    SelectedField.InternalName == TableFieldKeys.GeoObjectId ||
 						    nullableInt ||
-						    (attributeDef != null && (attributeDef.ZentafenDataType == ZentafenDataType.ClassId || attributeDef.ZentafenDataType == ZentafenDataType.Int)))
+						    (attributeDef != null && (attributeDef.ZentafenDataType == ZentafenDataType.ClassId || attributeDef.ZentafenDataType == ZentafenDataType.Integer)))
 						{
 							valuesCol = IntToOrderedCollection(ssValues);
 						}
-						else if (pd.PropertyType == typeof(double?) || (attributeDef != null && attributeDef.ZentafenDataType == ZentafenDataType.Double))
+						else if (pd.PropertyType == typeof(double?) || (attributeDef != null && attributeDef.ZentafenDataType == ZentafenDataType.Decimal))
 						{
 							valuesCol = DoubleToOrderedCollection(ssValues);
 						}
@@ -2685,20 +2685,20 @@ public class QueryDialogViewModel : BaseDialogViewModel
 		{
 			switch (attributeItem.AttributeDef.ZentafenDataType)
 			{
-				case ZentafenDataType.Bool:
+				case ZentafenDataType.Boolean:
 					valueIsValid = string.Compare(temp, Strings.Yes, StringComparison.OrdinalIgnoreCase) == 0 || string.Compare(temp, Strings.No, StringComparison.OrdinalIgnoreCase) == 0;
 					break;
 
-				case ZentafenDataType.Int:
+				case ZentafenDataType.Integer:
 				case ZentafenDataType.ClassId:
 					valueIsValid = double.TryParse(temp, NumberStyles.Integer, CultureInfo.CurrentCulture.NumberFormat, out _);
 					break;
 
-				case ZentafenDataType.Double:
+				case ZentafenDataType.Decimal:
 					valueIsValid = double.TryParse(temp, NumberStyles.Number, CultureInfo.CurrentCulture.NumberFormat, out _);
 					break;
 
-				case ZentafenDataType.DateTime:
+				case ZentafenDataType.Date:
 					try
 					{
 						DateTime.Parse(temp, CultureInfo.CurrentCulture);
@@ -2713,7 +2713,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 				// Id-like and media attributes take no typed value.
 				case ZentafenDataType.AttributeDefId:
 				case ZentafenDataType.AttributeValueId:
-				case ZentafenDataType.Media:
+				case ZentafenDataType.BLOB:
 					valueIsValid = false;
 					break;
 			}

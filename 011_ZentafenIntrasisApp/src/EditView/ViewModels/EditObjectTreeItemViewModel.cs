@@ -305,9 +305,9 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                     // here. Any other node without a feature layer reports None even if it holds a
                     // geo object.
                     if (NodeTypeInt < 3 || NodeTypeInt > 7)
-                        return GeoObjectType.None;
+                        return GeoObjectType.NotSet;
                     if (GeoObject == null)
-                        return GeoObjectType.None;
+                        return GeoObjectType.NotSet;
                     return GeoObject.Meta.GeoObjectType;
                 }
                 // A layer node takes its shape type from the shapefile, not from a geo object, so

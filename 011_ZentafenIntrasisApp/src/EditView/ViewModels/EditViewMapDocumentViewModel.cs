@@ -176,32 +176,32 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
       _slGeomTypeLayers = new SortedList<GeoObjectType, ILayer>();
       if (_dbSession != null)
       {
-        var parentLayer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiPolygon, GeoObjectType.ShockWave);
-        _slGeomTypeLayers.Add(GeoObjectType.ShockWave, parentLayer);
+        var parentLayer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiPolygon, GeoObjectType.Square);
+        _slGeomTypeLayers.Add(GeoObjectType.Square, parentLayer);
 
-        parentLayer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.Polygon, GeoObjectType.GeoObjectPolygon);
-        _slGeomTypeLayers.Add(GeoObjectType.GeoObjectPolygon, parentLayer);
+        parentLayer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.Polygon, GeoObjectType.Polygon);
+        _slGeomTypeLayers.Add(GeoObjectType.Polygon, parentLayer);
 
-        parentLayer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiLineString, GeoObjectType.GeoObjectLine);
-        _slGeomTypeLayers.Add(GeoObjectType.GeoObjectLine, parentLayer);
+        parentLayer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiLineString, GeoObjectType.Polyline);
+        _slGeomTypeLayers.Add(GeoObjectType.Polyline, parentLayer);
 
-        parentLayer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiPoint, GeoObjectType.GeoObjectPoint);
-        _slGeomTypeLayers.Add(GeoObjectType.GeoObjectPoint, parentLayer);
+        parentLayer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiPoint, GeoObjectType.Multipoint);
+        _slGeomTypeLayers.Add(GeoObjectType.Multipoint, parentLayer);
 
-        parentLayer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.Point, GeoObjectType.TargetPoint);
-        _slGeomTypeLayers.Add(GeoObjectType.TargetPoint, parentLayer);
+        parentLayer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.Point, GeoObjectType.Point);
+        _slGeomTypeLayers.Add(GeoObjectType.Point, parentLayer);
 
         // Raster
         var groupLayer = new Zentafen.Map.Entities.GroupLayer(EditViewMapViewModel.TargetLayerNameRaster);
         EditViewMapViewModel.AddLayer(groupLayer);
-        _slGeomTypeLayers.Add(GeoObjectType.GeoObjectRaster, groupLayer);
+        _slGeomTypeLayers.Add(GeoObjectType.Raster, groupLayer);
         // Visningsordning
-        geomTypes.Add(GeoObjectType.TargetPoint);
-        geomTypes.Add(GeoObjectType.GeoObjectPoint);
-        geomTypes.Add(GeoObjectType.GeoObjectLine);
-        geomTypes.Add(GeoObjectType.GeoObjectPolygon);
-        geomTypes.Add(GeoObjectType.ShockWave);
-        geomTypes.Add(GeoObjectType.GeoObjectRaster);
+        geomTypes.Add(GeoObjectType.Point);
+        geomTypes.Add(GeoObjectType.Multipoint);
+        geomTypes.Add(GeoObjectType.Polyline);
+        geomTypes.Add(GeoObjectType.Polygon);
+        geomTypes.Add(GeoObjectType.Square);
+        geomTypes.Add(GeoObjectType.Raster);
       }
     }
 
@@ -254,7 +254,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
 
     if (EditViewMapViewModel.IntrasisObjectEditMode)
     {
-      EditViewMapViewModel.SetTargetGeoObjectTyp(GeoObjectType.TargetPoint);
+      EditViewMapViewModel.SetTargetGeoObjectTyp(GeoObjectType.Point);
     }
 
     AddOtherGeoObjectLayers();
@@ -999,18 +999,18 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
     }
 
     // Set on every call, so it records only the last object added.
-    RasterGeoObjectFilteredOut = obj.GeoRels.Any(geoRel => geoRel.GeoObject.Meta.GeoObjectType == GeoObjectType.GeoObjectRaster);
+    RasterGeoObjectFilteredOut = obj.GeoRels.Any(geoRel => geoRel.GeoObject.Meta.GeoObjectType == GeoObjectType.Raster);
     if (obj.GeoRels.Count > 0)
     {
       // EditView does not support editing of Raster 
-      if (obj.GeoRels.All(geoRel => geoRel.GeoObject.Meta.GeoObjectType == GeoObjectType.GeoObjectRaster))
+      if (obj.GeoRels.All(geoRel => geoRel.GeoObject.Meta.GeoObjectType == GeoObjectType.Raster))
       {
         return null;
       }
     }
 
     Extents envelope = null;
-    foreach (var geoRel in obj.GeoRels.Where(geoRel => geoRel.GeoObject.Meta.GeoObjectType != GeoObjectType.GeoObjectRaster))
+    foreach (var geoRel in obj.GeoRels.Where(geoRel => geoRel.GeoObject.Meta.GeoObjectType != GeoObjectType.Raster))
     {
       // The cache is keyed by public id, and one object can hold several geo-objects.
       if (!_slGeoObjectCache.ContainsKey(obj.PublicId))

@@ -337,7 +337,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                 case GeoObjectType.Point3D:
                     targetLayerName = TargetLayerNamePoint;
                     break;
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
                     targetLayerName = TargetLayerNameMultipoint;
                     break;
                 case GeoObjectType.Polyline:

@@ -25,9 +25,9 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels {
                _classDefs = _dbSession.DbFacade.ListEntitiesOfIType<IClassDef>();
             GeoObjectType geoObjType = geometryType switch {
                OgcGeometryType.Point => GeoObjectType.Point,
-               OgcGeometryType.MultiPoint => GeoObjectType.MultiPoint,
-               OgcGeometryType.Polygon or OgcGeometryType.MultiPolygon => GeoObjectType.Area,
-               OgcGeometryType.LineString or OgcGeometryType.MultiLineString => GeoObjectType.Line,
+               OgcGeometryType.MultiPoint => GeoObjectType.Multipoint,
+               OgcGeometryType.Polygon or OgcGeometryType.MultiPolygon => GeoObjectType.Polygon,
+               OgcGeometryType.LineString or OgcGeometryType.MultiLineString => GeoObjectType.Polyline,
                _ => GeoObjectType.NotSet
             };
             // Only classes that have a geo object definition of the requested kind contribute
@@ -147,9 +147,9 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels {
       internal void DumpEditLayers() {
          List<GeoObjectType> geoObjTypes = new() {
             GeoObjectType.Point,
-            GeoObjectType.MultiPoint,
-            GeoObjectType.Line,
-            GeoObjectType.Area,
+            GeoObjectType.Multipoint,
+            GeoObjectType.Polyline,
+            GeoObjectType.Polygon,
          };
          Kernel32.DebugLog("DumpEditLayers() ###########");
          foreach (var geoObjType in geoObjTypes) {

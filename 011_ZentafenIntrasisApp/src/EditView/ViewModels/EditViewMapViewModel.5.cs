@@ -49,7 +49,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                 {
                     switch (goDef.GeoObjectType)
                     {
-                        case GeoObjectType.MultiPoint:
+                        case GeoObjectType.Multipoint:
                             if (geomType == OgcGeometryType.MultiPoint && lowestMetaId > goDef.MetaId)
                             {
                                 lowestMetaId = goDef.MetaId;
@@ -88,7 +88,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                                 geoObjectDef = goDef;
                             }
                             break;
-                        case GeoObjectType.Null:
+                        case GeoObjectType.NotSet:
                             break;
                         case GeoObjectType.MultiPolygon:
                             break;
@@ -439,7 +439,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             {
                 List<GeoObjectType> vs = new List<GeoObjectType>();
                 vs.Add(GeoObjectType.Point);
-                vs.Add(GeoObjectType.MultiPoint);
+                vs.Add(GeoObjectType.Multipoint);
                 vs.Add(GeoObjectType.Polyline);
                 vs.Add(GeoObjectType.Polygon);
                 vs.Add(GeoObjectType.Square);

@@ -337,8 +337,8 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                         var feature = _targetLayer.GetFeature(index);
                         engineEditEvents_OnCreateFeature(feature);
                         break;
-                    case GeoObjectType.MultiPoint:
-                    case GeoObjectType.LineString:
+                    case GeoObjectType.Multipoint:
+                    case GeoObjectType.Polyline:
                     case GeoObjectType.Polygon:
                         // Each call appends one vertex and redraws the preview, so vertices keep
                         // the order in which they were recorded.
@@ -364,13 +364,13 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                 Shape geometry = null;
                 switch (SelectedGeoObjectTyp.GeoObjectType)
                 {
-                    case GeoObjectType.MultiPoint:
+                    case GeoObjectType.Multipoint:
                         geometry = GeometryConverter.GeomFact.CreateMultiPoint(_gpsPositions.ToArray()).ToShape() as Shape;
                         // The positions are cleared only after the geometry has been built from
                         // them.
                         _gpsPositions.Clear();
                         break;
-                    case GeoObjectType.LineString:
+                    case GeoObjectType.Polyline:
                         geometry = GeometryConverter.MakeLineString(_gpsPositions).ToShape() as Shape;
                         _gpsPositions.Clear();
                         break;
@@ -671,8 +671,8 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             {
                 var geoObjectTypes = new List<GeoObjectType>();
                 geoObjectTypes.Add(GeoObjectType.Point);
-                geoObjectTypes.Add(GeoObjectType.MultiPoint);
-                geoObjectTypes.Add(GeoObjectType.LineString);
+                geoObjectTypes.Add(GeoObjectType.Multipoint);
+                geoObjectTypes.Add(GeoObjectType.Polyline);
                 geoObjectTypes.Add(GeoObjectType.Polygon);
                 geoObjectTypes.Add(GeoObjectType.Raster);
                 foreach (GeoObjectType got in geoObjectTypes)

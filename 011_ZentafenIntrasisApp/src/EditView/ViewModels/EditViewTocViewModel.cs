@@ -190,8 +190,8 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         private static EditTocTreeItemNodeType NodeType(GeoObjectType geoObjectType) => geoObjectType switch
         {
             GeoObjectType.Point => EditTocTreeItemNodeType.PointNode,
-            GeoObjectType.MultiPoint => EditTocTreeItemNodeType.MultipointNode,
-            GeoObjectType.Line => EditTocTreeItemNodeType.LineNode,
+            GeoObjectType.Multipoint => EditTocTreeItemNodeType.MultipointNode,
+            GeoObjectType.Polyline => EditTocTreeItemNodeType.LineNode,
             GeoObjectType.Polygon => EditTocTreeItemNodeType.PolygonNode,
             GeoObjectType.Square => EditTocTreeItemNodeType.SquareNode,
             GeoObjectType.Raster => EditTocTreeItemNodeType.RasterNode,

@@ -72,9 +72,9 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
                     return ValueToHeightString(GeoObject.Geometry.Coordinate.Z, _mapHeightUnit);
                 case GeoObjectType.Point:
                     return string.Format(Strings._0_points, GeoObject.Geometry.NumPoints);
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     return ValueToLengthString(GeoObject.Geometry.Length, _mapUnit);
-                case GeoObjectType.Region:
+                case GeoObjectType.Polygon:
                     return ValueToAreaString(GeoObject.Geometry.Area);
                 case GeoObjectType.Pattern:
                     // A pattern is shown as the side of a square with its area. For example, an

@@ -207,7 +207,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 
             // -1 means "no entry yet". The first AddHistoricalObject raises it to 0.
             _objectHistoryIndex = -1;
-            ObjectHistoryContextMenu = new List<MenuItem>();
+            ObjectHistoryContextMenu = new ObjectModel.ObservableCollection<MenuItem>();
             RefreshCommand = new RelayCommand(RefreshAction);
             // Back is possible only when an entry exists before the current one. Forward is
             // possible only when one exists after it.
@@ -311,7 +311,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
                     else
                     {
                         _objectHistoryIndex = -1;
-                        ObjectHistoryContextMenu = new List<MenuItem>();
+                        ObjectHistoryContextMenu = new ObjectModel.ObservableCollection<MenuItem>();
                     }
 
                     AddHistoricalObject(_currentObject);
@@ -415,7 +415,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
         public GeoObjectTabViewModel GeoObjectTabViewModel { get; private set; }
         public DocumentTabViewModel DocumentTabViewModel { get; private set; }
         public EventTabViewModel EventTabViewModel { get; private set; }
-        public List<MenuItem> ObjectHistoryContextMenu { get; private set; }
+        public ObjectModel.ObservableCollection<MenuItem> ObjectHistoryContextMenu { get; private set; }
         public List<MenuItem> ToolsContextMenu { get; private set; } 
         #endregion Bindings
 

@@ -192,7 +192,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     new SymbolColor(Colors.Transparent), FillSymbolStyle.Solid);
 
                 var rasterExtentLayer = new FeatureLayer(_mapControl, handle, InternalLayerType.RasterLayerExtents,
-                    invisibleFillSymbol, GeoObjectType.Area, true, true);
+                    invisibleFillSymbol, GeoObjectType.Polygon, true, true);
 
                 rasterExtentLayer.ZentafenLayer = true;
                 rasterExtentLayer.Name = rasterExtentShapefile.Key;
@@ -312,8 +312,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     if (geoObjTypes != null && geoObjTypes.Contains(GeoObjectType.RasterExtent))
                     {
                         geoObjTypes.Remove(GeoObjectType.RasterExtent);
-                        if (!geoObjTypes.Contains(GeoObjectType.Area))
-                            geoObjTypes.Add(GeoObjectType.Area);
+                        if (!geoObjTypes.Contains(GeoObjectType.Polygon))
+                            geoObjTypes.Add(GeoObjectType.Polygon);
                     }
 
                     // A raster request produces no vector layers, and a specific requested type
@@ -533,7 +533,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     new SymbolColor(Colors.Transparent), FillSymbolStyle.Solid);
 
                 var rasterExtentLayer = new FeatureLayer(_mapControl, handle, InternalLayerType.RasterLayerExtents,
-                    invisibleFillSymbol, GeoObjectType.Area, null, null, false);
+                    invisibleFillSymbol, GeoObjectType.Polygon, null, null, false);
 
                 rasterExtentLayer.ZentafenLayer = true;
                 rasterExtentLayer.Name = rasterExtentShapefile.Key;

@@ -398,7 +398,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     {
                         if (summationWizardViewModel.SummationData.OutputTable)
                         {
-                            gisSource = new GisSource(summationWizardViewModel.SummationData, _dbSession, GeoObjectType.None);
+                            gisSource = new GisSource(summationWizardViewModel.SummationData, _dbSession, GeoObjectType.NotSet);
 
                             foreach (var tableTypeData in summationWizardViewModel.SummationData.GetTableTypesToCreate())
                             {

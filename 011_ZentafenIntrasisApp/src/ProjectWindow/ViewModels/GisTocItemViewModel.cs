@@ -272,7 +272,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             else if (NodeType == TocTreeItemNodeType.RasterLayer)
                 return GeoObjectType.Raster;
             else
-                return GeoObjectType.Unknown;
+                return GeoObjectType.NotSet;
         }
 
         internal int GetLayerHandle()

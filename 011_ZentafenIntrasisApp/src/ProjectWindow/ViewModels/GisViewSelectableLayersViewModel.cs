@@ -304,8 +304,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 var shapeNodeType = labelsLayer.GeoObjectType switch
                 {
                     Db.Common.GeoObjectType.Point => SelectableLayerTreeItemNodeType.PointNode,
-                    Db.Common.GeoObjectType.MultiPoint => SelectableLayerTreeItemNodeType.MultipointNode,
-                    Db.Common.GeoObjectType.Line => SelectableLayerTreeItemNodeType.LineNode,
+                    Db.Common.GeoObjectType.Multipoint => SelectableLayerTreeItemNodeType.MultipointNode,
+                    Db.Common.GeoObjectType.Polyline => SelectableLayerTreeItemNodeType.LineNode,
                     Db.Common.GeoObjectType.Polygon => SelectableLayerTreeItemNodeType.PolygonNode,
                     _ => throw new NotSupportedException($"LabelsLayer with GeoObjectType: {labelsLayer.GeoObjectType} not supported"),
 

@@ -339,7 +339,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
       /// </summary>
       public bool IsIntrasisDbLayer => SceneLayer?.LayerDef != null && SceneLayer.LayerDef.SpecialLayerQuery != SpecialLayerQuery.VectorLayer;
 
-      public GeoObjectType SceneLayerGeoObjectType => SceneLayer?.LayerDef?.GeoObjectType ?? GeoObjectType.Undefined;
+      public GeoObjectType SceneLayerGeoObjectType => SceneLayer?.LayerDef?.GeoObjectType ?? GeoObjectType.NotSet;
 
       /// <summary>
       /// Returns this node's layer, if any, followed by those of all descendants in depth-first

@@ -250,7 +250,7 @@ public static class StyleUtils {
             IClassBreaksStyle classBreaksStyle;
             switch (geoObjectType)
             {
-                case GeoObjectType.Unknown:
+                case GeoObjectType.NotSet:
                 case GeoObjectType.Point:
                     classBreaksStyle = new GraduateSymbolStyle();
                     classBreaksStyle.Field = fieldName;
@@ -345,12 +345,12 @@ public static class StyleUtils {
                         var StrokeColor = colorRamp.NextColor().ToColor();
                         switch (geoObjectType)
                         {
-                            case GeoObjectType.Unknown:
+                            case GeoObjectType.NotSet:
                             case GeoObjectType.Point:
                                 var pStyle = new SinglePointStyle(3, StrokeColor);
                                 classBreaksStyle.SetSymbol(i, pStyle);
                                 break;
-                            case GeoObjectType.Line:
+                            case GeoObjectType.Polyline:
                                 var lStyle = new SinglePolylineStyle(1, StrokeColor);
                                 classBreaksStyle.SetSymbol(i, lStyle);
                                 break;

@@ -41,21 +41,21 @@ namespace Zentafen.Project.Scene.Style
             foreach ( var symbolDef in symbolsDefs )
             {
                 // Definitions of any other geometry type are skipped without an entry.
-                if ( symbolDef.GeoDef.GeoObjectType == GeoObjectType.Node ||
-                     symbolDef.GeoDef.GeoObjectType == GeoObjectType.Marker )
+                if ( symbolDef.GeoDef.GeoObjectType == GeoObjectType.Point ||
+                     symbolDef.GeoDef.GeoObjectType == GeoObjectType.Point )
                 {
                     var style = new SinglePointStyle( symbolDef );
                     style.Size *= scaleFactor;
                     valueStyles.Add( new ValueStyle( symbolDef.SymbolId.ToString( ), $"{symbolDef.Class.Name} ({symbolDef.Definition.Name})", style ) );
                 }
-                else if ( symbolDef.GeoDef.GeoObjectType == GeoObjectType.Arc )
+                else if ( symbolDef.GeoDef.GeoObjectType == GeoObjectType.Polyline )
                 {
                     var style = new SinglePolylineStyle( symbolDef );
                     style.Width *= scaleFactor;
                     valueStyles.Add( new ValueStyle( symbolDef.SymbolId.ToString( ), $"{symbolDef.Class.Name} ({symbolDef.Definition.Name})", style ) );
                 }
                 else if ( symbolDef.GeoDef.GeoObjectType == GeoObjectType.Polygon ||
-                          symbolDef.GeoDef.GeoObjectType == GeoObjectType.Area )
+                          symbolDef.GeoDef.GeoObjectType == GeoObjectType.Polygon )
                 {
                     var style = new SinglePolygonStyle( symbolDef );
                     style.BorderWidth *= scaleFactor;

@@ -89,7 +89,7 @@ namespace Zentafen.UIComponents.Components.DynamicDataGrid
                 typeof(DynamicAttributeViewModel),
                 getDelegate,
                 isReadonly,
-                ZentafenDataType.Undefined)
+                ZentafenDataType.NotSet)
             {
                 DynamicAttributeType = attributeType
             };

@@ -402,7 +402,7 @@ public class RTFBoxViewModel : BaseViewModel
 			List<FreeTextViewModel> ffreeTexts = new List<FreeTextViewModel>();
 			// Class attributes come first in attribute order, then subclass attributes in their
 			// own order. With attributeDef given, only that attribute is kept.
-			IEnumerable<IAttributeMember> source = obj.Class.ObjectDef.AttributeMembers.Where((IAttributeMember cam) => cam.IsVisible && cam.AttributeDef.ZentafenDataType == ZentafenDataType.FreeText && (attributeDef == null || cam.AttributeDefId == attributeDef.MetaId));
+			IEnumerable<IAttributeMember> source = obj.Class.ObjectDef.AttributeMembers.Where((IAttributeMember cam) => cam.IsVisible && cam.AttributeDef.ZentafenDataType == ZentafenDataType.Text && (attributeDef == null || cam.AttributeDefId == attributeDef.MetaId));
 			Func<IAttributeMember, short> keySelector = (IAttributeMember cam) => cam.AttributeOrder;
 			foreach (IAttributeMember item in source.OrderBy(keySelector))
 			{
@@ -410,7 +410,7 @@ public class RTFBoxViewModel : BaseViewModel
 			}
 			if (obj.SubClass != null)
 			{
-				IEnumerable<IAttributeMember> source2 = obj.SubClass.ObjectDef.AttributeMembers.Where((IAttributeMember scam) => scam.IsVisible && scam.AttributeDef.ZentafenDataType == ZentafenDataType.FreeText && (attributeDef == null || scam.AttributeDefId == attributeDef.MetaId));
+				IEnumerable<IAttributeMember> source2 = obj.SubClass.ObjectDef.AttributeMembers.Where((IAttributeMember scam) => scam.IsVisible && scam.AttributeDef.ZentafenDataType == ZentafenDataType.Text && (attributeDef == null || scam.AttributeDefId == attributeDef.MetaId));
 				Func<IAttributeMember, short> keySelector2 = (IAttributeMember scam) => scam.AttributeOrder;
 				foreach (IAttributeMember item2 in source2.OrderBy(keySelector2))
 				{

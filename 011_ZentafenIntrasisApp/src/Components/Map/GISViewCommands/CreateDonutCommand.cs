@@ -46,7 +46,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands;
             {
                 if (mapControl.FeatureSelectionCount() == 2)
                 {
-                    IFeatureLayer featureLayer = editViewMapViewModel.FindTargetLayer(GeoObjectType.GeoArea);
+                    IFeatureLayer featureLayer = editViewMapViewModel.FindTargetLayer(GeoObjectType.Polygon);
                     List<int> listidx = null;
                     // The first editable layer with exactly two selected features replaces the
                     // target layer; if none qualifies, listidx stays null and the mismatch message

@@ -713,7 +713,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 // exist as visible Double attributes, with labels matched case-insensitively.
                 int xIdx = -1, yIdx = -1;
                 List<IAttributeMember> ams = _classDef.ObjectDef.AttributeMembers
-                    .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType == ZentafenDataType.Double)
+                    .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType == ZentafenDataType.Decimal)
                     .ToList();
 
                 IAttributeMember xAttDef = ams.FirstOrDefault(am => am.AttributeDef.Label.ToUpper() == @"X");

@@ -253,11 +253,11 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 			IFeatureLayer? targetLayer = null;
 			List<GeoObjectType> types = new List<GeoObjectType>
 			{
-				GeoObjectType.Border,
-				GeoObjectType.Crevice,
-				GeoObjectType.Entrance,
-				GeoObjectType.Station,
-				GeoObjectType.Surface
+				GeoObjectType.Polyline,
+				GeoObjectType.Square,
+				GeoObjectType.Point,
+				GeoObjectType.Multipoint,
+				GeoObjectType.Polygon
 			};
 			foreach (GeoObjectType t in types)
 			{

@@ -245,9 +245,9 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         {
           { GeoObjectType.Point, _editViewMapVm.FindTargetLayer(GeoObjectType.Point) },
           { GeoObjectType.Point3D, _editViewMapVm.FindTargetLayer(GeoObjectType.Point3D) },
-          { GeoObjectType.Line, _editViewMapVm.FindTargetLayer(GeoObjectType.Line) },
+          { GeoObjectType.Polyline, _editViewMapVm.FindTargetLayer(GeoObjectType.Polyline) },
           { GeoObjectType.Line3D, _editViewMapVm.FindTargetLayer(GeoObjectType.Line3D) },
-          { GeoObjectType.Area, _editViewMapVm.FindTargetLayer(GeoObjectType.Area) },
+          { GeoObjectType.Polygon, _editViewMapVm.FindTargetLayer(GeoObjectType.Polygon) },
         };
       _externalTargetLayers = new();
       foreach (var ftLayer in MapUtils.ListAllFeatureLayers(MapControl).Where(ftLayer => _targetLayers.Values.All(lyr => lyr.LayerHandle != ftLayer.LayerHandle)))

@@ -61,8 +61,8 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         {
           // 3D points and lines are in the Points and Polylines layers, so each layer is asked once.
           GeoObjectType.Point,
-          GeoObjectType.Line,
-          GeoObjectType.Area,
+          GeoObjectType.Polyline,
+          GeoObjectType.Polygon,
         };
       foreach (var type in layerTypes)
       {

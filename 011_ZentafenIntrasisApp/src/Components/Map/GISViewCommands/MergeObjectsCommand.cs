@@ -188,11 +188,11 @@ public class MergeObjectsCommand : ToolBase
                     {
                         // Point features are written to the multipoint layer. The object's
                         // definition must allow multipoints, otherwise the merge is refused.
-                        editFeatureLayer = editViewMapDocumentViewModel.EditViewMapViewModel.FindTargetLayer(GeoObjectType.MultiPoint);
+                        editFeatureLayer = editViewMapDocumentViewModel.EditViewMapViewModel.FindTargetLayer(GeoObjectType.Multipoint);
 
                         EditObjectTreeItemViewModel found = editViewMapDocumentViewModel.FindObjectNode(targetObjectId)!;
                         if (found.Object!.Class!.ObjectDef!.GeoObjectDefs.Any(item =>
-                                item.GeoObjectType == GeoObjectType.MultiPoint) == false)
+                                item.GeoObjectType == GeoObjectType.Multipoint) == false)
                         {
                             DialogService.Instance.ShowMessageBox(editViewMapDocumentViewModel as BaseViewModel, Strings.CurrentObjectDoesNotSupportMultiPoints, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Error);
                             return false;

@@ -61,7 +61,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         {
             // Polylines are read from the editable polyline target layer and the result goes to
             // the polygon target layer, so both layers must be set up for the edit view.
-            IFeatureLayer featureLayer = editViewMapDocumentViewModel.EditViewMapViewModel.FindTargetLayer(GeoObjectType.PolylineType);
+            IFeatureLayer featureLayer = editViewMapDocumentViewModel.EditViewMapViewModel.FindTargetLayer(GeoObjectType.Polyline);
             if (featureLayer.SelectionCount == 0)
             {
                 // There are no selected features in IFeatureLayer in this featureLayerHandle.
@@ -86,7 +86,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 return false;
             }
 
-            IFeatureLayer? polygonLayer = editViewMapDocumentViewModel.EditViewMapViewModel.FindTargetLayer(GeoObjectType.PolygonType);
+            IFeatureLayer? polygonLayer = editViewMapDocumentViewModel.EditViewMapViewModel.FindTargetLayer(GeoObjectType.Polygon);
             if (polygonLayer == null)
             {
                 throw new ApplicationException("Failed to find Polygon layer!");
@@ -138,7 +138,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 List<EditObjectTreeItemViewModel> targetItems = editViewMapDocumentViewModel.GetTargetItems();
 
                 mergeViewModel = new(dbSession, featureItems,
-                    editViewMapDocumentViewModel.EditViewMapViewModel, GeoObjectType.PolygonType,
+                    editViewMapDocumentViewModel.EditViewMapViewModel, GeoObjectType.Polygon,
                     targetItems, publicIdForCreatedObj)
                 {
                     ShowMoveGeoObjectButtons = false,
@@ -193,7 +193,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                         othersFeatures = [.. features];
 
                         mergeViewModel = new(dbSession, featureItems,
-                            editViewMapDocumentViewModel.EditViewMapViewModel, GeoObjectType.PolygonType,                    
+                            editViewMapDocumentViewModel.EditViewMapViewModel, GeoObjectType.Polygon,                    
                             targetItems, publicIdForCreatedObj)
                         {
                             ShowTargetObjectSelection = true,
@@ -230,7 +230,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 // polygoon will be displayed.
                 List<EditObjectTreeItemViewModel> targetItems = editViewMapDocumentViewModel.GetTargetItems();
                 mergeViewModel = new(dbSession, featureItems,
-                    editViewMapDocumentViewModel.EditViewMapViewModel, GeoObjectType.PolygonType,
+                    editViewMapDocumentViewModel.EditViewMapViewModel, GeoObjectType.Polygon,
                     targetItems, publicIdForCreatedObj)
                 {
                     ShowMoveGeoObjectButtons = false,

@@ -41,7 +41,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             _fillSymbol = new SimpleFillSymbol(1.0f,
                 new SymbolColor(System.Drawing.Color.Blue),
                 new SymbolColor(System.Drawing.Color.DimGray), 
-                Db.Common.FillSymbolStyle.None);
+                Db.Common.FillSymbolStyle.Hollow);
         }
 
         // Activate the tool.

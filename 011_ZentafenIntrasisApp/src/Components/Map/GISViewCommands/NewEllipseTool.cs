@@ -45,7 +45,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             _fillSymbol = new SimpleFillSymbol(1.0f, 
                 new SymbolColor(System.Drawing.Color.Black),
                 new SymbolColor(System.Drawing.Color.DarkSeaGreen), 
-                Db.Common.FillSymbolStyle.None);
+                Db.Common.FillSymbolStyle.Hollow);
         }
 
         // Activate the tool.

@@ -39,7 +39,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             _lineColor = ColorUtils.ColorToUInt(System.Drawing.Color.DarkRed);
             _vertexColor = ColorUtils.ColorToUInt(System.Drawing.Color.Blue);
             _vertexSize = 5;
-            _lineSymbol = new SimpleLineSymbol(2, System.Windows.Media.Colors.DarkRed, Db.Common.LineSymbolStyle.kLineStyleSolid);
+            _lineSymbol = new SimpleLineSymbol(2, System.Windows.Media.Colors.DarkRed, Db.Common.LineSymbolStyle.Solid);
         }
 
 

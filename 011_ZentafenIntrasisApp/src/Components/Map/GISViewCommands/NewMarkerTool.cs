@@ -29,7 +29,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             _layerHandle = -1;
             _color = ColorUtils.ColorToUInt((Color.ForestGreen));
             _size = 6;
-            _markerSymbol = new SimpleMarkerSymbol(6, new SymbolColor(Color.ForestGreen), Db.Common.PointSymbolStyle.PointStyleCircle);
+            _markerSymbol = new SimpleMarkerSymbol(6, new SymbolColor(Color.ForestGreen), Db.Common.PointSymbolStyle.Circle);
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 			_fillSymbol = new SimpleFillSymbol(1, 
 				new SymbolColor(System.Drawing.Color.Black), 
 				new SymbolColor(System.Drawing.Color.DarkKhaki), 
-				Db.Common.FillSymbolStyle.FillStyleCross);
+				Db.Common.FillSymbolStyle.Cross);
 		}
 
 		private void Map_MouseUpEvent(object? sender, _DMapEvents_MouseUpEvent e)

@@ -54,7 +54,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 			_fillSymbol = new SimpleFillSymbol(1,
 				new SymbolColor(System.Drawing.Color.Black),
 				new SymbolColor(System.Drawing.Color.DarkSeaGreen),
-				Db.Common.FillSymbolStyle.FillStyleCross);
+				Db.Common.FillSymbolStyle.Cross);
 		}
 
 		private void Map_MouseDownEvent(object sender, _DMapEvents_MouseDownEvent e)

@@ -418,7 +418,7 @@ public class LayerPropertiesSymbolsTabViewModel : BaseViewModel
             switch (featureLayer.GeoObjectType)
             {
                 case GeoObjectType.Point:
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
                     _markerSymbolDialogViewModel ??= new MarkerSymbolDialogViewModel(_dbSession.DbFacade, featureLayer.Shapefile, _symbol);
                     _markerSymbolDialogViewModel.DialogResult = null;
                     var res1 = DialogService.Instance.ShowDialog<MarkerSymbolDialog>(this, _markerSymbolDialogViewModel);
@@ -429,7 +429,7 @@ public class LayerPropertiesSymbolsTabViewModel : BaseViewModel
                     }
                     break;
 
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     _lineSymbolDialogViewModel ??= new LineSymbolDialogViewModel(_dbSession.DbFacade, _symbol);
                     _lineSymbolDialogViewModel.DialogResult = null;
                     var res2 = DialogService.Instance.ShowDialog<LineSymbolDialog>(this, _lineSymbolDialogViewModel);
@@ -617,9 +617,9 @@ public class LayerPropertiesSymbolsTabViewModel : BaseViewModel
             switch (featureLayer.GeoObjectType)
             {
                 case GeoObjectType.Point:
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
                     return SymbolType.SimpleMarkerSymbol;
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     return SymbolType.SimpleLineSymbol;
                 case GeoObjectType.Polygon:
                 case GeoObjectType.MultiPolygon:

@@ -209,7 +209,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
             {
                 // Empty and lower fill styles get no pattern and fall back to a plain fill in
                 // ToSvgStyle.
-                if (fillSymbol.FillStyle <= FillSymbolStyle.Empty)
+                if (fillSymbol.FillStyle <= FillSymbolStyle.Hollow)
                 {
                     return;
                 }
@@ -730,7 +730,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 case GeoObjectType.Multipoint:
                     AddMultipointLayer(layersGroup, ftLayer);
                     break;
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     AddPolylineLayer(layersGroup, ftLayer);
                     break;
                 case GeoObjectType.Polygon:
@@ -1399,7 +1399,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                                 var lineStrings1 = lineMerger.GetMergedLineStrings();
                                 borderClips.AddRange(lineStrings1.OfType<LineString>());
                             }
-                            if (singleSymbol is ISimpleFillSymbol simpleFillSymbol && simpleFillSymbol.FillStyle == FillSymbolStyle.Empty)
+                            if (singleSymbol is ISimpleFillSymbol simpleFillSymbol && simpleFillSymbol.FillStyle == FillSymbolStyle.Hollow)
                             {
                                 fillPolygon = false; // Draw border only
                             }
@@ -1430,7 +1430,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                                 borderClips.AddRange(lineStrings1.OfType<LineString>());
                             }
 
-                            if (singleSymbol is ISimpleFillSymbol simpleFillSymbol && simpleFillSymbol.FillStyle == FillSymbolStyle.Empty)
+                            if (singleSymbol is ISimpleFillSymbol simpleFillSymbol && simpleFillSymbol.FillStyle == FillSymbolStyle.Hollow)
                             {
                                 fillPolygon = false; // Draw border only
                             }
@@ -1797,7 +1797,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 case SimpleFillSymbol fillSymbol:
                     switch (fillSymbol.FillStyle)
                     {
-                        case FillSymbolStyle.Empty or FillSymbolStyle.Solid:
+                        case FillSymbolStyle.Hollow or FillSymbolStyle.Solid:
                             // continue executing
                             break;
                         default:
@@ -1821,7 +1821,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                     }
                     else
                     {
-                        return SvgStyleUtils.GetSvgPolygonStyle(fillSymbol.FillStyle != FillSymbolStyle.Empty ? fillSymbol.Color : null,
+                        return SvgStyleUtils.GetSvgPolygonStyle(fillSymbol.FillStyle != FillSymbolStyle.Hollow ? fillSymbol.Color : null,
                             fillSymbol.BorderColor, borderWidth, opacity);
                     }
 

@@ -60,14 +60,14 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels {
             if (subClassDef != null && subClassDef.Class.SpecialRegIsActive) {
                 // Only show editable attributes
                 subClassAttributes = subClassDef.ObjectDef.AttributeMembers
-                    .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.TextMemo && am.AttributeDef.ZentafenDataType != ZentafenDataType.Image)
+                    .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Text && am.AttributeDef.ZentafenDataType != ZentafenDataType.BLOB)
                     .OrderBy(am => am.AttributeOrder)
                     .ToList();
             }
             if (classDef != null) {
                 // Only show editable attributes
                 classAttributes = classDef.ObjectDef.AttributeMembers
-                    .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.TextMemo && am.AttributeDef.ZentafenDataType != ZentafenDataType.Image)
+                    .Where(am => am.IsVisible && am.AttributeDef.ZentafenDataType != ZentafenDataType.Text && am.AttributeDef.ZentafenDataType != ZentafenDataType.BLOB)
                     .OrderBy(am => am.AttributeOrder)
                     .ToList();
             }

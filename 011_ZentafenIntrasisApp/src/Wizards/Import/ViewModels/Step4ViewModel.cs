@@ -242,14 +242,14 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
 
                 ILayer layer = null;
 
-                layer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.Polygon, GeoObjectType.Area, true);
-                _slGeomTypeLayers.Add(GeoObjectType.Area, layer);
+                layer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.Polygon, GeoObjectType.Polygon, true);
+                _slGeomTypeLayers.Add(GeoObjectType.Polygon, layer);
 
-                layer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiPolygon, GeoObjectType.MultiArea, true);
-                _slGeomTypeLayers.Add(GeoObjectType.MultiArea, layer);
+                layer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiPolygon, GeoObjectType.MultiPolygon, true);
+                _slGeomTypeLayers.Add(GeoObjectType.MultiPolygon, layer);
 
-                layer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiLineString, GeoObjectType.Line, true);
-                _slGeomTypeLayers.Add(GeoObjectType.Line, layer);
+                layer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiLineString, GeoObjectType.Polyline, true);
+                _slGeomTypeLayers.Add(GeoObjectType.Polyline, layer);
 
                 layer = EditViewMapViewModel.CreateGeometryFeatureLayer(OgcGeometryType.MultiPoint, GeoObjectType.Point, true);
                 _slGeomTypeLayers.Add(GeoObjectType.Point, layer);
@@ -262,16 +262,16 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
 
                 var imageGroupLayer = new GroupLayer(EditViewMapViewModel.TargetLayerNameRaster, false, false);
                 EditViewMapViewModel.AddLayer(imageGroupLayer);
-                _slGeomTypeLayers.Add(GeoObjectType.RasterImage, imageGroupLayer);
+                _slGeomTypeLayers.Add(GeoObjectType.Raster, imageGroupLayer);
 
                 // Order of TOC entries: symbols first and raster last, the reverse of the order
                 // the layers were created in.
                 slLayerTypesToAdd.Add(GeoObjectType.Symbol);
                 slLayerTypesToAdd.Add(GeoObjectType.Point);
-                slLayerTypesToAdd.Add(GeoObjectType.Line);
-                slLayerTypesToAdd.Add(GeoObjectType.MultiArea);
-                slLayerTypesToAdd.Add(GeoObjectType.Area);
-                slLayerTypesToAdd.Add(GeoObjectType.RasterImage);
+                slLayerTypesToAdd.Add(GeoObjectType.Polyline);
+                slLayerTypesToAdd.Add(GeoObjectType.MultiPolygon);
+                slLayerTypesToAdd.Add(GeoObjectType.Polygon);
+                slLayerTypesToAdd.Add(GeoObjectType.Raster);
             }
 
             foreach (var geoObjectType in slLayerTypesToAdd)

@@ -57,7 +57,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
 
 			_hsPreloadedAttributeDefs = new HashSet<int>();
 			// Image and system-generated attributes cannot be filtered on and are never offered.
-			ZentafenDataType[] prohibitedIntrasisDataTypes = { ZentafenDataType.Image, ZentafenDataType.SystemGenerated };
+			ZentafenDataType[] prohibitedIntrasisDataTypes = { ZentafenDataType.BLOB, ZentafenDataType.SystemGenerated };
 			if (_class != null)
 			{
 				if (_subClass == null)

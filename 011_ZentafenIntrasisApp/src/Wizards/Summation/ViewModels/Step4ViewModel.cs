@@ -126,7 +126,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
         {
             switch (dataType)
             {
-                case ZentafenDataType.Int32:
+                case ZentafenDataType.Integer:
                 case ZentafenDataType.Decimal:
                     return true;
 

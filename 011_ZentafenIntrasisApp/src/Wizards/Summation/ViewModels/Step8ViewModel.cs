@@ -469,11 +469,11 @@ public class Step8ViewModel : WizardStepBaseViewModel, IDataErrorInfo
       case GeographicSummationType.Point:
         return GeoObjectType.Point;
       case GeographicSummationType.Line:
-        return GeoObjectType.Area;
+        return GeoObjectType.Polygon;
       case GeographicSummationType.Area:
-        return GeoObjectType.Area;
+        return GeoObjectType.Polygon;
       default:
-        return GeoObjectType.Area;
+        return GeoObjectType.Polygon;
     }
   }
 

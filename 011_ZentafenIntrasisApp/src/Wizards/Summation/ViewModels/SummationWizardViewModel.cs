@@ -328,7 +328,7 @@ public class SummationWizardViewModel : WizardBaseViewModel
                     break;
 
                 case GeographicSummationType.Linear:
-                    GeoObjectType = GeoObjectType.Arc;
+                    GeoObjectType = GeoObjectType.Polyline;
                     break;
 
                 case GeographicSummationType.Point:

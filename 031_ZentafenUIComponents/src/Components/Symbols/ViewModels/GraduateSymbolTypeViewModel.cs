@@ -528,7 +528,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
                         SelectedField.Name,
                         SelectedField.Alias,
                         LibSymbolType.ColorBreaks,
-                        GeoObjectType.UNDEFINED
+                        GeoObjectType.NotSet
                         );
                     cbs.BreakCount = SelectedClassesCount;
                     cbs.Method = SelectedBreakMethod;
@@ -577,7 +577,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
                         SelectedField.Name,
                         SelectedField.Alias,
                         LibSymbolType.GraduateBreaks,
-                        GeoObjectType.UNDEFINED
+                        GeoObjectType.NotSet
                         );
                     cbs.BreakCount = SelectedClassesCount;
                     cbs.Method = SelectedBreakMethod;
@@ -700,7 +700,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
             if (_geometryType == GeometryType.Polygon || _geometryType == GeometryType.MultiPolygon) {
                 return new SimpleFillSymbol {
                     Color = new SymbolColor(color),
-                    FillStyle = FillSymbolStyle.Default,
+                    FillStyle = FillSymbolStyle.Solid,
                     BorderWidth = 1,
                     BorderColor = new SymbolColor(Colors.Black)
                 };

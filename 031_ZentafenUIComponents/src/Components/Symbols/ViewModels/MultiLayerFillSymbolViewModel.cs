@@ -57,7 +57,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             this.PreviewImageWidth = 130;   // already defined for preview image
             this.PreviewImageHeight = 110;  // already defined for preview image
 
-            this.SimpleFillSymbolViewModel = new SimpleFillSymbolViewModel(Colors.Black, FillSymbolStyle.NoFill);
+            this.SimpleFillSymbolViewModel = new SimpleFillSymbolViewModel(Colors.Black, FillSymbolStyle.Hollow);
             // The sub-editor's own preview is turned off because only the combined layered preview
             // is shown.
             this.SimpleFillSymbolViewModel.ShowSymbolPreview = false;

@@ -199,7 +199,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 			{
 				// A single line symbol is wrapped as a one-layer multi-layer symbol, so the editor
 				// always works with a list of layers.
-				MultiLayerLineSymbol multiLayerLineSymbol = new MultiLayerLineSymbol(GeoObjectType.Line);
+				MultiLayerLineSymbol multiLayerLineSymbol = new MultiLayerLineSymbol(GeoObjectType.Polyline);
 				multiLayerLineSymbol.AddLayer(symbol);
 				SetMultiLayerSymbol(multiLayerLineSymbol);
 			}
@@ -298,7 +298,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 		/// </summary>
 		private IMultiLayerLineSymbol GetMulitLayerSymbol()
 		{
-			MultiLayerLineSymbol multiLayerLineSymbol = new MultiLayerLineSymbol(GeoObjectType.Line);
+			MultiLayerLineSymbol multiLayerLineSymbol = new MultiLayerLineSymbol(GeoObjectType.Polyline);
 			// Layers are added in reverse list order, so the first item in the list is added to
 			// the symbol last. Only checked layers are included; if none is checked, the symbol
 			// has no layers but still carries the width.

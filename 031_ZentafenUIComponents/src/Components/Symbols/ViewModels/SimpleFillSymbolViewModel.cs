@@ -136,7 +136,7 @@ public class SimpleFillSymbolViewModel : SymbolBaseViewModel
             IsModified = true;
             // Turning the fill on always resets the style to Solid and turning it off sets NULL,
             // so a previously chosen hatch pattern is lost on each toggle.
-            SelectedFillSymbolStyle = _useFillColor ? FillSymbolStyle.Solid : FillSymbolStyle.NULL;
+            SelectedFillSymbolStyle = _useFillColor ? FillSymbolStyle.Solid : FillSymbolStyle.Hollow;
             DrawSymbolPreview();
         }
     }
@@ -258,14 +258,14 @@ public class SimpleFillSymbolViewModel : SymbolBaseViewModel
         FillSymbolStyles = [];
         // UNK is left out of the list, so the user cannot pick it as a style.
         foreach (var val in Enum.GetValues(typeof(FillSymbolStyle)))
-            if ((int)val != (int)FillSymbolStyle.UNK)
+            if ((int)val != (int)FillSymbolStyle.NotSet)
                 FillSymbolStyles.Add((FillSymbolStyle)val);
 
         SelectedFillSymbolStyle = style;
         FillColor = color;
         // Fill counts as in use only when the colour has some alpha and the style is not NULL, so
         // a transparent colour or the NULL style loads with the fill switched off.
-        UseFillColor = color.A > 0 && SelectedFillSymbolStyle != FillSymbolStyle.NULL;
+        UseFillColor = color.A > 0 && SelectedFillSymbolStyle != FillSymbolStyle.Hollow;
         // Setting UseFillColor above forces the style to Solid or NULL, so the style passed in is
         // applied again here; without this line every hatch pattern would load as Solid.
         SelectedFillSymbolStyle = style;
@@ -353,7 +353,7 @@ public class SimpleFillSymbolViewModel : SymbolBaseViewModel
             var fillStyle = (FillSymbolStyle)symbolDef.SymbolIndex;
             // With no fill colour or the NULL style the brush stays null, so only the outline is
             // drawn.
-            if (symbolDef.Color != -1 && fillStyle != FillSymbolStyle.NULL)
+            if (symbolDef.Color != -1 && fillStyle != FillSymbolStyle.Hollow)
             {
                 var imgBrush = new SolidColorBrush(((int)(symbolDef.Color != -1 ? symbolDef.Color : 0)).DbColorToColor());
                 switch (fillStyle)
@@ -387,7 +387,7 @@ public class SimpleFillSymbolViewModel : SymbolBaseViewModel
                         };
                         break;
                     }
-                    case FillSymbolStyle.FDiagonal:
+                    case FillSymbolStyle.ForwardDiagonal:
                     {
                         var tile = new LineGeometry(new Point(0, 0), new Point(8, 8));
                         brush = new DrawingBrush(new GeometryDrawing(null, new Pen(imgBrush, 1), tile))
@@ -399,7 +399,7 @@ public class SimpleFillSymbolViewModel : SymbolBaseViewModel
                         };
                         break;
                     }
-                    case FillSymbolStyle.BDiagonal:
+                    case FillSymbolStyle.BackwardDiagonal:
                     {
                         // This goes from top right to bottom left, mirroring FDiagonal.
                         var tile = new LineGeometry(new Point(8, 0), new Point(0, 8));
@@ -426,7 +426,7 @@ public class SimpleFillSymbolViewModel : SymbolBaseViewModel
                         };
                         break;
                     }
-                    case FillSymbolStyle.DiagCross:
+                    case FillSymbolStyle.DiagonalCross:
                     {
                         var tile = new GeometryGroup();
                         tile.Children.Add(new LineGeometry(new Point(0, 0), new Point(8, 8)));

@@ -231,13 +231,13 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 			this.ShowSymbolPreview = true;
 
 			LineSymbolStyles = new List<LineSymbolStyle>();
-			LineSymbolStyles.Add(LineSymbolStyle.SIMPLE_LINE);
-			LineSymbolStyles.Add(LineSymbolStyle.DASH_LINE);
-			LineSymbolStyles.Add(LineSymbolStyle.DOT_LINE);
-			LineSymbolStyles.Add(LineSymbolStyle.DASH_DOT_LINE);
-			LineSymbolStyles.Add(LineSymbolStyle.DASH_DOT_DOT_LINE);
+			LineSymbolStyles.Add(LineSymbolStyle.Solid);
+			LineSymbolStyles.Add(LineSymbolStyle.Dashed);
+			LineSymbolStyles.Add(LineSymbolStyle.Dotted);
+			LineSymbolStyles.Add(LineSymbolStyle.DashDot);
+			LineSymbolStyles.Add(LineSymbolStyle.DashDotDot);
 
-			SelectedLineSymbolStyle = LineSymbolStyle.SIMPLE_LINE;
+			SelectedLineSymbolStyle = LineSymbolStyle.Solid;
 
 			FillColor = color;
 
@@ -283,7 +283,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 			try
 			{
 				// An UNKNOWN style clears the preview instead of drawing an empty bitmap.
-				if (_selectedLineSymbolStyle == Zentafen.Db.Common.LineSymbolStyle.UNKNOWN)
+				if (_selectedLineSymbolStyle == Zentafen.Db.Common.LineSymbolStyle.NotSet)
 				{
 					SymbolPreviewImage = null;
 					return;
@@ -327,15 +327,15 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 				var pen = new Pen(brush, symbolDef.SymbolSize);
 
 				// A SymbolIndex of 0 is drawn as a solid line.
-				LineSymbolStyle lineSymbolStyle = symbolDef.SymbolIndex == 0 ? LineSymbolStyle.SIMPLE_LINE : (Zentafen.Db.Common.LineSymbolStyle)symbolDef.SymbolIndex;
+				LineSymbolStyle lineSymbolStyle = symbolDef.SymbolIndex == 0 ? LineSymbolStyle.Solid : (Zentafen.Db.Common.LineSymbolStyle)symbolDef.SymbolIndex;
 
 				switch (lineSymbolStyle)
 				{
-					case Zentafen.Db.Common.LineSymbolStyle.SIMPLE_LINE:
+					case Zentafen.Db.Common.LineSymbolStyle.Solid:
 						DrawingGuidedLine(drawingContext, pen, new System.Windows.Point(2, centerY), new System.Windows.Point(bmp.Width - 2, centerY));
 						break;
 
-					case Zentafen.Db.Common.LineSymbolStyle.DASH_LINE:
+					case Zentafen.Db.Common.LineSymbolStyle.Dashed:
 						// The pattern is a 30-unit dash and a 10-unit gap, giving a period of 40
 						// from x = 2. The last dash starts at 122 and runs past the 140 width,
 						// where it is clipped.
@@ -345,7 +345,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 						}
 						break;
 
-					case Zentafen.Db.Common.LineSymbolStyle.DOT_LINE:
+					case Zentafen.Db.Common.LineSymbolStyle.Dotted:
 						// The pattern is 5 units on and 5 units off.
 						for (double x = 2;x < bmp.Width;x += 10)
 						{
@@ -353,7 +353,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 						}
 						break;
 
-					case Zentafen.Db.Common.LineSymbolStyle.DASH_DOT_LINE:
+					case Zentafen.Db.Common.LineSymbolStyle.DashDot:
 						// The pattern is a 30-unit dash, a 5-unit gap, a 5-unit dot and a 5-unit
 						// gap, giving a period of 45.
 						for (double x = 2;x < bmp.Width;x += 45)
@@ -363,7 +363,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 						}
 						break;
 
-					case Zentafen.Db.Common.LineSymbolStyle.DASH_DOT_DOT_LINE:
+					case Zentafen.Db.Common.LineSymbolStyle.DashDotDot:
 						// This is like dash-dot with a second dot at 45 to 50, giving a period of
 						// 55.
 						for (double x = 2;x < bmp.Width;x += 55)

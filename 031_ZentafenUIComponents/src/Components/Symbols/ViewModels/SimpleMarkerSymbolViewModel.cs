@@ -451,7 +451,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 				PointSymbolStyle.Circle,
 				PointSymbolStyle.Square,
 				PointSymbolStyle.Cross,
-				PointSymbolStyle.KreuzDiagonl,
+				PointSymbolStyle.X,
 				PointSymbolStyle.Diamond
 			};
 			// -1 means no style chosen and falls back to Circle.
@@ -600,7 +600,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 						rectangle.Arrange(new Rect(border + lineOffset, border, lineWith, size));
 						bmp.Render(rectangle);
 						break;
-					case PointSymbolStyle.KreuzDiagonl:
+					case PointSymbolStyle.X:
 						DrawingVisual drawingVisual = new DrawingVisual();
 						DrawingContext drawingContext = drawingVisual.RenderOpen();
 						double lineWith2 = (size / 4) > 0 ? size / 4 : 1;

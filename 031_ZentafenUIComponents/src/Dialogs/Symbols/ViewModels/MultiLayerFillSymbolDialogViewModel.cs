@@ -58,7 +58,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
                 MultiLayerFillSymbolViewModel.SetMultiLayerSymbol(multiLayerFillSymbol);
                 return;
             }
-            var multiLayerSymbol = new MultiLayerFillSymbol(GeoObjectType.Area);
+            var multiLayerSymbol = new MultiLayerFillSymbol(GeoObjectType.Polygon);
             multiLayerSymbol.AddLayer(fillSymbol);
             MultiLayerFillSymbolViewModel.SetMultiLayerSymbol(multiLayerSymbol);
         }

@@ -56,7 +56,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
                 MultiLayerLineSymbolViewModel.SetMultiLayerSymbol(multiLayerLineSymbol);
                 return;
             }
-            var multiLayerSymbol = new MultiLayerLineSymbol(GeoObjectType.Line);
+            var multiLayerSymbol = new MultiLayerLineSymbol(GeoObjectType.Polyline);
             multiLayerSymbol.AddLayer(lineSymbol);
             MultiLayerLineSymbolViewModel.SetMultiLayerSymbol(multiLayerSymbol);
         }

@@ -65,21 +65,21 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
             switch (geoObjectType)
             {
                 case GeoObjectType.Point:
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
                     MarkerSymbolDialogViewModel viewModelMarker = new MarkerSymbolDialogViewModel(dbFacade, shapefile, symbol);
                     DialogService.Instance.ShowDialog<MarkerSymbolDialog>(viewModel, viewModelMarker);
                     if (viewModelMarker.DialogResult ?? false)
                         return viewModelMarker.ReadSymbol(out _);
 
                     break;
-                case GeoObjectType.LineString:
+                case GeoObjectType.Polyline:
                     LineSymbolDialogViewModel viewModelLine = new LineSymbolDialogViewModel(dbFacade, symbol);
                     DialogService.Instance.ShowDialog<LineSymbolDialog>(viewModel, viewModelLine);
                     if (viewModelLine.DialogResult ?? false)
                         return viewModelLine.ReadSymbol();
 
                     break;
-                case GeoObjectType.MultiLineString:
+                case GeoObjectType.MultiLine:
                 case GeoObjectType.Polygon:
                     // The fill dialog needs a layer data source, so the shapefile is wrapped in a
                     // new LayerDataSource.

@@ -305,7 +305,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
 
         // Reads GeoObjectType without a null check, so a null symbol throws here even though the
         // branches above skip it.
-        if (symbol.GeoObjectType != GeoObjectType.UNDEFINED)
+        if (symbol.GeoObjectType != GeoObjectType.NotSet)
             _geometryType = symbol.GeoObjectType.ToGeometryType(true);
     }
 

@@ -81,16 +81,16 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg.Utils
                 case Zentafen.Db.Common.LineSymbolStyle.Solid:
                     pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
                     break;
-                case Zentafen.Db.Common.LineSymbolStyle.Strich:
+                case Zentafen.Db.Common.LineSymbolStyle.Dashed:
                     pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
                     break;
-                case Zentafen.Db.Common.LineSymbolStyle.Punkt:
+                case Zentafen.Db.Common.LineSymbolStyle.Dotted:
                     pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                     break;
-                case Zentafen.Db.Common.LineSymbolStyle.Strichpunkt:
+                case Zentafen.Db.Common.LineSymbolStyle.DashDot:
                     pen.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDot;
                     break;
-                case Zentafen.Db.Common.LineSymbolStyle.Strichpunktpunkt:
+                case Zentafen.Db.Common.LineSymbolStyle.DashDotDot:
                     pen.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDotDot;
                     break;
             }

@@ -207,11 +207,11 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             {
                 nodeType = EditTocTreeItemNodeType.PointNode;
             }
-            else if (geoObjectType == GeoObjectType.MultiPoint)
+            else if (geoObjectType == GeoObjectType.Multipoint)
             {
                 nodeType = EditTocTreeItemNodeType.MultipointNode;
             }
-            else if (geoObjectType == GeoObjectType.Line)
+            else if (geoObjectType == GeoObjectType.Polyline)
             {
                 nodeType = EditTocTreeItemNodeType.LineNode;
             }
@@ -281,10 +281,10 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                 case GeoObjectType.Point:
                     item = new EditTocTreeItemViewModel(EditTocTreeItemNodeType.PointNode, layer, layerName, true, _dbLayersNode, ContextMenuBuilder);
                     break;
-                case GeoObjectType.MultiPoint:
+                case GeoObjectType.Multipoint:
                     item = new EditTocTreeItemViewModel(EditTocTreeItemNodeType.MultipointNode, layer, layerName, true, _dbLayersNode, ContextMenuBuilder);
                     break;
-                case GeoObjectType.Line:
+                case GeoObjectType.Polyline:
                     item = new EditTocTreeItemViewModel(EditTocTreeItemNodeType.LineNode, layer, layerName, true, _dbLayersNode, ContextMenuBuilder);
                     break;
                 case GeoObjectType.Polygon:

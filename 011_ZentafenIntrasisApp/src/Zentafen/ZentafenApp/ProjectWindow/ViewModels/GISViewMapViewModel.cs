@@ -647,7 +647,7 @@ externalGroupLayer = _externalLayersGroup;
 
 
 // Add MapWinGIS layer.
-GeoObjectType geotype = GeoObjectType.Unknown;
+GeoObjectType geotype = GeoObjectType.NotSet;
 FeatureLayer? featureLayer;
 int layerHandle;
 if (shapefile != null)
