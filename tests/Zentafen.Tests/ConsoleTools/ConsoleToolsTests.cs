@@ -6,6 +6,9 @@ using Xunit;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using Zentafen.Tests.DataCore;
+using Zentafen.Tests.Infrastructure;
+using Zentafen.Tests.NHibernate;
+using Zentafen.UIComponents;
 
 namespace Zentafen.Tests.ConsoleTools
 {
@@ -169,6 +172,28 @@ namespace Zentafen.Tests.ConsoleTools
             Assert.Equal(3L, Scalar(_name, "SELECT count(DISTINCT proname) FROM pg_proc WHERE proname IN ('convert_rtf', 'make_raster', 'reservepublicid')"));
             Assert.Equal(true, Scalar(_name, "SELECT has_table_privilege('zentafen', '\"Object\"', 'INSERT')"));
             Assert.Equal(true, Scalar(_name, $"SELECT datacl::text LIKE '%zentafen=Tc/%' FROM pg_database WHERE datname = '{_name}'"));
+        }
+
+        [Fact]
+        public void DbUpdate_OnATemplateSite_TurnsAOnePointMultipointUnderThePointDefinitionIntoAPoint()
+        {
+            using var site = new TemplateSite();
+            var session = DbSessionFactory.GetInstance(false).CreateNewSession(new Messages(), IdfFile.Load(site.Idf.FileName));
+            Assert.True(session.ZentafenLogin(site.UserName, site.Password));
+            var facade = session.DbFacade;
+            using (var transaction = facade.BeginTransaction())
+            {
+                var point = facade.DataDAO.CreateGeoObject(facade.Get<IGeoObjectDef>(facade.SysDefs.GetMetaId(SystemDefinitions.GeoObjectDefPointMetaId)), null, null);
+                point.Geometry = new NetTopologySuite.IO.WKTReader().Read("MULTIPOINT ((100 200))");
+                point.Geometry.SRID = 3006;
+                facade.SaveNewEntity(point);
+                transaction.Commit();
+            }
+            session.Close();
+
+            Assert.Equal(0, Run(DbUpdate, "-U", _user, "-P", _password, "-PO", _port, "-Y", site.Idf.FileName));
+
+            Assert.Equal("ST_Point", Scalar(site.Name, "SELECT ST_GeometryType(the_geom) FROM \"GeoObject\""));
         }
 
         [Theory]

@@ -102,6 +102,18 @@ namespace Zentafen.Tests.Map
         }
 
         [Fact]
+        public void AShapeDrawnWithNoObjectSelected_FindsTheDefinitionOfItsType()
+        {
+            // EditViewMapViewModel's and the geo-object properties dialog's lookups by stored type name.
+            var session = DbSessionFactory.GetInstance(false).CreateNewSession(new Messages(), IdfFile.Load(_site.Idf.FileName));
+            Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));
+            var defs = session.DbFacade.ListEntitiesOfIType<IGeoObjectDef>();
+            foreach (var type in new[] { "Multipoint", GeoObjectType.Point.ToString(), GeoObjectType.Polyline.ToString(), GeoObjectType.Polygon.ToString(), GeoObjectType.Square.ToString() })
+                Assert.Equal(type, defs.Single(x => x.Type == type).GeoObjectType.ToString());
+            session.Close();
+        }
+
+        [Fact]
         public void UndoPointTakesBackTheSketchsLastVertex_AndThePolygonSketchIsFinishedWithItsRingClosed()
         {
             // The map digitizes a point into the Points layer (saved at once), then a polygon's
