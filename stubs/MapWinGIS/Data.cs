@@ -2,7 +2,7 @@
 // WMS layers, images and raster bands, global settings, utilities, the shape editor, undo list and
 // measuring of the map; projections transform points through ProjNet. They keep what the code puts
 // in and give it back. OGR layers read PostgreSQL queries, GeoPackage tables and GML files (Ogr.cs); with no
-// GDAL here, opening a raster reads only its size and the place its world file gives; nothing is drawn.
+// GDAL here, opening a raster reads only its size and the place its world file gives (else pixel coordinates); nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -289,7 +289,8 @@ namespace MapWinGIS
             if (File.Exists(prj)) GeoProjection.ImportFromWKT(File.ReadAllText(prj));
             (Width, Height, NoBands) = ReadHeader(Filename);
             // Its extents are the box round the outer corners of its pixels as the world file beside
-            // it (.tfw, .tifw, .wld; lines A, D, B, E, C, F) places them.
+            // it (.tfw, .tifw, .wld; lines A, D, B, E, C, F) places them; without one, the engine's
+            // pixel coordinates (0 0 to its width and height).
             var ext = Path.GetExtension(Filename);
             var worldFile = ext.Length < 3 ? null : new[] { $".{ext[1]}{ext[^1]}w", ext + "w", ".wld" }.Select(w => Path.ChangeExtension(Filename, w)).FirstOrDefault(File.Exists);
             if (worldFile != null)
@@ -299,6 +300,7 @@ namespace MapWinGIS
                     .Select(p => (x: w[0] * p.Item1 + w[2] * p.Item2 + w[4], y: w[1] * p.Item1 + w[3] * p.Item2 + w[5])).ToList();
                 Extents.SetBounds(corners.Min(p => p.x), corners.Min(p => p.y), 0, corners.Max(p => p.x), corners.Max(p => p.y), 0);
             }
+            else Extents.SetBounds(0, 0, 0, Width, Height, 0);
             return true;
         }
 

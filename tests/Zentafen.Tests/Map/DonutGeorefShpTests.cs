@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using BitMiracle.LibTiff.Classic;
 using MapWinGIS;
@@ -57,36 +58,71 @@ namespace Zentafen.Tests.Map
         public void Georeference_ARasterPlacedByItsWorldFile_IsLaidOnThreeControlPoints()
         {
             // A 4x2 TIFF with 10 m pixels from (100 200): the map opens it with its size and place.
-            var tif = Path.Combine(_dir, "plan.tif");
-            using (var t = Tiff.Open(tif, "w"))
-            {
-                t.SetField(TiffTag.IMAGEWIDTH, 4);
-                t.SetField(TiffTag.IMAGELENGTH, 2);
-                t.SetField(TiffTag.SAMPLESPERPIXEL, 1);
-                t.SetField(TiffTag.BITSPERSAMPLE, 8);
-                t.SetField(TiffTag.PHOTOMETRIC, Photometric.MINISBLACK);
-                for (int row = 0; row < 2; row++)
-                    t.WriteScanline(new byte[] { 1, 2, 3, 4 }, row);
-            }
+            var tif = WriteRaster("plan.tif", 4, 2);
             File.WriteAllLines(Path.Combine(_dir, "plan.tfw"), new[] { "10", "0", "0", "-10", "105", "195" });
             var image = new ImageClass();
             Assert.True(image.Open(tif));
             Assert.Equal((4, 2, 100.0, 180.0, 140.0, 200.0), (image.Width, image.Height, image.Extents.xMin, image.Extents.yMin, image.Extents.xMax, image.Extents.yMax));
 
-            // The toolbar keeps where it lies as a world file (GeoReferenceRasterFileViewModel);
-            // each link is a click on the raster taken to its pixel (GeoReferenceRasterCommand) and
-            // the map point it goes to; the affine fit (UpdateLinksTransformation) is written by
-            // Update georeferencing, and the raster reopens there.
-            var raster = WorldFile.FromExtents(image.Extents, image.Width, image.Height);
-            var links = new[] { (105.0, 195.0), (135.0, 195.0), (105.0, 185.0) }.Select(click =>
-            {
-                var pixel = raster.ToPixel(click.Item1, click.Item2);
-                return (pixel.Column, pixel.Row, 1000 + 2 * pixel.Column + 0.5 * pixel.Row, 5000 + 0.25 * pixel.Column - 2 * pixel.Row);
-            }).ToList();
-            WorldFile.FromControlPoints(links, 1, raster).Write(MapUtils.WorldFileName(tif));
+            // Update georeferencing writes the fit, and the raster reopens there.
+            Fit(image, (105, 195), (135, 195), (105, 185)).Write(MapUtils.WorldFileName(tif));
             var reopened = new ImageClass();
             reopened.Open(tif);
             Assert.Equal((998.75, 4996.875, 1007.75, 5001.875), (reopened.Extents.xMin, reopened.Extents.yMin, reopened.Extents.xMax, reopened.Extents.yMax));
+        }
+
+        [Theory]
+        [InlineData("scan.png", 7, 5)]
+        [InlineData("scan.tif", 6, 4)]
+        public void Georeference_ARasterWithoutAWorldFile_IsLaidOnThreeControlPoints(string name, int width, int height)
+        {
+            // With no world file the map opens the raster in pixel coordinates, one unit a pixel.
+            var raster = WriteRaster(name, width, height);
+            var image = new ImageClass();
+            Assert.True(image.Open(raster));
+            Assert.Equal((0.0, 0.0, (double)width, (double)height), (image.Extents.xMin, image.Extents.yMin, image.Extents.xMax, image.Extents.yMax));
+
+            // Clicks on three corner pixels' centres; the world file written is the fit's.
+            var worldFile = MapUtils.WorldFileName(raster);
+            Fit(image, (0.5, height - 0.5), (width - 0.5, height - 0.5), (0.5, 0.5)).Write(worldFile);
+            Assert.Equal(new[] { 2, 0.25, 0.5, -2, 1000, 5000 }, File.ReadLines(worldFile).Select(l => Math.Round(double.Parse(l, CultureInfo.InvariantCulture), 9)));
+        }
+
+        /// <summary>A one-band raster of that size, a TIFF (LibTiff) or a PNG (StbImageWriteSharp), with no world file.</summary>
+        private string WriteRaster(string name, int width, int height)
+        {
+            var path = Path.Combine(_dir, name);
+            if (Path.GetExtension(name) == ".png")
+            {
+                using var png = File.Create(path);
+                new StbImageWriteSharp.ImageWriter().WritePng(new byte[width * height], width, height, StbImageWriteSharp.ColorComponents.Grey, png);
+                return path;
+            }
+            using var t = Tiff.Open(path, "w");
+            t.SetField(TiffTag.IMAGEWIDTH, width);
+            t.SetField(TiffTag.IMAGELENGTH, height);
+            t.SetField(TiffTag.SAMPLESPERPIXEL, 1);
+            t.SetField(TiffTag.BITSPERSAMPLE, 8);
+            t.SetField(TiffTag.PHOTOMETRIC, Photometric.MINISBLACK);
+            for (int row = 0; row < height; row++)
+                t.WriteScanline(new byte[width], row);
+            return path;
+        }
+
+        /// <summary>
+        /// The toolbar keeps where the opened raster lies as a world file (GeoReferenceRasterFileViewModel);
+        /// each link is a click on the raster taken to its pixel (GeoReferenceRasterCommand) and the map
+        /// point it goes to, here (1000 + 2 column + row / 2, 5000 + column / 4 - 2 row); the affine fit
+        /// of the links (UpdateLinksTransformation) is what Update georeferencing writes.
+        /// </summary>
+        private static WorldFile Fit(IImage image, params (double X, double Y)[] clicks)
+        {
+            var lying = WorldFile.FromExtents(image.Extents, image.Width, image.Height);
+            return WorldFile.FromControlPoints(clicks.Select(click =>
+            {
+                var pixel = lying.ToPixel(click.X, click.Y);
+                return (pixel.Column, pixel.Row, 1000 + 2 * pixel.Column + 0.5 * pixel.Row, 5000 + 0.25 * pixel.Column - 2 * pixel.Row);
+            }).ToList(), 1, lying);
         }
 
         [Fact]
