@@ -157,12 +157,13 @@ namespace MapWinGIS
 
         // The children of the featureMembers: the element holding a GML geometry as the shape, the
         // other child elements as fields, integer or real when all their values read so; the srid
-        // is the first srsName's EPSG code.
+        // is the first srsName's EPSG code. GML 3.2 has a namespace of its own, and OGR writes its
+        // featureMember in the application's namespace.
         private Shapefile ReadGml(string filename)
         {
-            XNamespace gml = "http://www.opengis.net/gml";
             var doc = XDocument.Load(filename);
-            var features = doc.Descendants(gml + "featureMember").SelectMany(m => m.Elements()).ToList();
+            XNamespace gml = doc.Descendants().Any(e => e.Name.Namespace == "http://www.opengis.net/gml/3.2") ? "http://www.opengis.net/gml/3.2" : "http://www.opengis.net/gml";
+            var features = doc.Descendants().Where(e => e.Name.LocalName == "featureMember").SelectMany(m => m.Elements()).ToList();
             Name = features.Select(f => f.Name.LocalName).FirstOrDefault() ?? Path.GetFileNameWithoutExtension(filename);
             bool IsGeometry(XElement e) => e.Elements().Any(g => g.Name.Namespace == gml);
             var names = features.SelectMany(f => f.Elements().Where(e => !IsGeometry(e)).Select(e => e.Name.LocalName)).Distinct().ToList();

@@ -12,6 +12,7 @@ using Zentafen.Map.Entities;
 using Zentafen.Map.GeoPackage;
 using Zentafen.Map.GeoPackage.Entities;
 using Zentafen.Map.Interfaces;
+using Zentafen.Map.QGis;
 using Zentafen.SystemUtils;
 using Point = NetTopologySuite.Geometries.Point;
 
@@ -246,6 +247,13 @@ namespace Zentafen.Map.Utils
                 var shapefile = new ShapefileClass();
                 errorCode = shapefile.Open(path) ? 0 : shapefile.LastErrorCode;
                 return errorCode == 0 ? shapefile : null;
+            }
+            if (IsGmlFile(path) && path.Contains('|'))
+            {
+                // A QGIS source names the file's layer ("file.gml|layername=x"); it opens as a GeoPackage table does.
+                var layer = CreateOgrLayerFromGpkg(QGisUtils.GetGpkgFilePath(path), QGisUtils.GetGpkgLayer(path), out _);
+                errorCode = layer == null ? 1 : 0;
+                return layer;
             }
             if (IsGmlFile(path))
             {

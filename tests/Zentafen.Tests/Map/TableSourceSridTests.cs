@@ -36,7 +36,7 @@ namespace Zentafen.Tests.Map
     /// <summary>
     /// GIS tables built through TableSource, the site's coordinate system and decimal attributes on
     /// a site made from the shipped template (the GIS table classes hold WPF types, so their
-    /// reloads run here through the calls they make); a GML file added as a layer.
+    /// reloads run here through the calls they make); GML files added as layers.
     /// </summary>
     [Collection("postgres")]
     public class TableSourceSridTests : IClassFixture<SwerefSite>
@@ -160,6 +160,43 @@ namespace Zentafen.Tests.Map
                 Assert.Equal(("B", 1.25), (buffer.CellValue[buffer.FieldIndexByName["Name"], 1], buffer.CellValue[buffer.FieldIndexByName["Depth"], 1]));
                 Assert.Equal(new Coordinate(30, 40), buffer.Shape[1].ToGeometry().Coordinate);
                 Assert.Equal("SWEREF99 TM", buffer.GeoProjection.Name);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void GmlLayer_AsQgisNamesIt_OpensAGml32FileWithItsFeatures()
+        {
+            // A GML 3.2 file as OGR (QGIS) writes one, added by the source a .qgs or .qlr names.
+            var path = Path.Combine(Path.GetTempPath(), $"zentafen-{Guid.NewGuid():N}.gml");
+            File.WriteAllText(path, """
+                <?xml version="1.0" encoding="utf-8" ?>
+                <ogr:FeatureCollection gml:id="aFeatureCollection" xmlns:ogr="http://ogr.maptools.org/" xmlns:gml="http://www.opengis.net/gml/3.2">
+                  <ogr:featureMember>
+                    <ogr:pits gml:id="pits.0">
+                      <ogr:geometryProperty><gml:Point srsName="urn:ogc:def:crs:EPSG::3006" gml:id="pits.geom.0"><gml:pos>10 20</gml:pos></gml:Point></ogr:geometryProperty>
+                      <ogr:Name>P1</ogr:Name>
+                    </ogr:pits>
+                  </ogr:featureMember>
+                  <ogr:featureMember>
+                    <ogr:pits gml:id="pits.1">
+                      <ogr:geometryProperty><gml:Point srsName="urn:ogc:def:crs:EPSG::3006" gml:id="pits.geom.1"><gml:pos>30 40</gml:pos></gml:Point></ogr:geometryProperty>
+                      <ogr:Name>P2</ogr:Name>
+                    </ogr:pits>
+                  </ogr:featureMember>
+                </ogr:FeatureCollection>
+                """);
+            try
+            {
+                // As the GIS view takes a project's GML layer (GISViewMapViewModel.5): the file's layer of that name.
+                var buffer = (MapUtils.OpenFilename(path + "|layername=pits", out int error, false) as IOgrLayer)?.GetBuffer();
+
+                Assert.Equal((0, ShpfileType.SHP_POINT, 2, "P2"), (error, buffer.ShapefileType, buffer.NumShapes, buffer.CellValue[buffer.FieldIndexByName["Name"], 1]));
+                Assert.Equal(new Coordinate(30, 40), buffer.Shape[1].ToGeometry().Coordinate);
+                Assert.Null(MapUtils.OpenFilename(path + "|layername=finds", out _, false));
             }
             finally
             {
