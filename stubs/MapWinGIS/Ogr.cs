@@ -165,8 +165,9 @@ namespace MapWinGIS
             XNamespace gml = doc.Descendants().Any(e => e.Name.Namespace == "http://www.opengis.net/gml/3.2") ? "http://www.opengis.net/gml/3.2" : "http://www.opengis.net/gml";
             var features = doc.Descendants().Where(e => e.Name.LocalName == "featureMember").SelectMany(m => m.Elements()).ToList();
             Name = features.Select(f => f.Name.LocalName).FirstOrDefault() ?? Path.GetFileNameWithoutExtension(filename);
-            bool IsGeometry(XElement e) => e.Elements().Any(g => g.Name.Namespace == gml);
-            var names = features.SelectMany(f => f.Elements().Where(e => !IsGeometry(e)).Select(e => e.Name.LocalName)).Distinct().ToList();
+            // A feature's own gml elements (its boundedBy) are neither its geometry nor a field.
+            bool IsGeometry(XElement e) => e.Name.Namespace != gml && e.Elements().Any(g => g.Name.Namespace == gml);
+            var names = features.SelectMany(f => f.Elements().Where(e => e.Name.Namespace != gml && !IsGeometry(e)).Select(e => e.Name.LocalName)).Distinct().ToList();
             var table = new DataTable();
             table.Columns.Add("geometry", typeof(object));
             foreach (var name in names)

@@ -183,6 +183,7 @@ namespace Zentafen.Tests.Map
                   </ogr:featureMember>
                   <ogr:featureMember>
                     <ogr:pits gml:id="pits.1">
+                      <gml:boundedBy><gml:Envelope srsName="urn:ogc:def:crs:EPSG::3006"><gml:lowerCorner>30 40</gml:lowerCorner><gml:upperCorner>30 40</gml:upperCorner></gml:Envelope></gml:boundedBy>
                       <ogr:geometryProperty><gml:Point srsName="urn:ogc:def:crs:EPSG::3006" gml:id="pits.geom.1"><gml:pos>30 40</gml:pos></gml:Point></ogr:geometryProperty>
                       <ogr:Name>P2</ogr:Name>
                     </ogr:pits>
