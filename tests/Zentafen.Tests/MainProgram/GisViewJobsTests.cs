@@ -1,8 +1,14 @@
+using System.Reflection;
+using System.Xml.Linq;
+using System.Xml.Serialization;
 using BitMiracle.LibTiff.Classic;
 using MapWinGIS;
 using Xunit;
+using Zentafen.Db.Common;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
+using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map.Entities;
+using Zentafen.Map.QGis;
 using Zentafen.Map.Utils;
 using Zentafen.Project;
 using Zentafen.RasterLib;
@@ -10,8 +16,8 @@ using Zentafen.RasterLib;
 namespace Zentafen.Tests.MainProgram
 {
     /// <summary>
-    /// 011's GIS view jobs whose logic runs without WPF: georeferencing a raster (job 20) and the
-    /// routing of what is added to a GIS view (job 11).
+    /// 011's GIS view jobs whose logic runs without WPF: georeferencing a raster (job 20), the
+    /// routing of what is added to a GIS view (job 11) and exporting a view to QGIS (job 16).
     /// </summary>
     public class GisViewJobsTests : IDisposable
     {
@@ -68,6 +74,21 @@ namespace Zentafen.Tests.MainProgram
             var r = new BinaryReader(new MemoryStream(new RasterConverter().ConvertToWkb(3006, tif, worldFile)));
             r.ReadBytes(5);
             Assert.Equal(new[] { 2, -2, 998.75, 5000.875, 0.5, 0.25 }, Enumerable.Range(0, 6).Select(_ => Math.Round(r.ReadDouble(), 9)));
+        }
+
+        [Fact]
+        public void ExportToQgis_APointLayersCircleMarker_IsWrittenAsCircle()
+        {
+            // Job 16 (SaveToQgis): the renderer's single-symbol step for a point layer, serialized as QGisExport does (layer and whole .qgs need WPF/WinForms/GDI+).
+            var symbol = new QGisProjectLayersMapLayerRendererV2Symbol();
+            typeof(QGisProjectLayersMapLayerRendererV2Symbol).GetMethod("SetProjectLayersMapLayerRendererV2Symbol", BindingFlags.NonPublic | BindingFlags.Instance,
+                new[] { typeof(ISymbol), typeof(string), typeof(string) }).Invoke(symbol, new object[] { new SimpleMarkerSymbol { Style = PointSymbolStyle.Circle }, "0", "1" });
+            var xml = new StringWriter();
+            new XmlSerializer(typeof(QGisProjectLayersMapLayerRendererV2Symbol)).Serialize(xml, symbol);
+
+            var layer = XDocument.Parse(xml.ToString()).Root.Element("layer");
+            Assert.Equal(("marker", "SimpleMarker"), ((string)layer.Parent.Attribute("type"), (string)layer.Attribute("class")));
+            Assert.Equal("circle", (string)layer.Element("Option").Elements("Option").Single(o => (string)o.Attribute("name") == "name").Attribute("value"));
         }
 
         [Fact]
