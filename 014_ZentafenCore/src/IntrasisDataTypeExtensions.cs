@@ -1,8 +1,5 @@
 using Zentafen.Translations;
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 namespace Zentafen.Db.Common;
 
 /// <summary>
@@ -11,15 +8,6 @@ namespace Zentafen.Db.Common;
 /// </summary>
 public static class IntrasisDataTypeExtensions
 {
-    private static readonly Dictionary<ZentafenDataType, string> StoredNames = typeof(ZentafenDataType)
-        .GetFields(BindingFlags.Public | BindingFlags.Static)
-        .GroupBy(f => (ZentafenDataType)f.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Name);
-
-    /// <summary>
-    /// The name the "DataType" column holds: the first member declared with this value.
-    /// </summary>
-    public static string StoredName(this ZentafenDataType val) => StoredNames.TryGetValue(val, out var name) ? name : val.ToString();
-
     /// <summary>
     /// Only these types accept a length setting; BLOB, Boolean, Date, Text and NotSet do not.
     /// </summary>

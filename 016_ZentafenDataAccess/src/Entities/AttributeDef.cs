@@ -202,7 +202,7 @@ namespace Zentafen.DataAccess.Entities
             }
             set
             {
-                DataType = value.StoredName();
+                DataType = value.ToString();
             }
         }
 

@@ -68,7 +68,7 @@ namespace Zentafen.Db.Common.Entities
             // case, so a stored value like "text" in lower case can fail here yet still work
             // there; Enum.Parse throws when DataType is null or names no member.
             get => (ZentafenDataType)Enum.Parse(typeof(ZentafenDataType), DataType);
-            set => DataType = value.StoredName();
+            set => DataType = value.ToString();
         }
 
         public virtual string PublicNameDataType

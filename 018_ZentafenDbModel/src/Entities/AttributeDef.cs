@@ -9,7 +9,7 @@ public class AttributeDef : DefinitionSubclassBase, IAttributeDef
   public AttributeDef()
   {
     NotNull = true;
-    DataType = ZentafenDataType.ZentafenSelection.StoredName();
+    DataType = ZentafenDataType.ZentafenSelection.ToString();
     this.AlternativeDefs = new List<AlternativeDef>();
     this.ClassDefs = new List<ClassDef>();
     this.AttributeMembers = new List<AttributeMember>();
@@ -30,7 +30,7 @@ public class AttributeDef : DefinitionSubclassBase, IAttributeDef
     {
       return (ZentafenDataType)Enum.Parse(typeof(ZentafenDataType), DataType);
     }
-    set { DataType = value.StoredName(); }
+    set { DataType = value.ToString(); }
   }
   public virtual string DataType
   {

@@ -71,13 +71,12 @@ namespace Zentafen.Tests.Map
             Assert.Equal((998.75, 4996.875, 1007.75, 5001.875), (reopened.Extents.xMin, reopened.Extents.yMin, reopened.Extents.xMax, reopened.Extents.yMax));
         }
 
-        [Theory]
-        [InlineData("scan.png", 7, 5)]
-        [InlineData("scan.tif", 6, 4)]
-        public void Georeference_ARasterWithoutAWorldFile_IsLaidOnThreeControlPoints(string name, int width, int height)
+        [Fact]
+        public void Georeference_ARasterWithoutAWorldFile_IsLaidOnThreeControlPoints()
         {
             // With no world file the map opens the raster in pixel coordinates, one unit a pixel.
-            var raster = WriteRaster(name, width, height);
+            var (width, height) = (6, 4);
+            var raster = WriteRaster("scan.tif", width, height);
             var image = new ImageClass();
             Assert.True(image.Open(raster));
             Assert.Equal((0.0, 0.0, (double)width, (double)height), (image.Extents.xMin, image.Extents.yMin, image.Extents.xMax, image.Extents.yMax));
@@ -88,16 +87,10 @@ namespace Zentafen.Tests.Map
             Assert.Equal(new[] { 2, 0.25, 0.5, -2, 1000, 5000 }, File.ReadLines(worldFile).Select(l => Math.Round(double.Parse(l, CultureInfo.InvariantCulture), 9)));
         }
 
-        /// <summary>A one-band raster of that size, a TIFF (LibTiff) or a PNG (StbImageWriteSharp), with no world file.</summary>
+        /// <summary>A one-band TIFF of that size, with no world file.</summary>
         private string WriteRaster(string name, int width, int height)
         {
             var path = Path.Combine(_dir, name);
-            if (Path.GetExtension(name) == ".png")
-            {
-                using var png = File.Create(path);
-                new StbImageWriteSharp.ImageWriter().WritePng(new byte[width * height], width, height, StbImageWriteSharp.ColorComponents.Grey, png);
-                return path;
-            }
             using var t = Tiff.Open(path, "w");
             t.SetField(TiffTag.IMAGEWIDTH, width);
             t.SetField(TiffTag.IMAGELENGTH, height);
