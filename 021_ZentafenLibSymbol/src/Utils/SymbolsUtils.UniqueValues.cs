@@ -35,7 +35,8 @@ public static partial class SymbolsUtils
     {
         var geoObjectType = geometryType switch
         {
-            GeometryType.Point or GeometryType.MultiPoint => GeoObjectType.Point,
+            GeometryType.Point => GeoObjectType.Point,
+            GeometryType.MultiPoint => GeoObjectType.Multipoint,
             GeometryType.LineString or GeometryType.MultiLineString => GeoObjectType.Polyline,
             GeometryType.Polygon or GeometryType.MultiPolygon => GeoObjectType.Polygon,
             _ => GeoObjectType.NotSet

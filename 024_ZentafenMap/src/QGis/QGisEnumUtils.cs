@@ -120,11 +120,14 @@ public static class QGisEnumUtils
         layerType is InternalLayerType.Image or InternalLayerType.Grid or InternalLayerType.WmsLayer ? "raster" : "vector";
 
     /// <summary>The layerType of label placement: PointGeometry, LineGeometry, PolygonGeometry.</summary>
-    /// <summary>The geometry attribute of a QGIS map layer (Point, Line, Polygon or a stored name) as a GeoObjectType.</summary>
+    /// <summary>The geometry attribute of a QGIS map layer (Point, Line, Polygon or a name ToName writes) as a GeoObjectType.</summary>
     public static GeoObjectType ToGeoObjectType(this string geometry) => geometry?.ToLowerInvariant() switch
     {
         null => GeoObjectType.NotSet,
         "polygon" => GeoObjectType.Polygon,
+        "multipoint" => GeoObjectType.Multipoint,
+        "square" => GeoObjectType.Square,
+        "raster" => GeoObjectType.Raster,
         _ => geometry.NameToGeoObjectType(GeoObjectType.NotSet),
     };
 

@@ -38,6 +38,7 @@ namespace Zentafen.Tests.LibSymbol
             symbolDefs.Add(Symbol(11, GeoObjectType.Point, "SimpleMarkerSymbol", (short)PointSymbolStyle.Square, pit));
             symbolDefs.Add(Symbol(13, GeoObjectType.Polygon, "SimpleFillSymbol", 0, pit));
             symbolDefs.Add(Symbol(14, GeoObjectType.Point, "SimpleMarkerSymbol", 0, pit));
+            symbolDefs.Add(Symbol(15, GeoObjectType.Multipoint, "SimpleMarkerSymbol", 0, pit));
 
             var symbol = SymbolsUtils.MakeUniqueValueSymbol(new List<IClassDef> { pit }, new HashSet<int> { 11, 12, 13 }, GeoObjectType.Point);
 
@@ -49,6 +50,8 @@ namespace Zentafen.Tests.LibSymbol
             Assert.Equal(255, marker.Color.Red);
             Assert.Equal(65, ((CharacterMarkerSymbol)symbol.GetSymbolByValue("12")).UnicodeValue);
             Assert.Null(SymbolsUtils.MakeUniqueValueSymbol(new List<IClassDef> { pit }, new HashSet<int> { 99 }, GeoObjectType.Point));
+            // A class layer of multipoints (MapLayerTreeViewModel) takes the multipoint symbols, not the points'.
+            Assert.Equal(new[] { "15" }, SymbolsUtils.MakeUniqueValueSymbol(new List<IClassDef> { pit }, null, Zentafen.Db.Common.Entities.GeometryType.MultiPoint).ValueStyles.Select(vs => vs.Value));
         }
     }
 }

@@ -1,11 +1,14 @@
+using System.Xml.Serialization;
 using MapWinGIS;
 using NetTopologySuite.Geometries;
 using Xunit;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Geometry;
+using Zentafen.IntrasisApp.Map;
 using Zentafen.Map;
 using Zentafen.Map.Entities;
+using Zentafen.Map.QGis;
 using Zentafen.Map.Utils;
 using Zentafen.Tests.Infrastructure;
 using Zentafen.Tests.NHibernate;
@@ -77,6 +80,35 @@ namespace Zentafen.Tests.Map
             Assert.Equal("Pit 1", pits.Clone().GetBuffer().CellValue[buffer.FieldIndexByName["Name"], 0]);
 
             Assert.Null(MapUtils.LoadPgOgrLayer(gisDb.OgrConnectionString(), "SELECT no_such_column FROM \"GeoObject\""));
+        }
+
+        [Fact]
+        public void AMultipointClassLayer_ReadBackFromAQgs_KeepsItsTypeAndItsFilter()
+        {
+            // Jobs 2 and 16: a .qgs holds a class layer's geometry as ToName writes it; opened again,
+            // the layer source (as GISViewMapViewModel builds it) and its SQL rest on that type.
+            var session = DbSessionFactory.GetInstance(false).CreateNewSession(new Messages(), IdfFile.Load(_site.Idf.FileName));
+            Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));
+            int stones = AddClassWithFind(session, "Stones", SystemDefinitions.GeoObjectDefMultipointMetaId,
+                new NetTopologySuite.IO.WKTReader().Read("MULTIPOINT ((674000 6580000), (674001 6580002))"));
+            AddClassWithFind(session, "Post", SystemDefinitions.GeoObjectDefPointMetaId, new NtsPoint(674002, 6580002));
+            var qgs = Path.Combine(Path.GetTempPath(), $"multipoint{stones}.qgs");
+            File.WriteAllText(qgs, $"<qgis><projectlayers><maplayer geometry=\"{GeoObjectType.Multipoint.ToName()}\" type=\"vector\"><layername>Stones</layername></maplayer></projectlayers></qgis>");
+            // QGisImport's serializer, less the renderer (its symbols hold WPF types, which this host lacks).
+            var noRenderer = new XmlAttributeOverrides();
+            noRenderer.Add(typeof(QGisProjectLayersMapLayer), nameof(QGisProjectLayersMapLayer.MapLayerRendererV2), new XmlAttributes { XmlIgnore = true });
+            QGisProjectLayersMapLayer mapLayer;
+            using (var reader = System.Xml.XmlReader.Create(qgs))
+                mapLayer = ((QGis)new XmlSerializer(typeof(QGis), noRenderer).Deserialize(reader)).ProjectLayers.Single();
+            File.Delete(qgs);
+
+            var layerDef = new LayerDef(_site.Idf.FileName, "Stones", stones, GeometryType.NotSet);
+            IntrasisLayerSource.CreateIntrasisLayerSource(session, layerDef, _site.Idf.FileName, 3006, mapLayer.geometry.ToGeometryType());
+            Assert.Equal(GeoObjectType.Multipoint, layerDef.GeoObjectType);
+            var gisDb = GisDb.GetGisDbForConnectionString(session.IdfFile.BuildConnectionString());
+            session.Close();
+            var layer = MapUtils.LoadPgOgrLayer(gisDb.OgrConnectionString(), new DbLayer(gisDb, layerDef, mapLayer.geometry.ToGeometryType(), false).LayerDef.Sql);
+            Assert.Equal((ShpfileType.SHP_MULTIPOINT, 1, 2), (layer.ActiveShapeType, layer.GetBuffer().NumShapes, layer.GetBuffer().Shape[0].NumPoints));
         }
     }
 }
