@@ -663,21 +663,20 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
         #region Private methods
 
         /// <summary>
-        /// Appends an entry at the next index and makes it the only checked entry. thisIdx is
-        /// captured per entry so each menu item jumps to its own position rather than the later
-        /// value of the field.
+        /// Appends an entry at the next index and makes it the only checked entry. Its Tag holds its
+        /// position, and its command reads the Tag at click time, so the entry goes to its own
+        /// position also after a deletion has lowered it.
         /// </summary>
         private void AddHistoricalObject(IObject historicalObject)
         {
             _objectHistoryIndex++;
-            var thisIdx = _objectHistoryIndex;
             foreach (MenuItem item in ObjectHistoryContextMenu)
             {
                 (item as MenuItemCommand).IsChecked = false;
             }
             var menuItem = new MenuItemCommand(
-                    historicalObject.PublicId + ", " + historicalObject.Name + ", " + historicalObject.Class.Name,
-                    new RelayCommand(p => { SelectHistoricalObject(thisIdx); })) { Tag = thisIdx, IsChecked = true };
+                    historicalObject.PublicId + ", " + historicalObject.Name + ", " + historicalObject.Class.Name) { Tag = _objectHistoryIndex, IsChecked = true };
+            menuItem.Command = new RelayCommand(p => { SelectHistoricalObject((int)menuItem.Tag); });
             ObjectHistoryContextMenu.Add(menuItem);
             // Back and Forward depend on the index and count, so WPF is asked to requery
             // CanExecute.
@@ -780,9 +779,13 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
                         if (int.Parse(menuItem.Name.Substring(0, menuItem.Name.IndexOf(",", StringComparison.Ordinal)))
                             == deletedObject.PublicId)
                         {
+                            var removedIdx = (int)menuItem.Tag;
                             ObjectHistoryContextMenu.Remove(menuItem);
-                            _objectHistoryIndex--;
-                            foreach (var menuItemCommand in ObjectHistoryContextMenu)
+                            // Only the entries after the removed one move down a place. The index
+                            // follows its entry, and steps back when its own entry is removed.
+                            if (removedIdx <= _objectHistoryIndex)
+                                _objectHistoryIndex--;
+                            foreach (var menuItemCommand in ObjectHistoryContextMenu.Where(m => (int)m.Tag > removedIdx))
                             {
                                 menuItemCommand.Tag = (int)menuItemCommand.Tag - 1;
                             }
