@@ -114,7 +114,7 @@ namespace MapWinGIS
     public class GeoProjection : IGeoProjection { }
     public class GeoProjectionClass : GeoProjection { }
 
-    /// <summary>A data source as OGR opens it; here a GeoPackage, whose feature and attribute tables are its layers, or a GML file, whose features are its one layer (Ogr.cs).</summary>
+    /// <summary>A data source as OGR opens it; here a GeoPackage, whose feature and attribute tables are its layers, or a GML file, whose feature types are its layers (Ogr.cs).</summary>
     public partial class IOgrDatasource
     {
         public string GdalLastErrorMsg { get; private set; } = "";
@@ -159,7 +159,7 @@ namespace MapWinGIS
             var source = (newVal ?? "").Split('\n', 3);
             if (source.Length < 3) return false;
             if (source[0] == "GPKG") { Name = source[2]; return OpenGeoPackageTable(source[1], source[2]); }
-            if (source[0] == "GML") return OpenFromFile(source[1], false);
+            if (source[0] == "GML") { Name = source[2]; return OpenFromFile(source[1], false); }
             return OpenFromQuery(source[1], source[2]);
         }
     }

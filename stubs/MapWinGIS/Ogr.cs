@@ -47,13 +47,14 @@ namespace MapWinGIS
 
         private static bool IsGml(string path) => path?.EndsWith(".gml", StringComparison.OrdinalIgnoreCase) == true;
 
-        /// <summary>Reads the GML file's features as its one layer; false when it is none.</summary>
+        /// <summary>Lists the GML file's feature types, in the order they first appear, as its layers
+        /// (reading the first to check the file); false when it is none.</summary>
         private bool OpenGml(string path)
         {
             Close();
             var layer = new OgrLayerClass();
             if (!layer.OpenFromFile(path, false)) { GdalLastErrorMsg = layer.GdalLastErrorMsg; return false; }
-            layerNames.Add(layer.Name);
+            layerNames.AddRange(layer.FeatureTypes);
             this.path = path;
             GdalLastErrorMsg = "";
             return true;
@@ -75,6 +76,7 @@ namespace MapWinGIS
         private Func<Shapefile> source;
 
         public int LastErrorCode { get; private set; }
+        internal IReadOnlyList<string> FeatureTypes { get; private set; } = Array.Empty<string>();
 
         private bool Load(Func<Shapefile> read)
         {
@@ -89,7 +91,7 @@ namespace MapWinGIS
             return true;
         }
 
-        /// <summary>Opens a GML file (OGR's GML driver) as the layer named by its features.</summary>
+        /// <summary>Opens a GML file (OGR's GML driver) as the layer of the feature type its Name names (the file's first type when Name is unset).</summary>
         public bool OpenFromFile(string filename, bool forUpdate)
         {
             connectionString = filename ?? "";
@@ -155,16 +157,20 @@ namespace MapWinGIS
             return sf;
         }
 
-        // The children of the featureMembers: the element holding a GML geometry as the shape, the
-        // other child elements as fields, integer or real when all their values read so; the srid
-        // is the first srsName's EPSG code. GML 3.2 has a namespace of its own, and OGR writes its
-        // featureMember in the application's namespace.
+        // The features (the children of the featureMember and featureMembers elements) of the type
+        // the layer's Name names, the file's first type (its name when it has none) when Name is
+        // unset; FeatureTypes lists the file's types in the order they first appear. A feature's
+        // element holding a GML geometry is its shape, its other child elements are fields, integer
+        // or real when all their values read so; the srid is the first srsName's EPSG code. GML 3.2
+        // has a namespace of its own, and OGR writes its featureMember in the application's namespace.
         private Shapefile ReadGml(string filename)
         {
             var doc = XDocument.Load(filename);
             XNamespace gml = doc.Descendants().Any(e => e.Name.Namespace == "http://www.opengis.net/gml/3.2") ? "http://www.opengis.net/gml/3.2" : "http://www.opengis.net/gml";
-            var features = doc.Descendants().Where(e => e.Name.LocalName == "featureMember").SelectMany(m => m.Elements()).ToList();
-            Name = features.Select(f => f.Name.LocalName).FirstOrDefault() ?? Path.GetFileNameWithoutExtension(filename);
+            var features = doc.Descendants().Where(e => e.Name.LocalName is "featureMember" or "featureMembers").SelectMany(m => m.Elements()).ToList();
+            FeatureTypes = features.Select(f => f.Name.LocalName).DefaultIfEmpty(Path.GetFileNameWithoutExtension(filename)).Distinct().ToList();
+            if (string.IsNullOrEmpty(Name)) Name = FeatureTypes[0];
+            features = features.Where(f => f.Name.LocalName == Name).ToList();
             // A feature's own gml elements (its boundedBy) are neither its geometry nor a field.
             bool IsGeometry(XElement e) => e.Name.Namespace != gml && e.Elements().Any(g => g.Name.Namespace == gml);
             var names = features.SelectMany(f => f.Elements().Where(e => e.Name.Namespace != gml && !IsGeometry(e)).Select(e => e.Name.LocalName)).Distinct().ToList();

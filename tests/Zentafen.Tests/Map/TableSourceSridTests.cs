@@ -204,5 +204,45 @@ namespace Zentafen.Tests.Map
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void GmlLayer_AsQgisNamesIt_ReadsOnlyItsFeatureType_AlsoInFeatureMembers()
+        {
+            // A GML 3.1 file with lines of type y and points of type x, interleaved (y, x, x, y, x).
+            var path = Path.Combine(Path.GetTempPath(), $"zentafen-{Guid.NewGuid():N}.gml");
+            string Feature(string type, string name, string geometry) =>
+                $"<z:{type}><z:geometryProperty>{geometry}</z:geometryProperty><z:Name>{name}</z:Name></z:{type}>";
+            var features = new[]
+            {
+                Feature("y", "L1", "<gml:LineString><gml:posList>0 0 10 10</gml:posList></gml:LineString>"),
+                Feature("x", "P1", "<gml:Point><gml:pos>1 20</gml:pos></gml:Point>"),
+                Feature("x", "P2", "<gml:Point><gml:pos>2 20</gml:pos></gml:Point>"),
+                Feature("y", "L2", "<gml:LineString><gml:posList>0 0 20 20</gml:posList></gml:LineString>"),
+                Feature("x", "P3", "<gml:Point><gml:pos>3 20</gml:pos></gml:Point>"),
+            };
+            Shapefile Open(string members, string layer)
+            {
+                File.WriteAllText(path, $"<z:FeatureCollection xmlns:z=\"http://example.org/z\" xmlns:gml=\"http://www.opengis.net/gml\">{members}</z:FeatureCollection>");
+                // As the GIS view takes a project's GML layer (GISViewMapViewModel.5): the file's layer of that name.
+                var buffer = (MapUtils.OpenFilename(path + "|layername=" + layer, out int error, false) as IOgrLayer)?.GetBuffer();
+                Assert.Equal(0, error);
+                return buffer;
+            }
+            try
+            {
+                var featureMember = string.Concat(features.Select(f => $"<gml:featureMember>{f}</gml:featureMember>"));
+                var x = Open(featureMember, "x");
+                var y = Open(featureMember, "y");
+                var members = Open($"<gml:featureMembers>{string.Concat(features)}</gml:featureMembers>", "x");
+
+                Assert.Equal((ShpfileType.SHP_POINT, 3, "P3"), (x.ShapefileType, x.NumShapes, x.CellValue[x.FieldIndexByName["Name"], 2]));
+                Assert.Equal((ShpfileType.SHP_POLYLINE, 2, "L2"), (y.ShapefileType, y.NumShapes, y.CellValue[y.FieldIndexByName["Name"], 1]));
+                Assert.Equal((ShpfileType.SHP_POINT, 3, "P3"), (members.ShapefileType, members.NumShapes, members.CellValue[members.FieldIndexByName["Name"], 2]));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
