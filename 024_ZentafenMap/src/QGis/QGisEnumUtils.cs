@@ -119,7 +119,6 @@ public static class QGisEnumUtils
     public static string GetLayerType(InternalLayerType layerType) =>
         layerType is InternalLayerType.Image or InternalLayerType.Grid or InternalLayerType.WmsLayer ? "raster" : "vector";
 
-    /// <summary>The layerType of label placement: PointGeometry, LineGeometry, PolygonGeometry.</summary>
     /// <summary>The geometry attribute of a QGIS map layer (Point, Line, Polygon or a name ToName writes) as a GeoObjectType.</summary>
     public static GeoObjectType ToGeoObjectType(this string geometry) => geometry?.ToLowerInvariant() switch
     {
@@ -134,6 +133,7 @@ public static class QGisEnumUtils
     /// <summary>The geometry attribute of a QGIS map layer as the (multi) geometry type a database layer holds.</summary>
     public static GeometryType ToGeometryType(this string geometry) => geometry.ToGeoObjectType().ToGeometryType(true);
 
+    /// <summary>The layerType of label placement: PointGeometry, LineGeometry, PolygonGeometry.</summary>
     public static string QGisLabelLayerType(this GeometryType geometryType) => geometryType switch
     {
         GeometryType.Point or GeometryType.MultiPoint => "PointGeometry",
