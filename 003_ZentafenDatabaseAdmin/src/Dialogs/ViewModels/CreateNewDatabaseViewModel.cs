@@ -301,6 +301,7 @@ public class CreateNewDatabaseViewModel : BaseDialogViewModel
     {
         NpgsqlConnectionStringBuilder connectionStringBuilder = null;
         SessionBase session = null;
+        bool dropOnFailure = false;
 
         try
         {
@@ -401,6 +402,7 @@ public class CreateNewDatabaseViewModel : BaseDialogViewModel
 
             // Only one template object is passed; the new-style one takes priority.
             object metaDataTemplate = (object)DatabaseTemplate ?? OldDatabaseTemplate;
+            dropOnFailure = true;
             session = DbSessionFactory.GetInstance(false).CreateNewDatabase(
                 DialogService.Instance,
                 targetDirectory, DatabaseName, Strings.NewSiteSurvey, DatabaseName,
@@ -413,6 +415,7 @@ public class CreateNewDatabaseViewModel : BaseDialogViewModel
                 RememberedDatabases rememberedDatabases = new RememberedDatabases();
                 rememberedDatabases.Add(session.IdfFile);
                 rememberedDatabases.Save();
+                dropOnFailure = false;
 
                 DialogResult = true;
                 // The progress dialog is closed before the properties dialog opens; OnOkCommand
@@ -432,7 +435,7 @@ public class CreateNewDatabaseViewModel : BaseDialogViewModel
             Kernel32.DebugLog(e.ToString());
 
             // if something bad happends try to delete database and files
-            if (connectionStringBuilder != null)
+            if (dropOnFailure && connectionStringBuilder != null)
             {
                 try
                 {
@@ -509,10 +512,12 @@ public class CreateNewDatabaseViewModel : BaseDialogViewModel
                 if ((vm.FileName != null) && (!vm.FileName.EndsWith(".xml")))
                 {
                     DatabaseTemplate = new MetadataTemplate(vm.FileName);
+                    OldDatabaseTemplate = null;
                 }
                 else
                 {
                     OldDatabaseTemplate = OldMetadataTemplate.Load(vm.FileName);
+                    DatabaseTemplate = null;
                 }
             }
             catch (Exception e)
