@@ -31,7 +31,7 @@ public class MetaTempTreeItemViewModel : BaseViewModel
         IClassDef classDef,
         MetaTempTreeItemViewModel parent,
         ContextMenuBuilder contextMenuBuilder)
-        : this(MetaTempTreeItemNodeType.ClassDef, classDef.Name, parent, contextMenuBuilder)
+        : this(MetaTempTreeItemNodeType.ClassDef, classDef.Name, parent, null)
     {
         // Kept untyped so the Convenience accessors below can expose the data under whichever
         // interface it implements.
@@ -45,13 +45,14 @@ public class MetaTempTreeItemViewModel : BaseViewModel
         IsSystemDef = classDef.ObjectDef.Definition.IsSystemDefinition;
         ShowIcon = true;
         IsCheckable = true;
+        ContextMenu = contextMenuBuilder?.Invoke(this);
     }
 
     public MetaTempTreeItemViewModel(
         ISubClassDef subClassDef,
         MetaTempTreeItemViewModel parent,
         ContextMenuBuilder contextMenuBuilder)
-        : this(MetaTempTreeItemNodeType.SubClassDef, subClassDef.Name, parent, contextMenuBuilder)
+        : this(MetaTempTreeItemNodeType.SubClassDef, subClassDef.Name, parent, null)
     {
         _nodeData = subClassDef;
         Icon = ImageCacheMgr.GetImage("GroupNode");
@@ -59,30 +60,33 @@ public class MetaTempTreeItemViewModel : BaseViewModel
         IsSystemDef = subClassDef.ObjectDef.Definition.IsSystemDefinition;
         ShowIcon = true;
         IsCheckable = true;
+        ContextMenu = contextMenuBuilder?.Invoke(this);
     }
     public MetaTempTreeItemViewModel(
         IAttributeDef attributeDef,
         MetaTempTreeItemViewModel parent,
         ContextMenuBuilder contextMenuBuilder)
-        : this(MetaTempTreeItemNodeType.AttributeDef, attributeDef.Label, parent, contextMenuBuilder)
+        : this(MetaTempTreeItemNodeType.AttributeDef, attributeDef.Label, parent, null)
     {
         _nodeData = attributeDef;
         Icon = ImageCacheMgr.GetImage("Attribute");
         ShowIcon = true;
         // Attributes follow their class or subclass and cannot be checked on their own.
         IsCheckable = false;
+        ContextMenu = contextMenuBuilder?.Invoke(this);
     }
 
     public MetaTempTreeItemViewModel(
         IAttributeMember attributeMember,
         MetaTempTreeItemViewModel parent,
         ContextMenuBuilder contextMenuBuilder)
-        : this(MetaTempTreeItemNodeType.AttributeDef, attributeMember.AttributeDef.Label, parent, contextMenuBuilder)
+        : this(MetaTempTreeItemNodeType.AttributeMember, attributeMember.AttributeDef.Label, parent, null)
     {
         _nodeData = attributeMember;
         Icon = ImageCacheMgr.GetImage("Attribute");
         ShowIcon = true;
         IsCheckable = false;
+        ContextMenu = contextMenuBuilder?.Invoke(this);
     }
 
     /// <summary>
@@ -93,7 +97,7 @@ public class MetaTempTreeItemViewModel : BaseViewModel
         MetaTempTreeItemNodeType nodeType,
         MetaTempTreeItemViewModel parent,
         ContextMenuBuilder contextMenuBuilder)
-        : this(nodeType, Strings.Attributes, parent, contextMenuBuilder)
+        : this(nodeType, Strings.Attributes, parent, null)
     {
         if (nodeType != MetaTempTreeItemNodeType.AttributeMembers)
         {
@@ -102,6 +106,7 @@ public class MetaTempTreeItemViewModel : BaseViewModel
         Icon = ImageCacheMgr.GetImage("Class");
         ShowIcon = true;
         IsCheckable = false;
+        ContextMenu = contextMenuBuilder?.Invoke(this);
     }
 
     /// <summary>
