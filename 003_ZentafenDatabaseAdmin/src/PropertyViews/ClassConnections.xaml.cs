@@ -6,9 +6,12 @@ namespace Zentafen.DatabaseAdmin.PropertyViews
 {
     public partial class ClassConnections : System.Windows.Controls.UserControl
     {
+        private GridLength _relationSelectionColumnWidth;
+
         public ClassConnections()
         {
             InitializeComponent();
+            _relationSelectionColumnWidth = _relationSelectionColumn.Width;
         }
 
         /// <summary>
@@ -21,11 +24,15 @@ namespace Zentafen.DatabaseAdmin.PropertyViews
             {
                 ClassConnectionsViewModel vm = (ClassConnectionsViewModel)this.DataContext;
                 _dataGridRelationColumn.Visibility = vm.IsForSpecificClass ? Visibility.Visible : Visibility.Collapsed;
-                // Zero width hides the relation picker but not the add button; nothing widens it
-                // again if a later view model is class-specific.
+                // Zero width hides the relation picker but not the add button; a later
+                // class-specific view model restores the original width.
                 if (!vm.IsForSpecificClass)
                 {
                     _relationSelectionColumn.Width = new GridLength(0);
+                }
+                else
+                {
+                    _relationSelectionColumn.Width = _relationSelectionColumnWidth;
                 }
             }
         }
