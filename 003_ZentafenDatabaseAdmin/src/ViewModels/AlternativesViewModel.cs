@@ -229,8 +229,12 @@ namespace Zentafen.DatabaseAdmin.ViewModels
             if (_selectedRow.Id != null)//Delete existing AlternativeDef
             {
                 // In class mode the only member allowed is this class's own; a count other than
-                // one means other classes also use the choice.
-                if (FromClass && SelectedRow.AlternativeDef.AlternativeMembersByAlternativeDef.Count != 1)
+                // one means other classes also use the choice. A row staged by Add has no member
+                // of this class, so any member at all belongs to another class.
+                if (FromClass && (SelectedRow.AlternativeDef != null
+                        ? SelectedRow.AlternativeDef.AlternativeMembersByAlternativeDef.Count != 1
+                        : _session.DbFacade.ListEntitiesOfType<AlternativeDef>()
+                            .Single(x => x.MetaId == Int32.Parse(_selectedRow.Id)).AlternativeMembersByAlternativeDef.Count != 0))
                 {
                     DialogService.Instance.ShowMessageBox(this, Strings.ThereAreClassesUsingThisAlternative,
                         Strings.Zentafen, MessageBoxButton.OK, MessageBoxImage.Information);
@@ -283,9 +287,9 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                     IDbTransaction trans = _session.DbFacade.BeginTransaction(IsolationLevel.ReadCommitted);
                     try
                     {
-                        // Only class mode has a member to disconnect; in global mode it is null
-                        // and only the definition is deleted.
-                        if (_parentAttributeMember != null)//Only if the alternative belongs to a class, should we remove the AlternativeMember
+                        // Only class mode has a member to disconnect; in global mode, or for a
+                        // row staged by Add, there is none and only the definition is deleted.
+                        if (_parentAttributeMember != null && _selectedRow.AlternativeMember != null)//Only if the alternative belongs to a class, should we remove the AlternativeMember
                         {
                             _parentAttributeMember.DisconnectAlternativeDef(alternativeDef);
                             var definitionEdited = _parentAttributeMember.ObjectDef.Definition;
