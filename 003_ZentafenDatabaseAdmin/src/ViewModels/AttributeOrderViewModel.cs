@@ -108,8 +108,8 @@ namespace Zentafen.DatabaseAdmin.ViewModels
         private void MoveUp(object obj)
         {
             int selectedIndex = this._attrDefViewModels.IndexOf(_selectedRow);
-            // IndexOf returns -1 when nothing is selected, which passes this guard.
-            if (selectedIndex == 0) return;
+            // IndexOf returns -1 when nothing is selected, which this guard also catches.
+            if (selectedIndex <= 0) return;
 
             var itemAbove = _attrDefViewModels[selectedIndex - 1];
             (itemAbove.AttributeOrder, _selectedRow.AttributeOrder) = (_selectedRow.AttributeOrder, itemAbove.AttributeOrder);
@@ -122,9 +122,9 @@ namespace Zentafen.DatabaseAdmin.ViewModels
         private void MoveDown(object obj)
         {
             int selectedIndex = this._attrDefViewModels.IndexOf(_selectedRow);
-            // The last row cannot move down. Index -1 from an empty selection is not caught here
-            // either.
-            if (selectedIndex == this._attrDefViewModels.Count - 1) return;
+            // The last row cannot move down. Index -1 from an empty selection is caught here
+            // too.
+            if (selectedIndex < 0 || selectedIndex == this._attrDefViewModels.Count - 1) return;
 
             // Despite its name, this is the item below the selected one.
             var itemAbove = _attrDefViewModels[selectedIndex + 1];
