@@ -63,8 +63,8 @@ namespace Zentafen.DatabaseAdmin.ViewModels
         private void MoveUp(object obj)
         {
             int selectedIndex = this._classDefViews.IndexOf(SelectedRow);
-            // Index -1 when no row is selected is not caught by this check.
-            if (selectedIndex == 0) return;    
+            // Index -1 when no row is selected is also caught by this check.
+            if (selectedIndex <= 0) return;    
 
             var itemAbove = _classDefViews[selectedIndex - 1];
             (itemAbove.ClassOrder, SelectedRow.ClassOrder) = (SelectedRow.ClassOrder, itemAbove.ClassOrder);
@@ -76,7 +76,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
         private void MoveDown(object obj)
         {
             int selectedIndex = this._classDefViews.IndexOf(SelectedRow);
-            if (selectedIndex == this._classDefViews.Count - 1) return;
+            if (selectedIndex < 0 || selectedIndex == this._classDefViews.Count - 1) return;
 
             // This is the item below the selected one.
             var itemAbove = _classDefViews[selectedIndex + 1];
