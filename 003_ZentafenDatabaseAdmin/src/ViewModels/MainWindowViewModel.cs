@@ -98,7 +98,7 @@ internal class MainWindowViewModel : BaseViewModel
 		DeleteDBCommand = new RelayCommand(DeleteDBAction);		
 		// Export and Save are offered only to a database administrator. With no session or no user
 		// the condition is false.
-		ExportMetaCommand = new RelayCommand(MetaTreeViewModel.ExportMetaAction, _ => _dbSession?.DbUser.UserType == ZentafenUserType.DatabaseAdministrator);
+		ExportMetaCommand = new RelayCommand(MetaTreeViewModel.ExportMetaAction, _ => _dbSession?.DbUser?.UserType == ZentafenUserType.DatabaseAdministrator);
         // Always disabled.
         ImportMetaCommand = new RelayCommand(ImportMetaAction, _ => false);
         AboutCommand = new RelayCommand(ShowAboutAction);
@@ -119,7 +119,7 @@ internal class MainWindowViewModel : BaseViewModel
         if (HasCriticalException) return true;
         if (CurrentValueModifier != null)
         {
-            if (CurrentValueModifier.IsModified())
+            if (CurrentValueModifier.IsModified() && CurrentValueModifier.IsValid())
             {
                 // Selecting the first tree item raises the preview selection change. That handler
                 // gives the save or discard prompt before the window closes, and exit then goes
@@ -127,7 +127,7 @@ internal class MainWindowViewModel : BaseViewModel
                 MetaTreeViewModel.MetaDataTreeItems.ElementAt(0).IsSelected = true;
                 return true;
             }
-            // This is reached only when nothing is modified. An invalid but unmodified edit asks
+            // This is reached when nothing is modified or the edit is invalid. An invalid edit asks
             // for confirmation, and answering No keeps the application open.
             if (!CurrentValueModifier.IsValid())
             {
@@ -526,7 +526,7 @@ internal class MainWindowViewModel : BaseViewModel
 			{
                 // Non-administrators cannot save. They are told, and their unsaved nodes are
                 // discarded, so the selection still changes.
-                if (_dbSession!.DbUser.UserType != ZentafenUserType.DatabaseAdministrator)
+                if (_dbSession!.DbUser?.UserType != ZentafenUserType.DatabaseAdministrator)
                 {
                     DialogService.Instance.ShowMessageBox(this, Strings.CurrentModificationsWillNotBeSaved, Strings.Zentafen, MessageBoxButton.OK, MessageBoxImage.Information);
                     DiscardSaveAction();
