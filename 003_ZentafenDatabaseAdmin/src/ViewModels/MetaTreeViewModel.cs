@@ -592,9 +592,9 @@ namespace Zentafen.DatabaseAdmin.ViewModels
             var classDef = (ClassDef)geoObjectsFolderNode.Entity;
 
             var newNode = new TreeItemViewModel(geoObjectDef, node.Parent, ContextMenuBuilder);
-            // This fills in all of the class's SymbolDefs without filtering by geo object, unlike
-            // PopulateClassGeoObjectsNode, which filters by class.
-            PopulateClassSymbolsNode(newNode, classDef.SymbolDefs);
+            // This fills in the geo object's SymbolDefs of this class, as PopulateClassGeoObjectsNode
+            // does.
+            PopulateClassSymbolsNode(newNode, geoObjectDef.SymbolDefs.Where(z => z.Class == classDef).ToList());
             ReplaceOrInsertNode(newNode, node);
 
             return newNode;
