@@ -1565,7 +1565,7 @@ public class PropertyGridViewModel : BaseViewModel, IValueModifierExectuor
         }
 
         // This means we changed
-        if (!newEntity && existingSymbols.Count() > 1)
+        if (!newEntity && existingSymbols.Any(sd => sd != item.Entity))
         {
             return string.Format(Strings.CodeAlreadyInUseForSymbol_0, existingSymbols.FirstOrDefault(sd => sd != item.Entity)!.Definition.Name);
         }
