@@ -182,9 +182,10 @@ public class ConnectToServerDialogViewModel : BaseDialogViewModel
         }
         catch (Exception ex)
         {
-            // Errors other than PostgreSQL ones are only logged, so the dialog stays open with no
-            // feedback to the user.
+            // Errors other than PostgreSQL ones are logged and shown to the user; the dialog stays open.
             Kernel32.DebugLog(ex.ToString());
+            var message = string.Format(Strings.ConnectionError_0, ex.Message);
+            DialogService.Instance.ShowMessageBox(this, message, Strings.ConnectionError, MessageBoxButton.OK, MessageBoxImage.Error);
         }
     }
 
