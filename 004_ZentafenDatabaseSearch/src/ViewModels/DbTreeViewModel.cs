@@ -171,7 +171,7 @@ public class DbTreeViewModel : BaseViewModel
                 menus.AddRange([
                     new MenuItemCommand(Strings.Refresh, ImageCacheMgr.GetImage("Reset"),
                         new RelayCommand(RefreshAction)),
-                    new MenuItemCommand("Set as Template database", new RelayCommand(SetAsTemplateDatabase, p=> treeItem.IsTemplate==false),false)
+                    new MenuItemCommand("Set as Template database", new RelayCommand(p => SetAsTemplateDatabase(treeItem), p=> treeItem.IsTemplate==false),false)
                 ]);
                 break;
         }
@@ -247,7 +247,8 @@ public class DbTreeViewModel : BaseViewModel
     public event EventHandler<DbTreeItemViewModel> OnSelectedTemplateDatabase;
     public void SetAsTemplateDatabase(object param)
     {
-        if (SelectedTreeItem == null) return;
+        var target = param as DbTreeItemViewModel ?? SelectedTreeItem;
+        if (target == null) return;
 
         // Remove other templates.
         foreach (var node in _databasesNode.Children.Where(node=> node.NodeType == DbTreeItemNodeType.TemplateDatabaseNode))
@@ -255,8 +256,8 @@ public class DbTreeViewModel : BaseViewModel
             node.SetNodeType(DbTreeItemNodeType.DatabaseNode);
         }
 
-        SelectedTreeItem.SetNodeType(DbTreeItemNodeType.TemplateDatabaseNode);
-        OnSelectedTemplateDatabase?.Invoke(this, SelectedTreeItem);
+        target.SetNodeType(DbTreeItemNodeType.TemplateDatabaseNode);
+        OnSelectedTemplateDatabase?.Invoke(this, target);
     }
 
     internal void SelectDatabase(string database)
