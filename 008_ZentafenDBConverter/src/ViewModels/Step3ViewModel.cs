@@ -311,7 +311,7 @@ namespace Zentafen.DBConverter.ViewModels
 
                 return;
             }
-            catch (PostgresException sql)
+            catch (NpgsqlException sql)
             {
                 DialogService.Instance.ShowMessageBox(
                     this,
