@@ -62,7 +62,7 @@ namespace Zentafen.DbUpdate
                 if (!IsVersion11 && !IsCurrentSupported)
                 {
                     ErrorMessage = $"Unsupported PostgreSQL version {_connection.PostgreSqlVersion} supported version 16.x, 17.x and 18.x";
-                    return true;
+                    return false;
                 }
 
 
@@ -163,31 +163,31 @@ namespace Zentafen.DbUpdate
         }
 
         /// <summary>
-        /// Creates only the functions that are absent. res holds just the result of the last
-        /// creation attempted, and it is false when nothing needed creating.
+        /// Creates only the functions that are absent. res is false if any creation attempted
+        /// failed, and also when nothing needed creating (callers count true as an update).
         /// </summary>
         public bool CreateFunctions(DbManager dbMgr, string database)
         {
-            var res = false;
+            bool? res = null;
             if (!dbMgr.PgFunctionExist("convert_rtf", database))
             {
                 System.Console.WriteLine("Creating function: convert_rtf");
-                res = dbMgr.CreateConvertRtfFunctions();
+                res = dbMgr.CreateConvertRtfFunctions() && res != false;
             }
 
             if (!dbMgr.PgFunctionExist("make_raster", database))
             {
                 System.Console.WriteLine("Creating function: make_raster");
-                res = dbMgr.CreateMakeRasterFunction();
+                res = dbMgr.CreateMakeRasterFunction() && res != false;
             }
 
             if (!dbMgr.PgFunctionExist("reservepublicid", database))
             {
                 System.Console.WriteLine("Creating function: reservepublicid");
-                res = dbMgr.CreatePublicIdFunctions();
+                res = dbMgr.CreatePublicIdFunctions() && res != false;
             }
 
-            return res;
+            return res == true;
         }
 
 
