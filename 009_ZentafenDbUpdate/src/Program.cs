@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using Zentafen.SystemUtils;
 using System.Reflection;
 using Npgsql;
@@ -156,11 +157,24 @@ namespace Zentafen.DbUpdate
             {
                 var found = false;
                 // Servers are matched by resolved address, so different host names for one machine
-                // share one entry. The port takes no part in matching, and the first file's port
-                // is used for the entry.
-                var ips = Dns.GetHostAddresses(idfFile.Server);
+                // share one entry. Files on the same address but a different port get their own
+                // entry.
+                IPAddress[] ips;
+                try
+                {
+                    ips = Dns.GetHostAddresses(idfFile.Server);
+                }
+                catch (SocketException)
+                {
+                    System.Console.WriteLine("Unable to resolve server '{0}' for '{1}'.", idfFile.Server, idfFile.FullName);
+                    continue;
+                }
                 foreach (var server in idfList)
                 {
+                    if (server.Value[0].Port != idfFile.Port)
+                    {
+                        continue;
+                    }
                     foreach (var ip in ips)
                     {
                         if (server.Key.IPs.Contains(ip))
