@@ -94,9 +94,16 @@ public abstract class AttributeBaseItemViewModel : BaseViewModel, IEditableObjec
 	{
 		_object = obj;
 		_session = session;
-		// The session holds this handler, which keeps every view model alive as long as the
-		// session. No code here unsubscribes it.
-		_session.PropertyChanged += DbSession_PropertyChanged;
+		// The session holds this view model only weakly, so it does not keep it alive as long as
+		// the session; the handler removes itself once the view model is gone.
+		var weakSelf = new WeakReference<AttributeBaseItemViewModel>(this);
+		PropertyChangedEventHandler handler = null;
+		handler = (sender, e) =>
+		{
+			if (weakSelf.TryGetTarget(out var self)) self.DbSession_PropertyChanged(sender, e);
+			else session.PropertyChanged -= handler;
+		};
+		_session.PropertyChanged += handler;
 
 		IsCloneable = true;
 	}
