@@ -142,6 +142,7 @@ public class RelatedToItemViewModel : AttributeItemViewModel<string>
             // Stored even when the lookup returns no object, which clears any earlier match.
             RelatedObject = obj;
             OnPropertyChanged(RelatedObjectProperty);
+            OnPropertyChanged(ValueProperty);
         }
     }
 
