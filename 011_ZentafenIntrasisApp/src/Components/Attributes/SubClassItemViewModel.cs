@@ -125,8 +125,8 @@ public class SubClassItemViewModel : AttributeBaseItemViewModel, IToolTipViewMod
         if (_inTransaction || !UseTransaction)
         {
             _inTransaction = false;
-            // Reverts to "none". Because _commitValue is true here, that reset is committed to the
-            // object as well.
+            // Reverts to the object's stored subclass. Because _commitValue is true here, that
+            // value passes through CommitValue, which finds no change.
             SubClassDefViewModel = GetPersistedValue();
         }
     }
@@ -142,7 +142,7 @@ public class SubClassItemViewModel : AttributeBaseItemViewModel, IToolTipViewMod
 
     protected bool CommitValue(ObjectDefViewModel newValue)
     {
-        if (_object == null)
+        if (_object == null || newValue == null)
         {
             return false;
         }
@@ -187,7 +187,7 @@ public class SubClassItemViewModel : AttributeBaseItemViewModel, IToolTipViewMod
 
     protected ObjectDefViewModel GetPersistedValue()
     {
-        return SubClassDefValues[0];
+        return SubClassDefValues.FirstOrDefault(scdvm => scdvm.SubClassDef?.MetaId == _object?.SubClass?.MetaId);
     }
 
     public override void SetAttributeObject(IObject? newObject, bool applyValue)
@@ -222,8 +222,8 @@ public class SubClassItemViewModel : AttributeBaseItemViewModel, IToolTipViewMod
         }
         else
         {
-            // A subclass that is absent or hidden gives a null selection, which CommitValue would
-            // dereference if commitValue is true.
+            // A subclass that is absent or hidden gives a null selection, which CommitValue
+            // ignores.
             SubClassDefViewModel = SubClassDefValues.FirstOrDefault(scdvm => scdvm.SubClassDef?.MetaId == subClassDef.MetaId);
         }
 
