@@ -177,8 +177,8 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
 		private static List<Point> IntersectionPointsZ(Geometry geometryToBeSplit, LineString splitLine)
 		{
-			// The intersection must come back as a single LineString or Point; any other result,
-			// such as a multi-geometry or an empty one, throws.
+			// The intersection must come back as a LineString, a MultiLineString or a Point; any
+			// other result, such as an empty one, throws.
 			Geometry intersection = geometryToBeSplit.Intersection(splitLine);
 			LineString? intersectionLine = intersection as LineString;
 			List<Point> result = new List<Point>();
@@ -200,6 +200,19 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 			{
 				ipoint.M = m;
 				result.Add(ipoint);
+			}
+			else if (intersection is MultiLineString multiLine)
+			{
+				foreach (LineString part in multiLine.Geometries.OfType<LineString>())
+				{
+					Point partFirst = part.StartPoint.CopyPointZM();
+					partFirst.M = m;
+					result.Add(partFirst);
+
+					Point partLast = part.EndPoint.CopyPointZM();
+					partLast.M = m;
+					result.Add(partLast);
+				}
 			}
 			else
 			{
@@ -225,7 +238,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 				var segmentLine = segment.ToLineString();
 				// Points lying on a boundary segment get their Z linearly interpolated along it;
 				// for example, u = 0.25 between Z 10 and 20 gives 12.5.
-				foreach (var pointSplitLine in result.Where(segmentLine.Touches))
+				foreach (var pointSplitLine in result.Where(p => segmentLine.IsWithinDistance(p, MapWinGISExtensions.DoubleTolerance)))
 				{
 					double newZ;
 					segment.QueryPointAndDistance(pointSplitLine, true, out double u, out double _);
