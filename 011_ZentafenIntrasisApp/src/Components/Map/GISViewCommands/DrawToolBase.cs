@@ -50,7 +50,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
         /// <summary>
         /// Coincident points give 180. Results are not folded into one range: (0,0) to (1,-1) gives
-        /// -45, to (-1,1) gives 315, to (-1,-1) gives 225.
+        /// -45, to (-1,1) gives 135, to (-1,-1) gives 225.
         /// </summary>
         public static double Angle(double x1, double y1, double x2, double y2)
         {
@@ -71,7 +71,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
             if (y1 < y2)
             {
-                return 360 - angle;
+                return 180 - angle;
             }
             return 180 + angle;
         }
