@@ -72,7 +72,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
         // break a tie between several hits.
         numSelected += layer.Shapefile.NumSelected;
         var lyrResult = layer.Shapefile.GetRelatedShapes2(shape,
-          tkSpatialRelation.srContains,
+          tkSpatialRelation.srIntersects,
           ref selectResult);
         if (lyrResult)
         {
