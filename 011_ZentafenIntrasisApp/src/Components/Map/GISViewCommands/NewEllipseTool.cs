@@ -160,8 +160,10 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             LineString line = GeometryFactory.Default.CreateLineString([crdStart, crdEnd]);
             // The vertical segment has the drag length, so its buffer bounds the ellipse before
             // rotation.
-            Coordinate coordinate = new(startPt.x, startPt.y + line.Length);
-            LineString verticalLine = GeometryFactory.Default.CreateLineString([crdStart, coordinate]);
+            Coordinate crdMid = new((startPt.x + x) / 2, (startPt.y + y) / 2);
+            Coordinate crdLow = new(crdMid.X, crdMid.Y - line.Length / 2);
+            Coordinate coordinate = new(crdMid.X, crdMid.Y + line.Length / 2);
+            LineString verticalLine = GeometryFactory.Default.CreateLineString([crdLow, coordinate]);
             // Near-zero drags are rejected before the buffer and shape are built.
             if (line.Length < .000001)
             {
