@@ -86,7 +86,10 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 {
                     sh.AddPoint(point.X, point.Y);
                 }
-                AddCategorySymbol(sf.EditAddShape(sh), sf, _lineSymbol);
+                if (_points.Count > 1)
+                {
+                    AddCategorySymbol(sf.EditAddShape(sh), sf, _lineSymbol);
+                }
                 _points = null;
                 if (_layerHandle != -1)
                 {
