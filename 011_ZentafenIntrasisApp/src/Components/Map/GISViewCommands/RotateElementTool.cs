@@ -58,9 +58,9 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             double x = 0;
             double y = 0;
 
-            // With no single active geometry, mouse-down starts a selection box. With one, it
-            // starts a rotation.
-            if (_activeGeometry == null)
+            // With no single active geometry, or a single point, mouse-down starts a selection
+            // box. Otherwise it starts a rotation.
+            if (_activeGeometry == null || _activeGeometry.OgcGeometryType == OgcGeometryType.Point || _activeGeometry.OgcGeometryType == OgcGeometryType.MultiPoint)
             {
                 // Button 2 is ignored in selection mode.
                 if (e.button == 2)
@@ -121,7 +121,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             Kernel32.DebugLog($"Map_MouseUpEvent() x: {x} y: {y}");
 
 
-            if (_activeGeometry == null)
+            if (_activeGeometry == null || _activeGeometry.OgcGeometryType == OgcGeometryType.Point || _activeGeometry.OgcGeometryType == OgcGeometryType.MultiPoint)
             {
                 double minX = Math.Min(_startX.Value, x);
                 double minY = Math.Min(_startY.Value, y);
