@@ -268,7 +268,7 @@ public class MapToolsContainer {
     private void RestoreMapTool() {
         if (_currentTool != MapTool.None) {
             MapToolChanged?.Invoke(this, _currentTool);
-            _mapControl.SetMapTool(_currentTool);
+            _mapControl?.SetMapTool(_currentTool);
         }
     }
 
