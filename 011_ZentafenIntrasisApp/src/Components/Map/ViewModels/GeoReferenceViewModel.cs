@@ -148,7 +148,7 @@ namespace Zentafen.IntrasisApp.Components.Map.ViewModels
             GeoReferenceLinks.CollectionChanged += GeoReferenceLinks_CollectionChanged;
             _selectedGeoReferenceTool = GeoReferenceTool.Rotate;
             ToggleCommand = new RelayCommand(_ => IsActive = !IsActive);
-            _updateGeoReferencingCommand = new RelayCommand(UpdateGeoReferencingAction);
+            _updateGeoReferencingCommand = new RelayCommand(UpdateGeoReferencingAction, _ => SelectedGeoReferenceRasterFile != null);
             // Fit to display and the rotate, shift and scale tools are enabled only while no links
             // exist. Once links exist, only control points drive the raster.
             _fitToDisplayCommand = new RelayCommand(FitToDisplayAction, _ => (SelectedGeoReferenceRasterFile != null) && (!GeoReferenceLinks.Any()));
