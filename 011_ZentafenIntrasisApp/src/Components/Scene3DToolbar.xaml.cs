@@ -12,8 +12,8 @@ namespace Zentafen.IntrasisApp.Components
         private ToolBarOverflowPanel _toolBarOverflowPanel;
         private bool _suppressOverflowCorrections;
         /// <summary>
-        /// Keeps each overflowed control's Width from before it was first widened, recorded once
-        /// per control, and reapplied in MeasureOverride.
+        /// Keeps the Width each overflowed control should have, recorded when it is first seen
+        /// and updated when it is widened, and reapplied in MeasureOverride.
         /// </summary>
         private readonly Dictionary<Control, double> _overflowedControlsList = new Dictionary<Control, double>();
         private bool _overflowedControlWidthChanged;
@@ -129,6 +129,7 @@ namespace Zentafen.IntrasisApp.Components
                 if (Math.Abs(control.ActualWidth - childMaxWidth) > 0.001)
                 {
                     control.Width = childMaxWidth;
+                    _overflowedControlsList[control] = childMaxWidth;
                     _overflowedControlWidthChanged = true;
                 }
             }
