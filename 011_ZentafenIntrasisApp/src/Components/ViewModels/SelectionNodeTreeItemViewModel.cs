@@ -59,6 +59,8 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
                                 CurrentClassMetaId = null;
                                 return;
                             }
+                    if (CurrentClassMetaId == null && Children.Count > e.NewItems.Count)
+                        return;
 
                     // Also sets the class from the first item added to an empty folder.
                     CurrentClassMetaId = toCompare;
