@@ -479,9 +479,10 @@ public class LayerPropertiesLabelsTabViewModel : BaseViewModel
             if (UnderlineIsChecked)
                 fontStyle |= System.Drawing.FontStyle.Underline;
 
-            // FontSize is a string. Convert.ToInt32 parses it as an integer, so a value such as
-            // "8.5" throws a FormatException here.
-            _featureLayer!.LabelProperties.LabelFont = new System.Drawing.Font(FontFamily, Convert.ToInt32(FontSize), fontStyle);
+            // FontSize is a string. A value that does not parse as a number leaves the layer's
+            // current font in place.
+            if (float.TryParse(FontSize, NumberStyles.Float, CultureInfo.CurrentCulture, out var fontSize))
+                _featureLayer!.LabelProperties.LabelFont = new System.Drawing.Font(FontFamily, fontSize, fontStyle);
 
             _featureLayer.LabelProperties.LabelColor = TextColor.ColorToUInt();
             // The tab stores "allow overlap", which is the inverse of the layer's AvoidCollisions.
@@ -523,7 +524,11 @@ public class LayerPropertiesLabelsTabViewModel : BaseViewModel
         if (DisplayLabelsChecked == false)
             return null;
 
-        return new LabelStyle(FontFamily!, Convert.ToInt32(FontSize), BoldIsChecked, ItalicIsChecked, UnderlineIsChecked)
+        // A size that does not parse as a number keeps the scene layer's current label style.
+        if (!float.TryParse(FontSize, NumberStyles.Float, CultureInfo.CurrentCulture, out var fontSize))
+            return _sceneLayer?.LabelStyle;
+
+        return new LabelStyle(FontFamily!, Convert.ToInt32(fontSize), BoldIsChecked, ItalicIsChecked, UnderlineIsChecked)
         {
             Color = new StyleColor(TextColor),
             FieldName = SelectedLabelField!.Name
@@ -586,8 +591,8 @@ public class LayerPropertiesLabelsTabViewModel : BaseViewModel
                 {
                     SelectedLabelField = GetFieldItemByName(_sceneLayer.LabelStyle.FieldName);
                     FontFamily = _sceneLayer.LabelStyle.FontFamily;
-                    // Written with the invariant culture so the integer conversion in SwitchLabels
-                    // and GetLabelStyle reads it back.
+                    // Written with the invariant culture; a whole size reads back the same under
+                    // the current culture in SwitchLabels and GetLabelStyle.
                     FontSize = _sceneLayer.LabelStyle.FontSize.ToString(CultureInfo.InvariantCulture);
                     BoldIsChecked = _sceneLayer.LabelStyle.Bold;
                     ItalicIsChecked = _sceneLayer.LabelStyle.Italic;
