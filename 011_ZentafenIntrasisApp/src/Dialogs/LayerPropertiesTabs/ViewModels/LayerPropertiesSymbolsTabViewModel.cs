@@ -545,11 +545,11 @@ public class LayerPropertiesSymbolsTabViewModel : BaseViewModel
                     _pictureMarkerSymbolDialogViewModel.PictureMarkerSymbolViewModel.SetSymbol(pms);
             }
 
-            // A new picture marker inherits the current marker's size; otherwise it defaults to
-            // 16.
+            // An existing picture marker keeps its size; a new one inherits the current marker's
+            // size, or else defaults to 16.
             if (pms == null && _symbol is IMarkerSymbol marker)
                 _pictureMarkerSymbolDialogViewModel.PictureMarkerSymbolViewModel.SymbolSize = marker.Size;
-            else
+            else if (pms == null)
                 _pictureMarkerSymbolDialogViewModel.PictureMarkerSymbolViewModel.SymbolSize = 16.0;
 
             var result = DialogService.Instance.ShowDialog<PictureMarkerSymbolDialog>(this, _pictureMarkerSymbolDialogViewModel);
