@@ -139,6 +139,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ModelPropertiesTabs.ViewModels {
                     bool? dialogResult = DialogService.Instance.ShowDialog<PointStyleDialog>(this, viewModel);
                     if (dialogResult == true) {
                         _style = viewModel.ReadStyle();
+                        LayerFaceCullingOnly = false;
                         Dirty = true;
                     }
                     return;
