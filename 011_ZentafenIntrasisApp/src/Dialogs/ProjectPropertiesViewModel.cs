@@ -39,7 +39,13 @@ namespace Zentafen.IntrasisApp.Dialogs
         private void OkAction(object param)
         {
             // A missing folder is created only after the user confirms; on Cancel the dialog stays
-            // open with nothing saved.
+            // open with nothing saved. An empty field leaves the project without a data folder.
+            if (string.IsNullOrWhiteSpace(DataFolder))
+            {
+                Save();
+                DialogResult = true;
+                return;
+            }
             DirectoryInfo dirInf = new DirectoryInfo(DataFolder);
             if (!dirInf.Exists)
             {
