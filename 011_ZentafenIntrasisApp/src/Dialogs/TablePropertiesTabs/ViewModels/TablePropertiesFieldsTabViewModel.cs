@@ -144,7 +144,7 @@ namespace Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels
                 }
 
                 // When the table has neither external nor joined fields, the folder stays out of
-                // the tree. NewField still adds to _fieldsParentItem even then.
+                // the tree. NewField and the import add it once they add fields.
                 if (_fieldsParentItem.Items.Any()) // Don't show an empty fields folder
                 {
                     FieldsTree.Add(_fieldsParentItem);
@@ -247,6 +247,8 @@ namespace Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels
 
             // Add to list
             _fieldsParentItem.Items.Add(new TreeItemViewModel(fpdvm.Field, false));
+            if (!FieldsTree.Contains(_fieldsParentItem))
+                FieldsTree.Add(_fieldsParentItem);
         }
         public void EditField(object p)
         {
@@ -325,6 +327,8 @@ namespace Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels
                 // constructor.
                 _fieldsParentItem.Items.Add(new TreeItemViewModel(field, true));
             }
+            if (!FieldsTree.Contains(_fieldsParentItem))
+                FieldsTree.Add(_fieldsParentItem);
         }
         private List<MenuItem> ContextMenuBuilder(TreeItemViewModel treeItem)
         {
