@@ -141,9 +141,8 @@ namespace Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels
 
             set
             {
-                // Compares against the cached value, which can be stale if IsVisible changed
-                // elsewhere, in which case the write is skipped.
-                if (_isChecked == value)
+                // Compares against the current state, which for field nodes is read from IsVisible.
+                if (IsChecked == value)
                     return;
                 _isChecked = value;
                 if (SourceTableField != null)
