@@ -665,6 +665,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 // Otherwise everything above the removed node is dropped, and the cached field
                 // trees of the removed node and its ancestors are discarded with it.
                 ParentTreeItems = new ObservableCollection<ParentItemViewModel> {child};
+                child.Parent = null;
                 while (oldViewModel != null)
                 {
                     if (_slClassFieldsTree.ContainsKey(oldViewModel.Id))
@@ -938,7 +939,8 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 IList<IRelationRule>? relationRules = relationRulesGBChildId.FirstOrDefault(g => g.Key == classDef.MetaId)?.ToList();
                 foreach (IRelationRule relationRule in relationRules ?? classDef.RelationRulesByChild)
                 {
-                    IEnumerable<IClassDef> parentClasses = GetParentClasses(relationRule.Parent, 5);
+                    IEnumerable<IClassDef> parentClasses = GetParentClasses(relationRule.Parent, 5,
+                        SelectedRelationType != null && SelectedRelationType.Id > 0 ? SelectedRelationType.Id : null);
                     foreach (IClassDef parentClass in parentClasses)
                     {
                         if (!slClassToRelationRule.ContainsKey(parentClass))
