@@ -37,8 +37,8 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
         public ICommand CancelCommand { get; }
 
         /// <summary>
-        /// Parses with the current culture and throws on text that is not a number, so OK can fail
-        /// on bad input.
+        /// Parses with the current culture and throws on text that is not a number; OK checks the
+        /// text first and keeps the dialog open on bad input.
         /// </summary>
         public double Northing { get { return double.Parse(NorthingString); } }
         public double Easting { get { return double.Parse(EastingString); } }
@@ -106,9 +106,16 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             // the three shown decimals.
             if (_isModified)
             {
-                _coordinate.X = Easting;
-                _coordinate.Y = Northing;
-                _coordinate.Z = ZValue;
+                double easting, northing, zValue;
+                if (!double.TryParse(EastingString, out easting) ||
+                    !double.TryParse(NorthingString, out northing) ||
+                    !double.TryParse(ZValueString, out zValue))
+                {
+                    return;
+                }
+                _coordinate.X = easting;
+                _coordinate.Y = northing;
+                _coordinate.Z = zValue;
             }
             DialogResult = true;
         }
