@@ -458,6 +458,8 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             }
             if (AttributeItems.Count == 0)
             {
+                _classItemViewModel.PropertyChanged -= AttrBase_PropertyChanged;
+                _classItemViewModel.PropertyChanged += AttrBase_PropertyChanged;
                 AttributeItems.Add(_classItemViewModel);    // Base Class
             }
         }
@@ -551,6 +553,8 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             // One subclass selector is reused across objects. It is re-added after each rebuild
             // because the trimming loop above removes it.
             AttributeItems.Add(_subClassItemViewModel);
+            _subClassItemViewModel.PropertyChanged -= AttrBase_PropertyChanged;
+            _subClassItemViewModel.PropertyChanged += AttrBase_PropertyChanged;
 
             // Subclass attributes are shown only when the class has its special register active.
             if (obj.SubClass != null && obj.Class.SpecialRegIsActive)
@@ -1207,7 +1211,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                     {
                         // Related-to is enabled only when a relation rule is selected. The
                         // relation rule item is assumed to exist whenever related-to does.
-                        _relatedToItemViewModel.IsEnabled = _relationRulesItemViewModel.RelationDefViewModel.RelationRule != null;
+                        _relatedToItemViewModel.IsEnabled = _relationRulesItemViewModel.RelationDefViewModel?.RelationRule != null;
                     }
                     else
                     {
