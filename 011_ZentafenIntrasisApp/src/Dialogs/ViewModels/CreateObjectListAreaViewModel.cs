@@ -89,11 +89,13 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 if ((_selectedClass == null && value == null) || (_selectedClass != null && value != null && _selectedClass.MetaId == value.MetaId))
                     return;
                 _selectedClass = value;
-                // The newly created list is expected to hold one class, so checking the first
-                // entry is enough. A different class empties the list and the rows.
-                if (_selectedClass != null && _newlyCreatedObjects.Count != 0 && _newlyCreatedObjects[0].ClassId != _selectedClass.MetaId)
+                // Each object list is expected to hold one class, so checking its first entry is
+                // enough. A different class empties both object lists and the rows.
+                if (_selectedClass != null && (_newlyCreatedObjects.Count != 0 && _newlyCreatedObjects[0].ClassId != _selectedClass.MetaId
+                    || _relatedObjects.Count != 0 && _relatedObjects[0].ClassId != _selectedClass.MetaId))
                 {
                     _newlyCreatedObjects.Clear();
+                    _relatedObjects.Clear();
                     _rows.DynamicCollection.Clear();
                 }
                 OnPropertyChanged(StatusProperty);
