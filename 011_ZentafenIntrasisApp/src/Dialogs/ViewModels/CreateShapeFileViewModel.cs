@@ -134,6 +134,7 @@ public class CreateShapeFileViewModel : BaseDialogViewModel
         catch (System.Exception ex)
         {
             Kernel32.DebugLog(ex.ToString());
+            return;
         }
 
         DialogResult = true;
