@@ -38,9 +38,9 @@ public class CreateSquareViewModel : BaseDialogViewModel
         set
         {
             _sideLength = value;
-            // Unparsable text leaves SideLength at its last valid value, so OK may still reflect
-            // an earlier entry. Parsing follows the current culture.
-            if (double.TryParse(value, out var val)) SideLength = val;
+            // Unparsable text resets SideLength to zero, which keeps OK disabled.
+            // Parsing follows the current culture.
+            SideLength = double.TryParse(value, out var val) ? val : 0;
             // Raises the SideLength name, not SideLengthString.
             OnPropertyChanged(SideLengthProperty);
         }
