@@ -132,7 +132,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                 {
                     Properties.Add( new EditObjectPropertiesItemViewModel(
                         EditObjectProperty.Relation,
-                        _dFile.RelationSelection.RelationRule.RelationDef.ParentText,
+                        _dFile.RelationSelection.Name,
                         _dFile.RelationSelection.RelationRule.RelCode,
                         rels,
                         null,
@@ -859,6 +859,12 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                                 !openedOnObject ) );
                         }
                     }
+                    else if ( symbols.Count == 0 )
+                    {
+                        DialogService.Instance.ShowMessageBox( this, Strings.SymbolsForClassScopeDoesNotExist, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Information );
+                        OnCancel( this );
+                        return;
+                    }
                     else
                     {
                         // The current symbol is not among those of the class, so the first allowed
@@ -1207,9 +1213,8 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                     var relName = _codedObject.GetRelationSelection().Name;
                     if ( itemRels.Alternatives.Any( kvp => kvp.Value.Equals( relName, StringComparison.CurrentCultureIgnoreCase ) ) )
                     {
-                        // The check above ignores case but this lookup does not, so a name
-                        // differing only in case makes First throw.
-                        itemRels.SelectedAlternative = itemRels.Alternatives.First( kvp => kvp.Value == relName );
+                        // The lookup ignores case, like the check above.
+                        itemRels.SelectedAlternative = itemRels.Alternatives.First( kvp => kvp.Value.Equals( relName, StringComparison.CurrentCultureIgnoreCase ) );
                     }
                 }
             }
@@ -1385,14 +1390,16 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             {
                 case GeoObjectType.Point:
                 {
-                    // A multipoint can be offered as points. Each coordinate is added under the
-                    // same key, so a multipoint with two or more coordinates makes Dictionary.Add
-                    // throw on the second one.
+                    // A multipoint can be offered as points. Only the first coordinate is kept
+                    // under the type's key.
                     if ( geometry.OgcGeometryType == OgcGeometryType.MultiPoint )
                     {
                         foreach ( var coordinate in GeoObject.Geometry.Coordinates )
                         {
-                            _validGeometries.Add( geoObjectDef.Type, coordinate.ToPointZM() );
+                            if ( !_validGeometries.ContainsKey( geoObjectDef.Type ) )
+                            {
+                                _validGeometries.Add( geoObjectDef.Type, coordinate.ToPointZM() );
+                            }
                         }
                     }
                     else
