@@ -174,7 +174,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
 
     /// <summary>
     /// Enables OK. Replace allows an empty value only when the field is nullable. A NewValue that
-    /// is not a number makes decimal.Parse throw here.
+    /// is not a number leaves OK disabled for arithmetic with a value.
     /// </summary>
     public bool HasValidSelection
     {
@@ -188,7 +188,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
             switch (SelectedOperation)
             {
                 case AttributeEditOperation.Replace:
-                    return _isNullable || !string.IsNullOrEmpty(_newValue);
+                    return _isNullable || HasDateValueInput || !string.IsNullOrEmpty(_newValue);
                 case AttributeEditOperation.CalcArea:
                 case AttributeEditOperation.CalcLength:
                 case AttributeEditOperation.CalcMaxHeight:
@@ -204,7 +204,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
                     }
 
                     // Division by zero is blocked here.
-                    return SelectedArithmeticOperator != ArithmeticOperator.Divide || decimal.Parse(NewValue) != decimal.Zero;
+                    return decimal.TryParse(NewValue, out var operand) && (SelectedArithmeticOperator != ArithmeticOperator.Divide || operand != decimal.Zero);
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -640,6 +640,8 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         catch (Exception e)
         {
             Kernel32.DebugLog(e.ToString());
+            _conversionError = true;
+            ((GISTable)_externalTable).GisTableData.Shapefile?.StopEditingTable();
         }
     }
 
