@@ -236,9 +236,9 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels {
               Kernel32.DebugLog("Running TestGpsConnection(" + comport.Name + ")");
               GpsConnectionStatus? tempBool = TestGpsConnection(comport.Value, SelectedEsriBaudRate, SelectedEsriParity, SelectedDataBits, SelectedEsriStopBit);
               Kernel32.DebugLog($"TestGpsConnection({comport.Name}) result: {tempBool}");
-              // ReceivingDataIniting does not count as a detected device here, although
-              // TestConnectionAction accepts it.
-              if (tempBool == GpsConnectionStatus.ReceivingData || tempBool == GpsConnectionStatus.ReceivingDataNotLocked) {
+              // ReceivingDataIniting counts as a detected device here, as TestConnectionAction
+              // accepts it.
+              if (tempBool == GpsConnectionStatus.ReceivingData || tempBool == GpsConnectionStatus.ReceivingDataNotLocked || tempBool == GpsConnectionStatus.ReceivingDataIniting) {
                 Kernel32.DebugLog("DetectGpsPortAction() Found GPS on: " + comport.Name);
                 ProgressDialogManager.CloseProgress();
                 _gpsConfigValidated = true;
@@ -445,10 +445,10 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels {
         private static bool SupportRDNAPTRANS(SpatialSystem spatialSystem, HeightSystem heightSystem, int gpsSrid) {
           if (IsSrid7415(spatialSystem)) {
             // For the compound SRID 7415, a height system with SRID -1 is accepted as well as NAP.
-            // The height system must not be null here, or this throws.
-            return (heightSystem.Srid == -1 || IsNapHeight(heightSystem)) && gpsSrid == 4326;
+            // A null height system is not supported.
+            return (heightSystem?.Srid == -1 || IsNapHeight(heightSystem)) && gpsSrid == 4326;
           }
-          return spatialSystem.Srid == 28992 && heightSystem.Srid == 5709 && gpsSrid == 4326; //RD-NAP
+          return spatialSystem.Srid == 28992 && heightSystem?.Srid == 5709 && gpsSrid == 4326; //RD-NAP
         }
 
         /// <summary>
