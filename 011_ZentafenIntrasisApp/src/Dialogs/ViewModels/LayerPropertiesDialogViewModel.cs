@@ -79,8 +79,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 
             HelpKeyword = "110";
             Title = Strings.LayerProperties;
-            // No matching GIS layer leaves this null, and OnOk then dereferences it for single and
-            // multilayer symbol modes.
+            // No matching GIS layer leaves this null; OnOk then skips setting its renderer type.
             _gisLayer = gisViewContent.Layers.FirstOrDefault(l => MapUtils.IsLayersEqual(l.Layer, layer));
             LayerPropertiesGeneralTabViewModel = new TablePropertiesGeneralTabViewModel(layer, _gisLayer, mapControl);
             LayerDynamicVisibilityTabViewModel = new LayerDynamicVisibilityTabViewModel(layer, gisViewContent);
@@ -188,7 +187,10 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                         symbol = this.LayerPropertiesSymbolsTabViewModel.GetSingleLayerSymbol();
                     }
 
-                    _gisLayer.IntrasisRendererType = null; // Multilayer marker and fill symbols uses the same identifier.
+                    if (_gisLayer != null)
+                    {
+                        _gisLayer.IntrasisRendererType = null; // Multilayer marker and fill symbols uses the same identifier.
+                    }
                     featureLayer.Symbol = symbol;
                 }
                 else if (this.LayerPropertiesSymbolsTabViewModel.SelectedDisplayMode == Strings.UniqueValues
@@ -214,7 +216,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                         }
                         else if (this.LayerPropertiesSymbolsTabViewModel.SelectedDisplayMode != Strings.UniqueValues)
                         {
-                            _gisLayer.IntrasisRendererType = null; // Multilayer marker and fill symbols uses the same identifier.
+                            _gisLayer?.IntrasisRendererType = null; // Multilayer marker and fill symbols uses the same identifier.
                         }
                     }
                 }
