@@ -158,7 +158,7 @@ public class MergeViewModel : BaseDialogViewModel
 			var objectId = Convert.ToInt32(FeatureSelectionStrings[0].Split('\t')[0]);
 			if (objectId > 0) {
 				var listBox = sender as ListBox;
-				if (listBox != null && string.CompareOrdinal(listBox.SelectedItems[0]?.ToString(), FeatureSelectionStrings[0]) == 0)
+				if (listBox != null && listBox.SelectedItems.Count > 0 && string.CompareOrdinal(listBox.SelectedItems[0]?.ToString(), FeatureSelectionStrings[0]) == 0)
 				{
 					// The layer may have lost its shapefile, so it is reattached before flashing;
 					// TargetFeatureLayer and TargetShapefile must be set by the caller before the
