@@ -1175,7 +1175,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 					_resultAsPublicIds = true;
 				}
 
-				if (_hsResults == null)
+				if (!SelectedFromItem.IsIntrasisLayer || _hsResults == null)
 				{
 					_hsResults = MapUtils.GetSelectedIndexes(featureLayer);
 					_resultAsPublicIds = false;
@@ -1602,7 +1602,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 			StringBuilder sbSelectQuery = new StringBuilder("new (it as Object");
 			if ((whereQueryText.Contains("[Name]")))
 			{
-				sbSelectQuery.Append(", Name.ToLower() as Name");
+				sbSelectQuery.Append(", Name != null ? Name.ToLower() : string.Empty as Name");
 			}
 			else if (whereQueryText.Contains("[Created]"))
 			{
