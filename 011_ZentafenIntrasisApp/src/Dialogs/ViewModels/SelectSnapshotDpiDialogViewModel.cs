@@ -34,8 +34,8 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
             _rect = VisualTreeHelper.GetDescendantBounds(target);
             // Bounds are logical units, so this is size in inches, truncated: 1000 wide at 96 DPI
             // gives 10.
-            _pixelsPerDpiX = (int)(_rect.Width / dpiX);
-            _pixelsPerDpiY = (int)(_rect.Height / dpiY);
+            _pixelsPerDpiX = (int)(_rect.Width / 96.0);
+            _pixelsPerDpiY = (int)(_rect.Height / 96.0);
 
             DpiResolutionViewModel selectedResolutionValue = null;
             var resolutionEnumValues = new ObservableCollection<DpiResolutionViewModel>();
@@ -108,10 +108,10 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 
         private void UpdateResolutionInfo()
         {
-            // Inches times DPI: 10 inches at 300 gives 3000. Both factors are ints, so truncated
-            // inches shrink the result.
-            int width = (int)(_pixelsPerDpiX * SelectedResolutionValue.Dpi);
-            int height = (int)(_pixelsPerDpiY * SelectedResolutionValue.Dpi);
+            // Inches times DPI: 10 inches at 300 gives 3000. Inches are taken unrounded from the
+            // bounds, which are in 96-per-inch logical units.
+            int width = (int)(_rect.Width / 96.0 * SelectedResolutionValue.Dpi);
+            int height = (int)(_rect.Height / 96.0 * SelectedResolutionValue.Dpi);
             ResolutionInfo = $"{width} x {height}";
         }
     }
