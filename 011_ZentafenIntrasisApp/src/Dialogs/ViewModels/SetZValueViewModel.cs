@@ -20,8 +20,8 @@ public class SetZValueViewModel : BaseDialogViewModel
 
     public SetZValueViewModel(Coordinate coordinate)
     {
-        // Written back through ZValueString with the invariant culture, so a coordinate Z of 12.5
-        // shows as "12.5" whatever the user's locale.
+        // Written through ZValueString with the current culture, the one the getter and the
+        // dialog's text box use.
         this.ZValue = coordinate.Z;
 
         this.OkCommand = new RelayCommand(this.OkAction);
@@ -66,10 +66,10 @@ public class SetZValueViewModel : BaseDialogViewModel
 
     public double ZValue
     {
-        // Parses with the current culture, while the setter writes invariant text; input that does
+        // Parses and writes text in the current culture, as the dialog shows it; input that does
         // not parse throws here rather than returning a default.
         get { return double.Parse(this.ZValueString); }
-        set { this.ZValueString = value.ToString(CultureInfo.InvariantCulture); }
+        set { this.ZValueString = value.ToString(CultureInfo.CurrentCulture); }
     }
 
     public bool IsZValueNaN
