@@ -267,7 +267,15 @@ public class SummarizeTableViewModel : BaseDialogViewModel
                 }
 
                 string titleString = Convert.ToString(titleValueObject);
-                double summationValue = Convert.ToDouble(titleValue);
+                double summationValue;
+                try
+                {
+                    summationValue = Convert.ToDouble(titleValue);
+                }
+                catch (FormatException)
+                {
+                    continue;
+                }
                 if (!sumData.ContainsKey(titleString))
                 {
                     sumData.Add(titleString, new SummarizeGroup(titleString, summationValue));
