@@ -72,8 +72,8 @@ public class TextDialogViewModel : BaseDialogViewModel
     }
 
     /// <summary>
-    /// Values are copied from the symbol, but only bold is taken over; italic and underline stay
-    /// false. A font name the list lacks falls back to its first entry. The size is rounded to two
+    /// Values are copied from the symbol, including bold, italic and underline. A font name the
+    /// list lacks falls back to its first entry. The size is rounded to two
     /// decimals.
     /// </summary>
     public TextDialogViewModel(ITextSymbol textSymbol, bool showText)
@@ -85,6 +85,8 @@ public class TextDialogViewModel : BaseDialogViewModel
         this.TextColor = this._textSymbol.Color.Color;
 
         this.IsBold = this._textSymbol.Bold;
+        this.IsItalic = this._textSymbol.Italic;
+        this.IsUnderlined = this._textSymbol.Underlined;
 
         this._fontSize = Math.Round(this._textSymbol.Size, 2);
         this.FontSizeString = this._fontSize.ToString(CultureInfo.InvariantCulture);
@@ -286,9 +288,9 @@ public class TextDialogViewModel : BaseDialogViewModel
         get { return this._fontSize.ToString(CultureInfo.InvariantCulture); }
         set
         {
-            // Parses with the current culture while the getter formats with the invariant culture;
+            // Parses with the invariant culture used by the getter, then with the current culture;
             // text that does not parse is ignored and the previous size is kept.
-            if (!double.TryParse(value, out double outSize))
+            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double outSize) && !double.TryParse(value, out outSize))
             {
                 return;
             }
