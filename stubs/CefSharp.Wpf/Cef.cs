@@ -19,6 +19,10 @@ namespace CefSharp
         {
         }
 
+        public static void DoMessageLoopWork()
+        {
+        }
+
         public static void Shutdown()
         {
             IsInitialized = false;

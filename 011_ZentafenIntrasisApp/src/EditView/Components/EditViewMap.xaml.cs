@@ -72,9 +72,9 @@ public partial class EditViewMap : UserControl
         var zoomInCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomIn.cur");
         var zoomOutCursor = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomOut.cur");
 
-        // The Cef message loop is started before the map is initialized; the map control is only
+        // One pass of Cef message loop work is performed before the map is initialized; the map control is only
         // initialized after this call returns.
-        Cef.RunMessageLoop();
+        Cef.DoMessageLoopWork();
         MapControl.Initialize(EditViewId, panCursor, identifyCursor, zoomInCursor, zoomOutCursor);
 
         // The view model receives the control only after Initialize has completed.
