@@ -230,13 +230,14 @@ namespace Zentafen.IntrasisApp.EditView.Components
                 }
 
                 // The value is read back from the feature rather than from the editor, and the
-                // column's display index is used as the field index for both the read and the
-                // write.
-                object value = feature.GetValue(e.Column.DisplayIndex);
+                // column's position in the grid's column collection is used as the field index for
+                // both the read and the write.
+                int fieldIndex = _dynamicDataGrid.Columns.IndexOf(e.Column);
+                object value = feature.GetValue(fieldIndex);
                 // Each commit opens the data source, writes one cell, saves and closes it, so
                 // nothing stays open between edits.
                 shp.StartEditingTable(MapCallback.Instance);
-                shp.EditCellValue(e.Column.DisplayIndex, rowIndex, value);
+                shp.EditCellValue(fieldIndex, rowIndex, value);
                 shp.StopEditingTable(true, null);
                 shp.Close();
             }
