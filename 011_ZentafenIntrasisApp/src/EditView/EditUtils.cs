@@ -54,6 +54,8 @@ namespace Zentafen.IntrasisApp.EditView
                 return GeoObjectType.Point;
             if (targetLayerName == EditViewMapViewModel.TargetLayerNameMultipoint)
                 return GeoObjectType.Multipoint;
+            if (targetLayerName == EditViewMapViewModel.TargetLayerNamePolyline)
+                return GeoObjectType.Polyline;
             if (targetLayerName == EditViewMapViewModel.TargetLayerNamePolygon)
                 return GeoObjectType.Polygon;
             if (targetLayerName == EditViewMapViewModel.TargetLayerNameSquare)
