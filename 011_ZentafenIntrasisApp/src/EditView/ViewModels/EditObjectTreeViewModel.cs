@@ -385,8 +385,8 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
 
         var objNode = geoObjNode.Parent;
         geoObjNode.Children.Clear();
-        // The node is found again by ObjectId among its parent's children before it is removed.
-        geoObjNode = objNode.Children.FirstOrDefault(node => node.GeoObject?.ObjectId == geoObj.ObjectId);
+        // The node is found again by its geo object among its parent's children before it is removed.
+        geoObjNode = objNode.Children.FirstOrDefault(node => node.GeoObject == geoObj);
         objNode.Children.Remove(geoObjNode);
         _slGeoObjectNodes.Remove(geoObjectPublicId);
     }
@@ -400,10 +400,10 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
     }
 
     /// <summary>
-    /// Removes current point, multipoint, line, polygon and raster nodes from every object node and
-    /// keeps the historic ones. The counter only advances past kept nodes, so the loop ends when
-    /// every child left is a kept one. Any other node type at the counter position would make the
-    /// loop spin without end.
+    /// Removes current point, multipoint, line, polygon, raster and square nodes from every object
+    /// node and keeps the historic ones. The counter only advances past kept nodes, so the loop ends
+    /// when every child left is a kept one. Any other node type at the counter position is kept as
+    /// well.
     /// </summary>
     internal void DeleteAllGeoObjects()
     {
@@ -420,7 +420,8 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
                         node.NodeType == EditObjectTreeItemNodeType.MultipointNode ||
                         node.NodeType == EditObjectTreeItemNodeType.LineNode ||
                         node.NodeType == EditObjectTreeItemNodeType.PolygonNode || 
-                        node.NodeType == EditObjectTreeItemNodeType.RasterNode)
+                        node.NodeType == EditObjectTreeItemNodeType.RasterNode ||
+                        node.NodeType == EditObjectTreeItemNodeType.SquareNode)
                     {
                         if (node.HistoricGeoObject == null)
                         {
@@ -430,6 +431,10 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
                         {
                             counter++;
                         }
+                    }
+                    else
+                    {
+                        counter++;
                     }
                 }
 
@@ -1021,7 +1026,10 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
                 geoObjNode.IsExpanded = true;
             }
             objNode.Children.Add(geoObjNode);
-            AddCoordinateNodes(geoObjNode, geoRel.GeoObject.Geometry.Coordinates);
+            if (geoRel.GeoObject.Geometry != null)
+            {
+                AddCoordinateNodes(geoObjNode, geoRel.GeoObject.Geometry.Coordinates);
+            }
 
             // Overwrites any stale entry, so the map points at the node that was just built.
             if (!_slGeoObjectNodes.ContainsKey(geoRel.GeoObject.Object.PublicId))
@@ -1042,7 +1050,10 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
             var geoObjNode = new EditObjectTreeItemViewModel(historicGeoObject, geoObjDef, historicGeoObject.Geometry, objNode, ContextMenuBuilder);
             geoObjNode.PropertyChanged += Node_PropertyChanged;
             objNode.Children.Add(geoObjNode);
-            AddCoordinateNodes(geoObjNode, geoObjNode.Geometry.Coordinates);
+            if (geoObjNode.Geometry != null)
+            {
+                AddCoordinateNodes(geoObjNode, geoObjNode.Geometry.Coordinates);
+            }
         }
     }
 
@@ -1062,7 +1073,7 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
             // A symbol id of -1 tells UpdateGeoObject that the target class has no default symbol
             // for this geometry type.
             int symbolId = -1;
-            var objToMove = this.FindObjectNode(objectId: model.SelectedObject.Key.ObjectId);
+            var objToMove = this.FindObjectNode(null, publicId: model.SelectedObject.Key.PublicId);
             // Suppresses the automatic save in the selection setter while nodes move. The finally
             // block resets it even when the move fails.
             this._ignoreSelectionChangeForSave = true;
