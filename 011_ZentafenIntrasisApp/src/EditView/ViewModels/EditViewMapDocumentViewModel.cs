@@ -1028,8 +1028,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
       {
         var env = geoObjNode.Geometry.EnvelopeInternal;
         // A single point has an empty envelope, so it is widened by 20 units for projected maps
-        // (RoundFactor 3) or by 1E-5 otherwise. This widened envelope is not what is unioned
-        // below, which reads EnvelopeInternal again.
+        // (RoundFactor 3) or by 1E-5 otherwise. This widened envelope is what is unioned below.
         if (geoObjNode.Geometry.GeometryType == "Point")
         {
           env.ExpandBy(MapUtils.RoundFactor == 3 ? 20d : 1E-5);
@@ -1037,11 +1036,11 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
 
         if (envelope == null)
         {
-          envelope = geoObjNode.Geometry.EnvelopeInternal.ToExtents();
+          envelope = env.ToExtents();
         }
         else
         {
-          envelope.Union(geoObjNode.Geometry.EnvelopeInternal.ToExtents());
+          envelope.Union(env.ToExtents());
         }
 
         if (!dict.ContainsKey(geoObjNode.GeoObject.Meta.GeoObjectType))
@@ -1218,8 +1217,8 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
                                                         MessageBoxButton.OK, MessageBoxImage.Warning);
         }
 
-        // Layers and session are released only in the save path; without pending edits the cloned
-        // session stays open.
+        // Layers are released only in the save path; without pending edits the cloned session is
+        // closed below once the view closes.
         _slGeomTypeLayers.Clear();
         _slGeomTypeLayers = null;
         if (_dbSession != null)
@@ -1236,6 +1235,18 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
       if (!_doClose)
       {
         return false;
+      }
+
+      // Closing can run twice (the update path calls it before CloseEditView), so a session that
+      // is already closed is left alone.
+      if (!needSaveEdits && _dbSession != null && _dbSession.SessionState != SessionState.Closed)
+      {
+        if (_dbSession.DbFacade.DataDAO.CurrentZentafenSession != null)
+        {
+          _dbSession.DbFacade.DataDAO.EndCurrentSession();
+        }
+
+        _dbSession.Close(false);
       }
 
       EditViewMapViewModel.EmptyMap();
