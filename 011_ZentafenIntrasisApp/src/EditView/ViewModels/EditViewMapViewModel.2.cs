@@ -63,7 +63,9 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                     {
                         // The GeoObjectId column holds the geo-object's PublicId, so the
                         // comparison is made against PublicId rather than ObjectId.
-                        var geoObjectId = Convert.ToInt32(targetLayer.Shapefile.CellValue[IdxGeoObjectId, i]);
+                        var obj = targetLayer.Shapefile.CellValue[IdxGeoObjectId, i];
+                        if (obj == DBNull.Value) continue;
+                        var geoObjectId = Convert.ToInt32(obj);
                         if (geoObject.Object.PublicId == geoObjectId)
                         {
                             // The selection is reset only when it is not already exactly this one
