@@ -231,22 +231,27 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             _pointInsertionList = new List<Point>();
         }
 
+        private readonly object _saveChangeTimerLock = new object();
+
         private void StartSaveChangeTimer()
         {
-            if (_saveChangeTimer == null)
+            lock (_saveChangeTimerLock)
             {
-                if (_holdSaveTimer)
+                if (_saveChangeTimer == null)
                 {
-                    return;
-                }
+                    if (_holdSaveTimer)
+                    {
+                        return;
+                    }
 
-                _saveChangeTimer = new Timer(SaveChangeTimerProc, null, SaveChangeDelay, Timeout.Infinite);
-            }
-            else
-            {
-                // Restarting the existing one-shot timer pushes the save out by a full
-                // SaveChangeDelay from this change.
-                _saveChangeTimer.Change(SaveChangeDelay, Timeout.Infinite);
+                    _saveChangeTimer = new Timer(SaveChangeTimerProc, null, SaveChangeDelay, Timeout.Infinite);
+                }
+                else
+                {
+                    // Restarting the existing one-shot timer pushes the save out by a full
+                    // SaveChangeDelay from this change.
+                    _saveChangeTimer.Change(SaveChangeDelay, Timeout.Infinite);
+                }
             }
         }
 
@@ -254,8 +259,11 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         {
             // The timer is dropped before saving so an edit made during the save starts a fresh
             // timer instead of changing a disposed one.
-            _saveChangeTimer.Dispose();
-            _saveChangeTimer = null;
+            lock (_saveChangeTimerLock)
+            {
+                _saveChangeTimer?.Dispose();
+                _saveChangeTimer = null;
+            }
             // The callback runs on a thread-pool thread; the save is marshalled to the UI thread
             // at idle priority so it waits until pending input and rendering are handled.
             Application.Current?.Dispatcher?.Invoke(() =>
