@@ -273,6 +273,8 @@ public partial class EditViewMapViewModel : BaseViewModel, IMapViewModel
                 DialogService.Instance.ShowMessageBox( this, text, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Error );
                 return;
             }
+
+            return;
         }
 
         // The trail layer is built lazily on the first usable fix; CatId 0 marks the current
