@@ -70,7 +70,7 @@ namespace Zentafen.IntrasisApp.Engine3D
                 "Engine3D\\Elements\\engine\\scripts");
         }
 
-        public ElementsResourceHandler() : base("text/html", null, false)
+        public ElementsResourceHandler() : base("text/html", null, true)
         {
         }
 
