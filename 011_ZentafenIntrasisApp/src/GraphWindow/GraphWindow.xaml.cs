@@ -285,7 +285,7 @@ namespace Zentafen.IntrasisApp.GraphWindow
                 e.Handled = true;
             } else if (_currentMouseAction == MouseActionMode.SelectMove)
             {
-                Vector dragDistance = e.GetPosition(_zoomAndPanControl) - _origZoomAndPanControlMouseDownPoint;
+                Vector dragDistance = e.GetPosition(content) - _origContentMouseDownPoint;
                 // Holding Ctrl keeps only the larger axis of the drag, so nodes move straight
                 // horizontally or vertically.
                 if (Keyboard.Modifiers == ModifierKeys.Control)
@@ -585,6 +585,8 @@ namespace Zentafen.IntrasisApp.GraphWindow
                     // Escape only stops further moves; the nodes keep the offset already applied
                     // and are not snapped.
                     this._currentMouseAction = MouseActionMode.None;
+                    _appliedVector = new Vector(0, 0);
+                    _zoomAndPanControl.ReleaseMouseCapture();
                 }
             }
         }
