@@ -346,7 +346,9 @@ namespace Zentafen.IntrasisApp.GraphWindow.ViewModels
 
             // Index 88 is the horizontal logical DPI, passed to FormattedText as the
             // pixels-per-dip value.
-            var deviceDpi = Gdi32.GetDeviceCaps(User32.GetDC(IntPtr.Zero), 88); //for PixelPerDip
+            var screenDc = User32.GetDC(IntPtr.Zero);
+            var deviceDpi = Gdi32.GetDeviceCaps(screenDc, 88); //for PixelPerDip
+            User32.ReleaseDC(IntPtr.Zero, screenDc);
             var f = new FormattedText(candidate,
                 CultureInfo.CurrentCulture,
                 FlowDirection.LeftToRight, typeFace, 12,
