@@ -939,7 +939,7 @@ public class GraphWindowViewModel: Zentafen.IntrasisApp.Docking.DocumentViewMode
             if (alreadyPlacedNode is not null)
             {
                 alreadyPlacedNode.OwnerNodes.Add(node);
-                return;
+                continue;
             }
 
             nodesToMoveWithOwner.Add(new NodeStraightData(relatedNode, node, relatedNode.Coordinate.Y));
