@@ -79,9 +79,8 @@ namespace Zentafen.IntrasisApp
                 dockControl.Model is LayoutDocumentFloatingWindow floatingWindow &&
                 floatingWindow.Root is LayoutRoot root)
             {
-                // This reads the root's first floating window, not necessarily floatingWindow. If
-                // that window is not a document window, nothing is marked.
-                var document = root.FloatingWindows.FirstOrDefault() as LayoutDocumentFloatingWindow;
+                // This reads the floating window that was just created.
+                var document = floatingWindow;
                 if (document == null)
                 {
                     return;
