@@ -72,6 +72,7 @@ public class BackgroundLayer : IBackgroundLayer
             Style = Style,
             Size = Size,
             Color = Color,
+            GallerySymbolIndex = GallerySymbolIndex,
             PictureFile = PictureFile,
             Outline = Outline,
             OutlineColor = OutlineColor,
@@ -158,7 +159,7 @@ public class BackgroundLayer : IBackgroundLayer
         else if (!string.IsNullOrWhiteSpace(_user) && !string.IsNullOrWhiteSpace(_password))
             return "|" + _user + ":" + _password;
         else
-            return "";
+            return _layersString;
     }
 
     /// <summary>
