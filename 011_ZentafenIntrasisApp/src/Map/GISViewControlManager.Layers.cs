@@ -263,9 +263,9 @@ public partial class GISViewControlManager
 				if(featureLayer.IsRasterExtentLayer)
 					continue;
 				mapLayer = SetMapLayer(featureLayer, dataContext, gisLayer, isFirst, exportIntrasisLayersToGdb,isGisViewExport, mapFileName);
-				// gisLayer must not be null here. GeoPackage-backed layers point their tree entry
-				// at the new datasource.
-				if ((gisLayer.GISTable is SummationLayerTable) || (gisLayer.GISTable is ChildRelationsLayerTable) || isGisViewExport)
+				// Layers with no GIS layer entry and GeoPackage-backed layers point their tree
+				// entry at the new datasource.
+				if ((gisLayer == null) || (gisLayer.GISTable is SummationLayerTable) || (gisLayer.GISTable is ChildRelationsLayerTable) || isGisViewExport)
 					treeLayer = SetLayerTreeLayer(featureLayer, dataContext, mapLayer.id, mapLayer.datasource);
 				else
 					treeLayer = SetLayerTreeLayer(featureLayer, dataContext, mapLayer.id, gisLayer);
