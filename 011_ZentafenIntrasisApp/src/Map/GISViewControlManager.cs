@@ -91,8 +91,8 @@ public partial class GISViewControlManager
 
 	/// <summary>
 	/// Writes the GIS view map to a QGIS project file. When specificFileName is null the content
-	/// builds the name. Errors are logged and never thrown, and the return value is false on every
-	/// path shown.
+	/// builds the name. Errors are logged and never thrown, and the return value is true only when
+	/// the file was exported.
 	/// </summary>
 	public bool SaveToQgis(string specificFileName, double startProc, double endProc, bool exportIntrasisLayersToGdb = false, bool isGisViewExport = false)
 	{
@@ -272,6 +272,8 @@ public partial class GISViewControlManager
 				qgis.Properties = qgisProperties;
 
 				QGisExport.Export(qgis, mapFileName);
+				fileName = mapFileName;
+				mapSaved = true;
 			}
 		}
 		catch (Exception e)
@@ -281,8 +283,8 @@ public partial class GISViewControlManager
 		}
 		finally
 		{
-			// mapSaved and fileName are never assigned in the shown code, so this block does not
-			// run.
+			// mapSaved and fileName are only set once the export has succeeded, so this block
+			// runs only after a successful save.
 			if (mapSaved&&!exportIntrasisLayersToGdb) {
 				GisViewContent.MapFileName = fileName;
 				GisViewContent.IsMapDocumentDirty = false;
