@@ -217,13 +217,23 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 				return;
 			}
 
-			// A new list replaces the old one without detaching or re-attaching commit handlers,
-			// so edits in the new subclass items are not reported through OnValueChanged.
+			// A new list replaces the old one; commit handlers are detached from the old items and
+			// attached to the new ones, so edits are reported through OnValueChanged.
+			foreach (var attrItem in SubAttributeItems)
+			{
+				attrItem.OnValueCommitted -= AttrItem_OnValueCommitted;
+			}
 			SubAttributeItems = new List<AttributeBaseItemViewModel>();
 
 			if (_currentObject.SubClass != null)
 			{
 				PopulateAttributeList(_currentObject.SubClass.ObjectDef.AttributeMembers, SubAttributeItems);
+			}
+
+			foreach (var attrItem in SubAttributeItems)
+			{
+				attrItem.OnValueCommitted += AttrItem_OnValueCommitted;
+				attrItem.ControlAttributeChangedEvent += AttrItem_ControlAttributeChangedEvent;
 			}
 
 			OnPropertyChanged(SubAttributeItemsProperty);
