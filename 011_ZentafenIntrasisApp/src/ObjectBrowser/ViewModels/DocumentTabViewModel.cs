@@ -441,8 +441,8 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
     return;
    }
 
-   // The UI session looks up the object, but the worker session reads the document.
-   if (!DocumentUtils.ViewDocumentFromObject(_dbSession.DbFacade.GetObjectByPublicId(item.ObjectPublicId), _dbSessionWorker, DialogService.Instance))
+   // The UI session looks up the object and reads the document.
+   if (!DocumentUtils.ViewDocumentFromObject(_dbSession.DbFacade.GetObjectByPublicId(item.ObjectPublicId), _dbSession, DialogService.Instance))
    {
     DialogService.Instance.ShowMessageBox(this, Strings.IntrasisCantFindTheImageUsingThePathStoredInTheDatabase, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Exclamation);
    }
