@@ -64,11 +64,12 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
   }
 
   /// <summary>
-  /// Reload does not update _currentObject, so later database events are still matched against the
-  /// object given to the constructor.
+  /// Reload updates _currentObject, so later database events are matched against the object given
+  /// here.
   /// </summary>
   public void Reload(IObject currentObject)
   {
+   _currentObject = currentObject;
    ObjectEventItems = currentObject.ObjectEventRels.Select(eventRel => new EventItemViwModel(eventRel.Event)).ToList();
    HasContent = _objectEventItems.Count != 0;
    OnPropertyChanged(ObjectEventItemsProperty);
