@@ -67,8 +67,12 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
             _currentObject = currentObject;
             SelectedGeoObjects = new ObservableCollection<GeoObjectItemViewModel>();
             _classId = currentObject.ClassId;
-            // Only related geo objects are listed here, while Reload also adds the object's own
-            // GeoObject entries.
+            // The object's own GeoObject entries are listed first, then related geo objects, as in
+            // Reload.
+            foreach (var geoObject in currentObject.GeoObject)
+            {
+                _geoObjects.Add(new GeoObjectItemViewModel(geoObject, _mapUnit, _mapHeightUnit));
+            }
             foreach (var geoRel in currentObject.GeoRels)
             {
                 _geoObjects.Add(new GeoObjectItemViewModel(geoRel.GeoObject, _mapUnit, _mapHeightUnit));
@@ -240,7 +244,8 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
         }
         private void DbEventUpdateHandler(IList<DispatchedEvent> dispatchedEvents)
         {
-            // This returns while the session is Ready, and only proceeds in other states.
+            // Ready is another name of Closed (no database open), so this returns while the session
+            // is closed and proceeds while it is open.
             if (_session == null || _session.SessionState == SessionState.Ready || _session.DbFacade == null)
                 return;
 
