@@ -177,6 +177,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
             }
 
             Relations = list;
+            UpdateSelectedItems();
 
             // Also reloads the event tab, using the parent window's CurrentObject rather than
             // _currentObject.
