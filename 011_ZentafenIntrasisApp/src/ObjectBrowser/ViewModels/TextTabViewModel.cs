@@ -12,12 +12,14 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
     public class TextTabViewModel : ObjectBrowserTabItemViewModel
     {
         private readonly SessionBase _session;
+        private readonly bool _isReadOnly;
         private RTFBoxViewModel _rtfBoxViewModel;
         public static string RTFBoxViewModelProperty => "RTFBoxViewModel";
 
         public TextTabViewModel(SessionBase dbSession, IObject currentObject, bool isReadOnly) : base(Strings.Text)
         {
             _session = dbSession;
+            _isReadOnly = isReadOnly;
             RTFBoxViewModel = new RTFBoxViewModel(dbSession, currentObject, !isReadOnly);
             RTFBoxViewModel.PropertyChanged += RTFBoxViewModel_PropertyChanged;
         }
@@ -60,9 +62,13 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 
         public void Reload(IObject currentObject)
         {
-            // Always rebuilds the box as editable, regardless of the read-only flag given to the
-            // constructor.
-            RTFBoxViewModel = new RTFBoxViewModel(_session, currentObject, true);
+            // Rebuilds the box honouring the read-only flag given to the constructor.
+            if (_rtfBoxViewModel != null)
+            {
+                _rtfBoxViewModel.PropertyChanged -= RTFBoxViewModel_PropertyChanged;
+            }
+            RTFBoxViewModel = new RTFBoxViewModel(_session, currentObject, !_isReadOnly);
+            RTFBoxViewModel.PropertyChanged += RTFBoxViewModel_PropertyChanged;
         }
 
         internal void Refresh(IObject currentObject)
