@@ -46,8 +46,9 @@ public partial class GISView : UserControl
 		{
 			// Set nodes never receive the drop directly; it goes to their parent, inserted one
 			// past the set's position.
+			var setIsLastInParent = target.IsLastInParent;
 			target = target.Parent;
-			if(target?.IsLastInParent == true)
+			if(setIsLastInParent)
 				return new DragDropInfo(dropInfo, dragData , target, DropPosition.LastInGroup, RelativeInsertPosition.TargetItemCenter);
 
 			return new DragDropInfo(dropInfo, dragData, target, DropPosition.InsideGroup, targetParentIndex + 1, RelativeInsertPosition.TargetItemCenter);
