@@ -42,7 +42,7 @@ public partial class GISViewMap : UserControl
 				var cursorZoomOut = ImageUtils.LoadCursorFromResource("pack://application:,,,/Zentafen.SharedResources;component/Cursors/zoomOut.cur");
 
 
-				CefSharp.Cef.RunMessageLoop();
+				CefSharp.Cef.DoMessageLoopWork();
 				Kernel32.DebugLog("Cef.IsInitialized: {0}", CefSharp.Cef.IsInitialized);
 
 				GISViewControlManager? gvm = MapControlManager.GetExistingGISViewManager(viewModel.GisViewContent);
