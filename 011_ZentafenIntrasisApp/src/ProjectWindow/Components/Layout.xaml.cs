@@ -146,12 +146,16 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
         {
             if (DataContext is LayoutViewModel viewModel)
             {
+                if (_vm != null)
+                {
+                    _vm.LayoutToolbarViewModel.MapToolChanged -= MapToolsContainer_MapToolChanged;
+                }
                 _vm = viewModel;
-            }
 
-            // Subscribes on every DataContext change; if DataContext is not a LayoutViewModel, the
-            // previous _vm (or null) is used here, and earlier subscriptions are never removed.
-            _vm.LayoutToolbarViewModel.MapToolChanged += MapToolsContainer_MapToolChanged;
+                // Subscribes to the new view model after removing the subscription on the previous one;
+                // a DataContext that is not a LayoutViewModel leaves the current _vm in place.
+                _vm.LayoutToolbarViewModel.MapToolChanged += MapToolsContainer_MapToolChanged;
+            }
         }
 
         private void MapToolsContainer_MapToolChanged(object? sender, MapTool e)
@@ -280,9 +284,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
                 var text = new TextElementViewModel(_vm, _vm.LayoutToolbarViewModel);
 
                 var mousePosition = e.GetPosition(Canvas);
-                // The text location subtracts the pan offset but is not divided by Scale, unlike
+                // The text location subtracts the pan offset and is divided by Scale, like
                 // the rotation point.
-                text.Location.Value = new Point(mousePosition.X - _vm.CanvasPosXCurrent, mousePosition.Y - _vm.CanvasPosYCurrent);
+                text.Location.Value = new Point((mousePosition.X - _vm.CanvasPosXCurrent) / _vm.Scale, (mousePosition.Y - _vm.CanvasPosYCurrent) / _vm.Scale);
 
                 _vm.LayoutElements.Add(text);
             }
