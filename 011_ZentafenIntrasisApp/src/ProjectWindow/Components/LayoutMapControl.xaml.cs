@@ -290,6 +290,12 @@ public partial class LayoutMapControl : UserControl
 
 	private void Layout_MouseLeave(object sender, MouseEventArgs e)
 	{
+		if (_vm.CurrentMapTool is MapTool.Pan or MapTool.ZoomIn or MapTool.ZoomOut)
+		{
+			StopMouseMoveEvents(MapToolIsActive());
+		}
+
+		Mouse.OverrideCursor = null;
 	}
 
 	private void LayoutMapControl_SizeChanged(object sender, SizeChangedEventArgs e)
