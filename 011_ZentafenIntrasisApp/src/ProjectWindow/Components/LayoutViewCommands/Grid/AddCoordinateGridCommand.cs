@@ -227,12 +227,12 @@ internal class AddCoordinateGridCommand
     /// </summary>
     private double VerticalIteration()
     {
-        return Math.Floor(_mapExtents!.Height / _yIntervalSize);
+        return _yIntervalSize > 0 ? Math.Floor(_mapExtents!.Height / _yIntervalSize) : 0;
     }
 
     private double HorizontalIteration()
     {
-        return Math.Floor(_mapExtents!.Width / _xIntervalSize);
+        return _xIntervalSize > 0 ? Math.Floor(_mapExtents!.Width / _xIntervalSize) : 0;
     }
 
     private Size GetTextSize(string? label)
