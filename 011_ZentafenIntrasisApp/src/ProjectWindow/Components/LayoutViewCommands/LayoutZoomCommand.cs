@@ -31,9 +31,11 @@ public class LayoutZoomCommand
         }
 
         // Scales so the selection height fills the layout height. For example, a layout of 600 and
-        // a selection of 150 at scale 1 give scale 4. A selection with zero height divides by
-        // zero.
-        _vm.Scale = _vm.LayoutActualHeight / (_vm.MouseSelectionHeight / _oldScale);
+        // a selection of 150 at scale 1 give scale 4. A selection with zero height is fitted by
+        // its width to the layout width instead.
+        _vm.Scale = _vm.MouseSelectionHeight > 0
+            ? _vm.LayoutActualHeight / (_vm.MouseSelectionHeight / _oldScale)
+            : _vm.LayoutActualWidth / (_vm.MouseSelectionWidth / _oldScale);
         var mouseSelectionCenter = _vm.MouseSelectionOrigin + diff * 0.5;
         // Shifts the canvas so the selection centre lands on the layout centre, then zooms around
         // that centre.
