@@ -81,6 +81,7 @@ public partial class ResizeChildControls : UserControl
         {
             if (_vm.ControlWidth > 0.0 && _vm.ControlHeight > 0.0)
             {
+                _vm.InnerContent = InnerContent;
                 return;
             }
             _vm.Initialize(InnerContent.ActualWidth, InnerContent.ActualHeight);
