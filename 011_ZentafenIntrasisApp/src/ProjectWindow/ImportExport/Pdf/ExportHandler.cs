@@ -32,16 +32,17 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Pdf
             // dpi gives 2480 pixels.
             var widthInPixels = (int)((Svg.ExportHandler.SvgDocumentWidth / 25.4) * dpi);
             var heightInPixels = (int)((Svg.ExportHandler.SvgDocumentHeight / 25.4) * dpi);
-            var bitmap = svgDocument.Draw(widthInPixels, heightInPixels);
+            using var bitmap = svgDocument.Draw(widthInPixels, heightInPixels);
             var bitmapFile = Path.ChangeExtension(filePath, FileExtensionPng);
             // Setting the resolution makes the PNG's point size match the paper size when PDFsharp
             // reads it back.
             bitmap.SetResolution(dpi, dpi);
             bitmap.Save(bitmapFile, System.Drawing.Imaging.ImageFormat.Png);
 
-            var image = XImage.FromFile(bitmapFile);
+            using var image = XImage.FromFile(bitmapFile);
             // The image is drawn one point in from the top-left corner at its own point size.
             gfx.DrawImage(image, 1, 1, image.PointWidth, image.PointHeight);
+            gfx.Dispose();
 
             pdfDocument.Save(filePath);
         }
