@@ -136,7 +136,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
             // x and y stay in layout pixels; y accumulates measured line heights and is converted
             // to paper units for each line.
             double x = _loc.X + _symbolSize + 15;
-            double y = _loc.Y + ts.Height / LayVm.PaperPixelFactor + vm.MarginTitle.Bottom + vm.ThumbSize;
+            double y = _loc.Y + ts.Height + vm.MarginTitle.Bottom + vm.ThumbSize;
 
             var fontStyle = TextUtils.ToFontStyle(vm.FontStyleItem);
             var fontWeight = TextUtils.ToFontWeight(vm.FontWeightItem);
