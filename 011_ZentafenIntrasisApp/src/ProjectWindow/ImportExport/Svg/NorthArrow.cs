@@ -141,10 +141,12 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
         document.Load(fileName);
         var svgElement = document.ChildNodes.OfType<XmlElement>()
           .First(node => node.Name == "svg");
-        // First throws if the root has no style attribute. The catch then logs it, and the group
-        // is left empty with no content.
-        var attribute = svgElement.Attributes.OfType<XmlAttribute>().First(attr => attr.Name == "style");
-        svgNorthArrow.Attributes.Add("style", attribute.Value);
+        // The root style attribute is optional. Without it only the content is copied.
+        var attribute = svgElement.Attributes.OfType<XmlAttribute>().FirstOrDefault(attr => attr.Name == "style");
+        if (attribute != null)
+        {
+          svgNorthArrow.Attributes.Add("style", attribute.Value);
+        }
         ImportXmlNodes(svgNorthArrow, svgElement.ChildNodes);
       }
       catch (Exception ex)
