@@ -732,10 +732,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 {
                     if (layerClassId.HasValue)
                     {
-                        // Returns early for a class with no geometry layers; the flag is still
-                        // reset after the try/catch, because the return leaves through the try
-                        // block.
-                        if (!_slClassGeomLayers.ContainsKey(layerClassId.Value)) return;
+                        // Returns early for a class with no geometry layers; the flag is reset
+                        // before that return, since the reset after the try/catch is not reached.
+                        if (!_slClassGeomLayers.ContainsKey(layerClassId.Value)) { IgnoreSelectionChangesInMap = false; return; }
 
                         foreach (KeyValuePair<GeometryType, ILayer> geomLyr in _slClassGeomLayers[layerClassId.Value])
                         {
@@ -771,7 +770,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 }
                 // Keeps the caller's set by reference, so a later change to that set by the caller
                 // also changes what GetSelectedPublicIds() returns.
-                _hsSelectedPublicIds = hsPublicIds;
+                _hsSelectedPublicIds = hsPublicIds ?? new HashSet<int>();
 
                 _mapControl.Refresh();
                 CommandManager.InvalidateRequerySuggested();
