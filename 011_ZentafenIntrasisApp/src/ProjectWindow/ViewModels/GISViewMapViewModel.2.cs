@@ -213,12 +213,11 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
 
                             // A path that does not exist and is relative is resolved against the
                             // folder of the QLR file that owns the group. The part after the first
-                            // '|' is appended again, so this branch relies on the name containing
-                            // a '|'.
+                            // '|' is appended again when the name contains a '|'.
                             if (!File.Exists(sourceParts[0]) && QGisUtils.IsRelativePath(sourceParts[0]) && addDataInfo.GroupLayer.IsQlrGroupLayer)
                             {
                                 fileName = QGisUtils.GetFullFilePathFromRelativePath(
-                                               Path.GetDirectoryName(addDataInfo.GroupLayer.QlrFileName), sourceParts[0]) + "|" + sourceParts[1];
+                                               Path.GetDirectoryName(addDataInfo.GroupLayer.QlrFileName), sourceParts[0]) + (sourceParts.Length > 1 ? "|" + sourceParts[1] : "");
                             }
 
                             object layer = MapUtils.OpenFilename(fileName, out _);
@@ -631,9 +630,9 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
             wmsMapLayer.Visible = addDataInfo.Visible ?? true;
             wmsMapLayer.Expanded = addDataInfo.Expanded ?? false;
             gisLayer?.SetLayer(wmsMapLayer);
-            // The saved layer tree decides the position when it knows this name. Otherwise the
-            // layer is appended to the first available target.
-            if (_loadingLayerTreeGroup.FindParentLayerAndIndexByName(wmsMapLayer.Name, out int index) != null)
+            // The saved layer tree decides the position when it knows this name and a parent
+            // group was resolved. Otherwise the layer is appended to the first available target.
+            if (parentLayer != null && _loadingLayerTreeGroup.FindParentLayerAndIndexByName(wmsMapLayer.Name, out int index) != null)
             {
                 parentLayer.InsertLayerInGroup(wmsMapLayer, false, index);
             }
