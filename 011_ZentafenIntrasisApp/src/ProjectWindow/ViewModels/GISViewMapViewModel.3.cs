@@ -130,11 +130,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
                 // Looked up in one call for the whole set of ids; raster ids without an entry are
                 // skipped in the loop.
-                var geoObjectInfos = _dbSession.DbFacade.ListRasterObjectInfos(rasterIds.Select(rId => rId.GeoObjectId).ToHashSet(false));
+                var geoObjectInfos = dbSession.DbFacade.ListRasterObjectInfos(rasterIds.Select(rId => rId.GeoObjectId).ToHashSet(false));
 
                 // Raster images are written to the site's Temp folder first so the file existence
                 // check below finds them.
-                MapUtils.SaveMissingRasterfilesToTempDirectory(_dbSession, gisDb);
+                MapUtils.SaveMissingRasterfilesToTempDirectory(dbSession, gisDb);
 
                 var projRasterLayer = new GroupLayer("AllRasters", false, false, null);
                 projRasterLayer.Tag = "RasterGroup";
@@ -142,7 +142,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 projRasterLayer.Visible = true;
                 newFolder.Add(projRasterLayer);
 
-                string tmpDir = Path.Combine(_dbSession.IdfFile.SitePath, "Temp");
+                string tmpDir = Path.Combine(dbSession.IdfFile.SitePath, "Temp");
 
                 foreach (var rId in rasterIds)
                 {
@@ -477,7 +477,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     var rasterFile = GeoTiff.MakeFileName(Path.Combine(_dbSession.IdfFile.SitePath, "Temp"), rId.PublicId, rId.GeoObjectId);
 
                     if (!File.Exists(rasterFile))
-                        return; // This must never occur, but it has and may still do so. But not absolutely
+                        continue; // This must never occur, but it has and may still do so. But not absolutely
 
                     var rasterLayer = _mapControl.CreateLayerFromRasterfile(rasterFile, true, null, false);
 
