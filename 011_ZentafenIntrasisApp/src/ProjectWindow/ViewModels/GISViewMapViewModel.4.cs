@@ -195,7 +195,10 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
 
             fl.Selectable = true;
 
-            fl.SetLabelProperties(mapLayer.GetLabelProperties());
+            if (mapLayer != null)
+            {
+                fl.SetLabelProperties(mapLayer.GetLabelProperties());
+            }
             if (fl.LabelProperties?.Display ?? false)
                 fl.UpdateLabels();
 
@@ -375,7 +378,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
                 || !string.IsNullOrWhiteSpace(_loadingLayerTreeGroup?.groupLayer))
             {
                 Kernel32.DebugLog($"AddInQlrGroupLayerIndex({mapLayerId}, {parentIndex}) for layer: {mapLayer.layername}");
-                _mapControl.AddInQlrGroupLayerIndex(parant.groupLayer, mapLayerId, parentIndex);
+                _mapControl.AddInQlrGroupLayerIndex(parant?.groupLayer, mapLayerId, parentIndex);
             }
 
             var type = buffer.ShapefileType.ToGeoObjectType();
