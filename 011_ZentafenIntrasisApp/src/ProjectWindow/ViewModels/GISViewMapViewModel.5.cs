@@ -254,8 +254,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
                             mapLayerCreated.Validate();
 
-                            // Assumes a content entry exists for a GML layer.
-                            ExternalTable externalTable = mapLayerContent.GISTable as ExternalTable;
+                            // A content entry may be absent for a GML layer.
+                            ExternalTable externalTable = mapLayerContent?.GISTable as ExternalTable;
                             externalTable?.RefreshTableFromSource();
 
                             ILabelProperties[] labelProp = mapLayer.GetLabelProperties();
@@ -422,14 +422,13 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 }
 
                 // The content entry's id wins when it has one, so the map layer keeps the id
-                // stored in the project; otherwise the content adopts the new layer's id. This
-                // needs mapLayerContent set, which holds after the database branch creates it when
-                // missing.
-                if (!string.IsNullOrWhiteSpace(mapLayerContent.UniqueId))
+                // stored in the project; otherwise the content adopts the new layer's id. A layer
+                // added to the content without an entry here keeps its own id.
+                if (!string.IsNullOrWhiteSpace(mapLayerContent?.UniqueId))
                 {
                     mapLayerCreated.SetUniqueId(mapLayerContent.UniqueId);
                 }
-                else
+                else if (mapLayerContent != null)
                 {
                     mapLayerContent.UniqueId = mapLayerCreated.UniqueId;
                 }
