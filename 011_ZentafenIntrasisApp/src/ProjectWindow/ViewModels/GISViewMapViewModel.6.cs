@@ -257,7 +257,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
 
                 // Hidden-label keys greater than the current shape's key are added to the removed
                 // set as the walk passes them. Keys no lower than the lowest shape key are
-                // drained; keys below it stay queued and are not removed.
+                // drained here; keys below it are drained after the walk.
                 while (selectHiddenLabels.Count > 0 && selectHiddenLabels.Peek() > keyValue)
                 {
                     var label = selectHiddenLabels.Dequeue();
@@ -271,6 +271,11 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
                     removed.Add(keyValue);
                     ++delCount;
                 }
+            }
+
+            while (selectHiddenLabels.Count > 0)
+            {
+                removed.Add(selectHiddenLabels.Dequeue());
             }
 
 
