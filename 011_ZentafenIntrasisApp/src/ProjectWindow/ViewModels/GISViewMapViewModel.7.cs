@@ -190,7 +190,10 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
                         var symbol = mapLayer.MapLayerRendererV2.GetSymbol(mapLayer.geometry);
                         // The symbol type is stored in the layer key so the renderer can pick a
                         // style; without a symbol the key is kept as it is.
-                        shapeFile.Key = symbol != null ? symbol.SymbolType.ToString() : shapeFile.Key;
+                        if (shapeFile != null)
+                        {
+                            shapeFile.Key = symbol != null ? symbol.SymbolType.ToString() : shapeFile.Key;
+                        }
                         var labelProperties = mapLayer.GetLabelProperties();
                         Add(new AddToGisViewDataInfo(shapeFile, GisViewContentType.Layer,
                             new AddDataInfo(targetGroupLayer, mapLayer, symbol, labelProperties, null, visible, expanded, fromQlr)));
@@ -458,9 +461,8 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
         {
             if (ipfPath != mapDir)
             {
-                // Here the parent of the qlr folder is used as the base, one level above the group
-                // overload.
-                loadDatasourcePath = System.IO.Path.GetDirectoryName(mapDir);
+                // Here the qlr folder is used as the base, as in the group overload.
+                loadDatasourcePath = mapDir;
             }
         }
 
@@ -516,8 +518,12 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
             {
                 var ogrLayer = mapLayer.GetOgrLayer(mapLayer.datasource);
                 var symbol = mapLayer.MapLayerRendererV2.GetSymbol(mapLayer.geometry);
-                // Unlike the other branches, a null GML layer is not checked before setting its
-                // key.
+                // A GML layer that cannot be opened is logged and skipped.
+                if (ogrLayer == null)
+                {
+                    Kernel32.DebugLog("ogrLayer is null for datasource: " + mapLayer.datasource);
+                    return;
+                }
                 ogrLayer.Key = symbol == null ? ogrLayer.Key : symbol.SymbolType.ToString();
                 var labelProperties = mapLayer.GetLabelProperties();
                 Add(new AddToGisViewDataInfo(ogrLayer, GisViewContentType.Layer,
@@ -553,7 +559,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
             {
                 var gdalRaster = mapLayer.GetImage(mapFileName);
                 Add(new AddToGisViewDataInfo(gdalRaster, GisViewContentType.Layer,
-                    new AddDataInfo(null, mapLayer, (List<string>)null, expanded, visible)));
+                    new AddDataInfo(targetGroupLayer, mapLayer, (List<string>)null, expanded, visible)));
             }
         }
     }
