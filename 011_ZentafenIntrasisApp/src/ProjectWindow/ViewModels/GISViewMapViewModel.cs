@@ -582,6 +582,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         public void SetMapControl(WpfMapControl mapControl)
         {
+            bool windowLocked = false;
             try
             {
                 // Computed before anything is loaded. In the finally block it decides whether the
@@ -592,6 +593,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 // The window stays locked while queued layers are added, so the map is not redrawn
                 // for every single layer; it is unlocked after the queue is drained.
                 mapControl.Map.LockWindow(tkLockMode.lmLock);
+                windowLocked = true;
                 mapControl.SetTocView(_gisViewViewModel.GISViewTocViewModel);
                 MapControl = mapControl;
                 _gisViewViewModel.SetMapControl(_mapControl);
@@ -621,6 +623,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
                 _toBeAddedQueue.Clear();
                 MapControl.Map.LockWindow(tkLockMode.lmUnlock);
+                windowLocked = false;
                 // Saved extents are applied after unlocking and after all layers are added, so
                 // adding layers cannot override them.
                 if (extents != null)
@@ -635,6 +638,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             }
             finally
             {
+                if (windowLocked) mapControl.Map.LockWindow(tkLockMode.lmUnlock);
                 GisViewContent.IgnoreLayerChanges(_loadingSavedUnchangedGisView);
             }
         }
