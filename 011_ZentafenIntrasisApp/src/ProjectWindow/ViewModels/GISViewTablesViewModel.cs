@@ -250,12 +250,12 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     var sourceObjects = objectNode.Children.Select(item => item.GetSourceObject()).ToList();
                     // Objects without a subclass are left out of this count, so one distinct
                     // subclass among the rest gives a subclass source taken from the first object
-                    // in the list. If no object has a subclass, a single shared class gives a
+                    // that has one. If no object has a subclass, a single shared class gives a
                     // class source instead. Both need at least one child node.
                     if (sourceObjects.Where(item => item.SubClassId.HasValue).Select(item => item.SubClassId).Distinct().Count() == 1)
                     {
                         gisObjectTableType = IntrasisObjectTableType.SubClass;
-                        gisSource = new GisSource(sourceObjects[0].SubClass);
+                        gisSource = new GisSource(sourceObjects.First(item => item.SubClassId.HasValue).SubClass);
                     }
                     else if (sourceObjects.Select(item => item.ClassId).Distinct().Count() == 1)
                     {
@@ -334,14 +334,17 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     // "/" and ")", in that order, the reverse of the replacement used in the
                     // duplicate check above. For example "Layer_a_b_" becomes "Layer(a/b)". Each
                     // step looks up the first remaining underscore, so a name with fewer than
-                    // three underscores makes IndexOf return -1 and Insert throw.
+                    // three underscores is kept as it is.
                     var tableName = dataTable.TableName;
+                    if (tableName.Count(c => c == '_') >= 3)
+                    {
                     tableName = tableName.Insert(tableName.IndexOf("_", StringComparison.Ordinal), "(");
                     tableName = tableName.Remove(tableName.IndexOf("_", StringComparison.Ordinal), 1);
                     tableName = tableName.Insert(tableName.IndexOf("_", StringComparison.Ordinal), "/");
                     tableName = tableName.Remove(tableName.IndexOf("_", StringComparison.Ordinal), 1);
                     tableName = tableName.Insert(tableName.IndexOf("_", StringComparison.Ordinal), ")");
                     tableName = tableName.Remove(tableName.IndexOf("_", StringComparison.Ordinal), 1);
+                    }
                     table.TableName = tableName;
                 }
                 else if (dataInfo.Parameter is AddDataInfo addDataInfo)
