@@ -953,7 +953,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 			bool? result;
 			result = DialogService.Instance.ShowDialog<AddDataWizard>(this, wizard);
 
-			GISViewViewModel.GisViewContent.IsMapDocumentDirty = result ?? false;
+			if (result == true)
+				GISViewViewModel.GisViewContent.IsMapDocumentDirty = true;
 		}
 
 		private void AddToEditViewAction(object param)
