@@ -414,6 +414,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             // icon.
             Icon = !Layer.Valid ? ImageCacheMgr.GetImage("ExclamationMini") : null;
             ShowIcon = Icon != null;
+            OnPropertyChanged(IconProperty);
+            OnPropertyChanged(IconWidthProperty);
+            OnPropertyChanged(IconHeightProperty);
         }
 
         public void UpdateScaleStatus(double scale)
