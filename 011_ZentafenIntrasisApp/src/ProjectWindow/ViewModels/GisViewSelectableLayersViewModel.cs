@@ -239,7 +239,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         internal void ProcessNewLayer(object item)
         {
             // WMS layers and TOC group layers never get a node. For any other type not matched
-            // below, node stays null, and that null is still inserted into the tree.
+            // below, node stays null, and nothing is inserted into the tree.
             if (item is IWMSMapLayer || item is TocLayersGroupLayer)
                 return;
 
@@ -313,6 +313,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 node = new(shapeNodeType, labelsLayer.Name, labelsLayer, false, parentNode, ContextMenuBuilder);
                 node.PropertyChanged += Node_PropertyChanged;
             }
+
+            if (node == null)
+                return;
 
             if (parentNode != null)
             {
@@ -435,7 +438,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             if (parent == null)
                 return;
 
-            var parentNode = FindLayerNode(TreeItems, parent);
+            var parentNode = FindLayerNode(TreeItems, parent) ?? _mapLayersNode;
             layerViewModel.Parent?.Children.Remove(layerViewModel);
             // The node is detached from its old parent before reinsertion, so a move within the
             // same parent does not leave a duplicate.
