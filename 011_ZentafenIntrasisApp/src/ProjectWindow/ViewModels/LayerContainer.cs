@@ -105,9 +105,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             // A null layer hashes as an empty id, but Equals reads Layer.UniqueId directly and
             // needs a non-null layer.
             hc.Add(Layer?.UniqueId ?? "");
-            // The hash uses the symbol's own hash, while equality compares symbol values, so equal
-            // items with distinct symbol instances may hash differently.
-            hc.Add(Symbol.GetHashCode());
+            // The hash uses the symbol text, which equality also compares, so equal items with
+            // distinct symbol instances hash alike.
+            hc.Add(Symbol.SymbolText);
 
             return hc.ToHashCode();
         }
