@@ -174,6 +174,10 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             LayoutLegendVm = layoutLegendVm ?? throw new ArgumentNullException(nameof(layoutLegendVm));
             LayoutLegendPropertiesLayersViewModel = new LayoutLegendPropertiesLayersViewModel(LayoutLegendVm);
             Title = layoutLegendVm.Title;
+            if (layoutLegendVm.LegendBackgroundColor is SolidColorBrush legendBrush)
+            {
+                _legendBackgroundColor = legendBrush.Color;
+            }
             // Assigning the opacity here copies the legend's own value back into it; with the
             // default of zero it returns early and writes nothing.
             LegendBackgroundOpacity = layoutLegendVm.LegendBackgroundOpacity;
