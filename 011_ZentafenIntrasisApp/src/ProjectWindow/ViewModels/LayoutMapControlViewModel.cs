@@ -1271,9 +1271,11 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
              _extents = extents;
             // The scale is derived from the new extents at 96 dpi before rendering. The stored
             // extents are kept because RenderMap is called with false.
+            _fromRenderMap = true;
             MapScale = (int)MapUtils.CalculateScale(extents, (int)MapWidth, (int)MapHeight, 96d);
 
             RenderMap(false);
+            _fromRenderMap = false;
         }
 
         public void ZoomFullMapExtent()
