@@ -1016,7 +1016,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             GisViewContent gisViewContent = new GisViewContent(count);
 
             // Special case reading the spatial reference from the database during GIS view creation.
-            IAttribute coordSysAttr = _dbSession.DbFacade.GetSystemObject().GetAttribute(SystemDefinitions.AttributeCoordinateSystemMetaId /* metaId */, AttributeHandling.ReadOnly);
+            IAttribute coordSysAttr = _dbSession?.DbFacade.GetSystemObject().GetAttribute(SystemDefinitions.AttributeCoordinateSystemMetaId /* metaId */, AttributeHandling.ReadOnly);
             if ( coordSysAttr != null )
             {
                 gisViewContent.CoordinateSystemSrid = Convert.ToInt32(coordSysAttr.AttributeValues[0].Value);
@@ -1100,7 +1100,15 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 {
                 case MessageBoxResult.Yes:
 
-                    SaveGisView(gisViewContent, Project.IpfFilePath);
+                    try
+                    {
+                        SaveGisView(gisViewContent, Project.IpfFilePath);
+                    }
+                    catch (Exception)
+                    {
+                        // The view stays open so its changes are kept.
+                        return;
+                    }
                     break;
 
                 // "No" throws away the changes. A view never saved before has no map file, so it
@@ -1258,7 +1266,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 graphContent,
                 new RelayCommand(_ => CloseGraphView(graphContent), _ => GetDocumentViewModel(graphContent) != null), // closeCommand
                 _browseObjectCommand,
-                new RelayCommand(_databaseViewViewModel.ObjectTreeViewModel.AddToSelectionAction)
+                new RelayCommand(p => _databaseViewViewModel?.ObjectTreeViewModel.AddToSelectionAction(p))
                 );
 
             GraphViewModels.Add(graphWindowViewModel);
@@ -1374,6 +1382,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             catch (Exception e)
             {
                 Kernel32.DebugLog("Exception in SaveGisView(): {0}", e.ToString());
+                throw;
             }
         }
 
