@@ -247,8 +247,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
       public bool ShowIcon
       {
-         // The icon is hidden while the data source is broken, whatever the stored flag says.
-         get => _showIcon && !_dataSourceBroken;
+         // The icon is shown while the data source is broken, whatever the stored flag says.
+         get => _showIcon || _dataSourceBroken;
          private set
          {
             _showIcon = value;
