@@ -190,7 +190,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
 			// Restarting must happen in the completed handler, because IsBusy is still true inside
 			// DoWork.
-			if (e.Cancelled)
+			if (e.Cancelled && !_backgroundWorker.IsBusy)
 			{
 				_backgroundWorker.RunWorkerAsync();
 			}
