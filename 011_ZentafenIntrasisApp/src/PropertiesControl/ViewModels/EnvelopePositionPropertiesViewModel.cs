@@ -13,12 +13,12 @@ namespace Zentafen.IntrasisApp.PropertiesControl.ViewModels
 
         public EnvelopePositionPropertiesViewModel(Envelope envelope)
         {
-            Width = RoundToSignificantDigits(envelope.Width, 3).ToString(CultureInfo.InvariantCulture);
-            Height = RoundToSignificantDigits(envelope.Height,3).ToString(CultureInfo.InvariantCulture);
+            Width = envelope.Width.ToString(CultureInfo.InvariantCulture);
+            Height = envelope.Height.ToString(CultureInfo.InvariantCulture);
 
             var upperLeft = envelope.UpperLeft();
-            UpperLeftX = RoundToSignificantDigits(upperLeft.X,3).ToString(CultureInfo.InvariantCulture);
-            UpperLeftY = RoundToSignificantDigits(upperLeft.Y,3).ToString(CultureInfo.InvariantCulture);
+            UpperLeftX = upperLeft.X.ToString(CultureInfo.InvariantCulture);
+            UpperLeftY = upperLeft.Y.ToString(CultureInfo.InvariantCulture);
         }
 
         private static double RoundToSignificantDigits(double d, int digits)
