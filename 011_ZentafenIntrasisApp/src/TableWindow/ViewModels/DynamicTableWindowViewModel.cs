@@ -535,10 +535,11 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             }
             
             // When no row matches, the whole selection is cleared and other views are told, rather
-            // than leaving the old selection in place.
+            // than leaving the old selection in place, unless existing matches are preserved.
             if(!addedProxy.Any())
             {
-                ClearSelectionAction(null);
+                if(!preserveExistingMatches)
+                    ClearSelectionAction(null);
                 return;
             }
 
