@@ -518,7 +518,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             // Map selection ids count from 0 but this table's Oids start at 1, so each id is
             // shifted up by one before matching; a map id of 4 matches the row with Oid 5. Public
             // ids are never shifted.
-            if (!isPublicId && Table is GISTable {FirstRowOid: 1})
+            if (ids != null && !isPublicId && Table is GISTable {FirstRowOid: 1})
             {
                 // LayerHandle rows are always 0-indexed, but Oids from te map are always 1-indexed
                 ids = ids.Select(id => id + 1).ToHashSet();
