@@ -1918,7 +1918,7 @@ namespace Zentafen.IntrasisApp.ViewModels
             // An object browser whose current object was deleted is closed.
             var deletedObjectIds = _dbEventListener.GetDeletedObjectsFromQueue().Select(obj => obj.ObjectId).ToHashSet();
 
-            if (deletedObjectIds.Contains(ObjectBrowserWindowViewModel.CurrentObject.ObjectId))
+            if (ObjectBrowserWindowViewModel.CurrentObject != null && deletedObjectIds.Contains(ObjectBrowserWindowViewModel.CurrentObject.ObjectId))
             {
                 ObjectBrowserWindowViewModel = null;
             }
@@ -2717,8 +2717,8 @@ namespace Zentafen.IntrasisApp.ViewModels
         }
 
         /// <summary>
-        /// Asks for a file and saves the project there, starting in the database file's folder.
-        /// This requires an open session.
+        /// Asks for a file and saves the project there, starting in the database file's folder
+        /// when a session is open.
         /// </summary>
         private void SaveProjectAsAction(object param)
         {
@@ -2730,7 +2730,7 @@ namespace Zentafen.IntrasisApp.ViewModels
             dlgVm.DefaultExt = ".ipf";
             dlgVm.FileName = CurrentProject.Name;
             dlgVm.Filter = Strings.IpfFileFilter;
-            dlgVm.InitialDirectory = Path.GetDirectoryName(_dbSession.IdfFile.FileName);
+            dlgVm.InitialDirectory = _dbSession != null ? Path.GetDirectoryName(_dbSession.IdfFile.FileName) : null;
 
             if (DialogService.Instance.ShowSaveFileDialog(this, dlgVm) != true)
             {
