@@ -496,6 +496,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
 
       if (CurrentStep == _step2ViewModel)
       {
+        _selectedGdbNodes = null;
         if (_step1ViewModel.InputDataType == AddDataInputDataType.Layer)
         {
           switch (_step2ViewModel.SourceDataType)
@@ -1068,9 +1069,8 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
         }
       }
 
-      // Once a database layer step has been created, it decides Step 4 on every later call,
-      // whatever the current step is.
-      if (_step3aLayerViewModel != null)
+      // When leaving the database layer step, its selection decides Step 4.
+      if (_step3aLayerViewModel != null && CurrentStep == _step3aLayerViewModel)
       {
         var item = _step3aLayerViewModel.GetSelection();
         _step4ViewModel = new Step4ViewModel(item, _step1ViewModel.InputDataType, _gisView3DSceneViewModel != null, RepairMode);
@@ -1537,6 +1537,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
             var newDataSource = toUpdate.NewDataSource;
             bool isGdbLayer = MapUtils.IsFileGdbPath(newDataSource);
             var gdbNode = toUpdate.Node;
+            ILayer entryLayer = toUpdate.FeatureLayer ?? _targetLayer;
             // Only the first entry with a feature layer becomes _targetLayer. The target repaired
             // from the constructor therefore stays put, and the QLR group checks after the loop
             // still see that original layer.
@@ -1554,14 +1555,14 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
             {
               if (_bgLayerNode != null)
               {
-                _bgLayerNode.BackgroundLayer.FileName = gdbNode.Path;
-                if (gdbNode.NodeType == GdbLayerTreeItemNodeType.RasterDatasetNode)
+                _bgLayerNode.BackgroundLayer.FileName = newDataSource;
+                if (gdbNode?.NodeType == GdbLayerTreeItemNodeType.RasterDatasetNode)
                 {
                   IRasterLayer rl = (IRasterLayer) _bgLayerNode.Layer;
                   var img = MapUtils.OpenFilename(gdbNode.Path, out _, false) as IImage;
                   rl.UpdateImage(img);
                 }
-                else if(gdbNode.NodeTypeInt >= 4 && gdbNode.NodeTypeInt <= 7)
+                else if(gdbNode != null && gdbNode.NodeTypeInt >= 4 && gdbNode.NodeTypeInt <= 7)
                 {
                   IFeatureLayer fl = (IFeatureLayer) _bgLayerNode.Layer;
                   // GetBuffer turns the OGR layer into an in-memory shapefile that the existing
@@ -1575,9 +1576,9 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                 _bgLayerNode.Refresh();
                 RepairedBgLayers.Add(_bgLayerNode);
               }
-              else if (_targetLayer != null)
+              else if (entryLayer != null)
               {
-                var featureLayer = _targetLayer as IFeatureLayer;
+                var featureLayer = entryLayer as IFeatureLayer;
                 if (featureLayer == null)
                   throw new ApplicationException("Failed to cast ILayer to IFeatureLayer!");
                 MapUtils.ReplaceGdbDataSourceInLayer(featureLayer, gdbNode.Path);
@@ -1607,7 +1608,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                 }
                 else
                 {
-                  if (_targetLayer is IFeatureLayer fl)
+                  if (entryLayer is IFeatureLayer fl)
                   {
                     var shapefile = MapUtils.OpenShapefile(newDataSource, out _);
                     fl.UpdateShapefile(shapefile);
@@ -1645,9 +1646,9 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                   rl.Visible = _bgLayerNode.IsChecked;
                   RepairedBgLayers.Add(_bgLayerNode);
                 }
-                else if (_targetLayer != null)
+                else if (entryLayer != null)
                 {
-                  IRasterLayer rl = (IRasterLayer) _targetLayer;
+                  IRasterLayer rl = (IRasterLayer) entryLayer;
                   var img = MapUtils.OpenFilename(newDataSource, out int errCode, false) as IImage;
                   if (img == null)
                   {
@@ -1990,7 +1991,7 @@ public AddDataWizardViewModel(WpfMapControl mapControl, GisViewContent gisViewCo
                     ? TableIO.MdbToITables(nodeVm.Path, false) // false => 'no class'
                     : TableIO.MdbToITables(nodeVm.Path); // true => 'attribute class' (.gdb)
                   if (tables.Count == 0)
-                    break;
+                    continue;
                   foreach (ITable table in tables)
                   {
                     if (table is IFeatureClass)
