@@ -98,7 +98,7 @@ public class ChildRelationsWizardViewModel : WizardBaseViewModel
 
     /// <summary>
     /// A child with several geo relations of the same type is added to that type's list once per
-    /// relation, so a list can hold duplicates. Unlike GetGeoObjectTypes, this loop does not skip a
+    /// relation, so a list can hold duplicates. Like GetGeoObjectTypes, this loop skips a
     /// null GeoRels.
     /// </summary>
     public SortedList<GeoObjectType, List<RelationData>> GetRelationDataByGeoObjType()
@@ -107,6 +107,8 @@ public class ChildRelationsWizardViewModel : WizardBaseViewModel
 
         foreach (var rd in _childRelationsData.GetChildRelations())
         {
+            if (rd.Child.GeoRels == null)
+                continue;
             foreach (var geoRel in rd.Child.GeoRels)
             {
                 if (!childRelationDataByGeoObjType.ContainsKey(geoRel.GeoObject.Meta.GeoObjectType))
