@@ -25,13 +25,16 @@ public class Step1ViewModel : WizardStepBaseViewModel
         _dbSession = dbSession;
         CanSelectTableLayer = canSelectTableLayer;
 
-        // The caller's input type is set first but is always replaced on the next line: Object
-        // when a table or layer can be selected, CompleteTable otherwise.
-        if (inputDataType != InputDataType.Unselected)
+        // The caller's input type is used when one is given and a table or layer can be selected;
+        // otherwise single object input is used.
+        if (inputDataType != InputDataType.Unselected && CanSelectTableLayer)
         {
             InputDataType = inputDataType;
         }
-        InputDataType = CanSelectTableLayer ? InputDataType.Object : InputDataType.CompleteTable;
+        else
+        {
+            InputDataType = InputDataType.Object;
+        }
 
         if (preselectedObj != null)
         {
