@@ -262,6 +262,10 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                 // Only NewFile and ExistingGeodatabase targets are checked against existing names
                 // in the directory. Other target types never trigger the overwrite prompt.
                 var targetType = _step3ViewModel.ExportTargetType;
+                // A new file target keeps the overwrite its save dialog set; any other target
+                // starts each pass without one.
+                if (targetType != ExportTargetType.NewFile)
+                    _exportData.DeleteTargetBeforeExport = false;
 
                 // Check if the name of export is the same as an existing datasource
                 if ((targetType == ExportTargetType.NewFile || targetType == ExportTargetType.ExistingGeodatabase) &&
@@ -271,7 +275,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                     string warning = string.Format(Translations.Strings.TheName_0_AlreadyExistInTheGeodatabase_DoYouWantToOverrideIt, _exportData.TargetName);
 
                     // Anything but Yes keeps the user on step 3 and leaves
-                    // DeleteTargetBeforeExport as it was.
+                    // DeleteTargetBeforeExport as set above.
                     if (DialogService.Instance.ShowMessageBox(this, warning, Translations.Strings.Intrasis, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                     {
                         return _step3ViewModel;
@@ -283,8 +287,8 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
 
                 // Continue to the export step
                 _step4ViewModel = new Step4ViewModel(_exportData);
-                // DeleteTargetBeforeExport is only ever set to true here and is not reset on this
-                // path, so a Yes from an earlier pass still applies.
+                // DeleteTargetBeforeExport is reset on each pass for targets other than a new
+                // file, so a Yes from an earlier pass does not carry over to another target.
                 return _step4ViewModel;
             }
 
@@ -448,7 +452,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
 
                 case FileType.GeoPackage:
                     TableToGeoPackage();
-                    break;
+                    return;
             }
 
             if (_exportData.AddToActiveView)
