@@ -51,11 +51,12 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
             {
                 if (_exportData.TargetName == value) return;
                 _exportData.TargetName = value;
-                // For file targets the file name follows the new name, keeping the old extension
+                // For new file targets the file name follows the new name, keeping the old extension
                 // lowercased, e.g. "Site.SHP" renamed "Pits" becomes "Pits.shp".
                 switch (ExportTargetType)
                 {
                     case ExportTargetType.AddToGeoPackage:
+                        break;
                     case ExportTargetType.NewFile:
 
                         // An empty TargetFileName means no file was chosen yet, so there is
@@ -313,14 +314,11 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
         }
 
         /// <summary>
-        /// Only ever sets IsComplete to true; it never turns it back off.
+        /// Sets IsComplete to whether both a directory and a target name are present.
         /// </summary>
         void CheckIfComplete()
         {
-            if (!string.IsNullOrEmpty(_exportData.Directory) && !string.IsNullOrEmpty(_exportData.TargetName))
-            {
-                IsComplete = true;
-            }
+            IsComplete = !string.IsNullOrEmpty(_exportData.Directory) && !string.IsNullOrEmpty(_exportData.TargetName);
         }
 
         //
