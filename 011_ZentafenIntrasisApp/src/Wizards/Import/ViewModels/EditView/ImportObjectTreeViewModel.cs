@@ -181,7 +181,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
 
         public EditObjectTreeItemViewModel FindGeoObjectNode(int objectId, int geoObjectPublicId)
         {
-            var nodes = GeoObjectTreeNodes.Where(node => node.GeoObject.Object.PublicId == objectId);
+            var nodes = GeoObjectTreeNodes.Where(node => node.Parent != null && node.Parent.ImportObject != null && node.Parent.ImportObject.UniqueId == objectId);
             EditObjectTreeItemViewModel node = null;
             foreach (var n in nodes)
             {
@@ -585,8 +585,8 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
         }
 
         /// <summary>
-        /// Deleting a document file only changes the tree and ImportFiles and returns early. The
-        /// survey revalidation below is for object and geo object deletes only.
+        /// Deleting a document or raster file only changes the tree and ImportFiles and returns
+        /// early. The survey revalidation below is for object and geo object deletes only.
         /// </summary>
         private void DeleteAction(object param)
         {
@@ -598,7 +598,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                 parentNode.IsSelected = true;
                 DetachNode(documentNode, false);
                 parentNode.Children.Remove(documentNode);
-                _importData.ImportFiles.Remove(treeItem.DocumentImportFile);
+                _importData.ImportFiles.Remove(treeItem.DocumentImportFile ?? (IImportFile)treeItem.RasterImportFile);
                 return;
             }
             else if (treeItem.ImportObject != null)
@@ -1295,7 +1295,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             // Reprojection is reported when the file declares a coordinate system whose SRID
             // differs from the database's. It is computed before the null geometry return, so it
             // is set even then.
-            reprojected = _surveyImportFile.CoordinateSystem != null && !(_surveyImportFile.CoordinateSystem.Srid == _spatialSystem.Srid);
+            reprojected = _surveyImportFile.CoordinateSystem != null && _spatialSystem != null && !(_surveyImportFile.CoordinateSystem.Srid == _spatialSystem.Srid);
             IObject sysObj = _dbSession.DbFacade.GetSystemObject();
             // A missing bound becomes infinite, which leaves that side of the allowed extent open.
             double maxAllowedX = sysObj.GetDecimalAttributeValue(_dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.AttributeMaxXMetaId), true) ?? double.PositiveInfinity;
