@@ -339,8 +339,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                 }
                 SelectedTreeItem = (EditTocTreeItemViewModel)node;
 
-                // Makes WPF re-evaluate command CanExecute, such as zoom-to-layer, which depends
-                // on the selected item.
+                // Makes WPF re-evaluate command CanExecute.
                 CommandManager.InvalidateRequerySuggested();                
             }
             else if (e.PropertyName == EditTocTreeItemViewModel.IsCheckedProperty)
@@ -385,9 +384,8 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                 case EditTocTreeItemNodeType.MultiPatchNode:
                 case EditTocTreeItemNodeType.RasterNode:
                 case EditTocTreeItemNodeType.SquareNode:
-                    // The menu is built per node, but the command acts on SelectedTreeItem, not
-                    // the node passed in here.
-                    items.Add(new MenuItemCommand(Strings.ZoomToLayer, ImageCacheMgr.GetImage("LayerZoomTo16"), new RelayCommand(ZoomToLayerAction, p => SelectedTreeItem.Layer != null)));
+                    // The menu is built per node, and the command acts on the node passed in here.
+                    items.Add(new MenuItemCommand(Strings.ZoomToLayer, ImageCacheMgr.GetImage("LayerZoomTo16"), new RelayCommand(p => ZoomToLayerAction(treeItem), p => treeItem.Layer != null)));
                     break;
                 default:
                     break;
@@ -401,7 +399,8 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
         {
             // Setting the map extents to the layer's extents zooms to the whole layer; the refresh
             // redraws it.
-            _mapControl.Extents = SelectedTreeItem.Layer.Extents;
+            var item = param as EditTocTreeItemViewModel ?? SelectedTreeItem;
+            _mapControl.Extents = item.Layer.Extents;
             _mapControl.Refresh();
         }
     }
