@@ -171,6 +171,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
             {
                 // Each selection replaces the file list rather than adding to it.
                 Files.Clear();
+                IsComplete = false;
                 foreach (var fileName in fileNames)
                 {
                     var ext = Path.GetExtension(fileName);
