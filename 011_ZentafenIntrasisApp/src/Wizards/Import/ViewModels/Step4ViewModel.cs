@@ -584,6 +584,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                 // and adds them to the TOC again.
                 _slGeomTypeLayers.Clear();
                 _slGeomTypeLayers = null;
+                _existingObjectsLayer = null;
 
                 _mapControl.ClearLayers();
 
@@ -733,9 +734,9 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels
                     Strings.EditViewSaveEditQuestion,
                     Strings.SaveChanges, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
                 
-                // Cancel keeps the edits unsaved; both Yes and No lead to the save command being
+                // Cancel and No keep the edits unsaved; only Yes leads to the save command being
                 // run.
-                if (messageBoxResult == MessageBoxResult.Cancel)
+                if (messageBoxResult != MessageBoxResult.Yes)
                     return;
 
                 EditViewMapViewModel.SaveEditsCommand.Execute(null);
