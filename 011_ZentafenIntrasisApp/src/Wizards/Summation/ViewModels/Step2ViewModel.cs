@@ -197,12 +197,15 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
                 if (_fromFile)
                     Class = null;
 
-                RelationTypes.Clear();
-                // In file mode every relation type in the project is offered, ordered by name, and
-                // the first is preselected.
-                foreach (IRelationTypeDef relationTypeDef in _dbSession.DbFacade.ListEntitiesOfIType<IRelationTypeDef>().OrderBy(rtd => rtd.Definition.Name))
-                    RelationTypes.Add(new DefViewModel(relationTypeDef.Definition));
-                SelectedRelationType = RelationTypes.Any() ? RelationTypes[0] : null;
+                if (_fromFile)
+                {
+                    RelationTypes.Clear();
+                    // In file mode every relation type in the project is offered, ordered by name, and
+                    // the first is preselected.
+                    foreach (IRelationTypeDef relationTypeDef in _dbSession.DbFacade.ListEntitiesOfIType<IRelationTypeDef>().OrderBy(rtd => rtd.Definition.Name))
+                        RelationTypes.Add(new DefViewModel(relationTypeDef.Definition));
+                    SelectedRelationType = RelationTypes.Any() ? RelationTypes[0] : null;
+                }
 
                 OnPropertyChanged(FromFileProperty);
 
@@ -247,9 +250,8 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
                 Classes.Add(new DefViewModel(classDef.ObjectDef.Definition));
             SelectedClass = Classes.Any() ? Classes[0] : null;
 
-            // FromObject is set after SelectedClass, so UpdateRelationTypes sees a class. That
-            // method dereferences _selectedClass without a null check, so an empty project with no
-            // listed classes would fail here.
+            // FromObject is set after SelectedClass, so UpdateRelationTypes sees a class. With no
+            // listed classes that method offers no relation types.
             FromObject = true;
             IsSelectRelationTypeEnabled = true;
 
@@ -304,7 +306,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
                 // CSV or TXT file
 
                 DataTable dt = TableIO.FileToDataTable(fileName);
-                for (int iCol = 0; iCol < dt.Columns.Count; iCol++)
+                for (int iCol = 0; dt != null && iCol < dt.Columns.Count; iCol++)
                 {
                     if (string.Compare(dt.Columns[iCol].ColumnName, "IntrasisId", StringComparison.InvariantCultureIgnoreCase) == 0)
                     {
@@ -393,6 +395,11 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
             Class = SelectedClass;
 
             RelationTypes.Clear();
+            if (_selectedClass == null)
+            {
+                SelectedRelationType = null;
+                return;
+            }
             ObservableCollection<string> relTypeLabels = new ObservableCollection<string>();
             // Relation types are collected from rules where the class is the child, then from
             // rules where it is the parent. Duplicates are dropped by label, so two types sharing
