@@ -377,7 +377,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
 		private void EvaluateIsComplete()
 		{
 			CommandManager.InvalidateRequerySuggested();
-			IsComplete = PrimaryAttribute != null || SelectedAttribute.Name == Strings.None_Bracketed;
+			IsComplete = PrimaryAttribute.Any() || SelectedAttribute?.Name == Strings.None_Bracketed;
 		}
 
 		// preload if needed: load all attributes with given AttributeDefId into Cached Collection.
