@@ -19,7 +19,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
     {
         private readonly SummationData _summationData;
         private IInfoGroupDef _selectedInfoGroupDef;
-        private double _coordinateSquareSize;
+        private double _coordinateSquareSize = double.NaN;
         private SummationType _summationType;
         /// <summary>
         /// Parent class ids mapped to the subclass ids seen among those parents; kept for building
