@@ -256,8 +256,8 @@ public class Step8ViewModel : WizardStepBaseViewModel, IDataErrorInfo
     string geomLayerName = layerName + " (" + geoObjectType.Value.ToTranslatedName() + ")";
 
     // A layer matches either by its bare name or by the name with the translated geometry type in
-    // parentheses. SingleOrDefault throws if more than one layer matches.
-    ILayer layer = _gvViewModel.SelectableLayers.SingleOrDefault(
+    // parentheses. The first matching layer is used if more than one layer matches.
+    ILayer layer = _gvViewModel.SelectableLayers.FirstOrDefault(
       l => l.Name == layerName || (((int)geoObjectType.Value != -1) && l.Name == geomLayerName));
     return layer != null;
   }
@@ -577,7 +577,7 @@ public class Step8ViewModel : WizardStepBaseViewModel, IDataErrorInfo
 
     geoObjectType ??= (GeoObjectType)(-1);
     string geomLayerName = layerName + " (" + geoObjectType.Value.ToTranslatedName() + ")";
-    ILayer layer = _gvViewModel.SelectableLayers.SingleOrDefault(
+    ILayer layer = _gvViewModel.SelectableLayers.FirstOrDefault(
       l => l.Name == layerName || (((int)geoObjectType.Value != -1) && l.Name == geomLayerName));
     if (layer == null)
       return 0;
@@ -606,9 +606,11 @@ public class Step8ViewModel : WizardStepBaseViewModel, IDataErrorInfo
   /// </summary>
   internal bool CheckTableName(string tableName, bool isObjectTable)
   {
-    // This flag is reset even for object table checks; only the Yes/No answer writes the
-    // object-table flag.
-    _tableNameIsValid = true;
+    // Only the flag of the kind of table being checked is reset and written.
+    if (isObjectTable)
+      _objectTableNameIsValid = true;
+    else
+      _tableNameIsValid = true;
 
     if (_gvViewModel is null)
       return true;
@@ -617,7 +619,10 @@ public class Step8ViewModel : WizardStepBaseViewModel, IDataErrorInfo
     if (table == null)
       return true;
 
-    _tableNameIsValid = false;
+    if (isObjectTable)
+      _objectTableNameIsValid = false;
+    else
+      _tableNameIsValid = false;
     string message = string.Format(Strings.ThereIsAlreadyAnExistingTableNamed_0_DoYouWantToReplaceIt, tableName);
     MessageBoxResult result = DialogService.Instance.ShowMessageBox(this,
       message, Strings.Intrasis, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
