@@ -291,18 +291,21 @@ public class Step9ViewModel : WizardStepBaseViewModel
             }
             catch (Exception ex)
             {
-                // After a filter error the summation still continues, run on whatever
-                // FilteredObjects holds.
+                // After a filter error the summation does not run; the work ends as cancelled.
                 Zentafen.UIBase.Dialogs.Service.DialogService.Instance.ShowMessageBox(
                     this,
                     ex.Message,
                     Zentafen.Translations.Strings.Intrasis,
                     System.Windows.MessageBoxButton.OK,
                     System.Windows.MessageBoxImage.Error);
+
+                Zentafen.UIComponents.Dialogs.ProgressDialogManager.CloseProgress();
+                e.Cancel = true;
+                return;
             }
 
-            // The progress dialog is closed on both the success and the error path, because the
-            // catch does not rethrow.
+            // The progress dialog is closed here on the success path; the error path closes it
+            // before returning.
             Zentafen.UIComponents.Dialogs.ProgressDialogManager.CloseProgress();
         }
 
@@ -320,8 +323,8 @@ public class Step9ViewModel : WizardStepBaseViewModel
     }
 
     /// <summary>
-    /// Runs on the thread that started the worker. The step counts as complete unless one of the
-    /// reported errors is fatal.
+    /// Runs on the thread that started the worker. The step counts as complete unless the work
+    /// failed or was cancelled, or one of the reported errors is fatal.
     /// </summary>
     void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
@@ -331,6 +334,23 @@ public class Step9ViewModel : WizardStepBaseViewModel
         // update this step.
         _summationData.ProgressChanged -= SummationData_ProgressChanged;
         _summationData.CurrentStepChanged -= SummationData_CurrentStepChanged;
+
+        if (e.Error != null || e.Cancelled)
+        {
+            IsComplete = false;
+
+            if (e.Error != null)
+            {
+                Zentafen.UIBase.Dialogs.Service.DialogService.Instance.ShowMessageBox(
+                    null,
+                    e.Error.Message,
+                    Zentafen.Translations.Strings.Intrasis,
+                    System.Windows.MessageBoxButton.OK,
+                    System.Windows.MessageBoxImage.Error);
+            }
+
+            return;
+        }
 
         if (_summationData.SummationErrors.Count <= 0)
         {
