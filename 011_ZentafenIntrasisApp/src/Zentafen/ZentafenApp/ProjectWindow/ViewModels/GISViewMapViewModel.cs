@@ -115,7 +115,7 @@ AddNewRasterLayerToContent(rasterLayer, new GisSource(addDataInfo.FileName));
 
 // Add new external layer to the external group layer.
 IFeatureLayer? featureLayer = layer as IFeatureLayer;
-if (externalGroupLayer != null && featureLayer != null && featureLayer.Valid)
+if (externalGroupLayer != null && externalGroupLayer is not TocLayersGroupLayer && featureLayer != null && featureLayer.Valid)
 {
 // Add the layer in the same geometry type order as done for layers from DB
 int pos = 0;
@@ -475,10 +475,11 @@ _mapControl.AddInQlrGroupLayerIndex(_loadingLayerTreeGroup.groupLayer, mapLayerI
 }
 
 // Create layer based on the MapWinGIS layer.
-var buffer = ogrLayer.GetBuffer();
+var buffer = ogrLayer?.GetBuffer();
 // Collisions are allowed so that overlapping labels or symbols are not dropped from this layer.
+if (buffer != null)
 buffer.CollisionMode = tkCollisionMode.AllowCollisions;
-var geoType = buffer.ShapefileType.ToGeoObjectType();
+var geoType = buffer?.ShapefileType.ToGeoObjectType() ?? GeoObjectType.NotSet;
 var featureLayer = new FeatureLayer(_mapControl, layerHandle, InternalLayerType.External, null, geoType);
 featureLayer.SetValid(ogrLayer);
 featureLayer.SetDataSource(addDataInfo.FileName);
@@ -693,7 +694,7 @@ else
 {
 // Layer is not a shapefile.
 string? fileName = addDataInfo?.FileName;
-featureLayer = new FeatureLayer(_mapControl, fileName, InternalLayerType.MapWindowView, addDataInfo?.MapLayer.layername);
+featureLayer = new FeatureLayer(_mapControl, fileName, InternalLayerType.MapWindowView, addDataInfo?.MapLayer?.layername);
 featureLayer.Symbol = addDataInfo?.Symbol;
 if (addDataInfo != null)
 {
