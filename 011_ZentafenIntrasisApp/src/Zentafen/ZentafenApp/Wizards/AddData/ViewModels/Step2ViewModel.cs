@@ -126,9 +126,8 @@ public class Step2ViewModel : WizardStepBaseViewModel
 
             _idfPath = value;
             OnPropertyChanged(IdfPathProperty);
-            // An empty path makes the step incomplete even if the source type is not Database, so
-            // clearing the path can block a non-database step.
-            IsComplete = !string.IsNullOrEmpty(_idfPath);
+            // An empty path makes a Database step incomplete; other source types stay complete.
+            IsComplete = _sourceDataType != AddDataSourceDataType.Database || !string.IsNullOrEmpty(_idfPath);
         }
     }
 
