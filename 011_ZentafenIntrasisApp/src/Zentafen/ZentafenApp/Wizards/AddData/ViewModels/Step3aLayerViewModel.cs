@@ -166,7 +166,7 @@ public class Step3aLayerViewModel : WizardStepBaseViewModel, IStep3ViewModel
         }
 
         // Get all classes.
-        if (SelectedSubClasses is not { Count: not 0 })
+        if (_idfDataType != IdfDataType.SubClass || SelectedSubClasses is not { Count: not 0 })
         {
             var sb = new StringBuilder();
             foreach (var classDef in SelectedClasses.Select(ciVm => ciVm.ClassDef))
@@ -200,7 +200,7 @@ public class Step3aLayerViewModel : WizardStepBaseViewModel, IStep3ViewModel
         }
 
         // Get all classes.
-        if (SelectedSubClasses is not { Count: not 0 })
+        if (_idfDataType != IdfDataType.SubClass || SelectedSubClasses is not { Count: not 0 })
         {
             var list = new List<SelectedItem>();
             foreach (var classDef in SelectedClasses.Select(ciVm => ciVm.ClassDef))
