@@ -55,6 +55,7 @@ namespace ICSharpCode.SharpZipLib.Zip
             catch (Exception exception)
             {
                 Kernel32.DebugLog(exception.ToString());
+                throw;
             }
         }
 
@@ -94,6 +95,7 @@ namespace ICSharpCode.SharpZipLib.Zip
             catch (Exception exception)
             {
                 Kernel32.DebugLog(exception.ToString());
+                throw;
             }
         }
 
