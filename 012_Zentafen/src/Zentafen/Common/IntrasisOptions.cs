@@ -166,10 +166,16 @@ namespace Zentafen.Common
                     Kernel32.DebugLog(ex.ToString());
                     if (Directory.Exists(exportGdbFolder))
                     {
-                        // Directory.Delete without recursion fails if some files were already
-                        // copied; that failure is not caught here and leaves the getter by
-                        // throwing.
-                        Directory.Delete(exportGdbFolder);
+                        // Removes the folder and any files already copied, so the next call tries
+                        // again instead of returning a partly filled folder.
+                        try
+                        {
+                            Directory.Delete(exportGdbFolder, true);
+                        }
+                        catch (Exception deleteEx)
+                        {
+                            Kernel32.DebugLog(deleteEx.ToString());
+                        }
                     }
                     return string.Empty;
                 }
