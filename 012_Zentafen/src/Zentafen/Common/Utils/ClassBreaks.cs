@@ -298,8 +298,8 @@ namespace Zentafen.Common.Utils
         mat2[1, y] = 0;
         for (var i = 2; i <= count; i += 1)
         {
-          // Stands in for infinity, so any total squared deviation above it is never chosen.
-          mat2[i, y] = 999999999;
+          // Stands in for infinity until a real total squared deviation replaces it.
+          mat2[i, y] = double.MaxValue;
         }
       }
 
