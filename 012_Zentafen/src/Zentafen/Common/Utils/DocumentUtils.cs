@@ -40,7 +40,7 @@ namespace Zentafen.Common.Utils
         string docPath = null;
         string fileName;
         var documentAttrb = dbSession.DbFacade.GetExistingBlobs(obj, BLOBType.Document).FirstOrDefault();
-        if (documentAttrb != null)
+        if (documentAttrb != null && documentAttrb.BinaryAttributeValues.Any() && documentAttrb.BinaryAttributeValues[0].HasValue)
         {
           fileName = documentAttrb.BinaryAttributeValues[0].Reference;
 
@@ -209,7 +209,7 @@ namespace Zentafen.Common.Utils
         {
           string fileName = null;
           var document = dbSession.DbFacade.GetExistingBlobs(obj, BLOBType.Document).FirstOrDefault();
-          if (document != null)
+          if (document != null && document.BinaryAttributeValues.Any())
           {
             fileName = document.BinaryAttributeValues[0].Reference;
           }
