@@ -179,8 +179,10 @@ namespace Zentafen.Converter.Lib
 					_slMetaIdToSubClassDesignator.Add(sd.MetaId, sd);
 				}
 
-				// The earliest Event supplies the year for dates written without a year.
-				DateTime siteCreationDate = Convert.ToDateTime(_sqlDbMgr.ExecuteScalar("SELECT Min(Time) FROM Event"));
+				// The earliest Event supplies the year for dates written without a year. A site
+				// with no Events uses the current date.
+				object oMinEventTime = _sqlDbMgr.ExecuteScalar("SELECT Min(Time) FROM Event");
+				DateTime siteCreationDate = oMinEventTime == null || oMinEventTime is DBNull ? DateTime.Now : Convert.ToDateTime(oMinEventTime);
 				_siteCreationYear = siteCreationDate.Year;
 
 				//Converting
@@ -239,6 +241,8 @@ namespace Zentafen.Converter.Lib
 				_dbMgr.ExecuteNonQuery("INSERT INTO \"VersionReference\" (\"Name\", \"Description\", \"Type\") VALUES('Metadata created by administrator', 'Metadata created by administrator', null);");
 				int nAdministratorMetadataVersionRefId = Convert.ToInt32(_dbMgr.ExecuteScalar("SELECT MAX(\"VersionReferenceId\") FROM \"VersionReference\";"));
 				int nDefSymMetaId = BuilSymbolDefinitions(_dbMgr, _sqlDbMgr, defVersionRefId);
+				if (nDefSymMetaId < 0)
+					return false;
 				// The geometries take the coordinate system chosen (the height system is only stored
 				// on the site). With none given, one is searched for by the site's coordinate system
 				// name. A site with no name falls back to 3021.
@@ -280,14 +284,14 @@ namespace Zentafen.Converter.Lib
 				var writer = new PostGisWriter();
 				writer.HandleOrdinates = Ordinates.XYZM;
 				// Only the file name decides how a shapefile is handled. Only SystemShapefile
-				// files get past this check, so the historic and invalid branches below are not
-				// reached.
+				// and HistoricShapefile files get past this check, so the invalid branch below
+				// is not reached.
 				foreach (FileInfo fi in geoDataDir.GetFiles("*.shp"))
 				{
 					int nrOfGeoObjects = 0;
 					ShapefileType shapeFileType;
 					var geoObjType = DecodeShapefileName(fi.Name, out shapeFileType);
-					if (shapeFileType == ShapefileType.SystemShapefile)
+					if (shapeFileType == ShapefileType.SystemShapefile || shapeFileType == ShapefileType.HistoricShapefile)
 					{
 						ProgressLog(ProgressEventType.StartingBlock, "Importing shapefile: {0}", fi.Name);
 						using (var shpReader = new ShapefileDataReader(fi.FullName, geomFactory))
@@ -1164,6 +1168,7 @@ namespace Zentafen.Converter.Lib
 			{
 				ProgressLog(ProgressEventType.FatalError, e.ToString());
 				ErrorMessage = string.Format("Unknown error in conversion: {0}", e.Message);
+				throw;
 			}
 		}
 
@@ -1622,7 +1627,8 @@ namespace Zentafen.Converter.Lib
 			}
 			catch (Exception ex)
 			{
-				ProgressLog(ProgressEventType.Error, "Exception: {0}", ex.ToString());
+				ErrorMessage = string.Format("Unknown error in conversion: {0}", ex.Message);
+				ProgressLog(ProgressEventType.FatalError, "Exception: {0}", ex.ToString());
 				Kernel32.DebugLog(ex.ToString());
 				return -2;
 			}
@@ -2443,7 +2449,7 @@ namespace Zentafen.Converter.Lib
 
 				IMetaDAO metaDAO = session.DbFacade.MetaDAO;
 				var versionReference = session.DbFacade.Get<VersionReference>(versionReferenceId);
-				var infoGroupDef = session.DbFacade.Get<ClassDef>(SystemDefinitions.ClassGeoObjectMetaId).InfoGroupDef;
+				var infoGroupDef = session.DbFacade.Get<ClassDef>(session.DbFacade.SysDefs.GetMetaId(SystemDefinitions.ClassGeoObjectMetaId)).InfoGroupDef;
 
 				transaction = session.DbFacade.BeginTransaction(IsolationLevel.ReadCommitted);
 				classImportFile = metaDAO.CreateClassDef(SystemDefinitions.ClassImportFile, "", infoGroupDef, versionReference) as ClassDef;
@@ -2519,6 +2525,7 @@ namespace Zentafen.Converter.Lib
 				session.DbFacade.SaveNewEntity(classImportFile, false);
 				session.DbFacade.SaveNewEntity(subClassImportFileSurvey, false);
 				session.DbFacade.SaveNewEntity(subClassImportFileObject, false);
+				session.DbFacade.SaveNewEntity(subClassImportFileRaster, false);
 				session.DbFacade.SaveNewEntity(subClassImportFileDocument, false);
 				session.DbFacade.SaveNewEntity(subClassImportFileSession, false);
 				transaction.Commit();
