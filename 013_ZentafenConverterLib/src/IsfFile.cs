@@ -68,9 +68,11 @@ namespace Zentafen.Converter.Lib
                 int i = 0;
                 for (int r = 1; r < lines.Length; r++)
                 {
-                    string[] aa = lines[r].Split('=');
+                    if (lines[r].Trim().Length == 0)
+                        continue;
+                    string[] aa = lines[r].Split(new char[] { '=' }, 2);
                     // A line without '=' makes aa[1] throw, which ends parsing at that point; a
-                    // value containing '=' keeps only the text before its second '='.
+                    // value containing '=' is kept whole after the first '='.
                     switch (aa[0].ToLower())
                     {
                         case "id":
