@@ -83,9 +83,9 @@ namespace Zentafen.Converter.Lib {
                                         bgLayer.Color = Convert.ToInt32(linePair[1]);
                                         break;
                                     case "size":
-                                        // Uses the current culture, so a decimal separator can be
-                                        // read differently on different machines.
-                                        bgLayer.Size = Convert.ToDouble(linePair[1]);
+                                        // Uses the invariant culture, so a dotted or comma decimal
+                                        // separator is read the same on every machine.
+                                        bgLayer.Size = Convert.ToDouble(linePair[1].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                         break;
                                     case "outline":
                                         int outline = Convert.ToInt32(linePair[1]);
