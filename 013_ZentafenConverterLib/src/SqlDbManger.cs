@@ -86,11 +86,11 @@ public class SqlDbManger
                     string value = Convert.ToString(reader["Value"])!;
                     string label = Convert.ToString(reader["Label"])!.Trim();
                     string unit = Convert.ToString(reader["Unit"])!.Trim();
-                    attrIds.Add(id);
                     // The message keeps the old label, value and unit, because the attribute
-                    // itself is not carried over. A duplicate AttributeId from the join throws on
-                    // Add.
-                    tableRowSkipInfo.LogDeleteIds.Add(id, $"Objectspecific attribute \"{label}\" deleted at conversion. Old Value: \"{value}\" Unit: {unit}");
+                    // itself is not carried over. Only the first row of a duplicate AttributeId
+                    // from the join is logged.
+                    if (attrIds.Add(id))
+                        tableRowSkipInfo.LogDeleteIds.Add(id, $"Objectspecific attribute \"{label}\" deleted at conversion. Old Value: \"{value}\" Unit: {unit}");
                 }
                 reader.Close();
                 // This reads the "Attribute" entry, so Attribute must be handled before
