@@ -215,8 +215,7 @@ public static class GeoObjectTypeExtensions
     /// <returns></returns>
     public static bool MatchGeoObjectType(this GeoObjectType geoObjectType, OgcGeometryType geometryType)
     {
-        // This check is stricter than ToGeoObjectType: Polyline accepts only LineString and not
-        // MultiLineString, while Polygon accepts both single and multi forms.
+        // Polyline and Polygon both accept the single and multi forms, as ToGeoObjectType does.
         switch (geoObjectType)
         {
             case GeoObjectType.Point:
@@ -224,7 +223,7 @@ public static class GeoObjectTypeExtensions
             case GeoObjectType.Multipoint:
                 return geometryType == OgcGeometryType.MultiPoint;
             case GeoObjectType.Polyline:
-                return geometryType == OgcGeometryType.LineString;
+                return geometryType == OgcGeometryType.LineString || geometryType == OgcGeometryType.MultiLineString;
             case GeoObjectType.Polygon:
                 return geometryType == OgcGeometryType.Polygon || geometryType == OgcGeometryType.MultiPolygon;
             case GeoObjectType.Square:
