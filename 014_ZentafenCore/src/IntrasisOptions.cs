@@ -2,6 +2,7 @@ using Zentafen.SystemUtils;
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -25,15 +26,15 @@ public class IntrasisOptions : NotifyPropertyChangedBase
     /// </summary>
     private static IntrasisOptions _instance;
 
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Color _selectionColor;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Color _selectionColor = ColorFromRgb(255, 230, 0);
 
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Color _gisViewColor;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Color _gisViewColor = ColorFromRgb(68, 172, 210);
 
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Color _dbViewColor;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Color _dbViewColor = ColorFromRgb(206, 210, 214);
 
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Color _intrasisTableColor;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Color _intrasisTableColor = ColorFromRgb(206, 210, 214);
 
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Color _tableTabColor;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Color _tableTabColor = ColorFromRgb(68, 172, 210);
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int _tableTextSize;
 
@@ -269,6 +270,14 @@ public class IntrasisOptions : NotifyPropertyChangedBase
         }
     }
 
+    [XmlElement(nameof(SelectionColor))]
+    public string SelectionColorXml
+    {
+        get => ColorToXml(_selectionColor);
+        set => SelectionColor = ColorFromXml(value, _selectionColor);
+    }
+
+    [XmlIgnore]
     public Color SelectionColor
     {
         get => _selectionColor;
@@ -284,6 +293,14 @@ public class IntrasisOptions : NotifyPropertyChangedBase
         }
     }
 
+    [XmlElement(nameof(GisViewColor))]
+    public string GisViewColorXml
+    {
+        get => ColorToXml(_gisViewColor);
+        set => GisViewColor = ColorFromXml(value, _gisViewColor);
+    }
+
+    [XmlIgnore]
     public Color GisViewColor
     {
         get => _gisViewColor;
@@ -299,6 +316,14 @@ public class IntrasisOptions : NotifyPropertyChangedBase
         }
     }
 
+    [XmlElement(nameof(DbViewColor))]
+    public string DbViewColorXml
+    {
+        get => ColorToXml(_dbViewColor);
+        set => DbViewColor = ColorFromXml(value, _dbViewColor);
+    }
+
+    [XmlIgnore]
     public Color DbViewColor
     {
         get => _dbViewColor;
@@ -314,6 +339,14 @@ public class IntrasisOptions : NotifyPropertyChangedBase
         }
     }
 
+    [XmlElement(nameof(IntrasisTableColor))]
+    public string IntrasisTableColorXml
+    {
+        get => ColorToXml(_intrasisTableColor);
+        set => IntrasisTableColor = ColorFromXml(value, _intrasisTableColor);
+    }
+
+    [XmlIgnore]
     public Color IntrasisTableColor
     {
         get => _intrasisTableColor;
@@ -329,6 +362,14 @@ public class IntrasisOptions : NotifyPropertyChangedBase
         }
     }
 
+    [XmlElement(nameof(TableTabColor))]
+    public string TableTabColorXml
+    {
+        get => ColorToXml(_tableTabColor);
+        set => TableTabColor = ColorFromXml(value, _tableTabColor);
+    }
+
+    [XmlIgnore]
     public Color TableTabColor
     {
         get => _tableTabColor;
@@ -713,5 +754,17 @@ public class IntrasisOptions : NotifyPropertyChangedBase
     private static Color ColorFromRgb(byte r, byte g, byte b)
     {
         return Color.FromArgb(r, g, b);
+    }
+
+    private static string ColorToXml(Color color)
+    {
+        return color.ToArgb().ToString("X8", CultureInfo.InvariantCulture);
+    }
+
+    private static Color ColorFromXml(string value, Color fallback)
+    {
+        return string.IsNullOrEmpty(value)
+            ? fallback
+            : Color.FromArgb(int.Parse(value, NumberStyles.HexNumber, CultureInfo.InvariantCulture));
     }
 }
