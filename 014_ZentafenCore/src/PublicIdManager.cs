@@ -108,6 +108,7 @@ namespace Zentafen.Db.Common
             try
             {
                 // already reserved by this process, return true
+                lock (_reservedIds)
                 if (_reservedIds.Contains(publicId))
                 {
                     return true;
@@ -131,6 +132,7 @@ namespace Zentafen.Db.Common
                 if (insertCount == 1)
                 {
                     // Only record the id locally once the row really exists in the table.
+                    lock (_reservedIds)
                     _reservedIds.Add(publicId);
                 }
 
@@ -155,6 +157,7 @@ namespace Zentafen.Db.Common
             try
             {
                 // not reserved by this process, return
+                lock (_reservedIds)
                 if (!_reservedIds.Contains(publicId))
                 {
                     return;
@@ -178,6 +181,7 @@ namespace Zentafen.Db.Common
 
                 // Removed locally only after the delete ran; if it throws, the id stays in the
                 // set.
+                lock (_reservedIds)
                 _reservedIds.Remove(publicId);
             }
             catch (Exception ex)
@@ -244,6 +248,7 @@ namespace Zentafen.Db.Common
                 int newId = Convert.ToInt32(cmd.ExecuteScalar());
 
                 // add publicId to sessions static collection
+                lock (_reservedIds)
                 _reservedIds.Add(newId);
 
                 return newId;
@@ -272,6 +277,7 @@ namespace Zentafen.Db.Common
                     return;
                 }
 
+                lock (_reservedIds)
                 foreach (int publicId in publicIds)
                 {
                     // The local set is cleared first, so those ids are dropped here even if the
@@ -352,6 +358,7 @@ namespace Zentafen.Db.Common
                     {
                         var publicId = reader.GetInt32(0);
 
+                        lock (_reservedIds)
                         _reservedIds.Remove(publicId);
                     }
 
@@ -502,8 +509,9 @@ namespace Zentafen.Db.Common
                 cmd.Parameters.AddWithValue("upperLimitMetaId", upperLimitMetaId);
                 dr = cmd.ExecuteReader(CommandBehavior.Default);
 
-                // With no configured rows both defaults apply; if only one row exists, the other
-                // limit keeps its current value (0 on a new instance).
+                // Defaults apply to any limit that has no configured row.
+                _lowerLimit = DefaultLowerLimit;
+                _upperLimit = DefaultUpperLimit;
                 if (!dr.HasRows)
                 {
                     _lowerLimit = DefaultLowerLimit;
