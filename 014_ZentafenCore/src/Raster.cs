@@ -22,8 +22,9 @@ namespace Zentafen.Db.Common
 
         public void SetBytes(byte[] bytes)
         {
-            // Header is not rebuilt, so it can go stale after this call.
+            // Header is rebuilt from the new bytes; a null array leaves it null.
             _bytes = bytes;
+            Header = _bytes != null ? new RasterHeader(_bytes) : null;
         }
 
         public byte[] AsByteArray()
@@ -98,7 +99,7 @@ namespace Zentafen.Db.Common
             double right = IpX + Width * ScaleX;
             double bottom = IpY - Height * ScaleY;
 
-            return new NetTopologySuite.Geometries.Envelope(IpX, IpY, right, bottom);
+            return new NetTopologySuite.Geometries.Envelope(IpX, right, IpY, bottom);
         }
     }
 }
