@@ -189,6 +189,7 @@ namespace Zentafen.Db.Common
             catch (Exception ex)
             {
                 Logging.DebugLog(ex.ToString());
+                throw;
             }
             finally
             {
