@@ -34,7 +34,7 @@ internal class DbCache
 			// A different connection string drops every cached list and closes the old facade
 			// before the new one is stored. This way no list fetched from the old database
 			// survives the switch.
-			if (InitDone && ConnectionString != connectionString)
+			if (ConnectionString != connectionString)
 			{
 				// Clear runs before the facade is replaced, so the next access fetches each list
 				// through the new facade.
