@@ -821,9 +821,8 @@ public class DbManager : DbManagerBase
   }
 
   /// <summary>
-  /// Restores the data of one custom-format (-F c) dump into the current database. All errors are
-  /// only logged and never thrown, so a failed table leaves the import running with that table
-  /// empty.
+  /// Restores the data of one custom-format (-F c) dump into the current database. Errors are
+  /// logged and rethrown, so a failed table stops the import.
   /// </summary>
   private void ImportMetadataTable(string importFile)
   {
@@ -848,23 +847,22 @@ public class DbManager : DbManagerBase
       info.RedirectStandardError = true;
       restoreProcess.StartInfo = info;
       restoreProcess.Start();
-      // Uses the same 10-second limit as the export. A restore still running is neither awaited
-      // nor treated as an error, and the following key and constraint scripts may then run against
-      // data that is still arriving.
-      restoreProcess.WaitForExit(10000);
+      // Unlike the export, the restore is awaited to the end, so the following key and constraint
+      // scripts run only after all data has arrived. Stderr is read before the wait so a full pipe
+      // cannot block the process.
+      string stdError = restoreProcess.StandardError.ReadToEnd();
+      restoreProcess.WaitForExit();
       if (restoreProcess.HasExited && restoreProcess.ExitCode != 0)
       {
         // Handle error
-        if (restoreProcess.StandardError != null)
-        {
-          string stdError = restoreProcess.StandardError.ReadToEnd();
-          Kernel32.DebugLog(stdError);
-        }
+        Kernel32.DebugLog(stdError);
+        throw new ApplicationException("Restore of '" + importFile + "' failed: " + stdError);
       }
     }
     catch (Exception e)
     {
       Kernel32.DebugLog("Exception in ImportMetadataTable(): {0}", e);
+      throw;
     }
   }
 
@@ -1107,8 +1105,8 @@ public class DbManager : DbManagerBase
 
   /// <summary>
   /// Each WriteXxxTable method copies every row of one template table with a single prepared insert
-  /// inside one transaction, closes the reader and returns the row count. On error it logs and
-  /// returns 0 without rolling back, and the transaction object is left open on the connection. The
+  /// inside one transaction, closes the reader and returns the row count. On error it logs, rolls
+  /// back the transaction, closes the reader and rethrows. The
   /// INSERT lists no column names, so the parameter order has to match the column order of the
   /// target table.
   /// </summary>
@@ -1119,7 +1117,7 @@ public class DbManager : DbManagerBase
       ReliableNpgsqlCommand command = CreateCommand(InsertSysDefs);
       // The transaction is started on the command's connection after the command was created; the
       // command is not given the transaction explicitly.
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramSystemId = command.Parameters.Add(CreateParameter("systemId", NpgsqlDbType.Integer));
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       int fieldSystemId = reader.GetOrdinal("SystemId");
@@ -1139,7 +1137,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1148,7 +1147,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertDefinition);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramVerRefId = command.Parameters.Add(CreateParameter("verRefId", NpgsqlDbType.Integer));
       NpgsqlParameter paramName = command.Parameters.Add(CreateParameter("name", NpgsqlDbType.Varchar));
@@ -1188,7 +1187,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1197,7 +1197,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertAttributeDef);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramLabel = command.Parameters.Add(CreateParameter("label", NpgsqlDbType.Varchar));
       NpgsqlParameter paramMultipleAllowed = command.Parameters.Add(CreateParameter("multipleAllowed", NpgsqlDbType.Boolean));
@@ -1235,7 +1235,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1244,7 +1245,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertClassDef);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramCanAddSubclass = command.Parameters.Add(CreateParameter("canAddSubclass", NpgsqlDbType.Boolean));
       NpgsqlParameter paramSpecRegIsActive = command.Parameters.Add(CreateParameter("specRegIsActive", NpgsqlDbType.Boolean));
@@ -1287,7 +1288,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1296,7 +1298,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertSubClassDef);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramClassId = command.Parameters.Add(CreateParameter("classId", NpgsqlDbType.Integer));
       int fieldMetaId = reader.GetOrdinal("MetaId");
@@ -1316,7 +1318,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1325,7 +1328,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertObjectDef);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramCode = command.Parameters.Add(CreateParameter("code", NpgsqlDbType.Varchar));
       NpgsqlParameter paramPublicId = command.Parameters.Add(CreateParameter("publicId", NpgsqlDbType.Integer));
@@ -1357,7 +1360,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1370,7 +1374,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertAttributeMember);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramAttributeMemberId = command.Parameters.Add(CreateParameter("attributeMemberId", NpgsqlDbType.Integer));
       NpgsqlParameter paramObjectDefId = command.Parameters.Add(CreateParameter("objectDefId", NpgsqlDbType.Integer));
       NpgsqlParameter paramAttributeDefId = command.Parameters.Add(CreateParameter("attributeDefId", NpgsqlDbType.Integer));
@@ -1405,7 +1409,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1414,7 +1419,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertInfoGroupDef);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramIsVisible = command.Parameters.Add(CreateParameter("isVisible", NpgsqlDbType.Boolean));
       NpgsqlParameter paramInfoGroupOrder = command.Parameters.Add(CreateParameter("infoGroupOrder", NpgsqlDbType.Smallint));
@@ -1437,7 +1442,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1446,7 +1452,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertSymbolDef);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramSymbolId = command.Parameters.Add(CreateParameter("symbolId", NpgsqlDbType.Integer));
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramClassId = command.Parameters.Add(CreateParameter("classId", NpgsqlDbType.Integer));
@@ -1505,7 +1511,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1514,7 +1521,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertAlternativeDef);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramAttributeDefId = command.Parameters.Add(CreateParameter("attributeDefId", NpgsqlDbType.Integer));
       NpgsqlParameter paramValue = command.Parameters.Add(CreateParameter("value", NpgsqlDbType.Varchar));
@@ -1537,7 +1544,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1549,7 +1557,7 @@ public class DbManager : DbManagerBase
       // attributeMemberId) follows the column order of AlternativeMember, which does not start
       // with its ID.
       ReliableNpgsqlCommand command = CreateCommand(InsertAlternativeMember);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramAlternativeDefId = command.Parameters.Add(CreateParameter("alternativeDefId", NpgsqlDbType.Integer));
       NpgsqlParameter paramSelectionId = command.Parameters.Add(CreateParameter("selectionId", NpgsqlDbType.Integer));
       NpgsqlParameter paramIsVisible = command.Parameters.Add(CreateParameter("isVisible", NpgsqlDbType.Boolean));
@@ -1578,7 +1586,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1587,7 +1596,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertVersionReference);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramVersionReferenceId = command.Parameters.Add(CreateParameter("versionReferenceId", NpgsqlDbType.Integer));
       NpgsqlParameter paramName = command.Parameters.Add(CreateParameter("name", NpgsqlDbType.Varchar));
       NpgsqlParameter paramDescription = command.Parameters.Add(CreateParameter("description", NpgsqlDbType.Varchar));
@@ -1613,7 +1622,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1622,7 +1632,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertGeoObjectRule);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramGeoObjDefId = command.Parameters.Add(CreateParameter("geoObjDefId", NpgsqlDbType.Integer));
       NpgsqlParameter paramObjectDefId = command.Parameters.Add(CreateParameter("objectDefId", NpgsqlDbType.Integer));
       int fieldGeoObjDefId = reader.GetOrdinal("GeoObjDefId");
@@ -1642,7 +1652,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1651,7 +1662,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertGeoObjectDef);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramCode = command.Parameters.Add(CreateParameter("code", NpgsqlDbType.Varchar));
       NpgsqlParameter paramType = command.Parameters.Add(CreateParameter("type", NpgsqlDbType.Varchar));
@@ -1677,7 +1688,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1686,7 +1698,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertRelationDef);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramParentText = command.Parameters.Add(CreateParameter("parentText", NpgsqlDbType.Varchar));
       NpgsqlParameter paramChildText = command.Parameters.Add(CreateParameter("childText", NpgsqlDbType.Varchar));
@@ -1715,7 +1727,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1724,7 +1737,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertRelationRule);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramParentId = command.Parameters.Add(CreateParameter("parentId", NpgsqlDbType.Integer));
       NpgsqlParameter paramChildId = command.Parameters.Add(CreateParameter("childId", NpgsqlDbType.Integer));
@@ -1753,7 +1766,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
 
@@ -1762,7 +1776,7 @@ public class DbManager : DbManagerBase
     try
     {
       ReliableNpgsqlCommand command = CreateCommand(InsertRelationTypeDef);
-      DbTransaction t = command.Connection.BeginTransaction();
+      using DbTransaction t = command.Connection.BeginTransaction();
       NpgsqlParameter paramMetaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
       NpgsqlParameter paramLabel = command.Parameters.Add(CreateParameter("label", NpgsqlDbType.Varchar));
       int fieldMetaId = reader.GetOrdinal("MetaId");
@@ -1782,7 +1796,8 @@ public class DbManager : DbManagerBase
     catch (Exception e)
     {
       Kernel32.DebugLog(e.ToString());
-      return 0;
+      reader.Close();
+      throw;
     }
   }
   #endregion
