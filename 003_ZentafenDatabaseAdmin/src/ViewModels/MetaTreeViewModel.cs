@@ -861,7 +861,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
         /// <summary>
         /// Administrator accounts only; the Meta user type is admitted only for Backup.
         /// </summary>
-        private bool IsAdminLogin => _dbSession != null && _dbSession.DbUser.UserType == ZentafenUserType.Administrator;
+        private bool IsAdminLogin => _dbSession != null && _dbSession.DbUser?.UserType == ZentafenUserType.Administrator;
 
         /// <summary>
         /// Unsaved nodes get this menu, which offers only Cancel, until they are saved and
@@ -930,8 +930,8 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                     break;
 
                 case TreeItemNodeType.Database:
-                    items.Add(new MenuItemCommand(Strings.Backup, new RelayCommand(BackupDatabaseAction, _ => _dbSession?.DbUser.UserType == ZentafenUserType.Administrator || _dbSession?.DbUser.UserType == ZentafenUserType.Meta)));
-                    items.Add(new MenuItemCommand(Strings.ExportMetaMenuCommand, new RelayCommand(ExportMetaAction, _ => _dbSession?.DbUser.UserType == ZentafenUserType.Administrator)));
+                    items.Add(new MenuItemCommand(Strings.Backup, new RelayCommand(BackupDatabaseAction, _ => _dbSession?.DbUser?.UserType == ZentafenUserType.Administrator || _dbSession?.DbUser?.UserType == ZentafenUserType.Meta)));
+                    items.Add(new MenuItemCommand(Strings.ExportMetaMenuCommand, new RelayCommand(ExportMetaAction, _ => _dbSession?.DbUser?.UserType == ZentafenUserType.Administrator)));
                     break;
 
                 case TreeItemNodeType.InfoGroupsFolder:
