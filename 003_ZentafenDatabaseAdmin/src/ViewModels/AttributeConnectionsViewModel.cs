@@ -55,8 +55,8 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 
             // The command states depend on the user type and on _validSelection, which
             // ValidationSelection keeps current.
-            AddCommand = new RelayCommand(AddAction, p => _validSelection && _dbSession.DbUser.UserType == ZentafenUserType.Administrator);
-            RemoveCommand = new RelayCommand(RemoveAction, p => SelectedConnection != null && _dbSession.DbUser.UserType == ZentafenUserType.Administrator);
+            AddCommand = new RelayCommand(AddAction, p => _validSelection && _dbSession.DbUser?.UserType == ZentafenUserType.Administrator);
+            RemoveCommand = new RelayCommand(RemoveAction, p => SelectedConnection != null && _dbSession.DbUser?.UserType == ZentafenUserType.Administrator);
         }
 
         public bool ShowAddRemoveControls { get; }
