@@ -85,8 +85,8 @@ namespace Zentafen.DatabaseAdmin.ViewModels
             }
 
             // Only users of type User may change choices; other user types see the list read-only.
-            NewCommand = new RelayCommand(New, o => _session.DbUser.UserType == ZentafenUserType.User);
-            DeleteCommand = new RelayCommand(Delete, o => _session.DbUser.UserType == ZentafenUserType.User && SelectedRow != null);
+            NewCommand = new RelayCommand(New, o => _session.DbUser?.UserType == ZentafenUserType.User);
+            DeleteCommand = new RelayCommand(Delete, o => _session.DbUser?.UserType == ZentafenUserType.User && SelectedRow != null);
         }
 
         /// <summary>
@@ -149,10 +149,10 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                 AddAlternative = AddAlternatives[0].Key;
             }
 
-            NewCommand = new RelayCommand(New, o => _session.DbUser.UserType == ZentafenUserType.User);
-            DeleteCommand = new RelayCommand(Delete, o => _session.DbUser.UserType == ZentafenUserType.User && SelectedRow != null);
-            AddCommand = new RelayCommand(Add, o => _session.DbUser.UserType == ZentafenUserType.User && HasAlternativesToAdd);
-            RemoveCommand = new RelayCommand(Remove, o => _session.DbUser.UserType == ZentafenUserType.User && SelectedRow != null);
+            NewCommand = new RelayCommand(New, o => _session.DbUser?.UserType == ZentafenUserType.User);
+            DeleteCommand = new RelayCommand(Delete, o => _session.DbUser?.UserType == ZentafenUserType.User && SelectedRow != null);
+            AddCommand = new RelayCommand(Add, o => _session.DbUser?.UserType == ZentafenUserType.User && HasAlternativesToAdd);
+            RemoveCommand = new RelayCommand(Remove, o => _session.DbUser?.UserType == ZentafenUserType.User && SelectedRow != null);
         }
 
         /// <summary>
