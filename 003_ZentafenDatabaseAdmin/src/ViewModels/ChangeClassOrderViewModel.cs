@@ -34,8 +34,8 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 
             _classDefViews = new List<ClassDefOrderViewModel>();
 
-            MoveUpCommand = new RelayCommand(MoveUp, _ => _session.DbUser.UserType == ZentafenUserType.Administrator);
-            MoveDownCommand = new RelayCommand(MoveDown, _ => _session.DbUser.UserType == ZentafenUserType.Administrator);
+            MoveUpCommand = new RelayCommand(MoveUp, _ => _session.DbUser?.UserType == ZentafenUserType.Administrator);
+            MoveDownCommand = new RelayCommand(MoveDown, _ => _session.DbUser?.UserType == ZentafenUserType.Administrator);
             foreach (var classDef in infoGroupDef.ClassDefs)
             {
                 var classDefViewModel = new ClassDefOrderViewModel(classDef);
