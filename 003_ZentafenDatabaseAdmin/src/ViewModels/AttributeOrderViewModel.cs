@@ -32,8 +32,8 @@ namespace Zentafen.DatabaseAdmin.ViewModels
             _session = session;
             _isModified = false;
 
-            MoveUpCommand = new RelayCommand(MoveUp, _ => _session.DbUser.UserType == ZentafenUserType.Administrator);
-            MoveDownCommand = new RelayCommand(MoveDown, _ => _session.DbUser.UserType == ZentafenUserType.Administrator);
+            MoveUpCommand = new RelayCommand(MoveUp, _ => _session.DbUser?.UserType == ZentafenUserType.Administrator);
+            MoveDownCommand = new RelayCommand(MoveDown, _ => _session.DbUser?.UserType == ZentafenUserType.Administrator);
         }
 
         public AttributeOrderViewModel(DbSession session, ClassDef classDef) : this(session)
