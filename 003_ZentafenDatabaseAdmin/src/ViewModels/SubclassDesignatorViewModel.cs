@@ -42,9 +42,9 @@ internal class SubclassDesignatorViewModel : BaseViewModel, IValueModifierExectu
 
         // Adding is offered only to admins and only while no designator exists or is being
         // drafted.
-        AddCommand = new RelayCommand(AddAction, _ => _designator == null && _dbSession.DbUser.UserType == ZentafenUserType.Admin);
+        AddCommand = new RelayCommand(AddAction, _ => _designator == null && _dbSession.DbUser?.UserType == ZentafenUserType.Admin);
         // Removal also requires that the loaded designator is still the one the class holds.
-        RemoveCommand = new RelayCommand(RemoveAction, _ => _designator != null && _classDef.SubClassDesignator == _designator && _dbSession.DbUser.UserType == ZentafenUserType.Admin);
+        RemoveCommand = new RelayCommand(RemoveAction, _ => _designator != null && _classDef.SubClassDesignator == _designator && _dbSession.DbUser?.UserType == ZentafenUserType.Admin);
     }
 
     /// <summary>
