@@ -47,8 +47,8 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 
 			// CanExecute checks the user type each time, so only NormalUserWrite users can move
 			// rows.
-			MoveUpCommand = new RelayCommand(MoveUp, (_) => _session.DbUser.UserType == ZentafenUserType.NormalUserWrite);
-			MoveDownCommand = new RelayCommand(MoveDown, (_) => _session.DbUser.UserType == ZentafenUserType.NormalUserWrite);
+			MoveUpCommand = new RelayCommand(MoveUp, (_) => _session.DbUser?.UserType == ZentafenUserType.NormalUserWrite);
+			MoveDownCommand = new RelayCommand(MoveDown, (_) => _session.DbUser?.UserType == ZentafenUserType.NormalUserWrite);
 		}
 
 		#region Commands
