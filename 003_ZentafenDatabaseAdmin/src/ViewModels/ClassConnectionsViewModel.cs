@@ -67,7 +67,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 				.SelectMany(r => classDefs.Select(c => new RelationOption { RelationDef = r, Child = c })).ToList();
 			SelectedRelation = TypeOptions.FirstOrDefault();
 			AddRelationCommand = new RelayCommand(AddRelationAction, _ => SelectedRelation != null &&
-				dbSession.DbUser.UserType == ZentafenUserType.Administrator &&
+				dbSession.DbUser?.UserType == ZentafenUserType.Administrator &&
 				!classDef.RelationRulesByParent.Any(r => r.RelationDef == SelectedRelation.RelationDef && r.Child == SelectedRelation.Child));
 		}
 
