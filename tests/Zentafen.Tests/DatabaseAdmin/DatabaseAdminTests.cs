@@ -1,6 +1,7 @@
 using System.Data;
 using Xunit;
 using Zentafen.Common;
+using Zentafen.DatabaseAdmin.ViewModels;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Data;
 using Zentafen.Db.Common.Entities;
@@ -136,6 +137,20 @@ namespace Zentafen.Tests.DatabaseAdmin
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void ChangeClassOrder_MoveWithNoRowSelected_ChangesNothing()
+        {
+            // Move Up and Move Down on the Change order page before any row is picked.
+            var group = new Zentafen.DbModel.Entities.InfoGroupDef();
+            foreach (short order in new short[] { 1, 2, 3 })
+                group.ClassDefs.Add(new ClassDef { ClassOrder = order });
+            var vm = new ChangeClassOrderViewModel(null!, group);
+            vm.MoveUpCommand.Execute(null);
+            vm.MoveDownCommand.Execute(null);
+            Assert.False(vm.IsModified());
+            Assert.Equal(new[] { 1, 2, 3 }, vm.ClassDefViews.Select(c => c.ClassOrder));
         }
 
         [Fact]
