@@ -93,7 +93,9 @@ namespace Zentafen.LibSymbol.Utils
 			// Device capability 88 is read from the screen DC and passed to FormattedText as the
 			// pixels-per-dip value. The result is an int, so fractional scale factors are
 			// truncated.
-			int pixelsPerDip = Gdi32.GetDeviceCaps(User32.GetDC(IntPtr.Zero), 88);
+			IntPtr screenDc = User32.GetDC(IntPtr.Zero);
+			int pixelsPerDip = Gdi32.GetDeviceCaps(screenDc, 88);
+			User32.ReleaseDC(IntPtr.Zero, screenDc);
 
 			var formattedText = new FormattedText(text,
 				CultureInfo.CurrentCulture,
@@ -114,7 +116,9 @@ namespace Zentafen.LibSymbol.Utils
 			   fontWeight,
 			   FontStretches.Normal);
 
-			int pixelsPerDip = Gdi32.GetDeviceCaps(User32.GetDC(IntPtr.Zero), 88);
+			IntPtr screenDc = User32.GetDC(IntPtr.Zero);
+			int pixelsPerDip = Gdi32.GetDeviceCaps(screenDc, 88);
+			User32.ReleaseDC(IntPtr.Zero, screenDc);
 
 			var formattedText = new FormattedText(text,
 				CultureInfo.CurrentCulture,
@@ -136,7 +140,9 @@ namespace Zentafen.LibSymbol.Utils
 			   fontStyle,
 			   fontWeight,
 			   FontStretches.Normal);
-			int pixelsPerDip = Gdi32.GetDeviceCaps(User32.GetDC(IntPtr.Zero), 88);
+			IntPtr screenDc = User32.GetDC(IntPtr.Zero);
+			int pixelsPerDip = Gdi32.GetDeviceCaps(screenDc, 88);
+			User32.ReleaseDC(IntPtr.Zero, screenDc);
 			var formattedText = new FormattedText(text,
 				CultureInfo.CurrentCulture,
 				FlowDirection.LeftToRight,
