@@ -97,7 +97,9 @@ public class DataTablePaginator : BasePaginator
             string headerText = PageCount == 1 ? SourceName : 
                 string.Format(Translations.Strings._0_page_1_of_2, SourceName, pageNumber + 1, PageCount);
             // Passes the screen's horizontal DPI as the pixelsPerDip argument of FormattedText.
-            int dpiX = Imaging.Gdi32.GetDeviceCaps(Imaging.User32.GetDC(IntPtr.Zero), 88);
+            IntPtr screenDc = Imaging.User32.GetDC(IntPtr.Zero);
+            int dpiX = Imaging.Gdi32.GetDeviceCaps(screenDc, 88);
+            Imaging.User32.ReleaseDC(IntPtr.Zero, screenDc);
             FormattedText headerForm = new(headerText,
                 System.Globalization.CultureInfo.CurrentCulture,
                 FlowDirection.LeftToRight, typeFace, FontDefinition.FontSize, Brushes.Black, dpiX);
