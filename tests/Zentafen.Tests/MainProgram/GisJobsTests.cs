@@ -4,6 +4,7 @@ using Xunit;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.Entities;
 using Zentafen.Geometry;
+using Zentafen.IntrasisApp.Components.Map.GISViewCommands;
 using Zentafen.IntrasisApp.Map;
 using Zentafen.LibSymbol.Utils;
 using Zentafen.Map;
@@ -115,6 +116,36 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
 
             Assert.Equal(2, MapUtils.CreateGridAndSquare(null, 7, 1, polygon, reader.Read("POLYGON((0.2 0.2, 0.2 0.8, 1.8 0.8, 1.8 0.2, 0.2 0.2))"), 0).Count);
             Assert.Null(MapUtils.CreateGridAndSquare(null, 7, 0, polygon, null, 0));
+        }
+
+        [Fact]
+        public void EditViewDivide_ACutCrossingAConcaveAreaTwice_GivesItsCutPointsAtTheBoundaryHeights()
+        {
+            // Job 19 (divide): DivideObjectCommand takes the points where the drawn line (Z 0)
+            // crosses the geo object, each given the height of the boundary segment it lies on.
+            // The U-shaped area is crossed in two stretches; its heights are Y / 2 everywhere.
+            var area = new NetTopologySuite.IO.WKTReader().Read("POLYGON Z((0 0 0, 30 0 0, 33 20 10, 20 20 10, 21 10 5, 10 10 5, 11 20 10, 0 20 10, 0 0 0))");
+            var cut = new NetTopologySuite.Geometries.LineString(new NetTopologySuite.Geometries.Coordinate[] { new NetTopologySuite.Geometries.CoordinateZM(-5, 15.3, 0, 0), new NetTopologySuite.Geometries.CoordinateZM(37, 14.1, 0, 0) });
+            var intersectionPointsZ = typeof(DivideObjectCommand).GetMethod("IntersectionPointsZ", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+
+            var points = (List<NetTopologySuite.Geometries.Point>)intersectionPointsZ.Invoke(null, new object[] { area, cut });
+            Assert.Equal(4, points.Count);
+            Assert.All(points, p => Assert.Equal(p.Y / 2, p.Z, 9));
+        }
+
+        [Fact]
+        public void DrawEllipse_LiesAlongTheDraggedLine()
+        {
+            // Job 18 (draw an ellipse): NewEllipseTool lays the ellipse over the drag, turned by
+            // DrawToolBase.Angle, which measures counter-clockwise from east.
+            Assert.Equal((135.0, 90.0, 225.0), (DrawToolBase.Angle(0, 0, -1, 1), DrawToolBase.Angle(0, 0, 0, 1), DrawToolBase.Angle(0, 0, -1, -1)));
+            var createEllipse = typeof(NewEllipseTool).GetMethod("CreateEllipse", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            foreach (var (x, y) in new[] { (10.0, 0.0), (-6.0, 8.0) })
+            {
+                var ellipse = (NetTopologySuite.Geometries.Polygon)createEllipse.Invoke(null, new object[] { new PointClass { x = 0, y = 0 }, x, y });
+                Assert.Equal((x / 2, y / 2), (Math.Round(ellipse.Centroid.X, 6), Math.Round(ellipse.Centroid.Y, 6)));
+                Assert.True(ellipse.Contains(new NetTopologySuite.Geometries.LineString(new[] { new NetTopologySuite.Geometries.Coordinate(0, 0), new NetTopologySuite.Geometries.Coordinate(x, y) })));
+            }
         }
 
         [Fact]
