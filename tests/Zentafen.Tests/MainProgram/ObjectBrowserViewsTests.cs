@@ -117,5 +117,37 @@ namespace Zentafen.Tests.MainProgram
             Assert.True(string.IsNullOrEmpty(weight.Value));
             Assert.Equal(12, stored.GetIntAttributeValue(_site.CountId, false));
         }
+
+        [Fact]
+        public void SubclassRow_ACancelledEdit_KeepsTheStoredSubclass()
+        {
+            // The attribute tab's subclass row (SubClassItemViewModel) on a stored Posthole find:
+            // the grid's cancel (Escape) puts the row back to the object's subclass.
+            DbaSession.CloseAllSessions();
+            var session = DbaSession.CreateNewSession(null, _site.Idf);
+            Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));
+            using (var tx = session.DbFacade.BeginTransaction())
+            {
+                session.DbFacade.SaveNewEntity(session.DbFacade.MetaDAO.CreateSubClassDef("Posthole", "PH", session.DbFacade.Get<IClassDef>(_site.FindId), null));
+                tx.Commit();
+            }
+            DbaSession.CloseAllSessions();
+            session = DbaSession.CreateNewSession(null, _site.Idf);
+            Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));
+            var posthole = session.DbFacade.Get<IClassDef>(_site.FindId).SubClassDefs.Single();
+            posthole.ObjectDef.IsVisible = true; // as 003's Visible property sets it
+            var find = (Object)session.DbFacade.DataDAO.CreateObject(posthole.Class, posthole, true);
+            session.DbFacade.SaveNewEntity(find);
+
+            var row = new SubClassItemViewModel(session, find);
+            row.BeginEdit();
+            row.CancelEdit();
+
+            DbaSession.CloseAllSessions();
+            var reread = DbaSession.CreateNewSession(null, _site.Idf);
+            Assert.True(reread.ZentafenLogin(_site.UserName, _site.Password));
+            Assert.Equal(posthole.MetaId, reread.DbFacade.GetObjectByPublicId(find.PublicId).SubClass?.MetaId);
+            Assert.Equal("Posthole", row.Value);
+        }
     }
 }
