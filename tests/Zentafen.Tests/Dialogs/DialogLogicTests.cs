@@ -1,15 +1,21 @@
+using System.Globalization;
+using NetTopologySuite.Geometries;
 using Npgsql;
 using Xunit;
+using Zentafen.IntrasisApp.Dialogs.ViewModels;
+using Zentafen.Project.Tables;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DAO;
 using Zentafen.Db.Common.Data;
 using Zentafen.Tests.DataAccess;
+using TableFieldTreeItem = Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels.TreeItemViewModel;
 
 namespace Zentafen.Tests.Dialogs
 {
     /// <summary>
     /// What the dialogs of 011 rest on: the relation check of the create-object, relate and
-    /// new-relation dialogs, and the attribute list of the table properties' relation fields.
+    /// new-relation dialogs, the attribute list of the table properties' relation fields, and the
+    /// values that some dialog view models read back from what they show.
     /// </summary>
     [Collection("postgres")]
     public class DialogLogicTests : IClassFixture<DataAccessSite>
@@ -73,5 +79,41 @@ namespace Zentafen.Tests.Dialogs
         [InlineData("Finds", "Finds 2")]
         public void IncrementEndNumber_RaisesTheTrailingNumberOrAddsOne(string name, string expected) =>
             Assert.Equal(expected, UtilFunctions.IncrementEndNumber(name));
+
+        [Fact]
+        public void SetZValue_UnderACommaCulture_GivesBackTheHeightTheDialogShows()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
+            try
+            {
+                var zValue = new SetZValueViewModel(new CoordinateZ(1, 2, 12.5));
+                // The dialog's box shows the height in the current culture and binds it back.
+                zValue.ZValueString = zValue.ZValue.ToString(CultureInfo.CurrentCulture);
+                Assert.Equal(12.5, zValue.ZValue);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void CreateSquare_LengthClearedAfterAValidOne_DisablesOk()
+        {
+            var square = new CreateSquareViewModel { SideLengthString = "5" };
+            square.SideLengthString = "";
+            Assert.False(square.OkCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void FieldNode_CheckedAfterTheFieldWasHiddenElsewhere_ShowsTheFieldAgain()
+        {
+            var field = new TableField("Depth", true, TableFieldDataType.Double, "Depth", 8);
+            var node = new TableFieldTreeItem(field);
+            field.IsVisible = false;
+            node.IsChecked = true;
+            Assert.True(field.IsVisible);
+        }
     }
 }
