@@ -208,7 +208,7 @@ public partial class GISViewControlManager
 							if (featureLayer != null)
 							{
 								// The GISLayer is matched by layer handle and may be null;
-								// SetMapLayer reads from it without a null check.
+								// SetMapLayer then writes the layer from the feature layer alone.
 								var editLayer = GisViewContent.Layers.Count > 0 ? GisViewContent.Layers.FirstOrDefault(x => x.Layer?.LayerHandle == featureLayer.LayerHandle) : null;
 								mapLayer = SetMapLayer(featureLayer, dataContext, editLayer, isFirst, exportIntrasisLayersToGdb, isGisViewExport, mapFileName);
 								treeGroupLayer = SetLayerTreeLayer(featureLayer, dataContext, mapLayer.id);
@@ -427,8 +427,10 @@ public partial class GISViewControlManager
 			false, bool isGisViewExport = false,
 		string filename = null)
 	{
+		// A feature layer with no GIS layer entry is written from the feature layer alone.
+		if (gisLayer == null)
+			return SetMapLayer(featureLayer, dataContext);
 		var qgsLayer = new QGisProjectLayersMapLayer();
-		// gisLayer must not be null; this line throws if it is.
 		var layerDef = gisLayer.GISTable.Source.LayerDef;
 
 		string path = String.Empty;
