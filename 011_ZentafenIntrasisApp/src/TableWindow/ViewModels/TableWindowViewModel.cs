@@ -538,10 +538,12 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
             }
 
             // If nothing matches, including a null id set on a table with no rows, the selection
-            // is cleared and deselection is signalled rather than leaving old rows selected.
+            // is cleared and deselection is signalled rather than leaving old rows selected,
+            // unless existing matches are preserved.
             if (!matchingRows.Any())
             {
-                ClearSelectionAction(null);
+                if (!preserveExistingMatches)
+                    ClearSelectionAction(null);
                 return;
             }
 
