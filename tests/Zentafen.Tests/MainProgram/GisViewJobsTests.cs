@@ -5,6 +5,7 @@ using BitMiracle.LibTiff.Classic;
 using MapWinGIS;
 using Xunit;
 using Zentafen.Db.Common;
+using Zentafen.IntrasisApp.Map;
 using Zentafen.IntrasisApp.ProjectWindow.ViewModels;
 using Zentafen.LibSymbol.Symbol;
 using Zentafen.Map.Entities;
@@ -117,6 +118,16 @@ namespace Zentafen.Tests.MainProgram
             var classes = new object();
             var both = AddToGisViewDataInfo.FromContent(classes, GisViewContentType.TableAndLayer);
             Assert.Equal((classes, true, true), (both.Parameter, both.ForTables, both.ForMap));
+        }
+
+        [Fact]
+        public void ABackgroundLayerAdded_KeepsTheWmsLayersOfAStoredLayerWhoseLoginHasNoPassword()
+        {
+            // AddNewBackgroundLayer loads MapBackground.xml, where OnLoaded rebuilds each layer's
+            // ExtraInfo, and saves the file again with that ExtraInfo.
+            var stored = new BackgroundLayer("https://maps.example/wms", "WMS") { ExtraInfo = "roads,rivers|anna" };
+            stored.OnLoaded();
+            Assert.Equal("roads,rivers", stored.ExtraInfo);
         }
     }
 }
