@@ -743,7 +743,7 @@ namespace Zentafen.Map.QGis
 
 		/// <summary>
 		/// Opens the GML file referenced by this layer's <see cref="datasource"/>
-		/// and applies the layer's SRS.
+		/// and applies the layer's SRS; null when the file does not open.
 		/// </summary>
 		public IOgrLayer GetOgrLayer(string filePath)
 		{
@@ -751,7 +751,7 @@ namespace Zentafen.Map.QGis
 
 			// The GML path is opened as stored, without resolving it against filePath.
 			var gml = MapUtils.OpenFilename(this.datasource, out int ogrLayerType) as IOgrLayer;
-			gml.GeoProjection.ImportFromEPSG(this.srs.spatialrefsys.srid);
+			gml?.GeoProjection.ImportFromEPSG(this.srs.spatialrefsys.srid);
 			return gml;
 		}
 
