@@ -11,5 +11,10 @@ namespace Zentafen.Tests.Map
         [InlineData("roads.shp", "/site/qlr/layers.qlr", "qlr/roads.shp")]
         public void QlrSourcesBecomeRelativeToTheSite(string dataSource, string qlrFile, string expected) =>
             Assert.Equal(expected, dataSource.UpdateRelativePath("/site", qlrFile));
+
+        [Fact]
+        public void AGmlSourceThatDoesNotOpen_GivesNoLayer() =>
+            // The single-layer load logs and skips such a layer; it must not throw.
+            Assert.Null(new QGisProjectLayersMapLayer { datasource = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".gml") }.GetOgrLayer(null));
     }
 }
