@@ -276,9 +276,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
             var pattern = new SvgPatternElement();
             pattern.Id = id;
             pattern.Attributes.Add("patternUnits", "userSpaceOnUse");
-            // Width and height are written with the current culture, unlike the path values.
-            pattern.Attributes.Add("width", $"{size}");
-            pattern.Attributes.Add("height", $"{size}");
+            // Width and height are written with '.' as the decimal point, like the path values.
+            pattern.Attributes.Add("width", size.ToString(CultureInfo.InvariantCulture));
+            pattern.Attributes.Add("height", size.ToString(CultureInfo.InvariantCulture));
             if (!string.IsNullOrEmpty(rotate))
             {
                 pattern.Attributes.Add("patternTransform", "rotate(" + rotate + ")");
