@@ -96,7 +96,7 @@ INSERT INTO ""BinaryAttributeValue"" VALUES (60, 'image/png', NULL, true, '\x895
         /// <summary>
         /// The layout's default north arrow ships in the build's NorthArrows folder, where the
         /// layout lists its arrows, and the SVG export embeds it as the arrow's group: the file's
-        /// root style (without which the export leaves the group empty) and its path.
+        /// root style and its path.
         /// </summary>
         [Fact]
         public void NorthArrow_ShippedWithTheProgram_IsEmbeddedInTheSvgExport()
@@ -110,6 +110,23 @@ INSERT INTO ""BinaryAttributeValue"" VALUES (60, 'image/png', NULL, true, '\x895
 
             var written = System.Xml.Linq.XDocument.Parse(root.WriteSVGString(false)).Descendants().Single(e => e.Name.LocalName == "g");
             Assert.Equal("fill:#000000;stroke:none", (string?)written.Attribute("style"));
+            Assert.StartsWith("M", ((string?)Assert.Single(written.Elements()).Attribute("d"))?.Trim());
+        }
+
+        /// <summary>An arrow file whose root has no style attribute is embedded with its path all the same.</summary>
+        [Fact]
+        public void NorthArrow_WithoutRootStyle_IsEmbeddedWithItsPath()
+        {
+            var file = Path.Combine(_dir, "arrow.svg");
+            File.WriteAllText(file, "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"96\" height=\"96\"><path d=\"M 48,4 L 80,92 L 16,92 Z\" /></svg>");
+            var root = new SvgNet.Elements.SvgSvgElement(new SvgNet.Types.SvgLength(96), new SvgNet.Types.SvgLength(96));
+            var group = new SvgNet.Elements.SvgGroupElement("NorthArrow1");
+            root.AddChild(group);
+
+            Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg.NorthArrow.EmbedInNorthArrowGroupElement(group, file);
+
+            var written = System.Xml.Linq.XDocument.Parse(root.WriteSVGString(false)).Descendants().Single(e => e.Name.LocalName == "g");
+            Assert.Null(written.Attribute("style"));
             Assert.StartsWith("M", ((string?)Assert.Single(written.Elements()).Attribute("d"))?.Trim());
         }
 
