@@ -22,11 +22,12 @@ namespace Zentafen.Db.Common
     }
 
     /// <summary>
-    /// Header is not re-read, so it still describes the bytes from construction.
+    /// Header is re-read from the new bytes; a null array leaves it null.
     /// </summary>
     public void SetBytes(byte[] bytes)
     {
       _bytes = bytes;
+      Header = _bytes != null ? new RasterHeader(_bytes) : null;
     }
 
     public byte[] AsByteArray() => _bytes;
