@@ -89,7 +89,7 @@ namespace Zentafen.Db.Common.Data
             else
             {
                 // Clear Cache on change of connection
-                if (InitDone && (ConnectionString != connectionString))
+                if (ConnectionString != connectionString)
                 {
                     // The cached tables are dropped before the facade is swapped, so no table
                     // loaded from the old database survives. The old facade is closed because this
