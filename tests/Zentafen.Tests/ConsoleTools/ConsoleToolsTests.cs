@@ -196,6 +196,24 @@ namespace Zentafen.Tests.ConsoleTools
             Assert.Equal("ST_Point", Scalar(site.Name, "SELECT ST_GeometryType(the_geom) FROM \"GeoObject\""));
         }
 
+        [Fact]
+        public void DbUpdate_IdfsOnAnUnknownHostOrAnotherPort_AreNotUpdatedOnThisServer()
+        {
+            string idf = CreateSite();
+            string Copy(string folder, Action<IdfFile> change)
+            {
+                var copy = IdfFile.Load(idf);
+                change(copy);
+                copy.Save(Directory.CreateDirectory(Path.Combine(_root, folder)).FullName);
+                return copy.FileName;
+            }
+            string noHost = Copy("nohost", f => f.Server = "nohost.invalid");
+            string otherPort = Copy("port1", f => f.Port = 1);
+
+            // Only the file naming this server and port is updated: three files, two not updated.
+            Assert.Equal(2, Run(DbUpdate, "-U", _user, "-P", _password, "-PO", _port, "-Y", idf, noHost, otherPort));
+        }
+
         [Theory]
         [InlineData(-1, "-U")]
         [InlineData(-3, "-P", "x", "-PO", "1")]
