@@ -31,5 +31,35 @@ namespace Zentafen.Tests.ConverterLib
                 Directory.Delete(dir, true);
             }
         }
+
+        /// <summary>
+        /// The old site's files as 008 reads them: a value holding '=' and a blank line in the .isf,
+        /// map layer sizes written with a dot or a comma, read on a comma-decimal machine.
+        /// </summary>
+        [Fact]
+        public void OldSiteFiles_AreReadWhole_WhateverTheSeparators()
+        {
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            var dir = Directory.CreateTempSubdirectory("zt_oldsite").FullName;
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                var isf = Path.Combine(dir, "intrasis.isf");
+                File.WriteAllLines(isf, new[] { "[zentafen]", "id=1", "name=Site", "server=srv", "database=db", "user=u", "password=a=b", "" });
+                var isfFile = new IsfFile(isf);
+                Assert.True(isfFile.IsValid);
+                Assert.Equal("a=b", isfFile.Password);
+
+                var ism = Path.Combine(dir, "intrasis.ism");
+                File.WriteAllLines(ism, new[] { "[map]", "1=a", "2=b", "[a]", "size=1.5", "[b]", "size=2,5" });
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("sv-SE");
+                Assert.Equal(new[] { 1.5, 2.5 }, new IsmFile(ism).Layers.Select(l => l.Size));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }
