@@ -349,7 +349,7 @@ Kernel32.DebugLog(mapLayer.layername);
 var layerTreeGroup = _loadingLayerTreeGroup.FindParentLayerAndIndex(mapLayer.id, out int index);
 // The layer is positioned in the QLR group only when its parent group path is found in the loading
 // tree.
-if (!string.IsNullOrWhiteSpace(layerTreeGroup.groupLayer))
+if (!string.IsNullOrWhiteSpace(layerTreeGroup?.groupLayer))
 {
 Kernel32.DebugLog($"AddInQlrGroupLayerIndex({mapLayerId}, {index}) for layer: {mapLayer.layername}");
 _mapControl.AddInQlrGroupLayerIndex(layerTreeGroup.groupLayer, mapLayerId!, index);
