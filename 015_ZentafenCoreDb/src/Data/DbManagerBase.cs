@@ -246,7 +246,7 @@ public abstract class DbManagerBase
     public void SetConnectionString(string connectionString)
     {
         // Close existing connection
-        if (this._connection != null)
+        if (this._connection != null && this._ownsConnection)
         {
             this._connection.Close();
             this._connection.Dispose();
@@ -254,6 +254,7 @@ public abstract class DbManagerBase
 
         DatabaseRetryPolicy ops = new DatabaseRetryPolicy(10, 5);
         this._connection = new ReliableNpgsqlConnection(connectionString, ops);
+        this._ownsConnection = true;
         this._connection.Open();
         // The builder is updated only after a successful open, so a failed open leaves the
         // previous string in place.
@@ -1204,8 +1205,9 @@ public abstract class DbManagerBase
             if (usePgExtension)
             {
                 // Change to new database
-                this._connection.ChangeDatabase(dbName);
-                this.VerifyConnection(dbName, true); // Kolla att connection mot nya databasen fungerar med ny roll
+                var createdDbName = quoteTableNames ? dbName : QuoteFoldedIdentifier(dbName)[1..^1].Replace("\"\"", "\"");
+                this._connection.ChangeDatabase(createdDbName);
+                this.VerifyConnection(createdDbName, true); // Kolla att connection mot nya databasen fungerar med ny roll
 
                 // Add PostGIS functions from extension
                 command.CommandText = "CREATE EXTENSION IF NOT EXISTS postgis;";
@@ -2420,7 +2422,8 @@ public abstract class DbManagerBase
             int colAuthSrid = reader.GetOrdinal("auth_srid");
             int colSrText = reader.GetOrdinal("srtext");
             int colProj4Text = reader.GetOrdinal("proj4text");
-            int colDescription = reader.GetOrdinal("description");
+            int colDescription = Enumerable.Range(0, reader.FieldCount)
+                .FirstOrDefault(i => string.Equals(reader.GetName(i), "description", StringComparison.OrdinalIgnoreCase), -1);
 
             while (reader.Read())
             {
