@@ -311,7 +311,7 @@ public class DbFacade : IDbFacade
         sql.AppendLine("SELECT o.\"ObjectId\", o.\"PublicId\", o.\"Name\", d1.\"Name\" AS \"Class\", d2.\"Name\" AS \"SubClass\", a.\"AttributeId\", a.\"Label\" AS \"AttributeName\" FROM \"Object\" o ");
         sql.AppendLine("INNER JOIN \"Attribute\" a ON o.\"ObjectId\" = a.\"ObjectId\" ");
         sql.AppendLine("JOIN \"Definition\" d1 ON o.\"ClassId\" = d1.\"MetaId\" ");
-        sql.AppendLine("JOIN \"Definition\" d2 ON o.\"SubClassId\" = d2.\"MetaId\" ");
+        sql.AppendLine("LEFT OUTER JOIN \"Definition\" d2 ON o.\"SubClassId\" = d2.\"MetaId\" ");
         sql.AppendFormat("WHERE a.\"AttributeId\" IN({0});", string.Join(", ", attributeIdList.ToArray()));
 
         System.Collections.IList lResult4 = (_NHibernateSession != null ? _NHibernateSession.CreateSQLQuery(sql.ToString()) : _statelessSession.CreateSQLQuery(sql.ToString())).List();
@@ -814,7 +814,7 @@ public class DbFacade : IDbFacade
       {
         dbManager = new DbManager(_connectionString);
         object result = dbManager.ExecuteScalar("SELECT COUNT(\"ObjectId\") FROM \"Object\" WHERE \"Origin\" = {0}", objectId);
-        return (result is int && Convert.ToInt32(result) > 0);
+        return (result is long && Convert.ToInt64(result) > 0);
       }
       catch (Exception ex)
       {
@@ -1217,7 +1217,7 @@ public class DbFacade : IDbFacade
 
     public DbModel.Entities.Object GetSystemObject()
     {
-      return ListEntitiesWithQuery<Zentafen.DbModel.Entities.Object>("FROM Object o WHERE ClassId = " + SystemDefinitions.ClassSystemMetaId, 1).FirstOrDefault();
+      return ListEntitiesWithQuery<Zentafen.DbModel.Entities.Object>("FROM Object o WHERE ClassId = " + SysDefs.GetMetaId(SystemDefinitions.ClassSystemMetaId), 1).FirstOrDefault();
     }
 
     public IObject GetSiteObject()
@@ -1481,7 +1481,7 @@ public class DbFacade : IDbFacade
         if (rasterIds != null && rasterIds.Count == 0)
           return new SortedList<int, GeoTiff>();
 
-        string geoCond = (rasterIds != null && rasterIds.Count > 0) ? "\"ObjectId\" IN (" + string.Join(", ", rasterIds.Select(rId => rId.GeoObjectId).ToArray()) + ") AND" : string.Empty;
+        string geoCond = (rasterIds != null && rasterIds.Count > 0) ? "go.\"ObjectId\" IN (" + string.Join(", ", rasterIds.Select(rId => rId.GeoObjectId).ToArray()) + ") AND" : string.Empty;
         string sql = $"SELECT o.\"PublicId\", go.\"ObjectId\" as \"GeoObjectId\", ST_SRID(the_raster), length(ST_AsGDALRaster(the_raster, 'GTiff')) FROM \"GeoObject\" go JOIN \"GeoRel\" gr ON go.\"ObjectId\" = gr.\"GeoObjectId\" JOIN \"Object\" o ON gr.\"ObjectId\" = o.\"ObjectId\" WHERE {geoCond} the_raster is not null;";
 
         // SequentialAccess means columns must be read in order within each row.
@@ -1749,7 +1749,7 @@ public class DbFacade : IDbFacade
         // Results are keyed by PublicId. A duplicate PublicId makes Add throw, and null is
         // returned.
         int pidOrdinal = reader.GetOrdinal("PublicId");
-        int minOrdinal = reader.GetOrdinal("min");
+        int minOrdinal = Enumerable.Range(0, reader.FieldCount).Any(i => reader.GetName(i) == "min") ? reader.GetOrdinal("min") : -1;
         int dateTimeOrdinal = minOrdinal != -1 ? minOrdinal : reader.GetOrdinal("max");
         int oidOrdinal = reader.GetOrdinal("ObjectId");
         while (reader.Read())
@@ -1765,6 +1765,10 @@ public class DbFacade : IDbFacade
       {
         Logging.DebugLog(ex.ToString());
         return null;
+      }
+      finally
+      {
+        reader?.Close();
       }
     }
 
@@ -1788,6 +1792,10 @@ public class DbFacade : IDbFacade
       {
         Logging.DebugLog(ex.ToString());
         return null;
+      }
+      finally
+      {
+        reader?.Close();
       }
     }
 
@@ -1847,6 +1855,10 @@ public class DbFacade : IDbFacade
         Logging.DebugLog(ex.ToString());
         return null;
       }
+      finally
+      {
+        reader?.Close();
+      }
     }
 
     private static SortedList<int, SortedList<int, int>> ReadRelationCounts(NpgsqlDataReader reader)
@@ -1877,6 +1889,10 @@ public class DbFacade : IDbFacade
         Logging.DebugLog(ex.ToString());
         return result;
       }
+      finally
+      {
+        reader?.Close();
+      }
     }
 
     private static SortedList<int, string> ReadIdAndStringMapping(NpgsqlDataReader reader)
@@ -1900,6 +1916,10 @@ public class DbFacade : IDbFacade
       {
         Logging.DebugLog(ex.ToString());
         return null;
+      }
+      finally
+      {
+        reader?.Close();
       }
     }
 
@@ -1925,6 +1945,10 @@ public class DbFacade : IDbFacade
       {
         Logging.DebugLog(ex.ToString());
         return null;
+      }
+      finally
+      {
+        reader?.Close();
       }
     }
 

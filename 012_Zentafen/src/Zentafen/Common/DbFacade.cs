@@ -281,7 +281,7 @@ namespace Zentafen.Common
 				sql.AppendLine("SELECT o.\"ObjectId\", o.\"PublicId\", o.\"Name\", d1.\"Name\" AS \"Class\", d2.\"Name\" AS \"SubClass\", a.\"AttributeId\", a.\"Label\" AS \"AttributeName\" FROM \"Object\" o ");
 				sql.AppendLine("INNER JOIN \"Attribute\" a ON o.\"ObjectId\" = a.\"ObjectId\" ");
 				sql.AppendLine("JOIN \"Definition\" d1 ON o.\"ClassId\" = d1.\"MetaId\" ");
-				sql.AppendLine("JOIN \"Definition\" d2 ON o.\"SubClassId\" = d2.\"MetaId\" ");
+				sql.AppendLine("LEFT OUTER JOIN \"Definition\" d2 ON o.\"SubClassId\" = d2.\"MetaId\" ");
 				// The id list comes from integer attribute ids, so it is joined straight into the
 				// IN clause. This block only runs when the list is non-empty, because an empty IN
 				// () is invalid SQL.
@@ -1251,7 +1251,8 @@ namespace Zentafen.Common
 		public List<GeoObjectType> ListGeoObjectTypesForObjects(global::System.Collections.Generic.HashSet<int> objectIds)
 		{
 			IList<GeoObjectDef> geoObjectDefs = ListEntitiesOfType<GeoObjectDef>();
-			return ReadGeoObjectTypes(new NpgsqlCommand(String.Format(Resources.Select_GeoObjectFieldForObjects, "MetaId", string.Join(",", objectIds.ToArray())), _connection).ExecuteReader(), geoObjectDefs);
+			using NpgsqlDataReader reader = new NpgsqlCommand(String.Format(Resources.Select_GeoObjectFieldForObjects, "MetaId", string.Join(",", objectIds.ToArray())), _connection).ExecuteReader();
+			return ReadGeoObjectTypes(reader, geoObjectDefs);
 		}
 
 		/// <summary>
@@ -1261,7 +1262,8 @@ namespace Zentafen.Common
 		/// <returns>List of MetaIds</returns>
 		public global::System.Collections.Generic.HashSet<int> ListGeoObjectSymbolIdsForObjects(global::System.Collections.Generic.HashSet<int> objectIds)
 		{
-			return ReadPublicIds(new NpgsqlCommand(String.Format(Resources.Select_GeoObjectFieldForObjects, "SymbolId", string.Join(",", objectIds.ToArray())), _connection).ExecuteReader());
+			using NpgsqlDataReader reader = new NpgsqlCommand(String.Format(Resources.Select_GeoObjectFieldForObjects, "SymbolId", string.Join(",", objectIds.ToArray())), _connection).ExecuteReader();
+			return ReadPublicIds(reader);
 		}
 
 		public bool HaveConnectedGeoObjects(IClassDef classDef)
@@ -1507,7 +1509,7 @@ namespace Zentafen.Common
 					return new SortedList<int, GeoTiff>();
 				}
 				// The trailing AND joins this to the the_raster condition that is always present.
-				string objectIdsWhere = rasterIds != null && rasterIds.Count > 0 ? "\"ObjectId\" IN (" + string.Join(", ", rasterIds.Select(rId => rId.GeoObjectId).ToArray()) + ") AND" : string.Empty;
+				string objectIdsWhere = rasterIds != null && rasterIds.Count > 0 ? "go.\"ObjectId\" IN (" + string.Join(", ", rasterIds.Select(rId => rId.GeoObjectId).ToArray()) + ") AND" : string.Empty;
 				String sql = "SELECT o.\"PublicId\", go.\"ObjectId\" as \"GeoObjectId\", ST_SRID(the_raster), length(ST_AsGDALRaster(the_raster, 'GTiff')) FROM \"GeoObject\" go JOIN \"GeoRel\" gr ON go.\"ObjectId\" = gr.\"GeoObjectId\" JOIN \"Object\" o ON gr.\"ObjectId\" = o.\"ObjectId\" WHERE " + objectIdsWhere + " the_raster is not null;";
 				NpgsqlCommand geoObjectCommand = new NpgsqlCommand(sql, _connection);
 				// SequentialAccess requires the columns to be read in order, which
