@@ -183,11 +183,11 @@ public class AttributeMember : IAttributeMember
 		IAttribute controlAttribute = obj.GetAttribute(ControlAttributeDef.MetaId, AttributeHandling.DoNotCreate);
 		if (controlAttribute == null)
 		{
-			// A missing control attribute counts as disabled. A present one disables when it has a
+			// A missing control attribute counts as disabled. A present one disables when it has no
 			// value.
 			return true;
 		}
-		return controlAttribute.HasValue;
+		return !controlAttribute.HasValue;
 	}
 
 	/// <summary>

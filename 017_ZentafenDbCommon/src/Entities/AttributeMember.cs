@@ -139,13 +139,13 @@ namespace Zentafen.Db.Common.Entities
             }
 
             // A missing control attribute counts as disabled; when present, the member is disabled
-            // exactly while the control attribute holds a value.
+            // exactly while the control attribute holds no value.
             var atr = obj.GetAttribute(ControlAttributeDef.MetaId, AttributeHandling.ReturnNull);
             if (atr == null)
             {
                 return true;
             }
-            return atr.HasValue;
+            return !atr.HasValue;
         }
         public virtual bool IsEqual(IAttributeMember am)
         {
