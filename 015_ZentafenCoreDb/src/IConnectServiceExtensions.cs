@@ -25,11 +25,11 @@ namespace Zentafen.Core.Db
             int? result = connectService.ExecuteQuery<int?>(sql, new { fId });
             if (result == 0)
             {
-                sql = $"SELECT Count(*) From aafilelibrary WHERE Filename = 'AppData' AND TypeBit = 5";
+                sql = $"SELECT FolderId From aafilelibrary WHERE Filename = 'AppData' AND TypeBit = 5";
                 var appDataId = connectService.ExecuteQuery<int?>(sql);
                 if (appDataId != null)
                 {
-                    sql = "UPDATE applications SET AppDataFolderId = :appDataId WHERE Uniq = :uniq";
+                    sql = "UPDATE applications SET AppDataFolderId = :appDataId WHERE AppDataFolderId = :fId";
                     _ = connectService.ExecuteQuery<int?>(sql, new { appDataId, fId });
 
                     return appDataId;
