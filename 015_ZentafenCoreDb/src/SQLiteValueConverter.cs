@@ -22,6 +22,8 @@ namespace Zentafen.Core.Db
                 {
                     if (val is IdRef idr && idr.Uniq.HasValue)
                         byteList.AddRange(idr.Uniq.Value.ToByteArray());
+                    else if (val is string s)
+                        byteList.AddRange(s.ToByteArray());
                     else
                     {
                         var typedValue = (long)val;
