@@ -30,6 +30,10 @@ namespace Zentafen.Core
             {
                 return DbOptionType.SQLServer;
             }
+            else if (connectionInfo.ConnectionType == ConnectionType.SQLite)
+            {
+                return DbOptionType.SQLite;
+            }
             return DbOptionType.SQLServer;
         }
 
