@@ -518,6 +518,7 @@ namespace Zentafen.DataAccess.DAO
             }
 
             //Save HistoricGeoObjects for Parent Objects
+            if ( newEvent != null )
             foreach ( var item in parentGeoObjectCaches )
                 foreach ( var geoObject in item.Value ) {
                     // Each cached geometry becomes a HistoricGeoObject that belongs to the delete
@@ -894,7 +895,7 @@ namespace Zentafen.DataAccess.DAO
             // and null is returned. Every caller must accept a null event.
             if ( CurrentZentafenSession is { DisableEvents: true } )
             {
-                foreach ( var eventObject in eventObjects )
+                foreach ( var eventObject in eventObjects ?? Enumerable.Empty<IObject>() )
                     DbEventDispatcher.Force(eventObject as Entities.Object);
                 return null;
             }
@@ -1066,6 +1067,7 @@ namespace Zentafen.DataAccess.DAO
                 var description = string.Format(Strings.Object_Deleted_At_0, userInterfacePart);
                 newEvent = (Entities.Event)BuildNewEvent( description, null, EventType.ObjectDeleted);
             }
+            if ( newEvent == null ) return null;
             // The DeletedObject record keeps class, subclass and both ids. It is saved right away
             // so the event keeps a record of the removed object.
             newEvent.DeletedObjects.Add( deletedObj );
@@ -1696,12 +1698,12 @@ namespace Zentafen.DataAccess.DAO
             // every AttributeValue.
             if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.Text )
             {
-                if ( attribute.FreeTexts != null )
+                if ( attribute.FreeTexts != null && attribute.FreeTexts.Any() )
                     ( (DbaFacade)DbaSession.DbFacade ).Delete( attr.FreeTexts[ 0 ] as Base );
             }
             else if ( attribute.AttributeDef.ZentafenDataType == ZentafenDataType.BLOB )
             {
-                if ( attribute.BinaryAttributeValues != null )
+                if ( attribute.BinaryAttributeValues != null && attribute.BinaryAttributeValues.Any() )
                     ( (DbaFacade)DbaSession.DbFacade ).Delete( attribute.BinaryAttributeValues[ 0 ] );
             }
             else

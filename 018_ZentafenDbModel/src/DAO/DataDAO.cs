@@ -516,13 +516,17 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
             var geoRel = obj.GeoRels[0];
             obj.GeoRels.Remove(geoRel);
             geoRel.GeoObject.GeoRels.Remove(geoRel);
-            var hgo = MakeHistoricGeoObject(new GeoObjectCache(geoRel.GeoObject, obj), e) as HistoricGeoObject;
-            _NHSession.Save(hgo);
-            e.HistoricGeoObjects.Add(hgo);
-            hgo.Event = e;
+            if (e != null)
+            {
+                var hgo = MakeHistoricGeoObject(new GeoObjectCache(geoRel.GeoObject, obj), e) as HistoricGeoObject;
+                _NHSession.Save(hgo);
+                e.HistoricGeoObjects.Add(hgo);
+                hgo.Event = e;
+            }
             _NHSession.Delete(geoRel);
             DeleteObject(geoRel.GeoObject.Object);
         }
+        if (e != null)
         foreach (var pair in geoRelCaches)
         {
             IHistoricGeoObject hgo1 = MakeHistoricGeoObject(pair.Value, e);
@@ -830,7 +834,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
     {
         if (CurrentZentafenSession != null && CurrentZentafenSession.DisableEvents)
         {
-            foreach (var obj in eventObjects)
+            foreach (var obj in eventObjects ?? Enumerable.Empty<IObject>())
             {
                 DbEventDispatcher.Force(obj);
             }
@@ -997,6 +1001,7 @@ public class DataDAO : DAO, Zentafen.Db.Common.IDataDAO
             description = string.Format(Strings.Object_Deleted_At_0, userInterfacePart);
             evt = BuildNewEvent(description, null, EventType.ObjectDeleted) as Event;
         }
+        if (evt == null) return null;
         evt.DeletedObjects.Add(deleteMetaInstance);
         deleteMetaInstance.Event = evt;
         deleteMetaInstance.EventId = evt.EventId;
