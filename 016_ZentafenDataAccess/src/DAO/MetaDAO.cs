@@ -620,7 +620,7 @@ namespace Zentafen.DataAccess.DAO
       public ISymbolDef CreateDefaultSymbolDef(IClassDef classDef, IGeoObjectDef geoObjectDef)
       {
          // All default symbols share the one system default-symbol Definition. It is fetched, not
-         // created, so DeleteSymbolDef deletes it only once no symbol refers to it anymore.
+         // created, so DeleteSymbolDef never deletes it.
          Definition definition = _dbSession.DbFacade.Get<Definition>(
             _dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.DefaultSymbolMetaId));
          SymbolDef symbolDef = new SymbolDef(DbaSession.DbFacade as DbaFacade, geoObjectDef as GeoObjectDef);
@@ -641,13 +641,15 @@ namespace Zentafen.DataAccess.DAO
          SymbolDef symbolDef = prmSymbolDef as SymbolDef;
          if (symbolDef == null) return;
          // Both links are cleared so the symbol drops out of the geometry and class lists. The
-         // shared Definition is deleted only when this was its last symbol.
+         // shared Definition is deleted only when this was its last symbol, and the system
+         // default-symbol Definition is always kept.
          symbolDef.GeoDef.SymbolDefs.Remove(symbolDef);
          symbolDef.Class.SymbolDefs.Remove(symbolDef);
          symbolDef.GeoDef = null;
          symbolDef.Class = null;
          symbolDef.Definition.SymbolDefs.Remove(symbolDef);
-         if (symbolDef.Definition.SymbolDefs.Any() == false)
+         if (symbolDef.Definition.SymbolDefs.Any() == false &&
+             symbolDef.Definition.MetaId != _dbSession.DbFacade.SysDefs.GetMetaId(SystemDefinitions.DefaultSymbolMetaId))
          {
             DeleteDefinition(symbolDef.Definition);
          }
