@@ -362,6 +362,8 @@ namespace Zentafen.DataAccess
             switch (type.Name)
             {
                 case nameof(GeoRel):
+                    if (_slGeoRels == null || _slObjGeoRels == null)
+                        ListGeoRels_Internal();
                     var geoObjRels = _facade.ListGeoRels(objectId);
                     if (geoObjRels.Any())
                     {
@@ -414,6 +416,8 @@ namespace Zentafen.DataAccess
                     break;
 
                 case nameof(ObjectRel):
+                    if (_slParentObjectRels == null || _slChildObjectRels == null)
+                        GetObjectRels_Internal();
                     var objectRels = _facade.ListObjectRels(objectId);
                     foreach (var objectRel in objectRels.Values)
                     {
@@ -432,6 +436,8 @@ namespace Zentafen.DataAccess
                     break;
 
                 case nameof(ObjectEventRel):
+                    if (_slObjObjectEventRels == null || _slEvObjectEventRels == null)
+                        LoadObjectEventRels_Internal();
                     var objectEventRels = _facade.ListObjectEventRels(objectId)
                         .SelectMany(oer => oer.Value)
                         .ToList()
@@ -984,6 +990,8 @@ namespace Zentafen.DataAccess
                     break;
 
                 case ObjectRel objRel:
+                    if (_slParentObjectRels == null || _slChildObjectRels == null)
+                        GetObjectRels_Internal();
                     if (!_slParentObjectRels.ContainsKey(objRel.ChildId))
                         _slParentObjectRels.Add(objRel.ChildId, new List<ObjectRel>());
                     if (_slParentObjectRels[objRel.ChildId].All(or => or.Key != objRel.Key))
@@ -1024,6 +1032,8 @@ namespace Zentafen.DataAccess
                     geoObj.Hydrate();
                     break;
                 case ObjectEventRel oer:
+                    if (_slObjObjectEventRels == null || _slEvObjectEventRels == null)
+                        LoadObjectEventRels_Internal();
                     if (!_slObjObjectEventRels.ContainsKey(oer.ObjectId))
                         _slObjObjectEventRels.Add(oer.ObjectId, new List<ObjectEventRel>());
                     if (!_slEvObjectEventRels.ContainsKey(oer.EventId))
@@ -1067,9 +1077,9 @@ namespace Zentafen.DataAccess
             switch (entObject)
             {
                 case Object oo:
-                    if (_slObjects.ContainsKey(oo.ObjectId))
+                    if (_slObjects != null && _slObjects.ContainsKey(oo.ObjectId))
                         _slObjects.Remove(oo.ObjectId);
-                    if (_slPubToObjects.ContainsKey(oo.PublicId))
+                    if (_slPubToObjects != null && _slPubToObjects.ContainsKey(oo.PublicId))
                         _slPubToObjects.Remove(oo.PublicId);
                     break;
                 case Attribute at:
@@ -1120,9 +1130,9 @@ namespace Zentafen.DataAccess
                                            && _slGeoRels[goId].ObjectId == geoRel.ObjectId)
                         _slGeoRels.Remove(goId); break;
                 case ObjectRel objRel:
-                    if (_slParentObjectRels.ContainsKey(objRel.ChildId))
+                    if (_slParentObjectRels != null && _slParentObjectRels.ContainsKey(objRel.ChildId))
                         _slParentObjectRels[objRel.ChildId].Remove(objRel);
-                    if (_slChildObjectRels.ContainsKey(objRel.ParentId))
+                    if (_slChildObjectRels != null && _slChildObjectRels.ContainsKey(objRel.ParentId))
                         _slChildObjectRels[objRel.ParentId].Remove(objRel);
                     var foundObj = _objectRel?.FirstOrDefault(or => or.Key == objRel.Key);
                     if (foundObj != null)
@@ -1229,6 +1239,11 @@ namespace Zentafen.DataAccess
             _slParentObjectRels = null;
             _slChildObjectRels = null;
             _slObjObjectEventRels = null;
+            _slEvObjectEventRels = null;
+            _objectRel = null;
+            _definitionEventRels = null;
+            _slHistoricGeoObjects = null;
+            _slPublicIdToClassId = null;
         }
 
         /// <summary>
