@@ -69,7 +69,9 @@ public class DbEventDispatcher : DbEventDispatchBase
         {
             if (!HaveDbEventDispatchedListner)
             {
+                Entities.Event.OnEventNotification -= OnEventNotificationHandler;
                 _events = null;
+                _currentSession = null;
                 return;
             }
 
@@ -121,6 +123,11 @@ public class DbEventDispatcher : DbEventDispatchBase
                         var objectId = queValid.Dequeue();
 
                         var o = _mainSession.DbFacade.Get<IObject>(objectId);
+                        if (o == null)
+                        {
+                            continue;
+                        }
+
                         // Touches the lazy GeoObject so it is loaded and can be evicted below
                         // along with the object.
                         _ = o.GeoObject;
@@ -225,6 +232,9 @@ public class DbEventDispatcher : DbEventDispatchBase
             // Errors are only logged, so a failed refresh never reaches Commit, which has already
             // committed.
             Kernel32.DebugLog(ex.ToString());
+            Entities.Event.OnEventNotification -= OnEventNotificationHandler;
+            _currentSession = null;
+            _events = null;
         }
     }
 
