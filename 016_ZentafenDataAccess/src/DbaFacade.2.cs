@@ -154,6 +154,7 @@ namespace Zentafen.DataAccess
                             else if (dbObject.DirtyState == DirtyState.Deleted)
                             {
                                 command = dbObject.CreateDeleteCommand(_connection);
+                                command.Transaction = tr;
                                 try
                                 {
                                     command.ExecuteNonQuery();
@@ -309,13 +310,14 @@ namespace Zentafen.DataAccess
                         command.Transaction = tr;
                         try
                         {
-                            // A failed single delete is logged and the loop continues, so the
-                            // remaining objects are still attempted.
+                            // A failed single delete is logged and rethrown, so the batch stops
+                            // and the cache is left as it was.
                             command.ExecuteNonQuery();
                         }
                         catch (Exception exp)
                         {
                             Kernel32.LogException(exp);
+                            throw;
                         }
                     }
                 }
