@@ -402,9 +402,8 @@ namespace Zentafen.DataAccess
                 object count = manager.ExecuteScalar("SELECT COUNT(\"ObjectId\") FROM \"Object\" WHERE \"Origin\" = {0}", objectId);
                 manager.ReleaseConnection();
 
-                // COUNT in PostgreSQL returns bigint. If the scalar arrives as a long, the int
-                // type test is false and the method returns false.
-                return count is int && Convert.ToInt32(count) > 0;
+                // COUNT in PostgreSQL returns bigint, so the scalar may arrive as an int or a long.
+                return (count is int || count is long) && Convert.ToInt64(count) > 0;
             }
             catch (Exception e)
             {

@@ -842,9 +842,8 @@ namespace Zentafen.Common
 				dbManager = new DbManager(_connectionString);
 				const string query = "SELECT COUNT(\"ObjectId\") FROM \"Object\" WHERE \"Origin\" = {0}";
 				object o = dbManager.ExecuteScalar(query, objectId);
-				// Only a boxed int counts. PostgreSQL COUNT returns bigint, which arrives as long,
-				// so this check depends on what DbManager returns.
-				return o is int && Convert.ToInt32(o) > 0;
+				// PostgreSQL COUNT returns bigint, so the scalar may arrive as an int or a long.
+				return (o is int || o is long) && Convert.ToInt64(o) > 0;
 			}
 			catch (Exception e)
 			{
