@@ -13,9 +13,8 @@ namespace Zentafen.DataAccess
 
         /// <summary>
         /// Builds one HistoricGeoObject per row, keyed by Id. Any failure, such as a missing
-        /// column, a NULL in a non-nullable column or a duplicate Id, is logged and not rethrown.
-        /// The caller then gets the objects read before the failure, so a partial result looks the
-        /// same as a complete one.
+        /// column, a NULL in a non-nullable column or a duplicate Id, is logged and rethrown,
+        /// so the caller never receives a partial result.
         /// </summary>
         private static SortedList<int, HistoricGeoObject> ReadHistoricGeoObjects(NpgsqlDataReader reader, DbaFacade dbaFacade)
         {
@@ -65,8 +64,7 @@ namespace Zentafen.DataAccess
                         // freshly read object counts as matching its database row.
                         geoObject._dirtyState = DirtyState.Unchanged;
 
-                        // Add throws on a duplicate Id, which ends the loop. The rows read before
-                        // it are kept.
+                        // Add throws on a duplicate Id, which ends the loop and the read.
                         slHistoricGeoObjects.Add(geoObject.Id, geoObject);
                     }
                 }
@@ -74,6 +72,7 @@ namespace Zentafen.DataAccess
             catch (System.Exception ex)
             {
                 SystemUtils.Kernel32.LogException(ex);
+                throw;
             }
 
             return slHistoricGeoObjects;
@@ -147,6 +146,7 @@ namespace Zentafen.DataAccess
             catch (System.Exception ex)
             {
                 SystemUtils.Kernel32.LogException(ex);
+                throw;
             }
 
             return slObjectRel;
