@@ -290,7 +290,7 @@ namespace Zentafen.DataAccess
                     {
                         var value = new FreeText(dbaFacade)
                         {
-                            Text        = reader.GetString(textOrdinal),
+                            Text        = ReadNullableString(reader, textOrdinal),
                             _dirtyState = DirtyState.Unchanged
                         };
                         attribute.AddFreeText(value);
@@ -300,8 +300,8 @@ namespace Zentafen.DataAccess
                         var value = new BinaryAttributeValue(dbaFacade)
                         {
                             Value       = ReadNullableBytes(reader, binaryValueOrdinal),
-                            Reference   = reader.GetString(referenceOrdinal),
-                            MimeType    = reader.GetString(mimeTypeOrdinal),
+                            Reference   = ReadNullableString(reader, referenceOrdinal),
+                            MimeType    = ReadNullableString(reader, mimeTypeOrdinal),
                             _dirtyState = DirtyState.Unchanged
                         };
                         attribute.AddBinaryAttributeValue(value);
@@ -463,8 +463,8 @@ namespace Zentafen.DataAccess
         }
 
         /// <summary>
-        /// Reads only the first row and uses fixed positions 1, 3 and 4 as the presence tests.
-        /// Those positions must match the column order the query returns. Convert.ToString turns a
+        /// Reads only the first row and uses the AttributeValueId, AttributeTextId and AttributeBinId
+        /// columns as the presence tests. Convert.ToString turns a
         /// DBNull into an empty string, not null, so this method stores "" where the other
         /// overloads store null.
         /// </summary>
@@ -474,10 +474,11 @@ namespace Zentafen.DataAccess
             {
                 if (reader.Read())
                 {
-                    if (!reader.IsDBNull(1))
+                    if (!reader.IsDBNull(reader.GetOrdinal("AttributeValueId")))
                     {
                         var value = new AttributeValue(dbaFacade)
                         {
+                            AttributeValueId = reader.GetInt32(reader.GetOrdinal("AttributeValueId")),
                             Value       = Convert.ToString(reader["Value"]),
                             Unit        = Convert.ToString(reader["Unit"]),
                             AttributeId = attribute.AttributeId,
@@ -485,7 +486,7 @@ namespace Zentafen.DataAccess
                         };
                         attribute.AddAttributeValue(value);
                     }
-                    else if (!reader.IsDBNull(3))
+                    else if (!reader.IsDBNull(reader.GetOrdinal("AttributeTextId")))
                     {
                         var value = new FreeText(dbaFacade)
                         {
@@ -495,7 +496,7 @@ namespace Zentafen.DataAccess
                         };
                         attribute.AddFreeText(value);
                     }
-                    else if (!reader.IsDBNull(4))
+                    else if (!reader.IsDBNull(reader.GetOrdinal("AttributeBinId")))
                     {
                         var value = new BinaryAttributeValue(dbaFacade)
                         {
