@@ -444,18 +444,18 @@ public class DbSession : SessionBase, IDbSession
 
     /// <summary>
     /// The clone repeats the login of this session; a closed or kernel session yields an unlogged
-    /// clone. CreateNewSession may return null, which the login calls would dereference.
+    /// clone. CreateNewSession may return null, which is then returned.
     /// </summary>
     public override IDbSession CloneSession(IMessageService messageBoxService)
     {
         var newSession = CreateNewSession(messageBoxService, IdfFile, "CloneSession", false);
         if (SessionState == SessionState.New)
         {
-            newSession.IntrasisGuestLogin();
+            newSession?.IntrasisGuestLogin();
         }
         else if (SessionState == SessionState.LoggedIn)
         {
-            newSession.IntrasisLogin(DbUser.Signature, DbUser.Pwd);
+            newSession?.IntrasisLogin(DbUser.Signature, DbUser.Pwd);
         }
         return newSession;
     }
@@ -465,11 +465,11 @@ public class DbSession : SessionBase, IDbSession
         var newSession = CreateNewSession(messageBoxService, IdfFile, flushMode);
         if (SessionState == SessionState.New)
         {
-            newSession.IntrasisGuestLogin();
+            newSession?.IntrasisGuestLogin();
         }
         else if (SessionState == SessionState.LoggedIn)
         {
-            newSession.IntrasisLogin(DbUser.Signature, DbUser.Pwd);
+            newSession?.IntrasisLogin(DbUser.Signature, DbUser.Pwd);
         }
         return newSession;
     }
@@ -487,7 +487,7 @@ public class DbSession : SessionBase, IDbSession
         }
         else if (SessionState == SessionState.LoggedIn)
         {
-            newSession.IntrasisLogin(DbUser.Signature, DbUser.Pwd);
+            newSession?.IntrasisLogin(DbUser.Signature, DbUser.Pwd);
         }
         return newSession;
     }

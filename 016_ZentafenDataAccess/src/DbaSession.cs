@@ -269,6 +269,9 @@ namespace Zentafen.DataAccess
             // This overload also adds the clone to the static registry. The flushMode overload
             // below does not.
             DbaSession dbSession = CreateNewSession(messageBoxService, IdfFile, "CloneSession");
+            if (dbSession == null) {
+                return null;
+            }
             // The clone mirrors this session's state. LoginNotCompleted becomes a guest login,
             // LoggedIn logs in again with the stored signature and password, and NotLoggedIn
             // leaves the clone without a login.
@@ -283,9 +286,9 @@ namespace Zentafen.DataAccess
         public override IDbSession CloneSession(IMessageService messageBoxService, SessionFlushMode flushMode) {
             DbaSession dbSession = CreateNewSession(messageBoxService, IdfFile, flushMode);
             if (SessionState == SessionState.OpenGuest) {
-                dbSession.ZentafenGuestLogin();
+                dbSession?.ZentafenGuestLogin();
             } else if (SessionState == SessionState.LoggedIn) {
-                dbSession.ZentafenLogin(DbUser.Signature, DbUser.Pwd);
+                dbSession?.ZentafenLogin(DbUser.Signature, DbUser.Pwd);
             }
             return dbSession;
         }
@@ -297,7 +300,7 @@ namespace Zentafen.DataAccess
             if (SessionState == SessionState.OpenGuest) {
                 throw new ApplicationException("Cant Import with Guest login!");
             } else if (SessionState == SessionState.LoggedIn) {
-                dbSession.ZentafenLogin(DbUser.Signature, DbUser.Pwd);
+                dbSession?.ZentafenLogin(DbUser.Signature, DbUser.Pwd);
             }
             return dbSession;
         }
@@ -574,7 +577,7 @@ namespace Zentafen.DataAccess
                 // The new database gets a registered session, which is logged in at once with the
                 // primary user's signature and password.
                 DbaSession dbSession = CreateNewSession(messageBoxService, idfFile);
-                dbSession.ZentafenLogin(signature, password);
+                dbSession?.ZentafenLogin(signature, password);
                 return dbSession;
             } catch (Exception exception) {
                 Kernel32.DebugLog(exception.ToString());

@@ -402,9 +402,9 @@ namespace Zentafen.Common
         {
             DbSession dbSessionClone = CreateNewSession(messageBoxService, this.IdfFile, "CloneSession");
             if (this.SessionState == SessionState.OpenGuest)
-                dbSessionClone.ZentafenGuestLogin();
+                dbSessionClone?.ZentafenGuestLogin();
             else if (this.SessionState == SessionState.LoggedIn)
-                dbSessionClone.ZentafenLogin(this.DbUser.Signature, this.DbUser.Pwd);
+                dbSessionClone?.ZentafenLogin(this.DbUser.Signature, this.DbUser.Pwd);
 
             return dbSessionClone;
         }
@@ -413,9 +413,9 @@ namespace Zentafen.Common
         {
             DbSession dbSessionClone = CreateNewSession(messageBoxService, this.IdfFile, flushMode);
             if (this.SessionState == SessionState.OpenGuest)
-                dbSessionClone.ZentafenGuestLogin();
+                dbSessionClone?.ZentafenGuestLogin();
             else if (this.SessionState == SessionState.LoggedIn)
-                dbSessionClone.ZentafenLogin(this.DbUser.Signature, this.DbUser.Pwd);
+                dbSessionClone?.ZentafenLogin(this.DbUser.Signature, this.DbUser.Pwd);
 
             return dbSessionClone;
         }
@@ -426,7 +426,7 @@ namespace Zentafen.Common
             if (this.SessionState == SessionState.OpenGuest)
                 throw new ApplicationException("Cant Import with Guest login!");
             else if (this.SessionState == SessionState.LoggedIn)
-                dbSessionClone.ZentafenLogin(this.DbUser.Signature, this.DbUser.Pwd);
+                dbSessionClone?.ZentafenLogin(this.DbUser.Signature, this.DbUser.Pwd);
 
             return dbSessionClone;
         }
