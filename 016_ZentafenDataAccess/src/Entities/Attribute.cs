@@ -160,11 +160,11 @@ namespace Zentafen.DataAccess.Entities
         /// <summary>
         /// Runs at most one load. An object with ObjectId 0 has never been saved, so there is
         /// nothing to fetch and the attribute is marked loaded. Reading Object here may hit the
-        /// cache and throws if no object can be resolved.
+        /// cache, and if no object can be resolved the attribute is loaded on its own.
         /// </summary>
         private void VerifyLoadValue()
         {
-            if (!ValuesLoaded && Object.ObjectId == 0)
+            if (!ValuesLoaded && Object != null && Object.ObjectId == 0)
                 // Unsaved
                 ValuesLoaded = true;
             if (ValuesLoaded)
