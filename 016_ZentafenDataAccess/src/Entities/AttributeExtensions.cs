@@ -239,11 +239,13 @@ namespace Zentafen.DataAccess.Entities
 
         public static bool TryStringToDate(string value)
         {
-            // Strings shorter than 10 characters pass as blank, matching StringToDate, which
-            // returns null for them. Only the first 10 characters are checked, so
+            // Strings shorter than 10 characters are rejected, since StringToDate returns null
+            // for them. Only the first 10 characters are checked, so
             // "2020-01-31T10:00" is valid.
-            if (string.IsNullOrWhiteSpace(value) || value.Length < 10)
+            if (string.IsNullOrWhiteSpace(value))
                 return true;
+            if (value.Length < 10)
+                return false;
             return DateTime.TryParseExact(value.Substring(0, 10), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _);
         }
 
@@ -304,7 +306,7 @@ namespace Zentafen.DataAccess.Entities
         {
             if (!value.HasValue)
                 return string.Empty;
-            return value.Value.ToString();
+            return value.Value.ToString(CultureInfo.InvariantCulture);
         }
 
         public static string DecimalToString(this double? value)
@@ -318,9 +320,9 @@ namespace Zentafen.DataAccess.Entities
         {
             if (!value.HasValue)
                 return string.Empty;
-            // Uses the current culture's calendar. BoolToString writes "true" and "false", which
+            // Uses the invariant culture's Gregorian calendar. BoolToString writes "true" and "false", which
             // StringToBool reads back.
-            return value.Value.ToString("yyyy-MM-dd");
+            return value.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
         public static string BoolToString(this bool? value)
