@@ -296,9 +296,9 @@ namespace Zentafen.DataAccess.Entities
             if (AttributeDefId == 0 && AttributeDef != null)
                 AttributeDefId = AttributeDef.MetaId;
 
-            // This runs only when the id is exactly 0; a null id is not filled from
+            // This runs when the id is null or 0; the id is then filled from
             // ControlAttributeDef.
-            if (ControlAttributeId == 0 && ControlAttributeDef != null)
+            if ((ControlAttributeId ?? 0) == 0 && ControlAttributeDef != null)
                 ControlAttributeId = ControlAttributeDef.MetaId;
 
             // AttributeMemberId is not sent. The database is expected to generate it, and
