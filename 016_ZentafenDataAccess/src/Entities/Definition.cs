@@ -423,9 +423,9 @@ namespace Zentafen.DataAccess.Entities
                 return false;
             if (MetaId != def.MetaId)
                 return false;
-            // This compares against the other definition's VersionReference object, so a
-            // definition with no reference throws instead of returning false.
-            if (VersionReferenceId != def.VersionReference.VersionReferenceId)
+            // This compares against the other definition's VersionReference object; a
+            // definition with no reference compares as a null id.
+            if (VersionReferenceId != def.VersionReference?.VersionReferenceId)
                 return false;
             if (Name != def.Name)
                 return false;

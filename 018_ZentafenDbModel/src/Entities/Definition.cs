@@ -150,7 +150,7 @@ namespace Zentafen.DbModel.Entities
       {
         return false;
       }
-      if ((VersionReference.VersionReferenceId != def.VersionReference.VersionReferenceId)) 
+      if ((VersionReference?.VersionReferenceId != def.VersionReference?.VersionReferenceId)) 
       {
         return false;
       }
