@@ -75,7 +75,16 @@ namespace Zentafen.DataAccess.Entities
             }
             set
             {
+                if (_event != null)
+                    _event.ReceivedKey -= event_ReceivedKey;
                 _event = value;
+                if (value != null)
+                {
+                    if (value.HavePrimaryKey)
+                        EventId = Convert.ToInt32(value.PrimaryKey);
+                    else
+                        value.ReceivedKey += event_ReceivedKey;
+                }
             }
         }
         public Definition Definition
@@ -87,6 +96,8 @@ namespace Zentafen.DataAccess.Entities
             set
             {
                 _definition = value;
+                if (value != null && value.HavePrimaryKey)
+                    DefinitionId = Convert.ToInt32(value.PrimaryKey);
             }
         }
         IEvent IDefinitionEventRel.Event
@@ -141,6 +152,8 @@ namespace Zentafen.DataAccess.Entities
                         var keyStr = value.ToString();
                         _keyObject = new KeyObject(keyStr);
                     }
+                    EventId = _keyObject.EventId;
+                    DefinitionId = _keyObject.DefinitionId;
                     SignalReceivedKey(_keyObject, this);
                 }
             }
