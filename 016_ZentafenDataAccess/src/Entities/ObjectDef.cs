@@ -325,6 +325,7 @@ namespace Zentafen.DataAccess.Entities
         attributeMember.AttributeDef.AttributeMembers.Add(attributeMember);
         attributeMember.ObjectDef = this;
         AttributeMembers.Add(attributeMember);
+        DbCache.GetDbaFacade().EntityObjectUpdated(attributeMember);
         if (sa.ControlAttributeDef != null)
         {
           attributeMember.ControlAttributeDef = sa.ControlAttributeDef;
@@ -338,6 +339,7 @@ namespace Zentafen.DataAccess.Entities
           alternativeMember.AlternativeDef.AlternativeMembersByAlternativeDef.Add(alternativeMember);
           alternativeMember.AttributeMember = attributeMember;
           attributeMember.AlternativeMembers.Add(alternativeMember);
+          DbCache.GetDbaFacade().EntityObjectUpdated(alternativeMember);
           if (sam.Selection != null)
           {
             alternativeMember.Selection = sam.Selection;
