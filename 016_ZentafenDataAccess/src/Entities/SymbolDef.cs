@@ -73,7 +73,7 @@ namespace Zentafen.DataAccess.Entities
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private GeoObjectDef _geoObjectDef;
 
-        private List<GraduateSymbolDef> _graduateSymbolDefs;
+        private List<GraduateSymbolDef> _graduateSymbolDefs = new List<GraduateSymbolDef>();
         #endregion
 
         #region Contructors
@@ -487,8 +487,7 @@ namespace Zentafen.DataAccess.Entities
         IDefinition ISymbolDef.Definition => Definition;
 
         /// <summary>
-        /// Builds a new list on each call, so additions to it do not reach the entity; a null
-        /// GraduateSymbolDefs throws here.
+        /// Builds a new list on each call, so additions to it do not reach the entity.
         /// </summary>
         IList<IGraduateSymbolDef> ISymbolDef.GraduateSymbolDefs => GraduateSymbolDefs.Select(gsd => (IGraduateSymbolDef)gsd).ToList();
         #endregion
@@ -702,9 +701,9 @@ namespace Zentafen.DataAccess.Entities
             ReliableNpgsqlCommand command = connection.CreateDbCommand(Resources.UpdateSymbolDef);
             command.Parameters.Add(DbUtils.CreateParameter("@p1", DbType.Int32, this.ClassId));
             command.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.Int32, this.GeoDefId));
-            command.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.String, (object)this.Code));
-            command.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.String, this.Font));
-            command.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.String, this.IconReference));
+            command.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.String, (object)this.Code ?? DBNull.Value));
+            command.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.String, (object)this.Font ?? DBNull.Value));
+            command.Parameters.Add(DbUtils.CreateParameter("@p5", DbType.String, (object)this.IconReference ?? DBNull.Value));
             command.Parameters.Add(DbUtils.CreateParameter("@p6", DbType.Int32, this.SymbolSize));
             command.Parameters.Add(DbUtils.CreateParameter("@p7", DbType.Int16, this.SymbolIndex));
             command.Parameters.Add(DbUtils.CreateParameter("@p8", DbType.Int32, this.Color));
