@@ -34,6 +34,8 @@ namespace Zentafen.Db.Common
         // _reservedIds is a static list, so it has the same content for all instances of PublicIdManager.
         // (The time when publicId are been added to the list is _reservedIds is written to the db and reserved for this session in the db)
         static readonly HashSet<int> _reservedIds = new HashSet<int>();
+        // Ids reserved through this instance; a cached id is only granted to the session that holds it.
+        readonly HashSet<int> _sessionReservedIds = new HashSet<int>();
 
         /// <summary>
         /// Upper bound of the object segment; ids above it belong to the system segment.
@@ -107,11 +109,11 @@ namespace Zentafen.Db.Common
             NpgsqlCommand cmd = null;
             try
             {
-                // already reserved by this process, return true
+                // already reserved by this process: true only if this session reserved it
                 lock (_reservedIds)
                 if (_reservedIds.Contains(publicId))
                 {
-                    return true;
+                    return _sessionReservedIds.Contains(publicId);
                 }
 
                 // -2 is used as the user id when the session has no security interceptor.
@@ -134,6 +136,7 @@ namespace Zentafen.Db.Common
                     // Only record the id locally once the row really exists in the table.
                     lock (_reservedIds)
                     _reservedIds.Add(publicId);
+                    _sessionReservedIds.Add(publicId);
                 }
 
                 return insertCount == 1;
@@ -183,6 +186,7 @@ namespace Zentafen.Db.Common
                 // set.
                 lock (_reservedIds)
                 _reservedIds.Remove(publicId);
+                _sessionReservedIds.Remove(publicId);
             }
             catch (Exception ex)
             {
@@ -250,6 +254,7 @@ namespace Zentafen.Db.Common
                 // add publicId to sessions static collection
                 lock (_reservedIds)
                 _reservedIds.Add(newId);
+                _sessionReservedIds.Add(newId);
 
                 return newId;
             }

@@ -23,6 +23,11 @@ public class PublicIdManager : IPublicIdManager
     private static readonly HashSet<int> _reservedIds = [];
 
     /// <summary>
+    /// IDs reserved through this instance, so a cached ID is only accepted for the session that holds it.
+    /// </summary>
+    private readonly HashSet<int> _sessionReservedIds = [];
+
+    /// <summary>
     /// Object segment runs from _upperLimit + 1 up to this value; IDs above it belong to
     /// NoIdReservation.
     /// </summary>
@@ -76,11 +81,11 @@ public class PublicIdManager : IPublicIdManager
 
         try
         {
-            // A cached ID returns true without touching the database, even if another session in
-            // this process reserved it.
+            // A cached ID is answered without touching the database: true only if this session
+            // reserved it.
             if (_reservedIds.Contains(publicId))
             {
-                return true;
+                return _sessionReservedIds.Contains(publicId);
             }
 
             var userId = DbSession.DbUser?.ObjectId ?? -2;
@@ -93,6 +98,7 @@ public class PublicIdManager : IPublicIdManager
             if (retVal == 1)
             {
                 _reservedIds.Add(publicId);
+                _sessionReservedIds.Add(publicId);
             }
 
             return retVal == 1;
@@ -132,6 +138,7 @@ public class PublicIdManager : IPublicIdManager
             }
 
             _reservedIds.Remove(publicId);
+            _sessionReservedIds.Remove(publicId);
         }
         catch (Exception ex)
         {
@@ -189,6 +196,7 @@ public class PublicIdManager : IPublicIdManager
             // The result is cached as well, so a later ReservePublicId for the same ID returns
             // true without a database call.
             _reservedIds.Add(retVal); // add it to the cache
+            _sessionReservedIds.Add(retVal);
 
             return retVal;
         }
