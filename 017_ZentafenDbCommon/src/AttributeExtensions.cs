@@ -264,11 +264,13 @@ public static class AttributeExtensions
     }
     public static bool TryStringToDate(string value)
     {
-        // Strings shorter than 10 characters count as valid, matching StringToDate, which returns
-        // null for them. Only the first 10 characters are checked: "2021-05-04T10:00" passes on
+        // Strings shorter than 10 characters are rejected, since StringToDate returns null for
+        // them. Only the first 10 characters are checked: "2021-05-04T10:00" passes on
         // "2021-05-04".
-        if (string.IsNullOrWhiteSpace(value) || value.Length < 10)
+        if (string.IsNullOrWhiteSpace(value))
             return true;
+        if (value.Length < 10)
+            return false;
         return DateTime.TryParseExact(value.Substring(0, 10), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _);
     }
     public static bool TryStringToBool(string value)
@@ -347,7 +349,7 @@ public static class AttributeExtensions
     public static string DateToString(DateTime? value)
     {
         // Same yyyy-MM-dd format that StringToDate reads back.
-        return value == null ? string.Empty : value.Value.ToString("yyyy-MM-dd");
+        return value == null ? string.Empty : value.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
     }
     /// <summary>
     /// With defaultToNo, null is written as the localised No instead of an empty string.
