@@ -39,10 +39,10 @@ public class CustomPrincipal : IPrincipal
     public IIdentity Identity { get; }
 
     /// <summary>
-    /// Returns true for every role.
+    /// Returns true for every role when the principal is an admin.
     /// </summary>
     public bool IsInRole(string role)
     {
-        return true;
+        return IsAdmin;
     }
 }
