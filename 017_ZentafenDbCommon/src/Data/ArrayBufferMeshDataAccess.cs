@@ -691,6 +691,7 @@ namespace Zentafen.Db.Common.Data
             _vertexIndex.Clear();
             _vertexTextureCoords.Clear();
             _vertexColors.Clear();
+            _labels.Clear();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -719,7 +720,7 @@ namespace Zentafen.Db.Common.Data
             _currObjVertexNormals.AddRange(norm);
             _currObjVertexNormals.AddRange(norm);
 
-            var max = _currObjVertexIndex.Max() + 1;
+            var max = _currObjVertexIndex.DefaultIfEmpty(-1).Max() + 1;
             _currObjVertexIndex.Add(max++);
             _currObjVertexIndex.Add(max++);
             _currObjVertexIndex.Add(max);
@@ -1017,9 +1018,8 @@ namespace Zentafen.Db.Common.Data
 
             }
 
-            // When labels exist and the format is MeshColor or ModelMesh, the label stream is
-            // overwritten and lost. Only the mesh stream is added.
-            switch (ArrayBufferFormat)
+            // When labels exist, only the label stream is added, as in SaveBlock.
+            if (!_labels.Any()) switch (ArrayBufferFormat)
             {
                 case ArrayBufferFormat.MeshColor:
                     lastStream = WriteArrayStream(
