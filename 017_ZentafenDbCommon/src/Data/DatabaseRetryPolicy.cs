@@ -56,12 +56,12 @@ namespace Zentafen.Db.Common.Data
 
         public async Task Execute(Func<Task> operation, CancellationToken cancellationToken)
         {
-            await _retryPolicyAsync.ExecuteAsync(operation);
+            await _retryPolicyAsync.ExecuteAsync(_ => operation(), cancellationToken);
         }
 
         public async Task<TResult> Execute<TResult>(Func<Task<TResult>> operation, CancellationToken cancellationToken)
         {
-            return await _retryPolicyAsync.ExecuteAsync(operation);
+            return await _retryPolicyAsync.ExecuteAsync<TResult>(_ => operation(), cancellationToken);
         }
 
         /// <summary>
