@@ -663,8 +663,7 @@ namespace Zentafen.Db.Common.Data
 
         /// <summary>
         /// Restores one custom-format dump, data only, into the current database. Errors are logged
-        /// and swallowed, and a restore that takes longer than 10 seconds is not treated as a
-        /// failure.
+        /// and swallowed, and the method waits until the restore has finished.
         /// </summary>
         private void ImportMetadataTable(string importFile)
         {
@@ -704,13 +703,14 @@ namespace Zentafen.Db.Common.Data
                 process.StartInfo = processInfo;
 
                 process.Start();
-                process.WaitForExit(10000);
+                string errorText = process.StandardError.ReadToEnd();
+                process.WaitForExit();
                 if (process.HasExited && process.ExitCode != 0)
                 {
                     // There was an error
                     if (process.StandardError != null)
                     {
-                        Kernel32.DebugLog(process.StandardError.ReadToEnd());
+                        Kernel32.DebugLog(errorText);
                     }
                 }
             }
@@ -955,9 +955,9 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertSysDefs);
 
-                // Every insert runs inside this transaction. An exception skips Commit, and the
-                // transaction is not rolled back explicitly before the method returns 0.
-                var cmd = command.Connection.BeginTransaction();
+                // Every insert runs inside this transaction. An exception skips Commit, and
+                // disposing the transaction rolls it back before the method returns 0.
+                using var cmd = command.Connection.BeginTransaction();
                 NpgsqlParameter p1 = command.Parameters.Add(CreateParameter("systemId", NpgsqlDbType.Integer));
                 NpgsqlParameter p2 = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
 
@@ -998,7 +998,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertDefinition);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter verRefId = command.Parameters.Add(CreateParameter("verRefId", NpgsqlDbType.Integer));
@@ -1052,7 +1052,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertAttributeDef);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter label = command.Parameters.Add(CreateParameter("label", NpgsqlDbType.Varchar));
@@ -1106,7 +1106,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertClassDef);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter canAddSubclass = command.Parameters.Add(CreateParameter("canAddSubclass", NpgsqlDbType.Boolean));
                 NpgsqlParameter specialRegIsActive = command.Parameters.Add(CreateParameter("specRegIsActive", NpgsqlDbType.Boolean));
@@ -1165,7 +1165,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertSubClassDef);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter classId = command.Parameters.Add(CreateParameter("classId", NpgsqlDbType.Integer));
@@ -1202,7 +1202,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertObjectDef);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter code = command.Parameters.Add(CreateParameter("code", NpgsqlDbType.Varchar));
@@ -1250,7 +1250,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertAttributeMember);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter attributeMemberId = command.Parameters.Add(CreateParameter("attributeMemberId", NpgsqlDbType.Integer));
                 NpgsqlParameter objectDefId = command.Parameters.Add(CreateParameter("objectDefId", NpgsqlDbType.Integer));
@@ -1301,7 +1301,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertInfoGroupDef);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter isVisible = command.Parameters.Add(CreateParameter("isVisible", NpgsqlDbType.Boolean));
@@ -1340,7 +1340,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertSymbolDef);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter symbolId = command.Parameters.Add(CreateParameter("symbolId", NpgsqlDbType.Integer));
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
@@ -1416,7 +1416,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertAlternativeDef);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter attributeDefId = command.Parameters.Add(CreateParameter("attributeDefId", NpgsqlDbType.Integer));
@@ -1455,7 +1455,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertAlternativeMember);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter alternativeDefId = command.Parameters.Add(CreateParameter("alternativeDefId", NpgsqlDbType.Integer));
                 NpgsqlParameter selectionId = command.Parameters.Add(CreateParameter("selectionId", NpgsqlDbType.Integer));
@@ -1500,7 +1500,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertVersionReference);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter versionReferenceId = command.Parameters.Add(CreateParameter("versionReferenceId", NpgsqlDbType.Integer));
                 NpgsqlParameter name = command.Parameters.Add(CreateParameter("name", NpgsqlDbType.Varchar));
@@ -1542,7 +1542,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertGeoObjectRule);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter geoObjDefId = command.Parameters.Add(CreateParameter("geoObjDefId", NpgsqlDbType.Integer));
                 NpgsqlParameter objectDefId = command.Parameters.Add(CreateParameter("objectDefId", NpgsqlDbType.Integer));
@@ -1578,7 +1578,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertGeoObjectDef);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter code = command.Parameters.Add(CreateParameter("code", NpgsqlDbType.Varchar));
@@ -1620,7 +1620,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertRelationDef);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter parentText = command.Parameters.Add(CreateParameter("parentText", NpgsqlDbType.Varchar));
@@ -1665,7 +1665,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertRelationRule);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
 
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter parentId = command.Parameters.Add(CreateParameter("parentId", NpgsqlDbType.Integer));
@@ -1710,7 +1710,7 @@ namespace Zentafen.Db.Common.Data
             {
                 ReliableNpgsqlCommand command = CreateCommand(InsertRelationTypeDef);
 
-                var cmd = command.Connection.BeginTransaction();
+                using var cmd = command.Connection.BeginTransaction();
                 NpgsqlParameter metaId = command.Parameters.Add(CreateParameter("metaId", NpgsqlDbType.Integer));
                 NpgsqlParameter label = command.Parameters.Add(CreateParameter("label", NpgsqlDbType.Varchar));
 
