@@ -2099,6 +2099,7 @@ public abstract class DbManagerBase
 
             this._connection.Close();
             this._connection.Dispose();
+            this._connection = null;
 
             // Create new administrative connection
             NpgsqlConnection.ClearAllPools();

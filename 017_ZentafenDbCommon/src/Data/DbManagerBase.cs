@@ -219,19 +219,20 @@ namespace Zentafen.Db.Common.Data
         }
 
         /// <summary>
-        /// Replaces the connection outright, closing and disposing the old one even when it was not
-        /// owned. The new string is opened before it is stored in the builder, so a failed open
-        /// leaves the old string in the builder.
+        /// Replaces the connection, closing and disposing the old one only when it was owned. The
+        /// new string is opened before it is stored in the builder, so a failed open leaves the old
+        /// string in the builder.
         /// </summary>
         public void SetConnectionString(string connectionString)
         {
-            if (_connection != null)
+            if (_connection != null && _ownsConnection)
             {
                 _connection.Close();
                 _connection.Dispose();
             }
             var retryPolicy = new DatabaseRetryPolicy(10, 5);
             _connection = new ReliableNpgsqlConnection(connectionString, retryPolicy);
+            _ownsConnection = true;
             _connection.Open();
             _connectionStringBuilder.ConnectionString = connectionString;
         }
@@ -983,10 +984,11 @@ namespace Zentafen.Db.Common.Data
                 {
                     // The extensions must be created inside the new database, so the connection
                     // switches to it. This instance stays connected to the new database
-                    // afterwards. ChangeDatabase is given the unquoted name, so with
-                    // quoteTableNames false a mixed-case name may not match the folded name.
-                    _connection.ChangeDatabase(dbName);
-                    VerifyConnection(dbName);
+                    // afterwards. Without quoteTableNames the name was folded as PostgreSQL folds
+                    // unquoted names (A to Z only), so the switch uses the folded name.
+                    var createdDbName = quoteTableNames ? dbName : new string(dbName.Select(c => c is >= 'A' and <= 'Z' ? char.ToLowerInvariant(c) : c).ToArray());
+                    _connection.ChangeDatabase(createdDbName);
+                    VerifyConnection(createdDbName);
                     cmd.CommandText = "CREATE EXTENSION IF NOT EXISTS postgis;";
                     cmd.ExecuteNonQuery();
                     cmd.CommandText = "CREATE EXTENSION IF NOT EXISTS postgis_topology;";
@@ -1139,14 +1141,15 @@ namespace Zentafen.Db.Common.Data
         /// Rebuilds the system definition mapping from definitions flagged as system definitions.
         /// Names are compared in lower case. Two flagged definitions whose names differ only in
         /// case throw on the duplicate key. Errors are logged and leave a partially filled mapping.
-        /// The reader is not closed here.
+        /// The reader and command are disposed when the method ends.
         /// </summary>
         public void UpdateSystDefs()
         {
             try
             {
                 _slSysDefMapping = new SortedList<int, int>();
-                var reader = _connection.CreateDbCommand("SELECT \"MetaId\", \"Name\" FROM \"Definition\" WHERE \"IsSystemDefinition\" = true").ExecuteReader();
+                using var cmd = _connection.CreateDbCommand("SELECT \"MetaId\", \"Name\" FROM \"Definition\" WHERE \"IsSystemDefinition\" = true");
+                using var reader = cmd.ExecuteReader();
                 SortedList<string, int> slNameMetaIds = new SortedList<string, int>();
                 while (reader.Read())
                 {
@@ -1384,8 +1387,8 @@ namespace Zentafen.Db.Common.Data
             if (lines.Count == 0)
                 return "";
             bool initializing = lines[0].Trim().EndsWith("Error while INITIALIZING:");
-            // A TOC-processing error whose only content is the "errors ignored" summary is treated
-            // as no error at all.
+            // A TOC-processing error that carries the "errors ignored" summary is treated as no
+            // error at all.
             if (lines[0].Trim().EndsWith("Error while PROCESSING TOC:") && !initializing)
             {
                 var anyLine = lines.Any(line => line.StartsWith("WARNING: errors ignored on restore:"));
@@ -1666,8 +1669,8 @@ namespace Zentafen.Db.Common.Data
         /// <summary>
         /// The target database cannot be dropped while any session uses it. So this instance's
         /// connection is closed and disposed, and all pools are cleared, before DROP runs from the
-        /// postgres database. The instance is left with a disposed connection until
-        /// VerifyConnection or SetConnectionString replaces it. The tablespace is assumed to share
+        /// postgres database. The instance is left without a connection until
+        /// VerifyConnection or SetConnectionString provides one. The tablespace is assumed to share
         /// the database name. It is dropped after the database because a tablespace in use cannot
         /// be removed.
         /// </summary>
@@ -1687,6 +1690,7 @@ namespace Zentafen.Db.Common.Data
                 string connectionString = _connection.ConnectionString;
                 _connection.Close();
                 _connection.Dispose();
+                _connection = null;
                 NpgsqlConnection.ClearAllPools();
                 var sbPostgres = new NpgsqlConnectionStringBuilder(connectionString);
                 sbPostgres.Database = "postgres";  //Connect to another database than target database
@@ -1972,8 +1976,8 @@ namespace Zentafen.Db.Common.Data
 
         /// <summary>
         /// A valid vertical auth_srid replaces the row's srid. Rows whose final srid is not a known
-        /// vertical system are skipped unless skipValidation is set. GetOrdinal throws rather than
-        /// returning -1 when description is missing, so that column is required.
+        /// vertical system are skipped unless skipValidation is set. description is read only where
+        /// the source has that column (PostgreSQL's spatial_ref_sys has none).
         /// </summary>
         private static SortedList<int, HeightSystem> ReadHeightSystems(DbDataReader reader, bool skipValidation = false)
         {
@@ -1985,7 +1989,8 @@ namespace Zentafen.Db.Common.Data
                 int ordinal_AuthSrid = reader.GetOrdinal("auth_srid");
                 int ordinal_srText = reader.GetOrdinal("srtext");
                 int ordinal_proj4Text = reader.GetOrdinal("proj4text");
-                int ordinal_description = reader.GetOrdinal("description");
+                int ordinal_description = Enumerable.Range(0, reader.FieldCount)
+                    .FirstOrDefault(i => string.Equals(reader.GetName(i), "description", StringComparison.OrdinalIgnoreCase), -1);
                 while (reader.Read())
                 {
                     int srid = reader.GetInt32(ordinal_Srid);
