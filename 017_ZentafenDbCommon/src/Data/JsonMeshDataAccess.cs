@@ -537,9 +537,9 @@ namespace Zentafen.Db.Common.Data
 			}
 
 			AddPoint(pt);
-			// Labels build up as a JSON-style list of quoted strings, e.g. "a","b". The text is
-			// inserted as is, without escaping.
-			_sbLabels.Append((_sbLabels.Length > 0 ? ",\"" : "\"") + text + "\"");
+			// Labels build up as a JSON-style list of quoted strings, e.g. "a","b". Backslashes and
+			// double quotes in the text are escaped.
+			_sbLabels.Append((_sbLabels.Length > 0 ? ",\"" : "\"") + text.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"");
 			_labelCount++;
 			// Every 50 labels, the buffered positions and label text are flushed as one block
 			// pair.
@@ -1266,23 +1266,23 @@ namespace Zentafen.Db.Common.Data
 		{
 			int totalByteCount = 0;
 			int bytesRead = 0;
-			int overFlowLen = 0;
-			// Loop stops once a single value's byte count reaches count, or when the list runs
-			// out. Each value is encoded at offset overFlowLen, which only counts commas written
-			// in this call, so a value's bytes start right after the commas, not after the earlier
-			// values.
-			while (bytesRead < count && _pos < floatList.Count)
+			// Loop stops when the next value and its delimiter would not fit in count, or when the
+			// list runs out. Each value is written right after the bytes already written in this
+			// call.
+			while (totalByteCount < count && _pos < floatList.Count)
 			{
 				// Uses at most six decimals and always at least one, e.g. 2f becomes "2.0" and
 				// 0.1234567f becomes "0.123457". This is coarser than the "R" format used when
 				// saving.
 				string str = floatList[_pos].ToString("0.0#####", CultureInfo.InvariantCulture);
+				if (totalByteCount + _encoding.GetByteCount(str) + (_pos > 0 ? 1 : 0) > count)
+					break;
 				// Write the delimiter first.
 				if (_pos > 0)
-					buffer[overFlowLen++] = (byte)(',');
+					buffer[totalByteCount++] = (byte)(',');
 			
 				// Write the data serialized.
-				bytesRead = _encoding.GetBytes(str, 0, str.Length, buffer, overFlowLen);
+				bytesRead = _encoding.GetBytes(str, 0, str.Length, buffer, totalByteCount);
 				totalByteCount += bytesRead;
 				_pos++;
 			}
@@ -1308,18 +1308,19 @@ namespace Zentafen.Db.Common.Data
 		{
 			int totalByteCount = 0;
 			int bytesRead = 0;
-			int overFlowLen = 0;
-			while (bytesRead < count && _pos < intList.Count)
+			while (totalByteCount < count && _pos < intList.Count)
 			{
 				// Formats with the current culture, unlike the float path, which uses the
 				// invariant culture.
 				string str = intList[_pos].ToString();
+				if (totalByteCount + _encoding.GetByteCount(str) + (_pos > 0 ? 1 : 0) > count)
+					break;
 				// Write the delimiter first.
 				if (_pos > 0)
-					buffer[overFlowLen++] = (byte)(',');
+					buffer[totalByteCount++] = (byte)(',');
 			
 				// Write the data serialized.
-				bytesRead = _encoding.GetBytes(str, 0, str.Length, buffer, overFlowLen);
+				bytesRead = _encoding.GetBytes(str, 0, str.Length, buffer, totalByteCount);
 				totalByteCount += bytesRead;
 				_pos++;
 			}
