@@ -73,9 +73,8 @@ namespace Zentafen.Db.Common
     public HashSet<int> GetEditedObjectsFromQueue() {
       HashSet<int> editedObjectIds = new HashSet<int>();
       foreach (DispatchedEvent dEvent in _queuedEvents) {
-        // All is used only for its side effect; Add returns false for an id already present, which
-        // stops All, but later ids still get in through their own events.
-        dEvent.EditedObjectIds.All(editedObjectIds.Add); // Add all to set 
+        // UnionWith adds every id of the event; ids already present are kept as they are.
+        editedObjectIds.UnionWith(dEvent.EditedObjectIds); // Add all to set 
         if (dEvent.DeletedObject != null) {
           // A delete drops the id, but a later edit in the queue puts it back.
           editedObjectIds.Remove(dEvent.DeletedObject.ObjectId);
