@@ -400,7 +400,7 @@ namespace Zentafen.Db.Common.DynamicCollection
                 this.Add(item);
             }
             // This notification bypasses the suppression above.
-            base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, this.Items));
+            base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         /// <summary>
