@@ -31,6 +31,11 @@ public class PublicIdManager : IPublicIdManager
     /// </summary>
     private static readonly HashSet<int> _reservedIds = [];
 
+    /// <summary>
+    /// Ids reserved through this instance, so a cached id is only accepted for the session that holds it.
+    /// </summary>
+    private readonly HashSet<int> _sessionReservedIds = [];
+
     public static int DefaultLowerLimit => 200;
     public static int DefaultUpperLimit => 200_000;
 
@@ -62,24 +67,28 @@ public class PublicIdManager : IPublicIdManager
     }
 
     /// <summary>
-    /// Returns true if the id is already in the process cache, without checking the database. It
-    /// returns false on any error or when no row is inserted.
+    /// An id already in the process cache is answered without checking the database: true only if
+    /// this session reserved it. It returns false on any error or when no row is inserted.
     /// </summary>
     public bool ReservePublicId(int publicId)
     {
         NpgsqlCommand cmd = null;
         try
         {
+            lock (_reservedIds)
             if (_reservedIds.Contains(publicId))
             {
-                return true;
+                return _sessionReservedIds.Contains(publicId);
             }
             // Without a security interceptor, reservations are recorded under user -2.
             var userId = (Session.GetSessionImplementation().Interceptor as ISecurityInterceptor)?.UserId ?? -2;
             cmd = new NpgsqlCommand($"INSERT INTO \"ReservedIds\" (\"PublicId\", \"UserId\") VALUES({publicId}, {userId})", Connection ?? Session.Connection as NpgsqlConnection);
             var retVal = cmd.ExecuteNonQuery(); //When public id exists this is -1
             if (retVal == 1)
-                _reservedIds.Add(publicId);
+            {
+                lock (_reservedIds) _reservedIds.Add(publicId);
+                _sessionReservedIds.Add(publicId);
+            }
             return retVal == 1;
         }
         catch (Exception exc)
@@ -100,6 +109,7 @@ public class PublicIdManager : IPublicIdManager
     {
         try
         {
+            lock (_reservedIds)
             if (!_reservedIds.Contains(publicId))
             {
                 return;
@@ -107,7 +117,8 @@ public class PublicIdManager : IPublicIdManager
             var userId = (Session.GetSessionImplementation().Interceptor as ISecurityInterceptor)?.UserId ?? -2;
             using var cmd = new NpgsqlCommand($"DELETE FROM \"ReservedIds\" WHERE \"UserId\" = {userId} AND \"PublicId\" = {publicId}", Connection ?? Session.Connection as NpgsqlConnection);
             cmd.ExecuteNonQuery();
-            _reservedIds.Remove(publicId);
+            lock (_reservedIds) _reservedIds.Remove(publicId);
+            _sessionReservedIds.Remove(publicId);
         }
         catch (Exception exc)
         {
@@ -159,7 +170,8 @@ public class PublicIdManager : IPublicIdManager
             var cmd = new NpgsqlCommand($"select reservePublicId({lower}, {upper}, {userId});", Connection ?? Session.Connection as NpgsqlConnection);
             // The id returned by reservePublicId is cached as reserved.
             int cnt = Convert.ToInt32(cmd.ExecuteScalar());
-            _reservedIds.Add(cnt);
+            lock (_reservedIds) _reservedIds.Add(cnt);
+            _sessionReservedIds.Add(cnt);
             return cnt;
         }
         catch (Exception exc)
@@ -183,6 +195,7 @@ public class PublicIdManager : IPublicIdManager
                 return;
             }
 
+            lock (_reservedIds)
             foreach (var i in publicIds)
             {
                 _reservedIds.Remove(i);
@@ -247,7 +260,7 @@ public class PublicIdManager : IPublicIdManager
                 while (rdr.Read())
                 {
                     var seq = rdr.GetInt32(0);
-                    _reservedIds.Remove(seq);
+                    lock (_reservedIds) _reservedIds.Remove(seq);
                 }
                 rdr.Close();
             }
