@@ -53,9 +53,7 @@ namespace Zentafen.Db.Common
 			}
 			catch (Exception)
 			{
-				// Localised labels are matched exactly. GraduateFillColorSymbol, UniqueValueSymbol
-				// and PictureFillSymbol have no label fallback here, so their localised labels
-				// become SimpleMarkerSymbol.
+				// Localised labels are matched exactly.
 				if (text == Strings.SimpleMarkerSymbol)
 					return SymbolType.SimpleMarkerSymbol;
 				if (text == Strings.SimpleLineSymbol)
@@ -66,6 +64,12 @@ namespace Zentafen.Db.Common
 					return SymbolType.CharacterMarkerSymbol;
 				if (text == Strings.GraduateSymbols)
 					return SymbolType.GraduateSymbol;
+				if (text == Strings.GraduateFillColorSymbol)
+					return SymbolType.GraduateFillColorSymbol;
+				if (text == Strings.UniqueValueSymbol)
+					return SymbolType.UniqueValueSymbol;
+				if (text == Strings.PictureFillSymbol)
+					return SymbolType.PictureFillSymbol;
 
 				// Unrecognised text never throws; it defaults to SimpleMarkerSymbol.
 				return SymbolType.SimpleMarkerSymbol;
