@@ -52,8 +52,10 @@ namespace Zentafen.DbModel.DAO
             #endif
                 if (!HaveDbEventDispatchedListner)
                 {
+                    Zentafen.DbModel.Entities.Event.OnEventNotification -= OnEventNotificationHandler;
                     // Frees the memory held by _events, which matters for bulk event registration
                     _events = null;
+                    _currentSession = null;
                     return;
                 }
 
@@ -85,6 +87,10 @@ namespace Zentafen.DbModel.DAO
                         foreach (var objectEventRel in objectEventRels)
                         {
                             IObject obj = _mainSession.Get<Zentafen.DbModel.Entities.Object>(objectEventRel.ObjectId);
+                            if (obj == null)
+                            {
+                                continue;
+                            }
 
                             _mainSession.Evict(obj);
                             _mainSession.Refresh(obj);
@@ -137,6 +143,8 @@ namespace Zentafen.DbModel.DAO
             }
             catch (Exception exception)
             {
+                _currentSession = null;
+                _events = null;
                 Kernel32.DebugLog(exception.ToString());
             }
             #endif
