@@ -279,8 +279,7 @@ namespace Zentafen.DataAccess.DAO
          // other's designator in place.
          if (source.SubClassDesignator != null)
          {
-            // The designator object itself is formatted here, so the name comes from its ToString.
-            string name2 = string.Format(Strings.CloneOf_0, source.SubClassDesignator);
+            string name2 = string.Format(Strings.CloneOf_0, source.SubClassDesignator.Name);
             Definition subclassDesignatorClone = (Definition)CreateSubclassDesignator(clone, name2, versionReference);
             subclassDesignatorClone.Description = source.SubClassDesignator.Description;
             subclassDesignatorClone.ToolTip = source.SubClassDesignator.ToolTip;

@@ -306,7 +306,7 @@ namespace Zentafen.DbModel.DAO
 			classDef.SpecialRegIsActive = source.SpecialRegIsActive;
 			if (source.SubClassDesignator != null)
 			{
-				string designatorName = String.Format(Strings.CloneOf_0, source.SubClassDesignator);
+				string designatorName = String.Format(Strings.CloneOf_0, source.SubClassDesignator.Name);
 				var designator = (Definition)CreateSubclassDesignator(classDef, designatorName, newDefVersion);
 				designator.Description = source.SubClassDesignator.Description;
 				designator.ToolTip = source.SubClassDesignator.ToolTip;
@@ -700,8 +700,8 @@ namespace Zentafen.DbModel.DAO
 
 		/// <summary>
 		/// Symbols made by CreateDefaultSymbolDef all share the one system default definition. That
-		/// definition is deleted only after its last symbol is gone, so it survives while other
-		/// symbols still use it.
+		/// definition is never deleted here, even after its last symbol is gone. Other definitions
+		/// are deleted once their last symbol is gone.
 		/// </summary>
 		public void DeleteSymbolDef(ISymbolDef ifaceSymbolDef)
 		{
@@ -712,7 +712,9 @@ namespace Zentafen.DbModel.DAO
 			symbolDef.GeoDef = null;
 			symbolDef.Class = null;
 			symbolDef.Definition.SymbolDefs.Remove(symbolDef);
-			if (!symbolDef.Definition.SymbolDefs.Any()) DeleteDefinition(symbolDef.Definition);
+			if (!symbolDef.Definition.SymbolDefs.Any()
+				&& symbolDef.Definition != _NHSession.Get<Definition>(_dbFacade.SysDefs.GetMetaId(SystemDefinitions.DefaultSymbolMetaId)))
+				DeleteDefinition(symbolDef.Definition);
 		}
 		#endregion
 
