@@ -20,9 +20,9 @@ namespace Zentafen.DbModel.Entities
 				switch( AttributeDef.ZentafenDataType )
 				{
 					case ZentafenDataType.BLOB:
-						return !BinaryAttributeValues.Any() || BinaryAttributeValues[0].HasValue;
+						return BinaryAttributeValues.Any() && BinaryAttributeValues[0].HasValue;
 					case ZentafenDataType.Text:
-						return !FreeTexts.Any() || string.IsNullOrEmpty( FreeTexts[0].Text );
+						return FreeTexts.Any() && !string.IsNullOrEmpty( FreeTexts[0].Text );
 					case ZentafenDataType.Alternative:
 					case ZentafenDataType.Boolean:
 					case ZentafenDataType.Date:
@@ -30,7 +30,7 @@ namespace Zentafen.DbModel.Entities
 					case ZentafenDataType.Decimal:
 					case ZentafenDataType.Picture:
 					case ZentafenDataType.WritingSystem:
-						return !AttributeValues.Any() || string.IsNullOrEmpty( AttributeValues[0].Value );
+						return AttributeValues.Any() && !string.IsNullOrEmpty( AttributeValues[0].Value );
 					default:
 						return false;
 				}

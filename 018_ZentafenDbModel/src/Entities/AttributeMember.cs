@@ -49,7 +49,7 @@ public class AttributeMember : PersistentBase, IAttributeMember
       return false;
     }
     IAttribute? attrib = obj?.GetAttribute(this.ControlAttributeDef.MetaId, AttributeHandling.CheckExisting);
-    if (attrib == null || attrib.HasValue)
+    if (attrib == null || !attrib.HasValue)
     {
       return true;
     }
