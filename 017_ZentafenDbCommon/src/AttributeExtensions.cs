@@ -75,9 +75,9 @@ public static class AttributeExtensions
                     else
                         if (typeof(T) == typeof(double?) || typeof(T) == typeof(double))
                         {
-                            // A blank value gives a null double?, which cannot be cast to a
-                            // non-nullable double, so blank entries only work when T is double?.
-                            ret.Add((T)(object)StringToDecimal(value));
+                            double? decimalValue = StringToDecimal(value);
+                            if (decimalValue != null || typeof(T) == typeof(double?))
+                                ret.Add((T)(object)decimalValue);
                         }
                         else
                         {
@@ -92,7 +92,9 @@ public static class AttributeExtensions
                     else
                         if (typeof(T) == typeof(int?) || typeof(T) == typeof(int))
                         {
-                            ret.Add((T)(object)StringToInt(value));
+                            int? intValue = StringToInt(value);
+                            if (intValue != null || typeof(T) == typeof(int?))
+                                ret.Add((T)(object)intValue);
                         }
                         else
                         {

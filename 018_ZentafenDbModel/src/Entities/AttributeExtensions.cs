@@ -74,7 +74,9 @@ public static class AttributeExtensions
           }
           else if (typeof(T) == typeof(double?) || typeof(T) == typeof(double))
           {
-            values.Add((T)(object)StringToDecimal(value));
+            double? decimalValue = StringToDecimal(value);
+            if (decimalValue != null || typeof(T) == typeof(double?))
+              values.Add((T)(object)decimalValue);
           }
           else
           {
@@ -90,7 +92,9 @@ public static class AttributeExtensions
           }
           else if (typeof(T) == typeof(int?) || typeof(T) == typeof(int))
           {
-            values.Add((T)(object)StringToInt(value));
+            int? intValue = StringToInt(value);
+            if (intValue != null || typeof(T) == typeof(int?))
+              values.Add((T)(object)intValue);
           }
           else
           {
@@ -263,11 +267,14 @@ public static class AttributeExtensions
   }
   public static bool TryStringToDate(string value)
   {
-    // Values shorter than ten characters count as valid here, and StringToDate turns them into
-    // null.
-    if (string.IsNullOrWhiteSpace(value) || value.Length < 10)
+    // Values shorter than ten characters are rejected, since StringToDate turns them into null.
+    if (string.IsNullOrWhiteSpace(value))
     {
       return true;
+    }
+    if (value.Length < 10)
+    {
+      return false;
     }
 
 
