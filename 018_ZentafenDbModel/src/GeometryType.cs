@@ -44,8 +44,7 @@ namespace Zentafen.DbModel
 
         public bool Equals(object x, object y)
         {
-            // A null x is never equal, even to a null y.
-            return x != null && x.Equals(y);
+            return x == null ? y == null : x.Equals(y);
         }
 
         public int GetHashCode(object x)

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Text.RegularExpressions;
 using Zentafen.Db.Common;
 using NHibernate;
 using NHibernate.SqlTypes;
@@ -38,7 +39,7 @@ namespace Zentafen.DbModel
 
         public bool Equals(object x, object y)
         {
-            return x != null && x.Equals(y);
+            return x == null ? y == null : x.Equals(y);
         }
 
         public int GetHashCode(object x)
@@ -81,7 +82,7 @@ namespace Zentafen.DbModel
             // text that already contains make_raster.
             if (param != null && !cmd.CommandText.Contains("make_raster") && cmd.CommandText.IndexOf(param.ParameterName, StringComparison.Ordinal) != -1)
             {
-                cmd.CommandText = cmd.CommandText.Replace(param.ParameterName, "make_raster("+param.ParameterName+")");
+                cmd.CommandText = Regex.Replace(cmd.CommandText, Regex.Escape(param.ParameterName) + @"(?!\w)", m => "make_raster(" + m.Value + ")");
             }
 
             if (zentafenRaster != null)
