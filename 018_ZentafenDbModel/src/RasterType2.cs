@@ -121,10 +121,12 @@ namespace Zentafen.DbModel
                     }
                 }
                 NHibernateUtil.String.NullSafeSet(cmd, stringValue, index, session);
+                NHibernateUtil.String.NullSafeSet(cmd, stringValue, index + 1, session);
             }
             else
             {
                 NHibernateUtil.BinaryBlob.NullSafeSet(cmd, null, index, session);
+                NHibernateUtil.BinaryBlob.NullSafeSet(cmd, null, index + 1, session);
             }
         }
 
