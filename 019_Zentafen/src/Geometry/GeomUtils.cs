@@ -238,14 +238,14 @@ namespace Zentafen.Geometry
 
 
         /// <summary>
-        /// Subtracting the split line cuts the line at every crossing; the pieces are returned when
-        /// the result is a MultiLineString.
+        /// Subtracting the split line cuts the line at every crossing; the pieces are returned, or
+        /// the line itself when it is not cut.
         /// </summary>
         public static List<Geometry> SplitLineStringGeometry(LineString geometry, LineString splitLine)
         {
             // split
             var geom = geometry.Difference(splitLine);
-            return [.. (geom as MultiLineString)?.Geometries ?? []];
+            return geom is LineString && !geom.IsEmpty ? [geom] : [.. (geom as MultiLineString)?.Geometries ?? []];
         }
 
         public static List<Geometry> SplitMultiLineStringGeometry(MultiLineString mLineString, LineString splitLine)
