@@ -136,10 +136,10 @@ namespace Zentafen.Geometry
                     return point;
                 case OgcGeometryType.MultiLineString:
                     var shape = (NetTopologySuite.Geometries.MultiLineString)geometry;
-                    // Same as the single line, but the segment index is applied to the flattened
-                    // coordinate list of all parts.
+                    // Same as the single line, but the segment index is applied to the coordinate
+                    // list of the part that holds the midpoint.
                     var locationIndex = LengthLocationMap.GetLocation(shape, shape.Length / 2);
-                    var startPoint = shape.Coordinates[locationIndex.SegmentIndex];
+                    var startPoint = shape.GetGeometryN(locationIndex.ComponentIndex).Coordinates[locationIndex.SegmentIndex];
                     var mean = locationIndex.GetCoordinate(shape);
                     crd = new CoordinateZM(mean.X, mean.Y);
                     point = GeomFact.CreatePoint(crd);
@@ -204,16 +204,15 @@ namespace Zentafen.Geometry
                             var lineStrings = geoObjects.Select(go => go.Geometry as LineString).ToArray();
                             return GeomFact.CreateMultiLineString(lineStrings);
                         case GeoObjectType.Polygon:
-                            var polygons = geoObjects.Select(go => go.Geometry as Polygon).ToList();
+                            var polygons = geoObjects.Select(go => go.Geometry).ToList();
                             var unitedPolygon = GeomFact.CreateMultiPolygon();
                             foreach (var poly in polygons)
                             {
                                 var polyToUnion = poly;
-                                // Invalid polygons are repaired before the union; if the repair
-                                // does not yield a single polygon the original is used.
+                                // Invalid polygons are repaired before the union.
                                 if (!poly.IsValid)
                                 {
-                                    var fixedPoly = new GeometryFixer(poly).GetResult() as Polygon;
+                                    var fixedPoly = new GeometryFixer(poly).GetResult();
                                     if (fixedPoly != null)
                                     {
                                         polyToUnion = fixedPoly;
