@@ -35,15 +35,19 @@ namespace Zentafen.Geometry
                 {
                     ++n;
                     objectId = reader.GetInt32(idxObjectId);
+                    if (reader.IsDBNull(idxGeom))
+                    {
+                        continue;
+                    }
                     byte[] buffer = (byte[])reader.GetValue(idxGeom);
                     // Reads the column as PostGIS binary geometry; a value that is not a byte
                     // array throws, is caught below, and ends the whole run.
                     Geometry? geom = _pgReader.Read(buffer);
                     if (!ValidateGeometry(geom, out string? errorMessage))
                     {
-                        // SortedList.Add throws on a duplicate key, so a second faulty row with
-                        // the same ObjectId also ends the loop through the catch below.
-                        result.Add(objectId, $"{geom.OgcGeometryType}: {errorMessage}");
+                        // A second faulty row with the same ObjectId is appended to the existing
+                        // entry.
+                        AddError(result, objectId, $"{geom.OgcGeometryType}: {errorMessage}");
                     }
                 } // eo while(reader.Read())
 
@@ -58,6 +62,11 @@ namespace Zentafen.Geometry
             return result;
 
         } // eom ValidateGeometries
+
+        private static void AddError(SortedList<int, string> result, int objectId, string entry)
+        {
+            result[objectId] = result.TryGetValue(objectId, out string? prev) ? prev + "; " + entry : entry;
+        }
 
         /// <summary>
         /// Returns false with a message on the first coordinate whose M-value fails IsValidMvalue;
@@ -140,7 +149,7 @@ namespace Zentafen.Geometry
             // that one is reported.
             for (int i = 0; i < lineString.NumPoints; i++)
             {
-                var coord = lineString[i] as NetTopologySuite.Geometries.CoordinateZM;
+                var coord = lineString[i];
                 if (!IsValidMvalue(coord.M, out errorMessage))
                 {
                     return false;
@@ -162,7 +171,7 @@ namespace Zentafen.Geometry
                 LineString? ls = multiLineString[n] as LineString;
                 for (int i = 0; i < ls.NumPoints; i++)
                 {
-                    var coord = ls[i] as NetTopologySuite.Geometries.CoordinateZM;
+                    var coord = ls[i];
                     if (!IsValidMvalue(coord.M, out errorMessage))
                     {
                         return false;
@@ -183,9 +192,8 @@ namespace Zentafen.Geometry
             // too.
             for (int i = 0; i < polygon.NumPoints; i++)
             {
-                var coord = polygon.Coordinates[i] as NetTopologySuite.Geometries.CoordinateZM;
-                // A coordinate without M cannot be checked, so it throws instead of being reported
-                // as a row error.
+                var coord = polygon.Coordinates[i];
+                // A coordinate without M reads its M-value as NaN and is reported as a row error.
                 if (coord == null)
                 {
                     throw new ApplicationException("Coordinates in Polygon is not of type ExtendedCoordinate.");
@@ -212,7 +220,7 @@ namespace Zentafen.Geometry
                 Polygon? polygon = multiPolygon[n] as Polygon;
                 for (int i = 0; i < polygon.NumPoints; i++)
                 {
-                    var coord = polygon.Coordinates[i] as NetTopologySuite.Geometries.CoordinateZM;
+                    var coord = polygon.Coordinates[i];
                     if (coord == null)
                     {
                         throw new ApplicationException("Coordinates in Polygon is not of type ExtendedCoordinate.");
