@@ -39,7 +39,7 @@ namespace Zentafen.Geometry
             // zero-length segment the ratio is a division by zero.
             distanceAlongCurve = LengthLocationMap.GetLength(lineString, ll);
             var result = points[0].ToPointZM();
-            distanceFromCurve = lineString.Distance(result);
+            distanceFromCurve = lineString.Distance(inPoint);
             if (asRatio)
             {
                 distanceAlongCurve = distanceAlongCurve / lineString.Length;
