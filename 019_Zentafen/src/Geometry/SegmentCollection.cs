@@ -110,21 +110,25 @@ namespace Zentafen.Geometry
             }
             else if (_polygon != null)
             {
-                // Polygon.Coordinates runs through the shell and then the holes as one sequence.
-                // The pair from the end of one ring to the start of the next therefore also comes
-                // out as a segment.
-                for (int i = 0; i < _polygon.Coordinates.Length - 1; i++)
+                // The shell and each hole are listed as separate rings.
+                foreach (var ring in new[] { _polygon.Shell }.Concat(_polygon.Holes))
                 {
-                    yield return new Segment(_polygon.Coordinates[i], _polygon.Coordinates[i + 1]);
+                    for (int i = 0; i < ring.Coordinates.Length - 1; i++)
+                    {
+                        yield return new Segment(ring.Coordinates[i], ring.Coordinates[i + 1]);
+                    }
                 }
             }
             else if (_multiPolygon != null)
             {
                 foreach (var polygon in _multiPolygon.Geometries.OfType<Polygon>())
                 {
-                    for (int i = 0; i < polygon.Coordinates.Length - 1; i++)
+                    foreach (var ring in new[] { polygon.Shell }.Concat(polygon.Holes))
                     {
-                        yield return new Segment(polygon.Coordinates[i], polygon.Coordinates[i + 1]);
+                        for (int i = 0; i < ring.Coordinates.Length - 1; i++)
+                        {
+                            yield return new Segment(ring.Coordinates[i], ring.Coordinates[i + 1]);
+                        }
                     }
                 }
             }
