@@ -20,10 +20,11 @@ namespace Zentafen.Geometry
         public new Geometry Read(BinaryReader reader)
         {
             var type = reader.ReadInt32();
-            // Codes 3, 5 and 8 are read as XY. Codes 11, 13, 15, 18 and 19 are read as XYZM. Code
-            // 1 is not listed, so a plain 2D point throws, as does any other code.
+            // Codes 1, 3, 5 and 8 are read as XY. Codes 11, 13, 15, 18 and 19 are read as XYZM. Any
+            // other code throws.
             return type switch
             {
+                1 => ReadPoint(reader, Ordinates.XY),
                 3 => ReadLineString(reader, Ordinates.XY),
                 5 => ReadPolygon(reader, Ordinates.XY),
                 8 => ReadMultiPoint(reader, Ordinates.XY),
