@@ -125,7 +125,7 @@ namespace Zentafen.Import.FileImport
         public string RmsErrorString
         {
             // Null RMSError gives an empty string, which the setter below reads back as null.
-            get => RMSError.ToString();
+            get => RMSError?.ToString(CultureInfo.InvariantCulture) ?? string.Empty;
             set
             {
                
