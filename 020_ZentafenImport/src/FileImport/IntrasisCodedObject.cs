@@ -128,15 +128,17 @@ namespace Zentafen.Import.FileImport
                     string.Compare(scd.ObjectDef.Code, value.ToString(), StringComparison.CurrentCultureIgnoreCase) ==
                     0);
 
-                // An error is recorded only when a subclass code was given and the current class
-                // has no matching subclass.
-                if (_subClassCode == null || SubClass != null) return;
+                // An error is recorded only when a subclass code was given and either the current
+                // class has no matching subclass or it differs from the existing object's subclass.
+                if (_subClassCode == null) return;
 
                 if (SubClass != null && Object != null && SubClass.MetaId != Object.SubClassId)
                 {
                     Errors.Add(new ImportError(ImportErrorLevel.Error, Strings.SubClassCodeMissmatch, 0));
                     return;
                 }
+
+                if (SubClass != null) return;
 
                 Errors.Add(new ImportError(ImportErrorLevel.Error,
                     string.Format(Strings.SubclassWithCode_0_DoesNotExist, _subClassCode), 0));
@@ -247,11 +249,11 @@ namespace Zentafen.Import.FileImport
                     .FirstOrDefault(gd => gd.GeoObjectType == geoObjectType);
             }
 
-            // When the class has no definition for this geometry type, no symbol is chosen and no
-            // error is added here.
-            if (Class != null)
+            // When no definition for this geometry type is found, no symbol is chosen and an
+            // error is added.
+            if (GeoObjectDef != null)
             {
-                if (GeoObjectDef != null)
+                if (Class != null)
                 {
                     if (symbolCode != null)
                     {
