@@ -44,7 +44,7 @@ namespace Zentafen.Import.FileImport
                 // There is no return here, so the last matching rule is the one kept.
                 foreach (var rr in Child.Class.RelationRulesByChild
                                         .Where(rr => rr.RelCode != null && string.Compare(rr.RelCode.Trim(), relationCode.ToString(CultureInfo.InvariantCulture), true, CultureInfo.CurrentCulture) == 0)
-                                        .Where(rr => dataDao.IsRelationValid(Parent.Class, rr.Parent, rr)))
+                                        .Where(rr => dataDao.IsRelationValid(Child.Class, rr.Parent, rr)))
                 {
                     RelationRule = rr;
                 }
@@ -58,11 +58,11 @@ namespace Zentafen.Import.FileImport
                     RelationRule = rr;
                     return;
                 }
-                // This is reached only when Child.Class is null, so the validity check passes a
-                // null child class.
+                // This is reached only when Child.Class is null, so the validity check runs
+                // against the parent class.
                 foreach (var rr in Parent.Class.RelationRulesByParent
                                         .Where(rr => rr.RelCode != null && string.Compare(rr.RelCode.Trim(), relationCode.ToString(CultureInfo.InvariantCulture), true, CultureInfo.CurrentCulture) == 0)
-                                        .Where(rr => dataDao.IsRelationValid(rr.Child, Child.Class, rr)))
+                                        .Where(rr => dataDao.IsRelationValid(rr.Child, Parent.Class, rr)))
                 {
                     RelationRule = rr;
                 }
