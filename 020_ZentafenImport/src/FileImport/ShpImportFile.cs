@@ -51,6 +51,8 @@ public class ShpImportFile : ImportFile, ISurveyImportFile, IObjectImportFile
 			ImportedDataTable = Utils.TableIO.FileToDataTable(fullPath);
 
 			var vTable = TableIO.ShpToITable(fullPath, false);
+			try
+			{
 			// MapUtils.DumpFieldsEx is given the table's fields before validation, so they are
 			// passed on even when the file is later rejected.
 			MapUtils.DumpFieldsEx(vTable, Path.GetFileName(fullPath));
@@ -61,8 +63,8 @@ public class ShpImportFile : ImportFile, ISurveyImportFile, IObjectImportFile
 
 				if (index < 0)
 				{
-					// The first missing or wrongly typed field throws at once, and vTable.Close is
-					// then never reached.
+					// The first missing or wrongly typed field throws at once; vTable is still
+					// closed in the finally block.
 					throw new IOException(string.Format(Strings.RequiredField_0_wasNotFoundInFile_1, requiredField.Key, Path.GetFileName(fullPath)));
 				}
 
@@ -73,7 +75,11 @@ public class ShpImportFile : ImportFile, ISurveyImportFile, IObjectImportFile
 					throw new IOException(string.Format(Strings.RequiredField_0_wasNotOfCorrectDatatypeInFile_1, requiredField.Key, Path.GetFileName(fullPath)));
 				}
 			}
-			vTable.Close();
+			}
+			finally
+			{
+				vTable.Close();
+			}
 		}
 		catch (ApplicationException ex)
 		{
