@@ -28,8 +28,9 @@ public class XyzImportFile : ImportFile, ISurveyImportFile
 		: base(dbSession, fullPath, ImportFileType.Survey)
 	{
 		// LoadXYZ returns null on any parse error, which becomes the IOException below.
-		// CodedObjects is never assigned and stays null.
+		// CodedObjects starts as an empty list.
 		ImportedDataTable = LoadXYZ(fullPath);
+		CodedObjects = [];
 		ImportObjects = [];
 		FailingObjects = [];
 
