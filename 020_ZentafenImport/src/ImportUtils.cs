@@ -156,7 +156,7 @@ namespace Zentafen.Import
         // convert an importpoint to an point ao object - used for Ledningshål
         public static Geometry ImportPointToAoPoint(Point importPoint)
         {
-            var pt = new Coordinate(importPoint.X, importPoint.Y);
+            var pt = new CoordinateZ(importPoint.X, importPoint.Y);
             pt.Z = importPoint.Z;
             return GeometryConverter.GeomFact.CreatePoint(pt);
         }
@@ -791,7 +791,7 @@ namespace Zentafen.Import
                     }
                     else if (second == null)
                     {
-                        geometries[i + 1] = geom.Copy();
+                        geometries[i + 1] = nextLine.Copy();
                     }
 
                     cl.AddRange(geometries[i].Coordinates);
@@ -806,11 +806,18 @@ namespace Zentafen.Import
             /**
                 TMP code!!!
             **/
-            ShapefileDataWriter writer = new ShapefileDataWriter(@"C:\Users\exampleuser\OneDrive - Zaltafen AB\Intrasis\IK-94\result.shp", NetTopologySuite.Geometries.GeometryFactory.Default);
-            Feature feature = new Feature(sliceLineString, new AttributesTable());
-            writer.Header = new DbaseFileHeader();
-            writer.Header.NumFields = 0;
-            writer.Write(new List<Feature>() { feature });
+            try
+            {
+                ShapefileDataWriter writer = new ShapefileDataWriter(@"C:\Users\exampleuser\OneDrive - Zaltafen AB\Intrasis\IK-94\result.shp", NetTopologySuite.Geometries.GeometryFactory.Default);
+                Feature feature = new Feature(sliceLineString, new AttributesTable());
+                writer.Header = new DbaseFileHeader();
+                writer.Header.NumFields = 0;
+                writer.Write(new List<Feature>() { feature });
+            }
+            catch (Exception ex)
+            {
+                Kernel32.DebugLog(ex.ToString());
+            }
             /**
                 END TMP
             **/
@@ -1210,10 +1217,10 @@ namespace Zentafen.Import
             // Parentheses in the name are escaped for the regex, but other regex characters such
             // as dots are not.
             var filenamedWithParenthesis = Path.GetFileNameWithoutExtension(source).Replace("(", @"\(").Replace(")", @"\)");
-            // The pattern is not anchored at the start, so files whose names end with this base
-            // name, for example "oldname.shp" for "name", also match.
-            var searchPattern = @"(" + filenamedWithParenthesis + @"(?i)(.shp|.shx|.sbn|.dbf|.sbx|.prj|.cpg|.qmd|.shp.xml)$)";
-            return Directory.GetFiles(dir).Where(path => Regex.Match(path, searchPattern).Success);
+            // The pattern is anchored at the start of the file name, so only files with exactly
+            // this base name match.
+            var searchPattern = @"(^" + filenamedWithParenthesis + @"(?i)(.shp|.shx|.sbn|.dbf|.sbx|.prj|.cpg|.qmd|.shp.xml)$)";
+            return Directory.GetFiles(dir).Where(path => Regex.Match(Path.GetFileName(path), searchPattern).Success);
         }
 
         /// <summary>
@@ -1443,9 +1450,18 @@ namespace Zentafen.Import
                     }
                     return GeometryFactory.Default.CreateMultiLineString(outLines.ToArray());
                 case NetTopologySuite.Geometries.OgcGeometryType.Polygon:
-                    // Only the coordinate list is used, so a polygon with holes comes back as a
-                    // single ring made of all its rings' coordinates in order.
-                    return GeometryFactory.Default.CreatePolygon(outCoords.ToArray());
+                    // The coordinate list holds the shell followed by each hole, so it is split
+                    // back into rings by their point counts.
+                    var inPolygon = (NetTopologySuite.Geometries.Polygon)inGeom;
+                    var offset = inPolygon.Shell.NumPoints;
+                    var shell = GeometryFactory.Default.CreateLinearRing(outCoords.Take(offset).ToArray());
+                    var holes = new List<NetTopologySuite.Geometries.LinearRing>();
+                    foreach (var hole in inPolygon.Holes)
+                    {
+                        holes.Add(GeometryFactory.Default.CreateLinearRing(outCoords.Skip(offset).Take(hole.NumPoints).ToArray()));
+                        offset += hole.NumPoints;
+                    }
+                    return GeometryFactory.Default.CreatePolygon(shell, holes.ToArray());
                 case NetTopologySuite.Geometries.OgcGeometryType.MultiPolygon:
                     var multiPolgon = (MultiPolygon)inGeom;
                     var outPolygons = new List<NetTopologySuite.Geometries.Polygon>();
