@@ -416,7 +416,7 @@ namespace Zentafen.Import.Utils
 			{
 				MemTable table = null;
 
-				StreamReader reader = new StreamReader(path, System.Text.Encoding.UTF8);
+				using StreamReader reader = new StreamReader(path, System.Text.Encoding.UTF8);
 				string line;
 				while ((line = reader.ReadLine()) != null)
 				{
@@ -1120,7 +1120,7 @@ namespace Zentafen.Import.Utils
 					catch (Exception ex)
 					{
 						Kernel32.DebugLog(ex.ToString());
-						break;
+						throw;
 					}
 					recordNumber++;
 				}
@@ -1491,7 +1491,7 @@ namespace Zentafen.Import.Utils
 				connectionString = $@"Provider=Microsoft.ACE.OLEDB.12.0;Data Source={path};Jet OLEDB:Database Password={password};";
 			}
 
-			OleDbConnection conn = new OleDbConnection
+			using OleDbConnection conn = new OleDbConnection
 			{
 				ConnectionString = connectionString
 			};
@@ -1725,18 +1725,20 @@ namespace Zentafen.Import.Utils
 						catch (Exception ex)
 						{
 							Kernel32.DebugLog(ex.ToString());
+							throw;
 						}
 					}
 				}
+				trans.Commit();
 			}
 			catch (Exception ex)
 			{
 				trans.Rollback();
 				Kernel32.DebugLog(ex.ToString());
+				throw;
 			}
 			finally
 			{
-				trans.Commit();
 				con.Close();
 				con.Dispose();
 			}
