@@ -121,9 +121,13 @@ public class CharacterMarkerSymbol : Symbol, ICharacterMarkerSymbol, IMarkerSymb
 
     public override ISymbol Clone()
     {
-        // Angle, XOffset and YOffset are not passed to this constructor, so the clone has them at
-        // their defaults while Equals still compares them.
-        var symbol = new CharacterMarkerSymbol(Size, Color.Clone(), Font, CharacterIndex, UnicodeValue, GeoObjectType);
+        // Angle, XOffset and YOffset are not passed to this constructor, so they are copied after it.
+        var symbol = new CharacterMarkerSymbol(Size, Color.Clone(), Font, CharacterIndex, UnicodeValue, GeoObjectType)
+        {
+            Angle = Angle,
+            XOffset = XOffset,
+            YOffset = YOffset
+        };
 
         if (!string.IsNullOrWhiteSpace(RotationExpression))
         {
@@ -206,7 +210,12 @@ public class CharacterMarkerSymbol : Symbol, ICharacterMarkerSymbol, IMarkerSymb
     // Creates a copy of the IWSMarkerSymbol
     IMarkerSymbol IMarkerSymbol.Clone()
     {
-        return new CharacterMarkerSymbol(Size, Color.Clone(), Font, CharacterIndex, UnicodeValue, GeoObjectType);
+        return new CharacterMarkerSymbol(Size, Color.Clone(), Font, CharacterIndex, UnicodeValue, GeoObjectType)
+        {
+            Angle = Angle,
+            XOffset = XOffset,
+            YOffset = YOffset
+        };
     }
 
     #endregion
