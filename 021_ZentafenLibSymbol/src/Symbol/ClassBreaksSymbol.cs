@@ -224,12 +224,14 @@ public class ClassBreaksSymbol : Symbol, IClassBreaksSymbol
 
     public override ISymbol Clone()
     {
-        // The geometry type passed to the constructor is not carried over, and neither are
-        // NormField, MinimumBreak, LegendInfo or ColorRamp. Every class symbol must be non-null,
-        // because each one is cloned.
-        var symbol = new ClassBreaksSymbol(Field, AliasField, SymbolType)
+        // Every class symbol must be non-null, because each one is cloned.
+        var symbol = new ClassBreaksSymbol(Field, AliasField, SymbolType, _geoObjectType)
         {
             Method = Method,
+            NormField = NormField,
+            MinimumBreak = MinimumBreak,
+            LegendInfo = LegendInfo,
+            ColorRamp = ColorRamp,
             BaseSymbol = BaseSymbol?.Clone(),
             _symbols = _symbols.Select(sym => sym.Clone()).ToList(),
             _labels = _labels.Select(lbl => lbl?.Clone() as string).ToList(),
@@ -268,7 +270,7 @@ public class ClassBreaksSymbol : Symbol, IClassBreaksSymbol
             return false;
         }
 
-        if (!BaseSymbol.Equals(breaksSymbol.BaseSymbol))
+        if (BaseSymbol == null ? breaksSymbol.BaseSymbol != null : !BaseSymbol.Equals(breaksSymbol.BaseSymbol))
         {
             return false;
         }
