@@ -18,13 +18,15 @@ namespace Zentafen.LibSymbol.Symbol
         }
 
         /// <summary>
-        /// The layers argument is not used, so this always creates an empty layer list.
+        /// The layers are copied into a new layer list; a null argument gives an empty list.
         /// </summary>
         public MultiLayerFillSymbol(GeoObjectType geoObjectType,
             System.Collections.Generic.List<IFillSymbol> layers)
         {
             GeoObjectType = geoObjectType;
-            Layers = new System.Collections.Generic.List<IFillSymbol>();
+            Layers = (layers != null)
+                ? new System.Collections.Generic.List<IFillSymbol>(layers)
+                : new System.Collections.Generic.List<IFillSymbol>();
         }
 
         public System.Collections.Generic.List<IFillSymbol> Layers { get; set; }
@@ -55,8 +57,7 @@ namespace Zentafen.LibSymbol.Symbol
 
         public override ISymbol Clone()
         {
-            // Because of the constructor above, the clone carries the geometry type but has no
-            // layers.
+            // The clone carries the geometry type and its own list holding the same layers.
             return new MultiLayerFillSymbol(GeoObjectType,
                 Layers);
         }
