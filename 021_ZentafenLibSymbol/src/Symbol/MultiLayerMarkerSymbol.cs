@@ -33,7 +33,7 @@ namespace Zentafen.LibSymbol.Symbol
         public float Angle { get; set; }
 
         /// <summary>
-        /// The preview draws at 1.5 times the largest layer size.
+        /// A size of 1.5 times the largest layer size.
         /// </summary>
         private float RenderSize { get { return this.Size * 1.5f; } }
 
@@ -104,13 +104,12 @@ namespace Zentafen.LibSymbol.Symbol
             var maxSize = Layers.Max(lyr => lyr.Size);
 
             // The bitmap is the largest size plus 4 pixels, truncated to int; e.g. size 10 gives
-            // 14×14, but the layers are drawn into a 15×15 rectangle, so the right and bottom
-            // edges can be cut off.
+            // 14×14, and the layers are drawn into a rectangle of the same size.
             var drawTarget =
                 new RenderTargetBitmap((int)(maxSize + 4), (int)(maxSize + 4), 96, 96, PixelFormats.Pbgra32);
             var vis = new AliasedVisual();
             var g = vis.RenderOpen();
-            var rect = new Rect(new Size(this.RenderSize, this.RenderSize));
+            var rect = new Rect(new Size(drawTarget.PixelWidth, drawTarget.PixelHeight));
 
             foreach (var layer in Layers)
             {
