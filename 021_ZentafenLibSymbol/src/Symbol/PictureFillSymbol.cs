@@ -154,6 +154,7 @@ namespace Zentafen.LibSymbol.Symbol
         {
             // The bitmap is loaded once and cached until ImageFileName changes; ImageFileName must
             // be a valid absolute path or URI.
+            if (ImageFileName == null) return null;
             return _bitmapImage ?? (_bitmapImage = new BitmapImage(new Uri(ImageFileName)));
         }
 
