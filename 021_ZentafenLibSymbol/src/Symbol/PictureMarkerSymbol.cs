@@ -53,9 +53,10 @@ namespace Zentafen.LibSymbol.Symbol
             set
             {
                 _imageFileName = value;
-                // Changing the file drops the cached bitmap so GetBitmapImage reloads from the new
-                // path; the cached MapWinGIS Image is not dropped.
+                // Changing the file drops the cached bitmap and MapWinGIS Image so both reload from
+                // the new path.
                 _bitmapImage = null;
+                _image = null;
             }
         }
         public double Size
@@ -107,18 +108,18 @@ namespace Zentafen.LibSymbol.Symbol
         private void SetSize(double size)
         {
             // The scale is taken from the longer side so the whole image fits, e.g. a 64x32 bitmap
-            // at size 16 gives ScaleX = ScaleY = 4. With no bitmap yet the scales are left
+            // at size 16 gives ScaleX = ScaleY = 0.25. With no bitmap yet the scales are left
             // unchanged and only the size is stored.
             if (_bitmapImage != null)
             {
                 if (_bitmapImage.Width > _bitmapImage.Height)
                 {
-                    ScaleX = _bitmapImage.Width / size;
+                    ScaleX = size / _bitmapImage.Width;
                     ScaleY = ScaleX;
                 }
                 else
                 {
-                    ScaleY = _bitmapImage.Height / size;
+                    ScaleY = size / _bitmapImage.Height;
                     ScaleX = ScaleY;
                 }
             }
@@ -134,6 +135,7 @@ namespace Zentafen.LibSymbol.Symbol
         {
             // Size 0 gives a 4x4 bitmap holding only the margin; the cast to int truncates
             // fractional sizes.
+            GetBitmapImage();
             var width = Size + 4;
             var height = Size + 4;
             var dpiScale = 96;
@@ -164,8 +166,7 @@ namespace Zentafen.LibSymbol.Symbol
         }
 
         /// <summary>
-        /// Size, Angle, offsets and the cached images are not carried over, so the copy works out
-        /// Size from scratch.
+        /// The cached images are not carried over; the copy loads them again on demand.
         /// </summary>
         public override ISymbol Clone()
         {
@@ -173,6 +174,10 @@ namespace Zentafen.LibSymbol.Symbol
             {
                 ScaleX      = ScaleX,
                 ScaleY      = ScaleY,
+                Angle       = Angle,
+                XOffset     = XOffset,
+                YOffset     = YOffset,
+                _size       = _size,
                 BorderWidth = BorderWidth,
                 BorderColor = BorderColor?.Clone()
             };
