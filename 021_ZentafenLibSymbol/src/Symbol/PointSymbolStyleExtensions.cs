@@ -18,7 +18,7 @@ public static class PointSymbolStyleExtensions
 		{
 			case PointSymbolStyle.NotSet:
 			case PointSymbolStyle.Circle:
-				return tkPointShapeType.ptShapeArrow;
+				return tkPointShapeType.ptShapeCircle;
 			case PointSymbolStyle.Square:
 				return tkPointShapeType.ptShapeRegular;
 			case PointSymbolStyle.Cross:
