@@ -58,9 +58,8 @@ namespace Zentafen.LibSymbol.Symbol
 
         public override ISymbol Clone()
         {
-            // Offset is not copied, yet Equals compares it, so a copy with a non-zero offset is
-            // not equal to its source. A null Color throws here.
-            return new SimpleLineSymbol(Width, Color.Clone(), LineStyle);
+            // Offset is copied as well, since Equals compares it. A null Color throws here.
+            return new SimpleLineSymbol(Width, Color.Clone(), LineStyle) { Offset = Offset };
         }
 
         public override bool Equals(ISymbol symbol)
@@ -75,7 +74,7 @@ namespace Zentafen.LibSymbol.Symbol
 
         ILineSymbol ILineSymbol.Clone()
         {
-            return new SimpleLineSymbol(Width, Color.Clone(), LineStyle);
+            return new SimpleLineSymbol(Width, Color.Clone(), LineStyle) { Offset = Offset };
         }
 
         [DataMember(Name = "Width")]
@@ -104,7 +103,7 @@ namespace Zentafen.LibSymbol.Symbol
 
         ISimpleLineSymbol ISimpleLineSymbol.Clone()
         {
-            return new SimpleLineSymbol(Width, Color.Clone(), LineStyle);
+            return new SimpleLineSymbol(Width, Color.Clone(), LineStyle) { Offset = Offset };
         }
 
         public SymbolInfo GetSymbolInfo()
