@@ -541,7 +541,8 @@ namespace Zentafen.LibSymbol.Utils
 
 				// This array is passed on and overwritten by RenderFontSymbol with the scaled
 				// advance.
-				var advanceWidths = new[] { glyphTypeface.AdvanceWidths[(ushort)symbolIndex] };
+				var glyphIndex = unicodeValue != null && glyphTypeface.CharacterToGlyphMap.TryGetValue(unicodeValue.Value, out var mappedIndex) ? mappedIndex : (ushort)symbolIndex;
+				var advanceWidths = new[] { glyphTypeface.AdvanceWidths[glyphIndex] };
 				var solidColorBrush = new SolidColorBrush(fillColor);
 				int width = (int)symbolSize;
 				int height = (int)symbolSize;
@@ -663,7 +664,7 @@ namespace Zentafen.LibSymbol.Utils
 				// A 2-pixel margin surrounds the requested size. The rounded rectangle is inset 2
 				// on each side with 6-pixel corners.
 				RenderTargetBitmap bmp = new RenderTargetBitmap(pixelWidth + 2, pixelHeight + 2, 96, 96, PixelFormats.Pbgra32);
-				var fillStyle = FillSymbolStyle.Solid;
+				var fillStyle = simpleFillSymbol.FillStyle;
 				if (simpleFillSymbol.Color != null)
 				{
 					var color = new SolidColorBrush(simpleFillSymbol.Color.Color);

@@ -698,7 +698,8 @@ public class CharacterSymbolViewModel : SymbolBaseViewModel
 
       // Seeding with the glyph's own advance width gives an em scale that makes the glyph's
       // advance fill the bitmap, unlike the list, which seeds with 1.0.
-      var advanceWidths = new[] { glyphTypeface.AdvanceWidths[(ushort)symbolIndex] };
+      var glyphIndex = unicodeValue != null && glyphTypeface.CharacterToGlyphMap.TryGetValue(unicodeValue.Value, out var mappedIndex) ? mappedIndex : (ushort)symbolIndex;
+      var advanceWidths = new[] { glyphTypeface.AdvanceWidths[glyphIndex] };
       var solidBrush = new SolidColorBrush(fillColor);
 
       // symbolSize is cut to whole pixels for the bitmap size but kept fractional for the advance
