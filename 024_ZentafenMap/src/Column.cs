@@ -165,8 +165,7 @@ namespace Zentafen.Map
 		}
 
 		/// <summary>
-		/// Has no branch for timestamp or single precision, so those DataType values throw here
-		/// even though ColumnType accepts them.
+		/// Maps DataType to the matching .NET type. Unrecognised values throw here.
 		/// </summary>
 		public Type Type
 		{
@@ -195,6 +194,14 @@ namespace Zentafen.Map
 				else if (DataType.ToLower().StartsWith("text"))
 				{
 					return typeof(string);
+				}
+				else if (DataType.ToLower().StartsWith("single precision"))
+				{
+					return typeof(float);
+				}
+				else if (DataType.ToLower().StartsWith("timestamp"))
+				{
+					return typeof(DateTime);
 				}
 				else if (DataType.ToLower().StartsWith("geometry"))
 				{
@@ -360,6 +367,14 @@ namespace Zentafen.Map
 			else if (string.Compare(dataType, "text", StringComparison.OrdinalIgnoreCase) == 0)
 			{
 				return "text";
+			}
+			else if (dataType.StartsWith("timestamp", StringComparison.OrdinalIgnoreCase))
+			{
+				return "timestamp";
+			}
+			else if (dataType.StartsWith("numeric", StringComparison.OrdinalIgnoreCase))
+			{
+				return "numeric";
 			}
 			else if (type == typeof(byte[]) || string.Compare(dataType, "public.geometry", true) == 0)
 			{
