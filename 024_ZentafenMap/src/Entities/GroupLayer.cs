@@ -152,8 +152,8 @@ namespace Zentafen.Map.Entities
     public string QlrFileName { get; set; }
 
     /// <summary>
-    /// Null for an empty group. The first child's extents are cloned so that expanding them never
-    /// changes that child.
+    /// Null for an empty group or one with no child extents. The first non-null child extents are
+    /// cloned so that expanding them never changes that child.
     /// </summary>
     public Extents Extents
     {
@@ -161,9 +161,14 @@ namespace Zentafen.Map.Entities
       {
         if (!Enumerable.Any<ILayer>((IEnumerable<ILayer>) this.Layer))
           return (Extents) null;
-        Extents clone = MapWinGISExtensions.Clone(this.Layer[0].Extents);
-        foreach (ILayer layer in Enumerable.Where<ILayer>(Enumerable.Skip<ILayer>((IEnumerable<ILayer>) this.Layer, 1), (Func<ILayer, bool>) (lyr => lyr.Extents != null)))
-          MapWinGISExtensions.Expand(clone, layer.Extents);
+        Extents clone = (Extents) null;
+        foreach (ILayer layer in Enumerable.Where<ILayer>((IEnumerable<ILayer>) this.Layer, (Func<ILayer, bool>) (lyr => lyr.Extents != null)))
+        {
+          if (clone == null)
+            clone = MapWinGISExtensions.Clone(layer.Extents);
+          else
+            MapWinGISExtensions.Expand(clone, layer.Extents);
+        }
         return clone;
       }
     }
@@ -301,6 +306,8 @@ namespace Zentafen.Map.Entities
       }
       else
       {
+        if (layer is GroupLayer groupLayer)
+          groupLayer.ParentGroupLayer = (IGroupLayer) this;
         if (layer is FeatureLayer featureLayer)
           featureLayer.SetParentGroupLayer(this);
         if (layer is RasterLayer rasterLayer)
