@@ -257,7 +257,7 @@ public class Layer : ILayer
     /// <summary>
     /// Gets a value. Indicates if this is vector layer.
     /// </summary>
-    public bool IsVector => InternalLayerType == InternalLayerType.Invalid || InternalLayerType == InternalLayerType.VectorLayer;
+    public bool IsVector => InternalLayerType == InternalLayerType.Shapefile || InternalLayerType == InternalLayerType.VectorLayer;
 
     /// <summary>
     /// Gets or sets a value indicating whether the treeview node is expanded.
