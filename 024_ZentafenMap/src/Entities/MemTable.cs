@@ -615,9 +615,9 @@ namespace Zentafen.Map.Entities
 
         public object get_CellValue(int fieldIndex, int rowIndex)
         {
-            // fieldIndex is a DataTable ordinal. A "shape" column kept in DataTable still takes
-            // its position here, although _fields leaves it out.
-            return DataTable.Rows[rowIndex][fieldIndex];
+            // fieldIndex follows _fields. The cell is found by column name, so a "shape" column
+            // kept in DataTable does not shift it.
+            return DataTable.Rows[rowIndex][_columns[fieldIndex].Name];
         }
 
         public Field get_Field(int fieldIndex)
