@@ -65,7 +65,7 @@ public class RasterLayer : IRasterLayer, ILayer, IDynamicVisibility, IPositioned
         // Without a map or handle, the name comes from the failed file path. It is empty when
         // there is no such path.
         get => Map == null || LayerHandle == -1 ? _invalidFileName == null ? "" : Utils.MapUtils.PathToLayerName(_invalidFileName) : Map?.get_LayerName(LayerHandle);
-        set => Map.set_LayerName(LayerHandle, value);
+        set => Map?.set_LayerName(LayerHandle, value);
     }
 
     public ISpatialReference SpatialReference
@@ -385,9 +385,8 @@ public class RasterLayer : IRasterLayer, ILayer, IDynamicVisibility, IPositioned
             int layerHandle;
             lock (MapControl)
             {
-                // This uses the Visible property on the old handle, which was already removed. The
-                // captured value v is not passed here.
-                layerHandle = Map.AddLayer(image, Visible);
+                // This uses the visibility captured as v from the old handle before it was removed.
+                layerHandle = Map.AddLayer(image, v);
             }
 
             LayerHandle = layerHandle;
@@ -412,6 +411,7 @@ public class RasterLayer : IRasterLayer, ILayer, IDynamicVisibility, IPositioned
                 Map.MoveLayer(layerPosition, position);
             }
 
+            Image = image;
             if (currentImage != null)
             {
                 // The new image takes over the old image's rendering settings before the old image
@@ -419,7 +419,6 @@ public class RasterLayer : IRasterLayer, ILayer, IDynamicVisibility, IPositioned
                 CloneRasterRendering(currentImage);
             }
 
-            Image = image;
             Valid = Image != null && LayerHandle != -1;
 
             currentImage?.Close();
