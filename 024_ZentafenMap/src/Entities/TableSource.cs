@@ -43,7 +43,6 @@ namespace Zentafen.Map.Entities
             // Takes a native reference on the shapefile so it stays alive while this wrapper is in
             // use. Dispose releases it.
             _pUnk = Marshal.GetComInterfaceForObject(Shapefile, typeof(IShapefile));
-            Marshal.AddRef(_pUnk);
         }
 
         public TableSource(IOgrLayer ogrLayer, IOgrDatasource ogrDatasource = null)
@@ -68,7 +67,6 @@ namespace Zentafen.Map.Entities
             // The reference is taken on the layer, not on its buffer. Dispose releases this one
             // pointer.
             _pUnk = Marshal.GetComInterfaceForObject(OgrLayer, typeof(IOgrLayer));
-            Marshal.AddRef(_pUnk);
         }
 
         public TableSource(ITable table, IFeatureLayer featureLayer = null)
@@ -88,7 +86,6 @@ namespace Zentafen.Map.Entities
             }
 
             _pUnk = Marshal.GetComInterfaceForObject(Table, typeof(ITable));
-            Marshal.AddRef(_pUnk);
         }
 
         public TableSource(ITable table, IOgrDatasource ogrDatasource)
@@ -108,7 +105,6 @@ namespace Zentafen.Map.Entities
             }
 
             _pUnk = Marshal.GetComInterfaceForObject(Table, typeof(ITable));
-            Marshal.AddRef(_pUnk);
         }
 
         public IShapefile Shapefile { get; private set; }
@@ -436,7 +432,6 @@ namespace Zentafen.Map.Entities
             }
 
             _pUnkOgrDatasource = Marshal.GetComInterfaceForObject(ogrDatasource, typeof(IOgrDatasource));
-            Marshal.AddRef(_pUnkOgrDatasource);
         }
 
         // Dispose method -------------------------------------------------------- 
