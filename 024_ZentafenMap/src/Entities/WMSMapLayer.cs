@@ -78,13 +78,14 @@ public class WMSMapLayer : IWMSMapLayer, ILayer, IPositionedLayer
                 var newLayer = new List<WmsGroupLayer>();
                 foreach (var title in parentLayers)
                 {
-                    var layer = this.WmsSource.WmsCapabilities!.Layer!.GetLayerByTitle(mapLayer.layername);
+                    var layer = this.WmsSource.WmsCapabilities!.Layer!.GetLayerByTitle(title);
                     if (layer != null)
                     {
                         var name = new WmsGroupLayer(layer);
                         newLayer.Add(name);
                     }
                 }
+                layers.AddRange(newLayer);
             }
         }
 
@@ -202,8 +203,8 @@ public class WMSMapLayer : IWMSMapLayer, ILayer, IPositionedLayer
 
     public void SetValid(IWmsLayer wmsLayer)
     {
-        // A layer counts as valid only with a handle above zero and a non-empty WMS version.
-        this.Valid = wmsLayer.Version != tkWmsVersion.wvEmpty && this.LayerHandle > 0;
+        // A layer counts as valid only with a handle other than -1 and a non-empty WMS version.
+        this.Valid = wmsLayer.Version != tkWmsVersion.wvEmpty && this.LayerHandle != -1;
         this.Map.set_LayerName(this.LayerHandle, wmsLayer.Name);
     }
 
@@ -267,9 +268,9 @@ public class WMSMapLayer : IWMSMapLayer, ILayer, IPositionedLayer
         var wmsSource = this.WmsSource.Clone();
         var layerSource = (ILayerSource)wmsSource;
         int layerHandle;
-        lock (this.MapControl)
+        lock (map)
         {
-            layerHandle = this.Map.AddLayer(layerSource.InternalObject, true);
+            layerHandle = map.AddLayer(layerSource.InternalObject, true);
         }
 
         var newLayer = new WMSMapLayer(null, layerHandle, wmsSource);
