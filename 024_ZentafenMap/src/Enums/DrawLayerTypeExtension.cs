@@ -85,6 +85,8 @@ namespace Zentafen.Map.Enums
 			// Layer names must match exactly, case included. Any other name gives NotSet.
 			switch (featureLayer.Name)
 			{
+				case "Label":
+					return DrawLayerType.Label;
 				case "LabelExtent":
 					return DrawLayerType.LabelExtent;
 				case "Point":
