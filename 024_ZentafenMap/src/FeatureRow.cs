@@ -48,9 +48,9 @@ namespace Zentafen.Map
 
 		public void SetValue(int index, object value)
 		{
-			// ItemArray returns a new array on each read, so this assignment leaves the row itself
-			// unchanged.
-			_dataRow.ItemArray[index] = value;
+			// ItemArray returns a new array on each read, so the value is written through the row
+			// indexer.
+			_dataRow[index] = value;
 		}
 
 		/// <summary>
