@@ -430,7 +430,7 @@ public class GpkgContent
         catch (Exception e)
         {
             Kernel32.DebugLog(e.ToString());
-            return null!;
+            throw;
         }
     }
 
@@ -457,9 +457,8 @@ public class GpkgContent
                     vals.AppendLine(",");
                 }
                 sbSql.Append(columnDef.ToDefinition());
-                // Column names are not quoted here, unlike in the other overloads, and no
-                // object-id rename is done.
-                sbCol.Append(columnDef.ColumnName);
+                // No object-id rename is done here, unlike in the other overloads.
+                sbCol.Append($"\"{columnDef.ColumnName}\"");
                 vals.Append('?');
                 isFirst = false;
                 if (columnDef.ColumnDbType.HasValue)
@@ -477,7 +476,7 @@ public class GpkgContent
         catch (Exception e)
         {
             Kernel32.DebugLog(e.ToString());
-            return null!;
+            throw;
         }
     }
 
@@ -520,7 +519,7 @@ public class GpkgContent
         catch (Exception e)
         {
             Kernel32.DebugLog(e.ToString());
-            return null!;
+            throw;
         }
     }
 
