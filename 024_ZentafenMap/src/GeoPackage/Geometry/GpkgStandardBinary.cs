@@ -33,8 +33,8 @@ public class GpkgStandardBinary
         // WKB Geometry
         file.WellKnownBytes = reader.ReadBytes((int)(reader.BaseStream.Length - reader.BaseStream.Position));
 
-        // GetGeometry needs this reader, and only Read sets it; instances built with the
-        // constructors have none.
+        // GetGeometry uses this reader, and only Read sets it; instances built with the
+        // constructors fall back to a default reader.
         file._wkbReader = wkbReader;
         return file;
     }
@@ -57,7 +57,7 @@ public class GpkgStandardBinary
 
     public NetTopologySuite.Geometries.Geometry GetGeometry()
     {
-        var geom = _wkbReader.Read(this.WellKnownBytes);
+        var geom = (_wkbReader ?? new WKBReader()).Read(this.WellKnownBytes);
         geom.SRID = this.Header.SrsId;
         // The header extent is applied only when the M range differs from the full double range.
         if (this.Header.MRange != Full)
