@@ -40,7 +40,12 @@ namespace Zentafen.Map.GeoPackage.IO
 
     public GpkgStandardBinary ReadGpkgBinary()
     {
-      // A NULL geometry cell comes back as DBNull, so this cast throws for rows without geometry.
+      // A NULL geometry cell comes back as DBNull, so rows without geometry yield no binary.
+      if (_dataReader.IsDBNull(IdxGeomColumn))
+      {
+        CurrentBinary = null;
+        return null;
+      }
       var bytes = (byte[]) _dataReader.GetValue(IdxGeomColumn);
       CurrentBinary = _binReader.Read(bytes);
       return CurrentBinary;
