@@ -731,10 +731,9 @@ namespace Zentafen.Map
 					        classId, EscapeIdentifier(filterIdField), sbIds, sbSqlJoins);
 					else
 					{
-						// Here the IN condition is appended after the attribute joins, so it
-						// becomes part of the last join's ON clause, or of go's join when there
-						// are no attribute joins.
-						sbSql.AppendFormat(" from \"Object\" o join \"GeoRel\" gr on o.\"ObjectId\" = gr.\"ObjectId\" and o.\"ClassId\" = {0} join \"GeoObject\" go on gr.\"GeoObjectId\" = go.\"ObjectId\" join \"Object\" ogeo on go.\"ObjectId\" = ogeo.\"ObjectId\" {1} AND o.\"{2}\" IN ({3})",
+						// Here the IN condition is part of the inner GeoRel join's ON clause, so it
+						// filters the rows before the attribute joins.
+						sbSql.AppendFormat(" from \"Object\" o join \"GeoRel\" gr on o.\"ObjectId\" = gr.\"ObjectId\" and o.\"ClassId\" = {0} AND o.\"{2}\" IN ({3}) join \"GeoObject\" go on gr.\"GeoObjectId\" = go.\"ObjectId\" join \"Object\" ogeo on go.\"ObjectId\" = ogeo.\"ObjectId\" {1}",
 							classId, sbSqlJoins, EscapeIdentifier(filterIdField), sbIds);
 					}
 		        }
