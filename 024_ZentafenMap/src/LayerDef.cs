@@ -334,11 +334,11 @@ public class LayerDef : IComparer<LayerDef>
 			return result;
 		}
 
-		// Unequal SpecialLayerQuery values always return -1 whichever side comes first, so the
-		// order is not symmetric; the same holds for GeometryType and GeoObjectType below.
+		// Unequal SpecialLayerQuery values are ordered by their enum value; the same holds for
+		// GeometryType and GeoObjectType below.
 		if (ld1.SpecialLayerQuery != ld2.SpecialLayerQuery)
 		{
-			return -1;
+			return ld1.SpecialLayerQuery.CompareTo(ld2.SpecialLayerQuery);
 		}
 
 		result = ld1.ClassId.CompareTo(ld2.ClassId);
@@ -361,12 +361,12 @@ public class LayerDef : IComparer<LayerDef>
 
 		if (ld1.GeometryType != ld2.GeometryType)
 		{
-			return -1;
+			return ld1.GeometryType.CompareTo(ld2.GeometryType);
 		}
 
 		if (ld1.GeoObjectType != ld2.GeoObjectType)
 		{
-			return -1;
+			return ld1.GeoObjectType.CompareTo(ld2.GeoObjectType);
 		}
 
 		if (ld1.HistoricGeoObjects != ld2.HistoricGeoObjects)
