@@ -794,7 +794,7 @@ namespace MapWinGIS
             if (!includeZ) {
                 return result;
             } else {
-                return Math.Abs(ext.zMin - otherExtent.zMin) < DoubleTolerance &&
+                return result && Math.Abs(ext.zMin - otherExtent.zMin) < DoubleTolerance &&
                        Math.Abs(ext.zMax - otherExtent.zMax) < DoubleTolerance;
             }
         }        
