@@ -26,7 +26,7 @@ public static class UnitsOfMeasureExtensions
             3  => tkUnitsOfMeasure.umFeets,            // esriFeet
             4  => tkUnitsOfMeasure.umYard,             // esriYards
             5  => tkUnitsOfMeasure.umMiles,            // esriMiles
-            6  => tkUnitsOfMeasure.umMiles,            // esriNauticalMiles (fallback to miles)
+            6  => null,                                // esriNauticalMiles (no exact match)
             7  => tkUnitsOfMeasure.umMiliMeters,       // esriMillimeters
             8  => tkUnitsOfMeasure.umCentimeters,      // esriCentimeters
             9  => tkUnitsOfMeasure.umMeters,           // esriMeters
