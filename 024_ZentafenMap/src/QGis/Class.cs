@@ -151,7 +151,7 @@ public class QGisOption
             // The interval is rounded to one decimal, e.g. 12.34 becomes "12.3". The comma is
             // replaced because this interpolation uses the current culture, which may write
             // "12,3".
-            string interval = $"{QGisUtils.FromPixelToMmSize(markerLineSymbol.Interval):0.0}".Replace(',', '.');
+            string interval = $"{(setPixelUnits ? markerLineSymbol.Interval : QGisUtils.FromPixelToMmSize(markerLineSymbol.Interval)):0.0}".Replace(',', '.');
             options.Add(new QGisOptionOption("QString", "interval", interval));
             options.Add(new QGisOptionOption("QString", "interval_map_unit_scale", "3x:0,0,0,0,0,0"));
             options.Add(new QGisOptionOption("QString", "interval_unit", setPixelUnits ? "Pixel" : "MM"));
@@ -250,15 +250,15 @@ public class QGisOption
 
         if (symbolType == LibSymbolType.Character)
         {
-            // If size or angle is missing or unparsable, it falls back to 0. A missing chr entry
-            // turns into 0 through Convert.ToInt32(null).
+            // If size or angle is missing or unparsable, it falls back to 0. A missing or empty chr
+            // entry turns into 0.
             return new CharacterMarkerSymbol()
             {
                 Color = c,
                 Font = _optionField.FirstOrDefault(x => x.Name == "font")?.Value,
-                Size = float.TryParse(_optionField.FirstOrDefault(x => x.Name == "size")?.Value, out float f) ? f : 0,
-                UnicodeValue = Convert.ToInt32(_optionField.FirstOrDefault(x => x.Name == "chr")?.Value),
-                Angle = float.TryParse(_optionField.FirstOrDefault(x => x.Name == "angle")?.Value, out float f2) ? f2 : 0,
+                Size = float.TryParse(_optionField.FirstOrDefault(x => x.Name == "size")?.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0,
+                UnicodeValue = _optionField.FirstOrDefault(x => x.Name == "chr")?.Value is { Length: > 0 } chr ? chr[0] : 0,
+                Angle = float.TryParse(_optionField.FirstOrDefault(x => x.Name == "angle")?.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f2) ? f2 : 0,
             };
         }
 
@@ -402,7 +402,7 @@ public class QGisPipe
         }
 
         // transparency percentage.
-        if (double.TryParse(rasterRenderer?.opacity, out double d))
+        if (double.TryParse(rasterRenderer?.opacity, NumberStyles.Float, CultureInfo.InvariantCulture, out double d))
         {
             image.TransparencyPercent = d;
         }
@@ -438,7 +438,7 @@ public class QGisPipe
         }
 
         // transparency percentage.
-        if (double.TryParse(rasterRenderer?.opacity, out double d))
+        if (double.TryParse(rasterRenderer?.opacity, NumberStyles.Float, CultureInfo.InvariantCulture, out double d))
         {
             image.TransparencyPercent = d;
         }
