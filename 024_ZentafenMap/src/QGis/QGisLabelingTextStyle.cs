@@ -115,10 +115,10 @@ namespace Zentafen.Map.QGis
             // stored family, and the size, style and unit are dropped.
             try
             {
-                float size = float.Parse(fontSize);
+                float size = float.Parse(fontSize, CultureInfo.InvariantCulture);
                 FontStyle style = (FontStyle)Enum.Parse(typeof(FontStyle), namedStyle);
-                FontStyle italic = (FontStyle)Enum.Parse(typeof(FontStyle), fontItalic);
-                FontStyle strikeOut = (FontStyle)Enum.Parse(typeof(FontStyle), FontStrikeOut);
+                FontStyle italic = bool.TryParse(fontItalic, out bool isItalic) && isItalic ? FontStyle.Italic : FontStyle.Regular;
+                FontStyle strikeOut = bool.TryParse(FontStrikeOut, out bool isStrikeOut) && isStrikeOut ? FontStyle.Strikeout : FontStyle.Regular;
                 GraphicsUnit fontGraphicsUnit = (GraphicsUnit)Enum.Parse(typeof(GraphicsUnit), fontSizeUnit);
                 // The three parsed styles are OR-ed, so a flag set in any of them ends up on the
                 // font.
