@@ -10,6 +10,7 @@ using System.Xml.Serialization;
 using System.Drawing.Drawing2D;
 using DayOfWeek = System.DayOfWeek;
 using System.Drawing;
+using System.Globalization;
 using Zentafen.Db.Common;
 using Zentafen.SystemUtils;
 
@@ -66,13 +67,13 @@ namespace Zentafen.Map.QGis
                 if(labelProperties.Expression is not null)
                     switch (labelProperties.Expression)
                     {
-                        // For these three names the first character is dropped, so "_Name" is
-                        // written as "Name" and "SymbolId" as "ymbolId".
+                        // For these two names the first character is dropped, so "_Name" is
+                        // written as "Name".
                         case "_PublicId":
                         case "_Name":
-                        case "SymbolId":
                             labelingSettings.TextStyle.fieldName = labelProperties.Expression[1..^0];
                             break;
+                        case "SymbolId":
                         default:
                             labelingSettings.TextStyle.fieldName = labelProperties.Expression;
                             break;
@@ -184,7 +185,7 @@ namespace Zentafen.Map.QGis
             {
                 // The XML stores opacity as a fraction from 0 to 1, and the model uses 0 to 255.
                 // For example, 0.5 becomes 127.5.
-                labelProperties.FrameTransparency = (float)(float.Parse(settings.TextStyle.Background.shapeOpacity) * 255);
+                labelProperties.FrameTransparency = (float)(float.Parse(settings.TextStyle.Background.shapeOpacity, CultureInfo.InvariantCulture) * 255);
                 labelProperties.FrameBgColor = settings.TextStyle.Background.shapeFillColor.QGisColorToUint();
                 labelProperties.FrameOutlineColor = settings.TextStyle.Background.shapeBorderColor.QGisColorToUint();
                 labelProperties.FrameOutlineWidth = int.Parse(settings.TextStyle.Background.shapeBorderWidth);
@@ -264,7 +265,7 @@ namespace Zentafen.Map.QGis
             }
             if (settings.TextStyle.Background is not null)
             {
-                labelProperties.FrameTransparency = (float)(float.Parse(settings.TextStyle.Background.shapeOpacity) * 255);
+                labelProperties.FrameTransparency = (float)(float.Parse(settings.TextStyle.Background.shapeOpacity, CultureInfo.InvariantCulture) * 255);
                 labelProperties.FrameBgColor = settings.TextStyle.Background.shapeFillColor.QGisColorToUint();
                 labelProperties.FrameOutlineColor = settings.TextStyle.Background.shapeBorderColor.QGisColorToUint();
                 labelProperties.FrameOutlineWidth = int.Parse(settings.TextStyle.Background.shapeBorderWidth);
@@ -316,10 +317,9 @@ namespace Zentafen.Map.QGis
         public void SetBackground(ILabelProperties labelProperties, string layerType)
         {
             shapeBorderColor = QGisUtils.UIntColorToQGisString((uint)labelProperties.FrameOutlineColor);
-            // This uses the current culture's decimal separator. The reading side uses
-            // float.Parse, which is also culture-dependent, so both sides must run under matching
-            // cultures for the value to round-trip.
-            shapeOpacity = ((float)labelProperties.FrameTransparency / 255f).ToString();
+            // This uses the invariant culture's decimal separator. The reading side parses with
+            // the invariant culture too, so the value round-trips under any culture.
+            shapeOpacity = ((float)labelProperties.FrameTransparency / 255f).ToString(CultureInfo.InvariantCulture);
             shapeFillColor = QGisUtils.UIntColorToQGisString(labelProperties.FrameBgColor);
             shapeBorderWidth = labelProperties.FrameOutlineWidth.ToString();
             shapeDraw = labelProperties.FrameVisible ? "1" : "0";
@@ -337,7 +337,7 @@ namespace Zentafen.Map.QGis
         /// </summary>
         public void SetZentafenFrame(ILabelProperties labelProperties)
         {
-            labelProperties.FrameTransparency = (float)(float.Parse(shapeOpacity) * 255);
+            labelProperties.FrameTransparency = (float)(float.Parse(shapeOpacity, CultureInfo.InvariantCulture) * 255);
             labelProperties.FrameBgColor = shapeFillColor.QGisColorToUint();
             labelProperties.FrameOutlineColor = shapeBorderColor.QGisColorToUint();
             labelProperties.FrameOutlineWidth = int.Parse(shapeBorderWidth);
