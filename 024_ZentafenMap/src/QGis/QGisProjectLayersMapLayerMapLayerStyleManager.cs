@@ -16,7 +16,7 @@ namespace Zentafen.Map.QGis
 
         private string _current;
 
-        [System.Xml.Serialization.XmlElementAttribute("map-layer-style-manager")]
+        [System.Xml.Serialization.XmlElementAttribute("map-layer-style")]
         public QGisProjectLayersMapLayerMapLayerStyleManagerMapLayerStyle MapLayerStyle
         {
             get
@@ -44,8 +44,12 @@ namespace Zentafen.Map.QGis
 
         /// <summary>
         /// Builds the nested style from the feature layer. XmlSerializer needs a parameterless
-        /// constructor to deserialize, and this class does not declare one.
+        /// constructor to deserialize, which this class also declares.
         /// </summary>
+        public QGisProjectLayersMapLayerMapLayerStyleManager()
+        {
+        }
+
         public QGisProjectLayersMapLayerMapLayerStyleManager(Zentafen.Map.Interfaces.IFeatureLayer featureLayer)
         {
             _mapLayerStyle = new QGisProjectLayersMapLayerMapLayerStyleManagerMapLayerStyle(featureLayer);
@@ -80,6 +84,10 @@ namespace Zentafen.Map.QGis
         /// The constructor leaves Name and the renderer unset, so both serialize as absent until
         /// they are assigned.
         /// </summary>
+        public QGisProjectLayersMapLayerMapLayerStyleManagerMapLayerStyle()
+        {
+        }
+
         public QGisProjectLayersMapLayerMapLayerStyleManagerMapLayerStyle(Zentafen.Map.Interfaces.IFeatureLayer featureLayer)
         {
 
