@@ -432,12 +432,12 @@ namespace Zentafen.Map.QGis
                     if (i == 0)
                     {
                         clrRampValues.Add(new QGisOptionOption("QString", "color1",
-                        symbol.FirstLayer.Option.Option.FirstOrDefault(x => x.Name == "color").Value));
+                        symbol.FirstLayer.Option.Option.FirstOrDefault(x => x.Name == (featureLayer.GeoObjectType == GeoObjectType.Polyline ? "line_color" : "color")).Value));
                     }
                     else if (i == clsSymbol.BreakCount - 1)
                     {
                         clrRampValues.Add(new QGisOptionOption("QString", "color2",
-                            symbol.FirstLayer.Option.Option.FirstOrDefault(x => x.Name == "color").Value));
+                            symbol.FirstLayer.Option.Option.FirstOrDefault(x => x.Name == (featureLayer.GeoObjectType == GeoObjectType.Polyline ? "line_color" : "color")).Value));
                     }
                 }
 
@@ -1012,12 +1012,20 @@ namespace Zentafen.Map.QGis
                         markerSymbol = chrMrkSymb;
 
                     }
-                    else if (rendererV2Symbol.FirstLayer.Class == "Marker")
+                    else if (rendererV2Symbol.FirstLayer.Symbol.FirstLayer.Class == "SimpleMarker")
                     {
                         markerSymbol = MakeSimpleMarkerSymbol(rendererV2Symbol.FirstLayer.Symbol.FirstLayer.Option.Option, geometry);
+                        // The marker is drawn in the middle of a white tile as large as the pattern
+                        // spacing, flipped and saved like the character marker's tile above.
+                        var tileW = (int)QGisUtils.ToPixelSize(UtilFunctions.ToDouble(symbolLayerOptions.FirstOrDefault(o => o.Name == "distance_x")?.Value, 8), "MM", 96);
+                        var tileH = (int)QGisUtils.ToPixelSize(UtilFunctions.ToDouble(symbolLayerOptions.FirstOrDefault(o => o.Name == "distance_y")?.Value, 8), "MM", 96);
+                        bgColor = Colors.White;
+                        imgPath = Path.ChangeExtension(Path.GetTempFileName(), ".png");
+                        if (markerSymbol != null)
+                            Application.Current.Dispatcher.Invoke(() => ImageUtils.SaveBitmapSource(new TransformedBitmap(markerSymbol.SymbolToBitmapImage(new System.Drawing.Size(tileW, tileH), Zentafen.Imaging.ImgUtils.DrawSymbolGeometry.Both, 0xFFFFFF), new ScaleTransform(1, -1, 0.5, 0.5)), imgPath));
                     }
 
-                    // Pattern fills with neither a FontMarker nor a Marker sub-layer produce no
+                    // Pattern fills with neither a FontMarker nor a SimpleMarker sub-layer produce no
                     // symbol at all.
                     if (markerSymbol == null) return null;
 
@@ -1301,7 +1309,8 @@ namespace Zentafen.Map.QGis
                             var sizeUnit = symbol.FirstLayer.Option.Option.FirstOrDefault(o => o.Name == "size_unit")?.Value;
                             // The marker size is re-set in pixels here, because
                             // MakeSimpleMarkerSymbol keeps the raw size for most styles.
-                            sSimpleMarker.Size = (float)QGisUtils.ToPixelSize(sizeSimple, sizeUnit, 96);
+                            if (sSimpleMarker != null)
+                                sSimpleMarker.Size = (float)QGisUtils.ToPixelSize(sizeSimple, sizeUnit, 96);
                             mrkSymb = sSimpleMarker;
                             break;
                     }
@@ -1336,7 +1345,8 @@ namespace Zentafen.Map.QGis
                             var sSimpleMarker = MakeSimpleMarkerSymbol(symbollayer.Symbol.FirstLayer.Option.Option, @"Point");
                             var sizeSimple = UtilFunctions.ToDouble(symbollayer.Symbol.FirstLayer.Option.Option.FirstOrDefault(o => o.Name == "size")?.Value, 0);
                             var sizeUnit = symbollayer.Symbol.FirstLayer.Option.Option.FirstOrDefault(o => o.Name == "size_unit")?.Value;
-                            sSimpleMarker.Size = (float)QGisUtils.ToPixelSize(sizeSimple, sizeUnit, 96);
+                            if (sSimpleMarker != null)
+                                sSimpleMarker.Size = (float)QGisUtils.ToPixelSize(sizeSimple, sizeUnit, 96);
                             mrkSymb = sSimpleMarker;
                             break;
                     }
