@@ -274,8 +274,8 @@ public class QGisProjectLayersMapLayerRendererV2Symbol
           // The layer must exist before this call, which is why the array is replaced first.
           this.layer[0].SetDefaultSymbolLayer(geoObjectType);
 
-          // Enables the layer that SetDefaultSymbolLayer leaves disabled.
-          this.layer[0].Enabled = 1;
+          // Keeps the layer disabled so the feature is not drawn.
+          this.layer[0].Enabled = 0;
      }
      /// <summary>
      /// Geometry types outside the listed ones leave type, alpha and name unchanged.
