@@ -388,7 +388,7 @@ public partial class GISViewControlManager
 				}
 				if (datasource != null) {
 					
-					var pathMapFileAbsolute = QGisUtils.MakeFullFilePath(qgsRelPath.AbsolutePath,
+					var pathMapFileAbsolute = QGisUtils.MakeFullFilePath(Uri.UnescapeDataString(qgsRelPath.AbsolutePath),
 						QGisUtils.GetGpkgFilePath(datasource));
 					var pathLayerFolder = QGisUtils.MakeFullFilePath(directoryInfo.FullName,
 						QGisUtils.GetGpkgFilePath(projLayer.datasource));

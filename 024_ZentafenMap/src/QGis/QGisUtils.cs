@@ -95,9 +95,9 @@ namespace Zentafen.Map.QGis
             // column is produced, even though key='fid' is still written.
             var useSql = ReplaceAliases(layerDef.Sql.Replace("\r", " ").Replace("\n", " ").Replace("\"", "\\\"").Replace("SELECT DISTINCT", "SELECT DISTINCT (row_number() OVER() -1)::INTEGER AS \\\"fid\\\","), featureLayer as FeatureLayer);
             // Only the text after the first "ORDER BY" is passed through alias replacement a
-            // second time. If the SQL has several ORDER BY clauses, everything after the second
-            // one is dropped when the string is rebuilt.
-            var al = useSql.Split("ORDER BY");
+            // second time. If the SQL has several ORDER BY clauses, the later ones stay in that
+            // text.
+            var al = useSql.Split("ORDER BY", 2);
             if (al.Length > 1)
             {
                 var orf = ReplaceAliases(al[1], featureLayer as FeatureLayer);
@@ -129,7 +129,7 @@ namespace Zentafen.Map.QGis
         {
             var layerDef = featureLayer.LayerDef;
             var useSql = ReplaceAliases(layerDef.Sql.Replace("\r", " ").Replace("\n", " ").Replace("\"", "\\\"").Replace("SELECT DISTINCT", "SELECT DISTINCT (row_number() OVER() -1)::INTEGER AS \\\"fid\\\","), featureLayer as FeatureLayer);
-            var al = useSql.Split("ORDER BY");
+            var al = useSql.Split("ORDER BY", 2);
             if (al.Length > 1)
             {
                 var orf = ReplaceAliases(al[1], featureLayer as FeatureLayer);
@@ -175,10 +175,9 @@ namespace Zentafen.Map.QGis
             // GraphicsUnit.Point, which interprets that number as points.
             string unit = settings.TextStyle.fontSizeUnit == "Point" ? "PointX1" : settings.TextStyle.fontSizeUnit;
             var size = (float)QGisUtils.ToPixelSize(fontSize, unit);
-            // Any unit name that GraphicsUnit cannot parse, including "MM", falls back to Point.
-            // In that case the size has already been converted to pixels but is then read as
-            // points.
-            var style = System.Enum.TryParse<GraphicsUnit>(settings.TextStyle.fontSizeUnit, out var gs) ? gs : GraphicsUnit.Point;
+            // A missing unit or "MM" has already been converted to pixels and is read as pixels.
+            // Any other unit name that GraphicsUnit cannot parse falls back to Point.
+            var style = System.Enum.TryParse<GraphicsUnit>(settings.TextStyle.fontSizeUnit, out var gs) ? gs : (settings.TextStyle.fontSizeUnit == null || settings.TextStyle.fontSizeUnit == "MM" ? GraphicsUnit.Pixel : GraphicsUnit.Point);
             return new System.Drawing.Font(font, size, fontstyle, style);
         }
 
@@ -540,7 +539,7 @@ namespace Zentafen.Map.QGis
             // GetFullPath resolves against the current directory, so it is switched to the project
             // root for a moment and then restored. This changes state for the whole process: other
             // threads resolving relative paths at the same time would see the project root.
-            System.IO.Directory.SetCurrentDirectory(qgisRelRoot.AbsolutePath);
+            System.IO.Directory.SetCurrentDirectory(Uri.UnescapeDataString(qgisRelRoot.AbsolutePath));
             // Only the file part before '|' is kept. Any gpkg layer suffix is not carried into the
             // returned relative path.
             string absFilePath = System.IO.Path.GetFullPath(parts[0].Replace('/', '\\'));
