@@ -77,6 +77,12 @@ public static class BruTileHelper
 
 			// CRS:84 is preferred because ParseEpsg maps it to 4326.
 			bBx = wmsCapLayer.BoundingBoxes.Values.FirstOrDefault(bx => bx.Srs == "CRS:84") ?? wmsCapLayer.BoundingBoxes.Values.FirstOrDefault();
+			if (bBx == null)
+			{
+				errorMessage = "Failed to find a bounding box for the layer.";
+				Kernel32.DebugLog(errorMessage);
+				return null;
+			}
 
 			var epsgBb = -1;
 			// get extents after change all bounding box are same.
@@ -196,9 +202,9 @@ public static class BruTileHelper
 	public static WmsBoundingBox FlitIfNeeded(WmsBoundingBox bBox, ISpatialReference mapProjection, bool log, out bool wasFlipped)
 	{
 		wasFlipped = false;
-		// A projection whose Tag is not a number can't be checked, so the box is returned
+		// A missing projection, or one whose Tag is not a number, can't be checked, so the box is returned
 		// unchanged and wasFlipped stays false.
-		if (!int.TryParse(mapProjection.Tag, out int srid))
+		if (!int.TryParse(mapProjection?.Tag, out int srid))
 		{
 			return bBox;
 		}
