@@ -54,8 +54,8 @@ namespace Zentafen.Map.Utils
                }
                // Retrieve the bounding box order from network and store
                var fetchedOrder = FetchWmsBoundingBoxOrder(epsg);
-               // A failed fetch also comes back as DefaultOrder and gets inserted here. That EPSG
-               // then stays at the default until its row is deleted.
+               // A failed fetch throws, so nothing is inserted here and a later call can retry the
+               // lookup.
                InsertEpsgOrder(da, epsg, fetchedOrder);
                return fetchedOrder;
             }
@@ -154,7 +154,7 @@ namespace Zentafen.Map.Utils
          catch (Exception ex)
          {
             Kernel32.DebugLog(ex.ToString());
-            return DefaultOrder;
+            throw;
          }
       }
 
