@@ -158,7 +158,7 @@ public class WmsCapLayer
         if (ScaleHintMin == 0 && ScaleHintMax == 0)
             return true;
 
-        return (mapScale <= ScaleHintMax) && (mapScale >= ScaleHintMin);
+        return (ScaleHintMax == 0 || mapScale <= ScaleHintMax) && (mapScale >= ScaleHintMin);
     }
 
     /// <summary>
