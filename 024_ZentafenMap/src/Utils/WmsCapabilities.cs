@@ -116,12 +116,11 @@ public class WmsCapabilities
       // Throws KeyNotFoundException if the layer has no bounding box for srs. A null srs throws as
       // well.
       var bb = layer.BoundingBoxes[srs];
-      // The numbers are formatted with CurrentCulture, so a comma-decimal culture writes "12,5"
-      // into the description.
-      doc.AppendChildElement(dataWindow, "UpperLeftX", bb.MinX.ToString(CultureInfo.CurrentCulture));
-      doc.AppendChildElement(dataWindow, "UpperLeftY", bb.MinY.ToString(CultureInfo.CurrentCulture));
-      doc.AppendChildElement(dataWindow, "LowerRightX", bb.MaxX.ToString(CultureInfo.CurrentCulture));
-      doc.AppendChildElement(dataWindow, "LowerRightY", bb.MaxY.ToString(CultureInfo.CurrentCulture));
+      // The numbers are formatted with InvariantCulture, so the decimal separator is always a dot.
+      doc.AppendChildElement(dataWindow, "UpperLeftX", bb.MinX.ToString(CultureInfo.InvariantCulture));
+      doc.AppendChildElement(dataWindow, "UpperLeftY", bb.MaxY.ToString(CultureInfo.InvariantCulture));
+      doc.AppendChildElement(dataWindow, "LowerRightX", bb.MaxX.ToString(CultureInfo.InvariantCulture));
+      doc.AppendChildElement(dataWindow, "LowerRightY", bb.MinY.ToString(CultureInfo.InvariantCulture));
       doc.AppendChildElement(dataWindow, "SizeX", "1024");
       doc.AppendChildElement(dataWindow, "SizeY", "1024");
       doc.AppendChildElement(dataWindow, "TileX", "0");
@@ -140,6 +139,10 @@ public class WmsCapabilities
       doc.AppendChildElement(gdal_wms, "BlockSizeX", "1024");
       doc.AppendChildElement(gdal_wms, "BlockSizeY", "1024");
       doc.AppendChildElement(gdal_wms, "OverviewCount", "10");
+      if (!string.IsNullOrEmpty(user))
+      {
+         doc.AppendChildElement(gdal_wms, "UserPwd", $"{user}:{password}");
+      }
       #endregion
 
       return doc.InnerXml;
