@@ -29,7 +29,7 @@ namespace Zentafen.Map.Utils
          WmsRequest request = new WmsRequest();
 
          // When an operation has several DCPType entries, the last valid one wins, and an invalid
-         // one can set null.
+         // one is skipped.
          foreach (XmlNode childNode in requestNode)
          {
             switch (childNode.Name)
@@ -39,7 +39,7 @@ namespace Zentafen.Map.Utils
                   {
                      if (childChildNode.Name == "DCPType")
                      {
-                        request.GetCapabilitiesOnlineResource = ParseOnlineResource(childChildNode);
+                        request.GetCapabilitiesOnlineResource = ParseOnlineResource(childChildNode) ?? request.GetCapabilitiesOnlineResource;
                      }
                   }
                   break;
@@ -55,7 +55,7 @@ namespace Zentafen.Map.Utils
                      }
                      else if (childChildNode.Name == "DCPType")
                      {
-                        request.GetMapOnlineResource = ParseOnlineResource(childChildNode);
+                        request.GetMapOnlineResource = ParseOnlineResource(childChildNode) ?? request.GetMapOnlineResource;
                      }
                   }
                   break;
@@ -65,7 +65,7 @@ namespace Zentafen.Map.Utils
                   {
                      if (childChildNode.Name == "DCPType")
                      {
-                        request.GetFeatureInfoOnlineResource = ParseOnlineResource(childChildNode);
+                        request.GetFeatureInfoOnlineResource = ParseOnlineResource(childChildNode) ?? request.GetFeatureInfoOnlineResource;
                      }
                   }
                   break;
