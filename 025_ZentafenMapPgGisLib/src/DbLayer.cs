@@ -281,7 +281,7 @@ namespace Zentafen.Map.Entities
                 if (this.LayerDef != null)
                     sql = string.Format("SELECT ST_Extent({0}) FROM \"GeoObject\"", GeometryColumn);
                 else
-                    sql = string.Format("SELECT ST_Extent({0}) FROM \"{1}\"", GeometryColumn, Name);
+                    sql = string.Format("SELECT ST_Extent(\"{0}\") FROM \"{1}\"", GeometryColumn, Name);
 
                 using (ReliableNpgsqlCommand cmd = Db.Connection.CreateDbCommand(sql))
                 {

@@ -88,7 +88,7 @@ namespace Zentafen.Map.Entities
 
                 if (extent != null)
                 {
-                    query.Append($" {(id.HasValue ? "AND" : "WHERE")} ST_Intersects({_dbLayer.GeometryColumn}, {extent.ToSTGeometry(_dbLayer.Srid)})");
+                    query.Append($" {(id.HasValue ? "AND" : "WHERE")} ST_Intersects(\"{_dbLayer.GeometryColumn}\", {extent.ToSTGeometry(_dbLayer.Srid)})");
                 }
 
                 query.Append(" ORDER BY gid");
@@ -139,15 +139,21 @@ namespace Zentafen.Map.Entities
         {
             _readCount++;
 
-            // In single-id mode with cached values, exactly one row is reported. Nothing in this
-            // class fills _values, so this path is taken only if they are supplied.
+            // In single-id mode with cached values, exactly one row is reported. The values are
+            // cached when the first row is read.
             if (m_id != null && _values != null)
             {
                 return (_readCount == 1);
             }
             else
             {
-                return _reader != null ? _reader.Read() : false;
+                bool ok = _reader != null ? _reader.Read() : false;
+                if (ok && m_id != null)
+                {
+                    _values = new object[_reader.FieldCount];
+                    _reader.GetValues(_values);
+                }
+                return ok;
             }
         }
 
@@ -157,6 +163,7 @@ namespace Zentafen.Map.Entities
         public void ResetReader()
         {
             var existingQuery = _cmd.CommandText;
+            Close();
             _readCount = 0;
             _values = null;
             ExecuteSql();
