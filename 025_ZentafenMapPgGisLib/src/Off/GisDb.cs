@@ -729,7 +729,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                         }
                         else
                         {
-                            sb.Append($",\r\nav{i}.\"Value\" as \"{label}\"");
+                            sb.Append(aDef.ZentafenDataType == ZentafenDataType.Text ? $",\r\nft{i}.\"Text\" as \"{label}\"" : $",\r\nav{i}.\"Value\" as \"{label}\"");
                         }
                     }
 
@@ -749,9 +749,8 @@ namespace Zentafen.Map.PgGis.Lib.Off
                     }
                     else
                     {
-                        // Free text comes from "FreeText" rather than "AttributeValue". This only
-                        // agrees with the select column when castValues is set. Otherwise the
-                        // select refers to av{i}, which is never joined for this attribute.
+                        // Free text comes from "FreeText" rather than "AttributeValue". The select
+                        // column refers to ft{i} both with and without castValues.
                         sbJoin.AppendFormat("\r\nLEFT OUTER JOIN \"Attribute\" a{0} on o.\"ObjectId\" = a{0}.\"ObjectId\" and a{0}.\"MetaId\" = {1} LEFT OUTER JOIN \"FreeText\" ft{0} on a{0}.\"AttributeId\" = ft{0}.\"AttributeId\"", i, aDef.MetaId);
                     }
 
@@ -787,11 +786,9 @@ namespace Zentafen.Map.PgGis.Lib.Off
                     }
                     else
                     {
-                        // The IN condition comes after the attribute joins here, so it becomes
-                        // part of the last join's ON clause, or of the ogeo join when no
-                        // attributes are included. Because those joins are LEFT, this changes
-                        // which rows are filtered.
-                        sb.AppendFormat(" from \"Object\" o join \"GeoRel\" gr on o.\"ObjectId\" = gr.\"ObjectId\" and o.\"ClassId\" = {0} join \"GeoObject\" go on gr.\"GeoObjectId\" = go.\"ObjectId\" join \"Object\" ogeo on go.\"ObjectId\" = ogeo.\"ObjectId\" {1} AND o.\"{2}\" IN ({3})", classId, sbJoin, EscapeIdentifier(filterIdField), filterValue);
+                        // The IN condition is part of the inner join with GeoRel, so it restricts
+                        // the rows before the attribute joins.
+                        sb.AppendFormat(" from \"Object\" o join \"GeoRel\" gr on o.\"ObjectId\" = gr.\"ObjectId\" and o.\"ClassId\" = {0} AND o.\"{2}\" IN ({3}) join \"GeoObject\" go on gr.\"GeoObjectId\" = go.\"ObjectId\" join \"Object\" ogeo on go.\"ObjectId\" = ogeo.\"ObjectId\" {1}", classId, sbJoin, EscapeIdentifier(filterIdField), filterValue);
                     }
                 }
                 else
@@ -903,7 +900,7 @@ namespace Zentafen.Map.PgGis.Lib.Off
                         }
                         else
                         {
-                            sb.Append($",\r\nav{i}.\"Value\" as \"{label}\"");
+                            sb.Append(aDef.ZentafenDataType == ZentafenDataType.Text ? $",\r\nft{i}.\"Text\" as \"{label}\"" : $",\r\nav{i}.\"Value\" as \"{label}\"");
                         }
                     }
 
@@ -993,9 +990,9 @@ namespace Zentafen.Map.PgGis.Lib.Off
 
             sb.Append("SELECT DISTINCT hgo.\"Id\" as \"GeoObjectId\", o.\"ObjectId\", ST_AsEWKB(hgo.the_geom) as \"the_geom\", o.\"PublicId\", o.\"Name\", hgo.\"SymbolId\", o.\"ClassId\", d.\"Name\" as \"SubClass\"");
 
-            // Only the join column switches between PublicId and ObjectId. The IN filter always
+            // Only the filter column switches between PublicId and ObjectId. The join always
             // uses o."ObjectId".
-            sb.AppendFormat(" from \"Object\" o join \"HistoricGeoObject\" hgo on hgo.\"ObjectId\" = o.\"{0}\" AND o.\"ObjectId\" IN ({1}) left outer join \"Definition\" d on o.\"SubClassId\" = d.\"MetaId\"", layerDef.FilterByIdIsPublicId ? "PublicId" : "ObjectId", filterValue);
+            sb.AppendFormat(" from \"Object\" o join \"HistoricGeoObject\" hgo on hgo.\"ObjectId\" = o.\"ObjectId\" AND o.\"{0}\" IN ({1}) left outer join \"Definition\" d on o.\"SubClassId\" = d.\"MetaId\"", layerDef.FilterByIdIsPublicId ? "PublicId" : "ObjectId", filterValue);
 
             return sb.ToString();
         }
