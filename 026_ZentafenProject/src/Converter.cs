@@ -17,6 +17,7 @@ using System.Windows;
 namespace Zentafen.Project {
 	public class Converter {
 		public static ZentafenProject LoadAndConvert(string oldProjectFile, IWspManager wspManager) {
+			string movedIpfPath = null;
 			try {
 				var oldProject = ProjectConversion.Project.ZentafenProject.Load(oldProjectFile);
 				if (oldProject == null)
@@ -81,6 +82,7 @@ namespace Zentafen.Project {
 				// existing. File.Move throws if an "old_" file is already there; the catch then
 				// returns null before anything has been saved.
 				File.Move(oldProjectFile, ipfOldPath);
+				movedIpfPath = ipfOldPath;
 
 				// Update the GisViewContents to reference the new copies of the
 				// map files and grid layers.
@@ -169,6 +171,16 @@ namespace Zentafen.Project {
 			}
 			catch (Exception ex) {
 				Kernel32.DebugLog(ex.ToString());
+				if (movedIpfPath != null && File.Exists(movedIpfPath)) {
+					try {
+						if (File.Exists(oldProjectFile))
+							File.Delete(oldProjectFile);
+						File.Move(movedIpfPath, oldProjectFile);
+					}
+					catch (Exception rollbackEx) {
+						Kernel32.DebugLog(rollbackEx.ToString());
+					}
+				}
 				return null;
 			}
 		}
