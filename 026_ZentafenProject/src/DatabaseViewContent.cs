@@ -76,6 +76,8 @@ public class DatabaseViewContent : ProjectContent
     /// </summary>
     public void AddUnselectedLayer(int classDefMetaId)
     {
+        // The set can be null after deserialization, because the constructors are not run then.
+        UnselectedLayers ??= [];
         if (UnselectedLayers.Add(classDefMetaId))
         {
             OnPropertyChanged(UnselectedLayersProperty);
@@ -87,7 +89,7 @@ public class DatabaseViewContent : ProjectContent
     /// </summary>
     public void RemoveUnselectedLayer(int classDefMetaId)
     {
-        if (UnselectedLayers.Remove(classDefMetaId))
+        if (UnselectedLayers?.Remove(classDefMetaId) == true)
         {
             OnPropertyChanged(UnselectedLayersProperty);
         }

@@ -125,7 +125,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
 
             // Without a database view every class starts checked; with one, a class the user
             // unticked earlier in this view stays unticked when its layers are added again.
-            bool isChecked = _databaseViewContent == null || !_databaseViewContent.UnselectedLayers.Contains(classDef.MetaId);
+            bool isChecked = _databaseViewContent == null || _databaseViewContent.UnselectedLayers?.Contains(classDef.MetaId) != true;
             IGroupLayer groupLayer = layer as IGroupLayer;
             IFeatureLayer layerFeature = layer as IFeatureLayer;
             if (layerFeature != null)
@@ -463,7 +463,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
 
             if (clsDefNode == null)
             {
-                bool isChecked = _databaseViewContent == null || !_databaseViewContent.UnselectedLayers.Contains(classDef.MetaId);
+                bool isChecked = _databaseViewContent == null || _databaseViewContent.UnselectedLayers?.Contains(classDef.MetaId) != true;
                 clsDefNode = new SelectableLayerTreeItemViewModel(classDef, isChecked, parent, ContextMenuBuilder);
                 clsDefNode.PropertyChanged += Node_PropertyChanged;
                 created = true;
@@ -518,7 +518,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
             // collected.
             if (_databaseViewContent != null)
             {
-                bool isChecked = !_databaseViewContent.UnselectedLayers.Contains(classDef.MetaId);
+                bool isChecked = _databaseViewContent.UnselectedLayers?.Contains(classDef.MetaId) != true;
 
                 clsDefNode = new SelectableLayerTreeItemViewModel(classDef, isChecked, _dbNode, ContextMenuBuilder);
                 clsDefNode.PropertyChanged += Node_PropertyChanged;
