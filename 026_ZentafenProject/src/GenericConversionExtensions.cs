@@ -383,9 +383,8 @@ namespace Zentafen.Project
 
             newChildRelationsTable.Source = childRelationsTable.Source.ConvertToNew(childRelationsTable, gisLayer, dbSession);
 
-            // This assigns the new table's Description to itself, so the old description is not
-            // carried over here.
-            newChildRelationsTable.Description = newChildRelationsTable.Description;
+            // The old table's description is carried over here.
+            newChildRelationsTable.Description = childRelationsTable.Description;
 
 
             Converter.CloneGisTable(childRelationsTable, newChildRelationsTable, dbSession);
