@@ -469,11 +469,11 @@ namespace Zentafen.Project
                     {
                         tableJoin.JoinTable = FindTable(tableJoin.JoinTableId);
                     }
+                }
 
-                    if (gisLayer.GISTable is NorthEastLayerTable nELayerTable)
-                    {
-                        nELayerTable.SourceTable = FindTable(nELayerTable.SourceTableId);
-                    }
+                if (gisLayer.GISTable is NorthEastLayerTable nELayerTable)
+                {
+                    nELayerTable.SourceTable = FindTable(nELayerTable.SourceTableId);
                 }
             }
 
@@ -641,6 +641,8 @@ namespace Zentafen.Project
             gisViewContent.MapUnit = _mapUnit;
 
             gisViewContent.Tables = new TrulyObservableCollection<GISTable>();
+            gisViewContent.Tables.CollectionChanged += gisViewContent.Tables_CollectionChanged;
+            gisViewContent.Tables.ChildPropertyChanged += gisViewContent.TableChildPropertyChanged;
             var slTableIdMapping = new SortedList<string, string>();
             var slGisTables = new SortedList<string, GISTable>();
 
@@ -652,6 +654,8 @@ namespace Zentafen.Project
             }
 
             gisViewContent.Layers = new TrulyObservableCollection<GISLayer>();
+            gisViewContent.Layers.CollectionChanged += gisViewContent.Layers_CollectionChanged;
+            gisViewContent.Layers.ChildPropertyChanged += gisViewContent.LayerChildPropertyChanged;
 
             foreach (var gisLayer in Layers)
             {
