@@ -658,8 +658,8 @@ namespace Zentafen.Project
         #region Private functions
 
         /// <summary>
-        /// Keys are "viewName|shortString". SortedList.Add throws on a duplicate key, and the catch
-        /// then returns only the entries added so far.
+        /// Keys are "viewName|shortString". Layers in one view that share a key get a single entry,
+        /// the first one found.
         /// </summary>
         private SortedList<string, WspStringLayer> MakeNewWorkspaceStrings(string ipfFilePath)
         {
@@ -674,7 +674,8 @@ namespace Zentafen.Project
                     {
                         WorkspaceString wksString = WorkspaceString.MakeUniqueWksString(null, ipfFilePath);
                         string key = gViewContent.Name + "|" + gisLayer.LayerDef.WksString.GetShortString();
-                        retVal.Add(key, new WspStringLayer(wksString, gisLayer));
+                        if (!retVal.ContainsKey(key))
+                            retVal.Add(key, new WspStringLayer(wksString, gisLayer));
                     }
                 }
             }
@@ -734,8 +735,8 @@ namespace Zentafen.Project
         }
 
         /// <summary>
-        /// All errors are logged and swallowed, so SaveAs still writes the .ipf even if some map
-        /// files failed to save.
+        /// All errors are logged and rethrown, so SaveAs does not write the .ipf if a map file
+        /// failed to save.
         /// </summary>
         private void SaveQGis(IDbSession dbSession, string newFilePath, bool removeOld, 
             SortedList<string, WspStringLayer> slWksStringMap, string clonedQgsFile = null)
@@ -754,7 +755,9 @@ namespace Zentafen.Project
                     float startProgress = (float) i/(float) gviewCount;
                     float endProgress = startProgress + progressSpan;
 
-                    gViewContent.Initialize(null, dbSession);
+                    // Without a session the views stay as they are, as Initialize leaves them.
+                    if (dbSession != null)
+                        gViewContent.Initialize(null, dbSession);
                     gViewContent.LayoutContent?.RequestLayout();
                     gViewContent.RequestDrawLayers();
 
@@ -802,7 +805,8 @@ namespace Zentafen.Project
                                 if (!File.Exists(newMapFileName))
                                     File.Copy(gViewContent.MapFileName, newMapFileName);
 
-                                GisDb.GetGisDbForConnectionString(dbSession.ConnectionString);
+                                if (dbSession != null)
+                                    GisDb.GetGisDbForConnectionString(dbSession.ConnectionString);
                                 foreach (GISLayer gisLayer in gViewContent.Layers.Where(gisLayer => gisLayer.LayerDef != null && gisLayer.LayerDef.WksString != null))
                                 {
                                     string shortString = gisLayer.LayerDef.WksString.GetShortString();
@@ -823,6 +827,7 @@ namespace Zentafen.Project
             catch (Exception ex)
             {
                 Kernel32.DebugLog("Exception in IpfFile.SaveAs(): {0}", ex.ToString());
+                throw;
             }
         }
 
