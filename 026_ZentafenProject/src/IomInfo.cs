@@ -30,13 +30,12 @@ namespace Zentafen.Project
 
         /// <summary>
         /// Binary deserialization constructor; keys match the names written by GetObjectData.
-        /// VertexPositionAsFloat is written there but not read here, so it stays false after this
-        /// path.
         /// </summary>
         public IomInfo(SerializationInfo info, StreamingContext context)
         {
             ObjectFileName = info.GetString(nameof(ObjectFileName));
             IsTransforming = info.GetBoolean(nameof(IsTransforming));
+            VertexPositionAsFloat = info.GetBoolean(nameof(VertexPositionAsFloat));
             string modelBBoxStr = info.GetString(nameof(ModelBBox));
             // Arrays travel as '|'-joined invariant-culture text, e.g. "0|10.5|0|20|-1|3" becomes
             // six doubles; a null string leaves the array null.
@@ -250,14 +249,16 @@ namespace Zentafen.Project
             writer.WriteAttributeString(nameof(ObjectFileName), ObjectFileName);
             writer.WriteAttributeString(nameof(IsTransforming), IsTransforming ? @"True" : @"False");
             writer.WriteAttributeString(nameof(VertexPositionAsFloat), VertexPositionAsFloat ? @"True" : @"False");
-            // ModelBBox and ValueSpace must be set before serializing, otherwise this throws; the
+            // A null ModelBBox or ValueSpace omits its attribute, which ReadXml reads back as null; the
             // invariant culture keeps '.' as the decimal separator whatever the user locale.
-            string modelBBoxStr = string.Join("|", ModelBBox.Select(dbl =>
+            string modelBBoxStr = ModelBBox == null ? null : string.Join("|", ModelBBox.Select(dbl =>
                 dbl.ToString(CultureInfo.InvariantCulture)).ToArray());
-            writer.WriteAttributeString(nameof(ModelBBox), modelBBoxStr);
-            string valueSpace = string.Join("|", ValueSpace.Select(dbl =>
+            if (modelBBoxStr != null)
+                writer.WriteAttributeString(nameof(ModelBBox), modelBBoxStr);
+            string valueSpace = ValueSpace == null ? null : string.Join("|", ValueSpace.Select(dbl =>
                 dbl.ToString(CultureInfo.InvariantCulture)).ToArray());
-            writer.WriteAttributeString(nameof(ValueSpace), valueSpace);
+            if (valueSpace != null)
+                writer.WriteAttributeString(nameof(ValueSpace), valueSpace);
         }
         #endregion IXmlSerializable
     }
