@@ -61,7 +61,7 @@ namespace Zentafen.Project
         /// events.
         /// </summary>
         static public LayerChangedEventArg RendererChanged => new LayerChangedEventArg(ChangeType.Renderer);
-        static public LayerChangedEventArg VisibilityChanged => new LayerChangedEventArg(ChangeType.Visibility);
+        static public LayerChangedEventArg VisibilityChanged => new LayerChangedEventArg(true);
         static public LayerChangedEventArg ExpandedChanged => new LayerChangedEventArg(ChangeType.Expanded);
     }
 }
