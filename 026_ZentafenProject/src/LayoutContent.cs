@@ -81,7 +81,7 @@ namespace Zentafen.Project
         public string SelectedLayoutItemStyle { get; set; }
 
         /// <summary>
-        /// Only a new name is set; LayoutElements and the selected style are not copied onto the
+        /// A new name is set; LayoutElements and the selected style are copied onto the
         /// new instance.
         /// </summary>
         public LayoutContent Clone(GisViewContent gisViewContent)
@@ -89,6 +89,8 @@ namespace Zentafen.Project
             return new LayoutContent(gisViewContent)
             {
                 Name = string.Format(Strings.CloneOf_0, Name),
+                LayoutElements = LayoutElements,
+                SelectedLayoutItemStyle = SelectedLayoutItemStyle,
                 IsNew = false
             };
         }
