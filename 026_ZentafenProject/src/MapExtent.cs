@@ -75,8 +75,8 @@ namespace Zentafen.Project
 
         /// <summary>
         /// Reads text shaped like ToString output, taking the part after ':' in each of four
-        /// comma-separated fields in the order XMin, XMax, YMin, YMax and assigning them as xmin,
-        /// ymin, xmax, ymax. Any other number of fields or an unparsable value gives null, with the
+        /// comma-separated fields in the order XMin, XMax, YMin, YMax and assigning each to the
+        /// matching bound. Any other number of fields or an unparsable value gives null, with the
         /// parse failure logged.
         /// </summary>
         public static MapExtent ToExtent(string sExtent)
@@ -86,10 +86,10 @@ namespace Zentafen.Project
                 var arr = sExtent.Split(',');
                 if (arr.Length != 4) return null;
 
-                double xmin = Convert.ToDouble(arr[0].Split(':')[1]);
-                double ymin = Convert.ToDouble(arr[1].Split(':')[1]);
-                double xmax = Convert.ToDouble(arr[2].Split(':')[1]);
-                double ymax = Convert.ToDouble(arr[3].Split(':')[1]);
+                double xmin = Convert.ToDouble(arr[0].Split(':')[1], System.Globalization.CultureInfo.InvariantCulture);
+                double xmax = Convert.ToDouble(arr[1].Split(':')[1], System.Globalization.CultureInfo.InvariantCulture);
+                double ymin = Convert.ToDouble(arr[2].Split(':')[1], System.Globalization.CultureInfo.InvariantCulture);
+                double ymax = Convert.ToDouble(arr[3].Split(':')[1], System.Globalization.CultureInfo.InvariantCulture);
                 return new MapExtent(xmin, ymin, xmax, ymax);
             }
             catch (Exception ex)

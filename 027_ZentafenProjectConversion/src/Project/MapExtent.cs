@@ -33,17 +33,15 @@ public class MapExtent
         try
         {
             // The text must have exactly four comma-separated parts, each in label:value form,
-            // such as "XMin: 1, YMin: 2, XMax: 3, YMax: 4". The labels are not checked; the values
-            // are read by position.
+            // as ToString writes them: "XMin: 1, XMax: 3, YMin: 2, YMax: 4". The labels are not
+            // checked; the values are read by position.
             var splitS = sExtent.Split(',');
             if (splitS.Length == 4)
             {
-                // Numbers are parsed with the current culture, while ToString writes invariant
-                // text, so the two may not round-trip under some cultures.
-                var minX = Convert.ToDouble(splitS[0].Split(':')[1]);
-                var minY = Convert.ToDouble(splitS[1].Split(':')[1]);
-                var maxX = Convert.ToDouble(splitS[2].Split(':')[1]);
-                var maxY = Convert.ToDouble(splitS[3].Split(':')[1]);
+                var minX = Convert.ToDouble(splitS[0].Split(':')[1], NumberFormatInfo.InvariantInfo);
+                var maxX = Convert.ToDouble(splitS[1].Split(':')[1], NumberFormatInfo.InvariantInfo);
+                var minY = Convert.ToDouble(splitS[2].Split(':')[1], NumberFormatInfo.InvariantInfo);
+                var maxY = Convert.ToDouble(splitS[3].Split(':')[1], NumberFormatInfo.InvariantInfo);
                 return new MapExtent(minX, minY, maxX, maxY);
             }
             else
