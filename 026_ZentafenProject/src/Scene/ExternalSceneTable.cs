@@ -268,7 +268,7 @@ public class ExternalSceneTable : BaseSceneTable
                 return _dynamicFactory.CreateEditableDynamicPropertyDescriptor(name, alias,
                     typeof(TableRow), field.DataType.ToNetType(), (x, _) => ((TableRow)x).DynamicAttributeViewModel(-1, index, false), false) as DynamicPropertyDescriptor;
             }
-            return base.CreateDynamicPropertyDescriptor<T>(alias, name, index);
+            return base.CreateDynamicPropertyDescriptor<T>(alias, name, index, isPwd, intrasisDataType);
         }
         else
         {

@@ -599,7 +599,7 @@ namespace Zentafen.Project.Tables
 					) as Zentafen.Db.Common.DynamicCollection.DynamicPropertyDescriptor;
 				}
 
-                return base.CreateDynamicPropertyDescriptor<T>(alias, name, index);
+                return base.CreateDynamicPropertyDescriptor<T>(alias, name, index, isPwd, intrasisDataType);
             }
 
 			// Without a dynamic factory the descriptor only reads the value at index.
