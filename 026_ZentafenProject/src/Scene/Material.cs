@@ -86,9 +86,9 @@ namespace Zentafen.Project.Scene
                             line == "Wavefront OBJ material file" ||
                             line[0] == '#') continue;
 
-                        var firstSpace = line.IndexOf(' ');
-                        var identifier = line.Substring(0, firstSpace);
-                        var value = line.Substring(firstSpace + 1);
+                        var firstSpace = line.IndexOfAny(charsToTrim);
+                        var identifier = firstSpace < 0 ? line : line.Substring(0, firstSpace);
+                        var value = firstSpace < 0 ? string.Empty : line.Substring(firstSpace + 1);
                         // Tag matching is case-sensitive. A repeated tag overwrites the earlier
                         // value, and the last one wins.
                         switch (identifier)
