@@ -269,14 +269,14 @@ namespace Zentafen.Project.Scene
 
         /// <summary>
         /// True for point cloud layers, and for layers without their own SQL whose source comes
-        /// from child relations or summation data. LayerDef is dereferenced before the null check,
-        /// so a null LayerDef throws here.
+        /// from child relations or summation data. A null LayerDef is treated as a layer without
+        /// its own SQL.
         /// </summary>
         public bool AdjustOid
         {
             get
             {
-                if (LayerDef.SpecialLayerQuery == SpecialLayerQuery.PointCloud)
+                if (LayerDef?.SpecialLayerQuery == SpecialLayerQuery.PointCloud)
                 {
                     return true;
                 }
