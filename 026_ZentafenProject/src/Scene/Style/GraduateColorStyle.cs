@@ -21,10 +21,12 @@ namespace Zentafen.Project.Scene.Style
     {
         public GraduateColorStyle()
         {
-            // Only the symbol list is created here, so the label, description and break lists stay
-            // null until BreakCount is set or deserialization fills them. Clone and GetStyle fail
-            // before that.
+            // All five lists start empty until BreakCount is set or deserialization fills them.
             _symbols = new List<ISingleStyle>();
+            _labels = new List<string>();
+            _descriptions = new List<string>();
+            _lowBreaks = new List<double>();
+            _breaks = new List<double>();
         }
 
         public static string FieldProperty => nameof(Field);
@@ -154,16 +156,17 @@ namespace Zentafen.Project.Scene.Style
         public override Style Clone()
         {
             // Symbols, labels and descriptions are cloned per element, and the break values are
-            // copied into new lists, so editing the clone never touches this style. NormField and
-            // MinimumBreak are not carried over.
+            // copied into new lists, so editing the clone never touches this style.
             var clone = new GraduateColorStyle()
             {
                 Field = Field,
                 AliasField = AliasField,
                 Method = Method,
                 ColorScheme = ColorScheme,
+                NormField = NormField,
+                MinimumBreak = MinimumBreak,
                 BaseStyle = BaseStyle?.Clone(),
-                _symbols = _symbols.Select((sym) => sym.Clone()).ToList(),
+                _symbols = _symbols.Select((sym) => sym?.Clone()).ToList(),
                 _labels = _labels.Select((lbl) => lbl?.Clone() as string).ToList(),
                 _descriptions = _descriptions.Select((lbl) => lbl?.Clone() as string).ToList(),
                 _lowBreaks = _lowBreaks.Select((val) => val).ToList(),

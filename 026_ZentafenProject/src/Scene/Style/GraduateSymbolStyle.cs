@@ -19,8 +19,12 @@ namespace Zentafen.Project.Scene.Style
     {
         public GraduateSymbolStyle()
         {
-            // Only the break list is created here, so the symbol list is null until BreakCount is
-            // set. BreakCount, GeoObjectType and GetFirstStyle throw before that.
+            // All five lists start empty until BreakCount is set. GeoObjectType throws while the
+            // symbol list is empty.
+            _symbols = new List<ISingleStyle>();
+            _labels = new List<string>();
+            _descriptions = new List<string>();
+            _lowBreaks = new List<double>();
             _breaks = new List<double>();
         }
 
@@ -155,15 +159,16 @@ namespace Zentafen.Project.Scene.Style
 
         public override Style Clone()
         {
-            // This is a deep copy of the per-class lists. ColorScheme is not part of this class,
-            // and NormField and MinimumBreak are not copied.
+            // This is a deep copy of the per-class lists. ColorScheme is not part of this class.
             var clone = new GraduateSymbolStyle()
             {
                 Field = Field,
                 AliasField = AliasField,
                 Method = Method,
+                NormField = NormField,
+                MinimumBreak = MinimumBreak,
                 BaseStyle = BaseStyle?.Clone(),
-                _symbols = _symbols.Select((sym) => sym.Clone()).ToList(),
+                _symbols = _symbols.Select((sym) => sym?.Clone()).ToList(),
                 _labels = _labels.Select((lbl) => lbl?.Clone() as string).ToList(),
                 _descriptions = _descriptions.Select((lbl) => lbl?.Clone() as string).ToList(),
                 _lowBreaks = _lowBreaks.Select((val) => val).ToList(),
