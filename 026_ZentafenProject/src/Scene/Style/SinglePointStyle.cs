@@ -180,9 +180,8 @@ namespace Zentafen.Project.Scene.Style
 
         public override Style Clone()
         {
-            // This overload drops GeoObjectType, so a point-cloud style clones as a plain Point.
-            // The interface Clone methods below keep it.
-            return new SinglePointStyle(Size, Color.Clone(), PointShape);
+            // This overload keeps GeoObjectType, like the interface Clone methods below.
+            return new SinglePointStyle(Size, Color.Clone(), PointShape, GeoObjectType);
         }
 
         public SceneSymbolInfo GetSceneSymbolInfo()
