@@ -23,7 +23,7 @@ namespace Zentafen.Project.Scene.Style
         {
             Field = field;
             AliasField = aliasField;
-            _valueStyles = new TrulyObservableCollection<ValueStyle>( );
+            ValueStyles = new TrulyObservableCollection<ValueStyle>( );
         }
 
         /// <summary>
