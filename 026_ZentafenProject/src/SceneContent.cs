@@ -141,12 +141,13 @@ namespace Zentafen.Project
         {
             SceneContent clone = new SceneContent();
             clone.Name = string.Format(Translations.Strings.CloneOf_0, Name);
-            // These replace the collections that Init subscribed to, so change notifications from
-            // the cloned layers and models do not reach the copy.
+            // These replace the collections that Init subscribed to, so Init runs again below to
+            // attach the change handlers to the new collections.
             clone.Layers = [];
             foreach (SceneLayer lyr in Layers) clone.Layers.Add(lyr.Clone(ref slTableIdMapping));
             clone.Models = [];
             foreach (SceneModel mdl in Models) clone.Models.Add(mdl.Clone());
+            clone.Init();
             return clone;
         }
     }
