@@ -172,9 +172,9 @@ public class ChildRelationsData
 
   public void UnLoadEntities()
   {
-    // Ids that are already stored are kept. Otherwise they are taken from the loaded objects
-    // before those are dropped.
-    _inputObjectIds ??= InputObjects.Select(obj => obj.ObjectId).ToList();
+    // Ids are taken from the loaded objects before those are dropped. Without loaded objects the
+    // stored ids are kept.
+    _inputObjectIds = InputObjects?.Select(obj => obj.ObjectId).ToList() ?? _inputObjectIds;
     InputObjects = null;
     if (RelationTypeFilter != null) _relationTypeFilterMetaId = RelationTypeFilter.MetaId;
     RelationTypeFilter = null;
@@ -205,6 +205,7 @@ public class ChildRelationsData
       // The loop-tracking sets are static, so they must be reset before each search. Searches run
       // at the same time would share them.
       _previousObjectIds = null;
+      _doneObjectIds = null;
       _loopChilds = null;
       IList<RelationData> relations = new List<RelationData>();
       foreach (var inputObject in InputObjects)
@@ -239,6 +240,7 @@ public class ChildRelationsData
   /// Static and shared across instances. They are reset at the start of each GetChildRelations run.
   /// </summary>
   private static HashSet<int>? _previousObjectIds;
+  private static HashSet<int>? _doneObjectIds;
   private static HashSet<int>? _loopChilds;
 
   public void ShowInputObjectMissingMessage()
@@ -250,8 +252,8 @@ public class ChildRelationsData
 
   /// <summary>
   /// Walks down depth-first. Each child reached through a matching relation is recorded once.
-  /// Children are visited once per search, so a child already seen is reported as a loop and not
-  /// descended into.
+  /// Children are descended into once per search. A child met again on its own path is reported
+  /// as a loop and not descended into.
   /// </summary>
   private static void SearchChildAndChildren(IRelationTypeDef relationTypeFilter, IRelationDef? relationFilter, IClassDef? classFilter, ISubClassDef? subClassFilter,
     IObjectRel childObjectRel, IList<RelationData> relations, int level, IObject inputObject)
@@ -283,8 +285,8 @@ public class ChildRelationsData
     }
 
 
-    // Ids seen in earlier branches count too. Reaching a shared descendant a second time is
-    // therefore also reported as a loop.
+    // Only ids on the current path count as a loop. A shared descendant reached again through
+    // another branch is not walked a second time.
     if (_previousObjectIds.Contains(childObject.PublicId))
     {
       Kernel32.DebugLog("Found loop! child# {0}, Name: {1}, Class: {2}",
@@ -292,13 +294,15 @@ public class ChildRelationsData
       _loopChilds ??= new HashSet<int>();
       _loopChilds.Add(childObject.PublicId);
     }
-    else
+    else if (_doneObjectIds == null || !_doneObjectIds.Contains(childObject.PublicId))
     {
       _previousObjectIds.Add(childObject.PublicId);
       foreach (var childRel in childObject.Children)
       {
         SearchChildAndChildren(relationTypeFilter, relationFilter, classFilter, subClassFilter, childRel, relations, level, inputObject);
       }
+      _previousObjectIds.Remove(childObject.PublicId);
+      (_doneObjectIds ??= new HashSet<int>()).Add(childObject.PublicId);
     }
   }
 }
