@@ -237,7 +237,7 @@ namespace Zentafen.Project.Tables
         public override void CheckExistenceOfIntrasisIdColumn()
         {
             var table = ReloadSource(true);
-            if (table != null)
+            if (table != null && !ReferenceEquals(table, GisTableData.Table))
                 MapUtils.DeleteTable(table, true);
         }
 
