@@ -303,9 +303,9 @@ namespace Zentafen.Project.Tables
       {
         this.Layer = layer;
       }
-      // Throws a NullReferenceException when no layer was stored and none is passed, because Layer
-      // is dereferenced before any null check.
-      this.UniqueId = this.Layer.UniqueId;
+      // When no layer was stored and none is passed, the deserialized UniqueId is kept.
+      if (this.Layer != null)
+        this.UniqueId = this.Layer.UniqueId;
 
       if (this.GISTable == null)
       {
