@@ -353,10 +353,7 @@ namespace Zentafen.Project.Tables
             {
                 _linkedTable = value;
 
-                if (_linkedTable != null)
-                {
-                    LinkedTableId = _linkedTable.TableId;
-                }
+                LinkedTableId = _linkedTable?.TableId;
 
                 OnPropertyChanged(LinkedTableProperty);
             }
@@ -514,10 +511,10 @@ namespace Zentafen.Project.Tables
 				{
 					// Rows whose id has no loaded object still get a TableRow, just with a null
 					// object.
-					int publicId = Convert.ToInt32(iTable.get_CellValue(idx, i));
-					if (slObjects.ContainsKey(publicId))
+					object cellValue = iTable.get_CellValue(idx, i);
+					if (cellValue != DBNull.Value && slObjects.ContainsKey(Convert.ToInt32(cellValue)))
 					{
-						iobj = slObjects[publicId];
+						iobj = slObjects[Convert.ToInt32(cellValue)];
 					}
 				}
 
@@ -759,8 +756,11 @@ namespace Zentafen.Project.Tables
 
                 for (int i = 0; i < table.NumRows; i++)
                 {
-                    int publicId = Convert.ToInt32(table.get_CellValue(index, i));
-                    hsPublicIds.Add(publicId);
+                    object cellValue = table.get_CellValue(index, i);
+                    if (cellValue != DBNull.Value)
+                    {
+                        hsPublicIds.Add(Convert.ToInt32(cellValue));
+                    }
                 }
 
                 // The result is lazy, so the filter runs each time the sequence is enumerated.
@@ -1422,8 +1422,11 @@ namespace Zentafen.Project.Tables
             {
                 // Every join cell is converted to int, and the set keeps one entry per id, so the
                 // PublicId join table gets one row per distinct id.
-                int publicId = Convert.ToInt32(t.get_CellValue(joinindex, i));
-                hsIds.Add(publicId);
+                object cellValue = t.get_CellValue(joinindex, i);
+                if (cellValue != DBNull.Value)
+                {
+                    hsIds.Add(Convert.ToInt32(cellValue));
+                }
             }
 
             GisTableData.PublicIdJoinTable = BuildPublicIdTable(hsIds.ToList(), slObjects);
@@ -2385,6 +2388,8 @@ namespace Zentafen.Project.Tables
                 if (doRefresh)
                 {
                     Refresh();
+                    newTable = gl.GISTable.GisTableData.MasterTable as TableSource;
+                    if (newTable == null) return;
                 }
 
                 var oldShapefile = GisTableData.MapControl.Map.get_Shapefile(GisTableData.FeatureLayer.LayerHandle);
