@@ -199,6 +199,8 @@ namespace Zentafen.Project.Tables
                             {
                                 var obj = DbSession.DbFacade.GetObjectByPublicId(publicId);
                                 trow = new TableRow(_dynamicFactory, DbSession, feats, obj);
+                                trow.SetPublicIdAsOid(publicId);
+                                trow.PropertyChanged += TableRow_PropertyChanged;
                                 Rows.AddSorted(trow);
                             }
                         }
@@ -212,14 +214,9 @@ namespace Zentafen.Project.Tables
                         if (d != -1)
                         {
                             // Only edited objects raise a reset, so the grid redraws just those
-                            // rows. The index passed is the DataTable position, not the object id.
-                            Rows.DynamicCollection.ResetItem(row);
+                            // rows. The index passed is the row's position in the grid collection.
+                            Rows.DynamicCollection.ResetItem(Rows.UnwrappedItems.IndexOf(trow));
                             edited.RemoveAt(d);
-                            // Once every edited id has been handled, the rest of the rows are
-                            // skipped. Rows added above are still only those met before this
-                            // point.
-                            if (edited.Count == 0)
-                                break;
                         }
                     }
                 }
@@ -474,7 +471,7 @@ namespace Zentafen.Project.Tables
                         break;
                     case SelectionChange.SelectAll:
                         if (SelectionBoosterDelegate != null)
-                            Application.Current.Dispatcher.Invoke(SelectionBoosterDelegate, System.Windows.Threading.DispatcherPriority.Normal, null, false);
+                            Application.Current.Dispatcher.Invoke(SelectionBoosterDelegate, System.Windows.Threading.DispatcherPriority.Normal, null, false, false);
                         break;
                     case SelectionChange.ClearAll:
                         if (DeselectionBoosterDelegate != null)
