@@ -281,9 +281,9 @@ namespace Zentafen.Project.Tables
 
         public override void CheckExistenceOfIntrasisIdColumn()
         {
-            // The reload serves only as a check; the table it builds is deleted straight away.
+            // The reload serves only as a check; a returned table is deleted only when it is not the live table.
             var table = this.ReloadSource(true);
-            if (table != null)
+            if (table != null && !ReferenceEquals(table, this.GisTableData.Table))
             {
                 MapUtils.DeleteTable(table, true);
             }
