@@ -27,12 +27,12 @@ public class RelationData
   }
 
   /// <summary>
-  /// The deserialized parent ids are thrown away here. The list is emptied after members are set.
+  /// The deserialized parent ids are kept here. A list is created after members are set if none was read.
   /// </summary>
   [OnDeserialized]
   internal void OnDeserializedMethod(StreamingContext context)
   {
-    _parentIds = new List<int>();
+    _parentIds ??= new List<int>();
   }
 
   public RelationData(IObject child, IObject parent, int level, string relText, IObject inputObject)
