@@ -191,7 +191,7 @@ public class SummarizeTable : ZentafenDataTable
 
     internal void FindBaseTable(TrulyObservableCollection<GISTable> tables)
     {
-        BaseTable = tables.FirstOrDefault(t => t.TableName == this.TableName);
+        BaseTable = tables.FirstOrDefault(t => t.TableName == this.BaseTable?.TableName);
     }
 
     internal class SummarizeGroup
