@@ -1512,7 +1512,8 @@ namespace Zentafen.Project.Tables
                             foreach (IAttribute attrDef in objSumData.Child.Attributes.Where(attr =>
                                          attr.AttributeDef.MetaId == attrDefMetaId))
                             {
-                                attrValue = string.IsNullOrWhiteSpace(attrDef.AttributeValues.First().Value)
+                                attrValue = !attrDef.AttributeValues.Any() ||
+                                            string.IsNullOrWhiteSpace(attrDef.AttributeValues.First().Value)
                                     ? 0.0
                                     : attrDef.AttributeValues.First().Value.StringToDouble();
                                 string filterAttributeValue = string.Empty;
