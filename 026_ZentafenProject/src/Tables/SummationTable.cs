@@ -108,22 +108,11 @@ namespace Zentafen.Project.Tables
                 {
                     SummationData.PerformSummation(DbSession);
                 }
-                // The parent-id lookup is built only on the first reload. SetSummationTableData
-                // reads it by ObjectId, so each parent id maps to all of its child summations. For
-                // example, three children of parent 7 give a list of three under key 7.
-                if (_summations == null)
-                {
-                    _summations = SummationData.ObjectSummations;
-                    _summationsByParentId = new SortedList<long, IList<ObjectSummationData>>();
-                    foreach (var sum in _summations)
-                    {
-                        if (!_summationsByParentId.ContainsKey(sum.ParentId))
-                        {
-                            _summationsByParentId.Add(sum.ParentId, new List<ObjectSummationData>());
-                        }
-                        _summationsByParentId[sum.ParentId].Add(sum);
-                    }
-                }
+                // The parent-id lookup is rebuilt on every reload from the current summations.
+                // SetSummationTableData reads it by ObjectId, so each parent id maps to all of its
+                // child summations. For example, three children of parent 7 give a list of three
+                // under key 7.
+                BuildSummationsByParentId();
                 if (Source.SummationData.SummationType != SummationType.PerCoordinate)
                 {
                     var allObjs = SummationData.ObjectSummations.Select(osd => osd.Parent).Distinct().ToList();
@@ -132,15 +121,14 @@ namespace Zentafen.Project.Tables
                     if (allObjs.Any(obj => obj == null))
                     {
                         SummationData.PerformSummation(DbSession);
-                        _summations = SummationData.ObjectSummations;
+                        BuildSummationsByParentId();
                         allObjs = SummationData.ObjectSummations.Select(osd => osd.Parent).Distinct().ToList();
                     }
                     // The distinct parents become the row objects; one table row is written per
                     // parent unless the filter rejects it.
                     ProcessObjectEqualityAndSetupLists(allObjs, true);
 
-                    // Same grouping as the cached lookup, but built from the current
-                    // ObjectSummations on every reload and used only for filtering.
+                    // Same grouping as the parent-id lookup, used here only for filtering.
                     var summationsGroupedByParentId = new SortedList<int, List<ObjectSummationData>>();
                     foreach (var sum in SummationData.ObjectSummations)
                     {
@@ -276,8 +264,8 @@ namespace Zentafen.Project.Tables
                                                 foreach (var objectSummationData in summations)
                                                 {
                                                     rowValid = objectSummationData.Child.GetAttribute(filterAttrDefId)
-                                                        .AttributeValues.Any(
-                                                            av => av.Value == FilterAttributeValue);
+                                                        ?.AttributeValues.Any(
+                                                            av => av.Value == FilterAttributeValue) ?? false;
                                                     if (rowValid)
                                                     {
                                                         break;
@@ -344,6 +332,23 @@ namespace Zentafen.Project.Tables
             clone.Description = this.Description;
             clone.FilterAttributeValue = this.FilterAttributeValue;
             return clone;
+        }
+
+        /// <summary>
+        /// Takes the current summations and groups them by parent id.
+        /// </summary>
+        private void BuildSummationsByParentId()
+        {
+            _summations = SummationData.ObjectSummations;
+            _summationsByParentId = new SortedList<long, IList<ObjectSummationData>>();
+            foreach (var sum in _summations)
+            {
+                if (!_summationsByParentId.ContainsKey(sum.ParentId))
+                {
+                    _summationsByParentId.Add(sum.ParentId, new List<ObjectSummationData>());
+                }
+                _summationsByParentId[sum.ParentId].Add(sum);
+            }
         }
 
         /// <summary>
