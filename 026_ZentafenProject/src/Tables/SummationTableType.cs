@@ -61,7 +61,11 @@ namespace Zentafen.Project.Tables
                 attributeValue ??= _attributeValue;
                 return attributeValue;
             }
-            set => _attributeValue = value;
+            set
+            {
+                _attributeValue = value;
+                _attributeValues = null;
+            }
         }
 
         public List<string> AttributeValues

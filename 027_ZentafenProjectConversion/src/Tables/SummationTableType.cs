@@ -37,7 +37,11 @@ public class SummationTableType
     {
         // Several values are joined with "|", e.g. ["a","b"] gives "a|b".
         get => _attributeValues == null ? _attributeValue : string.Join("|", _attributeValues.ToList());
-        set => _attributeValue = value;
+        set
+        {
+            _attributeValue = value;
+            _attributeValues = null;
+        }
     }
     //Field is added to activate backwards compatibility which is why both property and field exists
     private List<string> _attributeValues;
