@@ -188,14 +188,15 @@ namespace Zentafen.Project.Tables
         /// <summary>
         /// Maps a row property type to a DataColumn type, dropping nullability. For a dynamic
         /// attribute view model it recurses once with the attribute's declared type and a null
-        /// second type, so a nested view model fails on IsAssignableFrom(null). Types not listed,
-        /// such as bool, throw NotSupportedException.
+        /// second type, so a nested view model fails on IsAssignableFrom(null). Types not listed
+        /// throw NotSupportedException.
         /// </summary>
         public static Type GetColumnTypeFromPropertyType(Type propType, Type dynamicType)
         {
             Type colType;
             if (propType == typeof(string)) colType = typeof(string);
             else if (propType == typeof(Int16) || propType == typeof(Int16?)) colType = typeof(Int16);
+            else if (propType == typeof(bool) || propType == typeof(bool?)) colType = typeof(bool);
             else if (propType == typeof(Int32) || propType == typeof(Int32?)) colType = typeof(Int32);
             else if (propType == typeof(double) || propType == typeof(double?)) colType = typeof(double);
             else if (propType == typeof(float) || propType == typeof(float?)) colType = typeof(float);
@@ -631,9 +632,9 @@ namespace Zentafen.Project.Tables
         public static TableFieldDataType FromNetType(this Type type)
         {
             // Matches on the lower-cased CLR type name, so "int" and "short" only help for names
-            // made that way. Nullable types carry the name "nullable`1" and fall to String, and
-            // System.Single gives "single", which also falls to String.
-            switch (type.Name.ToLower())
+            // made that way. Nullable types are matched by their underlying type, and
+            // System.Single gives "single".
+            switch ((Nullable.GetUnderlyingType(type) ?? type).Name.ToLower())
             {
                 case "short":
                 case "int16":
@@ -642,6 +643,7 @@ namespace Zentafen.Project.Tables
                 case "int":
                     return TableFieldDataType.Int;
                 case "float":
+                case "single":
                     return TableFieldDataType.Single;
                 case "double":
                     return TableFieldDataType.Double;
