@@ -413,6 +413,11 @@ namespace Zentafen.Project.Tables
       /// </summary>
       private static List<IGeoObject> SearchParentsForGeometries(ICollection<IObjectRel> parents)
       {
+         return SearchParentsForGeometries(parents, new HashSet<int>());
+      }
+
+      private static List<IGeoObject> SearchParentsForGeometries(ICollection<IObjectRel> parents, HashSet<int> visited)
+      {
          IList<IObjectRel> newParents = new List<IObjectRel>();
          foreach (IObjectRel objectRel in parents)
          {
@@ -424,7 +429,10 @@ namespace Zentafen.Project.Tables
 
             foreach (var r in objectRel.Parent.Parent)
             {
-               newParents.Add(r);
+               if (visited.Add(r.ParentId))
+               {
+                  newParents.Add(r);
+               }
             }
          }
 
@@ -433,7 +441,7 @@ namespace Zentafen.Project.Tables
             return new List<IGeoObject>();
          }
 
-         return SearchParentsForGeometries(newParents);
+         return SearchParentsForGeometries(newParents, visited);
       }
 
       /// <summary>
@@ -1180,37 +1188,37 @@ namespace Zentafen.Project.Tables
                      // If nothing else was found, set fields to null
                      if (!valuesSet)
                      {
-                        if (ncoord != -1)
+                        if (ncoord != -1 && !calculatedIndexes.Contains(ncoord))
                         {
                            t.EditCellValue(ncoord, insertRow, null!);
                            pos++;
                         }
 
-                        if (ecoord != -1)
+                        if (ecoord != -1 && !calculatedIndexes.Contains(ecoord))
                         {
                            t.EditCellValue(ecoord, insertRow, null!);
                            pos++;
                         }
 
-                        if (maxH != -1)
+                        if (maxH != -1 && !calculatedIndexes.Contains(maxH))
                         {
                            t.EditCellValue(maxH, insertRow, null!);
                            pos++;
                         }
 
-                        if (minH != -1)
+                        if (minH != -1 && !calculatedIndexes.Contains(minH))
                         {
                            t.EditCellValue(minH, insertRow, null!);
                            pos++;
                         }
 
-                        if (perim != -1)
+                        if (perim != -1 && !calculatedIndexes.Contains(perim))
                         {
                            t.EditCellValue(perim, insertRow, null!);
                            pos++;
                         }
 
-                        if (area != -1)
+                        if (area != -1 && !calculatedIndexes.Contains(area))
                         {
                            t.EditCellValue(area, insertRow, null!);
                            pos++;
@@ -1784,10 +1792,10 @@ namespace Zentafen.Project.Tables
                      {
                         foreach (var source in sls[jr][val])
                         {
-                           // The base fields are copied first; pos then points at the first joined
-                           // column. The values are written from pos without adding the columns of
-                           // earlier joins.
+                           // The base fields are copied first; pos then skips the kept columns of
+                           // earlier joins, so the values land in this join's own columns.
                            int pos = AddBaseFields(newTableSrc, tableSrc, ir, hsAddedFldIcs, nMyFldCount, out int insertRow);
+                           pos += allKeeps.Take(jr).Sum(keeps => keeps.Count(keep => keep));
                            for (int ii = 0; ii < baseTable.NumFields; ii++)
                            {
                               if (allKeeps[jr][ii])
@@ -2026,7 +2034,8 @@ namespace Zentafen.Project.Tables
                   whereGeomType = "";
                   if (withGeom)
                   {
-                     whereGeomType = " AND " + Zentafen.Map.GisDb.BuildGeoObjectTypeWhereFilter(source.LayerDef.GeoObjectType);
+                     var geomTypeFilter = Zentafen.Map.GisDb.BuildGeoObjectTypeWhereFilter(source.LayerDef.GeoObjectType);
+                     whereGeomType = geomTypeFilter != null ? " AND " + geomTypeFilter : "";
                   }
                   string geoms = !withGeom ? string.Empty : (geomAsBytea ? ", Cast(go.the_geom as bytea)" : ", go.the_geom");
 
