@@ -10,6 +10,7 @@ public class TableField : ITableField, ICloneable
 {
 	public TableField(TableField tf) : this(tf.Name, tf.IsVisible, tf.DataType, tf.Alias, tf.Length)
 	{
+		IsLongText = tf.IsLongText;
 	}
 
 	private TableField()
@@ -185,6 +186,12 @@ public class TableField : ITableField, ICloneable
 	public override string ToString()
 	{
 		return $"Name = {Name}, Alias = {Alias}, DataType = {DataType}";
+	}
+
+	[OnDeserialized]
+	private void OnDeserialized(StreamingContext context)
+	{
+		Reset(false);
 	}
 
 	#region - Private variables -
