@@ -1,3 +1,4 @@
+using System.Globalization;
 using Npgsql;
 using Xunit;
 using Zentafen.DataAccess;
@@ -174,6 +175,32 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             Assert.True(find.GetBoolAttributeValue(15, false));
             Assert.Equal(new Point(100, 200), find.GeoRels.Single().GeoObject.Geometry);
             Assert.Equal("is part of", find.Children.Single().Meta.ParentText);
+        }
+
+        [Fact]
+        public void ValuesEnteredUnderSwedishAndThaiCulture_AreReadBackTheSame()
+        {
+            // sv-SE writes negative numbers with U+2212, th-TH writes dates in the Buddhist calendar.
+            var session = _site.Open("anna", "secret");
+            var facade = (DbaFacade)session.DbFacade;
+            var find = facade.DataDAO.CreateObject(facade.Get<IClassDef>(10), null, true);
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
+                facade.DataDAO.SetAttributeValue(find, 13, (int?)-7, AttributeHandling.CreateIfNotExisting);
+                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                facade.DataDAO.SetAttributeValue(find, 14, (DateTime?)new DateTime(2024, 5, 17), AttributeHandling.CreateIfNotExisting);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            facade.SaveNewEntity(find);
+
+            var reread = (Zentafen.DataAccess.Entities.Object)_site.Open().DbFacade.GetObjectByPublicId(find.PublicId);
+            Assert.Equal(-7, reread.GetIntAttributeValue(13, false));
+            Assert.Equal(new DateTime(2024, 5, 17), reread.GetDateTimeAttributeValue(14, false));
         }
 
         [Fact]
