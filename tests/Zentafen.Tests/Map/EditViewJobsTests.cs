@@ -102,6 +102,20 @@ namespace Zentafen.Tests.Map
         }
 
         [Fact]
+        public void ADividedMultiLine_KeepsThePartTheDividerOnlyTouches()
+        {
+            // Divide (DivideObjectCommand.SplitFeature): the divider crosses the first part and
+            // ends on the second part's start.
+            var reader = new NetTopologySuite.IO.WKTReader();
+            var lines = reader.Read("MULTILINESTRING ((0 0, 10 0), (5 5, 10 5))");
+
+            var parts = lines.SplitGeometry((LineString)reader.Read("LINESTRING (5 -1, 5 5)"));
+
+            Assert.Equal(3, parts.Count);
+            Assert.Equal(lines.Length, parts.Sum(p => p.Length), 9);
+        }
+
+        [Fact]
         public void AShapeDrawnWithNoObjectSelected_FindsTheDefinitionOfItsType()
         {
             // EditViewMapViewModel's and the geo-object properties dialog's lookups by stored type name.
