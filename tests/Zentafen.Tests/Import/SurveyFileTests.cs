@@ -64,5 +64,16 @@ namespace Zentafen.Tests.Import
             Assert.Equal(4, polygon.NumPoints);
             Assert.True(new GeometryMValidator().ValidateGeometry(polygon, out var message), message);
         }
+
+        [Fact]
+        public void ALineWithMAndNoZ_HasItsMValuesChecked()
+        {
+            var reader = new NetTopologySuite.IO.WKTReader();
+            var validator = new GeometryMValidator();
+
+            Assert.True(validator.ValidateGeometry(reader.Read("LINESTRING M (0 0 111, 4 0 214)"), out var message), message);
+            Assert.False(validator.ValidateGeometry(reader.Read("LINESTRING M (0 0 111, 4 0 512)"), out message));
+            Assert.Equal("Third figure is invalid (5)", message);
+        }
     }
 }
