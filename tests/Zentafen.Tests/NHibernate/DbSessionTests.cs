@@ -215,6 +215,36 @@ namespace Zentafen.Tests.NHibernate
         }
 
         [Fact]
+        public void GeoObjectType_DisconnectedFromItsClassAndConnectedAgain_GetsTheSystemDefaultSymbol()
+        {
+            // 003's meta tree: Disconnect the find class's only geo-object type, then Connect it
+            // again, each saved; its symbol was the last one on the system default definition.
+            var session = _db.Open();
+            try
+            {
+                Assert.True(session.ZentafenLogin("anna", "secret"));
+                var facade = session.DbFacade;
+                var find = facade.Get<IClassDef>(_db.Find.MetaId);
+                var point = facade.Get<IGeoObjectDef>(_db.Point.MetaId);
+                using (var tx = facade.BeginTransaction())
+                {
+                    facade.MetaDAO.DisconnectGeoObjectDef(find.ObjectDef, point);
+                    tx.Commit();
+                }
+                using (var tx = facade.BeginTransaction())
+                {
+                    facade.MetaDAO.ConnectGeoObjectDef(find.ObjectDef, point);
+                    tx.Commit();
+                }
+                Assert.Equal(SystemDefinitions.DefaultSymbolMetaId, find.SymbolDefs.Single().Definition.MetaId);
+            }
+            finally
+            {
+                session.Close();
+            }
+        }
+
+        [Fact]
         public void SecurityInterceptor_RefusesMetadataFromUserAndAnySaveFromGuest()
         {
             var session = _db.Open();
