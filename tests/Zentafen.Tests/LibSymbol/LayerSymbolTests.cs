@@ -89,5 +89,13 @@ namespace Zentafen.Tests.LibSymbol
             Assert.Equal(3f, options.LinePattern.get_Line(0).LineWidth);
             Assert.Equal(2u, options.LinePattern.get_Line(1).Color);
         }
+
+        [Fact]
+        public void CircleMarkersDrawAsCircles()
+        {
+            var options = new ShapeDrawingOptionsClass();
+            SymbolsUtils.SetSymbol(options, new SimpleMarkerSymbol { Style = PointSymbolStyle.Circle, Size = 6, Color = Rgb(1, 2, 3) });
+            Assert.Equal(tkPointShapeType.ptShapeCircle, options.PointShape);
+        }
     }
 }
