@@ -66,6 +66,19 @@ namespace Zentafen.Tests.LibSymbol
         }
 
         [Fact]
+        public void ClassBreaksCopyKeepsItsColourRampAndEqualsItsSource()
+        {
+            // As a layer is cloned (FeatureLayer.Clone clones its symbol); the QGIS export writes the ramp.
+            var symbol = (ClassBreaksSymbol)SymbolsUtils.MakeClassBreaksSymbol("N", "N", new Values(new List<double> { 1, 5, 9 }), ClassBreakMethod.EqualInterval, 2, 1, 0, GeoObjectType.Polygon);
+            symbol.ColorRamp = "Reds";
+
+            var clone = (ClassBreaksSymbol)symbol.Clone();
+
+            Assert.Equal("Reds", clone.ColorRamp);
+            Assert.True(symbol.Equals(clone));
+        }
+
+        [Fact]
         public void PointClassBreaksGrowTheMarkerAndManualBreaksMakeNoSymbol()
         {
             var values = new Values(new List<double> { 3, 7, 3 });
