@@ -1,6 +1,9 @@
 using System.ComponentModel;
+using System.Data;
 using Zentafen.Db.Common;
 using Zentafen.Db.Common.DynamicCollection;
+using Zentafen.Map;
+using Zentafen.UIComponents.Components.DynamicDataGrid;
 using Xunit;
 
 namespace Zentafen.Tests.UIComponents
@@ -62,6 +65,21 @@ namespace Zentafen.Tests.UIComponents
             Assert.Equal(["Name"], rows.GetItemProperties(null).Cast<PropertyDescriptor>().Select(c => c.DisplayName));
             Assert.Equal(2, rows.Count);
             Assert.DoesNotContain(rows.Cast<DynamicProxy>(), p => p.ProxiedObject == row);
+        }
+
+        [Fact]
+        public void AnEditedCellOfAFeatureRowIsStoredInItsRow()
+        {
+            // A grid cell without a database attribute edits its feature row (TableRow.DynamicAttributeViewModel).
+            var data = new DataTable();
+            data.Columns.Add("Name", typeof(string));
+            data.Rows.Add("Pit");
+            var cell = new DynamicAttributeViewModel(new FeatureRow(data.Rows[0], 0), 0);
+
+            cell.EditingViewModel.SetSingleValue("Wall");
+            cell.CommitChanges();
+
+            Assert.Equal("Wall", data.Rows[0]["Name"]);
         }
     }
 }
