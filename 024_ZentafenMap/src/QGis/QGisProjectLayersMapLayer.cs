@@ -82,7 +82,7 @@ namespace Zentafen.Map.QGis
 			{
 				// This only writes a debug log line when the path contains a doubled Temp folder.
 				// The value is still stored unchanged.
-				if (value.Contains(@"/Temp/Temp"))
+				if (value != null && value.Contains(@"/Temp/Temp"))
 				{
 					Kernel32.DebugLog("setting datasource to : " + value);
 				}
