@@ -13,6 +13,21 @@ namespace Zentafen.Tests.Map
             Assert.Equal(expected, dataSource.UpdateRelativePath("/site", qlrFile));
 
         [Fact]
+        public void AGeoPackageOfAQlrBecomesRelativeToAProjectFolderWithASpace()
+        {
+            // Jobs 2/16: a QLR group's GeoPackage path written into a .qgs saved in "My maps"-like folders.
+            var dir = Directory.CreateTempSubdirectory("qgs project").FullName;
+            try
+            {
+                Assert.Equal("roads.gpkg", QGisUtils.MakeRelativeFilePath(new Uri(dir + "/"), "roads.gpkg"));
+            }
+            finally
+            {
+                Directory.Delete(dir);
+            }
+        }
+
+        [Fact]
         public void AGmlSourceThatDoesNotOpen_GivesNoLayer() =>
             // The single-layer load logs and skips such a layer; it must not throw.
             Assert.Null(new QGisProjectLayersMapLayer { datasource = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".gml") }.GetOgrLayer(null));
