@@ -23,7 +23,7 @@ namespace Zentafen.Tests.Map
                 "CREATE TABLE Plain (fid INTEGER PRIMARY KEY);" +
                 "INSERT INTO Roads (name, geom) VALUES (@name, @geom);";
             cmd.Parameters.AddWithValue("@name", name);
-            cmd.Parameters.AddWithValue("@geom", new GeoPackageGeoWriter().Write(geometry));
+            cmd.Parameters.AddWithValue("@geom", geometry == null ? DBNull.Value : new GeoPackageGeoWriter().Write(geometry));
             cmd.ExecuteNonQuery();
             return path;
         }
@@ -49,6 +49,25 @@ namespace Zentafen.Tests.Map
                 var plain = new GpkgContent("Plain", ContentType.Features, GpkgUtility.CreateConnectionString(path));
                 Assert.Throws<GeoPackageException>(() => plain.ExecuteFeatureReader());
                 plain.Close();
+            }
+            finally
+            {
+                content.Close();
+                SQLiteConnection.ClearAllPools();
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void AFeatureWithoutGeometryReadsBackWithNone()
+        {
+            var path = MakeGeoPackage(null, "Unplaced");
+            var content = new GpkgContent("Roads", ContentType.Features, GpkgUtility.CreateConnectionString(path));
+            try
+            {
+                var reader = content.ExecuteFeatureReader();
+                Assert.True(reader.Read());
+                Assert.Null(reader.GetGeometry());
             }
             finally
             {
