@@ -55,5 +55,16 @@ namespace Zentafen.Tests.Map
             Assert.Equal((100d, 20d, 120d, 40d), (asia.xMin, asia.yMin, asia.xMax, asia.yMax));
             Assert.Null(roads.ChooseBoundingBox(MapUtils.GetSpatialReference(4326), allowDefault: false));
         }
+
+        [Fact]
+        public void AGetMapEndpoint_IsKeptWhenAPostOnlyDcpTypeFollowsIt()
+        {
+            var caps = WmsCapabilities.Parse(@"<WMS_Capabilities version=""1.3.0""><Capability><Request><GetMap><Format>image/png</Format>
+  <DCPType><HTTP><Get><OnlineResource xmlns:xlink=""http://www.w3.org/1999/xlink"" xlink:href=""http://localhost/wms?"" /></Get></HTTP></DCPType>
+  <DCPType><HTTP><Post><OnlineResource xmlns:xlink=""http://www.w3.org/1999/xlink"" xlink:href=""http://localhost/wms"" /></Post></HTTP></DCPType>
+</GetMap></Request></Capability></WMS_Capabilities>");
+
+            Assert.Equal("http://localhost/wms", caps.BaseUrl);
+        }
     }
 }
