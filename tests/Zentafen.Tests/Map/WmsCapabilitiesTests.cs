@@ -66,5 +66,16 @@ namespace Zentafen.Tests.Map
 
             Assert.Equal("http://localhost/wms", caps.BaseUrl);
         }
+
+        [Fact]
+        public void AWmsLayerAddedToAMapWithoutProjection_TakesItsFirstBox()
+        {
+            var caps = WmsCapabilities.Parse(Capabilities);
+            var source = caps.CreateWmsLayer(caps.Layer.GetLayerByName("roads"), "http://localhost/wms", null, out string error);
+
+            Assert.Null(error);
+            Assert.Equal(3857, source.Epsg);
+            Assert.Equal((1224514d, 7361866d, 2671667d, 10844454d), (source.BoundingBox.XMin, source.BoundingBox.YMin, source.BoundingBox.XMax, source.BoundingBox.YMax));
+        }
     }
 }
