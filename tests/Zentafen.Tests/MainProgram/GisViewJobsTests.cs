@@ -121,6 +121,24 @@ namespace Zentafen.Tests.MainProgram
         }
 
         [Fact]
+        public void ACloneOfAGisView_KeepsItsLayout_AndReportsChangesToItsTables()
+        {
+            // Job 15 (ProjectWindowViewModel's clone): the project is marked modified by what its
+            // views report.
+            var view = new GisViewContent(1);
+            // Made as the project file's reader makes it (the constructor reads WPF types).
+            var elements = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(Zentafen.Project.Layout.LayoutElements));
+            view.LayoutContent = new LayoutContent(view) { LayoutElements = (Zentafen.Project.Layout.LayoutElements)elements };
+            var clone = view.Clone("GIS view 2");
+            var changed = new List<string>();
+            clone.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            clone.Tables.Add(new Zentafen.Project.Tables.ChildRelationsTable());
+
+            Assert.NotNull(clone.LayoutContent.LayoutElements);
+            Assert.Contains(GisViewContent.TablesProperty, changed);
+        }
+
+        [Fact]
         public void ABackgroundLayerAdded_KeepsTheWmsLayersOfAStoredLayerWhoseLoginHasNoPassword()
         {
             // AddNewBackgroundLayer loads MapBackground.xml, where OnLoaded rebuilds each layer's
