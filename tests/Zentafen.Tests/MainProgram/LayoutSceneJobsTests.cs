@@ -69,6 +69,23 @@ namespace Zentafen.Tests.MainProgram
         }
 
         /// <summary>
+        /// An .obj model added to the scene (Util3D.MakeSceneModelFromObj) takes its texture from
+        /// its .mtl library, also where a tab parts the tag from its value.
+        /// </summary>
+        [Fact]
+        public void ObjModel_WhoseMtlParts_TagAndValueByATab_IsAddedWithItsTexture()
+        {
+            string obj = Path.Combine(_dir, "pot.obj");
+            File.WriteAllLines(obj, ["mtllib pot.mtl", "v 0 0 0", "v 1 0 0", "v 1 1 0", "f 1 2 3"]);
+            File.WriteAllLines(Path.Combine(_dir, "pot.mtl"), ["newmtl clay", "Kd 0.8 0.5 0.3", "map_Kd\tclay.png"]);
+
+            var model = Util3D.MakeSceneModelFromObj(obj);
+
+            Assert.Equal(ModelStyle.TexturedMesh, model.ModelStyle);
+            Assert.Equal(Path.Combine(_dir, "clay.png"), model.TextureFileName);
+        }
+
+        /// <summary>
         /// The thumbnails of a class (ThumbnailViewModel's loader, job 24): the class's objects, the
         /// thumbnail attribute of each and its image bytes; an object without one gets no tile.
         /// </summary>
