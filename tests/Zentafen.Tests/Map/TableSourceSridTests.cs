@@ -100,6 +100,24 @@ namespace Zentafen.Tests.Map
         }
 
         [Fact]
+        public void SelectionPointLayerTable_IsBuiltThroughTableSource()
+        {
+            var session = Open();
+            AddClass(session, "Well", 1);
+            var gisDb = GisDb.GetGisDbForConnectionString(session.ConnectionString);
+
+            // As IntrasisGISLayerTable.ReloadSource builds a point layer of objects of no class,
+            // with the layer's (empty) id filter.
+            var source = new GisSource(new LayerDef(_site.Idf.FileName, "Selection", 0, GeometryType.Point)) { FilterById = [] };
+            var sql = TableDataUtils.GetTableSQL(gisDb, source, IntrasisObjectTableType.Selection, true, false, out _, out _);
+            using var table = new TableSource(MapUtils.LoadPgOgrLayer(session.OgrConnectionString(), sql));
+            session.Close();
+
+            Assert.Equal(table.Table.NumRows, table.Shapefile.NumShapes);
+            Assert.Contains("Well 1", Enumerable.Range(0, table.Table.NumRows).Select(i => table.Table.get_CellValue(table.Table.FindField("Name"), i)));
+        }
+
+        [Fact]
         public void DatabaseViewMap_TakesTheSitesCoordinateSystem()
         {
             var session = Open();
