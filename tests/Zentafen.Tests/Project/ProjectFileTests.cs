@@ -1,5 +1,7 @@
+using System.Runtime.Serialization;
 using Xunit;
 using Zentafen.Project;
+using Zentafen.Project.Tables;
 
 namespace Zentafen.Tests.Project
 {
@@ -39,6 +41,22 @@ namespace Zentafen.Tests.Project
             {
                 Directory.Delete(dir, true);
             }
+        }
+
+        [Fact]
+        public void StoredTableField_CancelledEditKeepsItsNameAndVisibility()
+        {
+            // A table's field as the project file stores it (DataContractSerializer), read back.
+            var serializer = new DataContractSerializer(typeof(TableField));
+            using var stream = new MemoryStream();
+            serializer.WriteObject(stream, new TableField("Depth", true, TableFieldDataType.Double, "Depth (m)", 10));
+            stream.Position = 0;
+            var field = (TableField)serializer.ReadObject(stream);
+
+            // As the table properties dialog does when its field dialog is cancelled.
+            Assert.False(field.IsDirty);
+            field.Reset(true);
+            Assert.Equal(("Depth", true), (field.Name, field.IsVisible));
         }
 
         [Fact]
