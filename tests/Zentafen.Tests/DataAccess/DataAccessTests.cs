@@ -127,6 +127,19 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             Assert.NotEqual(SessionState.LoggedIn, guest.SessionState);
         }
 
+        [Fact]
+        public void PublicId_ReservedByOneSession_IsRefusedToAnotherSessionOfTheProcess()
+        {
+            // As the create dialog's session reserves the next id and the object browser's
+            // session is then given the same id by the user.
+            var first = _site.Open("anna", "secret");
+            var second = DbaSession.CreateNewSession(null, _site.Idf);
+            Assert.True(second.ZentafenLogin("bo", "pw"));
+            int id = first.DbFacade.DataDAO.PublicIdManager.ReserveNextPublicId(IdSegment.Segment4_Object);
+            Assert.False(second.DbFacade.DataDAO.PublicIdManager.TryReservePublicId(id));
+            Assert.True(first.DbFacade.DataDAO.PublicIdManager.TryReservePublicId(id));
+        }
+
         /// <summary>
         /// Makes a saved Find with values of the main data types, a point and a relation to a
         /// second Find, as the object browser does; returns the first.
@@ -253,6 +266,21 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             Assert.Null(after.GetObjectByPublicId(find.PublicId));
             using var c = _site.Server.Open(_site.Name);
             Assert.Equal(1L, new NpgsqlCommand($"SELECT count(*) FROM \"DeletedObject\" WHERE \"PublicId\" = {find.PublicId}", c).ExecuteScalar());
+        }
+
+        [Fact]
+        public void ObjectIdIsOrigin_ForTheSessionObjectOfObjectsMadeInThatSession()
+        {
+            // The table window refuses to delete an object that is the origin of others.
+            var session = _site.Open("anna", "secret");
+            var dao = session.DbFacade.DataDAO;
+            var origin = dao.StartNewSession(DataSessionType.UISession, "test").SessionObject;
+            var find = MakeFind(session, "chalk");
+            dao.EndCurrentSession();
+
+            Assert.Equal(origin.ObjectId, find.Origin);
+            Assert.True(session.DbFacade.ObjectIdIsOrigin(origin.ObjectId));
+            Assert.False(session.DbFacade.ObjectIdIsOrigin(find.ObjectId));
         }
 
         [Fact]
