@@ -245,6 +245,23 @@ namespace Zentafen.Tests.NHibernate
         }
 
         [Fact]
+        public void GeometryTypesThenSymbolsOfObjects_AreListedOneAfterTheOther()
+        {
+            // As the GIS view does when a selection of objects is added as layers.
+            var session = _db.Open();
+            try
+            {
+                var ids = new HashSet<int> { 0 };
+                Assert.Empty(session.DbFacade.ListGeoObjectTypesForObjects(ids));
+                Assert.Empty(session.DbFacade.ListGeoObjectSymbolIdsForObjects(ids));
+            }
+            finally
+            {
+                session.Close();
+            }
+        }
+
+        [Fact]
         public void SecurityInterceptor_RefusesMetadataFromUserAndAnySaveFromGuest()
         {
             var session = _db.Open();
