@@ -215,6 +215,41 @@ namespace Zentafen.Tests.NHibernate
         }
 
         [Fact]
+        public void Object_SavedAfterTheLastListenerLeftDuringATransaction_IsSaved()
+        {
+            // A view listening for events is closed while a transaction is open.
+            var session = _db.Open();
+            var listener = new DbEventListener(_ => { });
+            try
+            {
+                Assert.True(session.ZentafenLogin("bo", "bopass"));
+                var facade = session.DbFacade;
+                using (var tx = facade.BeginTransaction())
+                {
+                    listener.Unregister();
+                    tx.Commit();
+                }
+                IObject obj;
+                using (var tx = facade.BeginTransaction())
+                {
+                    obj = facade.DataDAO.CreateObject(facade.Get<IClassDef>(_db.Find.MetaId), null, true, true);
+                    facade.SaveNewEntity(obj);
+                    tx.Commit();
+                }
+                using (var tx = facade.BeginTransaction())
+                {
+                    facade.DataDAO.DeleteObject(obj);
+                    tx.Commit();
+                }
+            }
+            finally
+            {
+                listener.Unregister();
+                session.Close();
+            }
+        }
+
+        [Fact]
         public void GeoObjectType_DisconnectedFromItsClassAndConnectedAgain_GetsTheSystemDefaultSymbol()
         {
             // 003's meta tree: Disconnect the find class's only geo-object type, then Connect it
