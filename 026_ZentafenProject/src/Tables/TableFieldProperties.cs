@@ -148,9 +148,9 @@ namespace Zentafen.Project.Tables
 
                                 var igId = objectRel.Parent.Class.InfoGroupDef.MetaId;
                                 var relId = relationDef.MetaId;
-                                // An info-group entry is added only when every existing entry
-                                // differs from it in both the info group and the relation type.
-                                if (InfoGroupRelationFields.All(ig => ig.InfoGroupId != igId &&
+                                // An info-group entry is added only when no existing entry has
+                                // both the same info group and the same relation type.
+                                if (InfoGroupRelationFields.All(ig => ig.InfoGroupId != igId ||
                                                               ig.RelationDefId != relId))
                                 {
                                     var igR = new InfoGroupRelationTableFields(igId, relId);
@@ -201,19 +201,19 @@ namespace Zentafen.Project.Tables
                 }
                 else if (fieldKey == TableFieldKeys.PublicId)
                 {
-                    Id.IsVisible = true;
+                    if (Id != null) Id.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.Name)
                 {
-                    Name.IsVisible = true;
+                    if (Name != null) Name.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.Class)
                 {
-                    Class.IsVisible = true;
+                    if (Class != null) Class.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.SubClass)
                 {
-                    SubClass.IsVisible = true;
+                    if (SubClass != null) SubClass.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.GeoObjectId ||
                          fieldKey == TableFieldKeys.SymbolId)
@@ -222,19 +222,19 @@ namespace Zentafen.Project.Tables
                 }
                 else if (fieldKey == TableFieldKeys.GeoInfoDerivedFrom)
                 {
-                    GeoInfoDerivedFrom.IsVisible = true;
+                    if (GeoInfoDerivedFrom != null) GeoInfoDerivedFrom.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.CountOfGeoObjects)
                 {
-                    CountOfGeoObjects.IsVisible = true;
+                    if (CountOfGeoObjects != null) CountOfGeoObjects.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.HasBinaryAttribute)
                 {
-                    HasBinaryAttribute.IsVisible = true;
+                    if (HasBinaryAttribute != null) HasBinaryAttribute.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.HasText)
                 {
-                    HasText.IsVisible = true;
+                    if (HasText != null) HasText.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.GeoObjectName)
                 {
@@ -277,23 +277,23 @@ namespace Zentafen.Project.Tables
                 }
                 else if (fieldKey == TableFieldKeys.Created)
                 {
-                    Created.IsVisible = true;
+                    if (Created != null) Created.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.Creator)
                 {
-                    Creator.IsVisible = true;
+                    if (Creator != null) Creator.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.LastEdited)
                 {
-                    LastEdited.IsVisible = true;
+                    if (LastEdited != null) LastEdited.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.LastEditedBy)
                 {
-                    LastEditedBy.IsVisible = true;
+                    if (LastEditedBy != null) LastEditedBy.IsVisible = true;
                 }
                 else if (fieldKey == TableFieldKeys.Origin)
                 {
-                    Origin.IsVisible = true;
+                    if (Origin != null) Origin.IsVisible = true;
                 }
                 else if (TableFieldKeys.IsClassAttributeKey(fieldKey, out var id))
                 {
@@ -1011,7 +1011,7 @@ namespace Zentafen.Project.Tables
 
                         // Info-group entries are only ever added here and never removed, even with
                         // reset.
-                        if (InfoGroupRelationFields.All(ig => ig.InfoGroupId != igId && ig.RelationDefId != relId))
+                        if (InfoGroupRelationFields.All(ig => ig.InfoGroupId != igId || ig.RelationDefId != relId))
                         {
                             var igR = new InfoGroupRelationTableFields(igId, relId);
                             InfoGroupRelationFields.Add(igR);
