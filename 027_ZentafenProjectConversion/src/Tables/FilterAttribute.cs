@@ -26,6 +26,8 @@ public class FilterAttribute
     public FilterAttribute(DataColumn dataColumn, IEnumerable<ValueViewModel> values)
     {
         DataColumn = dataColumn;
+        DataColumnName = dataColumn.ColumnName;
+        ColumnIndex = dataColumn.Ordinal;
         Values = values.Select(vVm => vVm.Name).ToList();
     }
     #region Properties
