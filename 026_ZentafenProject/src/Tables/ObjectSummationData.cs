@@ -142,7 +142,7 @@ namespace Zentafen.Project.Tables
 
     public override string ToString()
     {
-      return Parent.PublicId + ", " + Parent.ClassName + ", " + ChildId + ", " + Child.ClassName + ", " + Child.SubClassName;
+      return Parent?.PublicId + ", " + Parent?.ClassName + ", " + ChildId + ", " + Child?.ClassName + ", " + Child?.SubClassName;
     }
   }
 }

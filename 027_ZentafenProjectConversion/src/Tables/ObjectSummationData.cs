@@ -99,12 +99,12 @@ namespace Zentafen.ProjectConversion.Tables
     }
 
     /// <summary>
-    /// This assumes Parent and Child are resolved. It throws for square-based entries, whose Parent
-    /// is null, or before LoadEntities has run.
+    /// Fields of an unresolved Parent or Child, as for square-based entries, whose Parent
+    /// is null, or before LoadEntities has run, are left empty.
     /// </summary>
     public override string ToString()
     {
-      return Parent.PublicId + ", " + Parent.ClassName + ", " + ChildId + ", " + Child.ClassName + ", " + Child.SubClassName;
+      return Parent?.PublicId + ", " + Parent?.ClassName + ", " + ChildId + ", " + Child?.ClassName + ", " + Child?.SubClassName;
     }
   }
 }
