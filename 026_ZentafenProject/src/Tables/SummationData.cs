@@ -319,6 +319,7 @@ namespace Zentafen.Project.Tables
                     RelationType = dbSession.DbFacade.Get<IRelationTypeDef>(_relationTypeDefId.Value);
                 if (_relationDefId != null) Relation = dbSession.DbFacade.Get<IRelationDef>(_relationDefId.Value);
                 FilterAttribute?.LoadEntity(dbSession);
+                AdditionalFilterAttributes?.ForEach(addAttr => addAttr?.LoadEntity(dbSession));
 
                 // SummationGroups, _summationClassIds, _summationSubClassIds, _filteredObjectIds
                 // and ObjectSummations must all be non-null here. A null list throws and stops the

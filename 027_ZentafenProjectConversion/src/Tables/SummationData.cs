@@ -251,9 +251,11 @@ namespace Zentafen.ProjectConversion.Tables
         if (_relationDefId.HasValue)
           Relation = dbSession.DbFacade.Get<IRelationDef>(_relationDefId.Value);
         
-        // Only FilterAttribute is resolved here; the entries in AdditionalFilterAttributes are not
-        // loaded.
+        // FilterAttribute and the entries in AdditionalFilterAttributes are resolved here.
         FilterAttribute?.LoadEntity(dbSession);
+        if (AdditionalFilterAttributes != null)
+          foreach (var addAttr in AdditionalFilterAttributes)
+            addAttr?.LoadEntity(dbSession);
 
         foreach (var dg in SummationGroups)
         {
