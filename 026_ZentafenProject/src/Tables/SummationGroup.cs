@@ -114,10 +114,10 @@ namespace Zentafen.Project.Tables
       if (!LoadEntitiesNeeded)
         return;
 
-      if (_groupByObjectId.HasValue)
+      if (_groupByObjectId.HasValue && _groupByObjectId.Value != -1)
         GroupByObject = dbSession.DbFacade.Get<IObject>(_groupByObjectId.Value);
 
-      if (_groupByRelationDefId.HasValue)
+      if (_groupByRelationDefId.HasValue && _groupByRelationDefId.Value != -1)
         GroupByRelationDef = dbSession.DbFacade.Get<IRelationDef>(_groupByRelationDefId.Value);
       
       GroupedObjects = new List<IObject>();
