@@ -25,7 +25,9 @@ public class SummationTableType
         // too.
         if (FilterAttribute.AttributeDefId == -1)
         {
-            AttributeValues.Add(string.Empty);
+            var values = AttributeValues;
+            values.Add(string.Empty);
+            AttributeValues = values;
             _attributeValue = string.Empty;
         }
     }
