@@ -36,7 +36,7 @@ namespace Zentafen.UIComponents
             }
             // Shutdown runs after the dialog is closed and the ids are cleaned up, so both finish
             // first.
-            Application.Current.Shutdown();
+            Application.Current.Dispatcher.Invoke(new Action(() => Application.Current.Shutdown()));
         }
 
         public static void HandleDbTransactionException(this BaseDialogViewModel vm, Exception exception, IDbSession session)
