@@ -166,16 +166,26 @@ public class DynamicDataGrid : DataGrid
         }
     }
 
+    private readonly List<IDynamicSelectable> _subscribedRows = new List<IDynamicSelectable>();
+
     protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
     {
         base.OnItemsChanged(e);
-        // On Reset the old per-row subscriptions cannot be removed, since OldItems is null; every
-        // current row is subscribed again and the grid selection is rebuilt from IsSelected.
+        // On Reset OldItems is null, so the previously subscribed rows are unsubscribed from the
+        // tracked list; every current row is subscribed again and the grid selection is rebuilt
+        // from IsSelected.
         if (e.Action == NotifyCollectionChangedAction.Reset)
         {
+            foreach (var row in _subscribedRows)
+            {
+                row.PropertyChanged -= SelectableRow_OnPropertyChanged;
+            }
+
+            _subscribedRows.Clear();
             foreach (var obj in Items)
             {
                 ((IDynamicSelectable) obj).PropertyChanged += SelectableRow_OnPropertyChanged;
+                _subscribedRows.Add((IDynamicSelectable) obj);
             }
 
             // Selection activity is raised while SelectedItems is filled, so the change handlers
@@ -203,6 +213,7 @@ public class DynamicDataGrid : DataGrid
                     if (obj is IDynamicSelectable selectable)
                     {
                         selectable.PropertyChanged += SelectableRow_OnPropertyChanged;
+                        _subscribedRows.Add(selectable);
                     }
                 }
             }
@@ -214,6 +225,7 @@ public class DynamicDataGrid : DataGrid
                     if (obj is IDynamicSelectable selectable)
                     {
                         selectable.PropertyChanged -= SelectableRow_OnPropertyChanged;
+                        _subscribedRows.Remove(selectable);
                     }
                 }
             }
