@@ -236,7 +236,8 @@ public class DataTablePaginator : BasePaginator
                     _printTableDefinition.ColumnWidths[i] = PrintablePageWidth;
                     currWidth += _printTableDefinition.ColumnWidths[i];
                     totalWidth++;
-                    i++;
+                    sumWidth = currWidth;
+                    continue;
                 }
                 // Add another page only if this step is reached
                 count += 1;
@@ -452,7 +453,8 @@ public class DataTablePaginator : BasePaginator
         else if(dataColumn.DataType == typeof(Color))
         {
             // Colour columns are shown as a filled cell instead of text.
-            textBlock.Background = new SolidColorBrush((Color)dataRow[dataColumn]);
+            if (dataRow[dataColumn] is Color color)
+                textBlock.Background = new SolidColorBrush(color);
         }
         else
         {
