@@ -96,11 +96,15 @@ namespace Zentafen.UIComponents.Components.Printing.ViewModels
             // so it relies on that exact feature and option markup.
             var x = new StreamReader(printTicket.GetXmlStream()).ReadToEnd();
             var ind = x.IndexOf("<psf:Feature name=\"psk:PageMediaSize\">", StringComparison.Ordinal);
-            // 18 is the length of the text <psf:Option name=" so v1 points at the first character
-            // of the option name.
-            var v1 = x.IndexOf("<psf:Option name=\"", ind, StringComparison.Ordinal) + 18;
-            var v2 = x.IndexOf("\">", v1, StringComparison.Ordinal);
-            var selectedPmsName = x.Substring(v1, v2 - v1);
+            string selectedPmsName = null;
+            if (ind >= 0)
+            {
+                // 18 is the length of the text <psf:Option name=" so v1 points at the first character
+                // of the option name.
+                var v1 = x.IndexOf("<psf:Option name=\"", ind, StringComparison.Ordinal) + 18;
+                var v2 = x.IndexOf("\">", v1, StringComparison.Ordinal);
+                selectedPmsName = x.Substring(v1, v2 - v1);
+            }
 
             // List avaliable paper sizes
             PaperSizes = XmlPaperSize
