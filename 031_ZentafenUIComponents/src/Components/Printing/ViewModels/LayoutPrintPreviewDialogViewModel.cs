@@ -112,7 +112,10 @@ namespace Zentafen.UIComponents.Components.Printing.ViewModels
                 OnDocumentReloaded?.Invoke(this, null);
                 OnPropertyChanged(HasHorizontalPagesProperty);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                DialogService.Instance.ShowMessageBox(this, ex.Message, Strings.PrintPreview, MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         #endregion

@@ -114,7 +114,10 @@ namespace Zentafen.UIComponents.Components.Printing.ViewModels
                 // Starting dirty makes the first ReloadPreviewDocument build the paginator.
                 _isDirty = true;
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                DialogService.Instance.ShowMessageBox(this, ex.Message, Strings.PrintPreview, MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         #endregion
@@ -154,7 +157,10 @@ namespace Zentafen.UIComponents.Components.Printing.ViewModels
                 OnDocumentReloaded?.Invoke(this, null);
                 OnPropertyChanged(HasHorizontalPagesProperty);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                DialogService.Instance.ShowMessageBox(this, ex.Message, Strings.PrintPreview, MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
 
@@ -181,6 +187,7 @@ namespace Zentafen.UIComponents.Components.Printing.ViewModels
 
         private void PageSetupAction(object param)
         {
+            if (_printer == null) return;
             var vm = new PageSetupDialogViewModel(DocumentTitle, _printer, _printTicket, _margins);
             if (DialogService.Instance.ShowDialog<PageSetupDialog>(this, vm) != true) return;
 
@@ -200,6 +207,7 @@ namespace Zentafen.UIComponents.Components.Printing.ViewModels
 
         private void PrintAction(object param)
         {
+            if (DocumentPaginator == null) return;
             var pd = new PrintDialog
             {
                 PageRangeSelection = PageRangeSelection.AllPages,
