@@ -154,11 +154,15 @@ public class RTFBoxViewModel : BaseViewModel
 			{
 				if (_selectedFreeText == value)
 				{
-					_selectedFreeText = value;
+					return;
 				}
 				// Pending edits of the outgoing text are offered for saving before the selection
-				// moves; a non-cancellable prompt means the switch always goes ahead.
-				ValidateModifications(isCancellable: false, updateRtfDocument: true);
+				// moves; a non-cancellable prompt means the switch goes ahead unless saving fails.
+				if (!ValidateModifications(isCancellable: false, updateRtfDocument: true))
+				{
+					OnPropertyChanged(SelectedFreeTextProperty);
+					return;
+				}
 				_selectedFreeText = value;
 				// Text's setter only updates the working copy, so this loads the newly selected
 				// text as the unedited baseline.
@@ -224,8 +228,8 @@ public class RTFBoxViewModel : BaseViewModel
 	public bool IsEdited => string.CompareOrdinal(_internalTempText, Text) != 0;
 
 	/// <summary>
-	/// Returns false only when the user cancels a cancellable prompt or an exception occurs; with
-	/// no selection or no save rights it returns true without prompting.
+	/// Returns false when the user cancels a cancellable prompt, saving fails or an exception
+	/// occurs; with no selection or no save rights it returns true without prompting.
 	/// </summary>
 	public bool ValidateModifications(bool isCancellable, bool updateRtfDocument = true)
 	{
@@ -241,6 +245,10 @@ public class RTFBoxViewModel : BaseViewModel
 				if (messageBoxResult == MessageBoxResult.Yes)
 				{
 					OnSave(null);
+					if (IsEdited)
+					{
+						return false;
+					}
 				}
 				else if (messageBoxResult == MessageBoxResult.Cancel)
 				{
@@ -250,6 +258,10 @@ public class RTFBoxViewModel : BaseViewModel
 			else if (DialogService.Instance.ShowMessageBox(this, Strings.SavePendingAttributeTextChanges, Strings.SaveChanges, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
 			{
 				OnSave(null);
+				if (IsEdited)
+				{
+					return false;
+				}
 			}
 			// The working copy is reset to the stored text whether the user saved or declined, so
 			// a declined edit is discarded.
