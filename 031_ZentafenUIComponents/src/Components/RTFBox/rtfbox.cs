@@ -214,20 +214,12 @@ namespace Zentafen.UIComponents.Components.RTFBox
                     object.Equals(
                     selectionRange.GetPropertyValue(Inline.TextDecorationsProperty), TextDecorations.Underline);
 
-                if (selectionRange.GetPropertyValue(FlowDocument.TextAlignmentProperty).ToString() == "Left")
-                {
-                    this._toolStripButtonAlignLeft.IsChecked = true;
-                }
-
-                if (selectionRange.GetPropertyValue(FlowDocument.TextAlignmentProperty).ToString() == "Center")
-                {
-                    this._toolStripButtonAlignCenter.IsChecked = true;
-                }
-
-                if (selectionRange.GetPropertyValue(FlowDocument.TextAlignmentProperty).ToString() == "Right")
-                {
-                    this._toolStripButtonAlignRight.IsChecked = true;
-                }
+                this._toolStripButtonAlignLeft.IsChecked =
+                    selectionRange.GetPropertyValue(FlowDocument.TextAlignmentProperty).ToString() == "Left";
+                this._toolStripButtonAlignCenter.IsChecked =
+                    selectionRange.GetPropertyValue(FlowDocument.TextAlignmentProperty).ToString() == "Center";
+                this._toolStripButtonAlignRight.IsChecked =
+                    selectionRange.GetPropertyValue(FlowDocument.TextAlignmentProperty).ToString() == "Right";
 
                 try
                 {
@@ -320,7 +312,7 @@ namespace Zentafen.UIComponents.Components.RTFBox
                     this._richTextControl.Document.ContentStart,
                     this._richTextControl.Document.ContentEnd);
 
-                if (contentRange.Text.Length >= MaxLength || e.Key == Key.Space || e.Key == Key.Enter)
+                if (contentRange.Text.Length >= MaxLength)
                 {
                     e.Handled = true;
                 }
