@@ -89,8 +89,7 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
         // Throws if SelectedPointShapeEnum is null, which happens when the setter below was given
         // a shape that is not in PointShapeStyles.
         get => (PointShape)SelectedPointShapeEnum.Value;
-        // Unknown shapes give null here rather than an exception, so a stored SymbolIndex outside
-        // the five listed shapes leaves no selection.
+        // Unknown shapes give null here rather than an exception.
         set => SelectedPointShapeEnum = PointShapeStyles.FirstOrDefault(ps=>((PointShape)ps.Value) == value);
     }
 
@@ -183,9 +182,11 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
         else if (symbolDef != null)
         {
             Color = symbolDef.Color.DbColorToColor();
-            // SymbolIndex is cast straight to PointShape, so stored indices must match the enum
-            // values.
+            // SymbolIndex is cast straight to PointShape; an index that matches none of the listed
+            // shapes falls back to Sphere.
             SelectedPointShape = (PointShape)symbolDef.SymbolIndex;
+            if (SelectedPointShapeEnum == null)
+                SelectedPointShape = PointShape.Sphere;
             SymbolSize = symbolDef.SymbolSize;
         }
         else
