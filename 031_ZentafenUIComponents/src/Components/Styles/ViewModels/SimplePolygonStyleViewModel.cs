@@ -23,7 +23,7 @@ namespace Zentafen.UIComponents.Components.Styles.ViewModels;
 
 /// <summary>
 /// Edits a polygon style: an optional fill, an optional outline and its width. A 48x24 rectangle
-/// serves as the preview. Only some setters mark the model modified, and IsModified is cleared
+/// serves as the preview. The style setters mark the model modified, and IsModified is cleared
 /// after Init.
 /// </summary>
 public class SimplePolygonStyleViewModel : StyleBaseViewModel
@@ -58,11 +58,11 @@ public class SimplePolygonStyleViewModel : StyleBaseViewModel
         get => _useFillColor;
         set
         {
-            // This setter has no equality check and does not set IsModified, so toggling fill
-            // alone does not mark the style as changed.
+            // This setter has no equality check, so any assignment marks the style as changed.
             _useFillColor = value;
             OnPropertyChanged(UseFillColorProperty);
             DrawSymbolPreview();
+            IsModified = true;
         }
     }
 
@@ -220,8 +220,8 @@ public class SimplePolygonStyleViewModel : StyleBaseViewModel
         }
         else if (symbolDef != null)
         {
-            // UseFillColor is not set on this path, so fill stays off even though a colour is
-            // loaded.
+            // The symbol's colour is loaded as the fill, and fill is on unless the symbol is hollow.
+            UseFillColor = (FillSymbolStyle)symbolDef.SymbolIndex != FillSymbolStyle.Hollow;
             FillColor = symbolDef.Color.DbColorToColor();
             if (symbolDef.BorderWidth != null && symbolDef.BorderColor != null)
             {
