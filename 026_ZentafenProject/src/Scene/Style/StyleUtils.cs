@@ -659,8 +659,8 @@ public static class StyleUtils {
 
         GuidelineSet guideLineSet = new GuidelineSet();
         guideLineSet.GuidelinesX.Add(pt1.X + shift);
-        guideLineSet.GuidelinesX.Add(pt1.Y + shift);
-        guideLineSet.GuidelinesY.Add(pt2.X + shift);
+        guideLineSet.GuidelinesX.Add(pt2.X + shift);
+        guideLineSet.GuidelinesY.Add(pt1.Y + shift);
         guideLineSet.GuidelinesY.Add(pt2.Y + shift);
 
         dc.PushGuidelineSet(guideLineSet);

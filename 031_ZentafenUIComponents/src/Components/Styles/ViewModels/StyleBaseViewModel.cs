@@ -27,8 +27,8 @@ namespace Zentafen.UIComponents.Components.Styles.ViewModels
             double offset = pen.Thickness / 2;
             gs = new System.Windows.Media.GuidelineSet();
             gs.GuidelinesX.Add(pt1.X + offset);
-            gs.GuidelinesX.Add(pt1.Y + offset);
-            gs.GuidelinesY.Add(pt2.X + offset);
+            gs.GuidelinesX.Add(pt2.X + offset);
+            gs.GuidelinesY.Add(pt1.Y + offset);
             gs.GuidelinesY.Add(pt2.Y + offset);
 
             // Guidelines apply only to drawing between push and pop, so the set affects just this
