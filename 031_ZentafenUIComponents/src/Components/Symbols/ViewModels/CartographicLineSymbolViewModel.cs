@@ -139,8 +139,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             }
         }
         /// <summary>
-        /// Replaces the whole collection with one gray square instead of clearing it in place. The
-        /// PatternLength field is left as it was.
+        /// Replaces the whole collection with one gray square instead of clearing it in place and
+        /// sets PatternLength to 0 to match.
         /// </summary>
         private void ClearTemplateAction(object param)
         {
@@ -149,6 +149,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             patternItem.PropertyChanged += PatternSquareItemViewModel_PropertyChanged;
             patterItems.Add(patternItem);
             PatternItems = patterItems;
+            OnPropertyChanged(PatternItemsProperty);
+            PatternLength = 0;
         }
         #endregion
         
@@ -182,8 +184,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             else
                 while (count > 0)
                 {
-                        PatternItems[^1].PropertyChanged -= PatternSquareItemViewModel_PropertyChanged;
-                    PatternItems.RemoveAt(PatternItems.Count - 1);
+                        PatternItems[^2].PropertyChanged -= PatternSquareItemViewModel_PropertyChanged;
+                    PatternItems.RemoveAt(PatternItems.Count - 2);
                     count--;
                 }
 
