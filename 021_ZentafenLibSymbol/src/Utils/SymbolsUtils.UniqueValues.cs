@@ -53,7 +53,7 @@ public static partial class SymbolsUtils
         var color = FromDbColor(symbolDef.Color);
         var borderColor = symbolDef.BorderColor.HasValue ? FromDbColor(symbolDef.BorderColor.Value) : null;
         if (symbolDef.Type == nameof(CharacterMarkerSymbol))
-            return new CharacterMarkerSymbol((float)symbolDef.SymbolSize, color, symbolDef.Font, symbolDef.SymbolIndex, symbolDef.SymbolIndex, geoObjectType)
+            return new CharacterMarkerSymbol((float)symbolDef.SymbolSize, color, symbolDef.Font, symbolDef.SymbolIndex, (ushort)symbolDef.SymbolIndex, geoObjectType)
             {
                 XOffset = symbolDef.OffsetX,
                 YOffset = symbolDef.OffsetY

@@ -34,7 +34,7 @@ public class CharacterSymbolViewModel : SymbolBaseViewModel
   public CharacterSymbolViewModel(ISymbolDef symbolDef)
   {
     var clr = symbolDef.Color.ToColor();
-    Init(clr, symbolDef.SymbolSize, symbolDef.Font, symbolDef.SymbolIndex, symbolDef.SymbolIndex);
+    Init(clr, symbolDef.SymbolSize, symbolDef.Font, symbolDef.SymbolIndex, (ushort)symbolDef.SymbolIndex);
   }
 
   public CharacterSymbolViewModel(Color backColor, double symbolSize, string fontName, int? unicodeValue = null)
@@ -151,15 +151,14 @@ public class CharacterSymbolViewModel : SymbolBaseViewModel
       }
 
       _symbols = value;
-      // Captured before raising the change event, since handlers may change the selection and with
-      // it _symbolIndex.
-      var symbolIndex = _symbolIndex;
+      // Captured before raising the change event, since handlers may change the selection.
+      var unicodeValue = _selectedSymbol?.UnicodeValue;
       OnPropertyChanged(SymbolsProperty);
 
       // Replacing the list re-selects a symbol and sets IsModified; the saved flag is put back so
       // loading the glyph list alone does not mark the symbol as changed.
       var isModified = IsModified;
-      var symbol = _symbols?.FirstOrDefault(sym => sym.UnicodeValue == symbolIndex);
+      var symbol = _symbols?.FirstOrDefault(sym => sym.UnicodeValue == unicodeValue);
 
       // The start value is used only once, for the first list that lacks the current index, so
       // later font changes do not jump back to it.
@@ -322,7 +321,7 @@ public class CharacterSymbolViewModel : SymbolBaseViewModel
       symbolDef.Color = FillColor.ColorToDbColorValue();
       symbolDef.Font = SelectedFont.Source;
       // Stores the Unicode value, not the glyph index, narrowed to short; values above 32767 wrap
-      // to negative numbers.
+      // to negative numbers, which readers turn back with a ushort cast.
       symbolDef.SymbolIndex = (short)SelectedSymbolUnicodeValue;
       symbolDef.SymbolSize = SymbolSize;
       symbolDef.OffsetX = OffsetX;
@@ -342,6 +341,7 @@ public class CharacterSymbolViewModel : SymbolBaseViewModel
       _fillColor = charMarkerSymbol.Color.Color;
       _symbolSize = charMarkerSymbol.Size;
       _selectedFont = GetFontByName(charMarkerSymbol.Font);
+      _slSymbolIndexes = null;
       OnPropertyChanged(FillColorProperty);
       OnPropertyChanged(SymbolSizeProperty);
       OnPropertyChanged(SelectedFontProperty);

@@ -15,7 +15,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
 
         public CharacterSymbolDialogViewModel(Color color, double symbolSize, string font, short symbolIndex, double offsetX, double offsetY)
         {
-            _characterSymbolViewModel = new CharacterSymbolViewModel(color, symbolSize, font, symbolIndex);
+            _characterSymbolViewModel = new CharacterSymbolViewModel(color, symbolSize, font, (ushort)symbolIndex);
         }
 
 
