@@ -52,11 +52,18 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
 		}
 
 		/// <summary>
-		/// The hash comes from the wrapped field, while equality compares its values, so two equal
-		/// view models over different field objects may hash apart.
+		/// The hash comes from the same values that equality compares, so two equal view models
+		/// hash alike even over different field objects.
 		/// </summary>
 		public override int GetHashCode() {
-			return Field.GetHashCode();
+			unchecked {
+				int hash = 17;
+				hash = hash * 31 + (Name?.GetHashCode() ?? 0);
+				hash = hash * 31 + Index;
+				hash = hash * 31 + (Alias?.GetHashCode() ?? 0);
+				hash = hash * 31 + (DataType?.GetHashCode() ?? 0);
+				return hash;
+			}
 		}
 	}
 }
