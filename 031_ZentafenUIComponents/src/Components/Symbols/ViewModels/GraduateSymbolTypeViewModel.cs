@@ -614,6 +614,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
                 if (SelectedGraduateTypeIndex == 0) {
                     var cbs = new GraduateColorStyle();
                     cbs.BreakCount = SelectedClassesCount;
+                    cbs.Method = SelectedBreakMethod;
                     cbs.Field = SelectedField.Field.Name;
                     cbs.AliasField = SelectedField.Field.AliasName;
                     cbs.MinimumBreak = GraduateRangeRows[0].RangeStart;
