@@ -94,6 +94,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
 		public HashLineSymbolViewModel(IDbFacade dbFacade) {
 			_dbFacade = dbFacade;
 			_angle = 90;
+			PatternItems = new ObservableCollection<PatternSquareItemViewModel>();
 			HashSymbolCommand = new RelayCommand(HashSymbolAction);
 			SelectColorCommand = new RelayCommand(SelectColorAction);
 			ClearTemplateCommand = new RelayCommand(ClearTemplateAction);
@@ -133,13 +134,15 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
 		}
 
 		/// <summary>
-		/// Replaces the whole collection with a single gray square, but PatternItems raises no
-		/// change notice, so bindings keep the old collection.
+		/// Replaces the whole collection with a single gray square, raises the change notice and
+		/// sets PatternLength to match.
 		/// </summary>
 		private void ClearTemplateAction(Object param) {
 			var patternItems = new ObservableCollection<PatternSquareItemViewModel>();
 			patternItems.Add(new PatternSquareItemViewModel(PatternSquare.Gray));
 			PatternItems = patternItems;
+			OnPropertyChanged(PatternItemsProperty);
+			PatternLength = patternItems.Count;
 		}
 		#endregion
 
