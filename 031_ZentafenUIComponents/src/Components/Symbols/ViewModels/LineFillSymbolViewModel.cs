@@ -147,8 +147,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
 		}
 
 		/// <summary>
-		/// Here _lineFillSymbol is still null when Init sets Separation, so the setter writes
-		/// through a null symbol.
+		/// Here _lineFillSymbol is still null when Init runs, so Init sets the separation field
+		/// to 5 without writing to a symbol.
 		/// </summary>
 		public LineFillSymbolViewModel(IDbFacade dbFacade) {
 			_dbFacade = dbFacade;
@@ -162,7 +162,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
 		}
 
 		/// <summary>
-		/// Init runs after the symbol is assigned, so Separation 5 overwrites the separation of the
+		/// Init runs after the symbol is assigned, so the separation field is read from the
 		/// symbol passed in.
 		/// </summary>
 		public LineFillSymbolViewModel(IDbFacade dbFacade, ILineFillSymbol lineFillSymbol) {
@@ -229,7 +229,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
 		private bool _duringInit = true;
 
 		private void Init() {
-			Separation = 5;
+			_separation = _lineFillSymbol?.Separation ?? 5;
 
 			// There is no real need to draw symbol here.
 			_duringInit = false;
