@@ -120,6 +120,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             // The existing marker is kept as is, not copied, so the edits made here and the
             // caller's line symbol share the same marker object.
             this._markSymbol = markLineSymbol.MarkerSymbol;
+            UpdateMarkerSymbolPreview();
             // The line symbol's Width is what this editor shows as the interval between markers.
             this.SymbolInterval = markLineSymbol.Width;
 
@@ -242,12 +243,12 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
         #region Public methods
 
         /// <summary>
-        /// Replaces the marker without any notification or preview redraw, so bound views keep
-        /// their old images.
+        /// Replaces the marker and redraws its preview, so bound views show the new marker.
         /// </summary>
         public void SetSymbol(IMarkerLineSymbol markLineSymbol)
         {
             this._markSymbol = markLineSymbol.MarkerSymbol;
+            UpdateMarkerSymbolPreview();
         }
 
         public Zentafen.LibSymbol.Symbol.IMarkerLineSymbol GetSymbol(bool? edited = null)
