@@ -63,6 +63,9 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             this.SimpleFillSymbolViewModel.ShowSymbolPreview = false;
             this.SimpleFillSymbolViewModel.PropertyChanged += _simpleFillSymbolViewModel_PropertyChanged;
 
+            this.PictureFillSymbolViewModel = new PictureFillSymbolViewModel();
+            this.PictureFillSymbolViewModel.PropertyChanged += _pictureFillSymbolViewModel_PropertyChanged;
+
             this.AddLayerCommand = new RelayCommand(AddLayerAction);
             // At least one layer must always remain, so removing is disabled once a single layer
             // is left.
