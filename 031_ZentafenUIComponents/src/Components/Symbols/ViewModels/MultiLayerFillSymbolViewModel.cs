@@ -437,8 +437,11 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
                 e.PropertyName == SimpleFillSymbolViewModel.BorderWidthProperty)
             {
                 // Each listed change replaces the selected layer's symbol with a new one built by
-                // the editor, so SelectedLayer must not be null here.
-                SelectedLayer.Symbol = SimpleFillSymbolViewModel.GetSymbol();
+                // the editor.
+                if (SelectedLayer != null)
+                {
+                    SelectedLayer.Symbol = SimpleFillSymbolViewModel.GetSymbol();
+                }
                 UpdateSymbolPreview();
             }
         }
@@ -474,7 +477,10 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
                 e.PropertyName == PictureFillSymbolViewModel.SeparationXProperty ||
                 e.PropertyName == PictureFillSymbolViewModel.SeparationYProperty)
             {
-                SelectedLayer.Symbol = this.PictureFillSymbolViewModel.GetSymbol();
+                if (SelectedLayer != null)
+                {
+                    SelectedLayer.Symbol = this.PictureFillSymbolViewModel.GetSymbol();
+                }
                 this.UpdateSymbolPreview();
             }
         }

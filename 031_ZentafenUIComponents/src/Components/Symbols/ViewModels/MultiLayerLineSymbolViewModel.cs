@@ -405,9 +405,10 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 			}
 			if (e.PropertyName == SimpleLineSymbolViewModel.FillColorProperty || e.PropertyName == SimpleLineSymbolViewModel.SymbolSizeProperty || e.PropertyName == SimpleLineSymbolViewModel.SelectedLineSymbolStyleProperty || e.PropertyName == SimpleLineSymbolViewModel.OffsetProperty)
 			{
-				// This assumes a layer is selected. Every path that fills Layers also sets
-				// SelectedLayer.
-				SelectedLayer.Symbol = SimpleLineSymbolViewModel.GetSymbol();
+				if (SelectedLayer != null)
+				{
+					SelectedLayer.Symbol = SimpleLineSymbolViewModel.GetSymbol();
+				}
 				UpdateSymbolPreview();
 			}
 		}
@@ -423,7 +424,10 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 			}
 			if (e.PropertyName == MarkerLineSymbolViewModel.SymbolIntervalProperty || e.PropertyName == MarkerLineSymbolViewModel.MarkerSymbolProperty || e.PropertyName == MarkerLineSymbolViewModel.OffsetProperty)
 			{
-				SelectedLayer.Symbol = MarkerLineSymbolViewModel.GetSymbol();
+				if (SelectedLayer != null)
+				{
+					SelectedLayer.Symbol = MarkerLineSymbolViewModel.GetSymbol();
+				}
 				UpdateSymbolPreview();
 			}
 		}

@@ -362,8 +362,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
         }
 
         /// <summary>
-        /// Draws every layer stretched over the whole bitmap in list order, so later rows are
-        /// painted on top; the IsChecked flag is not consulted here.
+        /// Draws every checked layer stretched over the whole bitmap in list order, so later rows
+        /// are painted on top; unchecked layers are skipped.
         /// </summary>
         private void RenderMultiLayerSymbol(DrawingContext dc, int pixelWidth, int pixelHeight)
         {
@@ -371,6 +371,11 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 
             foreach (var layer in this.Layers)
             {
+                if (!layer.IsChecked)
+                {
+                    continue;
+                }
+
                 var img = SymbolsUtils.RenderSymbolPreview(
                     symbol: layer.Symbol,
                     symbolContext: SymbolContext.Marker,
@@ -442,8 +447,10 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
                 e.PropertyName == SimpleMarkerSymbolViewModel.OffsetXProperty ||
                 e.PropertyName == SimpleMarkerSymbolViewModel.OffsetYProperty)
             {
-                // SelectedLayer is not checked for null here, unlike UpdateBySymbolType.
-                SelectedLayer.Symbol = SimpleMarkerSymbolViewModel.GetSymbol();
+                if (SelectedLayer != null)
+                {
+                    SelectedLayer.Symbol = SimpleMarkerSymbolViewModel.GetSymbol();
+                }
                 UpdateSymbolPreview();
             }
         }
@@ -457,7 +464,10 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
                 e.PropertyName == CharacterSymbolViewModel.OffsetXProperty ||
                 e.PropertyName == CharacterSymbolViewModel.OffsetYProperty)
             {
-                SelectedLayer.Symbol = CharacterSymbolViewModel.GetSymbol();
+                if (SelectedLayer != null)
+                {
+                    SelectedLayer.Symbol = CharacterSymbolViewModel.GetSymbol();
+                }
                 UpdateSymbolPreview();
             }
         }
@@ -470,7 +480,10 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
                 e.PropertyName == PictureMarkerSymbolViewModel.OffsetXProperty ||
                 e.PropertyName == PictureMarkerSymbolViewModel.OffsetYProperty)
             {
-                SelectedLayer.Symbol = PictureMarkerSymbolViewModel.GetSymbol();
+                if (SelectedLayer != null)
+                {
+                    SelectedLayer.Symbol = PictureMarkerSymbolViewModel.GetSymbol();
+                }
                 UpdateSymbolPreview();
             }
         }
