@@ -291,9 +291,9 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 
             if (File.Exists(PictureFile))
             {
-                // The BitmapImage is built from the file path as a URI, so PictureFile must be an
-                // absolute path here.
-                var bi = new BitmapImage(new Uri(PictureFile));
+                // The BitmapImage is built from the file path as a URI, so PictureFile is resolved
+                // to an absolute path here.
+                var bi = new BitmapImage(new Uri(Path.GetFullPath(PictureFile)));
                 SetPicture(bi, true);
             }
         }
