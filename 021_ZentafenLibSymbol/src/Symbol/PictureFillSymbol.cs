@@ -152,10 +152,10 @@ namespace Zentafen.LibSymbol.Symbol
 
         public BitmapImage GetBitmapImage()
         {
-            // The bitmap is loaded once and cached until ImageFileName changes; ImageFileName must
-            // be a valid absolute path or URI.
+            // The bitmap is loaded once and cached until ImageFileName changes; a relative
+            // ImageFileName is resolved to an absolute path.
             if (ImageFileName == null) return null;
-            return _bitmapImage ?? (_bitmapImage = new BitmapImage(new Uri(ImageFileName)));
+            return _bitmapImage ?? (_bitmapImage = new BitmapImage(new Uri(System.IO.Path.GetFullPath(ImageFileName))));
         }
 
         public SymbolInfo GetSymbolInfo()

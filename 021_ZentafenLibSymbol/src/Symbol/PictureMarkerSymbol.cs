@@ -91,9 +91,8 @@ namespace Zentafen.LibSymbol.Symbol
         }
         public BitmapImage GetBitmapImage()
         {
-            // ImageFileName must be an absolute path or URI, because the Uri constructor throws on
-            // a relative string.
-            return _bitmapImage ?? (_bitmapImage = new BitmapImage(new Uri(ImageFileName)));
+            // A relative ImageFileName is resolved to an absolute path for the Uri.
+            return _bitmapImage ?? (_bitmapImage = new BitmapImage(new Uri(System.IO.Path.GetFullPath(ImageFileName))));
         }
 
         private double GetSize()

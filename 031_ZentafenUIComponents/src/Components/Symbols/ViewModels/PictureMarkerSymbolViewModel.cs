@@ -208,7 +208,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
         {
             if (File.Exists(_pictureFile))
             {
-                return new BitmapImage(new Uri(_pictureFile));
+                return new BitmapImage(new Uri(Path.GetFullPath(_pictureFile)));
             }
             else
             {
@@ -265,7 +265,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             ShowSymbolPreview = true;
             if (picture != null)
             {
-                _symbolSize = picture.Width > picture.Height ? picture.Width : picture.Height;
+                // Picture dimensions are in HIMETRIC (0.01 mm); convert to pixels at 96 DPI.
+                _symbolSize = (picture.Width > picture.Height ? picture.Width : picture.Height) * 96.0 / 2540.0;
                 _symbolImage = ImgUtils.PictureDispToBitmapImage(picture);
             }
 
@@ -333,9 +334,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
                 }
 
                 var renderTargetBitmap = new RenderTargetBitmap((int)(_symbolSize + 4), (int)(_symbolSize + 4), 96, 96, PixelFormats.Pbgra32);
-                // A stored image wins over the file, so picking a new file does not change the
-                // preview while _symbolImage is set.
-                var symbolImage = _symbolImage ?? new BitmapImage(new Uri(_pictureFile));
+                // A stored image wins over the file; picking a new file clears the stored image.
+                var symbolImage = _symbolImage ?? new BitmapImage(new Uri(Path.GetFullPath(_pictureFile)));
                 var dv = new DrawingVisual();
                 var dc = dv.RenderOpen();
                 var xPos = (renderTargetBitmap.Width - _symbolSize) / 2;
@@ -378,6 +378,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
             if (DialogService.Instance.ShowOpenFileDialog(this, ofd) == true)
             {
                 // Going through the setter marks the model modified and redraws the preview.
+                _symbolImage = null;
                 PictureFile = ofd.FileName;
             }
         }
