@@ -384,22 +384,23 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 				SelectedPointSymbolStyle = markerSymbol.Style;
 				SymbolSize = markerSymbol.Size;
 				UseOutlineColor = false;
+				Color borderColor;
 				// The assignment inside the condition sets UseOutlineColor from whether the marker
 				// has a border colour.
 				if((UseOutlineColor = markerSymbol.BorderColor != null))
 				{
-					// The backing field is set directly and pushed through BorderColor below, so
+					// The colour is held in a local and pushed through BorderColor below, so
 					// the notification and redraw happen after the width is set.
-					_borderColor = markerSymbol.BorderColor.Color;
+					borderColor = markerSymbol.BorderColor.Color;
 					// A missing border width defaults to 1.
 					BorderWidth = markerSymbol.BorderWidth ?? 1;
 				}
 				else
 				{
-					_borderColor = Colors.Black;
+					borderColor = Colors.Black;
 					BorderWidth = 1;
 				}
-				BorderColor = _borderColor;
+				BorderColor = borderColor;
 
 				OffsetX = markerSymbol.XOffset;
 				OffsetY = markerSymbol.YOffset;
