@@ -839,8 +839,8 @@ namespace Zentafen.LibSymbol.Utils
 			var offset = pen.Thickness / 2;
 			var guidelines = new GuidelineSet();
 			guidelines.GuidelinesX.Add(pt1.X + offset);
-			guidelines.GuidelinesX.Add(pt1.Y + offset);
-			guidelines.GuidelinesY.Add(pt2.X + offset);
+			guidelines.GuidelinesX.Add(pt2.X + offset);
+			guidelines.GuidelinesY.Add(pt1.Y + offset);
 			guidelines.GuidelinesY.Add(pt2.Y + offset);
 			dc.PushGuidelineSet(guidelines);
 			dc.DrawLine(pen, pt1, pt2);

@@ -27,8 +27,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 
 			GuidelineSet guideSet = new GuidelineSet();
 			guideSet.GuidelinesX.Add(pt1.X + dx);
-			guideSet.GuidelinesX.Add(pt1.Y + dx);
-			guideSet.GuidelinesY.Add(pt2.X + dx);
+			guideSet.GuidelinesX.Add(pt2.X + dx);
+			guideSet.GuidelinesY.Add(pt1.Y + dx);
 			guideSet.GuidelinesY.Add(pt2.Y + dx);
 			dc.PushGuidelineSet(guideSet);
 			dc.DrawLine(pen, pt1, pt2);
