@@ -1174,10 +1174,9 @@ public class RasterRenderingDialogViewModel : BaseDialogViewModel
             case tkRasterRendering.rrColorScheme:
                 _rasterLayer.Image.AllowGridRendering = tkGridRendering.grForceForAllFormats;
                 _rasterLayer.Image.SourceGridBandIndex = SelectedBand.Index;
-                // Writes the scheme held in _colorScheme directly, not through the ColorScheme
-                // getter. The gradient model and hill-shade choice that the getter applies are
-                // therefore not pushed onto the scheme at this point.
-                _rasterLayer.Image.CustomColorScheme = _colorScheme.GetInternal();
+                // Reads the scheme through the ColorScheme getter, so the gradient model and
+                // hill-shade choice are pushed onto the scheme at this point.
+                _rasterLayer.Image.CustomColorScheme = ColorScheme.GetInternal();
                 _rasterLayer.Image.ForceSingleBandRendering = false;
                 break;
             case tkRasterRendering.rrRGB:
@@ -1444,9 +1443,9 @@ public class RasterRenderingDialogViewModel : BaseDialogViewModel
     /// </summary>
     private void GenerateAction(object param)
     {
-        // Equal intervals reuse the current number of ranges, so the count is 0 when no ranges are
-        // listed. The other methods use BreakCount.
-        var count = SelectedRasterClassification == RasterClassifications.EqualIntervals
+        // Equal intervals reuse the current number of ranges, falling back to BreakCount when no
+        // ranges are listed. The other methods use BreakCount.
+        var count = SelectedRasterClassification == RasterClassifications.EqualIntervals && ColorRanges?.Count > 0
             ? ColorRanges.Count
             : BreakCount;
         var gridColorScheme = RasterUtils.Classify(_rasterLayer.Image,
