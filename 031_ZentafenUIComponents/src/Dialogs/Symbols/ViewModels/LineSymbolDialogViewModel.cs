@@ -66,15 +66,14 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
         }
 
         /// <summary>
-        /// Builds the pages from loose values instead of a symbol. The marker page is not created,
-        /// so MarkerLineSymbolViewModel stays null here and choosing page 1 would fail in
-        /// ReadSymbol.
+        /// Builds the pages from loose values instead of a symbol.
         /// </summary>
         public LineSymbolDialogViewModel(IDbFacade dbFacade, Color color, double symbolSize, LineSymbolStyle style, double offsetX, double offsetY)
         {
             _dbFacade = dbFacade;
             // Offsets are passed only on this path; the symbol-based paths use 0, 0.
             SimpleLineSymbolViewModel = new SimpleLineSymbolViewModel(color, symbolSize, style, offsetX, offsetY);
+            MarkerLineSymbolViewModel = new MarkerLineSymbolViewModel(_dbFacade);
 
             GalleryLineSymbolViewModel = new Components.Symbols.GalleryLineSymbolViewModel();
             _graduateSymbolTypeViewModel = new GraduateSymbolTypeViewModel(_dbFacade, color);
