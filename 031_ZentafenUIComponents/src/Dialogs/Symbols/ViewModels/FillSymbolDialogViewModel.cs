@@ -305,8 +305,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
         }
 
         /// <summary>
-        /// Graduated and preview view models are not created here. Code that uses them has to allow
-        /// for null, as SetLayerSource does.
+        /// The preview view model is not created here. Code that uses it has to allow for null.
         /// </summary>
         private void Init(ILayerDataSource layerDataSource, IUniqueValueSymbol uvSymbol)
         {
@@ -317,6 +316,13 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
 
             // unique value tab
             UniqueValueSymbolViewModel = new UniqueValueSymbolViewModel(_dbFacade, layerDataSource, uvSymbol);
+
+            // graduate colors tab
+            GraduateSymbolTypeViewModel = new GraduateSymbolTypeViewModel(_dbFacade, color, null, null, null, null);
+            GraduateSymbolTypeViewModel.SetLayerSource(layerDataSource);
+            GraduateSymbolTypeViewModel.SelectedGraduateTypeIndex = 0;
+            GraduateSymbolTypeViewModel.ShowTypeSelector = false;
+            GraduateSymbolTypeViewModel.GeometryType = GeometryType.Polygon;
 
             PictureFillSymbolViewModel = new PictureFillSymbolViewModel();
 
@@ -415,7 +421,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
 
         /// <summary>
         /// Only the graduated tab uses the source, and that tab is null when the dialog was opened
-        /// with a unique value or picture fill symbol.
+        /// with a picture fill symbol.
         /// </summary>
         public void SetLayerSource(ILayerDataSource layerDataSource)
         {

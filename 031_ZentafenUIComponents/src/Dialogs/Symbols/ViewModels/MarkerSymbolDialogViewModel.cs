@@ -116,7 +116,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
         {
             _dbFacade = dbFacade;
             SimpleMarkerSymbolViewModel = new SimpleMarkerSymbolViewModel(color, symbolSize, (PointSymbolStyle) symbolIndex, offsetX, offsetY, null);
-            CharacterSymbolViewModel = new CharacterSymbolViewModel(color, symbolSize, font, symbolIndex);
+            CharacterSymbolViewModel = new CharacterSymbolViewModel(color, symbolSize, font, (ushort)symbolIndex);
 
             _graduateSymbolTypeViewModel = new GraduateSymbolTypeViewModel(dbFacade, color, null, null, null, null);
             // The graduate view model is fixed to one type with its selector hidden and point
@@ -277,8 +277,8 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
         }
 
         /// <summary>
-        /// Only the simple, character and picture view models are set here. Gallery, graduate and
-        /// preview stay null unless set earlier, so SetLayerSource would throw after this path.
+        /// The simple, character, graduate, gallery and picture view models are set here. The
+        /// preview stays null unless set earlier.
         /// </summary>
         private void Init(IShapefile shp, IUniqueValueSymbol uniqueValueSymbol)
         {
@@ -286,6 +286,11 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
 
             SimpleMarkerSymbolViewModel = new SimpleMarkerSymbolViewModel(Colors.Black, 4, PointSymbolStyle.Circle, 0, 0);
             CharacterSymbolViewModel = new CharacterSymbolViewModel(Colors.Black, 8, "ESRI Default Marker");
+            _graduateSymbolTypeViewModel = new GraduateSymbolTypeViewModel(_dbFacade, Colors.Black, null, null, null, null);
+            _graduateSymbolTypeViewModel.SelectedGraduateTypeIndex = 1;
+            _graduateSymbolTypeViewModel.ShowTypeSelector = false;
+            _graduateSymbolTypeViewModel.GeometryType = GeometryType.Point;
+            GalleryMarkerSymbolViewModel = new GalleryMarkerSymbolViewModel();
             PictureMarkerSymbolViewModel = new PictureMarkerSymbolViewModel();
             SelectedSymbolTypeIndex = 2;
         }
@@ -361,7 +366,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
 
 
         /// <summary>
-        /// Needs _graduateSymbolTypeViewModel, which the unique-value path never creates.
+        /// Needs _graduateSymbolTypeViewModel, which every init path creates.
         /// </summary>
         public void SetLayerSource(Zentafen.LibSymbol.Data.ILayerDataSource layerDataSource)
         {
