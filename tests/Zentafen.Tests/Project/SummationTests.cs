@@ -1,4 +1,5 @@
 using System.Data;
+using System.Runtime.Serialization;
 using Xunit;
 using Zentafen.DataAccess;
 using Zentafen.Db.Common;
@@ -61,6 +62,37 @@ namespace Zentafen.Tests.Project
             Assert.Equal(7.0, total);
             // The summation wizard's last step: one row for the group and its geometry type.
             Assert.Equal(1, sum.GenerateRowValues());
+        }
+
+        [Fact]
+        public void ReopenedSummation_RefreshedFromTheScene_StillFiltersOnItsAdditionalAttribute()
+        {
+            var session = _site.Open("anna", "secret");
+            DataAccessTests.MakeFind(session, "jet");
+            var facade = (DbaFacade)session.DbFacade;
+            var sum = new SummationData(null)
+            {
+                Class = facade.Get<IClassDef>(10),
+                FilterAttribute = new FilterAttribute { Values = new List<string>() },
+                AdditionalFilterAttributes = new List<FilterAttribute>
+                {
+                    new FilterAttribute { AttributeDef = facade.Get<IAttributeDef>(11), Values = new List<string> { "jet" } },
+                },
+                SummationGroups = new List<SummationGroup>(),
+                ObjectSummations = new List<ObjectSummationData>(),
+            };
+            Assert.Equal(1, sum.RunObjectFilter(session, null));
+
+            // Saved in the project file and opened again, then refreshed as SceneTable does.
+            sum.UnLoadEntities();
+            var serializer = new DataContractSerializer(typeof(SummationData));
+            using var stream = new MemoryStream();
+            serializer.WriteObject(stream, sum);
+            stream.Position = 0;
+            var reopened = (SummationData)serializer.ReadObject(stream);
+            reopened.LoadEntities(session);
+
+            Assert.Equal(1, reopened.RunObjectFilter(session, null));
         }
     }
 }
