@@ -172,5 +172,33 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
             Assert.Equal(new[] { "Pit", "Stone" }, Enumerable.Range(0, 2).Select(i => (string)selected.get_CellValue(0, i)));
             Assert.Equal(0, shapefile.FeatureCount("NOT [Weight] < 100"));
         }
+
+        [Fact]
+        public void AttributeTable_ShowsTheParentColumnOfEachInfoGroupLinkedByTheSameRelation()
+        {
+            // A sherd (512) is part of a find (info group Finds) and of a layer (info group Layers);
+            // its table holds the stored column of the layers' parent id.
+            using (var c = _site.Server.Open(_site.Name))
+                new NpgsqlCommand(@"
+INSERT INTO ""Definition"" (""MetaId"", ""VersionReferenceId"", ""Name"") VALUES (31, 1, 'Layers'), (41, 1, 'Layer') ON CONFLICT DO NOTHING;
+INSERT INTO ""InfoGroupDef"" VALUES (31, true, 1) ON CONFLICT DO NOTHING;
+INSERT INTO ""ObjectDef"" (""MetaId"", ""Code"") VALUES (41, 'L') ON CONFLICT DO NOTHING;
+INSERT INTO ""ClassDef"" (""MetaId"", ""InfoGroupDefId"") VALUES (41, 31) ON CONFLICT DO NOTHING;
+INSERT INTO ""RelationRule"" VALUES (21, 41, 10, true, NULL);
+INSERT INTO ""SysDefs"" VALUES (31, 31), (41, 41) ON CONFLICT DO NOTHING;
+INSERT INTO ""Object"" VALUES (1011, 10, NULL, 'Pit', 510, 1, NULL), (1012, 41, NULL, 'Layer 1', 511, 1, NULL),
+ (1013, 10, NULL, 'Sherd', 512, 1, NULL) ON CONFLICT DO NOTHING;
+INSERT INTO ""ObjectRel"" VALUES (1011, 1013, 21), (1012, 1013, 21);", c).ExecuteNonQuery();
+            var session = _site.Open("anna", "secret");
+            var table = new TableClass();
+            table.EditAddField(TableFieldKeys.GetInfoGroupRelIdKey(31, 21), FieldType.INTEGER_FIELD, 0, 10);
+            var fields = (Zentafen.Project.Tables.TableFieldProperties)Activator.CreateInstance(typeof(Zentafen.Project.Tables.TableFieldProperties), true);
+
+            typeof(Zentafen.Project.Tables.TableFieldProperties).GetMethod("Initialize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(fields, new object[] { session, true, null, null, false, new List<IObject> { session.DbFacade.GetObjectByPublicId(512) }, table });
+
+            Assert.Equal(new[] { (30, 21), (31, 21) }, fields.InfoGroupRelationFields.Select(ig => (ig.InfoGroupId, ig.RelationDefId)).OrderBy(p => p));
+            Assert.True(fields.InfoGroupRelationFields.Single(ig => ig.InfoGroupId == 31).Id.IsVisible);
+        }
     }
 }
