@@ -53,5 +53,18 @@ namespace Zentafen.Tests.LibSymbol
             // A class layer of multipoints (MapLayerTreeViewModel) takes the multipoint symbols, not the points'.
             Assert.Equal(new[] { "15" }, SymbolsUtils.MakeUniqueValueSymbol(new List<IClassDef> { pit }, null, Zentafen.Db.Common.Entities.GeometryType.MultiPoint).ValueStyles.Select(vs => vs.Value));
         }
+
+        [Fact]
+        public void SymbolFontCharactersAboveTheShortRangeKeepTheirCodePoint()
+        {
+            // The character editor stores a Wingdings glyph at U+F0A8 in the short SymbolIndex column.
+            var symbolDefs = new List<ISymbolDef>();
+            var pit = Fake.Of<IClassDef>(("Name", "Pit"), ("SymbolDefs", symbolDefs));
+            symbolDefs.Add(Symbol(12, GeoObjectType.Point, "CharacterMarkerSymbol", unchecked((short)0xF0A8), pit));
+
+            var symbol = SymbolsUtils.MakeUniqueValueSymbol(new List<IClassDef> { pit }, null, GeoObjectType.Point);
+
+            Assert.Equal(0xF0A8, ((CharacterMarkerSymbol)symbol.GetSymbolByValue("12")).UnicodeValue);
+        }
     }
 }
