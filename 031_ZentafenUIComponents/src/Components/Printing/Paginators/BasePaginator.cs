@@ -14,7 +14,7 @@ public abstract class BasePaginator : DocumentPaginator
 
     #region Constructor
     /// <summary>
-    /// Paper size and margins arrive in hundredths of a millimetre and are converted to 1/96-inch
+    /// Paper size and margins arrive in 1/1000 mm and are converted to 1/96-inch
     /// units; fractional input is truncated by the int casts.
     /// </summary>
     protected BasePaginator(string sourceName, Size paperSize, Thickness pageMargins, FontDefinition fontDefinition)
@@ -39,8 +39,8 @@ public abstract class BasePaginator : DocumentPaginator
 
     private static double ToInchValue(int mmValue)
     {
-        // Converts hundredths of a millimetre to 1/96 inch, e.g. 21000 (A4 width, 210 mm) gives
-        // 21000/1000/10/2.54*96 ≈ 793.7.
+        // Converts 1/1000 mm to 1/96 inch, e.g. 210000 (A4 width, 210 mm) gives
+        // 210000/1000/10/2.54*96 ≈ 793.7.
         return mmValue / 1000.0 / 10 / 2.54 * 100 * 0.96;
     }
     #endregion
