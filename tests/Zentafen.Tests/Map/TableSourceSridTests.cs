@@ -169,7 +169,7 @@ namespace Zentafen.Tests.Map
                 }
                 Assert.True(new GmlWriter(tkWmsBoundingBoxOrder.bbo_XY).Write(finds, false, null, path, "Finds", 3006, new List<string>()));
 
-                // As the GIS view takes a project's GML layer (GISViewMapViewModel.5) and the
+                // As the GIS view takes a project's GML layer (GISViewMapViewModel.ProjectAndImageLayers) and the
                 // add-data wizard a GML for a scene: the OGR layer's buffer (the FeatureLayer made
                 // of it draws with GDI+, which is not here).
                 var buffer = (MapUtils.OpenFilename(path, out int error, false) as IOgrLayer)?.GetBuffer();
@@ -210,7 +210,7 @@ namespace Zentafen.Tests.Map
                 """);
             try
             {
-                // As the GIS view takes a project's GML layer (GISViewMapViewModel.5): the file's layer of that name.
+                // As the GIS view takes a project's GML layer (GISViewMapViewModel.ProjectAndImageLayers): the file's layer of that name.
                 var buffer = (MapUtils.OpenFilename(path + "|layername=pits", out int error, false) as IOgrLayer)?.GetBuffer();
 
                 Assert.Equal((0, ShpfileType.SHP_POINT, 2, "P2"), (error, buffer.ShapefileType, buffer.NumShapes, buffer.CellValue[buffer.FieldIndexByName["Name"], 1]));
@@ -241,7 +241,7 @@ namespace Zentafen.Tests.Map
             Shapefile Open(string members, string layer)
             {
                 File.WriteAllText(path, $"<z:FeatureCollection xmlns:z=\"http://example.org/z\" xmlns:gml=\"http://www.opengis.net/gml\">{members}</z:FeatureCollection>");
-                // As the GIS view takes a project's GML layer (GISViewMapViewModel.5): the file's layer of that name.
+                // As the GIS view takes a project's GML layer (GISViewMapViewModel.ProjectAndImageLayers): the file's layer of that name.
                 var buffer = (MapUtils.OpenFilename(path + "|layername=" + layer, out int error, false) as IOgrLayer)?.GetBuffer();
                 Assert.Equal(0, error);
                 return buffer;
