@@ -44,7 +44,7 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
         [Fact]
         public void ClassAddedToAGisView_GivesOneLayerPerGeometryType_WithTheClassSymbols()
         {
-            // Job 15: AddClassAsLayer: one LayerDef per geometry type of the class, an
+            // AddClassAsLayer: one LayerDef per geometry type of the class, an
             // IntrasisLayerSource, its symbols; AsMapLayer hands DbLayer's SQL to the map engine.
             var session = _site.Open("anna", "secret");
             var gisDb = GisDb.GetGisDbForConnectionString(session.IdfFile.BuildConnectionString());
@@ -76,7 +76,7 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
         [Fact]
         public void EditViewMergeToPolygon_JoinsTheSelectedLinesIntoOnePolygonFromTheChosenSource()
         {
-            // Job 19 (merge): MergeToPolygonCommand clones the selected line features and builds the
+            // Merge: MergeToPolygonCommand clones the selected line features and builds the
             // polygon with MapUtils, unsorted first and in the order the user sorted them after.
             var shapefile = new ShapefileClass();
             shapefile.CreateNew("", ShpfileType.SHP_POLYLINE);
@@ -104,7 +104,7 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
         [Fact]
         public void EditViewGridTool_CoversTheTurnedPolygonWithSquaresAtItsHeight_ClippedToTheGeoObject()
         {
-            // Job 19 (grid and square tool): CreateGridAndSquareTool stores the squares of MapUtils'
+            // Grid and square tool: CreateGridAndSquareTool stores the squares of MapUtils'
             // grid over its polygon, turned by the preview angle and clipped to the geo object.
             var reader = new NetTopologySuite.IO.WKTReader();
             var polygon = (NetTopologySuite.Geometries.Polygon)reader.Read("POLYGON((0 0, 0 2, 4 2, 4 0, 0 0))");
@@ -121,7 +121,7 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
         [Fact]
         public void EditViewDivide_ACutCrossingAConcaveAreaTwice_GivesItsCutPointsAtTheBoundaryHeights()
         {
-            // Job 19 (divide): DivideObjectCommand takes the points where the drawn line (Z 0)
+            // Divide: DivideObjectCommand takes the points where the drawn line (Z 0)
             // crosses the geo object, each given the height of the boundary segment it lies on.
             // The U-shaped area is crossed in two stretches; its heights are Y / 2 everywhere.
             var area = new NetTopologySuite.IO.WKTReader().Read("POLYGON Z((0 0 0, 30 0 0, 33 20 10, 20 20 10, 21 10 5, 10 10 5, 11 20 10, 0 20 10, 0 0 0))");
@@ -136,7 +136,7 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
         [Fact]
         public void DrawEllipse_LiesAlongTheDraggedLine()
         {
-            // Job 18 (draw an ellipse): NewEllipseTool lays the ellipse over the drag, turned by
+            // Draw an ellipse: NewEllipseTool lays the ellipse over the drag, turned by
             // DrawToolBase.Angle, which measures counter-clockwise from east.
             Assert.Equal((135.0, 90.0, 225.0), (DrawToolBase.Angle(0, 0, -1, 1), DrawToolBase.Angle(0, 0, 0, 1), DrawToolBase.Angle(0, 0, -1, -1)));
             var createEllipse = typeof(NewEllipseTool).GetMethod("CreateEllipse", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
@@ -151,7 +151,7 @@ INSERT INTO ""GeoRel"" SELECT 1002, 1004 WHERE NOT EXISTS (SELECT 1 FROM ""GeoRe
         [Fact]
         public void SelectionByAttribute_CopiesOnlyTheShapesTheWhereClauseMatches()
         {
-            // Jobs 7 and 18 (query a layer): the where clause goes through the layer's table query,
+            // Query a layer: the where clause goes through the layer's table query,
             // and the matching shapes are copied with their attributes (DeepClone with an expression).
             var shapefile = new ShapefileClass();
             shapefile.CreateNew("", ShpfileType.SHP_POINT);

@@ -17,8 +17,8 @@ using Zentafen.RasterLib;
 namespace Zentafen.Tests.MainProgram
 {
     /// <summary>
-    /// 011's GIS view jobs whose logic runs without WPF: georeferencing a raster (job 20), the
-    /// routing of what is added to a GIS view (job 11) and exporting a view to QGIS (job 16).
+    /// 011's GIS view jobs whose logic runs without WPF: georeferencing a raster, the
+    /// routing of what is added to a GIS view and exporting a view to QGIS.
     /// </summary>
     public class GisViewJobsTests : IDisposable
     {
@@ -29,7 +29,7 @@ namespace Zentafen.Tests.MainProgram
         [Fact]
         public void Georeference_LaysTheRasterOnItsControlPoints_AndWritesTheWorldFileTheImportReads()
         {
-            // Job 20: a 4x2 raster drawn over (0 0, 4 2) gets four links (GeoReferenceRasterCommand:
+            // A 4x2 raster drawn over (0 0, 4 2) gets four links (GeoReferenceRasterCommand:
             // the raster's point as a pixel of where it lies, then the map's point); the first-order
             // fit (GeoReferenceViewModel) lays it, and Update georeferencing writes its world file.
             var tif = Path.Combine(_dir, "plan.tif");
@@ -80,7 +80,7 @@ namespace Zentafen.Tests.MainProgram
         [Fact]
         public void ExportToQgis_APointLayersCircleMarker_IsWrittenAsCircle()
         {
-            // Job 16 (SaveToQgis): the renderer's single-symbol step for a point layer, serialized as QGisExport does (layer and whole .qgs need WPF/WinForms/GDI+).
+            // SaveToQgis: the renderer's single-symbol step for a point layer, serialized as QGisExport does (layer and whole .qgs need WPF/WinForms/GDI+).
             var symbol = new QGisProjectLayersMapLayerRendererV2Symbol();
             typeof(QGisProjectLayersMapLayerRendererV2Symbol).GetMethod("SetProjectLayersMapLayerRendererV2Symbol", BindingFlags.NonPublic | BindingFlags.Instance,
                 new[] { typeof(ISymbol), typeof(string), typeof(string) }).Invoke(symbol, new object[] { new SimpleMarkerSymbol { Style = PointSymbolStyle.Circle }, "0", "1" });
@@ -95,7 +95,7 @@ namespace Zentafen.Tests.MainProgram
         [Fact]
         public void ContentAddedToAGisView_GoesToTheCaseWrittenForItsKind()
         {
-            // Job 11: GISViewViewModel.Add hands each kind of content to the map's or the table
+            // GISViewViewModel.Add hands each kind of content to the map's or the table
             // list's case: a file goes as the info of a file (the map opens it), a table with its
             // info to the table list, a table file's path read into a table, the rest as it is.
             var shp = new AddDataInfo(Path.Combine(_dir, "finds.shp"));
@@ -123,7 +123,7 @@ namespace Zentafen.Tests.MainProgram
         [Fact]
         public void ACloneOfAGisView_KeepsItsLayout_AndReportsChangesToItsTables()
         {
-            // Job 15 (ProjectWindowViewModel's clone): the project is marked modified by what its
+            // ProjectWindowViewModel's clone: the project is marked modified by what its
             // views report.
             var view = new GisViewContent(1);
             // Made as the project file's reader makes it (the constructor reads WPF types).

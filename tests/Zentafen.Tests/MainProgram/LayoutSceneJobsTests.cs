@@ -14,8 +14,8 @@ using Zentafen.Project.Scene;
 namespace Zentafen.Tests.MainProgram
 {
     /// <summary>
-    /// The 3D scene's object models of 011 (job 21), the layout's shipped north arrow (job 22) and
-    /// the thumbnails' data (job 24). The rest of the layout and the graph (jobs 22, 23) is
+    /// The 3D scene's object models of 011, the layout's shipped north arrow and
+    /// the thumbnails' data. The rest of the layout and the graph is
     /// WPF-bound all the way down: 026's LayoutElements cannot be serialized, not even empty, as its
     /// legend, text and scale text hold System.Windows alignments; every layout element view model
     /// and LayoutViewModel, which the SVG and PDF exports read, are WPF view models, and so is the
@@ -86,7 +86,7 @@ namespace Zentafen.Tests.MainProgram
         }
 
         /// <summary>
-        /// The thumbnails of a class (ThumbnailViewModel's loader, job 24): the class's objects, the
+        /// The thumbnails of a class (ThumbnailViewModel's loader): the class's objects, the
         /// thumbnail attribute of each and its image bytes; an object without one gets no tile.
         /// </summary>
         [Fact]

@@ -46,7 +46,7 @@ namespace Zentafen.Tests.MainProgram
     }
 
     /// <summary>
-    /// The object browser's attribute rows (job 6) behind 011's AttributeGrid, on a site database.
+    /// The object browser's attribute rows behind 011's AttributeGrid, on a site database.
     /// The grid itself is WPF: its String template takes typed or pasted text only when the row's
     /// TextBoxMaskType allows it (AttributeGrid.IsAllowedByMask, over 016's
     /// AttributeExtensions.TryStringToInt/TryStringToDecimal); the rows and those checks load here.

@@ -72,7 +72,7 @@ namespace Zentafen.Tests.MainProgram
 
     /// <summary>
     /// The object browser's relations and free text, the table window's multi-edit and the query
-    /// dialog's simple rows (jobs 6, 7 and 13) on a site database, through the view models of 011
+    /// dialog's simple rows on a site database, through the view models of 011
     /// and 031 that load without WPF. The table window itself (its Table and rows), the query and
     /// create-object dialogs' view models and the print classes hold WPF types and do not load here.
     /// </summary>

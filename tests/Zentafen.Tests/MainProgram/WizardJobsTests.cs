@@ -25,7 +25,7 @@ using Zentafen.Translations;
 namespace Zentafen.Tests.MainProgram
 {
     /// <summary>
-    /// 011's import, export, add-data and summation wizards (jobs 9-12). Their view models derive
+    /// 011's import, export, add-data and summation wizards. Their view models derive
     /// from UIBase's WizardBaseViewModel, whose image and CommandManager are WPF types, so the tests
     /// run the library calls each wizard makes on its path, in the wizard's order. The
     /// child-relations search (026 ChildRelationsData.GetChildRelations) calls the DialogService,

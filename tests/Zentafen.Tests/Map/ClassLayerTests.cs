@@ -54,7 +54,7 @@ namespace Zentafen.Tests.Map
         [Fact]
         public void TwoClassLayers_LoadThroughOgrWithTheirFeaturesInTheSitesSystem()
         {
-            // Job 15: each class layer's SQL (DbLayer, as IntrasisLayerSource.AsMapLayer builds it)
+            // Each class layer's SQL (DbLayer, as IntrasisLayerSource.AsMapLayer builds it)
             // run on the site's OGR connection; the rows come back as shapes and table rows.
             var session = DbSessionFactory.GetInstance(false).CreateNewSession(new Messages(), IdfFile.Load(_site.Idf.FileName));
             Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));
@@ -85,7 +85,7 @@ namespace Zentafen.Tests.Map
         [Fact]
         public void AMultipointClassLayer_ReadBackFromAQgs_KeepsItsTypeAndItsFilter()
         {
-            // Jobs 2 and 16: a .qgs holds a class layer's geometry as ToName writes it; opened again,
+            // A .qgs holds a class layer's geometry as ToName writes it; opened again,
             // the layer source (as GISViewMapViewModel builds it) and its SQL rest on that type.
             var session = DbSessionFactory.GetInstance(false).CreateNewSession(new Messages(), IdfFile.Load(_site.Idf.FileName));
             Assert.True(session.ZentafenLogin(_site.UserName, _site.Password));

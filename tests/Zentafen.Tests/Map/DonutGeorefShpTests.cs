@@ -20,8 +20,8 @@ using Zentafen.UIComponents;
 namespace Zentafen.Tests.Map
 {
     /// <summary>
-    /// The map stand-in under three jobs: the edit view's donut (job 19), georeferencing a raster
-    /// (job 20) and exporting a class layer to SHP (job 10) from a site made from the template.
+    /// The map stand-in under three jobs: the edit view's donut, georeferencing a raster
+    /// and exporting a class layer to SHP from a site made from the template.
     /// </summary>
     [Collection("postgres")]
     public class DonutGeorefShpTests : IClassFixture<TemplateSite>, IDisposable

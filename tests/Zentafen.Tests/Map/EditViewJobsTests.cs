@@ -12,7 +12,7 @@ using Zentafen.UIComponents;
 namespace Zentafen.Tests.Map
 {
     /// <summary>
-    /// The edit view's map jobs (job 19) through the calls the program makes on the map's shape
+    /// The edit view's map jobs through the calls the program makes on the map's shape
     /// editor, undo list and layers (the map control and the view models are WPF and Windows Forms).
     /// </summary>
     [Collection("postgres")]

@@ -55,7 +55,7 @@ namespace Zentafen.Tests.Map
         [Fact]
         public void ClassLayer_ReadsObjectsOfItsGeometryType_WithAttributeColumns()
         {
-            // Job 15/18: a class layer of a GIS view. Its geometry types come from the database.
+            // A class layer of a GIS view. Its geometry types come from the database.
             Assert.Equal(new[] { GeometryType.Point, GeometryType.Polygon }, _gisDb.ClassGeometries[1].OrderBy(g => g));
 
             var layer = new DbLayer(_gisDb, new LayerDef("x.idf", "Find", 1, GeometryType.Point), GeometryType.Point, true);
@@ -75,7 +75,7 @@ namespace Zentafen.Tests.Map
         [Fact]
         public void AllGeoObjectsLayer_ReadsEveryClassByGeoObjectType()
         {
-            // Job 17: the database view's layers of all geo objects, one per geo-object type.
+            // The database view's layers of all geo objects, one per geo-object type.
             var layerDef = new LayerDef("x.idf", "All", 0, GeometryType.Polygon, SpecialLayerQuery.AllGeoObjectsInDb);
             var row = Assert.Single(Read(new DbLayer(_gisDb, layerDef, GeometryType.Polygon, true)));
             Assert.Equal(201, row.publicId);

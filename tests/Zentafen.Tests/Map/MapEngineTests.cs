@@ -44,7 +44,7 @@ namespace Zentafen.Tests.Map
         [Fact]
         public void AGeoPackageLayerOpensThroughOgrWithItsShapesFieldsAndProjection()
         {
-            // Job 10 writes the GeoPackage, job 11 adds its layer to a view.
+            // The export wizard writes the GeoPackage, the add-data wizard adds its layer to a view.
             var path = Path.Combine(_folder, "finds.gpkg");
             var sf = new ShapefileClass();
             sf.CreateNew("", ShpfileType.SHP_POINT);
@@ -77,7 +77,7 @@ namespace Zentafen.Tests.Map
         [Fact]
         public void AGpsPositionInWgs84IsReprojectedIntoSweref99Tm()
         {
-            // Job 20: the edit view's GPS position, a one-point shapefile in WGS 84 reprojected
+            // The edit view's GPS position, a one-point shapefile in WGS 84 reprojected
             // into the site's system; on the central meridian SWEREF99 TM gives easting 500000.
             var wgs84 = new GeoProjectionClass();
             var sweref = new GeoProjectionClass();
@@ -100,7 +100,7 @@ namespace Zentafen.Tests.Map
         [Fact]
         public void AnUndoneVertexEditRestoresTheShapeAndRedoEditsItAgain()
         {
-            // Job 19: the edit view deletes the vertex nearest the mouse from the shape under edit
+            // The edit view deletes the vertex nearest the mouse from the shape under edit
             // and saves the edit; undo and redo go through the map's undo list.
             var sf = new ShapefileClass();
             sf.CreateNew("", ShpfileType.SHP_POLYGON);
@@ -124,7 +124,7 @@ namespace Zentafen.Tests.Map
         [Fact]
         public void ANewShapefileWithNoShapesIsWrittenAndReadsBackWithItsTypeAndField()
         {
-            // Job 24: the new-shapefile dialog's calls (CreateShapeFileViewModel.OnOk).
+            // The new-shapefile dialog's calls (CreateShapeFileViewModel.OnOk).
             var path = Path.Combine(_folder, "new.shp");
             var shapefile = new Shapefile();
             Assert.True(shapefile.CreateNew(path, GeoObjectType.Polygon.ToShpfileType()));
@@ -142,7 +142,7 @@ namespace Zentafen.Tests.Map
         [Fact]
         public void AShapeWithOneShellReadsBackAsAPolygonAndWithTwoAsAMultiPolygon()
         {
-            // Job 19: the edit view saves a polygon only when it reads back as one.
+            // The edit view saves a polygon only when it reads back as one.
             Assert.IsType<Polygon>(ShapeOf("POLYGON ((0 0, 0 10, 10 10, 10 0, 0 0), (2 2, 4 2, 4 4, 2 4, 2 2))").ToGeometry(3006));
             Assert.IsType<MultiPolygon>(ShapeOf("MULTIPOLYGON (((0 0, 0 1, 1 1, 0 0)), ((5 5, 5 6, 6 6, 5 5)))").ToGeometry(3006));
         }

@@ -15,7 +15,7 @@ namespace Zentafen.Tests.Map
         [Fact]
         public void AGeoPackageOfAQlrBecomesRelativeToAProjectFolderWithASpace()
         {
-            // Jobs 2/16: a QLR group's GeoPackage path written into a .qgs saved in "My maps"-like folders.
+            // A QLR group's GeoPackage path written into a .qgs saved in "My maps"-like folders.
             var dir = Directory.CreateTempSubdirectory("qgs project").FullName;
             try
             {

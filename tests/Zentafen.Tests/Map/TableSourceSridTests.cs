@@ -19,7 +19,7 @@ using NtsPoint = NetTopologySuite.Geometries.Point;
 
 namespace Zentafen.Tests.Map
 {
-    /// <summary>A site from the shipped template whose coordinate system is set to SWEREF 99 TM in its properties dialog (job 24).</summary>
+    /// <summary>A site from the shipped template whose coordinate system is set to SWEREF 99 TM in its properties dialog.</summary>
     public class SwerefSite : TemplateSite
     {
         public SwerefSite()
