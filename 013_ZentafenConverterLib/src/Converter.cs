@@ -1055,7 +1055,7 @@ namespace Zentafen.Converter.Lib
 				default:
 					ProgressLog(ProgressEventType.Warning, "Invalid shapefileName: {0}", shapefileName);
 					shpFileType = ShapefileType.Unknown;
-					return (GeoObjectType)(-1);
+					return GeoObjectType.NotSet;
 			}
 		}
 
@@ -1811,10 +1811,10 @@ namespace Zentafen.Converter.Lib
 								{
 									defCode = _slGeoObjectTypeCodeMapping[defCode];
 								}
-								// Unknown type names fall back to -1 and stop the conversion with
+								// Unknown type names fall back to NotSet and stop the conversion with
 								// an exception.
-								GeoObjectType geoType = GeoObjectTypeExtensions.NameToGeoObjectType(defType, (GeoObjectType)(-1));
-								if (geoType == (GeoObjectType)(-1))
+								GeoObjectType geoType = GeoObjectTypeExtensions.NameToGeoObjectType(defType, GeoObjectType.NotSet);
+								if (geoType == GeoObjectType.NotSet)
 								{
 									throw new ApplicationException("Could not convert GeoType: " + defType + " to GeoObjectType");
 								}
@@ -2624,7 +2624,7 @@ namespace Zentafen.Converter.Lib
 				case ShapeGeometryType.LineStringM:
 					return GeoObjectType.Polyline;
 			}
-			return ((GeoObjectType)(-1));
+			return GeoObjectType.NotSet;
 		}
 
 		private void SetCoordSystems(DbSession session)

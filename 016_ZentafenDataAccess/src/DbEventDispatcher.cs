@@ -112,7 +112,7 @@ public class DbEventDispatcher : DbEventDispatchBase
             if (_currentSession != _mainSession)
             {
                 // to avoid using this optimization when a lot of events happens at once, because then reload is faster.
-                if (eventObjRels.Count < 33)
+                if (eventObjRels.Count < UPDATE_COUNT_REQUIRING_DB_UPDATE)
                 {
                     // Objects already refreshed; together with the queue check it stops
                     // parent/child links from being queued twice or forever.

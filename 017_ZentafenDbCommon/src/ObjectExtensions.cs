@@ -135,7 +135,7 @@ namespace Zentafen.Db.Common
 					return string.Empty;
 				else
 					return
-						DbUtils.DecodeRTF(att.FreeTexts[0], false, false, 40).Replace("\"", string.Empty);
+						DbUtils.DecodeRTF(att.FreeTexts[0], false, false, Constants.FreeTextDisplayLength).Replace("\"", string.Empty);
 			}
 		}
 	}

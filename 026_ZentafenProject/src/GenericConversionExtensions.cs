@@ -653,16 +653,16 @@ namespace Zentafen.Project
                         var summationLayerTable = table as ProjectConversion.Tables.SummationLayerTable;
                         var childRelationsLayerTable = table as ProjectConversion.Tables.ChildRelationsLayerTable;
 
-                        // The value -1 stands for no geo object type. It is kept only when the
+                        // NotSet stands for no geo object type. It is kept only when the
                         // table is neither a summation nor a child-relations layer table.
-                        GeoObjectType geoObjectType = unchecked((GeoObjectType)(-1));
+                        GeoObjectType geoObjectType = GeoObjectType.NotSet;
 
                         if (summationLayerTable != null) geoObjectType = summationLayerTable.GeoObjectType;
                         if (childRelationsLayerTable != null) geoObjectType = childRelationsLayerTable.GeoObjectType;
 
                         conversionLayerDef.GeoObjectType = geoObjectType;
 
-                        if ((int)geoObjectType != -1)
+                        if (geoObjectType != GeoObjectType.NotSet)
                         {
                             // This strips a trailing type suffix from the base name. For example,
                             // with type Point, "Finds (Point)" becomes "Finds".

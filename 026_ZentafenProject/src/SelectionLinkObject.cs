@@ -38,8 +38,8 @@ public class SelectionLinkObject
   {
     LinkedId = Guid.NewGuid().ToString();
     InitialObject = initialObject;
-    // Casting -1 to the enum marks an initial object that has no geo object type of its own.
-    GeoObjectType = (GeoObjectType)(-1);
+    // NotSet marks an initial object that has no geo object type of its own.
+    GeoObjectType = GeoObjectType.NotSet;
 
     if (initialObject)
     {

@@ -45,7 +45,7 @@ namespace Zentafen.IntrasisApp.EditView
         }
 
         /// <summary>
-        /// A name that matches none of the layers below yields (GeoObjectType)(-1) rather than an
+        /// A name that matches none of the layers below yields GeoObjectType.NotSet rather than an
         /// exception.
         /// </summary>
         public static GeoObjectType TargetLayerToGeoObjectType(string targetLayerName)
@@ -62,7 +62,7 @@ namespace Zentafen.IntrasisApp.EditView
                 return GeoObjectType.Square;
             if (targetLayerName == EditViewMapViewModel.TargetLayerNameRaster)
                 return GeoObjectType.Raster;
-            return (GeoObjectType)(-1);
+            return GeoObjectType.NotSet;
         }
 
         /// <summary>

@@ -82,7 +82,7 @@ namespace Zentafen.DbModel.DAO
                 if (_currentSession != _mainSession)
                 {
                     // In the new session, updating is executed as a bulk event, and since each object is parsed and updated individually, I do not see the point.
-                    if (objectEventRels.Count < 33)
+                    if (objectEventRels.Count < UPDATE_COUNT_REQUIRING_DB_UPDATE)
                     {
                         foreach (var objectEventRel in objectEventRels)
                         {

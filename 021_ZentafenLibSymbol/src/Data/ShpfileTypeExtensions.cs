@@ -7,8 +7,7 @@ namespace Zentafen.LibSymbol.Data;
 internal static class ShpfileTypeExtensions
 {
     /// <summary>
-    /// Unknown types are cast from -1, a value that may match no named GeoObjectType member, so
-    /// callers must not assume a valid name.
+    /// Unknown types give GeoObjectType.NotSet.
     /// </summary>
     public static GeoObjectType ToGeoObjectType(this ShpfileType shpfileType) => shpfileType switch
     {
@@ -16,7 +15,7 @@ internal static class ShpfileTypeExtensions
         ShpfileType.SHP_POLYLINE or ShpfileType.SHP_POLYLINEM or ShpfileType.SHP_POLYLINEZ => GeoObjectType.Polyline,
         ShpfileType.SHP_POLYGON or ShpfileType.SHP_POLYGONM or ShpfileType.SHP_POLYGONZ => GeoObjectType.Polygon,
         ShpfileType.SHP_MULTIPOINT or ShpfileType.SHP_MULTIPOINTM or ShpfileType.SHP_MULTIPOINTZ => GeoObjectType.Multipoint,
-        _ => (GeoObjectType)(-1)
+        _ => GeoObjectType.NotSet
     };
 
     /// <summary>

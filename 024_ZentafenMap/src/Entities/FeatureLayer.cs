@@ -100,8 +100,8 @@ public class FeatureLayer : IFeatureLayer
         _invalidFileName = invalidFileName;
         InternalLayerType = internalLayerType;
         LayerType = internalLayerType.ToLayerType();
-        // -1 is not a defined GeoObjectType. It marks the placeholder for a failed load.
-        GeoObjectType = (GeoObjectType)(-1);
+        // NotSet marks the placeholder for a failed load.
+        GeoObjectType = GeoObjectType.NotSet;
         ReadFields(null, null);
         HideFromToc = false;
         Symbol = null;

@@ -1056,7 +1056,7 @@ namespace MapWinGIS
             }
             // Any read failure (missing file, short file, lock) is logged and yields type 0
             // instead of throwing, so callers must treat 0 as "unknown".
-            return (MapWinGIS.ShpfileType)0;
+            return ShpfileType.SHP_NULLSHAPE;
         }        
 #endregion Custom Extensions
     }

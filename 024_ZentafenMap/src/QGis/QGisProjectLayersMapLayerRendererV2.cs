@@ -1129,10 +1129,10 @@ namespace Zentafen.Map.QGis
 
             if (!Enum.TryParse(name, true, out PointSymbolStyle pntSymb))
             {
-                // Names that are not PointSymbolStyle members map to -1 unless they are handled in
-                // the cases below, in which case the default constructor further down uses the -1
+                // Names that are not PointSymbolStyle members map to NotSet unless they are handled in
+                // the cases below, in which case the default constructor further down uses the NotSet
                 // style.
-                pntSymb = (PointSymbolStyle)(-1); // unknown style
+                pntSymb = PointSymbolStyle.NotSet; // unknown style
                 switch (name)
                 {
                     case "line":

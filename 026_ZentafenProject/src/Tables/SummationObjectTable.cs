@@ -31,7 +31,7 @@ namespace Zentafen.Project.Tables
         }
 
         public SummationObjectTable(IDynamicFactory dynamicFactory, IDbSession dbSession, string tableName, SummationData summationData)
-            : base(dynamicFactory, dbSession, tableName, new GisSource(summationData, dbSession, (GeoObjectType)(-1)), IntrasisObjectTableType.Summation)
+            : base(dynamicFactory, dbSession, tableName, new GisSource(summationData, dbSession, GeoObjectType.NotSet), IntrasisObjectTableType.Summation)
         {
             var dbaSession = dbSession as DbaSession ?? DbaSession.GetDbaSession(dbSession.ConnectionString, dbSession.IdfFile.FileName);
 

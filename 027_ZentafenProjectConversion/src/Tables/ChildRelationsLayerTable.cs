@@ -8,7 +8,7 @@ namespace Zentafen.ProjectConversion.Tables;
 public sealed class ChildRelationsLayerTable : ZentafenGISLayerTable
 {
   [XmlIgnore]
-  private GeoObjectType _geoObjectType = (GeoObjectType)(-1);
+  private GeoObjectType _geoObjectType = GeoObjectType.NotSet;
 
   public ChildRelationsLayerTable()
   {

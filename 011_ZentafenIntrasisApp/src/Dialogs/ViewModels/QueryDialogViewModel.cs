@@ -2238,7 +2238,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 									{
 										// Free text is decoded from RTF and cut to 40 characters
 										// for listing.
-										string value = attrib.FreeTexts[0].DecodeRTF(false, true, 40);
+										string value = attrib.FreeTexts[0].DecodeRTF(false, true, Constants.FreeTextDisplayLength);
 										ssValues.Add(value);
 									}
 								}

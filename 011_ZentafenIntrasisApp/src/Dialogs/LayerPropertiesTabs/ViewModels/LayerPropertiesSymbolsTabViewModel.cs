@@ -605,9 +605,9 @@ public class LayerPropertiesSymbolsTabViewModel : BaseViewModel
         if (_layer is IRasterLayer)
             return GeoObjectType.Polygon;
         
-        // Out-of-range value meaning no known geometry type, used when there is no feature or
+        // NotSet: no known geometry type, used when there is no feature or
         // raster layer.
-        return unchecked((GeoObjectType)(-1));
+        return GeoObjectType.NotSet;
     }
 
     private SymbolType GetSymbolType()

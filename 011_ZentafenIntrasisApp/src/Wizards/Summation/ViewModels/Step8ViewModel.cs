@@ -250,15 +250,15 @@ public class Step8ViewModel : WizardStepBaseViewModel, IDataErrorInfo
     if (layerName is null)
       return false;
 
-    // -1 is used as a marker for "no geometry type"; the geometry-suffixed match below is skipped
+    // NotSet is used as a marker for "no geometry type"; the geometry-suffixed match below is skipped
     // for it.
-    geoObjectType ??= (GeoObjectType)(-1);
+    geoObjectType ??= GeoObjectType.NotSet;
     string geomLayerName = layerName + " (" + geoObjectType.Value.ToTranslatedName() + ")";
 
     // A layer matches either by its bare name or by the name with the translated geometry type in
     // parentheses. The first matching layer is used if more than one layer matches.
     ILayer layer = _gvViewModel.SelectableLayers.FirstOrDefault(
-      l => l.Name == layerName || (((int)geoObjectType.Value != -1) && l.Name == geomLayerName));
+      l => l.Name == layerName || ((geoObjectType.Value != GeoObjectType.NotSet) && l.Name == geomLayerName));
     return layer != null;
   }
 
@@ -575,10 +575,10 @@ public class Step8ViewModel : WizardStepBaseViewModel, IDataErrorInfo
     if (_gvViewModel is null)
       return 0;
 
-    geoObjectType ??= (GeoObjectType)(-1);
+    geoObjectType ??= GeoObjectType.NotSet;
     string geomLayerName = layerName + " (" + geoObjectType.Value.ToTranslatedName() + ")";
     ILayer layer = _gvViewModel.SelectableLayers.FirstOrDefault(
-      l => l.Name == layerName || (((int)geoObjectType.Value != -1) && l.Name == geomLayerName));
+      l => l.Name == layerName || ((geoObjectType.Value != GeoObjectType.NotSet) && l.Name == geomLayerName));
     if (layer == null)
       return 0;
 

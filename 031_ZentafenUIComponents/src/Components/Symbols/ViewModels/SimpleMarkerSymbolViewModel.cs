@@ -455,8 +455,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 				PointSymbolStyle.X,
 				PointSymbolStyle.Diamond
 			};
-			// -1 means no style chosen and falls back to Circle.
-			SelectedPointSymbolStyle = ((int)style == -1 ? PointSymbolStyle.Circle : style);
+			// NotSet means no style chosen and falls back to Circle.
+			SelectedPointSymbolStyle = (style == PointSymbolStyle.NotSet ? PointSymbolStyle.Circle : style);
 
 			OffsetX = offsetX;
 			OffsetY = offsetY;
