@@ -403,9 +403,9 @@ public class DbSession : SessionBase, IDbSession
             AlternativeDef adminAlternative = DbFacade.Get<AlternativeDef>(DbFacade.SysDefs.GetMetaId(SystemDefinitions.AlternativeAdminMetaId));
             // Every staff object is tried until one accepts the credentials; with none matching
             // the login fails and the current user is kept.
-            foreach (IObject tartyp in DbFacade.QueryObjectsByValue("ClassId", _staffClassId))
+            foreach (IObject staffObject in DbFacade.QueryObjectsByValue("ClassId", _staffClassId))
             {
-                dbUser = Zentafen.Core.Entities.DbUser.GetDbUser(DbFacade.SysDefs, tartyp as Object, username, password,
+                dbUser = Zentafen.Core.Entities.DbUser.GetDbUser(DbFacade.SysDefs, staffObject as Object, username, password,
                     adminAlternative.Value);
 
                 if (dbUser != null)

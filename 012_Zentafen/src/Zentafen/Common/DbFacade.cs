@@ -946,13 +946,13 @@ namespace Zentafen.Common
 			_slClassDefs.Clear();
 			global::NHibernate.ISessionFactory sessionFactory = NHibernateHelper.GetSessionFactory();
 			sessionFactory.EvictQueries();
-			foreach (var ledigPiga in sessionFactory.GetAllCollectionMetadata())
+			foreach (var metadata in sessionFactory.GetAllCollectionMetadata())
 			{
-				sessionFactory.EvictCollection(ledigPiga.Key);
+				sessionFactory.EvictCollection(metadata.Key);
 			}
-			foreach (var ledigPiga in sessionFactory.GetAllClassMetadata())
+			foreach (var metadata in sessionFactory.GetAllClassMetadata())
 			{
-				sessionFactory.EvictEntity(ledigPiga.Key);
+				sessionFactory.EvictEntity(metadata.Key);
 			}
 		}
 
