@@ -435,8 +435,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
 
         public bool IsValid()
         {
-            var isValid = true;
-            return isValid;
+            return true;
         }
 
         /// <summary>
