@@ -33,8 +33,7 @@ namespace Zentafen.IntrasisApp
             double xmax = Math.Max(x1, x2);
             double ymin = Math.Min(y1, y2);
             double ymax = Math.Max(y1, y2);
-            RectangleD retval = new RectangleD(xmin, ymin, xmax, ymax, 0);
-            return retval;
+            return new RectangleD(xmin, ymin, xmax, ymax, 0);
         }
 
         public double MinX { get; set; }

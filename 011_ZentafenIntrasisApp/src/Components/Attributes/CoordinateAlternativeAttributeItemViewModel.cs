@@ -126,8 +126,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
         /// </summary>
         public SpatialSystem GetValueAsSpatialSystem()
         {
-            var spatialSystem = _spatialSystems.FirstOrDefault(ss => string.CompareOrdinal(ss.Name, Value) == 0);
-            return spatialSystem;
+            return _spatialSystems.FirstOrDefault(ss => string.CompareOrdinal(ss.Name, Value) == 0);
         }
     }
 }

@@ -153,8 +153,7 @@ namespace Zentafen.IntrasisApp.Components.Attributes
         }
         else
         {
-          var value = _attribute.GetStringValue(true);
-          return value;
+          return _attribute.GetStringValue(true);
         }
       }
       return null;

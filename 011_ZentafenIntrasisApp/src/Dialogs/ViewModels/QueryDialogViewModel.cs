@@ -1460,8 +1460,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 		{
 			// Select is deferred, so this try/catch does not see exceptions thrown while each
 			// row's queryable is built.
-			var queryables = Expressions.Select(BuildQueryableFromExpressRow);
-			return queryables;
+			return Expressions.Select(BuildQueryableFromExpressRow);
 		}
 		catch (Exception queryEx)
 		{

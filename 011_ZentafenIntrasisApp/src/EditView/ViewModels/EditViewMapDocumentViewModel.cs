@@ -122,8 +122,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
   {
     get
     {
-      var selectedObjectTreeItem = EditViewTocViewModel.EditObjectTreeViewModel.SelectedTreeItem;
-      return selectedObjectTreeItem;
+      return EditViewTocViewModel.EditObjectTreeViewModel.SelectedTreeItem;
     }
   }
 
@@ -303,14 +302,12 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
 
   public HashSet<int> GetChangedClassIds()
   {
-    var hsClassIds = EditViewTocViewModel.GetChangedClassIds();
-    return hsClassIds;
+    return EditViewTocViewModel.GetChangedClassIds();
   }
 
   public EditObjectTreeItemViewModel FindGeoObjectNode(int currentIntrasisObjId, int currentGeoObjectPublicId)
   {
-    var geoObjTreeItem = EditViewTocViewModel.FindGeoObjectNode(currentIntrasisObjId, currentGeoObjectPublicId);
-    return geoObjTreeItem;
+    return EditViewTocViewModel.FindGeoObjectNode(currentIntrasisObjId, currentGeoObjectPublicId);
   }
 
   public void DeleteGeoObject(int geoObjectPublicId)
@@ -498,14 +495,12 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
 
   public EditObjectTreeItemViewModel FindObjectNode(int? objectId, int? publicId = null)
   {
-    var treeItem = EditViewTocViewModel.FindObjectNode(objectId, publicId);
-    return treeItem;
+    return EditViewTocViewModel.FindObjectNode(objectId, publicId);
   }
 
   public List<EditObjectTreeItemViewModel> GetTargetItems()
   {
-    var targetItems = EditViewTocViewModel.EditObjectTreeViewModel.GetTargetItems();
-    return targetItems;
+    return EditViewTocViewModel.EditObjectTreeViewModel.GetTargetItems();
   }
 
   public SortedList<GeoObjectType, ILayer> GetTargetLayers()
@@ -859,8 +854,7 @@ public class EditViewMapDocumentViewModel : DocumentViewModel, IEditViewMapDocum
     // Hidden layers return an empty extent, so they do not widen the combined extent.
     if (!bgLayer.Visible)
     {
-      var extents = new ExtentsClass();
-      return extents;
+      return new ExtentsClass();
     }
     return layer.Extents;
   }

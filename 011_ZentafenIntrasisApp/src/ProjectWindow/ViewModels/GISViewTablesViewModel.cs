@@ -542,8 +542,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         {
             // This reads the IsSelected flags on the nodes rather than SelectedTreeItem, and
             // returns null when no table node is selected.
-            var selectedItem = TreeItems[0].Children.Where(node => node.IsSelected).Select(node => node.Table).FirstOrDefault();
-            return selectedItem;
+            return TreeItems[0].Children.Where(node => node.IsSelected).Select(node => node.Table).FirstOrDefault();
         }
         #endregion
     }

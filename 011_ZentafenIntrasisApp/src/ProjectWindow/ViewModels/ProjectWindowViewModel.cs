@@ -1716,8 +1716,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
         /// </summary>
         public IDropInfo CreateDropInfo(object sender, DragEventArgs e, DragInfo dragInfo, EventType eventType)
         {
-            var info = new GongSolutions.Wpf.DragDrop.DropInfo(sender, e, dragInfo, eventType);
-            return info;
+            return new GongSolutions.Wpf.DragDrop.DropInfo(sender, e, dragInfo, eventType);
         }
         #endregion
     }

@@ -166,8 +166,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
 
 		private static bool ContainsMultiFeaturePartGeometry(IEnumerable<Geometry> newGeometries)
 		{
-			bool isMultipart = newGeometries.Any(geom => geom.OgcGeometryType == OgcGeometryType.MultiPolygon || geom.OgcGeometryType == OgcGeometryType.MultiLineString);
-			return isMultipart;
+			return newGeometries.Any(geom => geom.OgcGeometryType == OgcGeometryType.MultiPolygon || geom.OgcGeometryType == OgcGeometryType.MultiLineString);
 		}
 
 		private static bool ValidateSplitLine(LineString lineString)

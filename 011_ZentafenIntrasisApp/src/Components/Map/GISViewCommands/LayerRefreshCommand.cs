@@ -81,8 +81,7 @@ public class LayerRefreshCommand : ToolBase
         
         // The match is by layer equality, not reference, so a layer object recreated on reload
         // still finds its GIS layer.
-        var gisLayerFirstOrDefault = vm.GisViewContent.Layers.FirstOrDefault(l => l.Layer.IsLayersEqual(layer));
-        return gisLayerFirstOrDefault;
+        return vm.GisViewContent.Layers.FirstOrDefault(l => l.Layer.IsLayersEqual(layer));
     }
 
     private static void RefreshLayer(ILayer? layer, GISViewMapViewModel? vm)

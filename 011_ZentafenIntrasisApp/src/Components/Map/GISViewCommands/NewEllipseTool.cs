@@ -190,8 +190,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
             // Degrees to radians; 57.29577951308232 is 180/π.
             shapeFact.Rotation = angle / 57.29577951308232;
             shapeFact.Envelope = ca.EnvelopeInternal;
-            Polygon ellipse = shapeFact.CreateEllipse();
-            return ellipse;
+            return shapeFact.CreateEllipse();
         }
     }
 }

@@ -156,7 +156,6 @@ public class Step3AccessTablesViewModel : WizardStepBaseViewModel
             }
         }
 
-        var info = sb.ToString();
-        return info;
+        return sb.ToString();
     }
 }

@@ -198,8 +198,7 @@ namespace Zentafen.IntrasisApp.Wizards.AddData.ViewModels
         /// </summary>
         internal GdbLayerTreeItemViewModel GetNodeByPath(string path)
         {
-            var node = TreeItems[0].GetSubNodes().FirstOrDefault(n => n.Path == path);
-            return node;
+            return TreeItems[0].GetSubNodes().FirstOrDefault(n => n.Path == path);
         }
     }
 }
