@@ -1981,8 +1981,7 @@ namespace Zentafen.Converter.Lib
 						}
 						else if (col.ColumnName == "ClassId")
 						{
-							int ncClassId = Convert.ToInt32(reader["MetaId"]);
-							return ncClassId;
+							return Convert.ToInt32(reader["MetaId"]);
 						}
 						else if (col.ColumnName == "GeoDefId")
 						{
