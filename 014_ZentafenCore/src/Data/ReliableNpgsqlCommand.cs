@@ -189,8 +189,7 @@ public class ReliableNpgsqlCommand : DbCommand
 
         try
         {
-            int result = _underlyingSqlCommand.ExecuteNonQuery();
-            return result;
+            return _underlyingSqlCommand.ExecuteNonQuery();
         }
         catch (Exception)
         {
