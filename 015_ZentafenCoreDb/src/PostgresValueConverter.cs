@@ -89,8 +89,7 @@ namespace Zentafen.Core.Db
             if (value == null) return false;
             if (value is bool)
             {
-                var b = (bool)value;
-                return b;
+                return (bool)value;
             }
             else
             {

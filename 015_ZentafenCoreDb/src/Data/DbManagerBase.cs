@@ -451,8 +451,7 @@ public abstract class DbManagerBase
             string sql = "SELECT * FROM information_schema.tables WHERE table_type <> 'VIEW' AND table_schema NOT IN('information_schema', 'pg_catalog', 'topology');";
             command = this._connection.CreateDbCommand(sql);
             reader = command.ExecuteReader();
-            var sltbl = ReadTables(reader);
-            return sltbl;
+            return ReadTables(reader);
         }
         catch (NpgsqlException e)
         {
@@ -577,8 +576,7 @@ public abstract class DbManagerBase
             }
             command = this._connection.CreateDbCommand(sql);
             reader = command.ExecuteReader();
-            var sldb = ReadDatabases(reader, this);
-            return sldb;
+            return ReadDatabases(reader, this);
         }
         catch (NpgsqlException e)
         {
@@ -848,8 +846,7 @@ public abstract class DbManagerBase
             reader = this._connection
                 .CreateDbCommand("SELECT * FROM spatial_ref_sys WHERE srtext NOT like 'VERT_CS%' AND srtext <> '';")
                 .ExecuteReader();
-            var itemList = ReadSpatialSystems(reader, sridInName);
-            return itemList;
+            return ReadSpatialSystems(reader, sridInName);
         }
         catch (Exception e)
         {
@@ -927,8 +924,7 @@ public abstract class DbManagerBase
         {
             reader = this._connection.CreateDbCommand("SELECT * FROM spatial_ref_sys WHERE srtext like 'GEOGCS%';")
                 .ExecuteReader();
-            var itemList = ReadSpatialSystems(reader);
-            return itemList;
+            return ReadSpatialSystems(reader);
         }
         catch (Exception e)
         {
