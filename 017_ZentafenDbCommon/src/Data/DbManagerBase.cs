@@ -1073,8 +1073,7 @@ namespace Zentafen.Db.Common.Data
             object value = ExecuteScalar("SELECT MAX(\"{0}\") FROM \"{1}\";", columnName?.Replace("\"", "\"\""), tableName?.Replace("\"", "\"\""));
             if (value != DBNull.Value)
             {
-                var startValue = Convert.ToInt32(value) + 1;
-                return startValue;
+                return Convert.ToInt32(value) + 1;
             }
             return 1;
         }
