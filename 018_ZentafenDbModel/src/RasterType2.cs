@@ -70,8 +70,7 @@ namespace Zentafen.DbModel
         /// </summary>
         public object GetPropertyValue(object component, int property)
         {
-            var raster = component as Raster;
-            return raster;
+            return component as Raster;
 
         }
 
