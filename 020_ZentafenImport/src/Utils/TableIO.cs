@@ -561,8 +561,7 @@ namespace Zentafen.Import.Utils
 		{
 			try
 			{
-				MemTable mem = new MemTable(path);
-				return mem;
+				return new MemTable(path);
 			}
 			catch (COMException ex)
 			{
@@ -650,8 +649,7 @@ namespace Zentafen.Import.Utils
 				}
 				OgrLayer layer = ogr.GetLayer2(0, false, true);
 				ogr.Close();
-				TableSource table = new TableSource(layer);
-				return table;
+				return new TableSource(layer);
 			}
 			catch (COMException ex)
 			{
