@@ -1041,8 +1041,7 @@ namespace Zentafen.Map
 	        // open, so the caller must dispose it before the shared connection runs another
 	        // command.
 	        command.CommandTimeout = 1200;
-            var reader = command.ExecuteReader();
-            return reader;
+            return command.ExecuteReader();
         }
 
         public DataTable FetchDataTable(string sql)

@@ -273,8 +273,7 @@ public class WMSMapLayer : IWMSMapLayer, ILayer, IPositionedLayer
             layerHandle = map.AddLayer(layerSource.InternalObject, true);
         }
 
-        var newLayer = new WMSMapLayer(null, layerHandle, wmsSource);
-        return newLayer;
+        return new WMSMapLayer(null, layerHandle, wmsSource);
     }
 
     public List<SymbolInfo> MakeSymbolInfos()

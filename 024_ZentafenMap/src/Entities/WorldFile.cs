@@ -74,8 +74,7 @@ public class WorldFile
         {
             return null;
         }
-        var rasterWorldFile = new WorldFile(lines, rasterSize);
-        return rasterWorldFile;
+        return new WorldFile(lines, rasterSize);
     }
 
     private void CalculateExtents(Size rasterSize) => this.CalculateExtents(rasterSize.Width, rasterSize.Height);
