@@ -15,8 +15,7 @@ namespace Zentafen.Map.PgGis.Lib
 
         public static string MakeUniqueWksString()
         {
-            string wksString = string.Format("{0}{1}{2}", IntrasisWorkspacePrefix, Guid.NewGuid(), WorkspaceStringExtension);
-            return wksString;
+            return string.Format("{0}{1}{2}", IntrasisWorkspacePrefix, Guid.NewGuid(), WorkspaceStringExtension);
         }
 
         /// <summary>
