@@ -102,8 +102,7 @@ namespace Zentafen.Project.Scene
             var fovRad = Math.PI * half / 180; // deg 2 rad
             var fovRadCoC = Math.PI * (90 - half) / 180; // deg 2 rad
 
-            var viewWidth = (float)(Math.Sin(fovRad) * (distance / Math.Sin(fovRadCoC))) * 2; // distance to view width
-            return viewWidth;
+            return (float)(Math.Sin(fovRad) * (distance / Math.Sin(fovRadCoC))) * 2; // distance to view width
         }
 
         /// <summary>
@@ -118,8 +117,7 @@ namespace Zentafen.Project.Scene
             var fovRad = Math.PI * half / 180; // deg 2 rad
             var fovRadCoC = Math.PI * (90 - half) / 180; // deg 2 rad
 
-            var distance = (float)(halvedWidth * Math.Sin(fovRadCoC) / Math.Sin(fovRad)); // view width to distance
-            return distance;
+            return (float)(halvedWidth * Math.Sin(fovRadCoC) / Math.Sin(fovRad)); // view width to distance
         }
 
         public Vector3F PosAsVector3F()

@@ -85,8 +85,7 @@ namespace Zentafen.Project.Scene
         {
             // The master table is preferred when present; the plain table is used only when there
             // is no master.
-            var table = GisTable.GisTableData.MasterTable ?? GisTable.GisTableData.Table;
-            return table;
+            return GisTable.GisTableData.MasterTable ?? GisTable.GisTableData.Table;
         }
 
         public override void CheckExistenceOfIntrasisIdColumn()

@@ -577,8 +577,7 @@ namespace Zentafen.Project.Tables
 
 		internal override string GetTableIconResource()
         {
-			var resource = !HasLayer ? "Table" : "TableLayer";
-			return resource;
+			return !HasLayer ? "Table" : "TableLayer";
         }
 
         internal override Zentafen.Db.Common.DynamicCollection.DynamicPropertyDescriptor CreateDynamicPropertyDescriptor<T>(string alias, string name, int index, bool isPwd = false, ZentafenDataType intrasisDataType = default)
