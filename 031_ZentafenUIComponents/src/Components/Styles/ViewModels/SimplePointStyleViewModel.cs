@@ -252,8 +252,7 @@ public class SimplePointStyleViewModel : StyleBaseViewModel
     
     public override Style ReadStyle()
     {
-        var ps = new SinglePointStyle((float)SymbolSize, Color, SelectedPointShape);
-        return ps;
+        return new SinglePointStyle((float)SymbolSize, Color, SelectedPointShape);
     }
 
     public ICommand SelectFillColorCommand { get; private set; }

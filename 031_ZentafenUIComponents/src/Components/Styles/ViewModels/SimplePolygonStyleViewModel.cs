@@ -305,8 +305,7 @@ public class SimplePolygonStyleViewModel : StyleBaseViewModel
             return ps;
         }
 
-        var ps2 = new SinglePolygonStyle(0, (Color?)null, UseFillColor ? FillColor : (Color?)null);
-        return ps2;
+        return new SinglePolygonStyle(0, (Color?)null, UseFillColor ? FillColor : (Color?)null);
     }
 
     public ICommand SelectColorCommand { get; }
