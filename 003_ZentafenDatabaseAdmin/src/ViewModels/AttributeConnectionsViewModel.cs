@@ -46,7 +46,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
             PossibleSubclasses = new ObservableCollection<ComboSelectionViewModel>();
             foreach (var entity in _dbSession.DbFacade.ListEntitiesOfType<ClassDef>())
             {
-                var classDef = (ClassDef)entity;
+                var classDef = entity;
                 PossibleClasses.Add(new ComboSelectionViewModel(classDef.ObjectDef));
             }
             // Throws when no ClassDef exists, so at least one class is required. Setting it fills
@@ -80,7 +80,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
                 if (_selectedClass != null)
                 {
                     // Uses only the first ClassDef of the selected object definition.
-                    var selectedClass = ((ClassDef)_selectedClass.ObjectDef.ClassDefs[0]);
+                    var selectedClass = _selectedClass.ObjectDef.ClassDefs[0];
                     foreach (var subclassDef in selectedClass.SubClassDefs)
                         PossibleSubclasses.Add(new ComboSelectionViewModel(subclassDef.ObjectDef));
                 }

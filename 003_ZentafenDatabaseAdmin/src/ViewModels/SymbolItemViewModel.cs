@@ -157,7 +157,7 @@ public class SymbolItemViewModel : BaseViewModel
         {
             var color = _symbolDef.Color.DbColorToColor();
             // The symbol index is passed in both index positions.
-            return CharacterSymbolViewModel.RenderCharacterMarkerSymbol(_font, (int)_symbolDef.SymbolIndex, _symbolDef.SymbolSize, color, (ushort)_symbolDef.SymbolIndex);
+            return CharacterSymbolViewModel.RenderCharacterMarkerSymbol(_font, _symbolDef.SymbolIndex, _symbolDef.SymbolSize, color, (ushort)_symbolDef.SymbolIndex);
         }
         catch (Exception e)
         {

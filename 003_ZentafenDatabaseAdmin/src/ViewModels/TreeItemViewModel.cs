@@ -97,7 +97,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
         /// get the bracketed "new" name.
         /// </summary>
         public TreeItemViewModel(TreeItemNodeType treeItemNodeType, TreeItemViewModel parent, ContextMenuBuilder contextMenuBuilder)
-            : this(treeItemNodeType, (Definition)null, true, parent, contextMenuBuilder)
+            : this(treeItemNodeType, null, true, parent, contextMenuBuilder)
         {
             Entity = null;
         }
