@@ -45,10 +45,10 @@ namespace Zentafen.IntrasisApp.Engine3D
             {
                 if (tiledIndex.Transform != null)
                 {
-                    jo.Add("matrix", new JArray(tiledIndex.Transform as object));
+                    jo.Add("matrix", new JArray(tiledIndex.Transform));
                 }
-                jo.Add("volumeOffset", new JArray(tiledIndex.VolumeOffset as object));
-                jo.Add("volumeSize", new JArray(tiledIndex.VolumeSize as object));
+                jo.Add("volumeOffset", new JArray(tiledIndex.VolumeOffset));
+                jo.Add("volumeSize", new JArray(tiledIndex.VolumeSize));
             }
 
             JArray nodes = new JArray();

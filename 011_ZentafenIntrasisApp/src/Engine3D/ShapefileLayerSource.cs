@@ -60,7 +60,7 @@ namespace Zentafen.IntrasisApp.Engine3D
         {
             // The cast yields null when the shape is not a Shape, and ExportToBinary would then
             // throw.
-            var shape = _shapefile.Shape[_shpIndex] as Shape;
+            var shape = _shapefile.Shape[_shpIndex];
             object byteArr = new object();
             // A failed export gives a null geometry for this record rather than an exception.
             if (!shape.ExportToBinary(ref byteArr))

@@ -250,7 +250,7 @@ public partial class GISViewControlManager
 						if (ProgressDialogManager.IsOpen) {
 							// With totalLayerCount still 0 this gives infinity or NaN, which only
 							// goes into the log and the progress call.
-							var doneProc = (double)layerCount / (double)totalLayerCount;
+							var doneProc = (double)layerCount / totalLayerCount;
 							// Scales the fraction into the caller's range and then to percent, for
 							// example 0.5 in the range 0.2 to 0.6 gives 40.
 							doneProc = Zentafen.Map.Entities.GenericExtensions.Map(doneProc, 0, 1, startProc, endProc) * 100;

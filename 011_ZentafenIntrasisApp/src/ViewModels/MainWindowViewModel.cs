@@ -1898,7 +1898,7 @@ namespace Zentafen.IntrasisApp.ViewModels
             {
                 Kernel32.DebugLog("Running UpdateCommand !");
                 // Dispatcher.Invoke blocks this handler until the update has run on the UI thread.
-                Application.Current.Dispatcher.Invoke((System.Action)(() => { UpdateCommand.Execute(null); }),
+                Application.Current.Dispatcher.Invoke(() => { UpdateCommand.Execute(null); },
                     DispatcherPriority.ApplicationIdle);
                 EditViewMapViewModel.UpdateDbWasRequired = true;
                 return;
@@ -2084,12 +2084,12 @@ namespace Zentafen.IntrasisApp.ViewModels
             }
             else if (param as string == "M")
             {
-                string report = ((MapWinGIS.IUtils)_utils).get_ComUsageReport(true);
+                string report = _utils.get_ComUsageReport(true);
                 Kernel32.DebugLog($"ComUsageReport: {report}");
             }
             else if (param as string == "m")
             {
-                string report = ((MapWinGIS.IUtils)_utils).get_ComUsageReport(false);
+                string report = _utils.get_ComUsageReport(false);
                 Kernel32.DebugLog($"ComUsageReport: {report}");
             }
         }

@@ -427,7 +427,7 @@ namespace Zentafen.IntrasisApp.Components.ViewModels
             if (_dbSession == null)
                 return;
 
-            _dbNode = new SelectableLayerTreeItemViewModel(SelectableLayerTreeItemNodeType.DatabaseNode, _dbSession.IdfFile.Database, (ILayer)null, ContextMenuBuilder);
+            _dbNode = new SelectableLayerTreeItemViewModel(SelectableLayerTreeItemNodeType.DatabaseNode, _dbSession.IdfFile.Database, null, ContextMenuBuilder);
             _dbNode.PropertyChanged += Node_PropertyChanged;
             _dbNode.IsExpanded = true;
             _treeItems.Add(_dbNode);

@@ -575,7 +575,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
                     {
                         // The field is cloned so that the alias and type changes below do not
                         // alter the row held in the cached tree.
-                        var field = (TableField)((ICloneable)fieldNodeItem.SourceTableField).Clone();
+                        var field = (TableField)fieldNodeItem.SourceTableField.Clone();
                         field.Alias = field.Alias + " (Parent relation: " + objectNode.ClassDef.Name + ")";
                         field.DataType = TableFieldDataType.DbInt;
                         parentRelation.Fields.Add(field);

@@ -159,7 +159,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         OkCommand = new RelayCommand(OnOk, _ => HasValidSelection);
         CancelCommand = new RelayCommand(_ => DialogResult = false);
         _externalTable = externalTable;
-        Fields = ((GISTable)externalTable).TableFieldProperties.ExternalFields.Select(tableField => new EditorField(tableField)).ToList();
+        Fields = externalTable.TableFieldProperties.ExternalFields.Select(tableField => new EditorField(tableField)).ToList();
         EditorField editorField;
         // Starts on the first field, so the table must have at least one external field or First
         // throws.
@@ -246,8 +246,8 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
             _selectedField = value;
             // Nullability of the target decides empty values in Replace, Join and
             // GetConvertedResult.
-            int fieldId = ((GISTable)_externalTable).GisTableData.Table.FindField(_selectedField.Name);
-            _isNullable = ((GISTable)_externalTable).GisTableData.Table.IsFieldNullable(fieldId);
+            int fieldId = _externalTable.GisTableData.Table.FindField(_selectedField.Name);
+            _isNullable = _externalTable.GisTableData.Table.IsFieldNullable(fieldId);
             OnPropertyChanged(SelectedFieldProperty);
             OnPropertyChanged(HasValueInputProperty);
             OnPropertyChanged(HasDateValueInputProperty);
@@ -588,8 +588,8 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
     {
         try
         {
-            int fieldId = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField.Name);
-            ((GISTable)_externalTable).GisTableData.Shapefile?.StartEditingTable();
+            int fieldId = _externalTable.GisTableData.Table.FindField(SelectedField.Name);
+            _externalTable.GisTableData.Shapefile?.StartEditingTable();
             var rows = GetRows();
             IFeatureRow lastFeatureRow = null;
             // With more than DelayStoreLimit rows (more than two), values are set on every row and
@@ -607,7 +607,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
 
                 // Date fields take the picked date; all other fields take the raw text, leaving
                 // conversion to the row.
-                row.SetValue(fieldId, _selectedField.FieldType == AttributeEditFieldType.Date ? _dateValue : (object)_newValue);
+                row.SetValue(fieldId, _selectedField.FieldType == AttributeEditFieldType.Date ? _dateValue : _newValue);
                 if (useDelayStoreOptimization)
                 {
                     // Keeps the first row edited, not the last, despite the name; any one row
@@ -622,7 +622,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
                 // Refreshes the grid cell so it shows the new value without reloading.
                 if (editRow.DynamicAttributeViewModels.TryGetValue(fieldId, out var dynamicAttributeViewModel))
                 {
-                    (dynamicAttributeViewModel as DynamicAttributeViewModel)?.EditingViewModel.SetSingleValue(_selectedField.FieldType == AttributeEditFieldType.Date ? _dateValue : (object)_newValue);
+                    (dynamicAttributeViewModel as DynamicAttributeViewModel)?.EditingViewModel.SetSingleValue(_selectedField.FieldType == AttributeEditFieldType.Date ? _dateValue : _newValue);
                     dynamicAttributeViewModel?.OnPropertyChanged(DynamicAttributeViewModel.StaticValueProperty);
                 }
             }
@@ -635,22 +635,22 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
             }
 
             UpdateOriginalFromReprojected();
-            ((GISTable)_externalTable).GisTableData.Shapefile?.StopEditingTable();
+            _externalTable.GisTableData.Shapefile?.StopEditingTable();
         }
         catch (Exception e)
         {
             Kernel32.DebugLog(e.ToString());
             _conversionError = true;
-            ((GISTable)_externalTable).GisTableData.Shapefile?.StopEditingTable();
+            _externalTable.GisTableData.Shapefile?.StopEditingTable();
         }
     }
 
     private void DoJoin()
     {
-        int fieldId = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField.Name);
-        int field1Id = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField1.Name);
-        int field2Id = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField2.Name);
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StartEditingTable();
+        int fieldId = _externalTable.GisTableData.Table.FindField(SelectedField.Name);
+        int field1Id = _externalTable.GisTableData.Table.FindField(SelectedField1.Name);
+        int field2Id = _externalTable.GisTableData.Table.FindField(SelectedField2.Name);
+        _externalTable.GisTableData.Shapefile?.StartEditingTable();
         var rows = GetRows();
         IFeatureRow lastFeatureRow = null;
         bool useDelayStoreOptimization = rows.Count > DelayStoreLimit;
@@ -715,15 +715,15 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         }
 
         UpdateOriginalFromReprojected();
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StopEditingTable();
+        _externalTable.GisTableData.Shapefile?.StopEditingTable();
     }
 
     private void DoArithmeticWithValue()
     {
         decimal value = decimal.Parse(_newValue);
-        int fieldId = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField.Name);
-        MapUtils.DumpFieldsEx(((GISTable)_externalTable).GisTableData.Table, "DoArithmeticWithValue()");
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StartEditingTable();
+        int fieldId = _externalTable.GisTableData.Table.FindField(SelectedField.Name);
+        MapUtils.DumpFieldsEx(_externalTable.GisTableData.Table, "DoArithmeticWithValue()");
+        _externalTable.GisTableData.Shapefile?.StartEditingTable();
         MapWinGIS.ITable wgisTable = null;
         var rows = GetRows();
         IFeatureRow lastFeatureRow = null;
@@ -788,7 +788,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         }
 
         UpdateOriginalFromReprojected();
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StopEditingTable();
+        _externalTable.GisTableData.Shapefile?.StopEditingTable();
 
         // TableSource is checked first so that its own Save is called rather than the interface
         // method.
@@ -804,10 +804,10 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
 
     private void DoArithmeticWithFields()
     {
-        int fieldId = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField.Name);
-        int field1Id = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField1.Name);
-        int field2Id = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField2.Name);
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StartEditingTable();
+        int fieldId = _externalTable.GisTableData.Table.FindField(SelectedField.Name);
+        int field1Id = _externalTable.GisTableData.Table.FindField(SelectedField1.Name);
+        int field2Id = _externalTable.GisTableData.Table.FindField(SelectedField2.Name);
+        _externalTable.GisTableData.Shapefile?.StartEditingTable();
         var rows = GetRows();
         IFeatureRow lastFeatureRow = null;
         bool useDelayStoreOptimization = rows.Count > DelayStoreLimit;
@@ -870,13 +870,13 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         }
 
         UpdateOriginalFromReprojected();
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StopEditingTable();
+        _externalTable.GisTableData.Shapefile?.StopEditingTable();
     }
 
     private void DoCalcArea()
     {
-        int fieldId = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField.Name);
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StartEditingTable();
+        int fieldId = _externalTable.GisTableData.Table.FindField(SelectedField.Name);
+        _externalTable.GisTableData.Shapefile?.StartEditingTable();
         foreach (var editRow in GetRows())
         {
             if (editRow.SourceRow is not OgcFeature shpTableRow)
@@ -894,13 +894,13 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         }
 
         UpdateOriginalFromReprojected();
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StopEditingTable();
+        _externalTable.GisTableData.Shapefile?.StopEditingTable();
     }
 
     private void DoCalcLength()
     {
-        int fieldId = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField.Name);
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StartEditingTable();
+        int fieldId = _externalTable.GisTableData.Table.FindField(SelectedField.Name);
+        _externalTable.GisTableData.Shapefile?.StartEditingTable();
         foreach (var editRow in GetRows())
         {
             if (editRow.SourceRow is not OgcFeature shpTableRow)
@@ -914,13 +914,13 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         }
 
         UpdateOriginalFromReprojected();
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StopEditingTable();
+        _externalTable.GisTableData.Shapefile?.StopEditingTable();
     }
 
     private void DoCalcMaxHeight()
     {
-        int fieldId = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField.Name);
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StartEditingTable();
+        int fieldId = _externalTable.GisTableData.Table.FindField(SelectedField.Name);
+        _externalTable.GisTableData.Shapefile?.StartEditingTable();
         foreach (var editRow in GetRows())
         {
             if (editRow.SourceRow is not OgcFeature shpTableRow)
@@ -939,13 +939,13 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         }
 
         UpdateOriginalFromReprojected();
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StopEditingTable();
+        _externalTable.GisTableData.Shapefile?.StopEditingTable();
     }
 
     private void DoCalcMinHeight()
     {
-        int fieldId = ((GISTable)_externalTable).GisTableData.Table.FindField(SelectedField.Name);
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StartEditingTable();
+        int fieldId = _externalTable.GisTableData.Table.FindField(SelectedField.Name);
+        _externalTable.GisTableData.Shapefile?.StartEditingTable();
         foreach (var editRow in GetRows())
         {
             if (editRow.SourceRow is not OgcFeature shpTableRow)
@@ -960,7 +960,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         }
 
         UpdateOriginalFromReprojected();
-        ((GISTable)_externalTable).GisTableData.Shapefile?.StopEditingTable();
+        _externalTable.GisTableData.Shapefile?.StopEditingTable();
     }
 
     /// <summary>
@@ -973,7 +973,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         if (inValue == null || inValue is DBNull)
         {
             // Zero is written as a boxed int whatever the field type.
-            return _isNullable ? DBNull.Value : (object)0;
+            return _isNullable ? DBNull.Value : 0;
         }
 
         try
@@ -991,7 +991,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
         catch (Exception)
         {
             _conversionError = true;
-            return _isNullable ? DBNull.Value : (object)0;
+            return _isNullable ? DBNull.Value : 0;
         }
     }
 
@@ -1003,13 +1003,13 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
     {
         // Only reprojected layers need this; for others the edits already live in the table the
         // layer reads from.
-        if (((GISTable)_externalTable).GisTableData.FeatureLayer?.Reprojected != true)
+        if (_externalTable.GisTableData.FeatureLayer?.Reprojected != true)
         {
             return;
         }
 
-        string dbffilename = Path.ChangeExtension(((GISTable)_externalTable).GisTableData.FeatureLayer.GetDataSource(), ".dbf");
+        string dbffilename = Path.ChangeExtension(_externalTable.GisTableData.FeatureLayer.GetDataSource(), ".dbf");
         File.Delete(dbffilename);
-        ((GISTable)_externalTable).GisTableData.Table.Shapefile.Table.SaveAs(dbffilename);
+        _externalTable.GisTableData.Table.Shapefile.Table.SaveAs(dbffilename);
     }
 }

@@ -502,7 +502,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 			string strA = MapUtils.DumpSymbolInfo(symbol, SelectedTreeItem.Feature);
 			// The cast assumes every feature layer also implements IDynamicVisibility; otherwise
 			// this throws.
-			string strB = $"\r\nMinVisibleScale: {((IDynamicVisibility)layer).MinVisibleScale}, MaxVisibleScale: {((IDynamicVisibility)layer).MaxVisibleScale}";
+			string strB = $"\r\nMinVisibleScale: {layer.MinVisibleScale}, MaxVisibleScale: {layer.MaxVisibleScale}";
 			CategoryInfo = CategoryInfo + "\r\n\r\n" + strA + strB;
 		}
 
@@ -517,7 +517,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 			// map control.
 			LibSymbol.Symbol.ISymbol symbol = SymbolsUtils.CreateRandomSymbol(layer.GeoObjectType);
 			layer.Symbol = symbol;
-			((System.Windows.Forms.Control)layer.Map).Refresh();
+			layer.Map.Refresh();
 		}
 
 		/// <summary>
@@ -541,7 +541,7 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 				{
 					if (shapefile.Categories.Count == 0)
 					{
-						LibSymbol.Symbol.ISymbol symbol = SymbolsUtils.GetSymbol((IShapeDrawingOptions)shapefile.DefaultDrawingOptions, SelectedTreeItem.Feature.FeatureLayer.GeoObjectType);
+						LibSymbol.Symbol.ISymbol symbol = SymbolsUtils.GetSymbol(shapefile.DefaultDrawingOptions, SelectedTreeItem.Feature.FeatureLayer.GeoObjectType);
 						if (symbol == null)
 						{
 							sb.Append("Symbol is null");

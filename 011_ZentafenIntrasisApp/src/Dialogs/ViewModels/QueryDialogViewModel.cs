@@ -1077,7 +1077,7 @@ public class QueryDialogViewModel : BaseDialogViewModel
 				iTable = sceneLayer.SceneTable.GetTable();
 				// Scene tables report their first OID. A non-zero value means OIDs must be shifted
 				// to zero-based indexes.
-				firstRowOid = ((GISTable)sceneLayer.SceneTable).FirstRowOid;
+				firstRowOid = sceneLayer.SceneTable.FirstRowOid;
 			}
 
 			if (gisTable != null)

@@ -1015,7 +1015,7 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
         _dbSession.DbFacade.Evict(objNode.Object);
         var obj = _dbSession.DbFacade.Get<IObject>(objNode.Object.ObjectId);
         objNode.UpdateNodeObject(obj);
-        ((EditViewMapDocumentViewModel)_editViewTocViewModel.EditViewMapDocumentViewModel).AddGeoObjectToCache(objNode.Object);
+        _editViewTocViewModel.EditViewMapDocumentViewModel.AddGeoObjectToCache(objNode.Object);
 
         foreach (var geoRel in objNode.Object.GeoRels)
         {
@@ -1041,7 +1041,7 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
                 _slGeoObjectNodes[geoRel.GeoObject.Object.PublicId] = geoObjNode;
             }
 
-            ((EditViewMapDocumentViewModel)_editViewTocViewModel.EditViewMapDocumentViewModel).AddGeoObjectToCache(objNode.Object, geoRel.GeoObject);
+            _editViewTocViewModel.EditViewMapDocumentViewModel.AddGeoObjectToCache(objNode.Object, geoRel.GeoObject);
         }
 
         foreach (var historicGeoObject in objNode.Object.HistoricGeoObjects)

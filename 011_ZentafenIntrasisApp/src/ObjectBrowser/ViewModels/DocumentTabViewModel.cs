@@ -321,7 +321,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
 
    if (item.ObjectPublicId != -1)
    {
-    Application.Current.Dispatcher.Invoke((Action)(() =>
+    Application.Current.Dispatcher.Invoke(() =>
     {
      menu.Add(new MenuItemCommand(
       Strings.AddToSelectionFolder,
@@ -345,7 +345,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
       Strings.DeleteDocumentFromDatabase, ImageCacheMgr.GetImage("Cross"),
       new RelayCommand(_ => DeleteAction(item),
        _ => !_isReadOnly && item.ObjectPublicId != -1 && SelectedListViewItems.Count < 2 && item.InDatabase)));
-    }));
+    });
    }
 
    if (menu.Count == 0)

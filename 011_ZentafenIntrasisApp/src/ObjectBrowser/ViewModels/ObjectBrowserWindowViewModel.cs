@@ -192,7 +192,7 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
             else if (param is IList<IObject>)
             {
                 var selectedObject = param as IList<IObject>;
-                CurrentObject = session.DbFacade.Get<IObject>(((IObject)selectedObject[0]).ObjectId);
+                CurrentObject = session.DbFacade.Get<IObject>(selectedObject[0].ObjectId);
                 _selectedObjects = new ObjectModel.ObservableCollection<KeyValuePair<int, string>>();
                 foreach (var selectedIObject in selectedObject)
                 {

@@ -40,7 +40,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.Components
                 return;
 
             //double-click=execute the node
-            SceneLayerTreeItemViewModel? node = ((TreeViewItem?)VisualSearch.FindFirstParentOfType<TreeViewItem>(e.OriginalSource as System.Windows.DependencyObject))?.DataContext as SceneLayerTreeItemViewModel;
+            SceneLayerTreeItemViewModel? node = VisualSearch.FindFirstParentOfType<TreeViewItem>(e.OriginalSource as System.Windows.DependencyObject)?.DataContext as SceneLayerTreeItemViewModel;
             // Does nothing when the DataContext is not a GisViewSceneLayersViewModel or the node
             // is not a scene layer.
             GisViewSceneLayersViewModel? viewModel = base.DataContext as GisViewSceneLayersViewModel;

@@ -30,7 +30,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             double cy = height * 0.5;
             for (int i = 0; i < numberOfPoints; i++)
             {
-                double angle = System.Math.PI * 2 * i / (double)numberOfPoints;
+                double angle = System.Math.PI * 2 * i / numberOfPoints;
                 double x = cx + width / 2 * System.Math.Cos(angle);
                 double y = cy + height / 2 * System.Math.Sin(angle);
                 Points.Add(new Point(x, y));

@@ -253,7 +253,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         public ILayer GetSelectedLayer() => GISViewTocViewModel.SelectedTreeItem?.Layer;
 
-        public GISTable GetSelectedTable() => GISViewTablesViewModel.SelectedTreeItem?.Table as GISTable;
+        public GISTable GetSelectedTable() => GISViewTablesViewModel.SelectedTreeItem?.Table;
 
         public DatabaseViewViewModel GetDatabaseViewViewModel() => _projectWindowViewModel.DatabaseViewViewModel;
 

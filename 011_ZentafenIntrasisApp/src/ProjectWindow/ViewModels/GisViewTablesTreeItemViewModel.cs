@@ -62,10 +62,10 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             _queryCommand = queryCommand;
             _gisViewContent = gisViewViewModel.GisViewContent;
             _gisViewViewModel = gisViewViewModel;
-            Name = ((Table)Table).TableName;
+            Name = Table.TableName;
             ContextMenuVisibility = Visibility.Visible;
             IsExpanded = false;
-            Icon = ((Table)Table).ImageSource;
+            Icon = Table.ImageSource;
 
             OpenTableCommand = new RelayCommand(OpenTableAction);
             // Refresh is unavailable for external tables.
@@ -132,7 +132,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             if (Children?.Count > 0) // Do not update categories
                 return;
 
-            Name = ((Table)Table).TableName;
+            Name = Table.TableName;
 
             OnPropertyChanged(NameProperty);
         }
@@ -144,7 +144,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
         private void RefreshAction(object obj)
         {
-            (((Table)Table).DbSession as DbaSession)?.DbFacade.ClearCache();
+            (Table.DbSession as DbaSession)?.DbFacade.ClearCache();
             // Dropping the held data before Refresh makes the table load it anew instead of
             // reusing it.
             Table.GisTableData.Table = null;
@@ -158,7 +158,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             // Builds a name not used by any table in the view. For example, if the copy name and
             // "(1)" are taken, the loop stops at "(2)". The suffix is added to the base name each
             // time, not stacked.
-            string tableName = string.Format(Strings.CopyOf_0, ((Table)Table).TableName);
+            string tableName = string.Format(Strings.CopyOf_0, Table.TableName);
             string dummyTableName = tableName;
             int i = 1;
             while (_gisViewContent.Tables.Any(table => table.TableName == tableName))
@@ -187,7 +187,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             if (result != true)
                 return;
 
-            ((Table)Table).TableName = viewModel.TableName;
+            Table.TableName = viewModel.TableName;
             Update();
         }
 

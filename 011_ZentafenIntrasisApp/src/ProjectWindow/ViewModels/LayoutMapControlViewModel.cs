@@ -1317,7 +1317,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             if(ext == null || mapWidth <= 0 || mapHeight <= 0)
                 return ext;
 
-            var ratioLayout = (double)mapWidth / (double)mapHeight;
+            var ratioLayout = (double)mapWidth / mapHeight;
             var ratioProj = ext.Width / ext.Height;
 
             var ret = ext.Clone();

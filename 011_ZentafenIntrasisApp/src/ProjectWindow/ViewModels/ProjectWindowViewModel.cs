@@ -781,7 +781,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     GisViewViewModels.Clear();
                     foreach (var item in _project.GISViewContents)
                     {
-                        var gvc = (GisViewContent)item;
+                        var gvc = item;
                         OpenGisView(gvc);
                     }
                     RefreshGisViewNode();
@@ -825,7 +825,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     GraphViewModels.Clear();
                     foreach (var item in _project.GraphContents)
                     {
-                        var gc = item as GraphContent;
+                        var gc = item;
                         OpenGraphView(gc);
                     }
                     RefreshGraphsNode();

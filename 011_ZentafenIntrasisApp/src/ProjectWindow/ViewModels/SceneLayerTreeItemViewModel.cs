@@ -445,7 +445,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
          // A symbol with an icon becomes a UniqueValue node, otherwise a Symbol node. The object
          // cast selects the nodeData constructor over the isCheckable one.
-         SceneLayerTreeItemViewModel symbolNode = new(symbolIcon != null ? SceneLayerTreeItemNodeType.UniqueValue : SceneLayerTreeItemNodeType.Symbol, symbolText, symbolIcon, (object)style, this, contextMenuBuilder);
+         SceneLayerTreeItemViewModel symbolNode = new(symbolIcon != null ? SceneLayerTreeItemNodeType.UniqueValue : SceneLayerTreeItemNodeType.Symbol, symbolText, symbolIcon, style, this, contextMenuBuilder);
          Children.Add(symbolNode);
       }
 

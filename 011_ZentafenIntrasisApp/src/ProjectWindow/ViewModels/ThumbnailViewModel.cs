@@ -231,7 +231,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 				// _file.
 				if (Node.NodeType != TreeItemNodeType.GroupNode)
 				{
-					listObject = _dbSession.DbFacade.ListObjectsByClass((int)_classDef.MetaId);
+					listObject = _dbSession.DbFacade.ListObjectsByClass(_classDef.MetaId);
 					listObject = listObject.OrderBy(x => x.PublicId);
 				}
 				else // If we dont have a class we new to extract the objects by user selection

@@ -71,7 +71,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 		    ItemsControl itemsControl = treeView;
 
 		    // If this is an Editor ancestor or the parent itself (i.e. for GridView) that's our items control
-		    itemsControl = ItemsControl.ItemsControlFromItemContainer(dropInfo.VisualTargetItem) as ItemsControl
+		    itemsControl = ItemsControl.ItemsControlFromItemContainer(dropInfo.VisualTargetItem)
 		                   ?? itemsControl;
 
 		    var tocItem = ((FrameworkElement) dropInfo.VisualTargetItem)?.DataContext as GisTocItemViewModel;
@@ -112,7 +112,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 		        return;
 		    }
 
-		    var tocItem2 = ((FrameworkElement) targetItem).DataContext as GisTocItemViewModel;
+		    var tocItem2 = targetItem.DataContext as GisTocItemViewModel;
 		    if (tocItem2 == null)
 		    {
 		        return;

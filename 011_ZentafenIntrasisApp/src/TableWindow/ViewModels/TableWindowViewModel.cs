@@ -906,7 +906,7 @@ namespace Zentafen.IntrasisApp.TableWindow.ViewModels
 
             var caption = Strings.Intrasis;
             var text = string.Format(Strings.DoYouWantToDelete_0_objectsFromTheDatabase, objectCollection.Count);
-            var res = DialogService.Instance.ShowMessageBox((BaseViewModel) this, text, caption, MessageBoxButton.YesNo,
+            var res = DialogService.Instance.ShowMessageBox(this, text, caption, MessageBoxButton.YesNo,
                 MessageBoxImage.Question);
             if (res != MessageBoxResult.Yes) return;
 

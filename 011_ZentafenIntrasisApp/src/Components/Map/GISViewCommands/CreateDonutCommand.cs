@@ -151,7 +151,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands;
                     // again.
                     ISymbol symbol = featureLayer.Symbol;
                     featureLayer.Symbol = symbol;
-                    ((ILayer)featureLayer).Visible = true;
+                    featureLayer.Visible = true;
 
                     #endregion
 

@@ -45,10 +45,10 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
       Id = NextId++;
       _editViewMapVm = editViewMapVm;
 
-      ((IShapeEditor)ShapeEditor).SnapTolerance = 10;
-      ((IShapeEditor)ShapeEditor).SnapBehavior = tkLayerSelection.lsActiveLayer;
-      ((IShapeEditor)ShapeEditor).SnapMode = tkSnapMode.smVerticesAndLines;
-      ((IShapeEditor)ShapeEditor).ShowBearing = false;
+      ShapeEditor.SnapTolerance = 10;
+      ShapeEditor.SnapBehavior = tkLayerSelection.lsActiveLayer;
+      ShapeEditor.SnapMode = tkSnapMode.smVerticesAndLines;
+      ShapeEditor.ShowBearing = false;
 
       // -1 means no rubber-band drawing layer is currently allocated; every path that clears the
       // drawing resets it to -1.

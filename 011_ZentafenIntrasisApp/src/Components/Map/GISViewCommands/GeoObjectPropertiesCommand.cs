@@ -173,7 +173,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
       }
       // The current geometry is captured before saving, so a new geometry can be compared by type
       // and given the old Z values.
-      var selectedGeometry = _selectedFeature.Shape.ToGeometry(editViewDocVM.EditViewMapViewModel.Srid) as NetTopologySuite.Geometries.Geometry;
+      var selectedGeometry = _selectedFeature.Shape.ToGeometry(editViewDocVM.EditViewMapViewModel.Srid);
       var geoObjectPoints = MapUtils.ToPointList(geoObject.Geometry);
 
       var recordTypePath = string.Empty;

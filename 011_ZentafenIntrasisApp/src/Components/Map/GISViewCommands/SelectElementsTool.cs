@@ -202,8 +202,8 @@ public class SelectElementsTool : DrawToolBase
                 // Handle clicks, creates small envolope.
                 if (bBox.Width == 0 || bBox.Height == 0)
                 {
-                    var xEps = MapControl.PixelDistanceToMapDistanceX(((System.Windows.FrameworkElement)MapControl).ActualWidth, 8.0);
-                    var yEps = MapControl.PixelDistanceToMapDistanceY(((System.Windows.FrameworkElement)MapControl).ActualHeight, 8.0);
+                    var xEps = MapControl.PixelDistanceToMapDistanceX(MapControl.ActualWidth, 8.0);
+                    var yEps = MapControl.PixelDistanceToMapDistanceY(MapControl.ActualHeight, 8.0);
                     bBox.Expand(xEps, yEps, false);
                 }
 

@@ -58,9 +58,9 @@ namespace Zentafen.IntrasisApp.Dialogs.LayerPropertiesTabs.ViewModels {
                 }
                 // The cast assumes the feature layer also implements IDynamicVisibility; if it
                 // does not, the exception is only logged and fields read so far stay.
-                _dynamicVisibility = ((IDynamicVisibility)_featureLayer).DynamicVisibility;
-                _minimumScale = ((IDynamicVisibility)_featureLayer).MinVisibleScale;
-                _maximumScale = ((IDynamicVisibility)_featureLayer).MaxVisibleScale;
+                _dynamicVisibility = _featureLayer.DynamicVisibility;
+                _minimumScale = _featureLayer.MinVisibleScale;
+                _maximumScale = _featureLayer.MaxVisibleScale;
             }
             catch (System.Exception e) {
                 Zentafen.SystemUtils.Kernel32.DebugLog(e.ToString());

@@ -203,7 +203,7 @@ namespace Zentafen.IntrasisApp.Dialogs.TablePropertiesTabs.ViewModels
                 var allExpectedFields = new List<string> { "Id", "GeoCode", "ObjectCode", "Z", "ObjectRef" };
                 // The names compared are ExternalFields names. Any one of the five being absent
                 // enables the command; with all five present it is disabled.
-                var extFieldNames = ((GISTable)ExternalTable).TableFieldProperties.ExternalFields.Select(fld => fld.Name).ToList();
+                var extFieldNames = ExternalTable.TableFieldProperties.ExternalFields.Select(fld => fld.Name).ToList();
                 return allExpectedFields.Any(name => !extFieldNames.Contains(name));
             }
         }

@@ -166,13 +166,13 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                     y += size.Height;
                     // Next line's baseline is recomputed from the accumulated y rather than by
                     // adding to ly, keeping spacing tied to measured text height.
-                    ly = y.ToFloat(LayVm.PaperPixelFactor, true) + (float)_textSpacing;
+                    ly = y.ToFloat(LayVm.PaperPixelFactor, true) + _textSpacing;
                 }
 
                 // Extra gap between layers, added in layout pixels although the value is also used
                 // as millimetres above.
                 y += _textSpacing;
-                var ly2 = ly - (float)_textSpacing;
+                var ly2 = ly - _textSpacing;
 
                 // h is the span from the first to the last line's baseline; for two lines of 4 mm
                 // each, h is 4 and the symbol moves down 2 to sit between them.
@@ -194,7 +194,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
         {
             // Assumes every layer symbol is a SymbolInfoViewModel holding an ISingleSymbol;
             // anything else throws an invalid cast.
-            var s = (ISingleSymbol)((SymbolInfoViewModel)symbolInfo).Symbol;
+            var s = (ISingleSymbol)symbolInfo.Symbol;
 
             if (s is ICharacterMarkerSymbol)
             {

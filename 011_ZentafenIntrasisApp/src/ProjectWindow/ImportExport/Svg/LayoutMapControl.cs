@@ -1381,7 +1381,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                             if (lineSymbol.Color == null) Kernel32.DebugLog("Color is null!");
 
                             // Clone the symbol, border is rendered as polygonBoundaryClips
-                            singleSymbol = ((ISymbol)singleSymbol).Clone() as ISingleSymbol;
+                            singleSymbol = singleSymbol.Clone() as ISingleSymbol;
                             if (singleSymbol is IOutlineSymbol outlineSymbol2) outlineSymbol2.BorderWidth = 0f;
 
                             // Clip polygon border 
@@ -1413,7 +1413,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                         {
                             lineSymbol = outlineSymbol.AsLineSymbol(); // Symbol-Interface ICloneable
                             // Clone the symbol, border is rendered as polygonBoundaryClips
-                            singleSymbol = ((ISymbol)singleSymbol).Clone() as ISingleSymbol;
+                            singleSymbol = singleSymbol.Clone() as ISingleSymbol;
                             if (singleSymbol is IOutlineSymbol outlineSymbol2) outlineSymbol2.BorderWidth = 0f;
 
                             // Clip polygon border 
@@ -1709,7 +1709,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
 
                     if (rotation != null)
                     {
-                        ((SvgTextSymbolElement)textSymbol).Transform = $"rotate({rotation.Value.ToString(CultureInfo.InvariantCulture).Replace(',', '.')}, {svgX.Value.ToString(CultureInfo.InvariantCulture).Replace(',', '.')}, {svgY.Value.ToString(CultureInfo.InvariantCulture).Replace(',', '.')})";
+                        textSymbol.Transform = $"rotate({rotation.Value.ToString(CultureInfo.InvariantCulture).Replace(',', '.')}, {svgX.Value.ToString(CultureInfo.InvariantCulture).Replace(',', '.')}, {svgY.Value.ToString(CultureInfo.InvariantCulture).Replace(',', '.')})";
                     }
 
                     if (id != null) textSymbol.Id = id;

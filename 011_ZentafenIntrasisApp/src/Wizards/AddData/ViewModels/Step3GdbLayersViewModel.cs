@@ -84,12 +84,12 @@ namespace Zentafen.IntrasisApp.Wizards.AddData.ViewModels
                 rootNode.PropertyChanged += Node_PropertyChanged;
                 rootNode.IsExpanded = true;
                 _treeItems.Add(rootNode);
-                int layerCount = ((IOgrDatasource)gdb).LayerCount;
+                int layerCount = gdb.LayerCount;
                 for (int i = 0; i < layerCount; i++)
                 {
-                    var lyr = ((IOgrDatasource)gdb).GetLayer(i, false);
+                    var lyr = gdb.GetLayer(i, false);
                     // Layers without geometry are skipped.
-                    if (((IOgrLayer) lyr).ShapeType == ShpfileType.SHP_NULLSHAPE)
+                    if (lyr.ShapeType == ShpfileType.SHP_NULLSHAPE)
                         continue;
                     var node = new GdbLayerTreeItemViewModel(lyr, sourceType, false, rootNode, null);
                     node.PropertyChanged += Node_PropertyChanged;

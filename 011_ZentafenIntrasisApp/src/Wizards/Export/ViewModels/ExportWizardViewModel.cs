@@ -560,7 +560,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                     // original shapefile, so this relies on the clone keeping the same shape
                     // order.
                     newShapefile.SelectAll();
-                    newShapefile = newShapefile.SelectShapes(((MapWinGIS.IShapefile?)fl1.Shapefile).SelectionIndices);
+                    newShapefile = newShapefile.SelectShapes(fl1.Shapefile.SelectionIndices);
                 }
 
 
@@ -760,7 +760,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
 
                 if (gdbLayer != null)
                 {
-                    _gv.Add(new AddDataInfo((IGroupLayer)null, gdbLayer, path + "|" + _exportData.TargetName), GisViewContentType.Layer);
+                    _gv.Add(new AddDataInfo(null, gdbLayer, path + "|" + _exportData.TargetName), GisViewContentType.Layer);
                 }
             }
         }
@@ -787,7 +787,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
 
                 if (gisLayer != null)
                 {
-                    _gv.Add(new AddDataInfo((IGroupLayer)null, gisLayer, path + "|" + _exportData.TargetName), GisViewContentType.Layer);
+                    _gv.Add(new AddDataInfo(null, gisLayer, path + "|" + _exportData.TargetName), GisViewContentType.Layer);
                 }
             }
         }
@@ -886,7 +886,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                 if (_exportData.OnlySelected)
                 {
                     newShapefile.SelectAll();
-                    newShapefile = newShapefile.SelectShapes(((MapWinGIS.IShapefile?)featureLayer.Shapefile).SelectionIndices);
+                    newShapefile = newShapefile.SelectShapes(featureLayer.Shapefile.SelectionIndices);
                 }
                 for (int i = 0; i < newShapefile.NumFields; i++)
                 {

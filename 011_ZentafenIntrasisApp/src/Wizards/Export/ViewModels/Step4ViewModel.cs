@@ -68,7 +68,7 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
             }
             else if (_exportData.ExportType == ExportType.Table && _exportData.ExportLayer == null)
             {
-                result = ((Zentafen.Project.Tables.Table)_exportData.ExportTable).GetRowCount(_exportData.OnlySelected).ToString();
+                result = _exportData.ExportTable.GetRowCount(_exportData.OnlySelected).ToString();
             }
             else
             {

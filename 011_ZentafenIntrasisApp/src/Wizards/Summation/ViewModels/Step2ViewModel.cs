@@ -435,7 +435,7 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
 
             // Only a real subclass filters: the leading "all" or "none" entry is built with a null
             // definition, and it is treated as no subclass when its MetaId is not above zero.
-            int? subClassId = (SelectedSubclass != null && SelectedSubclass.MetaId > 0) ? SelectedSubclass.MetaId : (int?)null;
+            int? subClassId = (SelectedSubclass != null && SelectedSubclass.MetaId > 0) ? SelectedSubclass.MetaId : null;
 
             // show relations in which this object type has a role
             foreach (IRelationDef relDef in _selectedRelationType.Definition.RelationTypeDef.RelationDefs)

@@ -347,7 +347,7 @@ public class Step8ViewModel : WizardStepBaseViewModel, IDataErrorInfo
       if (LayerNames.Count == 0)
       {
         #region Layer
-        layerName = MakeLayerName((string)null);
+        layerName = MakeLayerName(null);
         LayerNames.Add(new NameItemViewModel(this, layerName, null, isLayer: true));
         #endregion
       }
@@ -355,7 +355,7 @@ public class Step8ViewModel : WizardStepBaseViewModel, IDataErrorInfo
       if (TableNames.Count == 0)
       {
         #region Table
-        layerName = MakeTableName((string)null);
+        layerName = MakeTableName(null);
         TableNames.Add(new NameItemViewModel(this, layerName, null, isLayer: false));
         #endregion
       }

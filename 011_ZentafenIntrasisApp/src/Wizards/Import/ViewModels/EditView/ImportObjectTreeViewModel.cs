@@ -264,7 +264,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             // raise selection or error-level changes.
             DetachNode(geoObjNode, false);
             parentNode.Children.Remove(geoObjNode);
-            deletedGeoObjects.Add((IGeoObject)treeItem.GeoObject);
+            deletedGeoObjects.Add(treeItem.GeoObject);
             _surveyImportFile.ImportObjects[index].GeoObjects.Remove(treeItem.GeoObject);
             DeleteGeoObjectNode(deletedGeoObjects);
             treeItem.Parent.UpdateImportObjectNode(_surveyImportFile.ImportObjects[index]);
@@ -356,7 +356,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
 
                 ValidateRaster(rasterItem);
 
-                ImportErrorList errors = ((IImportFile)rasterItem.RasterImportFile).ErrorList.FirstOrDefault(kvp => kvp.Key == 0).Value;
+                ImportErrorList errors = rasterItem.RasterImportFile.ErrorList.FirstOrDefault(kvp => kvp.Key == 0).Value;
                 if (errors != null)
                 {
                     foreach (var importError in errors)
@@ -885,7 +885,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
         /// </summary>
         private void ValidateRaster(EditObjectTreeItemViewModel node)
         {
-            ((IImportFile)node.RasterImportFile).ErrorList.Clear();
+            node.RasterImportFile.ErrorList.Clear();
 
             IClassDef classDef;
             if (node.RasterImportFile.CodedObject != null)
@@ -893,13 +893,13 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                 if (node.RasterImportFile.CodedObject.PublicId == -1)
                 {
                     var err = new ImportError(ImportErrorLevel.CriticalError, Strings.MissingOrInvalidIntrasisCode, -1);
-                    ((IImportFile)node.RasterImportFile).ErrorList.AddSingleObject(0, err);
+                    node.RasterImportFile.ErrorList.AddSingleObject(0, err);
                     return;
                 }
                 if (node.RasterImportFile.CodedObject.Object == null)
                 {
                     var err = new ImportError(ImportErrorLevel.CriticalError, string.Format(Strings.ObjectWithIdDoesNotExist, node.RasterImportFile.CodedObject.PublicId), -1);
-                    ((IImportFile)node.RasterImportFile).ErrorList.AddSingleObject(0, err);
+                    node.RasterImportFile.ErrorList.AddSingleObject(0, err);
                     return;
                 }
                 classDef = node.RasterImportFile.CodedObject.Object.Class;
@@ -911,7 +911,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             if (classDef == null)
             {
                 var err = new ImportError(ImportErrorLevel.CriticalError, Strings.NoClassSelected, -1);
-                ((IImportFile)node.RasterImportFile).ErrorList.AddSingleObject(0, err);
+                node.RasterImportFile.ErrorList.AddSingleObject(0, err);
                 return;
             }
             // The class must allow at least one raster geo object definition. Without one, no
@@ -919,7 +919,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             if (classDef.ObjectDef.GeoObjectDefs.All(god => god.GeoObjectType != GeoObjectType.Raster))
             {
                 var err = new ImportError(ImportErrorLevel.CriticalError, Strings.ThisClassCannotHaveRasterGeoObject, -1);
-                ((IImportFile)node.RasterImportFile).ErrorList.AddSingleObject(0, err);
+                node.RasterImportFile.ErrorList.AddSingleObject(0, err);
                 return;
             }
 
@@ -928,7 +928,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
             if (node.RasterImportFile.RelationObject != null && _dbSession.DbFacade.GetObjectByPublicId(node.RasterImportFile.RelationObject.PublicId) == null)
             {
                 var err = new ImportError(ImportErrorLevel.CriticalError, string.Format(Strings.RelationWithCode_0_DoesNotBelongToClassOrSubclass, node.RasterImportFile.RelationSelection.RelationRule.RelCode), -1);
-                ((IImportFile)node.RasterImportFile).ErrorList.AddSingleObject(0, err);
+                node.RasterImportFile.ErrorList.AddSingleObject(0, err);
             }
 
             if (node.RasterImportFile.RelationSelection != null && node.RasterImportFile.RelationObject != null)
@@ -937,14 +937,14 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                 if (node.RasterImportFile.RelationObject != null && !UtilFunctions.ValidateRelation(ref relSelCopy, _dbSession, classDef, node.RasterImportFile.RelationObject.Class))
                 {
                     var err = new ImportError(ImportErrorLevel.CriticalError, Strings.ThisRelationIsNotValid, 0);
-                    ((IImportFile)node.RasterImportFile).ErrorList.AddSingleObject(node.RasterImportFile.RelationObject.PublicId, err);
+                    node.RasterImportFile.ErrorList.AddSingleObject(node.RasterImportFile.RelationObject.PublicId, err);
                 }
             }
 
             if (_dbSession.DbUser.UserType == ZentafenUserType.ReadOnly || (_dbSession.DbUser.UserType == ZentafenUserType.ReadWrite && !classDef.IsUserEditable))
             {
                 var err = new ImportError(ImportErrorLevel.CriticalError, string.Format(Strings.User_0_DontHaveRightsToEditThisObject, _dbSession.DbUser.Name), -1);
-                ((IImportFile)node.RasterImportFile).ErrorList.AddSingleObject(0, err);
+                node.RasterImportFile.ErrorList.AddSingleObject(0, err);
             }
         }
 

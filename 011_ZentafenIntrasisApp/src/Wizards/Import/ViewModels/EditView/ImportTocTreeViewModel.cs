@@ -337,7 +337,7 @@ namespace Zentafen.IntrasisApp.Wizards.Import.ViewModels.EditView
                     // resulting event returns early because IsSelected is false.
                     SelectedTreeItem.IsSelected = false;
                 }
-                SelectedTreeItem = (EditTocTreeItemViewModel)node;
+                SelectedTreeItem = node;
 
                 // Makes WPF re-evaluate command CanExecute.
                 CommandManager.InvalidateRequerySuggested();                

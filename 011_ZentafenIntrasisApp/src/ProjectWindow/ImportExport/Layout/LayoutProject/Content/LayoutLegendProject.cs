@@ -42,18 +42,18 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Layout.LayoutProject.C
 
                 ActiveSymbols = vm.Layers.Select(layerContainer => new Symbol
                 {
-                    SymbolText = ((SymbolInfoViewModel)layerContainer.Symbol).SymbolText,
+                    SymbolText = layerContainer.Symbol.SymbolText,
                     CurrentSymbolText = layerContainer.Symbol.CurrentSymbolText,
-                    ValueSymbolValue = ((SymbolInfoViewModel)layerContainer.Symbol).ValueSymbol?.Value,
+                    ValueSymbolValue = layerContainer.Symbol.ValueSymbol?.Value,
                     LayerUniqueId = layerContainer.Layer.UniqueId,
                     ManuallyAddToLegend = layerContainer.Symbol.ManuallyAddToLegend
                 }).ToList(),
 
                 AvailableSymbols = vm.AvailableLayers.Select(layerContainer => new Symbol
                 {
-                    SymbolText = ((SymbolInfoViewModel)layerContainer.Symbol).SymbolText,
+                    SymbolText = layerContainer.Symbol.SymbolText,
                     CurrentSymbolText = layerContainer.Symbol.CurrentSymbolText,
-                    ValueSymbolValue = ((SymbolInfoViewModel)layerContainer.Symbol).ValueSymbol?.Value,
+                    ValueSymbolValue = layerContainer.Symbol.ValueSymbol?.Value,
                     LayerUniqueId = layerContainer.Layer.UniqueId,
                     ManuallyAddToLegend = layerContainer.Symbol.ManuallyAddToLegend
                 }).ToList(),
