@@ -1465,8 +1465,8 @@ namespace Zentafen.Converter.Lib
 					int nSymbolSize = reader.GetOrdinal("SymbolSize");
 					while (reader.Read())
 					{
-						int? symbIndx = reader.IsDBNull(nSymbolIndex) ? (int?)null : Convert.ToInt32(reader["SymbolIndex"]);
-						int? symbSize = reader.IsDBNull(nSymbolSize) ? (int?)null : Convert.ToInt32(reader["SymbolSize"]);
+						int? symbIndx = reader.IsDBNull(nSymbolIndex) ? null : Convert.ToInt32(reader["SymbolIndex"]);
+						int? symbSize = reader.IsDBNull(nSymbolSize) ? null : Convert.ToInt32(reader["SymbolSize"]);
 						int classId = Convert.ToInt32(reader["ClassId"]);
 						int color = Convert.ToInt32(reader["Color"]);
 						int metaId = Convert.ToInt32(reader["MetaId"]);

@@ -91,7 +91,7 @@ namespace Zentafen.Converter.Lib {
                                         int outline = Convert.ToInt32(linePair[1]);
                                         // An outline value of 0 means no outline and is stored as
                                         // null.
-                                        bgLayer.Outline = (outline != 0) ? (double?)outline : null;
+                                        bgLayer.Outline = (outline != 0) ? outline : null;
                                         break;
                                     case "outlinecolor":
                                         bgLayer.OutlineColor = Convert.ToInt32(linePair[1]);

@@ -13,14 +13,14 @@ namespace ColorMine.ColorSpaces
 
         public static System.Windows.Media.Color ToColor(this IRgb color)
         {
-            return CM.FromArgb((byte)255, (byte)color.R, (byte)color.G, (byte)color.B);
+            return CM.FromArgb(255, (byte)color.R, (byte)color.G, (byte)color.B);
         }
 
         public static System.Windows.Media.Color ToColor(this IColorSpace color)
         {
             var c = color.To<Rgb>();
 
-            return CM.FromArgb((byte)255, (byte)c.R, (byte)c.G, (byte)c.B);
+            return CM.FromArgb(255, (byte)c.R, (byte)c.G, (byte)c.B);
         }
 
         public static IRgb ToRgb(this int dbColor)

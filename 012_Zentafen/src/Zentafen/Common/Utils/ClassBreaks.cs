@@ -247,7 +247,7 @@ namespace Zentafen.Common.Utils
         var l = count;
         for (var k = Classes; k >= 2; k--)
         {
-          var id = (int)(mat1[l, k]) - 2;
+          var id = mat1[l, k] - 2;
           if (id == -1)
           {
             id = 0;
