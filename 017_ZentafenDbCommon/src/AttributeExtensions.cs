@@ -373,7 +373,7 @@ public static class AttributeExtensions
         return value is double d ? DecimalToString(d)
             : value is DateTime dt ? DateToString((DateTime?)dt)
             : value is int i ? IntToString(i)
-            : value is bool b ? BoolToString((bool?)b)
+            : value is bool b ? BoolToString(b)
             : value?.ToString() ?? "";
     }
 }

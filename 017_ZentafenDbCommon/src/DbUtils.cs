@@ -195,7 +195,7 @@ namespace Zentafen.Db.Common
 
     private static int GetHexVal(char hex)
     {
-      int val = (int)hex;
+      int val = hex;
       // Accepts digits and both letter cases: '0' minus 48 gives 0, 'A' minus 55 gives 10, 'a'
       // minus 87 gives 10; other characters give meaningless values and are not rejected.
       return val - (val < 58 ? 48 : val < 97 ? 55 : 87);

@@ -904,7 +904,7 @@ namespace Zentafen.DataAccess.DAO
             // user throws here.
             var newEvent = new Entities.Event( _dbSession.DbFacade as DbaFacade, true, eventType )
             {
-                Object = _currentUser as Entities.Object,
+                Object = _currentUser,
                 ObjectId = _currentUser.ObjectId,
                 Time = DateTime.Now,
                 Description = description
@@ -1743,7 +1743,7 @@ namespace Zentafen.DataAccess.DAO
 
                     // The counter row is read on the session's own connection. The next number is
                     // the stored value plus one, for example 41 becomes 42.
-                    var dbCommand = ( (DbConnection)_dbSession.Connection ).CreateCommand();
+                    var dbCommand = _dbSession.Connection.CreateCommand();
                     dbCommand.CommandText = "SELECT \"CurrentObjectId\" FROM \"Counter\" WHERE \"MetaId\" =" + attr.AttributeDef.MetaId;
                     var executeNonQuery = dbCommand.ExecuteScalar();
 
@@ -1765,7 +1765,7 @@ namespace Zentafen.DataAccess.DAO
                     //Update counter table
                     if ( !isNewCounter )
                     {
-                        dbCommand = ( (DbConnection)_dbSession.Connection ).CreateCommand();
+                        dbCommand = _dbSession.Connection.CreateCommand();
                         // The update or insert must touch exactly one row. Otherwise it throws,
                         // and the error is caught below.
                         dbCommand.CommandText = "UPDATE \"Counter\" SET \"CurrentObjectId\" = " + newValue +
@@ -1775,7 +1775,7 @@ namespace Zentafen.DataAccess.DAO
                     }
                     else
                     {
-                        dbCommand = ( (DbConnection)_dbSession.Connection ).CreateCommand();
+                        dbCommand = _dbSession.Connection.CreateCommand();
                         dbCommand.CommandText = "INSERT INTO \"Counter\" VALUES (" + attr.AttributeDef.MetaId + ", " + newValue + ")";
                         if ( dbCommand.ExecuteNonQuery() != 1 )
                             throw new ApplicationException( "Something went wrong when inserting Counter in DB" );

@@ -85,7 +85,7 @@ namespace Zentafen.DataAccess.DAO
       private Event CreateMetadataEvent(string description, EventType eventType)
       {
          Event newEvent = new Event(_dbSession.DbFacade as DbaFacade, true, eventType);
-         newEvent.Object = _currentUser as Entities.Object;
+         newEvent.Object = _currentUser;
          newEvent.Time = DateTime.Now;
          newEvent.Description = description;
          ((DbaFacade)_dbSession.DbFacade).SaveOrUpdate(newEvent);

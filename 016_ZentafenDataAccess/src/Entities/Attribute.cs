@@ -396,7 +396,7 @@ namespace Zentafen.DataAccess.Entities
             ReliableNpgsqlCommand command = connection.CreateDbCommand(Resources.InsertIntoAttribute);
             // A missing MetaId is sent as SQL NULL. A null Label is left to
             // DbUtils.CreateParameter.
-            command.Parameters.Add(DbUtils.CreateParameter("@p1", DbType.Int32, MetaId.HasValue ? (object) MetaId.Value : DBNull.Value));
+            command.Parameters.Add(DbUtils.CreateParameter("@p1", DbType.Int32, MetaId.HasValue ? MetaId.Value : DBNull.Value));
             command.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.Int32, ObjectId));
             command.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.String, Label));
             return command;
@@ -405,7 +405,7 @@ namespace Zentafen.DataAccess.Entities
         internal override ReliableNpgsqlCommand CreateUpdateCommand(ReliableNpgsqlConnection connection)
         {
             ReliableNpgsqlCommand command = connection.CreateDbCommand(Resources.UpdateAttribute);
-            command.Parameters.Add(DbUtils.CreateParameter("@p1", DbType.Int32, MetaId.HasValue ? (object) MetaId.Value : DBNull.Value));
+            command.Parameters.Add(DbUtils.CreateParameter("@p1", DbType.Int32, MetaId.HasValue ? MetaId.Value : DBNull.Value));
             command.Parameters.Add(DbUtils.CreateParameter("@p2", DbType.Int32, ObjectId));
             command.Parameters.Add(DbUtils.CreateParameter("@p3", DbType.String, Label));
             command.Parameters.Add(DbUtils.CreateParameter("@p4", DbType.Int32, AttributeId));

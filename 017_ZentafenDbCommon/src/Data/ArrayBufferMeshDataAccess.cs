@@ -1344,7 +1344,7 @@ namespace Zentafen.Db.Common.Data
                         writer.Write(value);
                     }
 
-                    writer.Write((int)materialIndices.Count);
+                    writer.Write(materialIndices.Count);
                     foreach (string key in materialIndices.Keys)
                     {
                         writer.WriteString(key);
@@ -1356,7 +1356,7 @@ namespace Zentafen.Db.Common.Data
                         }
                     }
 
-                    writer.Write((int)materials.Count);
+                    writer.Write(materials.Count);
                     foreach (string key in materials.Keys)
                     {
                         writer.WriteString(key);

@@ -233,7 +233,7 @@ namespace Zentafen.Db.Common.DynamicCollection
                     // compare the wrappers, so a typed key is pulled out instead.
                     bool isDynamicAttributeViewModel = typeof(IDynamicAttributeViewModel).IsAssignableFrom(pd.PropertyType) && pd is DynamicPropertyDescriptor;
                     DynamicPropertyDescriptor dynamicPropertyDescriptor = isDynamicAttributeViewModel ? pd as DynamicPropertyDescriptor : null;
-                    Func<DynamicProxy, object> keySelector = isDynamicAttributeViewModel ? (Func<DynamicProxy, object>)(x => GetValueForSort(dynamicPropertyDescriptor, x.ProxiedObject)) : (x => pd.GetValue(x.ProxiedObject));
+                    Func<DynamicProxy, object> keySelector = isDynamicAttributeViewModel ? (x => GetValueForSort(dynamicPropertyDescriptor, x.ProxiedObject)) : (x => pd.GetValue(x.ProxiedObject));
 
                     if (isIOrderedEnumerableSorted)
                     {
