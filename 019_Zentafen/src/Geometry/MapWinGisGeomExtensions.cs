@@ -141,7 +141,7 @@ namespace Zentafen.Geometry
             // The whole buffer is handed to ImportFromBinary as a boxed byte array, which is the
             // object-typed argument the COM interface takes.
             ms.Position = 0;
-            System.Object bytes = (System.Object)ms.ToArray();
+            System.Object bytes = ms.ToArray();
             return shp.ImportFromBinary(bytes);
         }
 

@@ -602,7 +602,7 @@ namespace Zentafen.Import.Utils
 				IShapefile outShp;
 				if (toMemory)
 				{
-					outShp = (IShapefile)shp.Clone();
+					outShp = shp.Clone();
 				}
 				else
 				{

@@ -104,9 +104,9 @@ namespace NetTopologySuite.Geometries
                 return new Point(new CoordinateZM(point.Coordinate.X, 
                             point.Coordinate.Y, point.Coordinate.Z, 0));
             if (point.Coordinate is CoordinateM)
-                return new Point((Coordinate)new CoordinateZM(point.Coordinate.X,
+                return new Point(new CoordinateZM(point.Coordinate.X,
                         point.Coordinate.Y, 0, point.Coordinate.M));
-            return new Point((Coordinate)new CoordinateZM(point.Coordinate.X, 
+            return new Point(new CoordinateZM(point.Coordinate.X, 
                                 point.Coordinate.Y, 0, 0));
         }
         /// <summary>
@@ -120,9 +120,9 @@ namespace NetTopologySuite.Geometries
                 return new Point(new CoordinateZM(coordinate.X,
                             coordinate.Y, coordinate.Z, 0));
             if (coordinate is CoordinateM)
-                return new Point((Coordinate)new CoordinateZM(coordinate.X, 
+                return new Point(new CoordinateZM(coordinate.X, 
                         coordinate.Y, 0, coordinate.M));
-            return new Point((Coordinate)new CoordinateZM(coordinate.X, 
+            return new Point(new CoordinateZM(coordinate.X, 
                                 coordinate.Y, 0, 0));
         }
         /// <summary>
