@@ -1379,7 +1379,7 @@ namespace Zentafen.Map
                 {
                     int classId = reader.GetInt32(ordinalClassId);
                     // A NULL SubClassId still counts toward its class but adds no subclass entry.
-                    int? subClassId = reader.IsDBNull(ordinalSubClassId) ? null : (int?)reader.GetInt32(ordinalSubClassId);
+                    int? subClassId = reader.IsDBNull(ordinalSubClassId) ? null : reader.GetInt32(ordinalSubClassId);
                     string typename = reader.GetString(ordinalType);
                     if (!String.IsNullOrWhiteSpace(typename))
                     {
@@ -1448,7 +1448,7 @@ namespace Zentafen.Map
                 while (reader.Read())
                 {
                     int classId = reader.GetInt32(ordinalClassId);
-                    int? subClassId = reader.IsDBNull(ordinalSubClassId) ? null : (int?)reader.GetInt32(ordinalSubClassId);
+                    int? subClassId = reader.IsDBNull(ordinalSubClassId) ? null : reader.GetInt32(ordinalSubClassId);
                     string typename = reader.GetString(ordinalType);
                     // Only rows whose type reads RASTER, in any letter case, count. A subclass is
                     // recorded only through such a row, and its class is always recorded with it.
@@ -1495,8 +1495,8 @@ namespace Zentafen.Map
                 while (reader.Read())
                 {
                     int classId = reader.GetInt32(ordinalClassId);
-                    int? subClassId = reader.IsDBNull(ordinalSubClassId) ? null : (int?)reader.GetInt32(ordinalSubClassId);
-                    int? symbolId = reader.IsDBNull(ordinalSymbolId) ? null : (int?)reader.GetInt32(ordinalSymbolId);
+                    int? subClassId = reader.IsDBNull(ordinalSubClassId) ? null : reader.GetInt32(ordinalSubClassId);
+                    int? symbolId = reader.IsDBNull(ordinalSymbolId) ? null : reader.GetInt32(ordinalSymbolId);
                     // Rows without a SymbolId are skipped entirely, so a class whose geo objects
                     // all lack a symbol gets no entry at all rather than an empty set.
                     if (symbolId.HasValue)

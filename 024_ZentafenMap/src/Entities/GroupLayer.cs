@@ -26,7 +26,7 @@ namespace Zentafen.Map.Entities
 
     public GroupLayer(bool hideFromToc = false)
     {
-      this.Layer = new LayerCollection((IGroupLayer) this);
+      this.Layer = new LayerCollection(this);
       this.HideFromToc = hideFromToc;
       this._visible = true;
       this._valid = true;
@@ -40,7 +40,7 @@ namespace Zentafen.Map.Entities
       string qlrFileName = null)
     {
       this.Name = layerName;
-      this.Layer = new LayerCollection((IGroupLayer) this);
+      this.Layer = new LayerCollection(this);
       this.HideFromToc = hideFromToc;
       this.IsDrawGroupLayer = isDrawGroupLayer;
       this.QlrFileName = qlrFileName;
@@ -54,7 +54,7 @@ namespace Zentafen.Map.Entities
       get
       {
         Zentafen.Map.Map.WpfMapControl mapControl = this.MapControl;
-        return mapControl == null ? (AxMapWinGIS.AxMap) null : mapControl.Map;
+        return mapControl == null ? null : mapControl.Map;
       }
     }
 
@@ -115,12 +115,12 @@ namespace Zentafen.Map.Entities
       {
         // Returns the first child with a spatial reference. The setter is ignored because the
         // value is always derived.
-        foreach (ILayer layer in Enumerable.ToList<ILayer>((IEnumerable<ILayer>) this.Layer))
+        foreach (ILayer layer in Enumerable.ToList<ILayer>(this.Layer))
         {
           if (layer.SpatialReference != null)
             return layer.SpatialReference;
         }
-        return (ISpatialReference) null;
+        return null;
       }
       set
       {
@@ -129,7 +129,7 @@ namespace Zentafen.Map.Entities
 
     public string UniqueId { get; private set; }
 
-    public string SourceId => (string) null;
+    public string SourceId => null;
 
     public bool Expanded { get; set; }
 
@@ -159,10 +159,10 @@ namespace Zentafen.Map.Entities
     {
       get
       {
-        if (!Enumerable.Any<ILayer>((IEnumerable<ILayer>) this.Layer))
-          return (Extents) null;
-        Extents clone = (Extents) null;
-        foreach (ILayer layer in Enumerable.Where<ILayer>((IEnumerable<ILayer>) this.Layer, (Func<ILayer, bool>) (lyr => lyr.Extents != null)))
+        if (!Enumerable.Any<ILayer>(this.Layer))
+          return null;
+        Extents clone = null;
+        foreach (ILayer layer in Enumerable.Where<ILayer>(this.Layer, lyr => lyr.Extents != null))
         {
           if (clone == null)
             clone = MapWinGISExtensions.Clone(layer.Extents);
@@ -194,16 +194,16 @@ namespace Zentafen.Map.Entities
     {
     }
 
-    public void Clear() => ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer).Clear();
+    public void Clear() => this.Layer.Clear();
 
     /// <summary>
     /// An empty group returns true here.
     /// </summary>
-    public bool AllChildLayersInvalid() => Enumerable.All<ILayer>((IEnumerable<ILayer>) this.Layer, (Func<ILayer, bool>) (lyr => !lyr.Valid));
+    public bool AllChildLayersInvalid() => Enumerable.All<ILayer>(this.Layer, lyr => !lyr.Valid);
 
     ILayer ILayer.Clone(Zentafen.Map.Map.WpfMapControl mapControl, bool dynamicLoading) => throw new NotSupportedException(nameof (GroupLayer) + " does not support " + "Clone()");
 
-    public object GetObject() => (object) null;
+    public object GetObject() => null;
 
     public void SetUniqueId(string uniqueId, bool setSourceId = false) => this.UniqueId = uniqueId;
 
@@ -211,9 +211,9 @@ namespace Zentafen.Map.Entities
 
     public bool IsScaleVisible(double scale)
     {
-      List<ILayer> list = Enumerable.ToList<ILayer>((IEnumerable<ILayer>) Enumerable.ToArray<ILayer>((IEnumerable<ILayer>) this.Layer));
+      List<ILayer> list = Enumerable.ToList<ILayer>(Enumerable.ToArray<ILayer>(this.Layer));
       // An empty group is visible at every scale. Otherwise it is visible when any child is.
-      return list.Count == 0 || Enumerable.Any<ILayer>((IEnumerable<ILayer>) list, (Func<ILayer, bool>) (lyr => lyr.IsScaleVisible(scale)));
+      return list.Count == 0 || Enumerable.Any<ILayer>(list, lyr => lyr.IsScaleVisible(scale));
     }
 
     /// <summary>
@@ -225,7 +225,7 @@ namespace Zentafen.Map.Entities
     {
       if (layer is GroupLayer groupLayer)
       {
-        groupLayer.ParentGroupLayer = (IGroupLayer) this;
+        groupLayer.ParentGroupLayer = this;
         groupLayer.SetMap(this.MapControl);
       }
       else if (layer is IFeatureLayer featureLayer)
@@ -240,11 +240,11 @@ namespace Zentafen.Map.Entities
           int layerHandle;
           if (featureLayer.Shapefile != null)
           {
-            map = (object) this.MapControl;
+            map = this.MapControl;
             Monitor.Enter(map);
             try
             {
-              layerHandle = this.Map.AddLayer((object) featureLayer.Shapefile, true);
+              layerHandle = this.Map.AddLayer(featureLayer.Shapefile, true);
             }
             finally
             {
@@ -253,11 +253,11 @@ namespace Zentafen.Map.Entities
           }
           else
           {
-            map = (object) this.MapControl;
+            map = this.MapControl;
             Monitor.Enter(map);
             try
             {
-              layerHandle = this.Map.AddLayer((object) featureLayer.OgrLayer, true);
+              layerHandle = this.Map.AddLayer(featureLayer.OgrLayer, true);
             }
             finally
             {
@@ -276,7 +276,7 @@ namespace Zentafen.Map.Entities
         ((WMSMapLayer) iwmsMapLayer).SetParentGroupLayer(this);
       else if (layer is ILabelsLayer labelsLayer)
         ((LabelsLayer) labelsLayer).SetParentGroupLayer(this);
-      ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer).Add(layer);
+      this.Layer.Add(layer);
       // After insertion, only feature and label layers have ParentVisible synced from this group.
       if (layer is IFeatureLayer featureLayer1)
         featureLayer1.ParentVisible = this.Visible;
@@ -292,7 +292,7 @@ namespace Zentafen.Map.Entities
     {
       // An index at or past Count returns null instead of throwing.
       lock (this.Layer.GetLockObject())
-        return ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer).Count < index + 1 ? (ILayer) null : ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer)[index];
+        return this.Layer.Count < index + 1 ? null : ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer)[index];
     }
 
     public void InsertLayerInGroup(ILayer layer, bool autoArrange = true, int position = -1)
@@ -301,13 +301,13 @@ namespace Zentafen.Map.Entities
       if (autoArrange)
       {
         if (layer is GroupLayer groupLayer)
-          groupLayer.ParentGroupLayer = (IGroupLayer) this;
-        ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer).Add(layer);
+          groupLayer.ParentGroupLayer = this;
+        this.Layer.Add(layer);
       }
       else
       {
         if (layer is GroupLayer groupLayer)
-          groupLayer.ParentGroupLayer = (IGroupLayer) this;
+          groupLayer.ParentGroupLayer = this;
         if (layer is FeatureLayer featureLayer)
           featureLayer.SetParentGroupLayer(this);
         if (layer is RasterLayer rasterLayer)
@@ -319,13 +319,13 @@ namespace Zentafen.Map.Entities
         // A position at or beyond Count appends. For example, with Count 3, position 5 adds at
         // index 3.
         if (this.Count > position)
-          ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer).Insert(position, layer);
+          this.Layer.Insert(position, layer);
         else
-          ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer).Add(layer);
+          this.Layer.Add(layer);
       }
     }
 
-    public void Delete(ILayer layer) => ((System.Collections.ObjectModel.Collection<ILayer>) this.Layer).Remove(layer);
+    public void Delete(ILayer layer) => this.Layer.Remove(layer);
 
     /// <summary>
     /// Setting Visible already raises VisibilityChanged and updates direct children. This then
@@ -358,9 +358,9 @@ namespace Zentafen.Map.Entities
 
     public void SetMap(Zentafen.Map.Map.WpfMapControl mapControl) => this.MapControl = mapControl;
 
-    public void Detach() => this.MapControl = (Zentafen.Map.Map.WpfMapControl) null;
+    public void Detach() => this.MapControl = null;
 
-    public void Release(bool closeInternal = false) => this.MapControl = (Zentafen.Map.Map.WpfMapControl) null;
+    public void Release(bool closeInternal = false) => this.MapControl = null;
 
     /// <summary>
     /// Finds where this group's layers start in drawing order. It locates the group among the map
@@ -375,7 +375,7 @@ namespace Zentafen.Map.Entities
         return -1;
       for (int index = 0; index < this.MapControl.Layers.Count; ++index)
       {
-        if (MapUtils.IsLayersEqual(this.MapControl.Layers[index], (ILayer) this))
+        if (MapUtils.IsLayersEqual(this.MapControl.Layers[index], this))
         {
           if (index == 0)
             return 0;
@@ -428,8 +428,8 @@ namespace Zentafen.Map.Entities
     {
       List<ILayer> list = new List<ILayer>();
       lock (this.Layer.GetLockObject())
-        list = Enumerable.ToList<ILayer>(Enumerable.Where<ILayer>((IEnumerable<ILayer>) this.Layer, (Func<ILayer, bool>) (lyr => !(lyr is GroupLayer) && lyr.Valid)));
-      return list.Count <= 0 ? new int?() : new int?(Enumerable.Min(list.Select<ILayer, int>((Func<ILayer, int>) (lyr => lyr.Position))));
+        list = Enumerable.ToList<ILayer>(Enumerable.Where<ILayer>(this.Layer, lyr => !(lyr is GroupLayer) && lyr.Valid));
+      return list.Count <= 0 ? new int?() : new int?(Enumerable.Min(list.Select<ILayer, int>(lyr => lyr.Position)));
     }
 
     /// <summary>
@@ -439,8 +439,8 @@ namespace Zentafen.Map.Entities
     {
       List<ILayer> list = new List<ILayer>();
       lock (this.Layer.GetLockObject())
-        list = Enumerable.ToList<ILayer>(Enumerable.Where<ILayer>((IEnumerable<ILayer>) this.Layer, (Func<ILayer, bool>) (lyr => !(lyr is GroupLayer) && lyr.Valid)));
-      return list.Count <= 0 ? new int?() : new int?(Enumerable.Max<ILayer>((IEnumerable<ILayer>) list, (Func<ILayer, int>) (lyr => lyr.Position)));
+        list = Enumerable.ToList<ILayer>(Enumerable.Where<ILayer>(this.Layer, lyr => !(lyr is GroupLayer) && lyr.Valid));
+      return list.Count <= 0 ? new int?() : new int?(Enumerable.Max<ILayer>(list, lyr => lyr.Position));
     }
 
     /// <summary>
@@ -457,7 +457,7 @@ namespace Zentafen.Map.Entities
         {
           if (layer1 is GroupLayer groupLayer1)
           {
-            posLayerCount += groupLayer1.GetPosLayerCount((IGroupLayer) groupLayer1, layer, out layerFound);
+            posLayerCount += groupLayer1.GetPosLayerCount(groupLayer1, layer, out layerFound);
             if (layerFound)
               break;
           }
@@ -524,17 +524,17 @@ namespace Zentafen.Map.Entities
                 continue;
               return childLayerById;
             case IFeatureLayer _ when ((IFeatureLayer) layer).UniqueId == mapId:
-              return (ILayer) layer;
+              return layer;
             case IRasterLayer _ when ((IRasterLayer) layer).UniqueId == mapId:
-              return (ILayer) layer;
+              return layer;
             case IWMSMapLayer _ when ((IWMSMapLayer) layer).UniqueId == mapId:
-              return (ILayer) layer;
+              return layer;
             default:
               continue;
           }
         }
       }
-      return (ILayer) null;
+      return null;
     }
 
     /// <summary>
@@ -554,7 +554,7 @@ namespace Zentafen.Map.Entities
             return dataSourceLayer;
         }
       }
-      return (IDataSourceLayer) null;
+      return null;
     }
 
     public void RepositionLayer(IGroupLayer groupLayer)

@@ -22,7 +22,7 @@ namespace Zentafen.Map.Entities
         yield return this[i];
     }
 
-    public RasterBand this[int index] => index < 1 || index > this._image.NoBands ? (RasterBand) null : new RasterBand(((IImage) this._image).get_Band(index), index);
+    public RasterBand this[int index] => index < 1 || index > this._image.NoBands ? null : new RasterBand(this._image.get_Band(index), index);
 
     public int Count => this._image.NoBands;
 

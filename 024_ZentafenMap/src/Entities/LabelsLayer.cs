@@ -584,7 +584,7 @@ namespace Zentafen.Map.Entities
 						    // threads could otherwise interleave.
 						    lock (MapControl!)
 						    {
-							    handle = Map!.AddLayer((object)shp, visible);
+							    handle = Map!.AddLayer(shp, visible);
 						    }
 						    Map.set_LayerName(handle, $"LabelsLayer.Name: {Name}, Idx: {idx++}");
 
@@ -727,7 +727,7 @@ namespace Zentafen.Map.Entities
 					    int handle;
 					    lock (MapControl!)
 					    {
-						    handle = Map!.AddLayer((object)shp, visible);
+						    handle = Map!.AddLayer(shp, visible);
 					    }
 					    Map.set_LayerName(handle, $"LabelsLayer.Name: {Name}, Idx: {idx++}");
 

@@ -352,7 +352,7 @@ public class Layer : ILayer
     /// <summary>
     /// Gets the file source of the layer.
     /// </summary>
-    public ILayerSource LayerSource => LayerSourceUtils.ConvertToLayer((object)Map.get_GetObject(LayerHandle));
+    public ILayerSource LayerSource => LayerSourceUtils.ConvertToLayer(Map.get_GetObject(LayerHandle));
 
     /// <summary>
     /// Represents validity of this layer. Valid if <see cref="FeatureSet"/> property is not null.
@@ -378,7 +378,7 @@ public class Layer : ILayer
     /// <summary>
     /// Gets the projection of the layer source, or null if not available.
     /// </summary>
-    public ISpatialReference Projection => LayerSourceUtils.ConvertToLayer((object)Map.get_GetObject(LayerHandle))?.Projection;
+    public ISpatialReference Projection => LayerSourceUtils.ConvertToLayer(Map.get_GetObject(LayerHandle))?.Projection;
 
     /// <summary>
     /// Gets the envelope of the layer, or null if not available.

@@ -360,37 +360,37 @@ namespace Zentafen.Map.Entities
         /// </summary>
         private static object ReadNullableInt16(IDataRecord reader, int index)
         {
-            return !reader.IsDBNull(index) ? (object)reader.GetInt16(index) : DBNull.Value;
+            return !reader.IsDBNull(index) ? reader.GetInt16(index) : DBNull.Value;
         }
 
         private static object ReadNullableInt32(IDataRecord reader, int index)
         {
-            return !reader.IsDBNull(index) ? (object)reader.GetInt32(index) : DBNull.Value;
+            return !reader.IsDBNull(index) ? reader.GetInt32(index) : DBNull.Value;
         }
 
         private static object ReadNullableFloat(IDataRecord reader, int index)
         {
-            return !reader.IsDBNull(index) ? (object)reader.GetFloat(index) : DBNull.Value;
+            return !reader.IsDBNull(index) ? reader.GetFloat(index) : DBNull.Value;
         }
 
         private static object ReadNullableDouble(IDataRecord reader, int index)
         {
-            return !reader.IsDBNull(index) ? (object)reader.GetDouble(index) : DBNull.Value;
+            return !reader.IsDBNull(index) ? reader.GetDouble(index) : DBNull.Value;
         }
 
         private static object ReadNullableString(IDataRecord reader, int index)
         {
-            return !reader.IsDBNull(index) ? (object)reader.GetString(index) : DBNull.Value;
+            return !reader.IsDBNull(index) ? reader.GetString(index) : DBNull.Value;
         }
 
         private static object ReadNullableBoolean(IDataRecord reader, int index)
         {
-            return !reader.IsDBNull(index) ? (object)reader.GetBoolean(index) : DBNull.Value;
+            return !reader.IsDBNull(index) ? reader.GetBoolean(index) : DBNull.Value;
         }
 
         private static object ReadNullableDateTime(IDataRecord reader, int index)
         {
-            return !reader.IsDBNull(index) ? (object) reader.GetDateTime(index) : DBNull.Value;
+            return !reader.IsDBNull(index) ? reader.GetDateTime(index) : DBNull.Value;
         }
 
         /// <summary>

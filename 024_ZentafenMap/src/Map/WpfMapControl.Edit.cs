@@ -25,7 +25,7 @@ namespace Zentafen.Map.Map
         /// <summary>Ends the current tool and lets the map digitize a new shape of the kind.</summary>
         public void StartSketchTool(GeoObjectType geoObjectType)
         {
-            SetMapTool((Commands.ToolBase)null);
+            SetMapTool(null);
             SketchGeoObjectType = geoObjectType;
             MapCursor = Commands.CursorType.Sketch;
             if (Map == null) return;

@@ -329,7 +329,7 @@ namespace Zentafen.Map.Map
         /// <summary>Ends the current tool and sets the map's own mode for a built-in tool.</summary>
         public void SetMapTool(MapTool mapTool)
         {
-            SetMapTool((ToolBase)null);
+            SetMapTool(null);
             if (Map == null) return;
             SetMapTool(Map, mapTool);
             var cursor = mapTool switch
@@ -477,7 +477,7 @@ namespace Zentafen.Map.Map
         /// <summary>Ends the tool, removes every layer and lets the map go.</summary>
         public void DisposeAndCleanUp()
         {
-            SetMapTool((ToolBase)null);
+            SetMapTool(null);
             ClearLayers();
         }
     }

@@ -316,7 +316,7 @@ namespace Zentafen.Map.QGis
         /// </summary>
         public void SetBackground(ILabelProperties labelProperties, string layerType)
         {
-            shapeBorderColor = QGisUtils.UIntColorToQGisString((uint)labelProperties.FrameOutlineColor);
+            shapeBorderColor = QGisUtils.UIntColorToQGisString(labelProperties.FrameOutlineColor);
             // This uses the invariant culture's decimal separator. The reading side parses with
             // the invariant culture too, so the value round-trips under any culture.
             shapeOpacity = ((float)labelProperties.FrameTransparency / 255f).ToString(CultureInfo.InvariantCulture);
@@ -475,7 +475,7 @@ namespace Zentafen.Map.QGis
         /// </summary>
         public void SetTextBuffer(ILabelProperties labelProperties)
         {
-            bufferColor = QGisUtils.UIntColorToQGisString((uint)labelProperties.HaloColor);
+            bufferColor = QGisUtils.UIntColorToQGisString(labelProperties.HaloColor);
             bufferSize = labelProperties.HaloSize.ToString();
             bufferDraw = labelProperties.HaloVisible ? "1" : "0";
             bufferSizeUnits = "point";

@@ -325,7 +325,7 @@ namespace Zentafen.Map.QGis
 				// here stays the same the next time this layer is exported.
 				if (string.IsNullOrWhiteSpace(featureLayer.UniqueId))
 				{
-					(featureLayer as ILayer).SetUniqueId(Guid.NewGuid().ToString(), true);
+					featureLayer.SetUniqueId(Guid.NewGuid().ToString(), true);
 				}
 				this.id = QGisUtils.MakeId(featureLayer.Name, featureLayer.UniqueId);
 			}
@@ -613,7 +613,7 @@ namespace Zentafen.Map.QGis
 				_type = "vector";
 
 				MapLayerRendererV2 = new QGisProjectLayersMapLayerRendererV2();
-				MapLayerRendererV2.SetProjectLayersMapLayerRendererV2((ILabelsLayer)labelsLayer, datasource);
+				MapLayerRendererV2.SetProjectLayersMapLayerRendererV2(labelsLayer, datasource);
 
 				MapLayerLabeling = new QGisMapLayerLabeling();
 				MapLayerLabeling.type = "rule-based";
@@ -705,7 +705,7 @@ namespace Zentafen.Map.QGis
 				var fileName = QGisUtils.GetFullFilePathFromRelativePath(filePath, this.datasource);
 				if (!string.IsNullOrEmpty(fileName))
 				{
-					sf = MapUtils.OpenShapefile(fileName, out ShpfileType shapefileType) as MapWinGIS.Shapefile;
+					sf = MapUtils.OpenShapefile(fileName, out ShpfileType shapefileType);
 				}
 			}
 			else if (MapUtils.IsGmlFile(datasource))
@@ -721,7 +721,7 @@ namespace Zentafen.Map.QGis
 
 			// Existing categories are replaced by those from the renderer. The classification
 			// field is looked up by attribute name in the opened file.
-			sf.Categories = (ShapefileCategories)this.MapLayerRendererV2.GetShapefileCategories();
+			sf.Categories = this.MapLayerRendererV2.GetShapefileCategories();
 			if (sf.Categories != null && this.MapLayerRendererV2.Attribute != null)
 			{
 				sf.Categories.ClassificationField = sf.get_FieldIndexByName(this.MapLayerRendererV2.Attribute);
@@ -734,8 +734,8 @@ namespace Zentafen.Map.QGis
 			if (this.extent != null)
 			{
 				// The stored project extent overrides the file's own bounds, with Z set to 0.
-				sf.Extents.SetBounds((double)this.extent.xmin, (double)this.extent.ymin, 0,
-									  (double)this.extent.xmax, (double)this.extent.ymax, 0);
+				sf.Extents.SetBounds(this.extent.xmin, this.extent.ymin, 0,
+									  this.extent.xmax, this.extent.ymax, 0);
 			}
 
 			return sf;

@@ -1066,14 +1066,14 @@ namespace Zentafen.Map.QGis
                         // QGIS stores polygon outlines as line layers, so on polygon geometry the
                         // line is wrapped in a fill symbol.
                         return geometry == "Polygon"
-                            ? (ISymbol)new SimpleFillSymbol(symbol)
+                            ? new SimpleFillSymbol(symbol)
                             : symbol; ;
                     }
                     else if (rendererV2Symbol.layer.Length > 1)
                     {
                         var symbol = MakeMultiLayerLineSymbol(rendererV2Symbol, geometry);
                         return geometry == "Polygon"
-                            ? (ISymbol)new SimpleFillSymbol(symbol)
+                            ? new SimpleFillSymbol(symbol)
                             : symbol;
                     }
                     // A simpleline symbol with no layers falls through to the final null return.
