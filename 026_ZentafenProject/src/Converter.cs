@@ -257,7 +257,7 @@ namespace Zentafen.Project {
 				var zentafenGISTable = (ProjectConversion.Tables.ZentafenGISTable)gisTable;
 				switch (zentafenGISTable.ZentafenObjectTableType) {
 					case ProjectConversion.Tables.ZentafenObjectTableType.Class:
-						targetTable.Source.ClassId = zentafenGISTable.StorageIds.Count > 0 ? (int?)zentafenGISTable.StorageIds[0] : null;
+						targetTable.Source.ClassId = zentafenGISTable.StorageIds.Count > 0 ? zentafenGISTable.StorageIds[0] : null;
 						break;
 					// For a subclass table, the class id is looked up through the subclass
 					// definition. If that definition is not found, only SubClassId is set.

@@ -752,7 +752,7 @@ namespace Zentafen.Project
                 {
                     GisViewContent gViewContent = GISViewContents[i];
 
-                    float startProgress = (float) i/(float) gviewCount;
+                    float startProgress = (float) i/gviewCount;
                     float endProgress = startProgress + progressSpan;
 
                     // Without a session the views stay as they are, as Initialize leaves them.

@@ -93,7 +93,7 @@ namespace Zentafen.Project.Scene
             var tableSource = ReloadSource(true);
             if (tableSource != null)
             {
-                MapUtils.DeleteTable((ITable)tableSource, true);
+                MapUtils.DeleteTable(tableSource, true);
             }
         }
 

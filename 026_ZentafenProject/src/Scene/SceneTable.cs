@@ -154,10 +154,10 @@ namespace Zentafen.Project.Scene
                     GisTableData.Table = ReloadSource(forceInMemory);
                     // The master table is deleted only when it is a different table from the one
                     // just loaded. This keeps the new table from being freed.
-                    if (!MapUtils.IsTablesEqual(GisTableData.Table, (ITable)GisTableData.MasterTable))
-                        MapUtils.DeleteTable((ITable)GisTableData.MasterTable, true);
+                    if (!MapUtils.IsTablesEqual(GisTableData.Table, GisTableData.MasterTable))
+                        MapUtils.DeleteTable(GisTableData.MasterTable, true);
                     // Clearing the master makes MakeMasterTable rebuild it further down.
-                    GisTableData.MasterTable = (ITable)null;
+                    GisTableData.MasterTable = null;
                     // A null reload leaves the existing rows and fields as they were.
                     if (GisTableData.Table == null)
                         return;
@@ -213,7 +213,7 @@ namespace Zentafen.Project.Scene
                             intrasisObject = iobject;
                     }
                     var tablerow = new TableRow(_dynamicFactory, DbSession, new OgcFeature(GisTableData.Shapefile, table, row), intrasisObject);
-                    ((NotifyPropertyChangedBase)tablerow).PropertyChanged += new PropertyChangedEventHandler(TableRow_PropertyChanged);
+                    tablerow.PropertyChanged += new PropertyChangedEventHandler(TableRow_PropertyChanged);
                     tableRowList.Add(tablerow);
                 }
                 // Relation fields are initialized once, from the full object list.
@@ -234,7 +234,7 @@ namespace Zentafen.Project.Scene
                 if (Source != null && Source.AsOtherDb && TableFieldProperties.ExternalFields.Count == 0)
                     TableFieldProperties.InitializeExternalFields(GisTableData.Table);
                 var xmlFieldsFromXmlFields = GetPropertyDescriptorsFromXMLFields();
-                Rows = new DynamicDataGridSource<TableRow>((IEnumerable<TableRow>)tableRowList, (IEnumerable<PropertyDescriptor>)xmlFieldsFromXmlFields);
+                Rows = new DynamicDataGridSource<TableRow>(tableRowList, xmlFieldsFromXmlFields);
                 IsCreated = true;
                 // The rebuilt field setup starts out clean.
                 TableFieldProperties.ClearDirtyFlags();
@@ -305,7 +305,7 @@ namespace Zentafen.Project.Scene
                     List<string> denormalizedDbNames;
                     // Field names are read for the shapefile. The name lists that come back are
                     // not used here.
-                    MapUtils.ReadFields((IList<AttributeDef>)existingAttributes, (IList<AttributeDef>)denormilsedAttributes, GisTableData.Shapefile, out edbNames, out denormalizedDbNames);
+                    MapUtils.ReadFields(existingAttributes, denormilsedAttributes, GisTableData.Shapefile, out edbNames, out denormalizedDbNames);
                     return GisTableData.Table;
                 }
                 if (Source.LayerDef.SpecialLayerQuery == SpecialLayerQuery.Default)

@@ -425,7 +425,7 @@ namespace Zentafen.Project.Tables
 						else
 						{
 							// Blank rich text becomes DBNull rather than an empty decoded string.
-							table.EditCellValue(fieldIdx, rowIdx, string.IsNullOrWhiteSpace(attrValue) ? (object)DBNull.Value : DbUtils.DecodeRTF(attrValue, false, true));
+							table.EditCellValue(fieldIdx, rowIdx, string.IsNullOrWhiteSpace(attrValue) ? DBNull.Value : DbUtils.DecodeRTF(attrValue, false, true));
 						}
 						break;
 				}

@@ -125,8 +125,8 @@ namespace Zentafen.Project.Tables
             {
 
                 // Example with PageSize 500: index 1234 is page 2, offset 234.
-                var pageIndex = (int)(index / PageSize);
-                var i = (int)(index % PageSize);
+                var pageIndex = index / PageSize;
+                var i = index % PageSize;
 
                 LoadPage(pageIndex);
 

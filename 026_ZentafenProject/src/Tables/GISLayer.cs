@@ -716,7 +716,7 @@ namespace Zentafen.Project.Tables
         Path = this.Path,
       };
 
-      retVal.LayerDef = this.LayerDef?.Clone() as LayerDef;
+      retVal.LayerDef = this.LayerDef?.Clone();
       retVal.ClassId = this.ClassId;
       retVal.SubClassId = this.SubClassId;
       // The id filter list is copied so filtering the clone does not change the original;

@@ -475,7 +475,7 @@ namespace Zentafen.Project.Tables
                 MakeMasterTable(slObjects);
             }
             ITable table = GisTableData.MasterTable ?? GisTableData.Table;
-            ITable iTable = table as ITable;
+            ITable iTable = table;
 
 
             if (table == null)
@@ -1391,14 +1391,14 @@ namespace Zentafen.Project.Tables
         {
             HashSet<int> hsIds = new HashSet<int>();
             var joinindex = Type != TableType.ExternalTable
-                ? ((ITable)GisTableData.Table).FindField(TableFieldKeys.PublicId)
-                : ((ITable)GisTableData.Table).FindField("ZentafenId");
+                ? GisTableData.Table.FindField(TableFieldKeys.PublicId)
+                : GisTableData.Table.FindField("ZentafenId");
 
             if (joinindex == -1)
             {
                 joinindex = Type == TableType.ExternalTable
-                    ? ((ITable)GisTableData.Table).FindField(TableFieldKeys.PublicId)
-                    : ((ITable)GisTableData.Table).FindField("ZentafenId");
+                    ? GisTableData.Table.FindField(TableFieldKeys.PublicId)
+                    : GisTableData.Table.FindField("ZentafenId");
             }
 
             #region Join field for Summation Tables
@@ -1407,7 +1407,7 @@ namespace Zentafen.Project.Tables
             {
                 if (this is SummationTable || this is SummationLayerTable)
                 {
-                    joinindex = ((ITable)GisTableData.Table).FindField("Rel_Id");
+                    joinindex = GisTableData.Table.FindField("Rel_Id");
                 }
 
                 if (joinindex == -1)
@@ -2340,7 +2340,7 @@ namespace Zentafen.Project.Tables
             if (wantedFields.Contains(internalName))
             {
                 int idx = table.EditAddField(internalName, fieldType, fieldType.ToPrecision(), fieldType.ToWidth());
-                ((Field)table.get_Field(idx)).Alias = aliasName;
+                table.get_Field(idx).Alias = aliasName;
                 return idx;
             }
             return -1;
@@ -2356,7 +2356,7 @@ namespace Zentafen.Project.Tables
         public static int AddField(ref ITable table, string internalName, string name, FieldType fieldType)
         {
             int idx = table.EditAddField(internalName, fieldType, fieldType.ToPrecision(), fieldType.ToWidth());
-            ((Field)table.get_Field(idx)).Alias = name;
+            table.get_Field(idx).Alias = name;
             return idx;
         }
 

@@ -22,8 +22,8 @@ namespace Zentafen.Project.Tables
 			ParentId = parentClassDef.MetaId;
 			// A null child or relation type gives a null id, which means no child class or no n:m
 			// link table.
-			ChildId = childClassDef == null ? (int?)null : childClassDef.MetaId;
-			RelationTypeId = relationTypeDef == null ? (int?)null : relationTypeDef.MetaId;
+			ChildId = childClassDef == null ? null : childClassDef.MetaId;
+			RelationTypeId = relationTypeDef == null ? null : relationTypeDef.MetaId;
 			// Null when there is no relation type or it has no relation definitions.
 			RelationIds = relationTypeDef?.RelationDefs?.Select(rd => rd.MetaId).ToList();
 			Fields = new List<TableField>();

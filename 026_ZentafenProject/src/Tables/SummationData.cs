@@ -2076,7 +2076,7 @@ namespace Zentafen.Project.Tables
                     keyValuePairs.Add(Strings.Rel_Subclass, obj.SubClassName);
                     keyValuePairs.Add(Strings.GeoObjId, obj.GeoRels.Count > 0
                         ? obj.GeoRels[0].GeoObject.Object.PublicId
-                        : (object)null);
+                        : null);
 
                     keyValuePairs.Add(Strings.Count, objSumDatas.Count);
 
@@ -2628,7 +2628,7 @@ namespace Zentafen.Project.Tables
                     keyValuePairs.Add(Strings.Rel_Subclass, obj.SubClassName);
                     keyValuePairs.Add(Strings.GeoObjId, obj.GeoRels.Count > 0
                         ? obj.GeoRels[0].GeoObject.Object.PublicId
-                        : (object)null);
+                        : null);
                     keyValuePairs.Add(Strings.Count, objSumDatas.Count);
 
                     keyValuePairs.Add(Strings.Class, Class != null ? Class.Name : string.Empty);
@@ -2893,7 +2893,7 @@ namespace Zentafen.Project.Tables
                     keyValuePairs.Add(Strings.Rel_Subclass, obj.SubClassName);
                     keyValuePairs.Add(Strings.GeoObjId, obj.GeoRels.Count > 0
                         ? obj.GeoRels[0].GeoObject.Object.PublicId
-                        : (object)null);
+                        : null);
                     keyValuePairs.Add(Strings.Count, objSumDatas.Count);
 
                     keyValuePairs.Add(Strings.Class, Class != null ? Class.Name : string.Empty);

@@ -376,7 +376,7 @@ public class SummationLayerTable : ZentafenDataTable
             {
                 GisTableData.FeatureLayer = new FeatureLayer(res, LayerName);
                 ((FeatureLayer)GisTableData.FeatureLayer).SetVisible(true);
-                ((ILayer)GisTableData.FeatureLayer).Expanded = true;
+                GisTableData.FeatureLayer.Expanded = true;
 
                 isNew = true;
             }

@@ -456,7 +456,7 @@ namespace Zentafen.Project.Tables
                     {
                         var allValues = objAttr.GetStringValues().ToList();
                         // Multiple string values are joined into one cell, for example "a | b".
-                        table.EditCellValue(slFieldIndex[attrField.Value.Name], rowIdx, allValues.Any() ? string.Join(" | ", allValues) : (object)DBNull.Value);
+                        table.EditCellValue(slFieldIndex[attrField.Value.Name], rowIdx, allValues.Any() ? string.Join(" | ", allValues) : DBNull.Value);
                     }
                     else
                     {

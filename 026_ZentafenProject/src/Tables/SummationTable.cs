@@ -470,9 +470,9 @@ namespace Zentafen.Project.Tables
                 table.EditCellValue(slFieldIndex[Strings.Rel_Subclass], index, rowObject.SubClassName);
                 // Only the first geometry relation supplies the geo object id; objects without
                 // geometry get null.
-                table.EditCellValue(slFieldIndex[Strings.GeoObjId], index, rowObject.GeoRels.Count > 0 ? rowObject.GeoRels[0].GeoObject.Object.PublicId : (object)null);
+                table.EditCellValue(slFieldIndex[Strings.GeoObjId], index, rowObject.GeoRels.Count > 0 ? rowObject.GeoRels[0].GeoObject.Object.PublicId : null);
                 table.EditCellValue(slFieldIndex[Strings.Count], index, sumList.Count);
-                table.EditCellValue(slFieldIndex[Strings.Class], index, (object)SummationData.Class != null ? SummationData.Class.Name : string.Empty);
+                table.EditCellValue(slFieldIndex[Strings.Class], index, SummationData.Class != null ? SummationData.Class.Name : string.Empty);
                 if (SummationData.SubClass != null)
                 {
                     table.EditCellValue(slFieldIndex[Strings.Subclass], index, SummationData.SubClass.Name);
@@ -568,7 +568,7 @@ namespace Zentafen.Project.Tables
                 // Summations whose square id equals the group's square make up this row's count
                 // and coordinates.
                 var sums = _summations.Where(sum => sum.Square.SquareId == sumSquare.SquareId).ToList();
-                table.EditCellValue(slFieldIndex[Strings.Class], index, (object)SummationData.Class != null ? SummationData.Class.Name : string.Empty);
+                table.EditCellValue(slFieldIndex[Strings.Class], index, SummationData.Class != null ? SummationData.Class.Name : string.Empty);
                 if (SummationData.SubClass != null)
                 {
                     table.EditCellValue(slFieldIndex[Strings.Subclass], index, SummationData.SubClass.Name);

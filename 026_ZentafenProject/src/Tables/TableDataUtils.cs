@@ -32,12 +32,12 @@ namespace Zentafen.Project.Tables
       {
          var table = new TableClass();
 
-         table.GlobalCallback = MapCallback.Instance as ICallback;
+         table.GlobalCallback = MapCallback.Instance;
 
          var res = table.CreateNew(string.Empty);
          table.Key = tableName;
 
-         res = table.StartEditingTable(MapCallback.Instance as ICallback);
+         res = table.StartEditingTable(MapCallback.Instance);
          foreach (var tableField in fields)
          {
             int precision = tableField.Precision ?? tableField.FieldType.ToPrecision();
@@ -71,12 +71,12 @@ namespace Zentafen.Project.Tables
       {
          var shapefile = new ShapefileClass();
 
-         shapefile.GlobalCallback = MapCallback.Instance as ICallback;
+         shapefile.GlobalCallback = MapCallback.Instance;
 
          shapefile.CreateNew(string.Empty, shpfileType);
          shapefile.Key = tableName;
 
-         shapefile.StartEditingTable(MapCallback.Instance as ICallback); // does nothing for shapefiles, except setting IsEditingTable to true (bug in MapWinGIS)
+         shapefile.StartEditingTable(MapCallback.Instance); // does nothing for shapefiles, except setting IsEditingTable to true (bug in MapWinGIS)
          foreach (var tableField in fields)
          {
             int precision = tableField.ToPrecision();
@@ -249,12 +249,12 @@ namespace Zentafen.Project.Tables
             row[translations.Strings.Id] = objectRel.Parent.PublicId;
             row[translations.Strings.Name] = objectRel.Parent.Name;
             row[translations.Strings.Class] = objectRel.Parent.Class.Name;
-            row[translations.Strings.Subclass] = objectRel.Parent.SubClass == null ? (object)"" : (object)objectRel.Parent.SubClass.Name;
+            row[translations.Strings.Subclass] = objectRel.Parent.SubClass == null ? "" : objectRel.Parent.SubClass.Name;
             row[translations.Strings.RelationVerb] = rd.ParentText;
             row[translations.Strings.RelatedObjectId] = objectRel.Child.PublicId;
             row[translations.Strings.RelObjName] = objectRel.Child.Name;
             row[translations.Strings.RelObjClass] = objectRel.Child.Class.Name;
-            row[translations.Strings.RelObjSubClass] = objectRel.Child.SubClass == null ? (object)"" : (object)objectRel.Child.SubClass.Name;
+            row[translations.Strings.RelObjSubClass] = objectRel.Child.SubClass == null ? "" : objectRel.Child.SubClass.Name;
             row[translations.Strings.RelationType] = rd.RelationTypeDef.Label;
             row.EndEdit();
             table.Rows.Add(row);
@@ -624,7 +624,7 @@ namespace Zentafen.Project.Tables
 
                      var attrDef = dbSession.DbFacade.Get<IAttributeDef>(atfMetaId);
                      string colName = $"{cname} ({relname}) {attrDef.Label}";
-                     GisTableField requestedField = new GisTableField(tableField.Name, colName, ((TableFieldDataType)tableField.DataType).ToFieldType());
+                     GisTableField requestedField = new GisTableField(tableField.Name, colName, tableField.DataType.ToFieldType());
                      int tableIndex = fields.Count;
                      fields.Add(requestedField);
                      if (!fieldDict.ContainsKey(rtfs))
@@ -649,7 +649,7 @@ namespace Zentafen.Project.Tables
 
                         var attrDef = dbSession.DbFacade.Get<IAttributeDef>(atfMetaId);
                         string colName = $"{cname} - {pr} ({relname}) {attrDef.Label}";
-                        GisTableField requestedField = new GisTableField(tableField.Name, colName, ((TableFieldDataType)tableField.DataType).ToFieldType());
+                        GisTableField requestedField = new GisTableField(tableField.Name, colName, tableField.DataType.ToFieldType());
                         int tableIndex = fields.Count;
                         fields.Add(requestedField);
                         if (!fieldDict.ContainsKey(rtfs))
@@ -879,7 +879,7 @@ namespace Zentafen.Project.Tables
 
                   // A missing PublicId column yields -1, which matches no object in slObjects, so
                   // the Intrasis-derived fields for that row keep their defaults.
-                  int publicId = baseTablePublicIdIdx!=-1 ? Convert.ToInt32((object)baseTable.CellValue[baseTablePublicIdIdx, shapeIdx]) : -1;
+                  int publicId = baseTablePublicIdIdx!=-1 ? Convert.ToInt32(baseTable.CellValue[baseTablePublicIdIdx, shapeIdx]) : -1;
 
                   // Intrasis PublicID & GeoObject
                   for (int ii = 0; ii < tableFieldCount; ++ii)
@@ -901,7 +901,7 @@ namespace Zentafen.Project.Tables
                         }
                         else
                         {
-                           t.EditCellValue(pos++, insertRow, (object)Math.Round(Convert.ToDouble(baseTableCellValue), n));
+                           t.EditCellValue(pos++, insertRow, Math.Round(Convert.ToDouble(baseTableCellValue), n));
                         }
                      }
                   }
@@ -1381,7 +1381,7 @@ namespace Zentafen.Project.Tables
                         throw new ApplicationException("Column GeoObjectId does not exist in the base table, join with GeoObjectIdTable can't be done!");
                      }
 
-                     int shpGeoObjectId = Convert.ToInt32((object)baseTable.CellValue[baseGeoObjIdTblIdx, shapeIdx]);
+                     int shpGeoObjectId = Convert.ToInt32(baseTable.CellValue[baseGeoObjIdTblIdx, shapeIdx]);
                      if (!geoObjectIdTableList.TryGetValue(shpGeoObjectId, out var geoObjIdTableRow))
                      {
                         throw new ApplicationException($"GeoObjectIdTable does not contain row for GeoObjectId: {shpGeoObjectId}");

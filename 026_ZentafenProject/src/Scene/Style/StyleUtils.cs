@@ -59,7 +59,7 @@ public static class StyleUtils {
                 return new SinglePolylineStyle(width: 2, randomColor);
             case GeometryType.Polygon:
             case GeometryType.MultiPolygon:
-                return new SinglePolygonStyle(0, (Color?)null, randomColor);
+                return new SinglePolygonStyle(0, null, randomColor);
             default:
                 throw new ApplicationException($"Unsupported GeometryType: {sceneLayer.LayerDef.GeometryType}");
         }

@@ -295,7 +295,7 @@ namespace Zentafen.Project.Scene.Style
             {
                 if ( string.CompareOrdinal( valueStyle.Label, label ) == 0 )
                 {
-                    valueStyle.Style = newStyle as ISingleStyle;
+                    valueStyle.Style = newStyle;
                     replaced = true;
                     break;
                 }
