@@ -81,7 +81,7 @@ namespace Zentafen.UIComponents.Dialogs
                         return;  
                     }
                     var message = string.Format(messageFormat, args);
-                    Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                    Application.Current.Dispatcher.BeginInvoke(() =>
                     {
                         var tempVm = _vm;
                         if (tempVm != null)
@@ -90,7 +90,7 @@ namespace Zentafen.UIComponents.Dialogs
                         if (tempVm == null)
                             return;
                         tempVm.ProgressValue = value;
-                    }), System.Windows.Threading.DispatcherPriority.Send);
+                    }, System.Windows.Threading.DispatcherPriority.Send);
                 }
             }
         }

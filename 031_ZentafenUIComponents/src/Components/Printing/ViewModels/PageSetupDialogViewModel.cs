@@ -64,7 +64,7 @@ namespace Zentafen.UIComponents.Components.Printing.ViewModels
         public Thickness Margins => _margins;
 
         // Supplied margins in 1/1000 mm
-        public PageSetupDialogViewModel(string documentTitle, PrintQueue printer, PrintTicket printTicket, Thickness margins) : this(documentTitle, printer, printTicket, (IPage)null)
+        public PageSetupDialogViewModel(string documentTitle, PrintQueue printer, PrintTicket printTicket, Thickness margins) : this(documentTitle, printer, printTicket, null)
         {
             // Show margin editor
             ShowMargins = true;
@@ -359,12 +359,12 @@ namespace Zentafen.UIComponents.Components.Printing.ViewModels
             if (aspect > 1.0)
             {
                 PaperWidth = (int) (0.9 * CanvasWidth);
-                PaperHeight = (int) (PaperWidth / aspect);
+                PaperHeight = PaperWidth / aspect;
             }
             else
             {
                 PaperHeight = (int) (0.9 * CanvasHeight);
-                PaperWidth = (int) (PaperHeight * aspect);
+                PaperWidth = PaperHeight * aspect;
             }
 
             OnPropertyChanged(PaperWidthProperty);

@@ -237,7 +237,7 @@ public class ColorRampItemViewModel : BaseViewModel
         double min = 0;
         // Breaks are spread evenly over 0 to 1, e.g. 4 colours give breaks at 0, 0.25, 0.5 and
         // 0.75, each starting one colour.
-        double step = 1D / (double)_colorRamp.Size;
+        double step = 1D / _colorRamp.Size;
         for (var i = 0; i < _colorRamp.Size; ++i)
         {
             var colorUint = _colorRamp.NextColor().ToColor().ColorToUInt();

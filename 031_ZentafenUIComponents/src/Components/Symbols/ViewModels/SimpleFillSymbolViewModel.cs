@@ -355,7 +355,7 @@ public class SimpleFillSymbolViewModel : SymbolBaseViewModel
             // drawn.
             if (symbolDef.Color != -1 && fillStyle != FillSymbolStyle.Hollow)
             {
-                var imgBrush = new SolidColorBrush(((int)(symbolDef.Color != -1 ? symbolDef.Color : 0)).DbColorToColor());
+                var imgBrush = new SolidColorBrush((symbolDef.Color != -1 ? symbolDef.Color : 0).DbColorToColor());
                 switch (fillStyle)
                 {
                     case FillSymbolStyle.Solid:

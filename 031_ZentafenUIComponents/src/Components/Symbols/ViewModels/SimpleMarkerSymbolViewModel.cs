@@ -366,8 +366,8 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 
 				// Outline colour and width are written only when the outline is enabled; otherwise
 				// both are stored as null.
-				symbolDef.BorderColor = UseOutlineColor ? ImgUtils.ColorToDbColorValue(_borderColor) : (int?)null;
-				symbolDef.BorderWidth = UseOutlineColor ? BorderWidth : (double?)null;
+				symbolDef.BorderColor = UseOutlineColor ? ImgUtils.ColorToDbColorValue(_borderColor) : null;
+				symbolDef.BorderWidth = UseOutlineColor ? BorderWidth : null;
 			}
 			catch (Exception ex)
 			{

@@ -56,7 +56,7 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
                 Color color = SymbolsUtils.GetSymbolColor(symbol);
                 LibSymbol.Symbol.SimpleLineSymbol simple = new LibSymbol.Symbol.SimpleLineSymbol(SymbolsUtils.GetSymbolSize(symbol), color, Db.Common.LineSymbolStyle.Solid);
                 // The cast picks the simple-line Init overload over the marker one.
-                Init((LibSymbol.Symbol.ISimpleLineSymbol)simple);
+                Init(simple);
             }
             GalleryLineSymbolEnabled = true;
             CartographicLineSymbolEnabled = true;
@@ -201,10 +201,10 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
         private void Init(LibSymbol.Symbol.IMarkerLineSymbol symbol)
         {
             // Colour is read through ILineSymbol, which the marker interface is cast to.
-            SimpleLineSymbolViewModel = new SimpleLineSymbolViewModel(((LibSymbol.Symbol.ILineSymbol)symbol).Color.Color, symbol.Width, LineSymbolStyle.Solid, 0, 0);
+            SimpleLineSymbolViewModel = new SimpleLineSymbolViewModel(symbol.Color.Color, symbol.Width, LineSymbolStyle.Solid, 0, 0);
             MarkerLineSymbolViewModel = new MarkerLineSymbolViewModel(_dbFacade);
             GalleryLineSymbolViewModel = new Components.Symbols.GalleryLineSymbolViewModel();
-            _graduateSymbolTypeViewModel = new GraduateSymbolTypeViewModel(_dbFacade, ((LibSymbol.Symbol.ILineSymbol)symbol).Color.Color);
+            _graduateSymbolTypeViewModel = new GraduateSymbolTypeViewModel(_dbFacade, symbol.Color.Color);
             _graduateSymbolTypeViewModel.SelectedGraduateTypeIndex = 0;
             _graduateSymbolTypeViewModel.ShowTypeSelector = true;
             _graduateSymbolTypeViewModel.GeometryType = GeometryType.LineString;

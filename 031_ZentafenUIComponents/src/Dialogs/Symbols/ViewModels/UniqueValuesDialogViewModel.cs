@@ -612,7 +612,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
             // null Clone result gives null and no error.
             if (_geometryType == GeometryType.Point || _geometryType == GeometryType.MultiPoint)
             {
-                IMarkerSymbol newSymbol = _markerSymbol.Clone() as IMarkerSymbol;
+                IMarkerSymbol newSymbol = _markerSymbol.Clone();
                 if (newSymbol == null)
                     return null;
                 newSymbol.Color = new SymbolColor(color);
@@ -620,7 +620,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
             }
             if (_geometryType == GeometryType.LineString || _geometryType == GeometryType.MultiLineString)
             {
-                ILineSymbol newSymbol = _lineSymbol.Clone() as ILineSymbol;
+                ILineSymbol newSymbol = _lineSymbol.Clone();
                 if (newSymbol == null)
                     return null;
                 newSymbol.Color = new SymbolColor(color);
