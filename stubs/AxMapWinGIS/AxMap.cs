@@ -55,7 +55,7 @@ namespace AxMapWinGIS
 
         private void ShowCursor() => Cursor = mapCursor switch
         {
-            tkCursor.crsrUserDefined when udCursorHandle != 0 => new Cursor((IntPtr)udCursorHandle),
+            tkCursor.crsrUserDefined when udCursorHandle != 0 => new Cursor(udCursorHandle),
             tkCursor.crsrAppStarting => Cursors.AppStarting,
             tkCursor.crsrArrow => Cursors.Arrow,
             tkCursor.crsrCross => Cursors.Cross,

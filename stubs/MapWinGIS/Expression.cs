@@ -174,10 +174,10 @@ namespace MapWinGIS
             return row => Cell(table.get_CellValue(field, row));
         }
 
-        private static object Cell(object value) => value is null or string or DBNull ? value as string ?? "" : (object)Convert.ToDouble(value, CultureInfo.InvariantCulture);
+        private static object Cell(object value) => value is null or string or DBNull ? value as string ?? "" : Convert.ToDouble(value, CultureInfo.InvariantCulture);
 
         private static object Add(object a, object b) =>
-            a is double x && b is double y ? (object)(x + y) : Convert.ToString(a, CultureInfo.InvariantCulture) + Convert.ToString(b, CultureInfo.InvariantCulture);
+            a is double x && b is double y ? x + y : Convert.ToString(a, CultureInfo.InvariantCulture) + Convert.ToString(b, CultureInfo.InvariantCulture);
 
         private static double Num(object value) => value as double? ?? double.Parse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture);
     }
