@@ -152,9 +152,9 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             find.Name = "Find " + material;
             dao.SetAttributeValue(find, 11, material, AttributeHandling.CreateIfNotExisting);
             dao.SetAttributeValue(find, 12, 2.5, AttributeHandling.CreateIfNotExisting);
-            dao.SetAttributeValue(find, 13, (int?)7, AttributeHandling.CreateIfNotExisting);
+            dao.SetAttributeValue(find, 13, 7, AttributeHandling.CreateIfNotExisting);
             dao.SetAttributeValue(find, 14, (DateTime?)new DateTime(2024, 5, 17), AttributeHandling.CreateIfNotExisting);
-            dao.SetAttributeValue(find, 15, (bool?)true, AttributeHandling.CreateIfNotExisting);
+            dao.SetAttributeValue(find, 15, true, AttributeHandling.CreateIfNotExisting);
             dao.SetAttributeValue(find, 16, "found under the floor", AttributeHandling.CreateIfNotExisting);
             facade.SaveNewEntity(find);
 
@@ -201,7 +201,7 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             try
             {
                 CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
-                facade.DataDAO.SetAttributeValue(find, 13, (int?)-7, AttributeHandling.CreateIfNotExisting);
+                facade.DataDAO.SetAttributeValue(find, 13, -7, AttributeHandling.CreateIfNotExisting);
                 CultureInfo.CurrentCulture = new CultureInfo("th-TH");
                 facade.DataDAO.SetAttributeValue(find, 14, (DateTime?)new DateTime(2024, 5, 17), AttributeHandling.CreateIfNotExisting);
             }
@@ -255,7 +255,7 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
             dao.DeleteAttributeValue(find, 13);
             transaction.Commit();
             facade = (DbaFacade)_site.Open("anna", "secret").DbFacade;
-            var reread = (Zentafen.DataAccess.Entities.Object)facade.GetObjectByPublicId(find.PublicId);
+            var reread = facade.GetObjectByPublicId(find.PublicId);
             Assert.Equal("jet", reread.GetStringAttributeValue(11, false));
             Assert.Null(reread.GetIntAttributeValue(13, true));
 

@@ -66,7 +66,7 @@ namespace Zentafen.Tests.MainProgram
             dao.EndCurrentSession();
 
             var facade = (DbaFacade)_site.Open().DbFacade;
-            Assert.Equal("antler", ((Zentafen.DataAccess.Entities.Object)facade.GetObjectByPublicId(find.PublicId)).GetStringAttributeValue(11, false));
+            Assert.Equal("antler", facade.GetObjectByPublicId(find.PublicId).GetStringAttributeValue(11, false));
             Assert.Equal(2, facade.ListObjectCreateInfo(10, false)[find.PublicId].UserId);
         }
 

@@ -282,7 +282,7 @@ INSERT INTO ""RelationRule"" VALUES (30005, @importFile, 30001, true, NULL);", c
             var saved = (Zentafen.DataAccess.Entities.Object)OpenTemplate().DbFacade.GetObjectByPublicId(owner.PublicId);
             Assert.Equal(("plan.tif", importFileObject.ObjectId), (saved.Name, saved.Origin));
             var geoObject = saved.GeoRels.Single().GeoObject;
-            Assert.Equal((rasterFile.GeoObjectDef.MetaId, 3006, 1, 1), (geoObject.MetaId, geoObject.Raster.Header.Srid, (int)geoObject.Raster.Header.Width, (int)geoObject.Raster.Header.Height));
+            Assert.Equal((rasterFile.GeoObjectDef.MetaId, 3006, 1, 1), (geoObject.MetaId, geoObject.Raster.Header.Srid, geoObject.Raster.Header.Width, geoObject.Raster.Header.Height));
         }
 
         [Fact]

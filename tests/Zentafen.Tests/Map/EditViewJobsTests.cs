@@ -145,7 +145,7 @@ namespace Zentafen.Tests.Map
             Assert.Equal(1, points.NumShapes);
             editor.AddVertex(1, polygons.ShapefileType, 10, 0);
 
-            var geom = ((Shape)editor.RawData.Clone()).ToGeometry(3006, false);
+            var geom = editor.RawData.Clone().ToGeometry(3006, false);
             editor.Clear();
             int index = polygons.EditAddShape(geom.ToShape() as Shape);
             Assert.Equal(100, polygons.Shape[index].Area, 9);

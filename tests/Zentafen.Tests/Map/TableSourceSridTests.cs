@@ -71,7 +71,7 @@ namespace Zentafen.Tests.Map
             {
                 var find = facade.DataDAO.CreateObject(classDef, null, true, true);
                 find.Name = $"{name} {i + 1}";
-                facade.DataDAO.SetAttributeValue(find, depth.MetaId, (double?)depths[i], AttributeHandling.CreateIfNotExisting);
+                facade.DataDAO.SetAttributeValue(find, depth.MetaId, depths[i], AttributeHandling.CreateIfNotExisting);
                 var geoObject = facade.DataDAO.CreateGeoObject(point, classDef.SymbolDefs.First(), null);
                 geoObject.Geometry = new NtsPoint(674000 + i, 6580000) { SRID = 3006 };
                 facade.SaveNewEntity(find);

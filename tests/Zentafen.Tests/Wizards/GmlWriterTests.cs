@@ -35,7 +35,7 @@ namespace Zentafen.Tests.Wizards
                 sf.EditAddField("name", FieldType.STRING_FIELD, 0, 20);
                 sf.EditAddField("note", FieldType.STRING_FIELD, 0, 20);
                 sf.EditAddField("found", FieldType.INTEGER_FIELD, 0, 5);
-                foreach (var (name, wkt) in new[] { ("A", "POINT (10 20)"), ((string)null, "POINT (30 40)"), ("C", "POINT (50 60)") })
+                foreach (var (name, wkt) in new[] { ("A", "POINT (10 20)"), (null, "POINT (30 40)"), ("C", "POINT (50 60)") })
                 {
                     var shape = new Shape();
                     shape.ImportFromWKT(wkt);
