@@ -307,7 +307,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             int result = 0;
             // Reproject returns a new shapefile, and the single point added above is its shape at
             // index 0.
-            IShapefile rshapefile = shapefile.Reproject(_targetGp, ref result) as IShapefile;
+            IShapefile rshapefile = shapefile.Reproject(_targetGp, ref result);
             Point res = (Point)rshapefile.get_Shape(0).ToGeometry(Srid, false);
             // The temporary shapefile is closed only after the point has been read out of the
             // reprojected copy.
@@ -636,7 +636,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             {
                 // The coordinate is copied so the reference point keeps the value from before the
                 // edit.
-                Point pnt = new Point(((Coordinate)curr.Coordinate).Copy());
+                Point pnt = new Point(curr.Coordinate.Copy());
                 // Coordinates cannot be edited while a shape is being added, because an open
                 // sketch would conflict with the change.
                 if (!(_mapControl.Map.CursorMode == tkCursorMode.cmAddShape && ShapeEditor.EditorState == tkEditorState.esEdit))

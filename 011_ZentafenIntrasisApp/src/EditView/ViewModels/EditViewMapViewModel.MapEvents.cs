@@ -755,11 +755,11 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                 }
                 else if (geometryType == OgcGeometryType.LineString || geometryType == OgcGeometryType.MultiLineString)
                 {
-                    uvsymbol.DefaultSymbol = SymbolsUtils.MakeLineSymbol(0, (short)0, 3.0);
+                    uvsymbol.DefaultSymbol = SymbolsUtils.MakeLineSymbol(0, 0, 3.0);
                 }
                 else if (geometryType == OgcGeometryType.Polygon || geometryType == OgcGeometryType.MultiPolygon)
                 {
-                    uvsymbol.DefaultSymbol = SymbolsUtils.MakeFillSymbol(0, (short)0, Zentafen.LibSymbol.Utils.ColorHelper.ToDbColor(System.Windows.Media.Colors.Red), 1.5);
+                    uvsymbol.DefaultSymbol = SymbolsUtils.MakeFillSymbol(0, 0, Zentafen.LibSymbol.Utils.ColorHelper.ToDbColor(System.Windows.Media.Colors.Red), 1.5);
                 }
                 else
                 {

@@ -646,7 +646,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
 
             // The sketch is cloned before Clear, which would otherwise discard the shape, and
             // passes through a geometry so it is stored in the layer's form.
-            var geom = ((Shape)ShapeEditor.RawData.Clone()).ToGeometry(Srid, false);
+            var geom = ShapeEditor.RawData.Clone().ToGeometry(Srid, false);
             ShapeEditor.Clear();
             var shape = geom.ToShape() as Shape;
             var index = fl.Shapefile.EditAddShape(shape);

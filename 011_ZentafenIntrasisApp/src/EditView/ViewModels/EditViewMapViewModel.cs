@@ -367,7 +367,7 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
         {
             get
             {
-                return (int)_mapControl.FeatureSelectionCount();
+                return _mapControl.FeatureSelectionCount();
             }
         }
 

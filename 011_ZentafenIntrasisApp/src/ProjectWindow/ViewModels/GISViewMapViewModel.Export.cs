@@ -76,13 +76,13 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 // With no table selected, the table belonging to the selected feature layer is
                 // used instead.
                 if (gisTable == null && selectedLayer is IFeatureLayer)
-                    gisTable = _gisViewViewModel.GisViewContent.Layers.FirstOrDefault((Func<GISLayer, bool>)(l => MapUtils.IsLayersEqual(l.Layer, selectedLayer)))?.GISTable;
+                    gisTable = _gisViewViewModel.GisViewContent.Layers.FirstOrDefault(l => MapUtils.IsLayersEqual(l.Layer, selectedLayer))?.GISTable;
                 if (gisTable != null)
                     exportWizardViewModel.SetTableToExport(gisTable);
                 exportWizardViewModel.SetGraphicsToExport(this._mapControl);
                 // Graphics export is always offered, whatever else is selected.
                 exportWizardViewModel.GraphicsEnabled = true;
-                DialogService.Instance.ShowDialog<ExportWizard>((Zentafen.UIBase.BaseViewModel)this, (Zentafen.UIBase.Dialogs.BaseDialogViewModel)exportWizardViewModel);
+                DialogService.Instance.ShowDialog<ExportWizard>(this, exportWizardViewModel);
             }
             catch (Exception ex)
             {
@@ -170,9 +170,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         MapWinGIS.Labels drawingLabels = this._mapControl.Map.get_DrawingLabels(textDrawingLayerHandle);
                         MapWinGIS.Label label = drawingLabels.get_Label(num, 0);
                         MapWinGIS.LabelCategory category = drawingLabels.get_Category(label.Category);
-                        ITextSymbol textSymbol = (ITextSymbol)new TextSymbol(label, category);
+                        ITextSymbol textSymbol = new TextSymbol(label, category);
                         TextDialogViewModel viewModel = new TextDialogViewModel(textSymbol, true);
-                        bool? nullable = DialogService.Instance.ShowDialog<Zentafen.IntrasisApp.Dialogs.TextDialog>((Zentafen.UIBase.BaseViewModel)this, (Zentafen.UIBase.Dialogs.BaseDialogViewModel)viewModel);
+                        bool? nullable = DialogService.Instance.ShowDialog<Zentafen.IntrasisApp.Dialogs.TextDialog>(this, viewModel);
                         // A cancelled or closed dialog returns false or null, and both leave the
                         // label unchanged.
                         if (!nullable.GetValueOrDefault())
@@ -190,7 +190,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             return;
                         MapWinGIS.ShapefileCategory shapeCategory = featureLayer.Shapefile.get_ShapeCategory3(num);
                         ISymbol currentSymbol = SymbolsUtils.ExtractSymbol(shapeCategory.DrawingOptions, geoObjectType);
-                        ISymbol symbol = SymbolDialogUtils.SymbolDialogEdit((Zentafen.UIBase.BaseViewModel)this, this._dbSession.DbFacade, featureLayer.Shapefile, currentSymbol, geoObjectType, false);
+                        ISymbol symbol = SymbolDialogUtils.SymbolDialogEdit(this, this._dbSession.DbFacade, featureLayer.Shapefile, currentSymbol, geoObjectType, false);
                         if (symbol == null)
                             return;
                         // The edited symbol is written into the shared category's drawing options,
@@ -198,7 +198,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                         SymbolsUtils.SetSymbol(shapeCategory.DrawingOptions, symbol, 255f);
                         // Signals a renderer change so views bound to this layer pick up the new
                         // symbology before the map redraws.
-                        GisViewContent.SignalLayerChanged((ILayer)featureLayer, LayerChangedEventArg.RendererChanged);
+                        GisViewContent.SignalLayerChanged(featureLayer, LayerChangedEventArg.RendererChanged);
                     }
                     this._mapControl.Refresh();
                 }
@@ -228,7 +228,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 {
                     if (_databaseLayersGroup == null)
                     {
-                        _databaseLayersGroup = (IGroupLayer)new GroupLayer(false);
+                        _databaseLayersGroup = new GroupLayer(false);
                         _databaseLayersGroup.Name = addDataInfo?.GroupLayer?.Name;
                         // The flag suppresses reorder handling while the group is added; the
                         // finally block clears it again if AddLayer throws.
@@ -253,23 +253,23 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 mapLayer1.Shapefile.SortAscending = true;
                 mapLayer1.Shapefile.UpdateSortField();
                 ZentafenGISLayerTable intrasisGisLayerTable = new ZentafenGISLayerTable(DynamicFactory.Instance, this.DbSession, gisSource, this.MapControl, layerName, mapLayer1);
-                gisLayer.GISTable = (GISTable)intrasisGisLayerTable;
+                gisLayer.GISTable = intrasisGisLayerTable;
                 // Initialization runs after the table is attached to the GIS layer, since the
                 // source receives that layer.
-                layerSource.Initialize((object)gisLayer);
+                layerSource.Initialize(gisLayer);
                 mapLayer1.Selectable = true;
-                gisLayer.SetLayer(DynamicFactory.Instance, this._dbSession, gisSource.WspManager, this.MapControl, (IFeatureBasedLayer)mapLayer1, false);
+                gisLayer.SetLayer(DynamicFactory.Instance, this._dbSession, gisSource.WspManager, this.MapControl, mapLayer1, false);
                 SetCoordinateSystem(mapLayer1);
                 // The position depends on the geometry type, so the new layer lands among layers
                 // of its kind within the group.
                 int newLayersPosition = GetNewLayersPosition(null, mapLayer1.GeometryType);
-                _databaseLayersGroup.InsertLayerInGroup((ILayer)mapLayer1, false, newLayersPosition);
+                _databaseLayersGroup.InsertLayerInGroup(mapLayer1, false, newLayersPosition);
                 TrackVisibilityChanged(mapLayer1);
                 mapLayer1.Shapefile.CollisionMode = MapWinGIS.tkCollisionMode.AllowCollisions;
                 // The map control is locked because layers may be added while loading is in
                 // progress.
                 lock (_mapControl)
-                    _mapControl.Map.AddLayer((object)mapLayer1.Shapefile, true);
+                    _mapControl.Map.AddLayer(mapLayer1.Shapefile, true);
                 // During progress-bar loading the redraw is deferred so each added layer does not
                 // repaint the map.
                 if (!_progressBarLoading)

@@ -290,7 +290,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, IMapViewModel
                     // Labels with an empty or non-numeric key are kept; only integer keys found in
                     // the removed set are dropped.
                     if (!string.IsNullOrWhiteSpace(l.Key) &&
-                        int.TryParse((string)l.Key, out int key)
+                        int.TryParse(l.Key, out int key)
                         && removed.Contains(key))
                     {
                         removeLabels.Add(i);

@@ -118,7 +118,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     if (groupLayer.Name != _databaseLayersGroup.Name &&
                         _databaseLayersGroup.Layer.FirstOrDefault(x => x.Name == groupLayer.Name) == null &&
                         !(groupLayer is TocLayersGroupLayer) &&
-                        ((IChildLayer)groupLayer).ParentGroupLayer == null
+                        groupLayer.ParentGroupLayer == null
                        )
                     {
                         _databaseLayersGroup.Add(groupLayer);
@@ -555,7 +555,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                          addDataInfo.GroupLayer.Name == global::Zentafen.Translations.Strings.ExternalLayers)
                 {
                     // add external group layer to map control
-                    rasterGroupLayer = addDataInfo.GroupLayer as IGroupLayer;
+                    rasterGroupLayer = addDataInfo.GroupLayer;
                     // The flag suppresses reorder handling while the group is inserted, since
                     // adding it moves layers.
                     _ignoreLayerReorder = true;
@@ -565,7 +565,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 }
                 else if (addDataInfo.GroupLayer != null)
                 {
-                    rasterGroupLayer = addDataInfo.GroupLayer as IGroupLayer;
+                    rasterGroupLayer = addDataInfo.GroupLayer;
                 }
 
 

@@ -181,7 +181,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                     // and raise MapState.
                     bool firstAssignment = _mapControl == null;
                     _mapControl = value;
-                    ((System.Windows.Forms.Control)_mapControl.Map).Name = Strings.Layers;
+                    _mapControl.Map.Name = Strings.Layers;
                     GeoReferenceViewModel.MapControl = _mapControl;
                     if (firstAssignment)
                     {
@@ -224,7 +224,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             throw new ApplicationException("GISViewContent is null!");
                         }
 
-                        ((System.Windows.UIElement)_mapControl).PreviewMouseDown += MapControl_PreviewMouseDown;
+                        _mapControl.PreviewMouseDown += MapControl_PreviewMouseDown;
                         _mapControl.MouseUp += MapControl_MouseUp;
                         _gisViewViewModel.SetMapControl(_mapControl);
                         MapToolsContainer.SetMapControl(_mapControl, _dbSession);
@@ -397,7 +397,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             MapToolsContainer.ZoomFullExtent();
                         }
 
-                        ((System.Windows.Forms.Control)_mapControl.Map).Refresh();
+                        _mapControl.Map.Refresh();
                     }
 
                     MapUtils.SetSelectionColor(_mapControl, ZentafenOptions.Instance.SelectionColor, false);
@@ -460,7 +460,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             // Each label's key is its position at the time it is added, starting
                             // at 0.
                             string key = $"{labels.Count}";
-                            MapWinGIS.Label label = SymbolsUtils.SetSymbol(labels, (ITextSymbol)labelFeature.Symbol);
+                            MapWinGIS.Label label = SymbolsUtils.SetSymbol(labels, labelFeature.Symbol);
                             label.Key = key;
                             labelDrawLayer.AddLabelExtent(label, labelFeature, textLayer.Shapefile);
                         }
@@ -676,7 +676,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 }
             }
 
-            ((ILayer)labelLayer).Visible = true;
+            labelLayer.Visible = true;
             // The drawn extent is remembered only when at least one label was processed. Otherwise
             // the next draw tries again.
             if (labelsAdded)

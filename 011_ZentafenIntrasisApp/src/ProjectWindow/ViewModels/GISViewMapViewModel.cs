@@ -371,7 +371,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                             var sw = Stopwatch.StartNew();
                             gisLayer.GISTable?.CheckExistenceOfIntrasisIdColumn();
                             sw.Stop();
-                            var seconds = (double)sw.ElapsedMilliseconds / 1000.0;
+                            var seconds = sw.ElapsedMilliseconds / 1000.0;
                             Kernel32.DebugLog($"Force Reload to check if table has IntrasisId for: ({gisLayer.Name}) done in {seconds} seconds");
 
                             // A new workspace string is assigned only to a layer that has none yet

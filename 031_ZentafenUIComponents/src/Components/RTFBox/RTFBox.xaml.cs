@@ -140,7 +140,7 @@ namespace Zentafen.UIComponents.Components.RTFBox
                 if (this._richTextControl.Document.Blocks.Count == 0)
                 {
                     // Default font size.
-                    this._richTextControl.FontSize = (double)ZentafenOptions.Instance.TextTabTextSize;
+                    this._richTextControl.FontSize = ZentafenOptions.Instance.TextTabTextSize;
 
                     // Default font.
                     var font =
