@@ -174,8 +174,7 @@ namespace Zentafen.DataAccess
                 return null;
             }
 
-            var attribute = attributeValues.Values[0].FirstOrDefault();
-            return attribute;
+            return attributeValues.Values[0].FirstOrDefault();
         }
 
         internal SortedList<int, List<Entities.Attribute>> LoadObjectAttributes(int objectId)

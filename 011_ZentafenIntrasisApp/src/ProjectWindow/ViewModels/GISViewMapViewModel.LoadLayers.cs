@@ -441,8 +441,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
 
     internal bool IsFromQlrFile(Zentafen.Map.QGis.QGisLayerTreeGroup subTreeGroup)
     {
-        var fromQlr = MapUtils.IsQlrFile(subTreeGroup.groupLayer);
-        return fromQlr;
+        return MapUtils.IsQlrFile(subTreeGroup.groupLayer);
     }
 
     /// <summary>
@@ -605,8 +604,7 @@ public partial class GISViewMapViewModel : DocumentViewModel, Zentafen.IntrasisA
             // larger area rather than a zoomed one.
             var extents = MapUtils.CreateExtentsFromCenterScaleAndPixels(MapControl.Extents.Center,
                 MapControl.CurrentScale, mapWidth, mapHeight, 96);
-            var variant = MapUtils.GetBitmapImage(MapControl.Map, extents, mapWidth);
-            return variant;
+            return MapUtils.GetBitmapImage(MapControl.Map, extents, mapWidth);
         }
         catch (Exception ex)
         {
