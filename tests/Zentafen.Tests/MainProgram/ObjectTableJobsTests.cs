@@ -164,8 +164,8 @@ namespace Zentafen.Tests.MainProgram
             var listed = new[] { new ValueItemViewModel("bone") { IsChecked = true }, new ValueItemViewModel("tin"), new ValueItemViewModel("antler") { IsChecked = true } };
 
             // AddAction: the checked values, else the typed one; the operator list's index is the QueryExpression.
-            var typedRow = new ExpressionRowItemViewModel(find, material, new List<ValueItemViewModel> { new("flint") }, (QueryExpression)0);
-            var checkedRow = new ExpressionRowItemViewModel(find, material, listed.Where(v => v.IsChecked).ToList(), (QueryExpression)1) { LastRow = true };
+            var typedRow = new ExpressionRowItemViewModel(find, material, new List<ValueItemViewModel> { new("flint") }, QueryExpression.IsSameAs);
+            var checkedRow = new ExpressionRowItemViewModel(find, material, listed.Where(v => v.IsChecked).ToList(), QueryExpression.IsNotSameAs) { LastRow = true };
 
             Assert.Equal($"[_CA_{_site.MaterialId}] = \"flint\"", typedRow.BuildQuery(QuoteMode.SquareBrackets, QueryTarget.FromDb, FieldFormat.ExternalFormat));
             Assert.Equal($"[_CA_{_site.MaterialId}] <> \"bone\" OR [_CA_{_site.MaterialId}] <> \"antler\"", checkedRow.BuildQuery(QuoteMode.SquareBrackets, QueryTarget.FromDb, FieldFormat.ExternalFormat));

@@ -720,15 +720,15 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
             SetupShapeEditor();
             if (SelectedGeoObjectTyp.GeoObjectType == GeoObjectType.Square)
             {
-                // -1 marks that no geo object type is selected; a square sketch then targets the
+                // NotSet marks that no geo object type is selected; a square sketch then targets the
                 // selected tree item's type, or points when none is selected.
-                var goType = unchecked((GeoObjectType)(-1));
+                var goType = GeoObjectType.NotSet;
                 var selectedObjectTItem = _selectedObjectTreeItem;
                 if (selectedObjectTItem is not null && selectedObjectTItem.GeoObject is not null)
                 {
                     goType = _selectedObjectTreeItem.GeoObject.Meta.GeoObjectType;
                 }
-                SetTargetGeoObjectTyp((int)goType != -1 ? goType : GeoObjectType.Point);
+                SetTargetGeoObjectTyp(goType != GeoObjectType.NotSet ? goType : GeoObjectType.Point);
             }
         }
 
