@@ -1010,9 +1010,7 @@ namespace Zentafen.Converter.Lib
 			if (!_slGeoObjectDefToMetaId.ContainsKey(geoObjType))
 				throw new ApplicationException(string.Format("Could not find GeoObjectDef for GeoObjectType: {0}", geoObjType));
 
-			int geoMetaId = _slGeoObjectDefToMetaId[geoObjType];
-
-			return geoMetaId;
+			return _slGeoObjectDefToMetaId[geoObjType];
 		}
 
 		private GeoObjectType DecodeShapefileName(string shapefileName, out ShapefileType shpFileType)

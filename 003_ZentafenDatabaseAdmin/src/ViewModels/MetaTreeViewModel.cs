@@ -872,9 +872,7 @@ namespace Zentafen.DatabaseAdmin.ViewModels
             if (treeItem == null)
                 return null;
 
-            var items = new List<MenuItem> { new MenuItemCommand(Strings.Cancel, new RelayCommand(CancelAction)) };
-
-            return items;
+            return new List<MenuItem> { new MenuItemCommand(Strings.Cancel, new RelayCommand(CancelAction)) };
         }
 
         /// <summary>

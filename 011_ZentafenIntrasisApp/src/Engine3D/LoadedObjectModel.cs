@@ -272,9 +272,7 @@ namespace Zentafen.IntrasisApp.Engine3D
                 mem.Position = 0;
                 return new MultiStream(fileStream, mem);
             }
-            var x = new MultiStream(fileStream, vpfilestream);
-
-            return x;
+            return new MultiStream(fileStream, vpfilestream);
         }
 
         /// <summary>

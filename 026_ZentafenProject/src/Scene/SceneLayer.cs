@@ -375,9 +375,7 @@ namespace Zentafen.Project.Scene
 
             var gisDb = GisDb.GetGisDbForConnectionString(_dbSession.ConnectionString);
             var dbLayer = new DbLayer(gisDb, LayerDef, LayerDef.GeometryType, true);
-            var res = dbLayer.ReadLayer();
-
-            return res;
+            return dbLayer.ReadLayer();
         }
 
 

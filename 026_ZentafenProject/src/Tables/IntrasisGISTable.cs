@@ -233,9 +233,7 @@ namespace Zentafen.Project.Tables
 
         public object Clone(string tableName)
         {
-            var newTable = new ZentafenGISTable(this._dynamicFactory, this, tableName);
-
-            return newTable;
+            return new ZentafenGISTable(this._dynamicFactory, this, tableName);
         }
 
         /// <summary>

@@ -579,9 +579,7 @@ public class GISAttributeEditorViewModel : BaseDialogViewModel
             return _externalTable.Rows.UnwrappedItems;
         }
 
-        IList<TableRow> rows = selectedRows;
-
-        return rows;
+        return selectedRows;
     }
 
     private void DoReplace()

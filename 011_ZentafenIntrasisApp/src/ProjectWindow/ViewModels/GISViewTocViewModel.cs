@@ -1514,9 +1514,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
 			reverse.Reverse();
 
-			var position = reverse.IndexOf(node);
-
-			return position;
+			return reverse.IndexOf(node);
 		}
 
 		public List<ILayer> GetDrawOrderList()

@@ -300,9 +300,7 @@ public class SimplePolygonStyleViewModel : StyleBaseViewModel
         // width is 0 and the colour is null, so the stored values are lost.
         if (UseOutlineColor)
         {
-            var ps = new SinglePolygonStyle((float)OutlineWidth, OutlineColor, UseFillColor ? FillColor : null);
-
-            return ps;
+            return new SinglePolygonStyle((float)OutlineWidth, OutlineColor, UseFillColor ? FillColor : null);
         }
 
         return new SinglePolygonStyle(0, null, UseFillColor ? FillColor : null);
