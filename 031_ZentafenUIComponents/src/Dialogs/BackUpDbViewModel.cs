@@ -242,8 +242,7 @@ public class BackUpDbViewModel : BaseDialogViewModel
             zipFile.SetComment("Zentafen " + intrasisVersion + "\r\nServer: " + server +
                                "\r\nServer version: " + folderServerVersion +
                                "\r\nDatabase: " + database +
-                               "\r\nUser: " + username +
-                               "\r\nPassword: " + password + "\r\n");
+                               "\r\nUser: " + username + "\r\n");
             zipFile.CommitUpdate();
             // Whole selected folders are added first, then entries under child folders the user
             // deselected are removed again, in a second update: an update lists only committed entries.
