@@ -31,12 +31,14 @@ namespace Zentafen.SharedResources
 				return Binding.DoNothing;
 			}
 
-			// Other brush kinds are written to text and parsed back; the cast to SolidColorBrush
-			// throws if the parsed result is a different brush type.
+			// Other brush kinds are written to text and parsed back; a gradient, image or other
+			// brush is written as its type name, which is no colour, so the target is left unchanged.
 			TypeConverter converter = new BrushConverter();
 			string strConverterConvert = converter.ConvertToString(brushGeneric);
 
-			return (SolidColorBrush?)converter.ConvertFromString(strConverterConvert);
+			return converter.IsValid(strConverterConvert)
+				? (SolidColorBrush?)converter.ConvertFromString(strConverterConvert)
+				: Binding.DoNothing;
 		}
 
 		/// <inheritdoc cref="IValueConverter.ConvertBack"/>
