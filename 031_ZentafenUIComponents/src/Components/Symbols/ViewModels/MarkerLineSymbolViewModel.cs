@@ -26,6 +26,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 
         private Zentafen.Db.Common.IDbFacade _dbFacade;
         private IMarkerSymbol _markSymbol;
+        private ISimpleLineSymbol _simpleLineSymbol;
 
         private readonly int _backColor;
         private readonly System.Drawing.Size _markSymbolImgSize;
@@ -243,17 +244,20 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
         #region Public methods
 
         /// <summary>
-        /// Replaces the marker and redraws its preview, so bound views show the new marker.
+        /// Replaces the marker, base line and interval and redraws the marker preview, so bound
+        /// views show the new marker.
         /// </summary>
         public void SetSymbol(IMarkerLineSymbol markLineSymbol)
         {
             this._markSymbol = markLineSymbol.MarkerSymbol;
+            this._simpleLineSymbol = markLineSymbol.SimpleLineSymbol;
             UpdateMarkerSymbolPreview();
+            this.SymbolInterval = markLineSymbol.Interval;
         }
 
         public Zentafen.LibSymbol.Symbol.IMarkerLineSymbol GetSymbol(bool? edited = null)
         {
-            return null;
+            return new MarkerLineSymbol(_simpleLineSymbol, _markSymbol, SymbolInterval) { Edited = edited == true };
         }
 
         private void UpdateMarkerSymbolPreview()
@@ -265,8 +269,6 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
         {
             if (ShowSymbolPreview)
             {
-                // GetSymbol returns null here, so the renderer is given no symbol for the line
-                // preview.
                 var symbol = GetSymbol();
                 SymbolPreviewImage = SymbolsUtils.SymbolToBitmapImage(symbol, _symbolImgSize, ImgUtils.DrawSymbolGeometry.Polygon, _backColor);
             }

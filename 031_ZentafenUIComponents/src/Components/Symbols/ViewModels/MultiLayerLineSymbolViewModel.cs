@@ -225,9 +225,15 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels
 					SimpleLineSymbolViewModel.SetSymbol(selectedLayer.Symbol as ISimpleLineSymbol);
 					// Setting the index runs UpdateBySymbolType, which assigns
 					// SimpleLineSymbolViewModel.GetSymbol() back to the selected layer and
-					// refreshes the preview. Only simple-line layers load the editor; other layer
-					// types keep the previous editor state.
+					// refreshes the preview. Only simple-line and marker-line layers load an editor;
+					// other layer types keep the previous editor state.
 					SelectedSymbolTypeIndex = 0;
+				}
+				else if (selectedLayer.Symbol is IMarkerLineSymbol)
+				{
+					_internalUpdate = true;
+					MarkerLineSymbolViewModel.SetSymbol(selectedLayer.Symbol as IMarkerLineSymbol);
+					SelectedSymbolTypeIndex = 1;
 				}
 			}
 			catch (Exception ex)
