@@ -115,6 +115,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                     var targetCloneFeature = targetLayer.GetFeature(newShapeIndex);
                     editViewMapViewModel.engineEditEvents_OnCreateFeature(targetCloneFeature);
                     editViewMapViewModel.CreateFeatureMethod = CreateFeatureMethod.New;
+                    return true;
                 }
             }
             else
