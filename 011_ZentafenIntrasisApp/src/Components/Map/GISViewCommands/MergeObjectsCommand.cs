@@ -216,6 +216,12 @@ public class MergeObjectsCommand : ToolBase
                     mergeViewModel.TargetShapefile = editFeatureLayer.Shapefile;
                     mergeViewModel.DialogTitle = Strings.MergeGeoObjects;
 
+                    // The user picks the target object, or cancels and nothing is merged.
+                    if (DialogService.Instance.ShowDialog<Dialogs.MergeDialog>((editViewMapDocumentViewModel as BaseViewModel)!, mergeViewModel) != true)
+                    {
+                        return false;
+                    }
+
                     // The attribute source is the first feature in the dialog's selection list.
                     // The object id comes from the dialog's selected target item.
                     int featureHandle = Convert.ToInt32(mergeViewModel.FeatureSelectionStrings[0].Split('\t')[0].Trim());
