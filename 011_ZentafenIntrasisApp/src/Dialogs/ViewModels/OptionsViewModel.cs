@@ -321,11 +321,10 @@ namespace Zentafen.IntrasisApp.Dialogs.ViewModels
 			ZentafenOptions.Instance.IntrasisTableColor = _intrasisTableColor;
 			ZentafenOptions.Instance.TableTabColor = _tableTabColor;
 			// The text sizes are kept as strings for binding and parsed only here; a blank or
-			// non-numeric entry makes int.Parse throw before Save runs, leaving earlier options
-			// already assigned but unsaved.
-			ZentafenOptions.Instance.TableTextSize = int.Parse(_tableTextSize);
-			ZentafenOptions.Instance.WindowTextSize = int.Parse(_windowTextSize);
-			ZentafenOptions.Instance.TextTabTextSize = int.Parse(_textTabTextSize);
+			// non-numeric entry leaves that stored size as it was.
+			if (int.TryParse(_tableTextSize, out var tableTextSize)) ZentafenOptions.Instance.TableTextSize = tableTextSize;
+			if (int.TryParse(_windowTextSize, out var windowTextSize)) ZentafenOptions.Instance.WindowTextSize = windowTextSize;
+			if (int.TryParse(_textTabTextSize, out var textTabTextSize)) ZentafenOptions.Instance.TextTabTextSize = textTabTextSize;
 			// A null font means the stored name had no match at load time, so the existing
 			// TextTabFont setting is left as it was.
 			if (_textTabFont != null)
