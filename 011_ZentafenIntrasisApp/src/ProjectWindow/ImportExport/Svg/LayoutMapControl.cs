@@ -509,13 +509,14 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 // Add Map Graphics Labels, Shape Label is rendered not Map Graphic Label.
                 var mapControl = _vm.LayoutMapControlViewModel.GisMapControl;
                 int textLayerHandle = mapControl.GetTextDrawingLayerHandle();
-                // Map graphics labels are built into their own group, which is never added to the
-                // document.
+                // Map graphics labels are built into their own group, added last so it is drawn
+                // on top of the layers.
                 Labels labels = mapControl.Map.get_DrawingLabels(textLayerHandle);
                 if (labels.Visible)
                 {
                     var mgLblGroup = MakeLayerGroup("Map Graphics Labels");
                     AddVectorLayerLabels(labels, mgLblGroup);
+                    mapGroup.AddChild(mgLblGroup);
                 }
             }
             catch (Exception ex)
