@@ -606,6 +606,9 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
 
             var activeLayerContainerList =
                 Layers.Where(lc => lc.Layer.UniqueId == updatedLayer.UniqueId).ToList();
+            // A layer that is only in the available list has no legend entries to rebuild.
+            if (activeLayerContainerList.Count == 0)
+                return;
             // The Min and Max below work on the entries of the updated layer that are in the
             // legend now. Both are taken before any removal, so they are positions in the list as
             // it was.
