@@ -364,8 +364,7 @@ namespace Zentafen.Import.FileImport
                 return 1;
             }
 
-            // If the unit character is not a digit, the multiplier is 1. A digit passes the check
-            // but does not change the result.
+            // If the unit character is not a digit, the multiplier is 1.
             if (!int.TryParse(line[5].ToString(), out var decimals))
             {
                 return 1;
@@ -373,9 +372,10 @@ namespace Zentafen.Import.FileImport
 
             var sign = line[6] == '-' ? -1 : 1;
 
-            // The result is always ±0.001, so "830000-000000" gives -0.001 whatever digit is in
-            // position 5.
-            return 0.001 * sign;
+            // The unit digit gives the resolution of the last digit: 6 and 7 a tenth of a
+            // millimetre (or 1/10000 ft), 8 a hundredth of a millimetre, any other a millimetre
+            // (or 1/1000 ft). So "830000-000000" gives -0.001 and "830006-000000" -0.0001.
+            return (decimals == 8 ? 0.00001 : decimals == 6 || decimals == 7 ? 0.0001 : 0.001) * sign;
         }
 
         #endregion Methods

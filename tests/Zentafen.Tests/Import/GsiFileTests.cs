@@ -43,6 +43,21 @@ namespace Zentafen.Tests.Import
             finally { File.Delete(file); }
         }
 
+        [Fact]
+        public void GsiCoordinatesAreScaledByTheirUnitDigit()
+        {
+            // Unit 6: the last digit is a tenth of a millimetre; unit 8: a hundredth.
+            var file = WriteTemp("*110001+0000000000000001 81..06+0000065001005000 82..08+0000015020025000 83..00+0000000000012500 71....+00000000000000F1\n");
+            try
+            {
+                var point = GsiImportFile.Load(null, file).Measurements.Single().Points.Single();
+                Assert.Equal(6500100.5, point.X, 6);
+                Assert.Equal(150200.25, point.Y, 6);
+                Assert.Equal(12.5, point.Z, 6);
+            }
+            finally { File.Delete(file); }
+        }
+
         [Theory]
         [InlineData("", nameof(Strings.UnableToParseSurveyFile_0))]
         [InlineData(Header, nameof(Strings.SurveyFile_0_DoesNotContainAnyMeasurements))]
