@@ -6,8 +6,8 @@ namespace Zentafen.Import.Utils
     public static class SystemDataExtensions
     {
         /// <summary>
-        /// Matching is on the lower-cased short type name, so a CLR Single is named "single", not
-        /// "float", and falls to the default. Any type not listed maps to VarChar.
+        /// Matching is on the lower-cased short type name, so a CLR float is matched as "single".
+        /// Any type not listed maps to VarChar.
         /// </summary>
         public static OleDbType ToOleDataType(this Type columnType)
         {
@@ -19,7 +19,7 @@ namespace Zentafen.Import.Utils
                     return OleDbType.Integer;
                 case "int64":
                     return OleDbType.BigInt;
-                case "float":
+                case "single":
                     return OleDbType.Single;
                 case "double":
                     return OleDbType.Double;

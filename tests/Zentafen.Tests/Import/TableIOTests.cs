@@ -42,5 +42,11 @@ namespace Zentafen.Tests.Import
         {
             Assert.Null(TableIO.DbfToDataTable(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dbf")));
         }
+
+        [Fact]
+        public void FloatColumnsGetTheSingleParameterTypeInTheAccessExport()
+        {
+            Assert.Equal(System.Data.OleDb.OleDbType.Single, typeof(float).ToOleDataType());
+        }
     }
 }
