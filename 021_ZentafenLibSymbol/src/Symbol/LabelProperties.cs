@@ -5,11 +5,6 @@ using System.Drawing;
 
 namespace Zentafen.LibSymbol.Symbol
 {
-    /// <summary>
-    /// Clone copies only the label styling, frame and scale range; Description, FieldName,
-    /// IsExpression, RotationField, SizeField, LabelSize, Title and Converted keep their defaults
-    /// in the copy.
-    /// </summary>
     [DebuggerDisplay("Title: {" + nameof(Title) + "}, Description: {" + nameof(Description) + "}")]
     public class LabelProperties : ILabelProperties
     {
@@ -92,10 +87,17 @@ namespace Zentafen.LibSymbol.Symbol
             var labelProperties = new LabelProperties
             {
                 Display = Display,
+                Description = Description,
                 Expression = Expression,
+                FieldName = FieldName,
+                IsExpression = IsExpression,
+                RotationField = RotationField,
+                SizeField = SizeField,
                 LabelFont = LabelFont,
                 LabelColor = LabelColor,
+                LabelSize = LabelSize,
                 AvoidCollisions = AvoidCollisions,
+                Title = Title,
                 HaloVisible = HaloVisible,
                 HaloColor = HaloColor,
                 HaloSize = HaloSize,
@@ -108,7 +110,8 @@ namespace Zentafen.LibSymbol.Symbol
                 FramePaddingX = FramePaddingX,
                 FramePaddingY = FramePaddingY,
                 MinScale = MinScale,
-                MaxScale = MaxScale
+                MaxScale = MaxScale,
+                Converted = Converted
             };
             return labelProperties;
         }
