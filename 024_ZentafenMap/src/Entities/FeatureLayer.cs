@@ -55,10 +55,11 @@ public class FeatureLayer : IFeatureLayer
 
         ReadFields(null, null);
         HideFromToc = hideFromToc;
+        // The transparency default is 255, and the same value is used by every constructor. It
+        // is set before the symbol, which is applied to the map with it.
+        _transparency = 255;
         Symbol = symbol;
         _parentVisible = true;
-        // The transparency default is 255, and the same value is used by every constructor.
-        _transparency = 255;
         _layerName = "";
         if (isRasterExtentLayer)
         {
@@ -80,9 +81,9 @@ public class FeatureLayer : IFeatureLayer
 
         ReadFields(classAttributes, subclassAttributes);
         HideFromToc = hideFromToc;
+        _transparency = 255;
         Symbol = symbol;
         _parentVisible = true;
-        _transparency = 255;
         _layerName = "";
         LabelProperties = new LabelProperties();
         Reprojected = mapControl.IsLayerReprojected(layerHandle);
