@@ -54,6 +54,8 @@ public class WmsSource : ILayerSource
 
     public float Brightness { get => _layer.Brightness; set => _layer.Brightness = value; }
 
+    public float Contrast { get => _layer.Contrast; set => _layer.Contrast = value; }
+
     public float Gamma { get => _layer.Gamma; set => _layer.Gamma = value; }
 
     public tkWmsBoundingBoxOrder BoundingBoxOrder { get => _layer.BoundingBoxOrder; set => _layer.BoundingBoxOrder = value; }

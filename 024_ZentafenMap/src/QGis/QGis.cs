@@ -371,7 +371,7 @@ public class QGisPipe
 
         brightnesscontrast = new QGisBrightnessContrast();
         // Written with the invariant culture so the numbers use '.' in the file.
-        brightnesscontrast.contrast = wmsLayer.WmsSource.Brightness.ToString(CultureInfo.InvariantCulture);
+        brightnesscontrast.contrast = wmsLayer.WmsSource.Contrast.ToString(CultureInfo.InvariantCulture);
         brightnesscontrast.brightness = wmsLayer.WmsSource.Brightness.ToString(CultureInfo.InvariantCulture);
         brightnesscontrast.gamma = wmsLayer.WmsSource.Gamma.ToString(CultureInfo.InvariantCulture);
     }
