@@ -92,7 +92,7 @@ public static class BruTileHelper
 				{
 					// As a fallback the global bounding box is used.
 					// Hopefully this bounding box should be larger then the other boxes.
-					var wmsBox = new Envelope3D(wmsCapLayer.LatLonBoundingBox.MinY, wmsCapLayer.LatLonBoundingBox.MaxY, wmsCapLayer.LatLonBoundingBox.MinX, wmsCapLayer.LatLonBoundingBox.MaxX);
+					var wmsBox = new Envelope3D(wmsCapLayer.LatLonBoundingBox.MinX, wmsCapLayer.LatLonBoundingBox.MaxX, wmsCapLayer.LatLonBoundingBox.MinY, wmsCapLayer.LatLonBoundingBox.MaxY);
 					extent = wmsBox.Transform(4326, epsg);
 				}
 				else

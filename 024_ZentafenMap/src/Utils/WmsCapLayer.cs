@@ -352,7 +352,7 @@ public class WmsBoundingBox
                     break;
             }
         }
-        return new WmsBoundingBox(minY, minX, maxY, maxX, "EPSG:4326");
+        return new WmsBoundingBox(minX, minY, maxX, maxY, "EPSG:4326");
     }
 
     /// <summary>

@@ -38,9 +38,9 @@ namespace Zentafen.Tests.Map
             Assert.Equal(new[] { "EPSG:4326", "EPSG:3857" }, caps.Layer.Src);
             var roads = caps.Layer.GetLayerByName("roads");
             Assert.True(roads.Queryable);
-            // The geographic box is kept in the EPSG:4326 axis order of 1.3.0: latitude first.
+            // The geographic box is kept as the plain lat/lon box is: longitude as X.
             var ll = roads.LatLonBoundingBox;
-            Assert.Equal((55d, 11d, 69d, 24d, "EPSG:4326"), (ll.MinX, ll.MinY, ll.MaxX, ll.MaxY, ll.Srs));
+            Assert.Equal((11d, 55d, 24d, 69d, "EPSG:4326"), (ll.MinX, ll.MinY, ll.MaxX, ll.MaxY, ll.Srs));
             Assert.True(roads.MatchMapScale(50000));
             Assert.False(roads.MatchMapScale(50001));
 
@@ -76,6 +76,25 @@ namespace Zentafen.Tests.Map
             Assert.Null(error);
             Assert.Equal(3857, source.Epsg);
             Assert.Equal((1224514d, 7361866d, 2671667d, 10844454d), (source.BoundingBox.XMin, source.BoundingBox.YMin, source.BoundingBox.XMax, source.BoundingBox.YMax));
+        }
+
+        [Fact]
+        public void AWmsLayerWithoutABoxInTheMapsProjection_TakesItsLatLonBoxTransformed()
+        {
+            // WMS 1.1.1: the lat/lon box gives longitude as x.
+            var caps = WmsCapabilities.Parse(@"<WMT_MS_Capabilities version=""1.1.1""><Capability>
+  <Request><GetMap><Format>image/png</Format></GetMap></Request>
+  <Layer><Name>roads</Name><Title>Roads</Title><SRS>EPSG:3857</SRS>
+    <LatLonBoundingBox minx=""11"" miny=""55"" maxx=""24"" maxy=""69"" />
+    <BoundingBox SRS=""EPSG:4326"" minx=""11"" miny=""55"" maxx=""24"" maxy=""69"" />
+  </Layer>
+</Capability></WMT_MS_Capabilities>");
+            var source = caps.CreateWmsLayer(caps.Layer, "http://localhost/wms", MapUtils.GetSpatialReference(3857), out string error);
+
+            Assert.Null(error);
+            Assert.Equal(1224514, source.BoundingBox.XMin, tolerance: 1);
+            Assert.Equal(2671667, source.BoundingBox.XMax, tolerance: 1);
+            Assert.Equal(7361866, source.BoundingBox.YMin, tolerance: 1);
         }
     }
 }
