@@ -85,6 +85,16 @@ namespace Zentafen.Tests.MainProgram
             Assert.Equal(Path.Combine(_dir, "clay.png"), model.TextureFileName);
         }
 
+        /// <summary>A scene layer's label style that has no colour set is copied with the layer.</summary>
+        [Fact]
+        public void LabelStyle_WithoutColour_IsCloned()
+        {
+            var copy = new Zentafen.Project.Scene.Style.LabelStyle("Arial", 10, true, false, false) { FieldName = "Name" }.Clone();
+
+            Assert.Equal(("Arial", 10f, true, "Name"), (copy.FontFamily, copy.FontSize, copy.Bold, copy.FieldName));
+            Assert.Null(copy.Color);
+        }
+
         /// <summary>
         /// The thumbnails of a class (ThumbnailViewModel's loader): the class's objects, the
         /// thumbnail attribute of each and its image bytes; an object without one gets no tile.

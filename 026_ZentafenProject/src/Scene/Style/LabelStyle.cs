@@ -45,11 +45,11 @@ namespace Zentafen.Project.Scene.Style
         public LabelStyle Clone()
         {
             // The int cast in the constructor would truncate the size, so FontSize is assigned
-            // again to keep fractional sizes. Color must be non-null or Clone throws.
+            // again to keep fractional sizes. A style without a Color gets none in the copy.
             return new LabelStyle(FontFamily, (int)FontSize, Bold, Italic, Underline) {
                 FieldName = FieldName,
                 FontSize = FontSize,
-                Color = Color.Clone(),
+                Color = Color?.Clone(),
                 Visible = Visible
             };
         }
