@@ -85,10 +85,9 @@ namespace Zentafen.Project.Tables
                     SummationData.PerformSummation(DbSession);
                 }
 
-                // The child-id index is built only once per table instance; later reloads reuse it
-                // even if ObjectSummations has been replaced, so it must be reset wherever the
-                // summation is redone.
-                if (_summations == null)
+                // The child-id index is built again whenever ObjectSummations has been replaced
+                // since it was last built, as a redone summation or a reload replaces it.
+                if (_summations != Source.SummationData.ObjectSummations)
                 {
                     _summations = Source.SummationData.ObjectSummations;
                     _summationsByChildId = new SortedList<long, IList<ObjectSummationData>>();
