@@ -248,9 +248,9 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 if (mergeRes.HasValue && mergeRes.Value)
                 {
                     selectedTargetItem = mergeViewModel.SelectedTargetItem;
-                    // A single selected line is used as the source feature directly, without
-                    // building a polygon. polygon stays null, so this path ends in the empty
-                    // geometry warning.
+                    // The single selected line is closed into the polygon and is its source feature.
+                    polygon = MapUtils.BuildPolygonWithLines(featureLayer.Shapefile, ref sourceFeature,
+                        features, othersFeatures, mergeViewModel.FeatureSelectionStrings) as NetTopologySuite.Geometries.Polygon;
                     sourceFeature = features[0];
                 }
             }
