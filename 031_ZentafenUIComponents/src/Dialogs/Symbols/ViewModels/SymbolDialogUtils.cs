@@ -73,13 +73,13 @@ namespace Zentafen.UIComponents.Dialogs.Symbols.ViewModels
 
                     break;
                 case GeoObjectType.Polyline:
+                case GeoObjectType.MultiLine:
                     LineSymbolDialogViewModel viewModelLine = new LineSymbolDialogViewModel(dbFacade, symbol);
                     DialogService.Instance.ShowDialog<LineSymbolDialog>(viewModel, viewModelLine);
                     if (viewModelLine.DialogResult ?? false)
                         return viewModelLine.ReadSymbol();
 
                     break;
-                case GeoObjectType.MultiLine:
                 case GeoObjectType.Polygon:
                     // The fill dialog needs a layer data source, so the shapefile is wrapped in a
                     // new LayerDataSource.
