@@ -303,9 +303,8 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
                 SetBaseSymbol(cbSymbol.GetSymbol(0));
         }
 
-        // Reads GeoObjectType without a null check, so a null symbol throws here even though the
-        // branches above skip it.
-        if (symbol.GeoObjectType != GeoObjectType.NotSet)
+        // A null symbol is skipped here as above, so the layer's geometry type stays.
+        if (symbol != null && symbol.GeoObjectType != GeoObjectType.NotSet)
             _geometryType = symbol.GeoObjectType.ToGeometryType(true);
     }
 
