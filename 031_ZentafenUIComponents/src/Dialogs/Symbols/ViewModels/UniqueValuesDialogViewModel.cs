@@ -414,12 +414,11 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
                 break;
             case GeometryType.LineString:
             case GeometryType.MultiLineString:
-                LineSymbolDialogViewModel lineSymbolDialogViewModel = new LineSymbolDialogViewModel(_dbFacade, _lineSymbol);
-                DialogService.Instance.ShowDialog<LineSymbolDialog>(this, lineSymbolDialogViewModel);
-                if (lineSymbolDialogViewModel.DialogResult == true)
+                PolylineStyleDialogViewModel polylineStyleDialogViewModel = new PolylineStyleDialogViewModel(_polylineStyle as Style);
+                DialogService.Instance.ShowDialog<PolylineStyleDialog>(this, polylineStyleDialogViewModel);
+                if (polylineStyleDialogViewModel.DialogResult == true)
                 {
-                    ISymbol symbol = lineSymbolDialogViewModel.ReadSymbol(out var _);
-                    SetBaseSymbol(symbol);
+                    SetBaseStyle(polylineStyleDialogViewModel.ReadStyle() as ISingleStyle);
                 }
                 break;
             case GeometryType.Polygon:
