@@ -376,7 +376,7 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
                     DialogService.Instance.ShowDialog<LineSymbolDialog>(this, lineSymbolDialogViewModel);
                     if (lineSymbolDialogViewModel.DialogResult == true)
                     {
-                        ISymbol symbol = lineSymbolDialogViewModel.ReadSymbol(out var _);
+                        ISymbol symbol = lineSymbolDialogViewModel.ReadSymbol();
                         SetBaseSymbol(symbol);
                     }
                     break;
