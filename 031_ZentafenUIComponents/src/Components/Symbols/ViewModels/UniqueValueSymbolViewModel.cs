@@ -188,9 +188,8 @@ public class UniqueValueSymbolViewModel : SymbolBaseViewModel
             foreach(var dblVal in _doubles)
             {
                 var symbol = SymbolsUtils.CreateRandomSymbol(_layerSource.GeometryType.ToGeoObjectType());
-                // Invariant text, so 1.5 gives the key "1.5" whatever the culture; an entry whose
-                // value's ToString used another culture finds no match here.
-                string key = dblVal.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                // Current-culture text, as the keys above and the values GetSymbol stores.
+                string key = dblVal.ToString();
                 string label = dictLabels.ContainsKey(key) ? dictLabels[key] : key;
                 ci.Add(new ValueSymbolViewModel(symbol, label, dblVal));
             }
