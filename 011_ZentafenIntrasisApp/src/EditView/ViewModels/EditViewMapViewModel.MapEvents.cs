@@ -250,8 +250,8 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                                     // When the edited geometry no longer matches the feature's
                                     // shapefile type, the shape is copied into the target layer
                                     // for its new type along with its attributes, and the old
-                                    // feature is then deleted. The delete runs even if the copy
-                                    // threw, so the shape is lost from the map in that case.
+                                    // feature is then deleted. If the copy throws, the old
+                                    // feature stays.
                                     var newSf = ((IFeatureLayer)FindLayer(geometry.OgcGeometryType)).Shapefile;
                                     var newShape = geometry.ToShape() as Shape;
                                     var shpIndex = newSf.EditAddShape(newShape);
@@ -270,13 +270,12 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                                         ? featureShape.GetInt32(IdxClassId)
                                         : geoObj.GeoRels[0].Object.ClassId;
                                     newSf.EditCellValue(IdxClassId, shpIndex, classIdValue);
+                                    featureShape.Delete();
                                 }
                                 catch (Exception e)
                                 {
                                     Kernel32.DebugLog(e.ToString());
                                 }
-                                
-                                featureShape.Delete();
                             }
                         }
                     }
