@@ -329,6 +329,7 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                 else
                 {
                     Reset(true);
+                    _targetLayer = _editViewMapVm.FindTargetLayer(GeoObjectType.Square);
 
                     SetCursor(CursorType.Default);
                     MapControl.Refresh();
