@@ -462,8 +462,8 @@ namespace Zentafen.IntrasisApp.ObjectBrowser.ViewModels
             }            
 
             // Events are sorted by time, so the earliest one gives "created" and the latest gives
-            // "last edited". A single event supplies both.
-            var eventList = _currentObject.ObjectEventRels.Select(rel=> rel.Event).OrderBy(ev => ev.Time).ToList();
+            // "last edited". A single event supplies both. Null events are left out.
+            var eventList = _currentObject.ObjectEventRels.Select(rel=> rel.Event).Where(ev => ev != null).OrderBy(ev => ev.Time).ToList();
 
             if (eventList.Count > 0)
             {
