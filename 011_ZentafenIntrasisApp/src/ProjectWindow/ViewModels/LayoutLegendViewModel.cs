@@ -647,12 +647,13 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
                 }
 
                 // Removal runs from the highest index down so that each RemoveAt leaves the
-                // remaining lower indices unchanged. Every entry between minIndex and maxIndex is
-                // removed, not only those of the updated layer. For example, with entries at 2, 3
-                // and 5, indices 5, 4, 3 and 2 are all removed.
+                // remaining lower indices unchanged. Only the updated layer's entries between
+                // minIndex and maxIndex are removed. For example, with entries at 2, 3 and 5,
+                // indices 5, 3 and 2 are removed and the entry at 4 stays.
                 for (var i = maxIndex; i >= minIndex; i--)
                 {
-                    Layers.RemoveAt(i);
+                    if (activeLayerContainerList.Contains(Layers[i]))
+                        Layers.RemoveAt(i);
                 }
 
                 // The rebuilt entries go back in at minIndex, so the layer keeps its place in the
