@@ -478,31 +478,38 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 // Layers are walked in reverse so the first layer is added last and drawn on top.
                 foreach (var ilayer in _vm.LayoutMapControlViewModel.GisMapControl.Layers.Reverse())
                 {
-                    if (ilayer is IGroupLayer groupLayer)
+                    try
                     {
-                        var layerGroup = MakeLayerGroup(groupLayer.Name);
-                        mapGroup.AddChild(layerGroup);
-                        AddLayers(layerGroup, groupLayer);
+                        if (ilayer is IGroupLayer groupLayer)
+                        {
+                            var layerGroup = MakeLayerGroup(groupLayer.Name);
+                            mapGroup.AddChild(layerGroup);
+                            AddLayers(layerGroup, groupLayer);
+                        }
+                        else if (ilayer is IFeatureLayer ftLayer)
+                        {
+                            AddFeatureLayer(mapGroup, ftLayer);
+                        }
+                        else if (ilayer is IRasterLayer rasterLayer)
+                        {
+                            AddRasterLayer(mapGroup, rasterLayer);
+                        }
+                        else if (ilayer is IWMSMapLayer wmsMapLayer)
+                        {
+                            AddWmsRasterLayer(mapGroup, wmsMapLayer);
+                        }
+                        else if (ilayer is ILabelsLayer labelsLayer)
+                        {
+                            AddLabelsLayer(mapGroup, labelsLayer);
+                        }
+                        else
+                        {
+                            Kernel32.DebugLog($"Layer type: {ilayer.LayerType} not supported!");
+                        }
                     }
-                    else if (ilayer is IFeatureLayer ftLayer)
+                    catch (Exception ex)
                     {
-                        AddFeatureLayer(mapGroup, ftLayer);
-                    }
-                    else if (ilayer is IRasterLayer rasterLayer)
-                    {
-                        AddRasterLayer(mapGroup, rasterLayer);
-                    }
-                    else if (ilayer is IWMSMapLayer wmsMapLayer)
-                    {
-                        AddWmsRasterLayer(mapGroup, wmsMapLayer);
-                    }
-                    else if (ilayer is ILabelsLayer labelsLayer)
-                    {
-                        AddLabelsLayer(mapGroup, labelsLayer);
-                    }
-                    else
-                    {
-                        Kernel32.DebugLog($"Layer type: {ilayer.LayerType} not supported!");
+                        Kernel32.DebugLog(ex.ToString());
                     }
                 }
 
@@ -531,23 +538,30 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
             // visibility here.
             foreach (var ilayer in groupLayer.Layer.Where(lyr => lyr.Visible).Reverse())
             {
-                if (ilayer is IGroupLayer layer)
+                try
                 {
-                    var layerGroup = MakeLayerGroup(layer.Name);
-                    layersGroup.AddChild(layerGroup);
-                    AddLayers(layerGroup, layer);
+                    if (ilayer is IGroupLayer layer)
+                    {
+                        var layerGroup = MakeLayerGroup(layer.Name);
+                        layersGroup.AddChild(layerGroup);
+                        AddLayers(layerGroup, layer);
+                    }
+                    else if (ilayer is IFeatureLayer ftLayer)
+                    {
+                        AddFeatureLayer(layersGroup, ftLayer);
+                    }
+                    else if (ilayer is IRasterLayer rasterLayer)
+                    {
+                        AddRasterLayer(layersGroup, rasterLayer);
+                    }
+                    else if (ilayer is IWMSMapLayer wmsMapLayer)
+                    {
+                        AddWmsRasterLayer(layersGroup, wmsMapLayer);
+                    }
                 }
-                else if (ilayer is IFeatureLayer ftLayer)
+                catch (Exception ex)
                 {
-                    AddFeatureLayer(layersGroup, ftLayer);
-                }
-                else if (ilayer is IRasterLayer rasterLayer)
-                {
-                    AddRasterLayer(layersGroup, rasterLayer);
-                }
-                else if (ilayer is IWMSMapLayer wmsMapLayer)
-                {
-                    AddWmsRasterLayer(layersGroup, wmsMapLayer);
+                    Kernel32.DebugLog(ex.ToString());
                 }
             }
         }
@@ -737,8 +751,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 case GeoObjectType.Polygon:
                     AddPolygonLayer(layersGroup, ftLayer);
                     break;
-                // Other geometry types throw, which AddMap catches, so the layers after it are not
-                // written.
+                // Other geometry types throw, which the layer loop catches, so only this layer is
+                // not written.
                 default: throw new NotImplementedException($"GeoObjectType: {ftLayer.GeoObjectType}");
             }
         }
