@@ -170,9 +170,10 @@ namespace Zentafen.DbDelete
                 }
             }
             catch (Exception e) {
-                // Any other exception is written only to the debug log. Execution then reaches the
-                // NoError exit below.
+                // Any other exception is written only to the debug log and ends the tool as a
+                // failed delete.
                 Kernel32.DebugLog (e.ToString ());
+                return Exit (DbDeleteError.NoProcess);
             }
             return Exit (DbDeleteError.NoError);
         }

@@ -75,6 +75,18 @@ namespace Zentafen.Tests.ConsoleTools
             Assert.Equal(expected, Run(DbDelete, args));
         }
 
+        [Fact]
+        public void DbDelete_SiteOnAServerThatDoesNotAnswer_IsNotReportedAsDeleted()
+        {
+            var idf = IdfFile.Load(CreateSite());
+            idf.Port = 1;
+            idf.Save(Path.GetDirectoryName(idf.FileName));
+
+            Assert.Equal(-3, Run(DbDelete, "-U", _user, "-P", _password, "-I", idf.FileName));
+
+            Assert.True(File.Exists(idf.FileName));
+        }
+
         /// <summary>The dump the backup (BackUpDbViewModel) makes of the site: the public tables but PostGIS's own.</summary>
         private string Dump()
         {
