@@ -267,7 +267,7 @@ namespace Zentafen.DbRestore
 					}
 					else
 					{
-						RestoreDb(file, postgresServer, postgresConnectServer, specificServer, postgresUser, postgresPwd, tablespaceLocation, out deleteDb, ref dbErrors);
+						RestoreDb(file, postgresServer, postgresConnectServer, specificServer, postgresUser, postgresPwd, tablespaceLocation, out deleteDb, out idfFile, out databaseFolder, out restoreFile, ref dbErrors);
 					}
 				}
 				catch (Exception excep)
@@ -299,7 +299,7 @@ namespace Zentafen.DbRestore
 			WriteLog(e.Data);
 		}
 
-		private static void RestoreDb(string backupFileName, string postgresServer, string hostName, bool specificServer, string postgresUser, string postgresPwd, string outputDestination, out bool deleteDb, ref SortedDictionary<string, string> dbErrors)
+		private static void RestoreDb(string backupFileName, string postgresServer, string hostName, bool specificServer, string postgresUser, string postgresPwd, string outputDestination, out bool deleteDb, out string databaseName, out string tablespaceLocation, out string restoreFile, ref SortedDictionary<string, string> dbErrors)
 		{
 			deleteDb = false;
 			ZipFile zip = new ZipFile(backupFileName);
@@ -318,8 +318,8 @@ namespace Zentafen.DbRestore
 			if (comments.Count() != 3 && !useDefaultTablespace)
 				throw new Exception("Input file is not on correct format (tablespace format).");
 
-			string databaseName = comments[0];
-			string tablespaceLocation = Functions.UseUserTablespaces() ? !String.IsNullOrEmpty(outputDestination) ? Path.Combine(outputDestination, databaseName, "System\\Database") : comments[1] : null;
+			databaseName = comments[0];
+			tablespaceLocation = Functions.UseUserTablespaces() ? !String.IsNullOrEmpty(outputDestination) ? Path.Combine(outputDestination, databaseName, "System\\Database") : comments[1] : null;
 			string tablespaceName = Functions.UseUserTablespaces() ? comments[2] : null;
 			if (zip.Count != 1)
 				throw new Exception("Input file is not on correct format (wrong number of entries).");
@@ -352,7 +352,7 @@ namespace Zentafen.DbRestore
 			}
 			string fileName = Path.GetDirectoryName(backupFileName);
 			var backupFileEntry = zip[0];
-			string restoreFile = Path.Combine(fileName, backupFileEntry.Name);
+			restoreFile = Path.Combine(fileName, backupFileEntry.Name);
 			backupFileEntry.Extract(zip, fileName);
 
 
