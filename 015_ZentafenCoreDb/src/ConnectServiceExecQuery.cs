@@ -63,12 +63,20 @@ namespace Zentafen.Core.Db
             {
                 if (typeof(T) == typeof(int))
                 {
-                    var affectedrows = connection.ExecuteScalar(sql, args);
+                    object? affectedrows;
+                    using (var reader = connection.ExecuteReader(sql, args))
+                    {
+                        var hasColumns = reader.FieldCount > 0;
+                        affectedrows = hasColumns && reader.Read() ? reader.GetValue(0) : null;
+                        reader.Close();
+                        if (!hasColumns && reader.RecordsAffected >= 0)
+                            affectedrows = reader.RecordsAffected;
+                    }
                     connection.Close();
 
                     if (affectedrows == null)
 						throw new IntrasisException("Could not execute sql query.");
-					return (T)affectedrows;
+					return (T)Convert.ChangeType(affectedrows, typeof(int));
                 }
                 else
                 {
