@@ -20,8 +20,8 @@ namespace Zentafen.Core.Db
             {
                 foreach (var val in (System.Collections.IEnumerable)value)
                 {
-                    if (val is IdRef idr && idr.Uniq.HasValue)
-                        byteList.AddRange(idr.Uniq.Value.ToByteArray());
+                    if (val is IdRef idr)
+                        byteList.AddRange((idr.Uniq ?? idr.Id).ToByteArray());
                     else if (val is string s)
                         byteList.AddRange(s.ToByteArray());
                     else
