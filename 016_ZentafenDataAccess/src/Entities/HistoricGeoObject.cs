@@ -61,8 +61,7 @@ namespace Zentafen.DataAccess.Entities
             get { return Id; }
             set {
                 Id = (int)value;
-                // Signals with MetaId rather than the new Id.
-                SignalReceivedKey(MetaId, this);
+                SignalReceivedKey(Id, this);
             }
         }
 
