@@ -595,6 +595,7 @@ namespace Zentafen.DbRestore
 			catch (Exception ex)
 			{
 				Kernel32.DebugLog(ex.ToString());
+				throw;
 			}
 		}
 

@@ -162,6 +162,19 @@ namespace Zentafen.Tests.ConsoleTools
             Assert.Equal(5432, IdfFile.Load(Path.Combine(_root, _name + "_f", _name + "_f.idf")).Port);
         }
 
+        [Fact]
+        public void DbRestore_FullBackupThatPgRestoreRefuses_IsReportedAsFailed()
+        {
+            var idf = IdfFile.Load(CreateSite());
+            string notADump = Path.Combine(_root, "site.backup");
+            File.WriteAllText(notADump, "not a dump");
+            idf.Database = _name + "_f";
+            idf.Save(_root);
+            string full = Zip(Path.Combine(_root, "full.zip"), "Zentafen 4.0.0\r\n", (idf.FileName, _name + "_f.idf"), (notADump, $"System/Backup/{_name}_f.backup"));
+
+            Assert.Equal(-4, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, full));
+        }
+
         [Theory]
         [InlineData("-U")]
         [InlineData("-S", "nohost.invalid", "-D", "/tmp", "x.zip")]
