@@ -471,7 +471,7 @@ namespace Zentafen.Project.Scene
             Init();
         }
 
-        [OnDeserializing]
+        [OnSerializing]
         private void OnSerializing(StreamingContext ctx)
         {
             if (ZentafenDataTable == null)
