@@ -48,8 +48,7 @@ namespace Zentafen.Map.Entities
         public MemTable(string dbfFileName)
         {
             Filename = dbfFileName;
-            // If reading fails, DataTable stays null and columns holds only the fields read so
-            // far.
+            // If reading fails, the exception reaches the caller and no table is made.
             ReadDbfFile(dbfFileName, out var columns);
             _columns = columns;
             _fields = columns.Select(col => col.ToField()).ToList();
@@ -305,7 +304,7 @@ namespace Zentafen.Map.Entities
 
         /// <summary>
         /// DataTable is assigned only after the whole file has been read. Any failure is logged and
-        /// leaves the previous DataTable.
+        /// thrown on.
         /// </summary>
         private void ReadDbfFile(string dbfFileName, out List<Column> columns)
         {
@@ -351,6 +350,7 @@ namespace Zentafen.Map.Entities
             catch (Exception e)
             {
                 Kernel32.DebugLog(e.ToString());
+                throw;
             }
         }
 

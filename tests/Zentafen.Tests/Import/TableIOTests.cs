@@ -44,6 +44,12 @@ namespace Zentafen.Tests.Import
         }
 
         [Fact]
+        public void MissingDbfOpensAsNoTable()
+        {
+            Assert.Null(TableIO.FileToITable(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dbf")));
+        }
+
+        [Fact]
         public void FloatColumnsGetTheSingleParameterTypeInTheAccessExport()
         {
             Assert.Equal(System.Data.OleDb.OleDbType.Single, typeof(float).ToOleDataType());
