@@ -897,15 +897,15 @@ namespace Zentafen.Map
         {
             var sbSql = new StringBuilder();
             var sbIds = new StringBuilder();
-            // FilterById is read without a null check, and its ids become the ObjectId IN list.
+            // FilterById is read without a null check, and its ids become the IN list.
             foreach (int id in layerDef.FilterById)
             {
                 sbIds.Append(sbIds.Length > 0 ? $", {id}" : id);
             }
             sbSql.Append("SELECT DISTINCT hgo.\"Id\" as \"GeoObjectId\", o.\"ObjectId\", hgo.the_geom, o.\"PublicId\", o.\"Name\", hgo.\"SymbolId\", o.\"ClassId\", d.\"Name\" as \"SubClass\"");
-            // FilterByIdIsPublicId changes only which Object column is matched to hgo."ObjectId".
-            // The IN filter always uses ObjectId.
-            sbSql.AppendFormat(" from \"Object\" o join \"HistoricGeoObject\" hgo on hgo.\"ObjectId\" = o.\"{0}\" AND o.\"ObjectId\" IN ({1}) left outer join \"Definition\" d on o.\"SubClassId\" = d.\"MetaId\"",
+            // FilterByIdIsPublicId picks which Object column the IN filter matches. hgo."ObjectId"
+            // always joins to o."ObjectId".
+            sbSql.AppendFormat(" from \"Object\" o join \"HistoricGeoObject\" hgo on hgo.\"ObjectId\" = o.\"ObjectId\" AND o.\"{0}\" IN ({1}) left outer join \"Definition\" d on o.\"SubClassId\" = d.\"MetaId\"",
                 (layerDef.FilterByIdIsPublicId ? "PublicId" : "ObjectId"), sbIds);
             return sbSql.ToString();
         }

@@ -13,7 +13,8 @@ namespace Zentafen.Tests.Map
     /// <summary>
     /// Database layers as a GIS view and the database view load them (GisDb, LayerDef, DbLayer,
     /// DbLayerReader) from a site database made by the data-core code: class Find with an integer
-    /// attribute Depth; find 200 (Depth 12) has a point, find 201 a polygon.
+    /// attribute Depth; find 200 (Depth 12) has a point, find 201 a polygon; find 200 also has a
+    /// historic point.
     /// </summary>
     [Collection("postgres")]
     public class GisDbLayerTests : IClassFixture<SiteDatabase>
@@ -33,7 +34,9 @@ namespace Zentafen.Tests.Map
                     "INSERT INTO \"AttributeValue\" (\"AttributeValueId\", \"AttributeId\", \"Value\") VALUES (1, 1, '12') ON CONFLICT DO NOTHING;" +
                     "INSERT INTO \"GeoObject\" (\"ObjectId\", the_geom) VALUES (3, 'POINT(10 20)'), (4, 'POLYGON((0 0, 4 0, 4 4, 0 0))') ON CONFLICT DO NOTHING;" +
                     "INSERT INTO \"GeoRel\" (\"ObjectId\", \"GeoObjectId\") SELECT 1, 3 WHERE NOT EXISTS (SELECT 1 FROM \"GeoRel\");" +
-                    "INSERT INTO \"GeoRel\" (\"ObjectId\", \"GeoObjectId\") SELECT 2, 4 WHERE (SELECT count(*) FROM \"GeoRel\") = 1;", c).ExecuteNonQuery();
+                    "INSERT INTO \"GeoRel\" (\"ObjectId\", \"GeoObjectId\") SELECT 2, 4 WHERE (SELECT count(*) FROM \"GeoRel\") = 1;" +
+                    "INSERT INTO \"Event\" (\"EventId\", \"ObjectId\") VALUES (1, 1) ON CONFLICT DO NOTHING;" +
+                    "INSERT INTO \"HistoricGeoObject\" (\"Id\", \"ObjectId\", \"EventId\", the_geom) VALUES (1, 1, 1, 'POINT(11 21)') ON CONFLICT DO NOTHING;", c).ExecuteNonQuery();
             var b = site.Server.Builder;
             b.Database = site.Name;
             _gisDb = GisDb.GetGisDbForConnectionString(b.ConnectionString);
@@ -70,6 +73,20 @@ namespace Zentafen.Tests.Map
             // A public-id filter keeps only the listed objects.
             var filtered = new LayerDef("x.idf", "Find", 1, GeometryType.Point) { FilterById = [201], FilterByIdIsPublicId = true };
             Assert.Empty(Read(new DbLayer(_gisDb, filtered, GeometryType.Point, true)));
+        }
+
+        [Fact]
+        public void HistoricLayer_FilteredByPublicId_ReadsThatObject()
+        {
+            var layerDef = new LayerDef("Find", true) { FilterById = [200], FilterByIdIsPublicId = true };
+            var reader = new DbLayer(_gisDb, layerDef, GeometryType.Point, true).ReadLayer();
+            reader.ExecuteSql();
+            var publicIds = new List<int>();
+            while (reader.Read())
+                publicIds.Add(reader.GetInt32(reader.GetOrdinal("PublicId")));
+            reader.Close();
+
+            Assert.Equal(new[] { 200 }, publicIds);
         }
 
         [Fact]
