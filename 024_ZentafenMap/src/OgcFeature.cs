@@ -83,7 +83,7 @@ namespace Zentafen.Map
 			return field.Type;
 		}
 
-		public FeatureFields Fields { get; }
+		public FeatureFields Fields => new FeatureFields(Enumerable.Range(0, _table.NumFields).Select(i => (IField)_table.get_Field(i)).ToList());
 
 		public IShape Shape
 		{
