@@ -435,7 +435,7 @@ public class LayerPropertiesSymbolsTabViewModel : BaseViewModel
                     var res2 = DialogService.Instance.ShowDialog<LineSymbolDialog>(this, _lineSymbolDialogViewModel);
                     if (res2 == true)
                     {
-                        _symbol = _lineSymbolDialogViewModel.ReadSymbol(out _);
+                        _symbol = _lineSymbolDialogViewModel.ReadSymbol();
                         Dirty = true;
                     }
                     break;

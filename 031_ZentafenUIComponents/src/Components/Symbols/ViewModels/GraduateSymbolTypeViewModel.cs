@@ -976,7 +976,7 @@ namespace Zentafen.UIComponents.Components.Symbols.ViewModels {
                 var vm = new LineSymbolDialogViewModel(_dbFacade, _lineSymbol);
                 DialogService.Instance.ShowDialog<LineSymbolDialog>(this, vm);
                 if (vm.DialogResult == true) {
-                    var symbol = vm.ReadSymbol(out ISymbolDef sDef);
+                    var symbol = vm.ReadSymbol();
                     SetBaseSymbol(symbol);
                 }
             }
