@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
@@ -511,9 +512,13 @@ namespace Zentafen.Project.Tables
                 for (int i = 0; i < numOfRows; i++)
                 {
                     var row = SummationData.FileData.Rows[i];
-                    // A row with an empty or non-numeric IntrasisId throws here and stops the
-                    // loop, so later rows are not copied for this object.
-                    var applicableRow = Convert.ToInt32(row[intrasisIdColIndex]) == parentObj.PublicId;
+                    // A row with an empty or non-numeric IntrasisId belongs to no object and is
+                    // skipped, so later rows are still copied for this object.
+                    if (!int.TryParse(Convert.ToString(row[intrasisIdColIndex], CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out var intrasisId))
+                    {
+                        continue;
+                    }
+                    var applicableRow = intrasisId == parentObj.PublicId;
                     if (applicableRow)
                     {
                         foreach (DataColumn col in SummationData.FileData.Columns)

@@ -94,5 +94,26 @@ namespace Zentafen.Tests.Project
 
             Assert.Equal(1, reopened.RunObjectFilter(session, null));
         }
+
+        [Fact]
+        public void SummationTable_CopiesTheFileRowOfTheObjectPastARowWithNoIntrasisId()
+        {
+            var created = DataAccessTests.MakeFind(_site.Open("anna", "secret"), "opal");
+            var values = new DataTable("Weights");
+            values.Columns.Add("IntrasisId", typeof(string));
+            values.Columns.Add("Weight", typeof(double));
+            values.Rows.Add("", 1.0);
+            values.Rows.Add(created.PublicId.ToString(), 4.0);
+            var summationTable = new SummationObjectTable { Source = new GisSource { SummationData = new SummationData(null) { FileData = values } } };
+
+            // The table row of the object as ReloadSource fills it: Weight in field 0.
+            var table = new MapWinGIS.Table();
+            table.EditAddField("Weight", MapWinGIS.FieldType.DOUBLE_FIELD, 2, 10);
+            int rowIdx = 0;
+            table.EditInsertRow(ref rowIdx);
+            summationTable.SetExternalTableFields(table, rowIdx, new Dictionary<string, int> { ["Weight"] = 0 }, created);
+
+            Assert.Equal(4.0, table.get_CellValue(0, rowIdx));
+        }
     }
 }
