@@ -484,7 +484,7 @@ namespace Zentafen.Project.Scene
         public int GetGeometryIndex()
         {
             // Returns -1 when no geometry column has been read.
-            return _columns.FirstOrDefault(col => col.ColumnType == ColumnDataType.Geometry)?.DbColumnIndex ?? -1;
+            return _columns?.FirstOrDefault(col => col.ColumnType == ColumnDataType.Geometry)?.DbColumnIndex ?? -1;
         }
     }
 }
