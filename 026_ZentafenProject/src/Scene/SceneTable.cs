@@ -142,7 +142,7 @@ namespace Zentafen.Project.Scene
                 // Oids are realigned to this table's numbering. For example, if FirstRowOid is 0
                 // and the first wrapped row has Oid 1, every row's Oid drops by one, so the first
                 // row becomes 0.
-                var firstOid = Rows.UnwrappedItems[0].Oid;
+                var firstOid = Rows.UnwrappedItems.FirstOrDefault()?.Oid;
                 if (FirstRowOid < firstOid)
                     foreach (var row in (IEnumerable<TableRow>)Rows.UnwrappedItems)
                         row.AdjustOid(-1);
