@@ -423,13 +423,11 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
                 break;
             case GeometryType.Polygon:
             case GeometryType.MultiPolygon:
-                FillSymbolDialogViewModel fillSymbolDialogViewModel =
-                        new FillSymbolDialogViewModel(_dbFacade, _layerDataSource, _fillSymbol, true);
-                DialogService.Instance.ShowDialog<FillSymbolDialog>(this, fillSymbolDialogViewModel);
-                if (fillSymbolDialogViewModel.DialogResult == true)
+                PolygonStyleDialogViewModel polygonStyleDialogViewModel = new PolygonStyleDialogViewModel(_polygonStyle as Style);
+                DialogService.Instance.ShowDialog<PolygonStyleDialog>(this, polygonStyleDialogViewModel);
+                if (polygonStyleDialogViewModel.DialogResult == true)
                 {
-                    ISymbol symbol = fillSymbolDialogViewModel.ReadSymbol(out var _);
-                    SetBaseSymbol(symbol);
+                    SetBaseStyle(polygonStyleDialogViewModel.ReadStyle() as ISingleStyle);
                 }
                 break;
         }
