@@ -269,6 +269,13 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
 
     void GetUniqueValues()
     {
+        // A stored field name that matches no listed field selects null: nothing is read, and OK
+        // is disabled again until a column is picked.
+        if (SelectedField == null)
+        {
+            _uniqueValueCount = -1;
+            return;
+        }
         // Reading at most 50000 values keeps the dialog responsive on large tables. The count here
         // is only for display and for enabling OK.
         List<string> uniqueValues = _layerDataSource.ReadUniqueStringValues(SelectedField.Index, out _haveNullValue, 50000);
@@ -284,8 +291,8 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
 
     bool SelectionIsValid()
     {
-        // -1 is the value set in the constructors and means no column has been read yet. OK stays
-        // disabled until a column is read and a ramp is picked.
+        // -1 is the value set in the constructors and while no column is selected, and means no
+        // column has been read yet. OK stays disabled until a column is read and a ramp is picked.
         return _uniqueValueCount != -1 && GalleryColorRampViewModel.SelectedItem != null;
     }
 
