@@ -1456,10 +1456,10 @@ public class RasterRenderingDialogViewModel : BaseDialogViewModel
             return;
         }
 
-        // Unique values always use random colouring within categories. Other methods do so only
-        // when Gradient is ticked.
+        // Unique values always use gradient colouring within categories. Other methods do so only
+        // when Gradient is ticked, and use hillshade colouring otherwise.
         var withinGradient = SelectedRasterClassification == RasterClassifications.UniqueValues || Gradient;
-        gridColorScheme.ApplyColoringType(withinGradient ? ColoringType.RandomColoring : ColoringType.HillshadeColoring);
+        gridColorScheme.ApplyColoringType(withinGradient ? ColoringType.GradientColoring : ColoringType.HillshadeColoring);
 
         var colorSchemeType =
             SelectedRasterClassification == RasterClassifications.UniqueValues ? tkColorSchemeType.ctSchemeRandom : tkColorSchemeType.ctSchemeGraduated;
