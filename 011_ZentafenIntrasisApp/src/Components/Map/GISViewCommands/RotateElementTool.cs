@@ -335,8 +335,8 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                     // store result
                     object resultObject = new object();
 
-                    // Layers with no hits get no entry in the selected-items list.
-                    if (!shapeFile.SelectShapes(bBox, 0, SelectMode.INTERSECTION, ref resultObject))
+                    // In replace mode, layers with no hits get no entry in the selected-items list.
+                    if (!shapeFile.SelectShapes(bBox, 0, SelectMode.INTERSECTION, ref resultObject) && selectMode == 0)
                     {
                         continue;
                     }
@@ -391,20 +391,25 @@ namespace Zentafen.IntrasisApp.Components.Map.GISViewCommands
                                 {
                                     shapeFile.set_ShapeSelected(shpIndex, true);
                                 }
-
-                                if (shapeFile.get_ShapeSelected(shpIndex))
-                                {
-                                    _slSelectedItems[drawLayerType].Add(new DrawSelectionObject(drawLayerType, shpIndex));
-                                }
-
-                                // A clone is used so that the highlight copy can be edited without
-                                // changing the drawn shape. Field 0 stores the source shape index
-                                // so the two can be matched.
-                                MapWinGIS.Shape shape = shapeFile.get_Shape(shpIndex).Clone();
-                                int addedShpIndex = selectionLayer.Shapefile.EditAddShape(shape);
-
-                                selectionLayer.Shapefile.EditCellValue(0, addedShpIndex, shpIndex);
                             }
+                        }
+                    }
+
+                    // Every shape selected now gets an entry and a copy, so shapes kept selected by
+                    // the add and toggle modes keep theirs.
+                    for (int shpIndex = 0; drawLayerType != DrawLayerType.LabelExtent && shpIndex < shapeFile.NumShapes; shpIndex++)
+                    {
+                        if (shapeFile.get_ShapeSelected(shpIndex))
+                        {
+                            _slSelectedItems[drawLayerType].Add(new DrawSelectionObject(drawLayerType, shpIndex));
+
+                            // A clone is used so that the highlight copy can be edited without
+                            // changing the drawn shape. Field 0 stores the source shape index
+                            // so the two can be matched.
+                            MapWinGIS.Shape shape = shapeFile.get_Shape(shpIndex).Clone();
+                            int addedShpIndex = selectionLayer.Shapefile.EditAddShape(shape);
+
+                            selectionLayer.Shapefile.EditCellValue(0, addedShpIndex, shpIndex);
                         }
                     }
 
