@@ -1035,10 +1035,12 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
                     }
                     else
                     {
-                        // On later calls an existing layer is reloaded from its source, so its id
-                        // filter picks up the newly added object.
+                        // On later calls an existing layer is queried again with every object
+                        // collected so far, so the newly added object is shown.
                         if (_slHistoricObjLayers[geoObjectType] is not IFeatureLayer featureLayer) continue;
-                        featureLayer.OgrLayer?.ReloadFromSource();
+                        featureLayer.LayerDef.FilterById = _slObjects.Keys.ToList();
+                        var gisDb = GisDb.GetGisDbForConnectionString(dbSession.IdfFile.BuildConnectionString());
+                        featureLayer.OgrLayer?.OpenFromQuery(gisDb.OgrConnectionString(), new DbLayer(gisDb, featureLayer.LayerDef, geometryType, false).LayerDef.Sql);
                     }
                 }
                 // Null from the catch tells the caller the add failed, as distinct from an empty
