@@ -198,6 +198,13 @@ namespace Zentafen.IntrasisApp.EditView.ViewModels
 
             ExtentsClass extents = new ExtentsClass();
             extents.DefineFromPoints(new List<Point> { gpsPosition });
+            // A single point has no width or height to scale, so it is first given 1 map unit each
+            // way, as zooming to objects does; the scale below then stays finite.
+            if (extents.Width == 0 || extents.Height == 0)
+            {
+                extents.Expand(1, 1, false);
+            }
+
             if (extents.Width < 1 || extents.Height < 1)
             {
                 double scale;
