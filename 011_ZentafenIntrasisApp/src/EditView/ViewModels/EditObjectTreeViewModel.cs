@@ -495,12 +495,12 @@ public class EditObjectTreeViewModel : BaseViewModel, IDropTarget, IEditObjectTr
     }
 
     /// <summary>
-    /// Compares the geo object's public id with the objectId argument, which was also used to find
-    /// the parent object. It throws when no object node matches.
+    /// objectId is the public id of the geo object's own Object, as in the import tree; every
+    /// object's geo object nodes are searched, and null is returned when none matches.
     /// </summary>
     public EditObjectTreeItemViewModel FindGeoObjectNode(int objectId)
     {
-        return FindObjectNode(objectId: objectId).Children.FirstOrDefault(node => node.GeoObject?.Object != null && node.GeoObject.Object.PublicId == objectId);
+        return ObjectTreeNodes[0].Children.SelectMany(objNode => objNode.Children).FirstOrDefault(node => node.GeoObject?.Object != null && node.GeoObject.Object.PublicId == objectId);
     }
 
     public EditObjectTreeItemViewModel FindGeoObjectNode(int objectId, int geoObjectPublicId)
