@@ -984,6 +984,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                         {
                             var fieldValueString = Convert.ToString(shpFile.Table.CellValue[fieldIdx, i]);
                             singleSymbol = valueBasedSymbol.GetSymbol(fieldValueString) as ISingleSymbol;
+                            if (singleSymbol == null) continue; // value without a symbol class is not drawn
                         }
 
                         AddLineString(layerGroup, lineString, !inside, singleSymbol);
@@ -994,6 +995,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                         {
                             var fieldValueString = Convert.ToString(shpFile.Table.CellValue[fieldIdx, i]);
                             singleSymbol = valueBasedSymbol.GetSymbol(fieldValueString) as ISingleSymbol;
+                            if (singleSymbol == null) continue; // value without a symbol class is not drawn
                         }
 
                         AddMultiLineString(layerGroup, mLineString, !inside, singleSymbol);
