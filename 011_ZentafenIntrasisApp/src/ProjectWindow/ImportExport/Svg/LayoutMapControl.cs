@@ -1214,9 +1214,6 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
             layerGroup.Attributes.Add("style", "opacity:" + opacity);
             layersGroup.AddChild(layerGroup);
 
-            // Layer.Labels
-            AddVectorLayerLabels(shpFile.Labels, layerGroup);
-
             if (singleSymbol != null || fieldIdx != -1)
             {
                 for (int i = 0; i < shpFile.NumShapes; i++)
@@ -1253,11 +1250,14 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                     }
                 }
 
+                // Layer.Labels, after the fills so they are not covered
+                AddVectorLayerLabels(shpFile.Labels, layerGroup);
                 return;
             }
 
             if (ftLayer.Symbol is not IRulesSymbol ruleSymbol)
             {
+                AddVectorLayerLabels(shpFile.Labels, layerGroup);
                 return;
             }
 
@@ -1299,6 +1299,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 }
             }
 
+            AddVectorLayerLabels(shpFile.Labels, layerGroup);
         }
 
         private void AddVectorLayerLabels(Labels labels, SvgGroupElement layerGroup)
