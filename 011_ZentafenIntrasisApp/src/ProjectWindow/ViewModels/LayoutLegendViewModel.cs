@@ -698,7 +698,10 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ViewModels
             // title and opacity and mark the layout dirty.
             if (!DialogService.Instance.ShowDialog<LayoutLegendProperties>(this, layoutLegendPropertiesViewModel) ??
                 true)
+            {
+                this.PropertiesDialogIsOpen = false;
                 return;
+            }
             this.PropertiesDialogIsOpen = false;
             this.LayoutViewModel.SetLayoutDirty();
             // Only Title and LegendBackgroundOpacity are read back from the dialog view model
