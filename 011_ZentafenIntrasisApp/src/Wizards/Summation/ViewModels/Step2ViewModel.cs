@@ -490,10 +490,11 @@ namespace Zentafen.IntrasisApp.Wizards.Summation.ViewModels
 
             DataTable dt = ReadFileData(_dbSession, SelectedFile, out int idxIntrasisId);
             // A file that cannot be read, or has no IntrasisId column, clears the selection and
-            // keeps the previous FileData.
+            // the previous FileData.
             if (dt == null || dt.Columns.Count == 0)
             {
                 SelectedFile = null;
+                FileData = null;
                 DialogService.Instance.ShowMessageBox(this, Strings.TheFileCannotBeReadEitherTheFormatIsNotSupportedOrTheFileIsMissingAnIntrasisIdField, Strings.Intrasis, MessageBoxButton.OK, MessageBoxImage.Information);
             }
             else
