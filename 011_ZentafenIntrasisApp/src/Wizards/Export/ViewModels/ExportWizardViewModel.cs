@@ -604,6 +604,11 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
                 newShapefile.Close();
 
                 Kernel32.DebugLog("LayerToShp() newShapefile.Dump(): " + bResult);
+                if (!bResult)
+                {
+                    DialogService.Instance.ShowMessageBox(this, Translations.Strings.FileWasnotSavedDueToAnUnknownError, Translations.Strings.ExportWizard, MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
 
                 var txtPath = Path.ChangeExtension(FileName, ".cfg");
 
@@ -619,10 +624,12 @@ namespace Zentafen.IntrasisApp.Wizards.Export.ViewModels
             catch (SEHException e)
             {
                 Kernel32.DebugLog(e.ToString());
+                DialogService.Instance.ShowMessageBox(this, e.Message, Translations.Strings.ExportWizard, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             catch (Exception e)
             {
                 Kernel32.DebugLog(e.ToString());
+                DialogService.Instance.ShowMessageBox(this, e.Message, Translations.Strings.ExportWizard, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
