@@ -936,9 +936,10 @@ namespace Zentafen.Project.Tables
 
                     foreach (DataRow dataRow in filteredTable.Rows)
                     {
-                        // The column must convert to an Int32 public id. Rows whose id has no
-                        // object in the database are skipped.
-                        int intrasisId = Convert.ToInt32(dataRow[iIntrasisId]);
+                        // The column must convert to an Int32 public id. Rows with an empty or
+                        // non-numeric id, or whose id has no object in the database, are skipped.
+                        if (!int.TryParse(Convert.ToString(dataRow[iIntrasisId], CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out int intrasisId))
+                            continue;
                         IObject foundObj = dbSession.DbFacade.GetObjectByPublicId(intrasisId);
                         if (foundObj != null)
                         {
@@ -1586,8 +1587,9 @@ namespace Zentafen.Project.Tables
             List<DataRow> dataRows = new List<DataRow>();
             foreach (DataRow dataRow in this.FileData.Rows)
             {
-                int intrasisId = Convert.ToInt32(dataRow[this.IdxIntrasisId]);
-                if (hsIntrasisIds.Contains(intrasisId))
+                // A row with an empty or non-numeric IntrasisId belongs to no object and is skipped.
+                if (int.TryParse(Convert.ToString(dataRow[this.IdxIntrasisId], CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out int intrasisId) &&
+                    hsIntrasisIds.Contains(intrasisId))
                 {
                     dataRows.Add(dataRow);
                 }

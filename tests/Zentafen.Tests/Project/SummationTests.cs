@@ -36,6 +36,7 @@ namespace Zentafen.Tests.Project
             values.Rows.Add(parentId, 4.0);
             values.Rows.Add(childId, 3.0);
             values.Rows.Add(999999, 100.0); // no such object: left out
+            values.Rows.Add(DBNull.Value, 1.0); // no IntrasisId: left out
 
             var session = _site.Open();
             var facade = (DbaFacade)session.DbFacade;
