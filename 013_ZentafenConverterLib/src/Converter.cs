@@ -245,7 +245,8 @@ namespace Zentafen.Converter.Lib
 					return false;
 				// The geometries take the coordinate system chosen (the height system is only stored
 				// on the site). With none given, one is searched for by the site's coordinate system
-				// name. A site with no name falls back to 3021.
+				// name. A site with no name falls back to 3021. The site stores the one found as its
+				// coordinate system.
 				int verticalSrid = HorizontalSrid;
 				if (verticalSrid == 0)
 				{
@@ -257,6 +258,7 @@ namespace Zentafen.Converter.Lib
 					gsv = gsv.Replace(",", ".");
 					object oVerticalSrid = _dbMgr.ExecuteScalar("select srid from spatial_ref_sys where srtext like 'PROJCS[\"{0}%';", gsv.Replace("'", "''"));
 					verticalSrid = geoSysValue != null ? Convert.ToInt32(oVerticalSrid) : 3021;
+					HorizontalSrid = verticalSrid;
 				}
 
 				_slShapeId2GeoObjectId = _sqlDbMgr.ReadShapeId2GeoObjectId();
