@@ -579,13 +579,15 @@ namespace Zentafen.DataAccess.Entities
         }
 
         /// <summary>
-        /// This has the signature of object.Equals but is declared virtual, not override, so it
-        /// hides the base method instead of overriding it.
+        /// Overrides object.Equals, so collections compare symbols by their stored columns. Equal
+        /// symbols share their SymbolId, which gives the hash code.
         /// </summary>
-        public virtual bool Equals(object inSd)
+        public override bool Equals(object inSd)
         {
             return IsEqual(inSd as ISymbolDef);
         }
+
+        public override int GetHashCode() => SymbolId.GetHashCode();
 
         /// <summary>
         /// Compares every stored column including SymbolId. The related MetaIds are read through

@@ -332,6 +332,17 @@ INSERT INTO ""AttributeValue"" VALUES (1, 1, 'anna', NULL), (2, 2, 'secret', NUL
         }
 
         [Fact]
+        public void SymbolReadBySecondSession_IsFoundInASetOfTheFirstSessionsSymbols()
+        {
+            var facade = (DbaFacade)_site.Open("anna", "secret").DbFacade;
+            facade.MetaDAO.CreateSymbolDef(facade.Get<IClassDef>(10), facade.Get<IGeoObjectDef>(39), "Flake", facade.Get<IVersionReference>(1));
+
+            var symbol = _site.Open().DbFacade.Get<IClassDef>(10).SymbolDefs.Single(s => s.Definition.Name == "Flake");
+            var symbols = new HashSet<ISymbolDef>(_site.Open().DbFacade.Get<IClassDef>(10).SymbolDefs);
+            Assert.Contains(symbol, symbols);
+        }
+
+        [Fact]
         public void TableQueries_CreationRelationsFreeTextAndGeoObjects()
         {
             var find = MakeFind(_site.Open("anna", "secret"), "shell");
