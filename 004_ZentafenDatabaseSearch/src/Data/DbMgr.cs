@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 using System.Threading;
 
@@ -246,13 +247,13 @@ public class DbMgr : DbManagerBase
             else
             {
                 var distinctPlace = format.IndexOf("DISTINCT", StringComparison.Ordinal);
-                // 8 is the length of "DISTINCT". With a comma after it, the tags go after that
-                // first comma so that a DISTINCT ON (...) list is kept whole; otherwise they
-                // follow the keyword directly.
-                if (format.Substring(distinctPlace + 8).Contains(','))
+                // 8 is the length of "DISTINCT". After a DISTINCT ON (...) list the tags go after
+                // its closing parenthesis, so that list is kept whole; otherwise they follow the
+                // keyword directly.
+                var distinctOn = Regex.Match(format.Substring(distinctPlace + 8), @"^\s*ON\s*\((?>[^()]+|\((?<open>)|\)(?<-open>))*(?(open)(?!))\)", RegexOptions.IgnoreCase);
+                if (distinctOn.Success)
                 {
-                    var comaPlace = format.IndexOf(',', distinctPlace + 8);
-                    format = format.Insert(comaPlace + 1, InsertStaticSql2);
+                    format = format.Insert(distinctPlace + 8 + distinctOn.Length, " " + InsertStaticSql2);
 
                 }
                 else

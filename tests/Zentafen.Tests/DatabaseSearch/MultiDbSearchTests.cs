@@ -114,6 +114,20 @@ namespace Zentafen.Tests.DatabaseSearch
             dbMgr.Close();
         }
 
+        [Theory]
+        [InlineData("SELECT DISTINCT o.\"Name\" FROM \"Object\" o WHERE o.\"ObjectId\" IN (1, 3)")]
+        [InlineData("SELECT DISTINCT ON (o.\"ClassId\", o.\"Name\") o.\"Name\" FROM \"Object\" o WHERE o.\"ObjectId\" = 1")]
+        [InlineData("SELECT DISTINCT ON (lower(o.\"Name\")) o.\"Name\" FROM \"Object\" o WHERE o.\"ObjectId\" = 1")]
+        public void DistinctQuery_GetsTheDatabaseAndLocationInItsSelectList(string sql)
+        {
+            var dbMgr = _sites.Connect();
+            var dt = dbMgr.Execute(out _, out var error, dbMgr.ListZentafenDatabases()[_sites.Names[1]], sql);
+            Assert.Null(error);
+            var row = Assert.Single(dt.Rows.Cast<System.Data.DataRow>());
+            Assert.Equal(_sites.Names[1] + ":Find 1", row["Database"] + ":" + row["Name"]);
+            dbMgr.Close();
+        }
+
         [Fact]
         public void DatabaseRefusingTheLogin_IsReported_AndTheOthersAreStillSearched()
         {
