@@ -665,9 +665,9 @@ public class DbMgr : DbManagerBase
                     }
                     else
                     {
-                        // Replaces every occurrence of the old id text in the join expression, so
-                        // an id that is also a substring of another number there is changed too.
-                        var newJoinExp = qAttrDef.JoinExp.Replace(qAttrDef.AttributeDef.MetaId.ToString(), (curAttrMem ?? curAttrMem2).AttributeDef.MetaId.ToString());
+                        // Replaces the old id only where it stands as a whole number in the join
+                        // expression, so the digits of its aliases (a1, av1) are left as they are.
+                        var newJoinExp = Regex.Replace(qAttrDef.JoinExp, $@"\b{qAttrDef.AttributeDef.MetaId}\b", (curAttrMem ?? curAttrMem2).AttributeDef.MetaId.ToString());
                         searchQuery = searchQuery.Replace(qAttrDef.JoinExp, newJoinExp);
                     }
                 }

@@ -1,8 +1,11 @@
 using Npgsql;
 using Xunit;
+using Zentafen.DataAccess;
 using Zentafen.DatabaseSearch.Data;
 using Zentafen.DatabaseSearch.Properties;
+using Zentafen.DatabaseSearch.ViewModels;
 using Zentafen.Db.Common.Data;
+using Zentafen.SystemUtils;
 using Zentafen.Tests.DataCore;
 
 namespace Zentafen.Tests.DatabaseSearch
@@ -125,6 +128,40 @@ namespace Zentafen.Tests.DatabaseSearch
             Assert.Null(error);
             var row = Assert.Single(dt.Rows.Cast<System.Data.DataRow>());
             Assert.Equal(_sites.Names[1] + ":Find 1", row["Database"] + ":" + row["Name"]);
+            dbMgr.Close();
+        }
+
+        [Fact]
+        public void ClassSearch_AttributeWhoseIdIsInItsJoinAlias_IsMappedOntoTheOtherDatabase()
+        {
+            // The model rows a session reads for Find's two attributes. Material is the second one
+            // searched (joined as a2 and av2): id 2 in the first site, 4 in the second.
+            for (var i = 0; i < 2; i++)
+            {
+                using var c = _sites.Server.Open(_sites.Names[i]);
+                var material = i == 0 ? 2 : 4;
+                new NpgsqlCommand($"INSERT INTO \"SysDefs\" VALUES (-10, 1); INSERT INTO \"Definition\" (\"MetaId\", \"Name\") VALUES (3, 'Weight'), ({material}, 'Material'), (5, 'Finds');" +
+                    "INSERT INTO \"InfoGroupDef\" (\"MetaId\") VALUES (5); UPDATE \"ClassDef\" SET \"InfoGroupDefId\" = 5; UPDATE \"ObjectDef\" SET \"Code\" = 'F';" +
+                    $"INSERT INTO \"AttributeDef\" (\"MetaId\", \"Label\", \"DataType\") VALUES (3, 'Weight', 'String'), ({material}, 'Material', 'String');" +
+                    $"INSERT INTO \"AttributeMember\" (\"ObjectDefId\", \"AttributeDefId\", \"AttributeMemberId\") VALUES (1, 3, 1), (1, {material}, 2);" +
+                    $"INSERT INTO \"Attribute\" (\"AttributeId\", \"ObjectId\", \"MetaId\") VALUES (1, 1, {material});" +
+                    $"INSERT INTO \"AttributeValue\" (\"AttributeValueId\", \"AttributeId\", \"Value\") VALUES (1, 1, 'flint {i}');", c).ExecuteNonQuery();
+            }
+            var dbMgr = _sites.Connect();
+            var databases = dbMgr.ListZentafenDatabases();
+            var sites = _sites.Names.Select(n => databases[n]).ToList();
+            var classSearch = new ClassAttributeSearchViewModel();
+            classSearch.Initialize(DbaSession.CreateGuestSession(new BasicMessageService(), "Database Search", sites[0]));
+            classSearch.SelectedClass = classSearch.Classes.Single(c => c.ClassDef.Name == "Find");
+            classSearch.Attributes.ForEach(a => a.IsChecked = true);
+            var search = new DbSearch();
+            search.SetQuery(DbMgr.SELECT_USERS_SQL, classSearch, false);
+            using var pool = new DbThreadPool(2, 2);
+
+            var dt = WindowSearchTests.Run(search, pool, sites);
+
+            Assert.Equal(new[] { _sites.Names[0] + ":flint 0", _sites.Names[1] + ":flint 1" },
+                dt.Rows.Cast<System.Data.DataRow>().Where(r => (int)r["ObjectId"] == 1).Select(r => r["Database"] + ":" + r["Material"]).OrderBy(s => s));
             dbMgr.Close();
         }
 
