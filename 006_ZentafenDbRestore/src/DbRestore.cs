@@ -406,9 +406,9 @@ namespace Zentafen.DbRestore
 					}
 					WriteLog("Failed restoring '{0}'", backupFileName);
 					WriteLog("Error message: {0}", error);
-					if (Path.GetExtension(backupFileName).ToLower() == ".backup")
+					if (Path.GetExtension(restoreFile).ToLower() == ".backup")
 					{
-						File.Delete(backupFileName);
+						File.Delete(restoreFile);
 					}
 					return;
 				}

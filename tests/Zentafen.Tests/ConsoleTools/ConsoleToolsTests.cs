@@ -142,6 +142,19 @@ namespace Zentafen.Tests.ConsoleTools
         }
 
         [Fact]
+        public void DbRestore_FailedArchiveNamedBackup_IsKeptAndOnlyItsExtractedDumpDeleted()
+        {
+            string notADump = Path.Combine(_root, "not-a-dump");
+            File.WriteAllText(notADump, "not a dump");
+            string input = Zip(Path.Combine(_root, _name + "_r.backup"), _name + "_r, using default tablespace", (notADump, "site.backup"));
+
+            Assert.Equal(-4, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, input));
+
+            Assert.True(File.Exists(input));
+            Assert.False(File.Exists(Path.Combine(_root, "site.backup")));
+        }
+
+        [Fact]
         public void DbRestore_AFolderWithAFullBackupBeforeASingleDump_RestoresBothWithThePasswordGiven()
         {
             var idf = IdfFile.Load(CreateSite());
