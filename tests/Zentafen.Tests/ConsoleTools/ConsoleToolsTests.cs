@@ -130,27 +130,17 @@ namespace Zentafen.Tests.ConsoleTools
         }
 
         [Fact]
-        public void DbRestore_SingleDumpThatPgRestoreRefuses_LeavesNoDatabase()
+        public void DbRestore_SingleDumpThatPgRestoreRefuses_LeavesNoDatabase_AndKeepsTheInput()
         {
-            string notADump = Path.Combine(_root, "site.backup");
+            string notADump = Path.Combine(_root, "not-a-dump");
             File.WriteAllText(notADump, "not a dump");
-            string zipFile = Zip(Path.Combine(_root, _name + "_r.zip"), _name + "_r, using default tablespace", (notADump, "site.backup"));
+            // An archive named .backup: only its extracted dump is deleted.
+            string zipFile = Zip(Path.Combine(_root, _name + "_r.backup"), _name + "_r, using default tablespace", (notADump, "site.backup"));
 
             Assert.Equal(-4, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, zipFile));
 
             Assert.Equal(0L, Scalar("postgres", $"SELECT count(*) FROM pg_database WHERE datname = '{_name}_r'"));
-        }
-
-        [Fact]
-        public void DbRestore_FailedArchiveNamedBackup_IsKeptAndOnlyItsExtractedDumpDeleted()
-        {
-            string notADump = Path.Combine(_root, "not-a-dump");
-            File.WriteAllText(notADump, "not a dump");
-            string input = Zip(Path.Combine(_root, _name + "_r.backup"), _name + "_r, using default tablespace", (notADump, "site.backup"));
-
-            Assert.Equal(-4, Run(DbRestore, "-U", _user, "-P", _password, "-D", _root, input));
-
-            Assert.True(File.Exists(input));
+            Assert.True(File.Exists(zipFile));
             Assert.False(File.Exists(Path.Combine(_root, "site.backup")));
         }
 
