@@ -528,12 +528,12 @@ namespace Zentafen.DbRestore
 
 
 				//Create db folder if needed
-				Functions.CreateSecureDatabaseFolder(new DirectoryInfo(Path.Combine(targetFolder.FullName, "System", "Database\\")), secureDbDir);
+				Functions.CreateSecureDatabaseFolder(new DirectoryInfo(Path.Combine(targetFolder.FullName, "System", "Database")), secureDbDir);
 				var translatedFolder = UtilFunctions.MountedDrivePathToUnc(targetFolder.FullName);
 
 				DbSession.CreateEmptyDatabase(translatedFolder != null
-					? System.IO.Path.Combine(translatedFolder, "System\\Database\\")
-					: System.IO.Path.Combine(targetFolder.FullName, "System\\Database\\"), database, hostName, Convert.ToInt32(port), username, password, remoteDb);
+					? System.IO.Path.Combine(translatedFolder, "System", "Database") + Path.DirectorySeparatorChar
+					: System.IO.Path.Combine(targetFolder.FullName, "System", "Database") + Path.DirectorySeparatorChar, database, hostName, Convert.ToInt32(port), username, password, remoteDb);
 				dbMgr.Database = database;
 
 				try

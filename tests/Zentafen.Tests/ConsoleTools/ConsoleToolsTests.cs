@@ -163,6 +163,7 @@ namespace Zentafen.Tests.ConsoleTools
 
             Assert.Equal(2L, Scalar("postgres", $"SELECT count(*) FROM pg_database WHERE datname IN ('{_name}_f', '{_name}_r')"));
             Assert.Equal(5432, IdfFile.Load(Path.Combine(_root, _name + "_f", _name + "_f.idf")).Port);
+            Assert.True(Directory.Exists(Path.Combine(_root, _name + "_f", "System", "Database")));
         }
 
         [Fact]
