@@ -155,9 +155,8 @@ public abstract class DbManagerBase
                     {
                         try
                         {
-                            // An empty name switches to "postgres". Any other failure is
-                            // swallowed, so the connection may stay on the old database while the
-                            // builder reports the new one.
+                            // An empty name switches to "postgres". A failure other than a
+                            // socket error reaches the caller.
                             this._connection.ChangeDatabase(
                                 !string.IsNullOrWhiteSpace(value) ? value : "postgres");
                         }
@@ -165,9 +164,6 @@ public abstract class DbManagerBase
                         {
                             // PostgreSQL database maybe not up and running yet (probably in a Linux cluster)
                             Kernel32.DebugLog(e.ToString());
-                        }
-                        catch (Exception)
-                        {
                         }
                     }
                 }

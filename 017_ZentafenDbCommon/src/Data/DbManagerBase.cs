@@ -119,9 +119,8 @@ namespace Zentafen.Db.Common.Data
                 return _connection.Database;
             }
             // Setting a new name updates the builder first, then switches the live connection. An
-            // empty or whitespace name switches to "postgres". Errors while switching are
-            // swallowed, so after a failure the builder and the live connection can name different
-            // databases.
+            // empty or whitespace name switches to "postgres". Only a socket error while switching
+            // is logged and passed over; any other error reaches the caller.
             set
             {
                 if (_connectionStringBuilder.Database != value)
@@ -152,9 +151,6 @@ namespace Zentafen.Db.Common.Data
                             catch (System.Net.Sockets.SocketException ex)
                             {
                                 SystemUtils.Kernel32.DebugLog(ex.ToString());
-                            }
-                            catch (System.Exception)
-                            {
                             }
                         }
                     }

@@ -309,7 +309,10 @@ namespace Zentafen.Tests.DataCore
         public void DeleteDatabaseAndFiles_UnknownDatabase_ReportsIt()
         {
             var dbm = new DbManager(_server.ConnectionString);
-            dbm.DeleteDatabaseAndFiles("zt_missing_" + Guid.NewGuid().ToString("N"), Path.Combine(Path.GetTempPath(), "zt-none"), true,
+            string missing = "zt_missing_" + Guid.NewGuid().ToString("N");
+            // Switching to it is refused, not passed over.
+            Assert.Equal(PostgresErrorCodes.InvalidCatalogName, Assert.Throws<PostgresException>(() => new DbManager(_server.ConnectionString).Database = missing).SqlState);
+            dbm.DeleteDatabaseAndFiles(missing, Path.Combine(Path.GetTempPath(), "zt-none"), true,
                 out bool dbDeleted, out _, out string error);
             Assert.False(dbDeleted);
             Assert.Contains("Failed to find database", error);
