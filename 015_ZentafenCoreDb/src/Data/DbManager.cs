@@ -951,10 +951,11 @@ public class DbManager : DbManagerBase
       StringBuilder builder = new();
       StringBuilder builder2 = new();
       builder.AppendFormat("INSERT INTO \"{0}\" (", tableName?.Replace("\"", "\"\""));
-      // Find the types of the data
-      long oldPosition = reader.BaseStream.Position;
+      // Find the types of the data, then read on again from the line after the header
       string dataLine = reader.ReadLine();
-      reader.BaseStream.Position = oldPosition;
+      reader.BaseStream.Position = 0;
+      reader.DiscardBufferedData();
+      reader.ReadLine();
       string[] dataTypes = dataLine.Split(',');
       List<string> paramNames = new();
       List<DbType> paramTypes = new();

@@ -796,12 +796,12 @@ namespace Zentafen.Db.Common.Data
                 StringBuilder sql = new StringBuilder();
                 StringBuilder placeholder = new StringBuilder();
                 sql.AppendFormat("INSERT INTO \"{0}\" (", tableName.Replace("\"", "\"\""));
-                // The first data row is read only to infer types. The stream position is then
-                // reset, but the StreamReader keeps its own buffer, so the next ReadLine continues
-                // from the buffer and not necessarily from pos.
-                long pos = reader.BaseStream.Position;
+                // The first data row is read only to infer types. The reader then starts again
+                // from the top, its buffer dropped, and skips the header line.
                 string line = reader.ReadLine();
-                reader.BaseStream.Position = pos;
+                reader.BaseStream.Position = 0;
+                reader.DiscardBufferedData();
+                reader.ReadLine();
                 string[] values = line.Split(',');
 
                 List<string> sqlColumns = new List<string>();
