@@ -1639,17 +1639,16 @@ namespace Zentafen.Import
             Process process = new Process { StartInfo = startInfo };
             process.Start();
 
-            // The warp gets at most 15 seconds; on timeout, a non-zero exit code or a missing
-            // output file the method falls through to read stderr and return null, and the process
-            // is not killed here.
-            if (process.WaitForExit(15 * 1000) && process.ExitCode == 0 && File.Exists(tmpOutFile))
+            // Stderr is read to its end first, so the warp is waited for however long it takes and
+            // cannot block on a full pipe; a non-zero exit code or a missing output file returns null.
+            string stdErr = process.StandardError.ReadToEnd();
+            process.WaitForExit();
+            if (process.ExitCode == 0 && File.Exists(tmpOutFile))
             {
                 return tmpOutFile;
             }
 
-            // Stderr is read only after the wait, so a warp that writes more to stderr than the
-            // pipe buffer holds can block until the 15-second timeout expires.
-            errorMessage = process.StandardError.ReadToEnd();
+            errorMessage = stdErr;
             Kernel32.DebugLog("WarpRaster() failed: {0}", errorMessage);
             return null;
         }
