@@ -599,11 +599,12 @@ public class DbFacade : IDbFacade
       catch (Exception ex)
       {
         Kernel32.DebugLog(ex.ToString());
+        throw;
       }
       finally
       {
-        // The byte array is detached from the parameter before disposal. Failures are only logged,
-        // so the caller cannot tell whether the value was written.
+        // The byte array is detached from the parameter before disposal. Failures are logged and
+        // passed on to the caller.
         if (setCommand != null)
         {
           if (setCommand.Parameters.Count > 0)

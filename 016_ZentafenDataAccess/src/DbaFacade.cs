@@ -422,7 +422,7 @@ public partial class DbaFacade : IDbFacade
         {
             // The parameter order must match MakeSetBinaryValueCommand, with the bytes at index 0
             // and the id at index 1. Only an existing row is updated, so zero rows change when
-            // none exists. Errors are logged, not thrown.
+            // none exists. Errors are logged and thrown on.
             cmd = MakeSetBinaryValueCommand();
             cmd.Parameters[0].Value = value;
             cmd.Parameters[1].Value = attributeId;
@@ -431,6 +431,7 @@ public partial class DbaFacade : IDbFacade
         catch (Exception x)
         {
             Kernel32.LogException(x);
+            throw;
         }
         finally
         {

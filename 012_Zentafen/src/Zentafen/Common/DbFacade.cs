@@ -579,7 +579,7 @@ namespace Zentafen.Common
 		}
 
 		/// <summary>
-		/// Errors are logged and swallowed, so the caller gets no sign that the update failed.
+		/// Errors are logged and passed on to the caller.
 		/// </summary>
 		public void SetBinaryValue(int attributeId, byte[] value)
 		{
@@ -594,6 +594,7 @@ namespace Zentafen.Common
 			catch (Exception e)
 			{
 				Kernel32.DebugLog(e.ToString());
+				throw;
 			}
 			finally
 			{
