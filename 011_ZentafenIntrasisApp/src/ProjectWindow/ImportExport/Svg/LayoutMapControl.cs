@@ -132,13 +132,12 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
             AddDefs();
             AddMap();
 
-            // Without a visible grid, the map is the whole output.
-            if (!_vm.LayoutMapControlViewModel.GridIsVisible)
+            // Without a visible grid, or with no grid line within the map, the map is the whole output.
+            if (!_vm.LayoutMapControlViewModel.GridIsVisible || !_vm.LayoutMapControlViewModel.GridLines.Any())
             {
                 return;
             }
 
-            // Needs at least one grid line; First() throws on an empty list.
             SetGridStyles();
             SvgGroupElement svgGridGroup = null;
             switch (_vm.LayoutMapControlViewModel.GridType)
@@ -475,8 +474,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 _root.AddChild(mapGroup);
 
 
-                // Layers are walked in reverse so the first layer is added last and drawn on top.
-                foreach (var ilayer in _vm.LayoutMapControlViewModel.GisMapControl.Layers.Reverse())
+                // Visible layers are walked in reverse so the first layer is added last and drawn on top.
+                foreach (var ilayer in _vm.LayoutMapControlViewModel.GisMapControl.Layers.Where(lyr => lyr.Visible).Reverse())
                 {
                     try
                     {
@@ -534,8 +533,7 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
         
         private void AddLayers(SvgGroupElement layersGroup, IGroupLayer groupLayer)
         {
-            // Hidden layers are skipped inside groups; top-level layers are not filtered by
-            // visibility here.
+            // Hidden layers are skipped inside groups, as at the top level.
             foreach (var ilayer in groupLayer.Layer.Where(lyr => lyr.Visible).Reverse())
             {
                 try
@@ -1220,11 +1218,10 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 {
                     var shape = shpFile.Shape[i];
 
-                    // Also treats a polygon that contains the whole extent as inside, so it is
-                    // drawn unclipped and fills the frame.
-                    var inside = _extentShape.Contains(shape) || shape.Contains(_extentShape);
-                    // Shapes that only touch the extent fail both tests and are skipped.
-                    var overlaps = inside || _extentShape.Overlaps(shape);
+                    // A polygon that contains the whole extent is clipped to it, as one that overlaps it.
+                    var inside = _extentShape.Contains(shape);
+                    // Shapes that only touch the extent fail all tests and are skipped.
+                    var overlaps = inside || shape.Contains(_extentShape) || _extentShape.Overlaps(shape);
                     if (!inside && !overlaps) continue; // compute points outside extents.
 
                     var geometry = shape.ToGeometry(_srid);
@@ -1282,8 +1279,8 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 {
                     var shape = shpFile.Shape[shpIdx];
 
-                    var inside = _extentShape.Contains(shape) || shape.Contains(_extentShape);
-                    var overlaps = inside || _extentShape.Overlaps(shape);
+                    var inside = _extentShape.Contains(shape);
+                    var overlaps = inside || shape.Contains(_extentShape) || _extentShape.Overlaps(shape);
                     if (!inside && !overlaps) continue; // compute points outside extents.
 
                     var geometry = shape.ToGeometry(_srid);
@@ -1587,10 +1584,10 @@ namespace Zentafen.IntrasisApp.ProjectWindow.ImportExport.Svg
                 var crosses = false;
                 if (crossesIn)
                 {
-                    // Parts that overlap the extent are clipped, parts fully inside or covering it
-                    // are drawn as they are, and all other parts are skipped.
-                    var inside = _extentPolygon.Contains(polygon) || polygon.Contains(_extentPolygon);
-                    crosses = _extentPolygon.Overlaps(polygon);
+                    // Parts that overlap or cover the extent are clipped, parts fully inside are
+                    // drawn as they are, and all other parts are skipped.
+                    var inside = _extentPolygon.Contains(polygon);
+                    crosses = polygon.Contains(_extentPolygon) || _extentPolygon.Overlaps(polygon);
                     if (!inside && !crosses)
                     {
                         continue; // skip polygon and do NOT call AddPolygon() needed if polygon owerlaps.
