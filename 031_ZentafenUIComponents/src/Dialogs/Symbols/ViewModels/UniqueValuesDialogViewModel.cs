@@ -544,9 +544,10 @@ public class UniqueValuesDialogViewModel : BaseDialogViewModel, ISymbolDialog
         // add the UniqueValueStyles to the UniqueValueSymbol
         List<string> uniqueValues = _layerDataSource.ReadUniqueStringValues(SelectedField.Index, out _haveNullValue, null);
         uniqueValues.Sort();
-        // Resetting before the loop starts the ramp at its first colour even after an earlier
-        // ReadSymbol call. Resetting again afterwards leaves the shared ramp at its start for the
-        // next caller.
+        // The ramp gets a colour for each value, as in ReadStyle. Resetting before the loop starts
+        // the ramp at its first colour even after an earlier ReadSymbol call. Resetting again
+        // afterwards leaves the shared ramp at its start for the next caller.
+        colorRamp.Size = uniqueValues.Count;
         colorRamp.Reset();
         foreach (string value in uniqueValues)
         {
